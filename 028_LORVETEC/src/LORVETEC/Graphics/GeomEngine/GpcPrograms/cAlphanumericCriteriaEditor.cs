@@ -1,0 +1,213 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using LORVETEC.Graphics.GeomEngine;
+
+namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
+{
+    /// <summary>
+    /// Editor de objetos de tipo Seleccion Alfanumerica.
+    /// </summary>
+    internal class cAlphanumericCriteriaEditor : cGPCEliminator.IModuleEditor
+    {
+        #region Construccion
+        /// <summary>
+        /// Variable del diseñador requerida.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+        System.Windows.Forms.GroupBox m_stConfig;
+        private LORVETEC.Graphics.GeomEngine.cGeoSQLBuilderCtrl m_geoSQLBuilder;
+        /// <summary>
+        /// True only while CurrentObject is being assigned. The SQLWhereChanged handler checks it
+        /// so that an object's own filter, loaded into the builder, is not copied back onto it.
+        /// </summary>
+        private bool m_bSettingObject;
+        private cAlphanumericCriteria m_oRefObject;
+        private cGisFile m_oGisFile;
+
+        #region Contruccion
+        /// <summary>
+        /// Limpieza de los recursos que se estén utilizando.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Código generado por el Diseñador de Windows Forms
+        /// <summary>
+        /// Método necesario para admitir el Diseñador. No se puede modificar
+        /// el contenido del método con el editor de código.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.m_stConfig = new System.Windows.Forms.GroupBox();
+            this.m_geoSQLBuilder = new LORVETEC.Graphics.GeomEngine.cGeoSQLBuilderCtrl();
+            this.m_stConfig.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // m_stConfig
+            // 
+            this.m_stConfig.Controls.Add(this.m_geoSQLBuilder);
+            this.m_stConfig.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.m_stConfig.Location = new System.Drawing.Point(0, 0);
+            this.m_stConfig.Name = "m_stConfig";
+            this.m_stConfig.Size = new System.Drawing.Size(344, 268);
+            this.m_stConfig.TabIndex = 1;
+            this.m_stConfig.TabStop = false;
+            this.m_stConfig.Text = "Editor de Criterio de Selección Alfanumérico";
+            // 
+            // m_geoSQLBuilder
+            // 
+            this.m_geoSQLBuilder.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.m_geoSQLBuilder.Location = new System.Drawing.Point(3, 16);
+            this.m_geoSQLBuilder.Name = "m_geoSQLBuilder";
+            this.m_geoSQLBuilder.Size = new System.Drawing.Size(338, 249);
+            this.m_geoSQLBuilder.TabIndex = 0;
+            this.m_geoSQLBuilder.SQLWhereChanged += new System.EventHandler(this.m_geoSQLBuilder_SQLWhereChanged);
+            // 
+            // cAlphanumericCriteriaEditor
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.m_stConfig);
+            this.Name = "cAlphanumericCriteriaEditor";
+            this.Size = new System.Drawing.Size(344, 268);
+            this.m_stConfig.ResumeLayout(false);
+            this.ResumeLayout(false);
+
+        }
+        #endregion
+
+        /// <summary>
+        /// Points the query builder at the fields of the first context source so criteria use that
+        /// file's attribute names. The group stays disabled until CurrentObject is set.
+        /// </summary>
+        public cAlphanumericCriteriaEditor(cGPCEliminator oGPCProgram) : base(oGPCProgram)
+        {
+            // Necesario para admitir el Diseñador de Windows Forms
+            //
+            InitializeComponent();
+
+            // Create records set
+            IGisRecordset pRecSet = null;
+            try
+            {
+                // Only the first name is used, and it is compared case-insensitively with any open
+                // file.
+                string[] sSourceNames = m_oGPCProgram.ContextSourceNames;
+                if (sSourceNames != null && sSourceNames.GetLength(0) > 0)
+                {
+                    // Close previous if exists and doesn't match
+                    if (m_oGisFile != null && m_oGisFile.IsOpen() &&
+                        string.Compare(m_oGisFile.SourceName, sSourceNames[0], true) != 0)
+                    {
+                        m_oGisFile.Close();
+                        m_oGisFile.Dispose();
+                        m_oGisFile = null;
+                    }
+
+                    // Open file if necessary
+                    if (m_oGisFile == null)
+                    {
+                        m_oGisFile = new cGisFile();
+                        m_oGisFile.Open(sSourceNames[0], true, false);
+                    }
+
+                    // Get recordset
+                    pRecSet = m_oGisFile.Recordset;
+                }
+            }
+            catch (Exception error)
+            {
+                // The error is shown, not rethrown. The editor then falls back to the placeholder
+                // schema below.
+                MessageBox.Show(error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+
+            // Reached with no source names or after a failed open. The builder cannot start
+            // without a recordset, so it gets an empty in-memory one with a string field of width
+            // 100 and an integer field of width 11.
+            if (pRecSet == null)
+            {
+                // Create dummy structures
+                cFieldsDef pFieldsDef = new cFieldsDef();
+                pFieldsDef.Add(new cFieldDef("Fd1", ePropertyTypes.ptString, 100, 0));
+                pFieldsDef.Add(new cFieldDef("Fd2", ePropertyTypes.ptInteger, 11, 0));
+
+                // Create recordset
+                pRecSet = new IMemRecordset(new cElements(), false, pFieldsDef);
+            }
+
+            // Open query builder
+            m_geoSQLBuilder.Initialize(pRecSet, string.Empty, (cRelGeoDBInfo)null);
+
+            // Refresh dialog
+            RefreshDialog();
+        }
+        #endregion
+        #endregion
+
+        #region Propiedades
+        /// <summary>
+        /// Regresa o establece el objeto actual de edicion.
+        /// </summary>
+        public override cGPCEliminator.IGPCEliminatorModule CurrentObject
+        {
+            get
+            {
+                return m_oRefObject;
+            }
+            set
+            {
+                m_bSettingObject = true;
+                // Any other module type makes this cast throw. Null is allowed and leaves the
+                // panel disabled.
+                m_oRefObject = (cAlphanumericCriteria)value;
+                if (m_oRefObject != null)
+                {
+                    m_geoSQLBuilder.SetSQLWhere(m_oRefObject.SQLWhere);
+                }
+
+                RefreshDialog();
+                m_bSettingObject = false;
+            }
+        }
+        #endregion
+
+        #region Operaciones privadas
+        /// <summary>
+        /// Despliega la informacion
+        /// </summary>
+        private void RefreshDialog()
+        {
+            m_stConfig.Enabled = (m_oRefObject != null);
+        }
+        #endregion
+
+        #region Interface usuario
+        #region cGeoSQLBuilderCtrl
+        private void m_geoSQLBuilder_SQLWhereChanged(object sender, System.EventArgs e)
+        {
+            // Check if setting object
+            if (m_bSettingObject) return;
+
+            // Set filter
+            if (m_oRefObject != null)
+            {
+                // Every builder change is stored on the object immediately.
+                m_oRefObject.SQLWhere = m_geoSQLBuilder.GetSQLWhere();
+            }
+        }
+        #endregion
+        #endregion
+    }
+}

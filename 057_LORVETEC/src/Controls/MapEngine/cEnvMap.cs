@@ -1,0 +1,89 @@
+using System;
+
+using LORVETEC.Catalog.GeoModel;
+using LORVETEC.Graphics.GeomEngine;
+using LORVETEC.Graphics.Utilities;
+
+namespace LORVETEC.Controls.MapEngine
+{
+    #region Enumerations
+
+    [Serializable]
+	public enum eFogHintTypes
+	{
+        Normal,
+        Nicest,
+	};
+
+	[Serializable]
+	public enum eFogTypes
+	{
+		Linear,
+		Exponential,
+		Exponential2,
+	};
+
+    /// <summary>
+    /// Codes are grouped in ranges of ten: objects from 0, features from 10, symbols from 20, map
+    /// nodes from 30, view from 90. Values are explicit, so reordering within a group shifts the
+    /// values after it.
+    /// </summary>
+    [Serializable]
+    public enum eNotifyCodes
+    {
+       None,
+       ObjectAdded,
+       ObjectRemoved,
+       ObjectOnOff, 
+       ObjectSymbChanged,
+       ObjectOpened,
+       ObjectClosing,
+       ObjectClosed,
+       
+       FeatureAdded = 10,
+       FeatureOnOff, 
+       FeatureSymbChanged,
+       FeatureReset,
+
+       SymbolOnOff = 20, 
+       SymbolSymbChanged,
+       
+       MapNodeOnOff = 30,
+       
+       NeedInvalidate = 90,
+       CameraStateChanged,
+       
+       GetMapWindowOwner = 150
+    }
+
+    /// <summary>
+    /// The low bits mark parts still to initialize. InitAll is 0x0f, the first four Init bits
+    /// combined.
+    /// </summary>
+    [Serializable]
+    [Flags]
+    internal enum eObjectFlags
+    {
+        InitNone      = 0x00,
+        InitVertices  = 0x01,
+        InitExtent    = 0x02,
+        InitZoffExtent= 0x04,
+        InitGorgExtent= 0x08,
+        InitAll       = 0x0f,
+        InitGorgFixing= 0x10,
+
+        OwnsObjGL	    = 0x0400,
+		Pipelined	= 0x0800,
+		FreeObjGL	= 0x1000,
+		RenderingShadow = 0x2000,
+
+        // test state for ECF/MAP geometries
+        UnavaliableData     = 0x4000,
+        CheckingEquivsPT    = 0x8000,
+
+        // request to reload geometry asynchronously
+        AsyncReloading= 0x00010000,
+    }
+
+    #endregion    
+}

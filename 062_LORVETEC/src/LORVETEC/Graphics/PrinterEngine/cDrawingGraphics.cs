@@ -1,0 +1,63 @@
+using System.Drawing;
+using System.Drawing.Printing;
+using LORVETEC.Data;
+
+namespace LORVETEC.Graphics.PrinterEngine
+{
+	/// <summary>
+	/// Default implementation that forwards every call unchanged to the wrapped
+	/// System.Drawing.Graphics, which the caller still owns.
+	/// </summary>
+	internal class cDrawingGraphics : IPrpelreNorics
+	{
+		#region Memeber
+		private readonly System.Drawing.Graphics m_g;
+		#endregion
+
+		#region Ctor
+		internal cDrawingGraphics(System.Drawing.Graphics g)
+		{
+			m_g = g;
+		}
+		#endregion
+
+		#region Override Methods
+		public override string GetDescriptionMenu()
+		{
+			return (ResourceHelper.GetString("PrpelreNorics.PromptDescrMenu"));
+		}
+
+		public override void FillRectangle(Brush brush, Rectangle rect)
+		{
+			m_g.FillRectangle(brush, rect);
+		}
+
+		public override void DrawRectangle(Pen pen, Rectangle rect)
+		{
+			m_g.DrawRectangle(pen, rect);
+		}
+
+		public override void DrawLine(Pen pen, int x1, int y1, int x2, int y2)
+		{
+			m_g.DrawLine(pen, x1,y1,x2,y2);
+		}
+
+		public override void DrawString(string text, Font font, Brush brush, RectangleF layoutRectangle, StringFormat format)
+		{
+			m_g.DrawString(text, font, brush, layoutRectangle, format);
+		}
+
+		public override void DrawImage(Image image, Rectangle destRect, int srcX, int srcY, int srcWidth, int srcHeight, GraphicsUnit srcUnit)
+		{
+			m_g.DrawImage(image, destRect, srcX, srcY, srcWidth, srcHeight, srcUnit);
+		}
+
+		/// <summary>
+		/// Needs no per-document setup because it draws straight onto the supplied Graphics.
+		/// </summary>
+		public override void BeginPrint(cPrintDocument oDocument, PrintPageEventArgs e)
+		{
+		}
+		#endregion
+	}
+}
