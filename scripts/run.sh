@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts a program of the suite from bin/ with Mono: scripts/run.sh NAME [args...]
+set -u
+cd "$(dirname "$0")/.."
+name=${1:?usage: scripts/run.sh NAME [args...]}
+shift
+export MONO_IOMAP=all
+exe="bin/$name.exe"
+[ -f "$exe" ] || { echo "no such program: $exe (build with: dotnet build LORVETEC.sln)"; exit 2; }
+if [ -z "${DISPLAY:-}" ]; then
+  exec xvfb-run -a mono "$exe" "$@"
+fi
+exec mono "$exe" "$@"

@@ -1,0 +1,42 @@
+#!/usr/bin/env bash
+# Installs what is missing, builds the suite into bin/ and the native helper, runs the tests under
+# Xvfb with Mono, and prints the closing line "N passed, N failed".
+set -u
+cd "$(dirname "$0")/.."
+root=$(pwd)
+
+need=()
+command -v mono >/dev/null || need+=(mono-devel)
+[ -d /usr/lib/mono/4.5/System.Windows.Forms.dll ] || [ -f /usr/lib/mono/4.5/System.Windows.Forms.dll ] || need+=(libmono-system-windows-forms4.0-cil)
+[ -e /usr/lib/libgdiplus.so ] || ls /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || need+=(libgdiplus)
+command -v xvfb-run >/dev/null || need+=(xvfb)
+command -v xauth >/dev/null || need+=(xauth)
+command -v gcc >/dev/null || need+=(gcc)
+[ -f /usr/include/proj.h ] || need+=(libproj-dev)
+[ -f /usr/include/geos_c.h ] || need+=(libgeos-dev)
+[ -f /usr/include/gdal/gdal.h ] || need+=(libgdal-dev)
+if [ ${#need[@]} -gt 0 ]; then
+  echo "installing: ${need[*]}"
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
+fi
+
+export MONO_IOMAP=all
+dotnet build LORVETEC.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
+if [ -f native/TcMgrInteropHelper/build.sh ]; then
+  bash native/TcMgrInteropHelper/build.sh "$root/bin" || { echo "0 passed, 1 failed"; exit 1; }
+fi
+
+trx="$root/tests/LORVETEC.Tests/TestResults/results.trx"
+rm -f "$trx"
+xvfb-run -a dotnet test tests/LORVETEC.Tests/LORVETEC.Tests.csproj --no-build -nologo \
+  --logger "trx;LogFileName=$trx" --logger "console;verbosity=normal"
+rc=$?
+if [ -f "$trx" ]; then
+  passed=$(grep -o 'passed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
+  failed=$(grep -o 'failed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
+  echo "${passed:-0} passed, ${failed:-0} failed"
+else
+  echo "0 passed, 1 failed"
+  exit 1
+fi
+exit $rc
