@@ -400,7 +400,7 @@ namespace LORVETEC.Catalog.GeoSQL
             //Reset the stack for the evaluator
             m_stack.Reset(oElement,mConvAttrToFdNames);
             //
-            if ((m_sWhere == null) && (m_sWhere.Length <= 0))
+            if ((m_sWhere == null) || (m_sWhere.Length <= 0) || (Where == null))
                 return true;
             return EvalSQL(Where);
         }
@@ -1409,21 +1409,21 @@ namespace LORVETEC.Catalog.GeoSQL
 				case "geometry_centroidx":
 					if (iParmsCount == 0)
 					{
-                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.oPlaneCentroid).x;
+                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.Normal).x;
 						return true;
 					}
 					break;
 				case "geometry_centroidy":
 					if (iParmsCount == 0)
 					{
-                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.oPlaneCentroid).y;
+                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.Normal).y;
 						return true;
 					}
 					break;
 				case "geometry_centroidz":
 					if (iParmsCount == 0)
 					{
-                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.oPlaneCentroid).z;
+                        rslt = ((m_stack.oCurrElement == null) || (m_stack.oCurrElement.Geometry.pPoints == null)) ? Double.MinValue : m_stack.oCurrElement.GetCentroid(eCentroidSearchingModes.Normal).z;
 						return true;
 					}
 					break;

@@ -1833,7 +1833,7 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 					Geom = new _WKBGeometry();
-					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.VERTEX;
+					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Point;
 					Geom.Geometry.NumPoints = 1;
 					Geom.Geometry.pPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[1];
 					Geom.Geometry.pPoints[0] = point_tagged_text_AST_in;
@@ -1853,11 +1853,11 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 					Geom = new _WKBGeometry();
-					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.VERTEX;
+					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Point;
 					
-					// A circle is stored as a single vertex at its centre, marked as processed.
+					// A circle is stored as a single vertex at its centre, marked as a circle.
 					// Its radius travels as a double property named "radius".
-					Geom.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.GEOM_PROCESSED;
+					Geom.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.Circle;
 					Geom.Geometry.NumPoints = 1;
 					Geom.Geometry.pPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[1];
 					Geom.Geometry.pPoints[0] = circle_tagged_text_AST_in.Center;
@@ -1865,7 +1865,7 @@ inputState.guessing--;
 					Geom.pProperties = new LORVETEC.Graphics.GeomEngine.cProperty[1];
 					Geom.pProperties[0] = new LORVETEC.Graphics.GeomEngine.cProperty();
 					Geom.pProperties[0].Name ="radius";
-					Geom.pProperties[0].Type = LORVETEC.Graphics.GeomEngine.ePropertyTypes.SE_PROPERTY_TYPE_DOUBLE;
+					Geom.pProperties[0].Type = LORVETEC.Graphics.GeomEngine.ePropertyTypes.Double;
 					Geom.pProperties[0].Value = circle_tagged_text_AST_in.Rad;
 				}
 				geometry_tagged_text_AST = (AST)currentAST.root;
@@ -1884,7 +1884,7 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 						Geom = new _WKBGeometry();
-						Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.POLYLINE;
+						Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line;
 						Geom.Geometry.Init(linestring_tagged_text_AST_in.Geometry);
 				}
 				geometry_tagged_text_AST = (AST)currentAST.root;
@@ -1906,7 +1906,7 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 						Geom = new _WKBGeometry();
-						Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.POLYGON;
+						Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polygon;
 						Geom.Geometry.Init(ring_tagged_text_AST_in.Geometry);
 						// Ring and simple-polygon literals are closed so they are always treated
 						// as closed polygons.
@@ -1928,7 +1928,7 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 					Geom = new _WKBGeometry();
-					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.POLYLINE;
+					Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line;
 					Geom.Geometry.Init(polyline_tagged_text_AST_in.Geometry);
 				}
 				geometry_tagged_text_AST = (AST)currentAST.root;
@@ -1946,7 +1946,7 @@ inputState.guessing--;
 				if ( 0==inputState.guessing )
 				{
 				        Geom = new _WKBGeometry();
-				        Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.POLYGON;
+				        Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polygon;
 				        Geom.Geometry.Init(polygon_tagged_text_AST_in.Geometry);
 				        // Polygon literals are also closed after loading their point arrays.
 				        Geom.Geometry.CloseRings(); //allways ring type polygon
@@ -1966,7 +1966,7 @@ inputState.guessing--;
 				{
 				
 				   Geom = new _WKBGeometry();
-				   Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.NONE;
+				   Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Null;
 				   // An identifier operand carries no geometry, only its name. It has type NONE
 				   // and is flagged as an identifier.
 				   Geom.IsIdentifier = true;
@@ -2028,7 +2028,7 @@ inputState.guessing--;
 				
 				   Geom = new _WKBGeometry();
 				   
-				   Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.NONE;
+				   Geom.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Null;
 				   // A resolve operand carries the nested query definition as its spatial filter
 				   // instead of a geometry.
 				   Geom.SpFilter = clause_select_AST_in;

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.IO;
+using LORVETEC.Catalog.GeoSQL;
+using T = LORVETEC.Catalog.GeoSQL.GeoSQLTokenTypes;
+using Xunit;
+
+namespace LORVETEC.Tests
+{
+    public class GeoSQLTests
+    {
+        static List<string> Lex(string sText)
+        {
+            GeoSQLLexer lexer = new GeoSQLLexer(new StringReader(sText));
+            lexer.setFilename("Lexer");
+            List<string> tokens = new List<string>();
+            for (antlr.Token tok = lexer.nextToken(); ; tok = lexer.nextToken())
+            {
+                tokens.Add(tok.Type + ":" + tok.getText());
+                if (tok.Type == antlr.Token.EOF_TYPE)
+                    return tokens;
+            }
+        }
+
+        [Fact]
+        public void LexerGivesTheParserTokens()
+        {
+            // Keywords in any case give the first spelling the parser lists; quotes are stripped.
+            Assert.Equal(new[] { T.LITERAL_select + ":SELECT", T.TOK_STAR + ":*", T.LITERAL_from + ":From",
+                T.TOK_IDENTIFIER + ":t", T.TOK_DOT + ":.", T.TOK_IDENTIFIER + ":__THIS__",
+                T.LITERAL_where + ":where", T.TOK_IDENTIFIER + ":Name", T.TOK_NE2 + ":<>", T.TOK_CHAR_LITERAL + ":O'Neil",
+                T.LITERAL_and + ":AND", T.LITERAL_within + ":Within", T.TOK_LPAREN + ":(", T.TOK_IDENTIFIER + ":shape",
+                T.TOK_COMMA + ":,", T.LITERAL_point + ":POINT", T.TOK_LPAREN + ":(", T.TOK_EXACT_NUMERIC_LITERAL + ":1.5",
+                T.TOK_EXACT_NUMERIC_LITERAL + ":2.", T.TOK_RPAREN + ":)", T.TOK_RPAREN + ":)",
+                T.LITERAL_or + ":oR", T.TOK_IDENTIFIER + ":x", T.TOK_LE + ":<=", T.TOK_INTEGER_NUMERIC_LITERAL + ":10",
+                T.LITERAL_like + ":Like", T.TOK_STRING_LITERAL + ":a%", T.TOK_NE + ":!=", T.TOK_GE + ":>=",
+                T.TOK_POW + ":^", T.EOF + ":<EOF>" },
+                Lex("SELECT * From t.__THIS__\r\n where Name <> 'O''Neil' AND Within(shape, POINT(1.5 2.))\n\toR x<=10 Like \"a%\" != >= ^"));
+        }
+
+        [Fact]
+        public void LexerReportsBadInputWhereItStarts()
+        {
+            antlr.RecognitionException e = Assert.Throws<antlr.RecognitionException>(() => Lex("a = 1\n  and b @ 2"));
+            Assert.Equal("line 2:9: unexpected char: '@'", e.Message);
+            e = Assert.Throws<antlr.RecognitionException>(() => Lex("name = 'open"));
+            Assert.Equal("line 1:8: unterminated literal 'open", e.Message);
+        }
+    }
+}
