@@ -24,6 +24,7 @@ export MONO_IOMAP=all
 dotnet build LORVETEC.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 if [ -f native/TcMgrInteropHelper/build.sh ]; then
   bash native/TcMgrInteropHelper/build.sh "$root/bin" || { echo "0 passed, 1 failed"; exit 1; }
+  cp "$root/bin/libTcMgrInteropHelper.so" tests/LORVETEC.Tests/bin/
 fi
 
 trx="$root/tests/LORVETEC.Tests/TestResults/results.trx"
