@@ -116,7 +116,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		public static tPoint3D ToSphericSystem( double x, double y ) {
 			// Maps x in 0..1 to a longitude angle 0..2PI and y in 0..1 to a polar angle PI..0, so
 			// y=1 is the +z pole and y=0 the -z pole.
-			double a = TypeHelper.m2PI * x;
+			double a = (Math.PI * 2.0) * x;
 			double b = Math.PI * (1 - y);
 			// Unit-sphere point from the two angles; for example x=0.25, y=0.5 gives a=PI/2,
 			// b=PI/2 and the point (0, 1, 0).
@@ -149,7 +149,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			double b = Math.Acos( z );
 			// Inverse of ToSphericSystem: (0, 1, 0) gives a=PI/2, b=PI/2 and so (0.25, 0.5, 0); z
 			// of the result is always 0.
-			return new tPoint3D( a / TypeHelper.m2PI, 1 - b / Math.PI, 0 );
+			return new tPoint3D( a / (Math.PI * 2.0), 1 - b / Math.PI, 0 );
 		}
 
 

@@ -614,7 +614,6 @@ namespace LORVETEC.Graphics.GeomEngine
 			// so IsModified is not affected.
 			State &= ~eGeometryStates.FreeObjGL;
 			State &= ~eGeometryStates.OwnsObjGL;
-			State &= ~eGeometryStates.OwnsRenderState;
 			State &= ~eGeometryStates.Transformed;
 		}
 
@@ -2548,6 +2547,34 @@ namespace LORVETEC.Graphics.GeomEngine
 		}
 
 		
+		/// <summary>
+		/// Buffer around the geometry by the native helper; bGotoExterior false shrinks a polygon.
+		/// </summary>
+		public virtual cParts MakeBuffer(double dDistance, bool bGotoExterior, int iQuadrantSegments, eEndLineCapBufferStyles eEndCapStyle)
+		{
+			if (m_oGeometry.pPoints == null || m_oGeometry.NumPoints <= 0)
+				return null;
+			eGeometryTypes eResultType;
+			cParts oResult = GpcHelper.BuffGeometry(Type, m_oGeometry, bGotoExterior ? dDistance : -dDistance, iQuadrantSegments, eEndCapStyle, out eResultType);
+			if (oResult != null && eResultType == eGeometryTypes.Polygon)
+				oResult.FixCounterClockwiseRings();
+			return oResult;
+		}
+
+		/// <summary>
+		/// Smallest convex polygon holding every point; null when the geometry has no points.
+		/// </summary>
+		public virtual cParts MakeConvexHull()
+		{
+			if (m_oGeometry.pPoints == null || m_oGeometry.NumPoints <= 0)
+				return null;
+			eGeometryTypes eResultType;
+			cParts oResult = GpcHelper.ConvexHull(Type, m_oGeometry, out eResultType);
+			if (oResult != null && eResultType == eGeometryTypes.Polygon)
+				oResult.FixCounterClockwiseRings();
+			return oResult;
+		}
+
 		public virtual cParts MakeEquidistance(double dDistance, bool bGotoExterior)
 		{
 			// -9999 is passed through to MakeBuffer unchanged, with flat end caps.

@@ -159,7 +159,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		public bool CheckSpatial(eSearchingModes eSearchingMode, cElement oTstElement)
 		{
 			// geometry must have radius and geometry must contain points
-			if(this.Rad <= 0.0 || oTstElement.Type == eGeometryTypes.None)
+			if(this.Rad <= 0.0 || oTstElement.Type == eGeometryTypes.Null)
 				return false;
 			else if(oTstElement.Geometry.NumPoints <= 0)
 				return false;
@@ -758,8 +758,8 @@ namespace LORVETEC.Graphics.GeomEngine
 			// A geometry only qualifies if its state carries the arc or circle flag; anything else
 			// gets zeroed outputs and false.
 			if(	oElement.m_oGeometry.pPoints != null && 
-				((oElement.State & eGeometryStates.Arc) != eGeometryStates.Open ||
-				 (oElement.State & eGeometryStates.Circle) != eGeometryStates.Open))
+				((oElement.State & eGeometryStates.Arc) != eGeometryStates.None ||
+				 (oElement.State & eGeometryStates.Circle) != eGeometryStates.None))
 			{
 				pStartAngle	= 0;
 				pEndAngle	= 2 * Math.PI;
@@ -792,7 +792,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				else
 				{
 					bool	bCircle		= !((oElement.State & eGeometryStates.Circle) 
-										== eGeometryStates.Open);
+										== eGeometryStates.None);
 					// Connect lines from first point to the middle point, then from the
 					// middle point to the last point to determine the minimum bounding
 					tPoint3D	pt0		= (oElement.m_oGeometry.pPoints[0]);
@@ -851,7 +851,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					}
 
 					// only if this is an arc do we compute the angles
-					if((oElement.State & eGeometryStates.Arc) != eGeometryStates.Open)
+					if((oElement.State & eGeometryStates.Arc) != eGeometryStates.None)
 					{
 						pt0				-= pCenter; pt0.Normalize();
 						pt2				-= pCenter; pt2.Normalize();

@@ -699,7 +699,7 @@ namespace LORVETEC.Graphics.GeomEngine
           if (!oExtent.Overlaps2D(pt))
             pt = oExtent.GetCenterPoint();
 
-            if (eSearchingMode == eCentroidSearchingModes.Intersect || this.IsPointIn2(pt))
+            if (eSearchingMode == eCentroidSearchingModes.Normal || this.IsPointIn2(pt))
               return pt;
 
             int k;

@@ -796,7 +796,7 @@ namespace LORVETEC.Graphics.GeomEngine
         }
 
         /// <summary>
-        /// The best stretch is kept across parts, and ties keep the earlier part. In ClosestVtx
+        /// The best stretch is kept across parts, and ties keep the earlier part. In MinimunDistance
         /// mode a stretch scores the nearer of its two vertices. Otherwise it scores its projection
         /// distance.
         /// </summary>
@@ -821,7 +821,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 {
                     double num3;
                     double num2;
-                    if (eClosestMode == eSearchingClosestModes.ClosestVtx)
+                    if (eClosestMode == eSearchingClosestModes.MinimunDistance)
                     {
                         num3 = tPoint3D.Length(pointd, pt);
                         num2 = tPoint3D.Length(pointd2, pt);
@@ -885,7 +885,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 {
                     double num3;
                     double num2;
-                    if (eClosestMode == eSearchingClosestModes.ClosestVtx)
+                    if (eClosestMode == eSearchingClosestModes.MinimunDistance)
                     {
                         num3 = tPoint3D.Length2D(pointd, pt);
                         num2 = tPoint3D.Length2D(pointd2, pt);
@@ -1562,6 +1562,27 @@ namespace LORVETEC.Graphics.GeomEngine
         }
 
         /// <summary>
+        /// Polygon clipping by the native helper; the result's rings follow the clockwise-shell rule.
+        /// </summary>
+        internal cParts GpcPolygonClip(eSpatialOperationTypes eSpOperation, cParts oOperator, double dTolerance)
+        {
+            cParts oResult = GpcHelper.ClipGeometry(eSpOperation, this, oOperator, dTolerance);
+            if (oResult != null)
+            {
+                oResult.FixCounterClockwiseRings();
+            }
+            return oResult;
+        }
+
+        /// <summary>
+        /// The polygon as triangle strips, one part per strip; null when none is made.
+        /// </summary>
+        public cParts ToTristripGeometry()
+        {
+            return GpcHelper.TristripGeometry(this);
+        }
+
+        /// <summary>
         /// The number of clockwise parts, which are the outer shells.
         /// </summary>
         public int MainNumParts
@@ -1976,7 +1997,7 @@ namespace LORVETEC.Graphics.GeomEngine
             oXwriter.WriteElementString("NumParts", this.NumParts.ToString());
             if (this.pPoints != null)
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(tPoint3D));
+                System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(tPoint3D));
                 XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
                 namespaces.Add("", "");
                 oXwriter.WriteStartElement("pPoints");
@@ -1988,7 +2009,7 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pIxParts != null)
             {
-                XmlSerializer serializer2 = new XmlSerializer(typeof(int));
+                System.Xml.Serialization.XmlSerializer serializer2 = new System.Xml.Serialization.XmlSerializer(typeof(int));
                 oXwriter.WriteStartElement("pIxParts");
                 for (int j = 0; j < this.pIxParts.GetLength(0); j++)
                 {
@@ -2016,7 +2037,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 }
                 else if (string.Compare(oXreader.LocalName, "pPoints", true) == 0)
                 {
-                    XmlSerializer serializer = new XmlSerializer(typeof(tPoint3D));
+                    System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(tPoint3D));
                     System.Collections.Generic.List<tPoint3D> list = new System.Collections.Generic.List<tPoint3D>();
                     while (oXreader.Read() && (oXreader.NodeType != XmlNodeType.EndElement))
                     {
@@ -2026,7 +2047,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 }
                 else if (string.Compare(oXreader.LocalName, "pIxParts", true) == 0)
                 {
-                    XmlSerializer serializer2 = new XmlSerializer(typeof(int));
+                    System.Xml.Serialization.XmlSerializer serializer2 = new System.Xml.Serialization.XmlSerializer(typeof(int));
                     System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>();
                     while (oXreader.Read() && (oXreader.NodeType != XmlNodeType.EndElement))
                     {

@@ -613,7 +613,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		public bool CheckSpatial (eSearchingModes eSearchingMode, cElement oTstElement)
 		{
 			// A dummy point, or an element with no geometry or no points, never matches.
-			if (IsDummy () || oTstElement.Type == eGeometryTypes.NoGeometry) 
+			if (IsDummy () || oTstElement.Type == eGeometryTypes.Null) 
 				return false;
 			if (oTstElement.Geometry.NumPoints <= 0)
 				return false;

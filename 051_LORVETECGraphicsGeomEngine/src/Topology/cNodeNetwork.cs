@@ -561,7 +561,7 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 
 		public class cNode
 		{
-			public readonly tPoint3D Position = null;
+			public readonly tPoint3D Position;
 			public cNodeNetwork.cEdges Edges = new cNodeNetwork.cEdges();
 
 			public cNode(tPoint3D pt)

@@ -8,7 +8,7 @@ using System.Resources;
 
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Utilities;
+
 
 #endregion
 
@@ -16,7 +16,7 @@ namespace System.Drawing
 {
   /// <summary>
   /// Create a justification panel; user can select one of the justifications; returns value
-  ///   in property Alignment if a justification is selected, else cNone
+  ///   in property Alignment if a justification is selected, else Unknown
   /// </summary>
   internal class cJustificationUI : System.Windows.Forms.UserControl
   {
@@ -32,7 +32,7 @@ namespace System.Drawing
     private ToolTip oToolTip;
     private IContainer components;
 
-    private eAlignmentTypes m_eAlignment = eAlignmentTypes.cCentroid;
+    private eAlignmentTypes m_eAlignment = eAlignmentTypes.CenterCenter;
 
     public cJustificationUI()
     {
@@ -44,7 +44,7 @@ namespace System.Drawing
       {
         oControl.TabStop = false;
       }
-      Alignment = eAlignmentTypes.cCentroid;
+      Alignment = eAlignmentTypes.CenterCenter;
     }
 
     /// <summary>
@@ -432,31 +432,31 @@ namespace System.Drawing
         // Highlight the corresponding button
         switch (value)
         {
-          case eAlignmentTypes.cTopLeft:
+          case eAlignmentTypes.LeftTop:
             cmdJust = cmdJustLT;
             break;
-          case eAlignmentTypes.cMiddleLeft:
+          case eAlignmentTypes.LeftCenter:
             cmdJust = cmdJustLC;
             break;
-          case eAlignmentTypes.cBottomLeft:
+          case eAlignmentTypes.LeftBottom:
             cmdJust = cmdJustLB;
             break;
-          case eAlignmentTypes.cTopCenter:
+          case eAlignmentTypes.CenterTop:
             cmdJust = cmdJustCT;
             break;
-          case eAlignmentTypes.cCentroid:
+          case eAlignmentTypes.CenterCenter:
             cmdJust = cmdJustCC;
             break;
-          case eAlignmentTypes.cBottomCenter:
+          case eAlignmentTypes.CenterBottom:
             cmdJust = cmdJustCB;
             break;
-          case eAlignmentTypes.cTopRight:
+          case eAlignmentTypes.RightTop:
             cmdJust = cmdJustRT;
             break;
-          case eAlignmentTypes.cMiddleRight:
+          case eAlignmentTypes.RightCenter:
             cmdJust = cmdJustRC;
             break;
-          case eAlignmentTypes.cBottomRight:
+          case eAlignmentTypes.RightBottom:
             cmdJust = cmdJustRB;
             break;
         }
@@ -479,39 +479,39 @@ namespace System.Drawing
     {
         switch (eAlignment)
         {
-            case eAlignmentTypes.cBottomLeft:
+            case eAlignmentTypes.LeftBottom:
                 oStrFormat.Alignment = StringAlignment.Near;
                 oStrFormat.LineAlignment = StringAlignment.Far;
                 break;
-            case eAlignmentTypes.cMiddleLeft:
+            case eAlignmentTypes.LeftCenter:
                 oStrFormat.Alignment = StringAlignment.Near;
                 oStrFormat.LineAlignment = StringAlignment.Center;
                 break;
-            case eAlignmentTypes.cTopLeft:
+            case eAlignmentTypes.LeftTop:
                 oStrFormat.Alignment = StringAlignment.Near;
                 oStrFormat.LineAlignment = StringAlignment.Near;
                 break;
-            case eAlignmentTypes.cBottomCenter:
+            case eAlignmentTypes.CenterBottom:
                 oStrFormat.Alignment = StringAlignment.Center;
                 oStrFormat.LineAlignment = StringAlignment.Far;
                 break;
-            case eAlignmentTypes.cCentroid:
+            case eAlignmentTypes.CenterCenter:
                 oStrFormat.Alignment = StringAlignment.Center;
                 oStrFormat.LineAlignment = StringAlignment.Center;
                 break;
-            case eAlignmentTypes.cTopCenter:
+            case eAlignmentTypes.CenterTop:
                 oStrFormat.Alignment = StringAlignment.Center;
                 oStrFormat.LineAlignment = StringAlignment.Near;
                 break;
-            case eAlignmentTypes.cBottomRight:
+            case eAlignmentTypes.RightBottom:
                 oStrFormat.Alignment = StringAlignment.Far;
                 oStrFormat.LineAlignment = StringAlignment.Far;
                 break;
-            case eAlignmentTypes.cMiddleRight:
+            case eAlignmentTypes.RightCenter:
                 oStrFormat.Alignment = StringAlignment.Far;
                 oStrFormat.LineAlignment = StringAlignment.Center;
                 break;
-            case eAlignmentTypes.cTopRight:
+            case eAlignmentTypes.RightTop:
                 oStrFormat.Alignment = StringAlignment.Far;
                 oStrFormat.LineAlignment = StringAlignment.Near;
                 break;
@@ -524,7 +524,7 @@ namespace System.Drawing
     private void SetJustification (eAlignmentTypes eAlignmentType)
     {
       if (Alignment == eAlignmentType)
-        Alignment = eAlignmentTypes.cNone; // Toggle if already selected
+        Alignment = eAlignmentTypes.Unknown; // Toggle if already selected
       else
         Alignment = eAlignmentType;
     }
@@ -541,48 +541,48 @@ namespace System.Drawing
         case 2:
         case 5:
         {
-          return eAlignmentTypes.cBottomLeft;
+          return eAlignmentTypes.LeftBottom;
         }
         case 1:
         case 4:
         {
-          return eAlignmentTypes.cMiddleLeft;
+          return eAlignmentTypes.LeftCenter;
         }
         case 0:
         case 3:
         {
-          return eAlignmentTypes.cTopLeft;
+          return eAlignmentTypes.LeftTop;
         }
         case 8:
         {
-          return eAlignmentTypes.cBottomCenter;
+          return eAlignmentTypes.CenterBottom;
         }
         case 7:
         {
-          return eAlignmentTypes.cCentroid;
+          return eAlignmentTypes.CenterCenter;
         }
         case 6:
         {
-          return eAlignmentTypes.cTopCenter;
+          return eAlignmentTypes.CenterTop;
         }
         case 14:
         case 11:
         {
-          return eAlignmentTypes.cBottomRight;
+          return eAlignmentTypes.RightBottom;
         }
         case 13:
         case 10:
         {
-          return eAlignmentTypes.cMiddleRight;
+          return eAlignmentTypes.RightCenter;
         }
         case 12:
         case 9:
         {
-          return eAlignmentTypes.cTopRight;
+          return eAlignmentTypes.RightTop;
         }
         default:
         {
-          return eAlignmentTypes.cNone;
+          return eAlignmentTypes.Unknown;
         }
       } // switch (eJustification)
     }
@@ -596,39 +596,39 @@ namespace System.Drawing
     {
       switch (eTextAlignment)
       {
-        case eAlignmentTypes.cBottomLeft:
+        case eAlignmentTypes.LeftBottom:
           {
             return 2;
           }
-        case eAlignmentTypes.cMiddleLeft:
+        case eAlignmentTypes.LeftCenter:
           {
             return 1;
           }
-        case eAlignmentTypes.cTopLeft:
+        case eAlignmentTypes.LeftTop:
           {
             return 0;
           }
-        case eAlignmentTypes.cBottomCenter:
+        case eAlignmentTypes.CenterBottom:
           {
             return 8;
           }
-        case eAlignmentTypes.cCentroid:
+        case eAlignmentTypes.CenterCenter:
           {
             return 7;
           }
-        case eAlignmentTypes.cTopCenter:
+        case eAlignmentTypes.CenterTop:
           {
             return 6;
           }
-        case eAlignmentTypes.cBottomRight:
+        case eAlignmentTypes.RightBottom:
           {
             return 14;
           }
-        case eAlignmentTypes.cMiddleRight:
+        case eAlignmentTypes.RightCenter:
           {
             return 13;
           }
-        case eAlignmentTypes.cTopRight:
+        case eAlignmentTypes.RightTop:
           {
             return 12;
           }
@@ -642,47 +642,47 @@ namespace System.Drawing
 
     private void cmdJustLT_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cTopLeft);
+      SetJustification(eAlignmentTypes.LeftTop);
     }
 
     private void cmdJustCT_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cTopCenter);
+      SetJustification(eAlignmentTypes.CenterTop);
     }
 
     private void cmdJustRT_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cTopRight);
+      SetJustification(eAlignmentTypes.RightTop);
     }
 
     private void cmdJustLC_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cMiddleLeft);
+      SetJustification(eAlignmentTypes.LeftCenter);
     }
 
     private void cmdJustCC_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cCentroid);
+      SetJustification(eAlignmentTypes.CenterCenter);
     }
 
     private void cmdJustRC_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cMiddleRight);
+      SetJustification(eAlignmentTypes.RightCenter);
     }
 
     private void cmdJustLB_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cBottomLeft);
+      SetJustification(eAlignmentTypes.LeftBottom);
     }
 
     private void cmdJustCB_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cBottomCenter);
+      SetJustification(eAlignmentTypes.CenterBottom);
     }
 
     private void cmdJustRB_Click(object sender, EventArgs e)
     {
-      SetJustification(eAlignmentTypes.cBottomRight);
+      SetJustification(eAlignmentTypes.RightBottom);
     }
     #endregion // Events
   }

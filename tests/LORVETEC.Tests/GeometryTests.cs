@@ -1,0 +1,76 @@
+using System;
+using LORVETEC.Graphics.GeomEngine;
+using Xunit;
+
+namespace LORVETEC.Tests
+{
+    public class GeometryTests
+    {
+        [Fact]
+        public void BuildingAnElementAsksTheDongleAndIsRefused()
+        {
+            var ex = Assert.Throws<InvalidOperationException>(() => new cElement());
+            Assert.Contains("dongle", ex.Message);
+        }
+
+        [Fact]
+        public void MatrixRotatesThenTranslatesAndInverts()
+        {
+            var m = new cMatrix44();
+            m.Rotate(Math.PI / 2, tPoint3D.AxisZ);
+            m.Translate(1, 2, 3);
+            tPoint3D p = m.Transform(new tPoint3D(1, 0, 0));
+            Assert.Equal(1, p.x, 9); Assert.Equal(3, p.y, 9); Assert.Equal(3, p.z, 9);
+            var inv = new cMatrix44(m);
+            Assert.Equal(1, inv.Inverse());
+            tPoint3D q = inv.Transform(p);
+            Assert.Equal(1, q.x, 9); Assert.Equal(0, q.y, 9); Assert.Equal(0, q.z, 9);
+            m.Scale(0, 1, 1);
+            Assert.Equal(0, m.Inverse());
+            Assert.True(m.IsIdentity());
+        }
+
+        [Fact]
+        public void SdeBinaryIntegersRoundTrip()
+        {
+            byte[] buf = new byte[16];
+            foreach (int v in new[] { 0, 63, -64, 64, -5000, int.MaxValue, int.MinValue + 1 })
+            {
+                int n = GpcHelper.ConvertInt32ToBits(v, buf, 3), steps = 0;
+                Assert.Equal(v, GpcHelper.ConvertBitsToInt32(buf, 3, ref steps));
+                Assert.Equal(n, steps);
+            }
+            int s64 = 0;
+            GpcHelper.ConvertInt64ToBits(-123456789012345L, buf, 0);
+            Assert.Equal(-123456789012345L, GpcHelper.ConvertBitsToInt64(buf, 0, ref s64));
+            Assert.Equal(1, GpcHelper.ConvertInt32ToBits(-63, buf, 0));
+            Assert.Equal(2, GpcHelper.ConvertInt32ToBits(64, buf, 0));
+            // Header byte 5: Z flag (1) read as bit 7, M flag (2) as bit 6.
+            byte[] bits = GpcHelper.ConvertByteTo8Bits(1);
+            Assert.Equal(1, bits[7]); Assert.Equal(0, bits[6]);
+        }
+
+        [Fact]
+        public void HolesSubtractFromAreaAndPointInPolygon()
+        {
+            var g = new cParts();
+            g.Add(new[] { new tPoint3D(0, 0), new tPoint3D(0, 10), new tPoint3D(10, 10), new tPoint3D(10, 0), new tPoint3D(0, 0) }, true);
+            g.Add(new[] { new tPoint3D(4, 4), new tPoint3D(6, 4), new tPoint3D(6, 6), new tPoint3D(4, 6), new tPoint3D(4, 4) }, true);
+            Assert.Equal(96, g.GetArea(), 9);
+            Assert.True(g[0].IsPointIn2(new tPoint3D(2, 2)));
+            Assert.False(g[0].IsPointIn2(new tPoint3D(12, 2)));
+            var e = new cExtent(true, false);
+            e.Add(g.pPoints);
+            Assert.Equal(100, e.GetArea(), 9);
+            Assert.True(e.Overlaps2D(5, 5));
+        }
+        [Fact]
+        public void ProgressAndJustificationFormsReadTheirLayout()
+        {
+            using (var dlg = new cGpcProgressDlg(false))
+                Assert.Equal(new System.Drawing.Size(304, 188), dlg.ClientSize);
+            using (var ui = new System.Drawing.cJustificationUI())
+                Assert.Equal(9, ui.Controls.Count);
+        }
+    }
+}
