@@ -64,6 +64,20 @@ namespace LORVETEC.Tests
             Assert.Equal(100, e.GetArea(), 9);
             Assert.True(e.Overlaps2D(5, 5));
         }
+
+        [Fact]
+        public void FieldsDefFindsFieldsByNameOneBased()
+        {
+            var def = new cFieldsDef(new[] { new cFieldDef("shape", ePropertyTypes.Geometry), new cFieldDef("Feature", ePropertyTypes.Integer, 11) });
+            Assert.Null(def["absent"]);
+            Assert.Equal(11, def["feature"].Width);
+            Assert.Equal(2, def.Index("FEATURE"));
+            Assert.Equal(-1, def.Index("absent"));
+            var both = cFieldsDef.ConcatTableDef(def, new cFieldsDef(new[] { new cFieldDef("feature", ePropertyTypes.Integer), new cFieldDef("text", ePropertyTypes.String, 32) }));
+            Assert.Equal(new[] { "shape", "Feature", "text" }, both.GetFieldNames());
+            Assert.Equal(new[] { 1, 2 }, (int[])cFieldDef.ToPropertyValue(ePropertyTypes.IntegerP, "1|2"));
+        }
+
         [Fact]
         public void ProgressAndJustificationFormsReadTheirLayout()
         {
