@@ -45,5 +45,31 @@ namespace LORVETEC.Tests
             e = Assert.Throws<antlr.RecognitionException>(() => Lex("name = 'open"));
             Assert.Equal("line 1:8: unterminated literal 'open", e.Message);
         }
+    
+        [Fact]
+        public void WhereClausesResolveIntoDefinitions()
+        {
+            GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select first * from roads where name = 'Madrid' and pop > 1000 modifiers ignorecase");
+            Assert.Single(h.SQLDefs);
+            Assert.Equal(" (name = \"Madrid\") and (pop > 1000) ", h[0].AlphaWhere(false));
+            Assert.False(h[0].HasGraphWhere);
+            Assert.Equal(new object[] { "first", "ignorecase" }, h[0].Modifiers.ToArray());
+
+            // Two statements of a union give two definitions; a missing where reads as 1=1.
+            h = GeoSQLHandler.ResolveSQLDef("select * from a where x = 1 union select * from b where y <> 'z'");
+            Assert.Equal(2, h.SQLDefs.Count);
+            Assert.Equal("1 = 1", GeoSQLHandler.ResolveSQLWhere(null)[0].AlphaWhere(false));
+        }
+
+        [Fact]
+        public void SpatialPredicatesMeetTheLicenceCheckAndBadStatementsAreReported()
+        {
+            // A geometry literal builds an element, which the dongle check refuses.
+            System.Exception e = Assert.ThrowsAny<System.Exception>(() => GeoSQLHandler.ResolveSQLWhere("within(shape, point(1 2))"));
+            Assert.Contains("dongle", e.ToString());
+            e = Assert.ThrowsAny<System.Exception>(() => GeoSQLHandler.ResolveSQLDef("select * from t where a = 1 garbage"));
+            Assert.StartsWith("Sentencia GeoSQL mal formada.", e.Message);
+            Assert.Contains("unexpected 'garbage'", e.Message);
+        }
     }
 }
