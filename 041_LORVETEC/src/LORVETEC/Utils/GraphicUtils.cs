@@ -96,7 +96,7 @@ namespace LORVETEC.Utils
         /// </summary>
         public static void ClearBitmap(Bitmap oBitmap)
         {
-            Graphics oGraphics = Graphics.FromImage(oBitmap);
+            System.Drawing.Graphics oGraphics = System.Drawing.Graphics.FromImage(oBitmap);
             // Every pixel becomes fully transparent; on a pixel format without alpha this shows as
             // black.
             oGraphics.Clear(Color.Transparent);
@@ -105,7 +105,7 @@ namespace LORVETEC.Utils
         /// <summary>
         /// Paints an image with Transparency.
         /// </summary>
-        public static void DrawImage(Graphics oGraphics, Image oImage, System.Drawing.Point oPoint)            
+        public static void DrawImage(System.Drawing.Graphics oGraphics, Image oImage, System.Drawing.Point oPoint)            
         {
             // The image's own size is passed explicitly so it is not rescaled by DPI differences
             // between the image and the target.

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-using DataBaseUtils;
+using static LORVETEC.Utils.DataBaseUtils;
 
 namespace LORVETEC.Utils.GUI.CommonControls
 {

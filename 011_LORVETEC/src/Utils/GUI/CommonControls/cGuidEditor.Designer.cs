@@ -1,3 +1,5 @@
+using LORVETEC.Utils.GUI.CommonControls.EditableListView.Editors;
+
 namespace LORVETEC.Utils.GUI.CommonControls
 {
     partial class cGuidEditor

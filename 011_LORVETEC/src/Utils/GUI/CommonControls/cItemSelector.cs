@@ -12,7 +12,6 @@ using LORVETEC.Data;
 
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using LORVETEC.Utils.GUI.CommonControls.ImageEditor;
 
 namespace LORVETEC.Utils.GUI.CommonControls
 {

@@ -4,9 +4,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using LORVETEC.Utils.GUI.TypeEditors;
-using LORVETEC.Utils.GUI.Paint;
-using LORVETEC.Utils.GUI.Resources;
 
 #endregion
 

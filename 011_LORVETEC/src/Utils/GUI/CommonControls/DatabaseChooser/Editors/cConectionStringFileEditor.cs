@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DataBaseUtils;
+using static LORVETEC.Utils.DataBaseUtils;
 
 namespace LORVETEC.Utils.GUI.CommonControls.DatabaseChooser.Editors
 {

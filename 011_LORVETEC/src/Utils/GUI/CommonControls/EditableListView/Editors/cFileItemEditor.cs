@@ -251,7 +251,7 @@ namespace LORVETEC.Utils.GUI.CommonControls.EditableListView.Editors
 				oControl.BackColor =	ListView.BackColor;
 				oControl.ForeColor =	ListView.ForeColor;
 
-				Graphics oGR = oControl.CreateGraphics();
+				System.Drawing.Graphics oGR = oControl.CreateGraphics();
 				SizeF oSizeF = oGR.MeasureString(oControl.Text, oControl.Font);
 
 				// Add button size
@@ -337,7 +337,7 @@ namespace LORVETEC.Utils.GUI.CommonControls.EditableListView.Editors
 			{
 				if (m_oRunMode == eRunMode.Button)
 				{
-					DrawingUtils.DrawImage(e.Graphics, g_oRunImage, m_oRunButtonRect.Location);
+					GraphicUtils.DrawImage(e.Graphics, g_oRunImage, m_oRunButtonRect.Location);
 					if (m_bCursorOverRunButton)
 					{
 						Rectangle oRect = m_oRunButtonRect;

@@ -1,0 +1,151 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace LORVETEC.Graphics.Win32
+{
+	/// <summary>
+	/// Llamadas de ventana que usan los controles. Bajo Mono no hay user32: cada llamada se
+	/// resuelve sobre los controles .NET del handle (Control.FromHandle) donde se puede, y no hace
+	/// nada donde no hay equivalente.
+	/// </summary>
+	public static class Win32
+	{
+		public const int GWL_EXSTYLE = -20;
+		public const int WM_MOUSEMOVE = 0x0200;
+		public const int WM_LBUTTONDOWN = 0x0201;
+		public const int WM_LBUTTONUP = 0x0202;
+		public const int WM_LBUTTONDBLCLK = 0x0203;
+		private const uint SWP_NOSIZE = 0x0001;
+		private const uint SWP_NOMOVE = 0x0002;
+		private const uint SWP_NOZORDER = 0x0004;
+
+		public enum eScrollBarType
+		{
+			SB_HORZ = 0,
+			SB_VERT = 1
+		}
+
+		private static MethodInfo g_oWndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		/// <summary>
+		/// Entrega el mensaje al procedimiento de ventana del control y devuelve su resultado.
+		/// </summary>
+		public static int SendMessage(IntPtr hWnd, uint nMsg, int wParam, int lParam)
+		{
+			Control oControl = Control.FromHandle(hWnd);
+			if (oControl == null)
+				return 0;
+			object[] aArgs = new object[] { Message.Create(hWnd, (int)nMsg, new IntPtr(wParam), new IntPtr(lParam)) };
+			g_oWndProc.Invoke(oControl, aArgs);
+			return (int)((Message)aArgs[0]).Result.ToInt64();
+		}
+
+		/// <summary>
+		/// Cambia el padre del control. Un padre nulo (ventana de nivel superior) no tiene
+		/// equivalente para un control hijo: lo deja donde está.
+		/// </summary>
+		public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent)
+		{
+			Control oChild = Control.FromHandle(hWndChild);
+			Control oParent = Control.FromHandle(hWndNewParent);
+			if (oChild == null)
+				return IntPtr.Zero;
+			IntPtr hOld = (oChild.Parent != null) ? oChild.Parent.Handle : IntPtr.Zero;
+			if (oParent != null && oChild.Parent != oParent && !(oChild is Form))
+				oChild.Parent = oParent;
+			return hOld;
+		}
+
+		/// <summary>
+		/// Los estilos de ventana nativos no existen bajo Mono.
+		/// </summary>
+		public static int GetWindowLong(IntPtr hWnd, int nIndex)
+		{
+			return 0;
+		}
+
+		public static int SetWindowLong(IntPtr hWnd, int nIndex, int nNewLong)
+		{
+			return 0;
+		}
+
+		public static void SetSafeWindowsStyles(IntPtr hWnd)
+		{
+		}
+
+		/// <summary>
+		/// Posición, tamaño y orden Z (solo "arriba del todo", hWndInsertAfter = 0).
+		/// </summary>
+		public static bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int x, int y, int cx, int cy, uint uFlags)
+		{
+			Control oControl = Control.FromHandle(hWnd);
+			if (oControl == null)
+				return false;
+			if ((uFlags & SWP_NOZORDER) == 0 && hWndInsertAfter == 0)
+				oControl.BringToFront();
+			if ((uFlags & SWP_NOMOVE) == 0)
+				oControl.Location = new Point(x, y);
+			if ((uFlags & SWP_NOSIZE) == 0)
+				oControl.Size = new Size(cx, cy);
+			return true;
+		}
+
+		/// <summary>
+		/// El formulario queda como propiedad de la ventana hParent.
+		/// </summary>
+		public static void SetWin32Parent(IntPtr hParent, Form oForm)
+		{
+			Form oOwner = Control.FromHandle(hParent) as Form;
+			if (oOwner != null && oOwner != oForm)
+				oForm.Owner = oOwner;
+		}
+
+		/// <summary>
+		/// Una barra de desplazamiento visible ocupa el espacio entre el área cliente y el borde.
+		/// oRect es su rectángulo en coordenadas de ventana.
+		/// </summary>
+		public static bool IsScrollBarVisible(IntPtr hWnd, eScrollBarType eType, out Rectangle oRect)
+		{
+			oRect = Rectangle.Empty;
+			Control oControl = Control.FromHandle(hWnd);
+			if (oControl == null)
+				return false;
+			Size oClient = oControl.ClientSize;
+			if (eType == eScrollBarType.SB_VERT)
+			{
+				int nBar = SystemInformation.VerticalScrollBarWidth;
+				if (oControl.Width - oClient.Width < nBar)
+					return false;
+				oRect = new Rectangle(oClient.Width, 0, nBar, oClient.Height);
+			}
+			else
+			{
+				int nBar = SystemInformation.HorizontalScrollBarHeight;
+				if (oControl.Height - oClient.Height < nBar)
+					return false;
+				oRect = new Rectangle(0, oClient.Height, oClient.Width, nBar);
+			}
+			return true;
+		}
+
+		public static int GetScrollPos(IntPtr hWnd, eScrollBarType eType)
+		{
+			ScrollableControl oControl = Control.FromHandle(hWnd) as ScrollableControl;
+			if (oControl == null)
+				return 0;
+			return (eType == eScrollBarType.SB_VERT) ? oControl.VerticalScroll.Value : oControl.HorizontalScroll.Value;
+		}
+
+		public static int MAKELONG(int nLow, int nHigh)
+		{
+			return (nHigh << 16) | (nLow & 0xFFFF);
+		}
+
+		public static Point LONGTOPOINT(int nLong)
+		{
+			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
+		}
+	}
+}
