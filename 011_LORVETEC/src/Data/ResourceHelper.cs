@@ -15,6 +15,7 @@ namespace LORVETEC.Data
     {
         private static ResourceManager m_resourceManager;
         private static string m_prefixResourceName;
+        private static System.Collections.Generic.Dictionary<string, ResourceManager> m_mManagers = new System.Collections.Generic.Dictionary<string, ResourceManager>();
 
         // Methods
         static ResourceHelper()
@@ -91,16 +92,21 @@ namespace LORVETEC.Data
         }
 
         /// <summary>
-        /// Only the first initialization takes effect; later calls with another prefix are ignored
-        /// while a manager exists.
+        /// Each part registers its own table, "&lt;prefix&gt;.Resources.Strings", taken from the
+        /// calling assembly when it holds it (else from this one); GetString looks in every
+        /// registered table. The first prefix stays the one for bitmaps, cursors, icons and files.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void InitResourceHelper(string sPrefixResourceName)
         {
+            string sTable = sPrefixResourceName + ".Resources.Strings";
+            Assembly assembly = Assembly.GetCallingAssembly();
+            if (assembly.GetManifestResourceInfo(sTable + ".resources") == null)
+                assembly = typeof(ResourceHelper).Assembly;
             if (m_resourceManager == null)
-            {
                 m_prefixResourceName = sPrefixResourceName;
-                m_resourceManager = new ResourceManager(m_prefixResourceName + ".Resources.Strings", typeof(ResourceHelper).Assembly);
-            }
+            if (!m_mManagers.ContainsKey(assembly.FullName + "/" + sTable))
+                m_mManagers[assembly.FullName + "/" + sTable] = m_resourceManager = new ResourceManager(sTable, assembly);
         }
 
         public static void InitResourceHelper()
@@ -109,25 +115,18 @@ namespace LORVETEC.Data
             {
                 Assembly assembly = typeof(ResourceHelper).Assembly;
                 int index;
-                string str = string.Empty;
-                // The prefix is the text before ".Resources." in the first manifest resource name
-                // found that is not a Properties resource. For example,
+                // Every "<prefix>.Resources.Strings" table of this assembly is registered, in
+                // manifest order; Properties resources are skipped. For example,
                 // "A.B.Resources.Strings.resources" gives "A.B".
                 foreach (string str2 in assembly.GetManifestResourceNames())
                 {
                     if (str2.IndexOf(".Properties.Resources.") == -1)
                     {
-                        if ((index = str2.IndexOf(".Resources.")) != -1)
+                        if ((index = str2.IndexOf(".Resources.Strings.resources")) != -1)
                         {
-                            str = str2.Substring(0, index);
-                            break;
+                            InitResourceHelper(str2.Substring(0, index));
                         }
                     }
-                }
-                // If no resource name matches, the manager stays null and GetString will throw.
-                if (str.Length > 0)
-                {
-                    InitResourceHelper(str);
                 }
             }
         }
@@ -195,9 +194,25 @@ namespace LORVETEC.Data
             return new Icon(assembly.GetManifestResourceStream(str + sIconName));
         }
 
+        /// <summary>
+        /// The first registered table that holds the name answers; null when none does. A part
+        /// whose table is not embedded is passed over.
+        /// </summary>
         public static string GetString(string sStringName)
         {
-            return m_resourceManager.GetString(sStringName);
+            foreach (ResourceManager oManager in m_mManagers.Values)
+            {
+                try
+                {
+                    string sValue = oManager.GetString(sStringName);
+                    if (sValue != null)
+                        return sValue;
+                }
+                catch (MissingManifestResourceException)
+                {
+                }
+            }
+            return null;
         }
 
         // Properties

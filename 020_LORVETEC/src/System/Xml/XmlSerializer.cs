@@ -282,7 +282,11 @@ namespace System.Xml
                      valueIt = xmlNavigator.Select("./Value");
                      if (valueIt.MoveNext())
                      {
-                        string sValue = valueIt.Current.Value.Trim('"');
+                        // Serialize wraps the value in one pair of quotes; only that pair is
+                        // removed, so a string that itself starts or ends with '"' keeps it.
+                        string sValue = valueIt.Current.Value;
+                        if (sValue.Length >= 2 && sValue[0] == '"' && sValue[sValue.Length - 1] == '"')
+                           sValue = sValue.Substring(1, sValue.Length - 2);
 
                         if (isStringType)
                         {
