@@ -21,10 +21,10 @@ if [ ${#need[@]} -gt 0 ]; then
 fi
 
 export MONO_IOMAP=all
+export LD_LIBRARY_PATH="$root/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build LORVETEC.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 if [ -f native/TcMgrInteropHelper/build.sh ]; then
   bash native/TcMgrInteropHelper/build.sh "$root/bin" || { echo "0 passed, 1 failed"; exit 1; }
-  cp "$root/bin/libTcMgrInteropHelper.so" tests/LORVETEC.Tests/bin/
 fi
 
 trx="$root/tests/LORVETEC.Tests/TestResults/results.trx"
@@ -35,7 +35,10 @@ rc=$?
 if [ -f "$trx" ]; then
   passed=$(grep -o 'passed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
   failed=$(grep -o 'failed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
-  echo "${passed:-0} passed, ${failed:-0} failed"
+  failed=${failed:-0}
+  # A test host that died leaves a partial results file: count the run as failed.
+  [ $rc -ne 0 ] && [ "$failed" -eq 0 ] && failed=1
+  echo "${passed:-0} passed, $failed failed"
 else
   echo "0 passed, 1 failed"
   exit 1

@@ -86,5 +86,43 @@ namespace LORVETEC.Tests
             using (var ui = new System.Drawing.cJustificationUI())
                 Assert.Equal(9, ui.Controls.Count);
         }
+    
+        static cParts Square(double x0, double y0, double size)
+        {
+            var g = new cParts();
+            g.Add(new[] { new tPoint3D(x0, y0), new tPoint3D(x0, y0 + size), new tPoint3D(x0 + size, y0 + size), new tPoint3D(x0 + size, y0), new tPoint3D(x0, y0) }, true);
+            return g;
+        }
+
+        [Fact]
+        public void NativeHelperClipsBuffersAndHulls()
+        {
+            cParts a = Square(0, 0, 10), b = Square(5, 5, 10);
+            Assert.Equal(175, GpcHelper.ClipGeometry(eSpatialOperationTypes.Join, a, b, 0).GetArea(), 6);
+            Assert.Equal(25, a.GpcPolygonClip(eSpatialOperationTypes.Intersection, b, 0).GetArea(), 6);
+            Assert.Equal(75, GpcHelper.ClipGeometry(eSpatialOperationTypes.Difference, a, b, 0).GetArea(), 6);
+
+            eGeometryTypes type;
+            var pt = new cParts();
+            pt.Add(new[] { new tPoint3D(0, 0) }, false);
+            cParts buffer = GpcHelper.BuffGeometry(eGeometryTypes.Point, pt, 5, 20, eEndLineCapBufferStyles.Round, out type);
+            Assert.Equal(eGeometryTypes.Polygon, type);
+            Assert.InRange(buffer.GetArea(), 78.3, 78.6);
+
+            var cloud = new cParts();
+            cloud.Add(new[] { new tPoint3D(0, 0), new tPoint3D(0, 4), new tPoint3D(5, 5), new tPoint3D(4, 1), new tPoint3D(2, 2), new tPoint3D(1, 3) }, false);
+            Assert.Equal(17.5, GpcHelper.ConvexHull(eGeometryTypes.Point, cloud, out type).GetArea(), 6);
+        }
+
+        [Fact]
+        public void UtmAndGeographicTransformBothWays()
+        {
+            // Madrid, Puerta del Sol, in ETRS89 UTM 30N (EPSG 25830) and geographic ETRS89 (4258).
+            double x = 440291.4, y = 4474254.3;
+            SystemConverter.TransformSRS(25830, 4258, ref x, ref y);
+            Assert.Equal(-3.70379, x, 4); Assert.Equal(40.41677, y, 4);
+            SystemConverter.TransformSRS(4258, 25830, ref x, ref y);
+            Assert.Equal(440291.4, x, 3); Assert.Equal(4474254.3, y, 3);
+        }
     }
 }
