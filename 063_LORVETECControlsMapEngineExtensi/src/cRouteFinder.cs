@@ -10,7 +10,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 	/// <summary>
 	///    Ampliación para el control del Cartógrafo para localizar rutas óptimas. 
 	/// </summary>
-	public class cRouteFinder : LORVETEC.Controls.MapEngine.Extensions.IMapExtension
+	public class cRouteFinder : LORVETEC.Controls.MapEngine.IMapExtension
 	{
 		/// <summary>
 		///    Tipo de herramienta para incorporar bloqueos en los sentidos de circulación definido

@@ -20,7 +20,7 @@ using System.IO;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {
-    public class cSearchManager : LORVETEC.Controls.MapEngine.Extensions.IMapExtension
+    public class cSearchManager : LORVETEC.Controls.MapEngine.IMapExtension
     {
         /// <summary>
         /// Static, so the tool ID is made once per type and shared by all instances; MouseDown and

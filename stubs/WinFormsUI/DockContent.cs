@@ -147,6 +147,15 @@ namespace LORVETEC.Controls.WinFormsUI
 			get { return GetPersistString(); }
 		}
 
+		/// <summary>Lets a content keep its own settings as attributes of its entry in a saved layout.</summary>
+		public virtual void WriteAttributeString(System.Xml.XmlTextWriter oXwriter)
+		{
+		}
+		/// <summary>Reads back what WriteAttributeString kept, from the content's entry.</summary>
+		public virtual void ParseAttributeString(System.Xml.XPath.XPathNavigator oXreader)
+		{
+		}
+
 		protected virtual void OnDockStateChanging(DockState eNewState, CancelEventArgs e)
 		{
 		}

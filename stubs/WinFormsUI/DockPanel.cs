@@ -337,6 +337,7 @@ namespace LORVETEC.Controls.WinFormsUI
 					oXwriter.WriteAttributeString("Active", (oContent.m_oPane != null && oContent.m_oPane.m_oActive == oContent).ToString());
 					if (!rc.IsEmpty)
 						oXwriter.WriteAttributeString("FloatBounds", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", rc.X, rc.Y, rc.Width, rc.Height));
+					oContent.WriteAttributeString(oXwriter);
 					oXwriter.WriteEndElement();
 				}
 				oXwriter.WriteEndElement();
@@ -369,6 +370,7 @@ namespace LORVETEC.Controls.WinFormsUI
 			{
 				DockContent oContent = oDeserialize(oNode.GetAttribute("PersistString"));
 				if (oContent == null) continue;
+				oContent.ParseAttributeString(oNode.CreateNavigator());
 				DockState eState = ReadState(oNode, "DockState");
 				DockState eVisible = ReadState(oNode, "VisibleState");
 				string[] asBounds = oNode.GetAttribute("FloatBounds").Split(',');

@@ -30,7 +30,6 @@ using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.MapEngineWrapper;
-using LORVETEC.Graphics.MapEngineWrapper.Helpers;
 #endregion
 
 namespace LORVETEC.Controls.MapEngine.Extensions
@@ -40,7 +39,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 	/// Map extension that manages camera bookmarks for each document.
 	/// It stores the bookmarks in an xml file.
 	/// </summary>
-	public class cBookmarkManager : LORVETEC.Graphics.MapEngineWrapper.IMapExtension
+	public class cBookmarkManager : LORVETEC.Controls.MapEngine.IMapExtension
     {
         #region Nested classes
         /// <summary>
@@ -80,7 +79,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         private System.Windows.Forms.ContextMenu m_contextMenu;
 
         internal cMapWndCtrl m_oMapWND;
-        private LORVETEC.Graphics.MapEngineWrapper.IMapApplication m_oApplication;
+        private LORVETEC.Controls.MapEngine.IMapApplication m_oApplication;
 
         private Hashtable m_mDocumentsBookmarks;
         private cDocumentBookmarks m_oCurrentDocumentBookmarks;
@@ -439,7 +438,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             RefreshDialog();
         }
 
-        public override bool Initialize(LORVETEC.Graphics.MapEngineWrapper.IMapApplication oApplication)
+        public override bool Initialize(LORVETEC.Controls.MapEngine.IMapApplication oApplication)
         {
             m_oApplication = oApplication;
             return base.Initialize(oApplication);

@@ -3,7 +3,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 	/// <summary>
 	/// Permite Digitalizar
 	/// </summary>
-	public partial class cDigitalizer	: LORVETEC.Graphics.MapEngine.Domain.IMapExtension, LORVETEC.Graphics.MapEngine.Domain.IEditorProvider
+	public partial class cDigitalizer	: LORVETEC.Controls.MapEngine.IMapExtension, LORVETEC.Controls.MapEngine.IEditorProvider
 	{
 		private void OnMouseDown( object oSender, System.Windows.Forms.MouseEventArgs e )
 		{
