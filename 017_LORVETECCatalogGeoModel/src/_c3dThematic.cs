@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Runtime.ConstrainedExecution;
 using LORVETEC.Data;
-using LORVETEC.Text;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Catalog.GeoModel
@@ -81,7 +80,7 @@ namespace LORVETEC.Catalog.GeoModel
                         oCfgValuer.id = iValue;
 
                         iValue = ClassHelper.ToInt32(oReader.GetValue(oReader.GetOrdinal("ThType")));
-                        oCfgValuer.Symbol.ThematicType = iValue == (int)eThematicTypes.Value? eThematicTypes.Value: eThematicTypes.Function;
+                        oCfgValuer.Symbol.ThematicType = iValue == (int)eThematicTypes.ExactValue? eThematicTypes.ExactValue: eThematicTypes.RangeValues;
                     }
                     // Later rows only fill Name if earlier rows left it null or empty.
                     if(oCfgValuer.Name == null || oCfgValuer.Name.Length <= 0)

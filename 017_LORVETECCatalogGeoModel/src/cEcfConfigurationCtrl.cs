@@ -5,7 +5,6 @@ namespace LORVETEC.Catalog.GeoModel{
   using System.Windows.Forms;
   using System.Collections;
 
-  using LORVETEC.Configuration;
   using LORVETEC.Data;
 
   using System.Runtime.CompilerServices;                            //MethodImpl

@@ -186,7 +186,7 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
    cMapSymbol oSymbol = GetCurrentSymbol ( ) ;
 
    if ( oSymbol == null )
-    return eRenderSymbolResults . NoSymbol ;
+    return eRenderSymbolResults.NoSupported ;
 
    return oSymbol . RenderSymbol ( g , x , y , cx , cy ) ;
   }

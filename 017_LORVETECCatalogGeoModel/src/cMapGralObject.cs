@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.ConstrainedExecution;
 using LORVETEC.Data;
-using LORVETEC.Text;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Catalog.GeoModel

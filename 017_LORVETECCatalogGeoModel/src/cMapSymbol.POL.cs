@@ -199,7 +199,7 @@ namespace LORVETEC.Catalog.GeoModel
 			// Base equality is checked first, and it decides about null or other types before the
 			// cast below.
 			if(!base.Equals (Object)
-			   || !Object.IsDerivedOfType(typeof(cMapSymbolPOL)))
+			   || !ClassHelper.IsDerivedOfType(Object, typeof(cMapSymbolPOL)))
 			   return false;
 
 			//if we are here then we are sure that the other class is
@@ -273,8 +273,8 @@ namespace LORVETEC.Catalog.GeoModel
 		public override eRenderSymbolResults RenderSymbol(System.Drawing.Graphics g,
 			int x, int y, int cx, int cy)
 		{
-			// A disabled symbol draws nothing and reports None rather than Ok.
-			if(!m_bEnabled) return eRenderSymbolResults.None;
+			// A disabled symbol draws nothing and reports Disabled rather than Ok.
+			if(!m_bEnabled) return eRenderSymbolResults.Disabled;
 
 			eSymbolPolygonStyles oStyle = (eSymbolPolygonStyles)this.Style;
 
@@ -289,17 +289,17 @@ namespace LORVETEC.Catalog.GeoModel
 							break;//no need to draw anything
 				case eSymbolPolygonStyles.DownwardDiagonalFill :	//wide downward diagonal lines
 							g.FillRectangle (
-								new HatchBrush(HatchStyle.LightDownwardDiagonal, this.Color.RgbToArgb (), System.Drawing.Color.White),
+								new HatchBrush(HatchStyle.LightDownwardDiagonal, ClassHelper.RgbToArgb(this.Color), System.Drawing.Color.White),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.UpwardDiagonalFill :	//upward diagonal lines
 							g.FillRectangle (
-								new HatchBrush(HatchStyle.LightUpwardDiagonal, this.Color.RgbToArgb (), System.Drawing.Color.White),
+								new HatchBrush(HatchStyle.LightUpwardDiagonal, ClassHelper.RgbToArgb(this.Color), System.Drawing.Color.White),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.DiagonalCrossFill :	//diagonal cross hatch
 							g.FillRectangle (
-								new HatchBrush(HatchStyle.DiagonalCross, this.Color.RgbToArgb (), System.Drawing.Color.White),
+								new HatchBrush(HatchStyle.DiagonalCross, ClassHelper.RgbToArgb(this.Color), System.Drawing.Color.White),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.CrossFill :	//hatch
@@ -308,7 +308,7 @@ namespace LORVETEC.Catalog.GeoModel
 							// lines at 4, 8, 12 and 16, the last on the right edge. For widths not
 							// divisible by 4 the lines stop short of the edge.
 							int dx = cx / 4;
-							Pen oPen = new System.Drawing.Pen(this.Color.RgbToArgb ());
+							Pen oPen = new System.Drawing.Pen(ClassHelper.RgbToArgb(this.Color));
 							g.DrawLine (oPen, x, y + dx, x + cx, y + dx);
 							g.DrawLine (oPen, x, y + dx*2, x + cx, y + dx*2);
 							g.DrawLine (oPen, x, y + dx*3, x + cx, y + dx*3);
@@ -323,7 +323,7 @@ namespace LORVETEC.Catalog.GeoModel
 				case eSymbolPolygonStyles.HorizontalFill :	//horizontal hatch
 						{
 							int dy = cy / 4;
-							Pen oPen = new System.Drawing.Pen(this.Color.RgbToArgb ());
+							Pen oPen = new System.Drawing.Pen(ClassHelper.RgbToArgb(this.Color));
 							g.DrawLine (oPen, x, y + dy, x + cx, y + dy);
 							g.DrawLine (oPen, x, y + dy*2, x + cx, y + dy*2);
 							g.DrawLine (oPen, x, y + dy*3, x + cx, y + dy*3);
@@ -333,7 +333,7 @@ namespace LORVETEC.Catalog.GeoModel
 				case eSymbolPolygonStyles.VerticalFill :	//vertical hatch
 						{
 							int dx = cx / 4;
-							Pen oPen = new System.Drawing.Pen(this.Color.RgbToArgb ());
+							Pen oPen = new System.Drawing.Pen(ClassHelper.RgbToArgb(this.Color));
 							g.DrawLine (oPen, x + dx, y, x + dx, y + cy);
 							g.DrawLine (oPen, x + dx*2, y, x + dx*2, y + cy);
 							g.DrawLine (oPen, x + dx*3, y, x + dx*3, y + cy);
@@ -344,17 +344,17 @@ namespace LORVETEC.Catalog.GeoModel
 				// so the symbol colour shows increasingly opaque.
 				case eSymbolPolygonStyles.LightGrayFill :	//light gray solid fill
 							g.FillRectangle (
-								new SolidBrush(this.Color.RgbToArgb(80)),
+								new SolidBrush(ClassHelper.RgbToArgb(this.Color, 80)),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.GrayFill :	//gray solid fill
 							g.FillRectangle (
-								new SolidBrush(this.Color.RgbToArgb(120)),
+								new SolidBrush(ClassHelper.RgbToArgb(this.Color, 120)),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.DarkGrayFill :	//dark gray solid fill
 							g.FillRectangle (
-								new SolidBrush(this.Color.RgbToArgb(150)),
+								new SolidBrush(ClassHelper.RgbToArgb(this.Color, 150)),
 								x, y, cx, cy);
 							break;
 				case eSymbolPolygonStyles.TextureFill :	//texture file
@@ -379,7 +379,7 @@ namespace LORVETEC.Catalog.GeoModel
 				// Unknown style values draw as a solid fill.
 				default :
 							g.FillRectangle (
-								new SolidBrush(this.Color.RgbToArgb()),
+								new SolidBrush(ClassHelper.RgbToArgb(this.Color)),
 								x, y, cx, cy);
 							break;
 			}//sw
@@ -391,7 +391,7 @@ namespace LORVETEC.Catalog.GeoModel
 			{
 				// The pen width follows Width but is capped at 5 in the preview.
 				Pen oPen = new System.Drawing.Pen(
-								this.OutlineColor.RgbToArgb (),
+								ClassHelper.RgbToArgb(this.OutlineColor),
 								(float)(this.Width <= 5 ? this.Width : 5));
 
 				switch(this.OutlineStyle)

@@ -19,7 +19,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public bool Italic;
 		public bool Underline;
 		public bool Strikeout;
-		public eAlignmentTypes Alignment = eAlignmentTypes.GroundCenter;
+		public eAlignmentTypes Alignment = eAlignmentTypes.CenterBottom;
 		public string AlignmentField = "Justification";
 		private string m_sTextField = "Text";//private property
 		public string TextFixed = string.Empty;
@@ -95,7 +95,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public override bool Equals(object Object)
 		{
 			if(!base.Equals(Object)
-				 || !Object.IsDerivedOfType(typeof(cMapSymbolTXT)))
+				 || !ClassHelper.IsDerivedOfType(Object, typeof(cMapSymbolTXT)))
 					return false;
 
 			//if we are here then we are sure that the other class is
@@ -153,43 +153,43 @@ namespace LORVETEC.Catalog.GeoModel
 			switch (eJustification)
 			{
 				case 0 :	//TOP_LEFT
-					return eAlignmentTypes.TopLeft;
+					return eAlignmentTypes.LeftTop;
 				case 1 :	//TOP_CENTER
-					return eAlignmentTypes.TopCenter;
+					return eAlignmentTypes.CenterTop;
 				case 2 :	//TOP_RIGHT
-					return eAlignmentTypes.TopRight;
+					return eAlignmentTypes.RightTop;
 
 				case 3 :	//MIDDLE_LEFT
 					// The middle rows collapse onto the top alignments, so converting back gives 0
 					// to 2, not 3 to 5.
-					return eAlignmentTypes.TopLeft;
+					return eAlignmentTypes.LeftTop;
 				case 4 :	//MIDDLE_CENTER
-					return eAlignmentTypes.TopCenter;
+					return eAlignmentTypes.CenterTop;
 				case 5 :	//MIDDLE_RIGHT
-					return eAlignmentTypes.TopRight;
+					return eAlignmentTypes.RightTop;
 
 				case 6 :	//BOTTOM_LEFT
-					return eAlignmentTypes.GroundLeft;
+					return eAlignmentTypes.LeftBottom;
 				case 7 :	//BOTTOM_CENTER
-					return eAlignmentTypes.GroundCenter;
+					return eAlignmentTypes.CenterBottom;
 				case 8 :	//BOTTOM_RIGHT
-					return eAlignmentTypes.GroundRight;
+					return eAlignmentTypes.RightBottom;
 
 				// Codes 9 to 11 and 12 to 14 map to the same alignments; the reverse conversion
 				// always returns 12 to 14.
 				case 9 :	//CENTER_LEFT
-					return eAlignmentTypes.CenterBottomLeft;
+					return eAlignmentTypes.LeftCenter;
 				case 10 :	//CENTER_CENTER
-					return eAlignmentTypes.CenterBottomCenter;
+					return eAlignmentTypes.CenterCenter;
 				case 11 :	//CENTER_RIGHT
-					return eAlignmentTypes.CenterBottomRight;
+					return eAlignmentTypes.RightCenter;
 
 				case 12 :	//CENTER_LEFT
-					return eAlignmentTypes.CenterBottomLeft;
+					return eAlignmentTypes.LeftCenter;
 				case 13 :	//CENTER_CENTER
-					return eAlignmentTypes.CenterBottomCenter;
+					return eAlignmentTypes.CenterCenter;
 				case 14 :	//CENTER_RIGHT
-					return eAlignmentTypes.CenterBottomRight;
+					return eAlignmentTypes.RightCenter;
 			}//sw
 			// Codes outside 0 to 14 give -1 cast to the enum.
 			return (eAlignmentTypes)(-1);
@@ -199,25 +199,25 @@ namespace LORVETEC.Catalog.GeoModel
 		{
 			switch (eTextAlignment)
 			{
-				case eAlignmentTypes.TopLeft :	//TOP_LEFT
+				case eAlignmentTypes.LeftTop :	//TOP_LEFT
 					return 0;
-				case eAlignmentTypes.TopCenter :	//TOP_CENTER
+				case eAlignmentTypes.CenterTop :	//TOP_CENTER
 					return 1;
-				case eAlignmentTypes.TopRight :	//TOP_RIGHT
+				case eAlignmentTypes.RightTop :	//TOP_RIGHT
 					return 2;
 
-				case eAlignmentTypes.GroundLeft :	//BOTTOM_LEFT
+				case eAlignmentTypes.LeftBottom :	//BOTTOM_LEFT
 					return 6;
-				case eAlignmentTypes.GroundCenter :	//BOTTOM_CENTER
+				case eAlignmentTypes.CenterBottom :	//BOTTOM_CENTER
 					return 7;
-				case eAlignmentTypes.GroundRight :	//BOTTOM_RIGHT
+				case eAlignmentTypes.RightBottom :	//BOTTOM_RIGHT
 					return 8;
 
-				case eAlignmentTypes.CenterBottomLeft :	//CENTER_LEFT
+				case eAlignmentTypes.LeftCenter :	//CENTER_LEFT
 					return 12;
-				case eAlignmentTypes.CenterBottomCenter :	//CENTER_CENTER
+				case eAlignmentTypes.CenterCenter :	//CENTER_CENTER
 					return 13;
-				case eAlignmentTypes.CenterBottomRight :	//CENTER_RIGHT
+				case eAlignmentTypes.RightCenter :	//CENTER_RIGHT
 					return 14;
 			}//sw
 			// Alignments with no mapping return -1.
@@ -227,9 +227,9 @@ namespace LORVETEC.Catalog.GeoModel
 		public override eRenderSymbolResults RenderSymbol(System.Drawing.Graphics g,
 			int x, int y, int cx, int cy)
 		{
-			if(!m_bEnabled) return eRenderSymbolResults.None;
+			if(!m_bEnabled) return eRenderSymbolResults.Disabled;
 
-			Pen oPen = new System.Drawing.Pen(this.Color.RgbToArgb(), 2.0f);
+			Pen oPen = new System.Drawing.Pen(ClassHelper.RgbToArgb(this.Color), 2.0f);
 			//Draw a 'T' on the symbol to mean text
 			int dx = cx / 2;
 			// The T is sized from the width only; the stem runs from 2 pixels above the bottom to

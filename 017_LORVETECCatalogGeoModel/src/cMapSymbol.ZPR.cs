@@ -40,7 +40,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public override bool Equals(object Object)
 		{
 			if(!base.Equals(Object)
-				  || !Object.IsDerivedOfType(typeof(cMapSymbolZPR)))
+				  || !ClassHelper.IsDerivedOfType(Object, typeof(cMapSymbolZPR)))
 					return false;
 
 			//if we are here then we are sure that the other class is
@@ -67,7 +67,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public override eRenderSymbolResults RenderSymbol(System.Drawing.Graphics g,
 			int x, int y, int cx, int cy)
 		{
-			if(!m_bEnabled) return eRenderSymbolResults.None;
+			if(!m_bEnabled) return eRenderSymbolResults.Disabled;
 
 			// Has no legend preview: an enabled symbol draws nothing but still reports Ok.
 			return eRenderSymbolResults.Ok;

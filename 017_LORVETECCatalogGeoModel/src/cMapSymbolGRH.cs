@@ -88,8 +88,8 @@ namespace LORVETEC.Catalog.GeoModel
         public override eRenderSymbolResults RenderSymbol(Graphics g, int x, int y, int cx, int cy)
         {
             if (!this.m_bEnabled)
-                return eRenderSymbolResults.ExecutedAbortedDoNotExecuteAgain;
-            return eRenderSymbolResults.ExecutedOk;
+                return eRenderSymbolResults.Disabled;
+            return eRenderSymbolResults.Ok;
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace LORVETEC.Catalog.GeoModel
                             if (this.I_DATA_VALID(oElement, iItem)) {
                                 cMapSymbolGRH.RenderRect3D(g, this.RenderShadow, this.RenderAs3D, true, iBarX, iBarY, iBarWidth, height, 
                                     ClassHelper.RgbToArgb(this[iItem].Symbol.Color));
-                                this.InsertLabelT(oThLabeler, dValue, (float)(iBarX + iBarWidth / 2), (float)(iBarY + height), (float)(iBarX + iBarWidth / 2), (float)(iBarY + height / 2), eAlignmentTypes.TopCenter);
+                                this.InsertLabelT(oThLabeler, dValue, (float)(iBarX + iBarWidth / 2), (float)(iBarY + height), (float)(iBarX + iBarWidth / 2), (float)(iBarY + height / 2), eAlignmentTypes.CenterTop);
                             }
                             // The X position moves on for every valid field, even one with no
                             // data, so each field keeps its slot in the row.
@@ -318,7 +318,7 @@ namespace LORVETEC.Catalog.GeoModel
                             // index, not the count of items drawn so far.
                             yo = yo - hg + iItem;
                             cMapSymbolGRH.RenderRect3D(g, this.RenderShadow, this.RenderAs3D, true, xo, yo, wd, hg, ClassHelper.RgbToArgb(this[iItem].Symbol.Color));
-                            this.InsertLabelT(oThLabeler, dValue, (float)(xo + wd), (float)(yo + hg / 2), (float)(xo + wd / 2), (float)(yo + hg / 2), eAlignmentTypes.TopLeft);
+                            this.InsertLabelT(oThLabeler, dValue, (float)(xo + wd), (float)(yo + hg / 2), (float)(xo + wd / 2), (float)(yo + hg / 2), eAlignmentTypes.LeftTop);
                         }
                         ++iItem;
                     }
@@ -351,7 +351,7 @@ namespace LORVETEC.Catalog.GeoModel
                             int hg = (int)(iSize * dValue / dMaximum1);
                             yo1 = yo1 - hg + iItem;
                             cMapSymbolGRH.RenderRect3D(g, this.RenderShadow, this.RenderAs3D, true, xo1, yo1, wd1, hg, ClassHelper.RgbToArgb(this[iItem].Symbol.Color));
-                            this.InsertLabelT(oThLabeler, dValue, (float)(xo1 + wd1), (float)(yo1 + hg / 2), (float)(xo1 + wd1 / 2), (float)(yo1 + hg / 2), eAlignmentTypes.TopLeft);
+                            this.InsertLabelT(oThLabeler, dValue, (float)(xo1 + wd1), (float)(yo1 + hg / 2), (float)(xo1 + wd1 / 2), (float)(yo1 + hg / 2), eAlignmentTypes.LeftTop);
                         }
                         ++iItem;
                     }
@@ -440,7 +440,7 @@ namespace LORVETEC.Catalog.GeoModel
                                     // Pie labels show the slice's percentage of the total; labels
                                     // above the centre are anchored from below so they grow away
                                     // from the pie.
-                                    this.InsertLabelT(oThLabeler, dValue * 100.0 / dPieTotal, (float)((double)iPieX + oOffset.x), (float)((double)iPieY + oOffset.y), (float)((double)iPieX + 0.5 * oOffset.x), (float)((double)iPieY + 0.5 * oOffset.y), oOffset.y < 0.0 ? eAlignmentTypes.ActiveBottomCenter : eAlignmentTypes.TopCenter);
+                                    this.InsertLabelT(oThLabeler, dValue * 100.0 / dPieTotal, (float)((double)iPieX + oOffset.x), (float)((double)iPieY + oOffset.y), (float)((double)iPieX + 0.5 * oOffset.x), (float)((double)iPieY + 0.5 * oOffset.y), oOffset.y < 0.0 ? eAlignmentTypes.CenterBottom : eAlignmentTypes.CenterTop);
                                 }
                                 dStartAngle = dEndAngle;
                                 dPrevAngleSum = dAngleSum;
@@ -482,7 +482,7 @@ namespace LORVETEC.Catalog.GeoModel
                             if (oThsymb.MinOkRange - 0.001 <= dBmpMaximum && oThsymb.MaxOkRange + 0.001 >= dBmpMaximum) 
                             {
                                 cMapSymbolGRH.RenderBitmap(g, rBounds, oThsymb);
-                                this.InsertLabelT(oThLabeler, dBmpMaximum, oCentroid.X, oCentroid.Y + iHalfSize, oCentroid.X, oCentroid.Y, eAlignmentTypes.TopCenter);
+                                this.InsertLabelT(oThLabeler, dBmpMaximum, oCentroid.X, oCentroid.Y + iHalfSize, oCentroid.X, oCentroid.Y, eAlignmentTypes.CenterTop);
                                 return;
                             }
                         }
@@ -1014,15 +1014,15 @@ namespace LORVETEC.Catalog.GeoModel
             {
                 float x = this.x;
                 float y = this.y;
-                if (this.Justification == eAlignmentTypes.BottomRight || this.Justification == eAlignmentTypes.MiddleRight || this.Justification == eAlignmentTypes.TopRight)
+                if (this.Justification == eAlignmentTypes.RightBottom || this.Justification == eAlignmentTypes.RightCenter || this.Justification == eAlignmentTypes.RightTop)
                     x -= this.m_oBounds.Width + 6f;
-                else if (this.Justification == eAlignmentTypes.ActiveBottomCenter || this.Justification == eAlignmentTypes.MiddleCenter || this.Justification == eAlignmentTypes.TopCenter)
+                else if (this.Justification == eAlignmentTypes.CenterBottom || this.Justification == eAlignmentTypes.CenterCenter || this.Justification == eAlignmentTypes.CenterTop)
                     x -= this.m_oBounds.Width / 2f;
                 else
                     x += 4f;
-                if (this.Justification == eAlignmentTypes.BottomRight || this.Justification == eAlignmentTypes.ActiveBottomCenter || this.Justification == eAlignmentTypes.BottomLeft)
+                if (this.Justification == eAlignmentTypes.RightBottom || this.Justification == eAlignmentTypes.CenterBottom || this.Justification == eAlignmentTypes.LeftBottom)
                     y -= this.m_oBounds.Height + 4f;
-                else if (this.Justification == eAlignmentTypes.MiddleRight || this.Justification == eAlignmentTypes.MiddleCenter || this.Justification == eAlignmentTypes.TopLeft)
+                else if (this.Justification == eAlignmentTypes.RightCenter || this.Justification == eAlignmentTypes.CenterCenter || this.Justification == eAlignmentTypes.LeftTop)
                     y -= this.m_oBounds.Height / 2f;
                 else
                     y += 4f;

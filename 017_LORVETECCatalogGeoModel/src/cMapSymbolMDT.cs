@@ -14,7 +14,6 @@ using System.Runtime.CompilerServices;
 using LORVETEC.Data;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 
 namespace LORVETEC.Catalog.GeoModel
 {
@@ -220,7 +219,7 @@ namespace LORVETEC.Catalog.GeoModel
 
         // Provisional: nada, no dibujar.
 
-        return eRenderSymbolResults.OK;
+        return eRenderSymbolResults.Ok;
     }
 
     public override void Copy(cMapSymbol oSymbol)

@@ -54,7 +54,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public cMapSymbolSYM() : base(eSymbolTypes.PictureSymbol) { }
 
 		/// <summary>
-		/// Only the base part is copied here; the picture fields keep their defaults.
+		/// The base copy constructor runs the virtual Copy, so the picture fields are copied too.
 		/// </summary>
 		public cMapSymbolSYM(cMapSymbolSYM oSymbol) : base(oSymbol) { }
 
@@ -67,7 +67,7 @@ namespace LORVETEC.Catalog.GeoModel
 			if (!base.Equals(Object))
 				return false;
 
-			if (!(Object.IsDerivedOfType(typeof(cMapSymbolSYM))))
+			if (!(ClassHelper.IsDerivedOfType(Object, typeof(cMapSymbolSYM))))
 				return false;
 
 			cMapSymbolSYM oXMO = (cMapSymbolSYM)Object;
@@ -96,11 +96,11 @@ namespace LORVETEC.Catalog.GeoModel
 
 		public override eRenderSymbolResults RenderSymbol(Graphics g, int x, int y, int cx, int cy)
 		{
-			// A disabled symbol reports NotEnabled and draws nothing.
+			// A disabled symbol reports Disabled and draws nothing.
 			if (!m_bEnabled)
-				return eRenderSymbolResults.NotEnabled;
+				return eRenderSymbolResults.Disabled;
 
-			return eRenderSymbolResults.OK;
+			return eRenderSymbolResults.Ok;
 		}
 
 		public override void Copy(cMapSymbol oSymbol)
@@ -164,16 +164,16 @@ namespace LORVETEC.Catalog.GeoModel
 			SymbolField = oXreader.GetAttribute("SymbolField", string.Empty);
 			SymbolExtension = oXreader.GetAttribute("SymbolExtension", string.Empty);
 			PictureFile = oXreader.GetAttribute("PictureFile", string.Empty);
-			TransparentColor = oXreader.GetAttribute("TransparentColor", string.Empty).ToInt32();
-			Offset.x = oXreader.GetAttribute("OffsetX", string.Empty).ToDouble();
-			Offset.y = oXreader.GetAttribute("OffsetY", string.Empty).ToDouble();
-			Offset.z = oXreader.GetAttribute("OffsetZ", string.Empty).ToDouble();
-			Rotation.x = oXreader.GetAttribute("RotationX", string.Empty).ToDouble();
-			Rotation.y = oXreader.GetAttribute("RotationY", string.Empty).ToDouble();
-			Rotation.z = oXreader.GetAttribute("RotationZ", string.Empty).ToDouble();
-			Scale.x = oXreader.GetAttribute("ScaleX", string.Empty).ToDouble();
-			Scale.y = oXreader.GetAttribute("ScaleY", string.Empty).ToDouble();
-			Scale.z = oXreader.GetAttribute("ScaleZ", string.Empty).ToDouble();
+			TransparentColor = ClassHelper.ToInt32(oXreader.GetAttribute("TransparentColor", string.Empty));
+			Offset.x = ClassHelper.ToDouble(oXreader.GetAttribute("OffsetX", string.Empty));
+			Offset.y = ClassHelper.ToDouble(oXreader.GetAttribute("OffsetY", string.Empty));
+			Offset.z = ClassHelper.ToDouble(oXreader.GetAttribute("OffsetZ", string.Empty));
+			Rotation.x = ClassHelper.ToDouble(oXreader.GetAttribute("RotationX", string.Empty));
+			Rotation.y = ClassHelper.ToDouble(oXreader.GetAttribute("RotationY", string.Empty));
+			Rotation.z = ClassHelper.ToDouble(oXreader.GetAttribute("RotationZ", string.Empty));
+			Scale.x = ClassHelper.ToDouble(oXreader.GetAttribute("ScaleX", string.Empty));
+			Scale.y = ClassHelper.ToDouble(oXreader.GetAttribute("ScaleY", string.Empty));
+			Scale.z = ClassHelper.ToDouble(oXreader.GetAttribute("ScaleZ", string.Empty));
 			string sAnimatePicture = oXreader.GetAttribute("AnimatePicture", string.Empty);
 			// An absent or empty attribute leaves AnimatePicture at its current value, so older
 			// XML without this attribute still loads.

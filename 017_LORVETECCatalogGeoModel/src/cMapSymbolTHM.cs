@@ -14,7 +14,6 @@ using System.Runtime.CompilerServices;
 using LORVETEC.Data;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 
 namespace LORVETEC.Catalog.GeoModel
 {
@@ -421,15 +420,15 @@ namespace LORVETEC.Catalog.GeoModel
     {
         switch(ePropertyType)
         {
-            case ePropertyTypes.Num32Type: 
+            case ePropertyTypes.Integer: 
                 foreach (cThSymbol oThSym in ThSymbols)
                     oThSym.Value = ClassHelper.ToInt32(oThSym.Value);
                 break;
-            case ePropertyTypes.Float64Type: 
+            case ePropertyTypes.Double: 
                 foreach (cThSymbol oThSym in ThSymbols)
                     oThSym.Value = ClassHelper.ToDouble(oThSym.Value);
                 break;
-            case ePropertyTypes.CharType: 
+            case ePropertyTypes.String: 
                 foreach (cThSymbol oThSym in ThSymbols)
                     oThSym.Value = oThSym.Value != null ? oThSym.Value.ToString() : String.Empty;
                 break;
@@ -443,7 +442,7 @@ namespace LORVETEC.Catalog.GeoModel
         if (!this.m_bEnabled)
             return eRenderSymbolResults.Disabled;
 
-        return eRenderSymbolResults.OK;
+        return eRenderSymbolResults.Ok;
     }
 
     //--- Serialization ---
@@ -465,11 +464,11 @@ namespace LORVETEC.Catalog.GeoModel
             ePropertyTypes ePropertyType = 0;
 
             if (this.ThSymbols[0].Value.GetType() == typeof(int))
-                ePropertyType = ePropertyTypes.Num32Type;
+                ePropertyType = ePropertyTypes.Integer;
             else if (this.ThSymbols[0].Value.GetType() == typeof(double))
-                ePropertyType = ePropertyTypes.Float64Type;
+                ePropertyType = ePropertyTypes.Double;
             else if (this.ThSymbols[0].Value.GetType() == typeof(string))
-                ePropertyType = ePropertyTypes.CharType;
+                ePropertyType = ePropertyTypes.String;
 
             oXwriter.WriteAttributeString("KeyType", ((int)ePropertyType).ToString());
 
@@ -515,10 +514,10 @@ namespace LORVETEC.Catalog.GeoModel
                 if (this.ThematicType != eThematicTypes.UserData)
                     switch(ePropertyType)
                     {
-                        case ePropertyTypes.Num32Type: 
+                        case ePropertyTypes.Integer: 
                             oLabelValue = ClassHelper.ToInt32(oLabelValue);
                             break;
-                        case ePropertyTypes.Float64Type: 
+                        case ePropertyTypes.Double: 
                             oLabelValue = ClassHelper.ToDouble(oLabelValue);
                             break;
                     }

@@ -2,12 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomObjects;
-using LORVETEC.Graphics.GeomUtilities;
 using Microsoft.Win32;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.cGeoEngine;
-using Layer = LORVETEC.Graphics.GeomObjects.Layer;
 using LORVETEC.Controls;
 
 namespace LORVETEC.Catalog.GeoModel

@@ -6,12 +6,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Catalog.Base;
-using LORVETEC.Catalog.QL;
-using LORVETEC.Catalog.QL.Trans;
-using LORVETEC.Catalog.GeoModel.Extensibility;
-using LORVETEC.Catalog.GeoModel.Exchange;
-using LORVETEC.Catalog.GeoModel.Snapping;
 using LORVETEC.Catalog.GeoModel;
 
 

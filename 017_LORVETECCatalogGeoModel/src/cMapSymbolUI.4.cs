@@ -3,18 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Utils.ComClasses;
-using LORVETEC.Graphics.Engine;
-using LORVETEC.Utils.Exceptions;
-using LORVETEC.Catalog.TcGeoModel;
-using LORVETEC.Utils.TypeOperations;
-using LORVETEC.Dialogs;
-using FontStyle = LORVETEC.Graphics.Engine.FontStyle;
-using LORVETEC.GIS.GISEngine;
-using LORVETEC.Utils.DisplayForms;
-using LORVETEC.Catalog.GisDualPan;
-using Catalog;
-using CatalogFactory;
 
 namespace LORVETEC.Catalog.GeoModel
 {

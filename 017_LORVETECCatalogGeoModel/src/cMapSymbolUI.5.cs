@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Catalog.Engine;
 namespace LORVETEC.Catalog.GeoModel
 {
 	public partial class cMapSymbolUI : IPropertyPage
@@ -315,7 +314,7 @@ namespace LORVETEC.Catalog.GeoModel
 			this.lblJustificField.Visible = ((bool)(resources.GetObject("lblJustificField.Visible")));
 			this.oJustificationUI.AccessibleDescription = resources.GetString("oJustificationUI.AccessibleDescription");
 			this.oJustificationUI.AccessibleName = resources.GetString("oJustificationUI.AccessibleName");
-			this.oJustificationUI.Alignment = LORVETEC.Graphics.GeomEngine.eAlignmentTypes.N;
+			this.oJustificationUI.Alignment = LORVETEC.Graphics.GeomEngine.eAlignmentTypes.Unknown;
 			this.oJustificationUI.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("oJustificationUI.Anchor")));
 			this.oJustificationUI.AutoScroll = ((bool)(resources.GetObject("oJustificationUI.AutoScroll")));
 			this.oJustificationUI.AutoScrollMargin = ((System.Drawing.Size)(resources.GetObject("oJustificationUI.AutoScrollMargin")));

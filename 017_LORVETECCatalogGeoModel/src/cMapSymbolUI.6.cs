@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using LORVETEC.Data;
 using LORVETEC.Forms;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 
 namespace LORVETEC.Catalog.GeoModel
 {
@@ -184,8 +183,8 @@ namespace LORVETEC.Catalog.GeoModel
                 double dMinOkRange, dMaxOkRange;
                 foreach (_cGraphItemUI oItemUI in m_oGrhItemsUI)
                 {
-                    dMinOkRange = oItemUI.MinOkRangeCtrl.Text.ToDouble();
-                    dMaxOkRange = oItemUI.MaxOkRangeCtrl.Text.ToDouble();
+                    dMinOkRange = ClassHelper.ToDouble(oItemUI.MinOkRangeCtrl.Text);
+                    dMaxOkRange = ClassHelper.ToDouble(oItemUI.MaxOkRangeCtrl.Text);
                     // Rows whose range has no width, such as min 10 and max 10, or that have no
                     // bitmap, are dropped. Existing entries are matched by exact equality of both
                     // range ends.
@@ -238,8 +237,8 @@ namespace LORVETEC.Catalog.GeoModel
                         oThSymbol.Label = oItemUI.LabelCtrl.Text;
                         oThSymbol.Symbol.Color = oItemUI.ColorCtrl.BackColor.ToRGB();
                         oThSymbol.BitmapName = oItemUI.BitmapName;
-                        oThSymbol.MinOkRange = oItemUI.MinOkRangeCtrl.Text.ToDouble();
-                        oThSymbol.MaxOkRange = oItemUI.MaxOkRangeCtrl.Text.ToDouble();
+                        oThSymbol.MinOkRange = ClassHelper.ToDouble(oItemUI.MinOkRangeCtrl.Text);
+                        oThSymbol.MaxOkRange = ClassHelper.ToDouble(oItemUI.MaxOkRangeCtrl.Text);
                         oSymbol.ThSymbols.Add(oThSymbol);
 
                         oFieldsDone.Add(oItemUI.FieldCtrl.Text, oThSymbol); 
@@ -690,10 +689,10 @@ namespace LORVETEC.Catalog.GeoModel
                             switch (eValField)
                             {
                                 case ePropertyTypes.Integer:
-                                    int iMinVal=alDistinctValues[0].ToInt32(),iMaxVal=iMinVal,iVal;
+                                    int iMinVal=ClassHelper.ToInt32(alDistinctValues[0]),iMaxVal=iMinVal,iVal;
                                     for (i=1;i<iValsCount;i++)
                                     {
-                                        iVal = alDistinctValues[i].ToInt32();
+                                        iVal = ClassHelper.ToInt32(alDistinctValues[i]);
                                         if (iVal < iMinVal) iMinVal = iVal;
                                         if (iVal > iMaxVal) iMaxVal = iVal;
                                     }
@@ -717,12 +716,12 @@ namespace LORVETEC.Catalog.GeoModel
                                     oThSymbol.ThSymbols.Add(GetEquivSymbol(oMainSymbol, 0, true), 999999);
                                     break;
                                 case ePropertyTypes.Double:
-                                    double dMinVal = alDistinctValues[0].ToDouble();
+                                    double dMinVal = ClassHelper.ToDouble(alDistinctValues[0]);
                                     double dMaxVal = dMinVal;
                                     double dVal;
                                     for(i=1;i<iValsCount;i++)
                                     {
-                                        dVal = alDistinctValues[i].ToDouble();
+                                        dVal = ClassHelper.ToDouble(alDistinctValues[i]);
                                         if (dVal < dMinVal) dMinVal = dVal;
                                         if (dVal > dMaxVal) dMaxVal = dVal;
                                     }

@@ -9,7 +9,7 @@ namespace LORVETEC.Catalog.GeoModel
 {
 	public partial class cMapSymbolUI : IPropertyPage
 	{
-		private class MyListView : ListView
+		private partial class MyListView : ListView
 		{
 			public cMapSymbolTHM m_oSymbolTHM;
 
@@ -845,21 +845,21 @@ namespace LORVETEC.Catalog.GeoModel
 			System.Collections.ArrayList oResult = null;
 			switch (eFdType)
 			{
-			case ePropertyTypes.ptLong:
+			case ePropertyTypes.Integer:
 				oResult = new System.Collections.ArrayList(oKeyValues.Count);
 				for (int i = 0; i < iCount; i++)
 				{
 					oResult.Add(ClassHelper.ToInt32(oKeyValues[i]));
 				}
 				break;
-			case ePropertyTypes.ptDouble:
+			case ePropertyTypes.Double:
 				oResult = new System.Collections.ArrayList(oKeyValues.Count);
 				for (int j = 0; j < iCount; j++)
 				{
 					oResult.Add(ClassHelper.ToDouble(oKeyValues[j]));
 				}
 				break;
-			case ePropertyTypes.ptString:
+			case ePropertyTypes.String:
 			{
 				oResult = new System.Collections.ArrayList(oKeyValues.Count);
 				for (int k = 0; k < iCount; k++)

@@ -8,16 +8,13 @@ using System.IO;
 using System.Data;
 
 using LORVETEC.Data;
-using LORVETEC.ExceptionHandler;
-using LORVETEC.TeleControl;
-using LORVETEC.Control;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Catalog.GeoModel
 {
 	public partial class cMapSymbolUI : LORVETEC.Graphics.GeomEngine.IPropertyPage
 	{
-		partial class MyListView : ListView
+		private partial class MyListView : ListView
 		{
 			public void LoadSymbol(cMapSymbolTHM oSymbol) 
 			{

@@ -9,7 +9,6 @@ using System.Resources;
 using LORVETEC.Data;
 using LORVETEC.Graphics;
 using LORVETEC.Controls;
-using LORVETEC.Graphics.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Catalog.GeoModel
@@ -599,7 +598,7 @@ namespace LORVETEC.Catalog.GeoModel
 			// skipped for expressions.
 			cFieldDef oFt = (m_oFtFields != null && lstThField.SelectedIndex != -1 && lstThField.Enabled) ?
 				m_oFtFields[(string)lstThField.SelectedItem] : null;
-			if (oFt != null && oFt.Type == ePropertyTypes.BlobValue && lstThTypes.SelectedIndex == (int)eThematicTypes.RangeValues)
+			if (oFt != null && oFt.Type == ePropertyTypes.Unknown && lstThTypes.SelectedIndex == (int)eThematicTypes.RangeValues)
 			{
 				System.Windows.Forms.MessageBox.Show(ResourceHelper.GetString("Thematics.PromptInvalidFd"),
 					ResourceHelper.GetString("Application.Title"), MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -1180,9 +1180,10 @@ namespace System
     //构造函数
     internal cComObject(String sProgID)
     {
-      // GetTypeFromProgID returns null for an unregistered ProgID, and CreateInstance then throws.
-      m_oComType = Type.GetTypeFromProgID(sProgID);
-      m_oComObject = Activator.CreateInstance(m_oComType);
+      // CreateObject starts the registered COM server, or under Mono a loaded class marked with
+      // that [ProgId]; an unknown ProgID throws.
+      m_oComObject = Microsoft.VisualBasic.Interaction.CreateObject(sProgID, string.Empty);
+      m_oComType = m_oComObject.GetType();
     }
 
     //构造函数
@@ -1219,9 +1220,9 @@ namespace System
       //释放自己
       if (m_oComObject != null)
       {
-        // ReleaseComObject accepts only a COM object, so a plain managed object given to the
-        // object constructor makes this throw.
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oComObject);
+        // ReleaseComObject accepts only a COM object; a managed stand-in is just dropped.
+        if (System.Runtime.InteropServices.Marshal.IsComObject(m_oComObject))
+          System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oComObject);
         m_oComObject = null;
       }
     }

@@ -935,9 +935,9 @@ namespace LORVETEC.Controls.MapEngine
     {
       // Cannot be rendered due to disabled state
       if ( !m_bEnabled )
-        return eRenderSymbolResults.ResultInvalidProperty;
+        return eRenderSymbolResults.Disabled;
 
-      return eRenderSymbolResults.ResultOk;
+      return eRenderSymbolResults.Ok;
     }
 
     /// <summary>

@@ -2243,10 +2243,10 @@ namespace LORVETEC.Controls.MapEngine
 					// disabled ones red italic, and everything else the default.
 					switch (rResultRender)
 					{
-						case eRenderSymbolResults.IsUnknowType:
+						case eRenderSymbolResults.NoSupported:
 							cMapLegendCtrl.UpdateObjectNode(oTreeNode, false, Color.Gray);
 							break;
-						case eRenderSymbolResults.IsDisabled:
+						case eRenderSymbolResults.Disabled:
 							cMapLegendCtrl.UpdateObjectNode(oTreeNode, false);
 							break;
 						default:

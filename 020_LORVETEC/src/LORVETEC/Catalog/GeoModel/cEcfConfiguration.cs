@@ -1461,13 +1461,13 @@ namespace LORVETEC.Catalog.GeoModel
                 switch (sFileLine[0])
                 {
                     case '1':
-                        oProperty.Type = ePropertyTypes.text;
+                        oProperty.Type = ePropertyTypes.String;
                         break;
                     case '2':
-                        oProperty.Type = ePropertyTypes.integer;
+                        oProperty.Type = ePropertyTypes.Integer;
                         break;
                     case '4':
-                        oProperty.Type = ePropertyTypes.logical;
+                        oProperty.Type = ePropertyTypes.Boolean;
                         break;
                 }
 
@@ -1698,7 +1698,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                             iNf = Convert.ToInt32(pParts[ii_file++]);
                             
-                            oProperty = new cProperty("Code", ePropertyTypes.integer, iNf);
+                            oProperty = new cProperty("Code", ePropertyTypes.Integer, iNf);
                             pProgramDefs[i].AddProgramCode(id, oProperty);
 
                             // Codes below 15000 add code × (slot + 1) to the checksum, and the
@@ -2355,7 +2355,7 @@ namespace LORVETEC.Catalog.GeoModel
                         // The font name is set to a fixed "Arial" only when the property is text.
                         // The numeric font id is set separately below.
                         if ((i = cProperty.IndexOfProperty("font", pProperties)) != -1)
-                            if (pProperties[i].Type == ePropertyTypes.text)
+                            if (pProperties[i].Type == ePropertyTypes.String)
                                 pProperties[i].Value = "Arial";
                         if ((i = cProperty.IndexOfProperty("idfont", pProperties)) != -1)
                             if ((iNf = GetFirstNonullByte(this.m_pMSFont)) != -1)
@@ -2997,13 +2997,13 @@ namespace LORVETEC.Catalog.GeoModel
                 else
                     oProperties = new ArrayList();
 
-                cErrorsHandler.EnsurePropertyExist(oProperties, "shape", ePropertyTypes.shape, oErrorFigure.Type);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Feature", ePropertyTypes.integer, oEcfFeature.id);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Level", ePropertyTypes.integer, 1);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Color", ePropertyTypes.integer, 0);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Style", ePropertyTypes.integer, 0);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Weight", ePropertyTypes.integer, 0);
-                cErrorsHandler.EnsurePropertyExist(oProperties, "Layer", ePropertyTypes.text, string.Empty);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "shape", ePropertyTypes.Geometry, oErrorFigure.Type);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Feature", ePropertyTypes.Integer, oEcfFeature.id);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Level", ePropertyTypes.Integer, 1);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Color", ePropertyTypes.Integer, 0);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Style", ePropertyTypes.Integer, 0);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Weight", ePropertyTypes.Integer, 0);
+                cErrorsHandler.EnsurePropertyExist(oProperties, "Layer", ePropertyTypes.String, string.Empty);
 
                 oErrorFigure.pProperties = (cProperty[])oProperties.ToArray(typeof(cProperty));
                 oEcfFeature.NormalizeProperties(oErrorFigure, new cFieldsDef(oErrorFigure.pProperties));
@@ -4205,17 +4205,17 @@ namespace LORVETEC.Catalog.GeoModel
             internal static cFieldsDef CreateErrorsTableDef()
             {
                 cFieldsDef oErrorsTableDef = new cFieldsDef(new cFieldDef[] {
-					new cFieldDef( "shape"    , ePropertyTypes.shape ),
-					new cFieldDef( "Feature"  , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "Level"    , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "Color"    , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "Style"    , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "Weight"   , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "source"   , ePropertyTypes.text     , 255 ,  0  ),
-					new cFieldDef( "elerecord", ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "state"    , ePropertyTypes.integer  ,  11 ,  0  ),
-					new cFieldDef( "location" , ePropertyTypes.text     ,  64 ,  0  ),
-					new cFieldDef( "message"  , ePropertyTypes.text     , 128 ,  0  ),
+					new cFieldDef( "shape"    , ePropertyTypes.Geometry ),
+					new cFieldDef( "Feature"  , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "Level"    , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "Color"    , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "Style"    , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "Weight"   , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "source"   , ePropertyTypes.String     , 255 ,  0  ),
+					new cFieldDef( "elerecord", ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "state"    , ePropertyTypes.Integer  ,  11 ,  0  ),
+					new cFieldDef( "location" , ePropertyTypes.String     ,  64 ,  0  ),
+					new cFieldDef( "message"  , ePropertyTypes.String     , 128 ,  0  ),
 				});
 
                 return oErrorsTableDef;
