@@ -27,6 +27,31 @@ namespace LORVETEC.Graphics.Win32
 			SB_VERT = 1
 		}
 
+		public enum DeviceCap
+		{
+			HORZRES = 8,
+			VERTRES = 10,
+			PHYSICALOFFSETX = 112,
+			PHYSICALOFFSETY = 113
+		}
+
+		/// <summary>
+		/// Sin gdi32 no se puede preguntar al dispositivo del hdc: la respuesta es la de una hoja
+		/// A4 (210 x 297 mm) a la resolución de la pantalla, sin márgenes físicos.
+		/// </summary>
+		public static int GetDeviceCaps(IntPtr hdc, int nIndex)
+		{
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+			{
+				switch ((DeviceCap)nIndex)
+				{
+					case DeviceCap.HORZRES: return (int)(210 * g.DpiX / 25.4f);
+					case DeviceCap.VERTRES: return (int)(297 * g.DpiY / 25.4f);
+				}
+			}
+			return 0;
+		}
+
 		private static MethodInfo g_oWndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>
