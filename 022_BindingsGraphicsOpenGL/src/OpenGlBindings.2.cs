@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Bindings.Graphics.OpenGL
 {
-	public sealed partial class OpenGlBindings
+	public sealed partial class Gl
 	{
 
 		/// <summary>

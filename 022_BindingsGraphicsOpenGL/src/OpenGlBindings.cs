@@ -7,7 +7,7 @@ namespace Bindings.Graphics.OpenGL
 	/// <summary>
 	///     This class wraps all the native OpenGL calls
 	/// </summary>
-	public sealed partial class OpenGlBindings
+	public sealed partial class Gl
 	{
 		#region 1.0 Core methods
 
@@ -50,7 +50,7 @@ namespace Bindings.Graphics.OpenGL
 		/// <summary>
 		///     Empty private constructor
 		/// </summary>
-		private OpenGlBindings()
+		private Gl()
 		{
 		}
 

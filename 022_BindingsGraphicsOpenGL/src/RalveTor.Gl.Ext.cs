@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Bindings.Graphics.OpenGL
 {
-	public sealed partial class OpenGlBindings
+	public sealed partial class Gl
 	{
 		/// <summary>
 		/// Delegate types cannot be overloaded, so each marshaling shape of the same native entry

@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using System.Runtime.InteropServices;
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Controls.TerrainClient;
 using LORVETEC.Catalog.GeoModel;

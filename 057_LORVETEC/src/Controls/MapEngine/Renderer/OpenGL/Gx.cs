@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 
 using System.Collections;
 
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL

@@ -1,7 +1,7 @@
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.Objects;
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
 using System.Drawing;
 

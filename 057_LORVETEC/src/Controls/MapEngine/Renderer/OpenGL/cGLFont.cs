@@ -4,9 +4,9 @@ using System.Runtime.InteropServices;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.Win32;
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using Win32 = LORVETEC.Graphics.Win32.Win32;
-using OpenGLGdi = LORVETEC.Graphics.OpenGL.Gdi;
+using OpenGLGdi = Bindings.Graphics.OpenGL.Gdi;
 
 namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.EngineHandler.Math;
 

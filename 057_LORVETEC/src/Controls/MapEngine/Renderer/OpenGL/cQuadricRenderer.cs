@@ -5,7 +5,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
     using System.Drawing;
     using System.Windows.Forms;
     using LORVETEC.Graphics.GeomEngine;
-    using LORVETEC.Graphics.OpenGL;
+    using Bindings.Graphics.OpenGL;
 
     
     /// <summary>

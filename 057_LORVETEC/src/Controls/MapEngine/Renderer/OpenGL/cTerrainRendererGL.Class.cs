@@ -4,7 +4,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-using LORVETEC.Graphics.OpenGL;
+using Bindings.Graphics.OpenGL;
 using LORVETEC.Controls.MapEngine.Renderer.OpenGL.Gpu;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Services;

@@ -2,7 +2,7 @@ using System;
 
 namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 {
-    using Gl          = LORVETEC.Graphics.OpenGL.Gl;
+    using Gl          = Bindings.Graphics.OpenGL.Gl;
 
     using cParts      = LORVETEC.Graphics.GeomEngine.cParts;
     using cMesh       = LORVETEC.Graphics.GeomEngine.cMesh;
