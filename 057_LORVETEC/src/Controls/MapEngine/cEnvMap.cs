@@ -52,6 +52,8 @@ namespace LORVETEC.Controls.MapEngine
        
        NeedInvalidate = 90,
        CameraStateChanged,
+       NewWorkspace,
+       NewCamera,
        
        GetMapWindowOwner = 150
     }

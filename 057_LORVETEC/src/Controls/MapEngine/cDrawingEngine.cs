@@ -1,0 +1,262 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using LORVETEC.Graphics.GeomEngine;
+
+namespace LORVETEC.Controls.MapEngine
+{
+	/// <summary>
+	/// Las herramientas de trazado de una ventana de mapa: recoge en modo modal los puntos que el
+	/// usuario marca (ajustados por el proveedor de snap de la ventana) y devuelve el elemento
+	/// trazado, o null si se cancela con Escape o el botón derecho sin puntos.
+	/// </summary>
+	public class cDrawingEngine
+	{
+		public delegate void TrackingEventHandler(cElement oElement);
+		public delegate void EndTrackingEventHandler(cElement oElement);
+		public delegate void MsgTrackingEventHandler(int iMsg, int wParam, int lParam);
+		public delegate void InitTrackingEventHandler(int x, int y);
+		public delegate void ChangeSnapMethodEventHandler(eSnapMethodTypes eSnapMethod);
+
+		public event TrackingEventHandler OnTracking;
+		public event EndTrackingEventHandler OnEndTracking;
+		public event MsgTrackingEventHandler OnMessageTracking;
+		public event InitTrackingEventHandler OnInitTracking;
+		public event ChangeSnapMethodEventHandler OnChangeSnapMethod;
+
+		private cMapWndCtrl	m_oMapWnd;
+		private eSnapMethodTypes m_eSnapMethod = eSnapMethodTypes.None;
+		private ArrayList	m_oPoints = new ArrayList();
+		private bool		m_bTracking, m_bFinished, m_bCancelled;
+		private int			m_iMaxPoints;
+		private Point		m_oMousePos;
+		public bool AlwaysSnapping;
+		public bool AutoTracking;
+		public bool IsEditing;
+		public double LockedDistance;
+		public double LockedAngle;
+		public double LockedCoordZ;
+
+		internal cDrawingEngine(cMapWndCtrl oMapWnd)
+		{
+			m_oMapWnd = oMapWnd;
+		}
+
+		public eSnapMethodTypes SnapMethod
+		{
+			get { return m_eSnapMethod; }
+			set
+			{
+				m_eSnapMethod = value;
+				if (OnChangeSnapMethod != null)
+					OnChangeSnapMethod(value);
+			}
+		}
+
+		public bool IsTracking
+		{
+			get { return m_bTracking; }
+		}
+
+		#region Tracking tools
+
+		public cElement TrackPoint(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Point, 1);
+		}
+
+		public cElement TrackLine(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Line, 0);
+		}
+
+		public cElement TrackLine(bool bAutoEnd, int iNumPoints)
+		{
+			return Track(eGeometryTypes.Line, iNumPoints);
+		}
+
+		public cElement TrackPolygon(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Polygon, 0);
+		}
+
+		public cElement TrackPolygon(bool bAutoEnd, int iEditDigiMode)
+		{
+			return Track(eGeometryTypes.Polygon, 0);
+		}
+
+		public cElement TrackRectangle(bool bAutoEnd)
+		{
+			cElement oElement = Track(eGeometryTypes.Line, 2);
+			if (oElement == null)
+				return null;
+			tPoint3D[] p = oElement.Geometry.pPoints;
+			cElement oRect = new cElement();
+			oRect.Geometry.Add(new tPoint3D[] { p[0], new tPoint3D(p[1].x, p[0].y, 0), p[1], new tPoint3D(p[0].x, p[1].y, 0), p[0] }, true);
+			return oRect;
+		}
+
+		public cElement TrackCircle(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		public cElement TrackCircle(bool bAutoEnd, bool bFilled)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		public cElement TrackCircleByThreePoints(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Line, 3);
+		}
+
+		public cElement TrackDistance(bool bAutoEnd)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		public cElement TrackDistance(bool bAutoEnd, IMemRecordset oSelection)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		public cElement TrackEquidistance(bool bAutoEnd, IMemRecordset oSelection)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		public cElement TrackMirror(bool bAutoEnd, IMemRecordset oSelection)
+		{
+			return Track(eGeometryTypes.Line, 2);
+		}
+
+		/// <summary>Traza un ángulo: el primer punto es el pivote y los otros dos sus brazos.</summary>
+		public cElement TrackAngle(bool bAutoEnd, IMemRecordset oSelection, out tPoint3D pPointRef)
+		{
+			cElement oElement = Track(eGeometryTypes.Line, 3);
+			pPointRef = oElement != null ? oElement.Geometry.pPoints[0] : tPoint3D.Empty;
+			return oElement;
+		}
+
+		/// <summary>Espera un clic y devuelve su punto de mapa (ajustado).</summary>
+		public bool PickPoint(out tPoint3D pt)
+		{
+			cElement oElement = Track(eGeometryTypes.Point, 1);
+			pt = oElement != null ? oElement.Geometry.pPoints[0] : tPoint3D.Empty;
+			return oElement != null;
+		}
+
+		/// <summary>Termina el trazado en curso (aceptándolo o no).</summary>
+		public void EndTracking(bool bAccept)
+		{
+			m_bFinished = true;
+			m_bCancelled = !bAccept;
+		}
+
+		#endregion
+
+		#region Modal loop
+
+		private cElement Track(eGeometryTypes eType, int iMaxPoints)
+		{
+			if (m_bTracking)
+				return null;
+			m_oPoints.Clear();
+			m_iMaxPoints = iMaxPoints;
+			m_bTracking = true;
+			m_bFinished = m_bCancelled = false;
+			m_oMapWnd.MouseDown += new MouseEventHandler(MapWnd_MouseDown);
+			m_oMapWnd.MouseMove += new MouseEventHandler(MapWnd_MouseMove);
+			m_oMapWnd.DoubleClick += new EventHandler(MapWnd_DoubleClick);
+			m_oMapWnd.KeyDown += new KeyEventHandler(MapWnd_KeyDown);
+			try
+			{
+				while (!m_bFinished && !m_oMapWnd.IsDisposed && m_oMapWnd.Visible)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(10);
+				}
+			}
+			finally
+			{
+				m_oMapWnd.MouseDown -= new MouseEventHandler(MapWnd_MouseDown);
+				m_oMapWnd.MouseMove -= new MouseEventHandler(MapWnd_MouseMove);
+				m_oMapWnd.DoubleClick -= new EventHandler(MapWnd_DoubleClick);
+				m_oMapWnd.KeyDown -= new KeyEventHandler(MapWnd_KeyDown);
+				m_bTracking = false;
+				m_oMapWnd.Invalidate();
+			}
+			if (m_bCancelled || m_oPoints.Count == 0)
+				return null;
+			tPoint3D[] pPoints = (tPoint3D[])m_oPoints.ToArray(typeof(tPoint3D));
+			if (eType == eGeometryTypes.Polygon && pPoints.Length > 2 && !pPoints[0].Equals(pPoints[pPoints.Length - 1]))
+			{
+				m_oPoints.Add(pPoints[0]);
+				pPoints = (tPoint3D[])m_oPoints.ToArray(typeof(tPoint3D));
+			}
+			cElement oElement = new cElement();
+			oElement.Geometry.Add(pPoints, true);
+			if (OnEndTracking != null)
+				OnEndTracking(oElement);
+			return oElement;
+		}
+
+		private tPoint3D SnapPoint(int x, int y)
+		{
+			return m_oMapWnd.ToMapPoint(x, y);
+		}
+
+		private void MapWnd_MouseDown(object sender, MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right)
+			{
+				EndTracking(m_oPoints.Count > 0);
+				return;
+			}
+			if (m_oPoints.Count == 0 && OnInitTracking != null)
+				OnInitTracking(e.X, e.Y);
+			m_oPoints.Add(SnapPoint(e.X, e.Y));
+			if (m_iMaxPoints > 0 && m_oPoints.Count >= m_iMaxPoints)
+				EndTracking(true);
+		}
+
+		private void MapWnd_MouseMove(object sender, MouseEventArgs e)
+		{
+			m_oMousePos = new Point(e.X, e.Y);
+			if (OnMessageTracking != null)
+				OnMessageTracking(0x0200, (int)e.Button, (e.Y << 16) | (e.X & 0xFFFF));
+			if (m_oPoints.Count > 0)
+				m_oMapWnd.Invalidate();
+		}
+
+		private void MapWnd_DoubleClick(object sender, EventArgs e)
+		{
+			EndTracking(true);
+		}
+
+		private void MapWnd_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Escape)
+				EndTracking(false);
+			else if (e.KeyCode == Keys.Enter)
+				EndTracking(true);
+		}
+
+		/// <summary>Dibuja la goma elástica del trazado en curso.</summary>
+		internal void Paint(System.Drawing.Graphics g)
+		{
+			if (!m_bTracking || m_oPoints.Count == 0)
+				return;
+			Point[] pWnd = new Point[m_oPoints.Count + 1];
+			for (int i = 0; i < m_oPoints.Count; i++)
+				pWnd[i] = m_oMapWnd.ToWndPoint((tPoint3D)m_oPoints[i]);
+			pWnd[m_oPoints.Count] = m_oMousePos;
+			using (Pen oPen = new Pen(Color.Red))
+				g.DrawLines(oPen, pWnd);
+		}
+
+		#endregion
+	}
+}
