@@ -6,10 +6,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 
-using LORVETEC.Common;
-using LORVETEC.Graphics.GeomEngine.IO;
-using LORVETEC.Graphics.GeomEngine.DBComponents;
-using LORVETEC.UI;
 
 #endregion
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LORVETEC.Graphics.Geometry;
-using LORVETEC.Graphics.CAD;
 using System.IO;
 using System.Web.Services;
 

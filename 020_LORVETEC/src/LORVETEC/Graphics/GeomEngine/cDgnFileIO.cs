@@ -7,7 +7,6 @@ using System.Security;
 using System.Security.Permissions;
 using System.Runtime.InteropServices;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.Universe;
 using LORVETEC.Data;
 using LORVETEC.Graphics.Win32;
 using LORVETEC.Utils;

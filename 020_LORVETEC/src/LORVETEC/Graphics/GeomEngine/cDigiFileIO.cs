@@ -4,7 +4,6 @@ using System.Collections;
 using System.Text;
 using System.IO;
 
-using LORVETEC.CSharp.Base;
 using LORVETEC.Graphics.GeomEngine.Digi;
 
 namespace LORVETEC.Graphics.GeomEngine

@@ -11,7 +11,6 @@ using System.Xml.XPath;
 
 using LORVETEC.Catalog.GeoSQL;
 using LORVETEC.Data;
-using LORVETEC.Graphics.GraphicsEngine;
 
 ///////////////////////////////////////////////////////////////////////
 

@@ -937,6 +937,70 @@ namespace LORVETEC.Graphics.GeomEngine
             return true;
         }
         /*inherit doc*/
+        public override bool GetElement(int index, cElement oElement, bool bReadingProperties) {
+            // Cabecera, tipo y cobertura del registro; luego partes (índices de inicio en SHP,
+            // de fin en cParts), puntos XY y, en los tipos Z/M, el rango y los valores de Z.
+            if (!GetElementDef(index, oElement)) {
+                return false;
+            }
+            long Oldposition = m_oFstream_SHP.Position;
+            int FileRegPos = GetElementFpos(index);
+            m_oFstream_SHP.Position = FileRegPos;
+            eShapeFileType eRecType = (eShapeFileType)m_oFreader_SHP.ReadInt32();
+            bool bIsZM = IGisRecordset.Is3D(eRecType) || IGisRecordset.IsMD(eRecType);
+            int iNumParts = 0, iNumPoints = 0;
+
+            if (eRecType == eShapeFileType.NullShape) {
+                oElement.Geometry.Init(0, 0);
+            }
+            else if (IGisRecordset.IsPointType(eRecType) && !IGisRecordset.IsMulPartType(eRecType)) {
+                oElement.Geometry.Init(0, 1);
+                oElement.Geometry.pPoints[0].x = m_oFreader_SHP.ReadDouble();
+                oElement.Geometry.pPoints[0].y = m_oFreader_SHP.ReadDouble();
+                oElement.Geometry.pPoints[0].z = bIsZM ? m_oFreader_SHP.ReadDouble() : 0;
+            }
+            else {
+                m_oFstream_SHP.Position = FileRegPos + 36;
+                if (!IGisRecordset.IsPointType(eRecType)) {
+                    iNumParts = m_oFreader_SHP.ReadInt32();
+                }
+                iNumPoints = m_oFreader_SHP.ReadInt32();
+                if (iNumParts < 0 || iNumPoints < 0 || !HasBytesAvailable(4L * iNumParts + 16L * iNumPoints)) {
+                    m_oFstream_SHP.Position = Oldposition;
+                    return false;
+                }
+                int[] pStarts = new int[iNumParts];
+                for (int i = 0; i < iNumParts; i++) {
+                    pStarts[i] = m_oFreader_SHP.ReadInt32();
+                }
+                oElement.Geometry.Init(iNumParts > 1 ? iNumParts : 0, iNumPoints);
+                for (int i = 0; i < iNumPoints; i++) {
+                    oElement.Geometry.pPoints[i].x = m_oFreader_SHP.ReadDouble();
+                    oElement.Geometry.pPoints[i].y = m_oFreader_SHP.ReadDouble();
+                }
+                if (bIsZM && HasBytesAvailable(16L + 8L * iNumPoints)) {
+                    m_oFstream_SHP.Position += 16;
+                    for (int i = 0; i < iNumPoints; i++) {
+                        oElement.Geometry.pPoints[i].z = m_oFreader_SHP.ReadDouble();
+                    }
+                }
+                if (iNumParts > 1) {
+                    for (int i = 0; i < iNumParts; i++) {
+                        oElement.Geometry.pIxParts[i] = (i + 1 < iNumParts) ? pStarts[i + 1] : iNumPoints;
+                    }
+                }
+            }
+            m_oFstream_SHP.Position = Oldposition;
+            oElement.id = index;
+
+            if (bReadingProperties) {
+                oElement.pProperties = null;
+                MoveTo(index);
+                GetElementProps(index, oElement);
+            }
+            return true;
+        }
+        /*inherit doc*/
         public override int AppendElement(cElement oElement, cProperty[] oUseProperties) {
             if (oElement.Type == eGeometryTypes.gtNull) {
                 return -1;
