@@ -190,7 +190,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			if (IGisRecordset.IsPointType(eShapeType))
 				return IGisRecordset.IsMulPartType(eShapeType) ? eShapeFileType.MultiPointZ : eShapeFileType.PointZ;
-			if (IGisRecordset.IsLineType(eShapeType)) return eShapeFileType.PolyLineZ;
+			if (IGisRecordset.IsLineType(eShapeType)) return eShapeFileType.LineZ;
 			if (IGisRecordset.IsPolygonType(eShapeType)) return eShapeFileType.PolygonZ;
 			return eShapeType;
 		}

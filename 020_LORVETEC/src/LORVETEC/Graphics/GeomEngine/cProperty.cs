@@ -212,7 +212,7 @@ namespace LORVETEC.Graphics.GeomEngine
                    oOwnerComponent.Recordset.OwnerFile != null)
                 {
 
-                    LORVETEC.Data.cFieldsDef oFieldsDef = oOwnerComponent.Recordset.OwnerFile.GetTableDef();
+                    cFieldsDef oFieldsDef = oOwnerComponent.Recordset.OwnerFile.GetTableDef();
 
                     if (oFieldsDef == null)
                     {
