@@ -12,7 +12,6 @@ using System . Xml . XPath ;
 
 using LORVETEC . Graphics ;
 using LORVETEC . Graphics . GeomEngine ;
-using LORVETEC . Graphics . GRPEngine ;
 using LORVETEC . Data ;
 using LORVETEC . Catalog.GeoModel;
 
@@ -181,7 +180,7 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
   }
 // --------------------------------------------------------------------------------
 
-  public override eRenderSymbolResults RenderSymbol ( Graphics g , int x , int y , int cx , int cy )
+  public override eRenderSymbolResults RenderSymbol ( System.Drawing.Graphics g , int x , int y , int cx , int cy )
   {
    cMapSymbol oSymbol = GetCurrentSymbol ( ) ;
 
@@ -333,9 +332,9 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
   {
     // Only these three pairs count as equivalent. Every other feature type, including Any, never
     // matches.
-    if ( ( eFeatureType == eFeatureTypes . Point   && eGeometryType == eGeometryTypes . CenterOfPrimitive ) || 
-         ( eFeatureType == eFeatureTypes . Line    && eGeometryType == eGeometryTypes . FromStart )  || 
-         ( eFeatureType == eFeatureTypes . Polygon && eGeometryType == eGeometryTypes . AreaOfPrimitive ) )
+    if ( ( eFeatureType == eFeatureTypes . Point   && eGeometryType == eGeometryTypes . Point ) || 
+         ( eFeatureType == eFeatureTypes . Line    && eGeometryType == eGeometryTypes . Line )  || 
+         ( eFeatureType == eFeatureTypes . Polygon && eGeometryType == eGeometryTypes . Polygon ) )
       return true ;
     
     return false ;

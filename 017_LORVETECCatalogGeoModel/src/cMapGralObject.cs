@@ -115,7 +115,7 @@ namespace LORVETEC.Catalog.GeoModel
         /// <param name="y">The top position of the box</param>
         /// <param name="cx">The width of the box</param>
         /// <param name="cy">The height of the box</param>
-        public virtual eRenderSymbolResults RenderSymbol(Graphics g, int x, int y, int cx, int cy)
+        public virtual eRenderSymbolResults RenderSymbol(System.Drawing.Graphics g, int x, int y, int cx, int cy)
         {
             // A disabled object reports Disabled before any support check, and overrides can keep
             // that same priority.

@@ -94,7 +94,7 @@ namespace LORVETEC.Catalog.GeoModel
 			return base.GetHashCode();
 		}
 
-		public override eRenderSymbolResults RenderSymbol(Graphics g, int x, int y, int cx, int cy)
+		public override eRenderSymbolResults RenderSymbol(System.Drawing.Graphics g, int x, int y, int cx, int cy)
 		{
 			// A disabled symbol reports Disabled and draws nothing.
 			if (!m_bEnabled)

@@ -205,7 +205,7 @@ namespace LORVETEC.Catalog.GeoModel
                             oThSymbol = new cMapSymbolGRH.cThSymbol(new cMapSymbolPOL(), string.Empty);
                         oThSymbol.Field = strField;
                         oThSymbol.Label = oItemUI.LabelCtrl.Text;
-                        oThSymbol.Symbol.Color = oItemUI.ColorCtrl.BackColor.ToRGB();
+                        oThSymbol.Symbol.Color = ClassHelper.ToRGB(oItemUI.ColorCtrl.BackColor);
                         oThSymbol.BitmapName = oItemUI.BitmapName;
                         oThSymbol.MinOkRange = dMinOkRange;
                         oThSymbol.MaxOkRange = dMaxOkRange;
@@ -235,7 +235,7 @@ namespace LORVETEC.Catalog.GeoModel
                             oThSymbol = new cMapSymbolGRH.cThSymbol(new cMapSymbolPOL(), string.Empty);
                         oThSymbol.Field = oItemUI.FieldCtrl.Text;
                         oThSymbol.Label = oItemUI.LabelCtrl.Text;
-                        oThSymbol.Symbol.Color = oItemUI.ColorCtrl.BackColor.ToRGB();
+                        oThSymbol.Symbol.Color = ClassHelper.ToRGB(oItemUI.ColorCtrl.BackColor);
                         oThSymbol.BitmapName = oItemUI.BitmapName;
                         oThSymbol.MinOkRange = ClassHelper.ToDouble(oItemUI.MinOkRangeCtrl.Text);
                         oThSymbol.MaxOkRange = ClassHelper.ToDouble(oItemUI.MaxOkRangeCtrl.Text);
@@ -362,7 +362,7 @@ namespace LORVETEC.Catalog.GeoModel
             if (dlgColors.ShowDialog() != DialogResult.OK) return;
 
             pctSymbColor.BackColor = dlgColors.Color;
-            oCurrSymbol.Color = dlgColors.Color.ToRGB();
+            oCurrSymbol.Color = ClassHelper.ToRGB(dlgColors.Color);
             pctPicture.Invalidate(true);
         }
 
@@ -387,7 +387,7 @@ namespace LORVETEC.Catalog.GeoModel
             if (dlgColors.ShowDialog() != DialogResult.OK) return;
 
             pctOutlineColor.BackColor = dlgColors.Color;
-            oPolSymbol.OutlineColor = dlgColors.Color.ToRGB();
+            oPolSymbol.OutlineColor = ClassHelper.ToRGB(dlgColors.Color);
             pctPicture.Invalidate(true);
         }
 
@@ -529,7 +529,7 @@ namespace LORVETEC.Catalog.GeoModel
             oFontDlg.Color = ClassHelper.RgbToArgb(oTxtSymbol.Color);
             if (oFontDlg.ShowDialog() == DialogResult.OK)
             {
-                oCurrSymbol.Color = oFontDlg.Color.ToRGB();
+                oCurrSymbol.Color = ClassHelper.ToRGB(oFontDlg.Color);
                 oTxtSymbol.LoadFont(oFontDlg.Font);
                 pctSymbColor.BackColor = oFontDlg.Color;
                 txtFont.Font = oFontDlg.Font;

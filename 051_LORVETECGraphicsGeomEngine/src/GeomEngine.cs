@@ -64,7 +64,9 @@ namespace LORVETEC.Graphics.GeomEngine
 
 		NeedFlushingA			= 0x00020000,
 
-		VirtualPolygon			= 0x00040000
+		VirtualPolygon			= 0x00040000,
+
+		ControlRepeated			= 0x00080000	// Error found again by a repeated quality control (ECF errors handler)
 		};
 
 	[ Serializable ] 

@@ -656,17 +656,17 @@ namespace LORVETEC.Catalog.GeoModel
 
             switch (oElement.Type)
             {
-                case eGeometryTypes.line:
-                case eGeometryTypes.shape:
+                case eGeometryTypes.Line:
+                case eGeometryTypes.Polygon:
                     foreach (cFeature oFeature in this.m_oFeatures.Values)
                         if (oFeature.IsValidSymbologyMS(oElement, sOptionalLayer, (int)oLevel.Value, (int)oColor.Value, (int)oStyle.Value, (int)oWeight.Value) == true)
                             return oFeature;
                     break;
 
-                case eGeometryTypes.point:
+                case eGeometryTypes.Point:
                     // Cells are matched by cell name, texts by text symbology, and any other point
                     // by level, color, style and weight, like a line.
-                    if ((oElement.State & eGeometryStates.CellMs) != 0)
+                    if ((oElement.State & eGeometryStates.Cell) != 0)
                     {
                         cProperty oSymbol = oElement.GetProperty("symbol");
 
@@ -675,7 +675,7 @@ namespace LORVETEC.Catalog.GeoModel
                                 return oFeature;
                     }
                     else
-                        if ((oElement.State & eGeometryStates.TextMs) != 0)
+                        if ((oElement.State & eGeometryStates.Text) != 0)
                         {
                             // Texts also need "height" as a double and "idfont" and
                             // "justification" as ints.
@@ -1905,7 +1905,7 @@ namespace LORVETEC.Catalog.GeoModel
                         return false;
                 }
                 else
-                    if ((oElement.State & eGeometryStates.CellXs) != 0)
+                    if ((oElement.State & eGeometryStates.Cell) != 0)
                     {
                         if (this.m_pMSType[17] == 0)
                             return false;
@@ -1914,17 +1914,17 @@ namespace LORVETEC.Catalog.GeoModel
                     {
                         switch (oElement.Type)
                         {
-                            case eGeometryTypes.point:
+                            case eGeometryTypes.Point:
                                 if (this.m_pMSType[3] == 0)
                                     return false;
                                 break;
 
-                            case eGeometryTypes.line:
+                            case eGeometryTypes.Line:
                                 if (this.m_pMSType[3] == 0 && this.m_pMSType[4] == 0 && this.m_pMSType[11] == 0 && this.m_pMSType[12] == 0 && this.m_pMSType[21] == 0)
                                     return false;
                                 break;
 
-                            case eGeometryTypes.shape:
+                            case eGeometryTypes.Polygon:
                                 if (this.m_pMSType[6] == 0 && this.m_pMSType[14] == 0)
                                     return false;
                                 break;
@@ -2300,11 +2300,11 @@ namespace LORVETEC.Catalog.GeoModel
 
                 // A point of a cell feature is switched to a cell, and its text flag is cleared,
                 // so the symbology chosen below follows the cell branch.
-                if (oElement.Type == eGeometryTypes.point)
+                if (oElement.Type == eGeometryTypes.Point)
                     if (this.IsCellType() == true)
                     {
-                        oElement.State |= eGeometryStates.CellMs;
-                        oElement.State &= ~eGeometryStates.TextMs;
+                        oElement.State |= eGeometryStates.Cell;
+                        oElement.State &= ~eGeometryStates.Text;
                     }
 
                 if ((i = cProperty.IndexOfProperty("shape", pProperties)) != -1)
@@ -2331,7 +2331,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                 double dTmp;
 
-                if ((oElement.State & eGeometryStates.CellMs) != 0)
+                if ((oElement.State & eGeometryStates.Cell) != 0)
                 {
                     if ((i = cProperty.IndexOfProperty("Symbol", pProperties)) != -1)
                         pProperties[i].Value = this.m_sMSCell;
@@ -2350,7 +2350,7 @@ namespace LORVETEC.Catalog.GeoModel
                     }
                 }
                 else
-                    if ((oElement.State & eGeometryStates.TextMs) != 0)
+                    if ((oElement.State & eGeometryStates.Text) != 0)
                     {
                         // The font name is set to a fixed "Arial" only when the property is text.
                         // The numeric font id is set separately below.
@@ -2657,7 +2657,7 @@ namespace LORVETEC.Catalog.GeoModel
                 if (oUseTableDef == null)
                     oUseTableDef = oErrorFile.GetTableDef();
 
-                cElement oElement = this.Figure.Clone(eAssignDataModes.assignDataProperties, eAssignDataModes.assignAllBasicSymbologyProperties);
+                cElement oElement = this.Figure.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                 oElement.pProperties = oUseTableDef.ToProperties(this.Figure.pProperties);
 
                 oElement.SetProperty("source", sInputName);
@@ -2966,7 +2966,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                 cElement oErrorFigure = new cElement()
                 {
-                    Type = eGeometryTypes.line,
+                    Type = eGeometryTypes.Line,
                     Geometry =
                     {
                         NumPoints = 6,
@@ -3063,15 +3063,15 @@ namespace LORVETEC.Catalog.GeoModel
 
                 // A shape element is turned into a line on the element itself, not on the figure.
                 // In that branch, point figures are not expanded to squares.
-                if (oElement.Type == eGeometryTypes.shape)
-                    oElement.Type = eGeometryTypes.line;
+                if (oElement.Type == eGeometryTypes.Polygon)
+                    oElement.Type = eGeometryTypes.Line;
                 else
-                    if (oErrorFigure.Type == eGeometryTypes.point || oErrorFigure.Geometry.NumPoints == 1)
+                    if (oErrorFigure.Type == eGeometryTypes.Point || oErrorFigure.Geometry.NumPoints == 1)
                     {
                         cElement oOldErrorFigure = oErrorFigure;
 
                         oErrorFigure = cErrorsHandler.MakeErrorFigure(
-                            (oLocation.IsDummy() == false) ? oLocation : oElement.GetCentroid(eCentroidSearchingModes.Default),
+                            (oLocation.IsDummy() == false) ? oLocation : oElement.GetCentroid(eCentroidSearchingModes.Normal),
                             this.PointFigureSize);
 
                         // The new square keeps the original figure's properties.
@@ -3137,14 +3137,14 @@ namespace LORVETEC.Catalog.GeoModel
                     case cErrorsHandler.eFigureTypes.Point:
                         if (oLocation.IsDummy() == true)
                             if (oElement != null)
-                                oLocation = oElement.GetCentroid(eCentroidSearchingModes.Default);
+                                oLocation = oElement.GetCentroid(eCentroidSearchingModes.Normal);
 
                         return this.AppendError(oOwnerFile, oElement, iErrorCode, eErrorState, oLocation, cErrorsHandler.MakeErrorFigure(oLocation, this.PointFigureSize), sErrorMessage, userData);
 
                     case cErrorsHandler.eFigureTypes.Ellipse:
                         if (oLocation.IsDummy() == true)
                             if (oElement != null)
-                                oLocation = oElement.GetCentroid(eCentroidSearchingModes.Default);
+                                oLocation = oElement.GetCentroid(eCentroidSearchingModes.Normal);
 
                         return this.AppendError(oOwnerFile, oElement, iErrorCode, eErrorState, oLocation, cEllipse.CreateCircle(oLocation, 0.5 * this.PointFigureSize, true), sErrorMessage, userData);
 
@@ -3152,7 +3152,7 @@ namespace LORVETEC.Catalog.GeoModel
                         if (oElement != null)
                         {
                             cElement oErrorFigure = oElement.GetExtent().ToElement();
-                            oErrorFigure.Type = eGeometryTypes.line;
+                            oErrorFigure.Type = eGeometryTypes.Line;
 
                             return this.AppendError(oOwnerFile, oElement, iErrorCode, eErrorState, oLocation, oErrorFigure, sErrorMessage, userData);
                         }
@@ -3165,7 +3165,7 @@ namespace LORVETEC.Catalog.GeoModel
                                 gExt.OffsetRectangle(0.5 * this.PointFigureSize, 0.5 * this.PointFigureSize);
 
                                 cElement gElement = gExt.ToElement();
-                                gElement.Type = eGeometryTypes.line;
+                                gElement.Type = eGeometryTypes.Line;
 
                                 return this.AppendError(oOwnerFile, oElement, iErrorCode, eErrorState, oLocation, gElement, sErrorMessage, userData);
                             }
@@ -3831,7 +3831,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                 // For virtual or in-memory sources, the error rows name the given output instead
                 // of a path on disk.
-                bool bVirtualInputFile = (oSourceFile != null && ((oSourceFile.State & eGeometryStates.Virtual) != 0));
+                bool bVirtualInputFile = (oSourceFile != null && ((oSourceFile.State & eGeometryStates.VirtualPolygon) != 0));
 
                 string srcFileName = sOutputName;
                 if (oSourceFile != null && bVirtualInputFile == false &&
@@ -3937,7 +3937,7 @@ namespace LORVETEC.Catalog.GeoModel
                         oSourceElement = oEnumerator.Current as cElement;
                     }
 
-                    if (((oSourceElement.State & eGeometryStates.Erased) == 0) &&
+                    if (((oSourceElement.State & eGeometryStates.Deleted) == 0) &&
                         (!this.m_hVirtualList.ContainsKey(oSourceElement)))
                     {
 
@@ -4286,7 +4286,7 @@ namespace LORVETEC.Catalog.GeoModel
                                         (tPoint3D)oSourceFile.ApplyTransform(new tPoint3D(sLocation)) :
                                         new tPoint3D(true);
 
-                                    oErrorElement = oErrorInputItem.Clone(eAssignDataModes.assignDataProperties, eAssignDataModes.assignAllBasicSymbologyProperties);
+                                    oErrorElement = oErrorInputItem.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                                     cErrorsHandler.MakeErrorFigureProperties(oErrorElement, oFeature);
 
                                     oErrorElement.idFeature = idFeature;
@@ -4415,7 +4415,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                                             if (oFigureItem != null)
                                             {
-                                                oErrorElement = oFigureItem.Clone(eAssignDataModes.assignDataProperties, eAssignDataModes.assignAllBasicSymbologyProperties);
+                                                oErrorElement = oFigureItem.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                                                 cErrorsHandler.MakeErrorFigureProperties(oErrorElement, oFeature);
 
                                                 oErrorElement.idFeature = idFeature;
