@@ -138,19 +138,20 @@ namespace LORVETEC.Data
 
         public static Bitmap GetBitmap(string sBitmapName)
         {
-            Assembly assembly = typeof(ResourceHelper).Assembly;
-            string str = m_prefixResourceName + ".Resources.";
-            // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>".
-            // The prefix is null before initialization, and a name that does not exist gives a
-            // null stream.
-            return new Bitmap(assembly.GetManifestResourceStream(str + sBitmapName));
+            return new Bitmap(GetFile(sBitmapName));
         }
 
         public static Stream GetFile(string sResourceFile)
         {
+            // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>",
+            // the first prefix first and then each registered part's; a name that does not
+            // exist gives a null stream.
             Assembly assembly = typeof(ResourceHelper).Assembly;
-            string str = m_prefixResourceName + ".Resources.";
-            return assembly.GetManifestResourceStream((str + sResourceFile)); // Get ressource in assembly                  
+            Stream oStream = assembly.GetManifestResourceStream(m_prefixResourceName + ".Resources." + sResourceFile);
+            foreach (string sKey in m_mManagers.Keys)
+                if (oStream == null)
+                    oStream = assembly.GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
+            return oStream;
         }
 
         /// <summary>
@@ -182,9 +183,7 @@ namespace LORVETEC.Data
 
         public static Cursor GetCursor(string sCursorName)
         {
-            Assembly assembly = typeof(ResourceHelper).Assembly;
-            string str = m_prefixResourceName + ".Resources.";
-            return new Cursor(assembly.GetManifestResourceStream(str + sCursorName));
+            return new Cursor(GetFile(sCursorName));
         }
 
         public static Icon GetIcon(string sIconName)
