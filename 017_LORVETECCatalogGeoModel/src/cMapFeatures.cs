@@ -79,8 +79,8 @@ namespace LORVETEC.Catalog.GeoModel
 							oCurMapFeature.SourceType = IGisRecordset.TypeOfSource(sThisSource);
 							// Table-like sources and the -9999 type get no path resolution and are
 							// never checked for existence.
-							if(	oCurMapFeature.SourceType != eSourceTypes.eSourceTypeDbfOrCsv
-							&&	oCurMapFeature.SourceType != eSourceTypes.eSourceTypeSdtsDecode3Ids
+							if(	oCurMapFeature.SourceType != eSourceTypes.DbmsFile
+							&&	oCurMapFeature.SourceType != eSourceTypes.WebFile
 							&&	(int) oCurMapFeature.SourceType != -9999							)
 							{
 								// Without alias expansion the source is always made relative to
