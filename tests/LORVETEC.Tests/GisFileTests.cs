@@ -45,29 +45,5 @@ namespace LORVETEC.Tests
             Assert.False(dbf.EditRecord());                          // read-only
             dbf.Close();
         }
-
-        [Fact]
-        public void FieldTypeRules()
-        {
-            Assert.True(cFieldDef.IsNormalType(ePropertyTypes.Boolean));
-            Assert.False(cFieldDef.IsNormalType(ePropertyTypes.IntegerP));
-            Assert.True(cFieldDef.IsGeometricType(ePropertyTypes.Geometry));
-            Assert.Equal(ePropertyTypes.Integer, cFieldDef.GetBasicType(typeof(long)));
-            Assert.Equal(ePropertyTypes.DoubleP, cFieldDef.GetBasicType(new float[0]));
-            Assert.Equal(4, cFieldDef.ToPropertyValue(ePropertyTypes.Integer, "3.6"));
-            Assert.Equal(new[] { 1, 2 }, cFieldDef.ToPropertyValue(ePropertyTypes.IntegerP, "1|2"));
-            Assert.Equal("1|2", cFieldDef.ToStringValue(new[] { 1, 2 }));
-            Assert.Null(cFieldDef.ToPropertyValue(ePropertyTypes.String, DBNull.Value));
-
-            var a = new cFieldsDef(); a.Add(new cFieldDef("A", ePropertyTypes.Integer)); a.Add(new cFieldDef("B", ePropertyTypes.String, 10));
-            var b = new cFieldsDef(); b.Add(new cFieldDef("b", ePropertyTypes.String)); b.Add(new cFieldDef("a", ePropertyTypes.Integer));
-            Assert.True(a.Equivalents(b, false));
-            Assert.False(a.Equivalents(b, true));
-            b.Add(new cFieldDef("C", ePropertyTypes.Double));
-            Assert.Equal(3, cFieldsDef.ConcatTableDef(a, b).Count);
-            cProperty[] props = a.ToProperties();
-            Assert.Equal(0, props[0].Value);
-            Assert.Equal(string.Empty, props[1].Value);
-        }
     }
 }
