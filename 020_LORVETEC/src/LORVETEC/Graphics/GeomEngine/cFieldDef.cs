@@ -66,6 +66,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		public bool IsArrayType()		{ return IsArrayType(Type); }
 		public bool IsGeometricType()	{ return IsGeometricType(Type); }
 		public bool IsNormalType()		{ return IsNormalType(Type); }
+		public bool IsNumericType()		{ return Type == ePropertyTypes.Integer || Type == ePropertyTypes.Double; }
 		public bool IsStringType()		{ return Type == ePropertyTypes.String || Type == ePropertyTypes.StringP; }
 
 		public static bool IsArrayType(ePropertyTypes eType)

@@ -93,6 +93,19 @@ namespace LORVETEC.Graphics.GeomEngine
 		}
 
 		/// <summary>
+		/// The table's properties, each taking the value of the property of the same name in
+		/// pValues (case ignored) when there is one (ECF errors handler).
+		/// </summary>
+		public cProperty[] ToProperties(cProperty[] pValues)
+		{
+			cProperty[] pProperties = ToProperties();
+			for (int i = 0, iIx; pValues != null && i < pProperties.Length; i++)
+				if ((iIx = cProperty.IndexOfProperty(pProperties[i].Name, pValues)) != -1)
+					pProperties[i].Value = cFieldDef.ToPropertyValue(pProperties[i].Type, pValues[iIx].Value);
+			return pProperties;
+		}
+
+		/// <summary>
 		/// Same field names with the same types; with bSameOrder also at the same positions.
 		/// </summary>
 		public bool Equivalents(cFieldsDef oOther, bool bSameOrder)
