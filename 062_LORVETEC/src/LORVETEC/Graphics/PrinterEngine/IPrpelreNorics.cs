@@ -61,8 +61,8 @@ namespace LORVETEC.Graphics.PrinterEngine
 				for (int f = 0; f < nLength; f++)
 				{
 					// Only files with the Archive attribute set are tried; others are skipped
-					// silently.
-					if ((oDllFiles[f].Attributes & FileAttributes.Archive) != 0)
+					// silently. Mono reports plain files as Normal, never as Archive.
+					if ((oDllFiles[f].Attributes & (FileAttributes.Archive | FileAttributes.Normal)) != 0)
 					{
 						try
 						{

@@ -15,7 +15,7 @@ namespace  LORVETEC.Graphics.PrinterEngine
     public string SourceText = string.Empty;
     public int Color;
     public System.Drawing.Font Font = System.Windows.Forms.Control.DefaultFont;
-    public eAlignmentTypes Alignment = eAlignmentTypes.AlignMiddleCenter;
+    public eAlignmentTypes Alignment = eAlignmentTypes.CenterCenter;
     internal bool m_bEditable;
 
     internal cItemText(cTemplateDesignerCtrl oContext) : 

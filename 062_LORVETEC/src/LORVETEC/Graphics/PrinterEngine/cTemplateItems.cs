@@ -359,7 +359,11 @@ namespace LORVETEC.Graphics.PrinterEngine
 				// GetDeviceCaps indices for the physical offset of the printable area.
 				const int PHYSICALOFFSETX = 112;
 				const int PHYSICALOFFSETY = 113;
-				using (System.Drawing.Graphics printGraphics = cPrinterEngine.ms_oPrinterSettings.CreateMeasurementGraphics())
+				// Mono no implementa PrinterSettings.CreateMeasurementGraphics: ahí el hdc de la
+				// pantalla sirve para GetDeviceCaps.
+				using (System.Drawing.Graphics printGraphics = (Type.GetType("Mono.Runtime") != null)
+						? System.Drawing.Graphics.FromHwnd(IntPtr.Zero)
+						: cPrinterEngine.ms_oPrinterSettings.CreateMeasurementGraphics())
 				{
 					IntPtr dc = printGraphics.GetHdc();
 					// The offsets are divided by 10 and then treated as millimetres against a 210

@@ -242,7 +242,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		{
 			// The stored colour is converted the same way as in Initialize, so an untouched colour
 			// compares equal.
-			if	(pctForeColor.BackColor != m_oRefObject.ForeColor.RgbToArgb())				return(true);
+			if	(pctForeColor.BackColor != ClassHelper.RgbToArgb(m_oRefObject.ForeColor))				return(true);
 			// The list index is the width minus one, so width 5 sits at index 4. This must match
 			// the items "1" to "12" added in the constructor.
 			if	(lstForeWidths.SelectedIndex != m_oRefObject.BorderWidth-1)					return(true);
@@ -258,7 +258,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			if	(m_oRefObject == null)															return;
 			
 			// colors
-			pctForeColor.BackColor = m_oRefObject.ForeColor.RgbToArgb();
+			pctForeColor.BackColor = ClassHelper.RgbToArgb(m_oRefObject.ForeColor);
 
 			// forewidth
 			lstForeWidths.SelectedIndex = (m_oRefObject.BorderWidth < lstForeWidths.Items.Count) ? m_oRefObject.BorderWidth-1 : lstForeWidths.Items.Count-1;
@@ -278,7 +278,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		{
 			if	(m_oRefObject == null)			return;
 			
-			m_oRefObject.ForeColor = pctForeColor.BackColor.ToRGB();
+			m_oRefObject.ForeColor = ClassHelper.ToRGB(pctForeColor.BackColor);
 			m_oRefObject.BorderWidth = lstForeWidths.SelectedIndex + 1;
 			m_oRefObject.DashStyle = this.GetDashStyle();
 		}

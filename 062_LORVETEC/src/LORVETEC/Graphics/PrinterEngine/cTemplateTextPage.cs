@@ -201,7 +201,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			// 
 			this.oJustificationUI.AccessibleDescription = ((string)(resources.GetObject("oJustificationUI.AccessibleDescription")));
 			this.oJustificationUI.AccessibleName = ((string)(resources.GetObject("oJustificationUI.AccessibleName")));
-			this.oJustificationUI.Alignment = LORVETEC.Graphics.GeomEngine.eAlignmentTypes.eLowerLeft;
+			this.oJustificationUI.Alignment = LORVETEC.Graphics.GeomEngine.eAlignmentTypes.LeftBottom;
 			this.oJustificationUI.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("oJustificationUI.Anchor")));
 			this.oJustificationUI.AutoScroll = ((bool)(resources.GetObject("oJustificationUI.AutoScroll")));
 			this.oJustificationUI.AutoScrollMargin = ((System.Drawing.Size)(resources.GetObject("oJustificationUI.AutoScrollMargin")));

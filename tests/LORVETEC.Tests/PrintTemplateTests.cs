@@ -1,0 +1,102 @@
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using LORVETEC.Graphics.GeomEngine;
+using LORVETEC.Graphics.PrinterEngine;
+using Xunit;
+
+namespace LORVETEC.Tests
+{
+    public class PrintTemplateTests
+    {
+        static PrintTemplateTests()
+        {
+            // Templates open only when the application resolves user items (069 answers null).
+            cPrintDocument.OnResolveUserItem += delegate(string sKeyName, string sKeyItem, out IUserItem pUserItem) { pUserItem = null; };
+        }
+
+        // One item of each kind, saved by the designer control.
+        private static string SaveTemplate(cTemplateDesignerCtrl oCtrl)
+        {
+            cTemplateItems oItems = oCtrl.m_oTemplateItems;
+            oItems.CreateLine(100, 10, 20, 50);
+            ((cItemRectangle)oItems.Add(ITemplateItem.eTemplateItemTypes.Rectangle, 10, 60, 90, 40)).BackColor = 0x00FF00;
+            cItemText oText = (cItemText)oItems.Add(ITemplateItem.eTemplateItemTypes.Text, 10, 110, 90, 20);
+            oText.SourceText = "Título";
+            oText.Alignment = eAlignmentTypes.LeftTop;
+            oText.Editable = true;
+            ((cItemPicture)oItems.Add(ITemplateItem.eTemplateItemTypes.Picture, 110, 60, 80, 80)).ImageFile = "logo.png";
+            oItems.Add(ITemplateItem.eTemplateItemTypes.Scale, 10, 140, 60, 10).FixedRectangle = new RectangleB(true, false, true, false);
+            cItemUser oUser = (cItemUser)oItems.Add(ITemplateItem.eTemplateItemTypes.UserItem, 10, 160, 190, 120);
+            oUser.KeyName = "MapWindow";
+            oUser.KeyItem = "1";
+            string sFile = Path.GetTempFileName();
+            Assert.True(oCtrl.SaveToFile(sFile));
+            return sFile;
+        }
+
+        private static string ToXml(ITemplateItem oItem)
+        {
+            StringWriter oText = new StringWriter();
+            XmlTextWriter oWriter = new XmlTextWriter(oText);
+            oItem.Serialize(oWriter, true);
+            oWriter.Flush();
+            return oText.ToString();
+        }
+
+        [Fact]
+        public void TemplateWithEachItemKindReadsBackEqual()
+        {
+            using (cTemplateDesignerCtrl oCtrl = new cTemplateDesignerCtrl())
+            {
+                string sFile = SaveTemplate(oCtrl);
+                cTemplateItems oRead = new cTemplateItems(null);
+                Assert.True(cTemplateDesignerCtrl.OpenFromFile(sFile, null, oRead));
+                Assert.Equal(6, oRead.Count);
+                for (int i = 0; i < oRead.Count; i++)
+                    Assert.Equal(ToXml(oCtrl.m_oTemplateItems[i]), ToXml(oRead[i]));
+                File.Delete(sFile);
+            }
+        }
+
+        [Fact]
+        public void PageRectangleFollowsThePaperExceptFixedEdges()
+        {
+            cTemplateItems oItems = new cTemplateItems(null);
+            ITemplateItem oFree = oItems.Add(ITemplateItem.eTemplateItemTypes.Rectangle, 10, 20, 100, 50);
+            ITemplateItem oPinned = oItems.Add(ITemplateItem.eTemplateItemTypes.Rectangle, 10, 20, 100, 50);
+            oPinned.FixedRectangle = new RectangleB(true, false, true, false);
+            // An A3 sheet printed as cPrinterEngine does: 3.937 units per mm for fixed edges, the
+            // sheet spread over 210 x 297 mm for the others.
+            Rectangle oSheet = new Rectangle(0, 0, 1169, 1654);
+            using (Bitmap oBitmap = new Bitmap(100, 100))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oBitmap))
+                oItems.Render(IPrpelreNorics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
+                              new SizeF(3.937f, 3.937f), new SizeF(oSheet.Width / 210f, oSheet.Height / 297f));
+            Assert.Equal(Rectangle.FromLTRB(55, 111, 612, 389), oItems.m_oDocument.GetPageSystemRectangle(oFree));
+            Assert.Equal(Rectangle.FromLTRB(39, 111, 433, 389), oItems.m_oDocument.GetPageSystemRectangle(oPinned));
+        }
+
+        [Fact]
+        public void DesignerOpensTemplateAndListsItsItems()
+        {
+            string sFile;
+            using (cTemplateDesignerCtrl oCtrl = new cTemplateDesignerCtrl())
+                sFile = SaveTemplate(oCtrl);
+            using (cTemplateDesignerCtrl oCtrl = new cTemplateDesignerCtrl())
+            {
+                string sActive = null;
+                oCtrl.OnActiveDocumentChanged += delegate(string s) { sActive = s; };
+                Assert.True(oCtrl.OpenFromFile(sFile));
+                ComboBox oList = (ComboBox)oCtrl.Controls["lstTemplateItems"];
+                Assert.Equal(6, oList.Items.Count);
+                Assert.Equal(oCtrl.m_oTemplateItems[5].Name, oList.Items[5]);
+                Assert.Equal(sFile, sActive);
+                Assert.False(oCtrl.IsModified);
+            }
+            File.Delete(sFile);
+        }
+    }
+}
