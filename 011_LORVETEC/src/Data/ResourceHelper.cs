@@ -216,11 +216,12 @@ namespace LORVETEC.Data
         }
 
         // Properties
+        // Under Mono the process module is mono itself; Application.ExecutablePath is the program.
         private static string ExecutablePath
         {
             get
             {
-                return Process.GetCurrentProcess().MainModule.FileName;
+                return Application.ExecutablePath;
             }
         }
     }
