@@ -4,10 +4,6 @@ using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Data;
 using Xunit;
 
-// libgdiplus/fontconfig crash when forms and fonts are used from test classes running side by
-// side (seen: FcPatternDuplicate aborts the run), so the classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace LORVETEC.Tests
 {
     public class CatalogTests
