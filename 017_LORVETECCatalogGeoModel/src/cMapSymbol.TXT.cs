@@ -306,8 +306,8 @@ namespace LORVETEC.Catalog.GeoModel
 			oXwriter.WriteAttributeString("OffsetY", Offset.y.ToString(ClassHelper.EngCultureInfo));
 			oXwriter.WriteAttributeString("OffsetZ", Offset.z.ToString(ClassHelper.EngCultureInfo));
 			oXwriter.WriteAttributeString("RenderArrow", RenderArrow.ToString());
-			// The element is always closed here, whatever bCloseHdrElement says.
-			oXwriter.WriteEndElement();
+			if(bCloseHdrElement)
+				oXwriter.WriteEndElement();
 		}//Serialize
 
 		public override void Serialize(XPathNavigator oXreader)

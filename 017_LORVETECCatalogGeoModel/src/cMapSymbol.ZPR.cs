@@ -110,8 +110,8 @@ namespace LORVETEC.Catalog.GeoModel
 			oXwriter.WriteAttributeString("TextureField", TextureField);
 			oXwriter.WriteAttributeString("TextureExtension", TextureExtension);
 			oXwriter.WriteAttributeString("PictureFile", PictureFile);
-			// The element is always closed here, whatever bCloseHdrElement says.
-			oXwriter.WriteEndElement();
+			if(bCloseHdrElement)
+				oXwriter.WriteEndElement();
 		}//Serialize
 
 		public override void Serialize(XPathNavigator oXreader)

@@ -155,9 +155,9 @@ namespace LORVETEC.Catalog.GeoModel
                 this.ThSymbols = new cThSymbols();
 
             cMapSymbolPOL cMapPOL = null;
-            // Thematic entries are read from MapSymbol children of the current node; a missing
+            // Thematic entries are read from the MapSymbol children of ThSymbols; a missing
             // Label attribute becomes null, so Label falls back to Field.
-            XPathNodeIterator oXitr = oXreader.Select("MapSymbol");
+            XPathNodeIterator oXitr = oXreader.Select("ThSymbols/MapSymbol");
             if (oXitr != null) {
                 while (oXitr.MoveNext()) {
                     XPathNavigator oIterElem = oXitr.Current;

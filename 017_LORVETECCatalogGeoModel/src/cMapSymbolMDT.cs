@@ -239,7 +239,8 @@ namespace LORVETEC.Catalog.GeoModel
 
         oXwriter.WriteAttributeString("MdtSourceName", this.MdtSourceName);
 
-        oXwriter.WriteEndElement();
+        if (bCloseHdrElement)
+            oXwriter.WriteEndElement();
     }
 
     public override void Serialize(XPathNavigator oXreader)

@@ -129,8 +129,7 @@ namespace LORVETEC.Catalog.GeoModel
 		/// <param name="bCloseHdrElement">true to close header element</param>
 		public override void Serialize(XmlTextWriter oXwriter, bool bCloseHdrElement)
 		{
-			// False keeps the header element open so this class can append its own attributes; the
-			// element is closed once, at the end.
+			// False keeps the header element open so this class can append its own attributes.
 			base.Serialize(oXwriter, false);
 			oXwriter.WriteAttributeString("SymbolDirectory", SymbolDirectory);
 			oXwriter.WriteAttributeString("SymbolField", SymbolField);
@@ -150,7 +149,8 @@ namespace LORVETEC.Catalog.GeoModel
 			oXwriter.WriteAttributeString("ScaleZ", Scale.z.ToString(ClassHelper.EngCultureInfo));
 			// Written as "True" or "False", which Convert.ToBoolean accepts when loading.
 			oXwriter.WriteAttributeString("AnimatePicture", AnimatePicture.ToString());
-			oXwriter.WriteEndElement();
+			if(bCloseHdrElement)
+				oXwriter.WriteEndElement();
 		}
 
 		/// <summary>

@@ -172,5 +172,132 @@ namespace LORVETEC.Graphics.Win32
 		{
 			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
 		}
+
+		// Fonts, device contexts and keys for the map engine (057). There is no GDI here: handles
+		// name managed objects kept in a table, a device context is a Graphics on the screen.
+		public enum EFontCharSets { ANSI_CHARSET = 0, DEFAULT_CHARSET = 1, SYMBOL_CHARSET = 2 }
+		public enum EFontPrecisions { OUT_DEFAULT_PRECIS = 0, OUT_TT_PRECIS = 4 }
+		public enum EFontClipPrecisions { CLIP_DEFAULT_PRECIS = 0 }
+		public enum EFontQualities { DEFAULT_QUALITY = 0, ANTIALIASED_QUALITY = 4 }
+		public enum EFontFamilies { FF_DONTCARE = 0 }
+
+		public struct POINTFLOAT
+		{
+			public float X;
+			public float Y;
+		}
+
+		public struct GLYPHMETRICSFLOAT
+		{
+			public float BlackBoxX;
+			public float BlackBoxY;
+			public POINTFLOAT GlyphOrigin;
+			public float CellIncX;
+			public float CellIncY;
+		}
+
+		private static System.Collections.Hashtable g_oObjects = new System.Collections.Hashtable();
+		private static int g_iLastHandle = 0;
+
+		private static IntPtr AddObject(object oObject)
+		{
+			lock (g_oObjects)
+			{
+				IntPtr h = new IntPtr(++g_iLastHandle);
+				g_oObjects[h] = oObject;
+				return h;
+			}
+		}
+
+		public static IntPtr GetDC(IntPtr hWnd)
+		{
+			return AddObject(System.Drawing.Graphics.FromHwnd(hWnd));
+		}
+
+		public static int ReleaseDC(IntPtr hWnd, IntPtr hDC)
+		{
+			return DeleteObject(hDC) ? 1 : 0;
+		}
+
+		public static IntPtr CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight, bool fdwItalic, bool fdwUnderline, bool fdwStrikeOut,
+			int fdwCharSet, int fdwOutputPrecision, int fdwClipPrecision, int fdwQuality, int fdwPitchAndFamily, string lpszFace)
+		{
+			FontStyle eStyle = FontStyle.Regular;
+			if (fnWeight >= 700) eStyle |= FontStyle.Bold;
+			if (fdwItalic) eStyle |= FontStyle.Italic;
+			if (fdwUnderline) eStyle |= FontStyle.Underline;
+			if (fdwStrikeOut) eStyle |= FontStyle.Strikeout;
+			try
+			{
+				return AddObject(new Font(lpszFace, nHeight != 0 ? Math.Abs(nHeight) : 12, eStyle, GraphicsUnit.Pixel));
+			}
+			catch (ArgumentException)
+			{
+				return IntPtr.Zero;
+			}
+		}
+
+		// Returns the object the context held before (the context keeps one selected object).
+		public static IntPtr SelectObject(IntPtr hDC, IntPtr hObject)
+		{
+			lock (g_oObjects)
+			{
+				object oPrev = g_oObjects[new IntPtr(-hDC.ToInt32())];
+				g_oObjects[new IntPtr(-hDC.ToInt32())] = hObject;
+				return oPrev != null ? (IntPtr)oPrev : IntPtr.Zero;
+			}
+		}
+
+		public static bool DeleteObject(IntPtr hObject)
+		{
+			lock (g_oObjects)
+			{
+				IDisposable oObject = g_oObjects[hObject] as IDisposable;
+				g_oObjects.Remove(hObject);
+				g_oObjects.Remove(new IntPtr(-hObject.ToInt32()));
+				if (oObject != null) oObject.Dispose();
+				return oObject != null;
+			}
+		}
+
+		public const int SM_CXSCREEN = 0;
+		public const int SM_CYSCREEN = 1;
+		public const int SM_CXFULLSCREEN = 16;
+		public const int SM_CYFULLSCREEN = 17;
+
+		public static int GetSystemMetrics(int nIndex)
+		{
+			switch (nIndex)
+			{
+				case SM_CXSCREEN: return Screen.PrimaryScreen.Bounds.Width;
+				case SM_CYSCREEN: return Screen.PrimaryScreen.Bounds.Height;
+				case SM_CXFULLSCREEN: return Screen.PrimaryScreen.WorkingArea.Width;
+				case SM_CYFULLSCREEN: return Screen.PrimaryScreen.WorkingArea.Height - SystemInformation.CaptionHeight;
+			}
+			return 0;
+		}
+
+		// The keys held down, seen through a message filter installed at the first call.
+		private class _cKeyFilter : IMessageFilter
+		{
+			public System.Collections.Hashtable Down = new System.Collections.Hashtable();
+			public bool PreFilterMessage(ref Message m)
+			{
+				if (m.Msg == 0x0100 || m.Msg == 0x0104) Down[m.WParam.ToInt32() & 0xFF] = true;
+				else if (m.Msg == 0x0101 || m.Msg == 0x0105) Down.Remove(m.WParam.ToInt32() & 0xFF);
+				return false;
+			}
+		}
+		private static _cKeyFilter g_oKeyFilter;
+
+		public static short GetAsyncKeyState(int vKey)
+		{
+			if (g_oKeyFilter == null)
+			{
+				g_oKeyFilter = new _cKeyFilter();
+				Application.AddMessageFilter(g_oKeyFilter);
+			}
+			return g_oKeyFilter.Down.ContainsKey(vKey & 0xFF) ? unchecked((short)0x8000) : (short)0;
+		}
 	}
 }

@@ -8,7 +8,6 @@ using LORVETEC.Controls;
 
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 using LORVETEC.Services.RasterServer;
 using LORVETEC.Services.TerrainServer;
 

@@ -6,16 +6,10 @@ using System.Collections;
 using System.Globalization;
 
 using LORVETEC.Graphics;
-using LORVETEC.Graphics.OpenGL;
 using LORVETEC.Graphics.Win32;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Terrain;
-using LORVETEC.Terrain.Handler;
-using LORVETEC.Terrain.Library;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.Render;
 using LORVETEC.Catalog;
-using LORVETEC.Graphics.Interface;
 using LORVETEC.Controls.MapEngine.Renderer;
 
 namespace LORVETEC.Controls.MapEngine {

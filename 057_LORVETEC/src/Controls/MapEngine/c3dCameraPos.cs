@@ -3,8 +3,6 @@
 using System;
 using System.Drawing;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
-using tl = LORVETEC.Language.TcLanguageManager;
 
 #endregion
 

@@ -8,14 +8,10 @@ using System.Xml.XPath;
 using System.Runtime.InteropServices;
 using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Controls.TerrainClient;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.MapEngine.Renderer;
 using LORVETEC.Graphics.Win32;
-using LORVETEC.Graphics.GrphEngine;
-using LORVETEC.Publication;
 using LORVETEC.Data;
-using LORVETEC.GrphInterop.Helpers;
 
 namespace LORVETEC.Controls.MapEngine
 {

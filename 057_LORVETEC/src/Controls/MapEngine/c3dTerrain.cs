@@ -20,7 +20,7 @@ namespace LORVETEC.Controls.MapEngine
 		internal _QuadTerrainTree m_oTrrTree;
 		internal c3dCamera m_oCamera = new c3dCamera();
 		internal double m_dYoffset; 
-		internal cTransparency m_oTransparency = new cTransparency();
+		internal ITexture.cTransparency m_oTransparency = new ITexture.cTransparency();
 		internal bool m_bMakeAs2D;
 		public float ZoffsetToTerrain3D;
 		internal double m_dPixelSize = 1;
@@ -95,7 +95,7 @@ namespace LORVETEC.Controls.MapEngine
 			m_oTransparency.Serialize(oXreader);
 		}
 
-		public cTransparency Transparency
+		public ITexture.cTransparency Transparency
 		{
 			get {return m_oTransparency;}
 		}
@@ -235,7 +235,7 @@ namespace LORVETEC.Controls.MapEngine
 				{
 					MessageBox.Show(LORVETEC.Data.ResourceHelper.GetString("Objects.PromptUnauthorized") + Environment.NewLine + oErr.Message, LORVETEC.Data.ResourceHelper.GetString("Application.Title"),MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					m_eInitFlags |=  eObjectFlags.UnavaliableData;
-					cRenderer.TraceErrorFile(@"c3dTerrain::Open(); " + oErr.ToString());
+					IRenderer.TraceErrorFile(@"c3dTerrain::Open(); " + oErr.ToString());
 				}
 			}
 			return false;
@@ -622,7 +622,7 @@ namespace LORVETEC.Controls.MapEngine
 			{	
 				//Calculamos el tamaño de las tiles en función del extent y el pixel realsize.
 				int OPT_TEXTURE_SIZE = 1024;
-				cRenderer.OPT_TEXTURE_SIZE = OPT_TEXTURE_SIZE;
+				ITexture.OPT_TEXTURE_SIZE = OPT_TEXTURE_SIZE;
 				double dExtentWdt = oUnProjExtent.xHigh - oUnProjExtent.xLow;
 				double dExtentHgt = oUnProjExtent.yHigh - oUnProjExtent.yLow;
 				// The longer side gets the full texture size and the other is scaled by the aspect
@@ -647,7 +647,7 @@ namespace LORVETEC.Controls.MapEngine
 				}
 				catch(Exception oErr)
 				{
-					cRenderer.TraceErrorFile(@"c3dTerrain::UpdateDrawingBackgroundImage_1(); " + oErr.ToString());
+					IRenderer.TraceErrorFile(@"c3dTerrain::UpdateDrawingBackgroundImage_1(); " + oErr.ToString());
 					// On a server or decode error, a labelled placeholder bitmap of the requested
 					// size is used, so the flow still produces a texture. An empty image instead
 					// returns false without one.
@@ -711,7 +711,7 @@ namespace LORVETEC.Controls.MapEngine
 			}
 			catch(Exception oErr)
 			{
-				cRenderer.TraceErrorFile(@"c3dTerrain::UpdateDrawingBackgroundImage(); ERROR=" + oErr.ToString());
+				IRenderer.TraceErrorFile(@"c3dTerrain::UpdateDrawingBackgroundImage(); ERROR=" + oErr.ToString());
 			}
 			Cursor.Current = cCls;
 			return (m_oTrrTree != null);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomEngine.ByteMaps;
 using LORVETEC.Controls.MapEngine.Renderer;
 using LORVETEC.Services.TerrainServer;
 using LORVETEC.Services.RasterServer;

@@ -5,17 +5,10 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using LORVETEC.Forms;
-using LORVETEC.Forms.PropertiesEngine;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Catalog;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Graphics.Render;
 using LORVETEC.Graphics;
-using LORVETEC.Graphics.UI;
-using LORVETEC.Graphics.UI.TreeViewEngine;
-using LORVETEC.IOModel.Geo3DIO;
-using LORVETEC.System.Data;
-using LORVETEC.Math.GeoMath;
 
 namespace LORVETEC.Controls.MapEngine
 	{

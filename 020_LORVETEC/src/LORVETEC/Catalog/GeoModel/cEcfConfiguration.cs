@@ -4225,7 +4225,7 @@ namespace LORVETEC.Catalog.GeoModel
             /// Loads this file's saved errors and re-adds them through AppendError. Rows whose
             /// record no longer exists are skipped. Returns true if any error was loaded.
             /// </summary>
-            public bool LoadFromFile(cGisFile oSourceFile, cGisFile.AddedElementEventHandler OnAddedElementEvent)
+            public bool LoadFromFile(cGisFile oSourceFile, cGisFile.AddedElementEventHandler OnAddedElementEvent = null)
             {
                 string sLoadSourcename = this.CompoundsErrorOutputName(oSourceFile, null, this.SerializingMode);
                 bool bLoadedErrors = false;

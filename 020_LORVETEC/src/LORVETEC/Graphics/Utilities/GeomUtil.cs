@@ -6,11 +6,8 @@ using System.Drawing;
 using Collections = System.Collections;
 
 using LORVETEC.Data;
-using LORVETEC.Graphics.Windows.Forms;
-using LORVETEC.Graphics.IO;
 using LORVETEC.Graphics.Utilities;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.Progress;
 using LORVETEC.Catalog.GeoModel;
 
 namespace LORVETEC.Graphics.Utilities

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using LORVETEC.Graphics.GrphEngine;
-using LORVETEC.Graphics.GisEngine;
 using LORVETEC.Utils;
 using LORVETEC.Catalog.GeoModel;
 

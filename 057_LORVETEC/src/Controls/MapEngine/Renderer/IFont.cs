@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.Win32;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.Styles;
 
 namespace LORVETEC.Controls.MapEngine.Renderer
 {

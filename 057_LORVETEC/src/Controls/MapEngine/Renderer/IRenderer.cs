@@ -127,6 +127,18 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 			}
 		}
 
+		/// <summary>The image laid over oExtent as tiles of this renderer's textures.</summary>
+		public cTextures CreateTextures(System.Drawing.Bitmap bmp, cExtent oExtent, ITexture.cTransparency oTransparency, bool bWireframe)
+		{
+			return new cTextures(this, bmp, oExtent, oTransparency, bWireframe);
+		}
+
+		public cTextures CreateTextures(string sImageFile, cExtent oExtent, ITexture.cTransparency oTransparency, bool bWireframe)
+		{
+			using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(sImageFile))
+				return CreateTextures(bmp, oExtent, oTransparency, bWireframe);
+		}
+
 		internal void MyDeleteContext()
 		{
 			DeleteContext();

@@ -1,5 +1,4 @@
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeometryModel;
 
 
 namespace LORVETEC.Controls.MapEngine.Renderer

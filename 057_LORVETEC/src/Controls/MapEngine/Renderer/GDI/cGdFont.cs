@@ -1,13 +1,9 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using LORVETEC.Catalog.Database;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.Themes;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
-using LORVETEC.Tools.MapController;
 
 namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 {

@@ -1,6 +1,5 @@
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Graphics;
-using LORVETEC.Graphics.Objects;
 using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
 using System.Drawing;

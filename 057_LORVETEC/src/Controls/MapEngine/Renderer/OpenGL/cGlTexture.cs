@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.EngineHandler.Math;
 
 
 namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL

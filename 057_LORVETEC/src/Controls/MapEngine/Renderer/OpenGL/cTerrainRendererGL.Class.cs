@@ -10,7 +10,6 @@ using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Services;
 using LORVETEC.Services.TerrainServer;
 using LORVETEC.Data;
-using LORVETEC.Drawing;
 using Color = System.Drawing.Color;
 
 namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
