@@ -7,15 +7,9 @@ using System.Text;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using cTimer;
-using cProgress;
 using LORVETEC.Data;
-using LORVETEC.Graphics.EngineObjects;
-using LORVETEC.Graphics.GeoModelHandler;
-using LORVETEC.Logging.Logs;
 using LORVETEC.Utils;
 using LORVETEC.Utils.GUI.CommonControls;
-using LORVETEC.Utils.GUI.Dialogs;
 
     namespace GUI
     {

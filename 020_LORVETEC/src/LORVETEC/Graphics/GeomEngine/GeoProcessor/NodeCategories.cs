@@ -138,7 +138,7 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
         public override void Copy(IGeoProcessorNode oGpcNode)
         {
             base.Copy(oGpcNode);
-            if (oGpcNode.IsDerivedOfType(typeof(cGpcJunction)))
+            if (ClassHelper.IsDerivedOfType(oGpcNode, typeof(cGpcJunction)))
             {
                 cGpcJunction __oGpcNode = (cGpcJunction)oGpcNode;
                 this.Filters = new ArrayList(__oGpcNode.Filters);
@@ -513,17 +513,17 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
         private cElement GetValidatedElement(cFeatureCursor oFeatureCursor, int index, bool bBufferToFile, bool bMakeCopy, bool bForceNonTransformed)
         {
             cElement element = oFeatureCursor.GetElement(index, true);
-            if (element.Geometry.NumPoints <= 0 || element.Geometry.pPoints == null || (element.State & eElementState.Deleted) != 0)
+            if (element.Geometry.NumPoints <= 0 || element.Geometry.pPoints == null || (element.State & eGeometryStates.Deleted) != 0)
             {
                 //ignore deleted or useless elements:
                 return null;
             }
             // Only when bForceNonTransformed is set and both the file and the element are flagged
             // Transformed is the element reset to its source coordinates.
-            if (bForceNonTransformed && oFeatureCursor.m_oGisFile != null && (oFeatureCursor.m_oGisFile.State & eGisFileState.Transformed) != 0 && (element.State & eElementState.Transformed) != 0)
+            if (bForceNonTransformed && oFeatureCursor.m_oGisFile != null && (oFeatureCursor.m_oGisFile.State & eGeometryStates.Transformed) != 0 && (element.State & eGeometryStates.Transformed) != 0)
             {
                 //reset element source state if processing a transformation-enabled GIS in read-only:
-                oFeatureCursor.m_oGisFile.ResetTransformToElement(element);
+                oFeatureCursor.m_oGisFile.ResetTransform(element);
             }
             cEcfConfiguration oEcfContext = this.m_oGpcContext.EcfContext;
             if (oEcfContext != null)
@@ -674,7 +674,7 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
         public override void Copy(IGeoProcessorNode oGpcNode)
         {
             base.Copy(oGpcNode);
-            if (oGpcNode.IsDerivedOfType(typeof(cGpcGroupper)))
+            if (ClassHelper.IsDerivedOfType(oGpcNode, typeof(cGpcGroupper)))
             {
                 cGpcGroupper __oGpcNode = (cGpcGroupper)oGpcNode;
                 this.Description = __oGpcNode.Description;

@@ -404,7 +404,7 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 					// Empty results are skipped unless PreserveEmptyResults is set.
 					if (this.PreserveEmptyResults || oGpcResult.GisFile.Recordset.GetRecordCount()>0)
 					{
-						if (oErrHandler != null) oErrHandler.SaveAs(oGpcResult.GisFile, sFileOut, oErrHandler.SerializingMode);
+						if (oErrHandler != null) oErrHandler.SaveAs(oGpcResult.GisFile, sFileOut, oErrHandler.SerializingMode, false, null);
 						Hashtable oSaveParams = UserParameters;
 						LORVETEC.Catalog.GeoModel.cEcfConfiguration oEcfContext = m_oGpcContext != null ? m_oGpcContext.EcfContext : null;
 						if (oEcfContext != null && oEcfContext.IsOpen())
@@ -419,7 +419,7 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 							}
 						}
 						// Passing the progress dialog's handler lets the save report percentage.
-						if (oProgressDlg != null)	oGpcResult.GisFile.SaveAs(sFileOut, oSaveParams, false, new LORVETEC.Catalog.GeoModel.cGisFile.AddedElementEventHandler(oProgressDlg.OnPercentDone));
+						if (oProgressDlg != null)	oGpcResult.GisFile.SaveAs(sFileOut, oSaveParams, false, new LORVETEC.Graphics.GeomEngine.cGisFile.AddedElementEventHandler(oProgressDlg.OnPercentDone));
 						else						oGpcResult.GisFile.SaveAs(sFileOut, oSaveParams, false);
 						//Errors management
 						if (oErrHandler != null) oErrHandler.ReassignsErrorsAsNormal(oGpcResult.GisFile);

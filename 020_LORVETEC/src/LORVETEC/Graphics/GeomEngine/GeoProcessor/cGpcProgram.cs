@@ -7,7 +7,6 @@ using System.Collections;
 using System.Reflection;
 using System.Drawing.Drawing2D;
 using LORVETEC.Data;
-using LORVETEC.Graphics.GPXEngine;
 
 namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 {

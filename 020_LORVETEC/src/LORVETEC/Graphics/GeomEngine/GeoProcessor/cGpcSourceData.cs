@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using LORVETEC.Data;
-using LORVETEC.Graphics.DrawEngine;
-using LORVETEC.Graphics.GPXEngine;
 
 namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
 using LORVETEC.Data;
-using LORVETEC.Services.FeatureServer;
 
 namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 {
