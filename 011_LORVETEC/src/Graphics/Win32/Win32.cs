@@ -172,5 +172,30 @@ namespace LORVETEC.Graphics.Win32
 		{
 			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
 		}
+
+		public enum eShowWindowCommands
+		{
+			SW_HIDE = 0,
+			SW_SHOWNORMAL = 1,
+			SW_SHOWMINIMIZED = 2,
+			SW_SHOWMAXIMIZED = 3
+		}
+
+		/// <summary>
+		/// Sin shell32: arranca el programa con sus argumentos en la carpeta dada y espera a que
+		/// termine; devuelve su código de salida.
+		/// </summary>
+		public static int ShellExecuteSync(IntPtr hWnd, string sVerb, string sFile, string sParameters, string sDirectory, eShowWindowCommands eShow)
+		{
+			System.Diagnostics.ProcessStartInfo oInfo = new System.Diagnostics.ProcessStartInfo(sFile, sParameters);
+			oInfo.UseShellExecute = false;
+			oInfo.CreateNoWindow = (eShow == eShowWindowCommands.SW_HIDE);
+			if (sDirectory != null && sDirectory.Length > 0) oInfo.WorkingDirectory = sDirectory;
+			using (System.Diagnostics.Process oProcess = System.Diagnostics.Process.Start(oInfo))
+			{
+				oProcess.WaitForExit();
+				return oProcess.ExitCode;
+			}
+		}
 	}
 }
