@@ -450,7 +450,7 @@ namespace General
 			string tempDir = System.IO.Path.GetTempPath();
 			// GetTempPath ends with a directory separator, so plain concatenation gives a valid
 			// path. buttonOK_Click must use the same name or the palette will not carry over.
-			tempDir += "TCDTMColores.pcl";
+			tempDir += "TcDTMColores.pcl";
 
 			try
 			{
@@ -699,7 +699,7 @@ namespace General
 		{
 			// Salvamos el resultado en el fichero temporal
 			string tempDir = System.IO.Path.GetTempPath();
-			tempDir += "TCDTMColores.pcl";
+			tempDir += "TcDTMColores.pcl";
 			try
 			{
 				mPaleta.SalvarEnDisco(tempDir);

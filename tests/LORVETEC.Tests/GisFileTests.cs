@@ -45,5 +45,69 @@ namespace LORVETEC.Tests
             Assert.False(dbf.EditRecord());                          // read-only
             dbf.Close();
         }
+
+        static void WriteShpHeader(string path, int shapeType, double x0, double y0, double x1, double y1)
+        {
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(new byte[] { 0, 0, 0x27, 0x0A }); w.Write(new byte[20]);
+                w.Write(new byte[] { 0, 0, 0, 50 });          // length in 16-bit words, big-endian
+                w.Write(1000); w.Write(shapeType);
+                w.Write(x0); w.Write(y0); w.Write(x1); w.Write(y1); w.Write(new byte[32]);
+            }
+        }
+
+        [Fact]
+        public void ShpHeaderAndTableDefinitionAreRead()
+        {
+            string shp = Path.Combine(dir, "p.shp");
+            WriteShpHeader(shp, 11, 1.5, 2.5, 10.0, 20.0);
+            WriteShpHeader(Path.ChangeExtension(shp, ".shx"), 11, 1.5, 2.5, 10.0, 20.0);
+            var dbf = new cDbfFileIO();
+            Assert.True(dbf.Create(Path.ChangeExtension(shp, ".dbf")));
+            dbf.AddField("CODE", ePropertyTypes.Integer, 9, 0);
+            dbf.Close();
+
+            var io = new cShpFileIO();
+            Assert.True(io.Open(shp, true, null));
+            Assert.Equal(eShapeFileType.PointZ, io.GetShapeType());
+            Assert.Equal(0, io.GetRecordCount());
+            cExtent ext = io.GetExtent();
+            Assert.Equal(1.5, ext.xLow); Assert.Equal(20.0, ext.yHigh);
+            Assert.Equal(ePropertyTypes.Integer, io.GetTableDef()["code"].Type);
+            io.Close();
+        }
+
+        [Fact]
+        public void XyzPointsAreReadSkippingOtherLines()
+        {
+            string xyz = Path.Combine(dir, "p.xyz");
+            File.WriteAllText(xyz, "# cabecera\n1 2 3\n4.5,6;7\n8\t9\n");
+            IGisRecordset io = IGisRecordset.RcstOfSource(xyz);
+            Assert.True(io.Open(xyz, true, null));
+            Assert.Equal(3, io.GetRecordCount());
+            cExtent ext = io.GetExtent();
+            Assert.Equal(1.0, ext.xLow); Assert.Equal(9.0, ext.yHigh); Assert.Equal(7.0, ext.zHigh);
+            io.Close();
+        }
+
+        [Fact]
+        public void PolygonTriangulationKeepsOnlyInsideTriangles()
+        {
+            var sq = new cParts();
+            sq.Add(new[] { new tPoint3D(0, 0, 0), new tPoint3D(2, 0, 0), new tPoint3D(2, 2, 0), new tPoint3D(0, 2, 0) }, true);
+            Assert.Equal(2, cMesh.CreateTriangulation(sq).NumTriangles);
+            var ell = new cParts();                             // concave L: 4 unit squares' worth minus one
+            ell.Add(new[] { new tPoint3D(0, 0, 0), new tPoint3D(2, 0, 0), new tPoint3D(2, 1, 0), new tPoint3D(1, 1, 0),
+                            new tPoint3D(1, 2, 0), new tPoint3D(0, 2, 0) }, true);
+            cMesh m = cMesh.CreateTriangulation(ell);
+            double area = 0;
+            for (int i = 0; i < m.NumIndexes; i += 3)
+            {
+                tPoint3D a = m.Vertices[m.Indexes[i]], b = m.Vertices[m.Indexes[i + 1]], c = m.Vertices[m.Indexes[i + 2]];
+                area += ((b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x)) / 2;
+            }
+            Assert.Equal(3.0, area, 9);                         // counter-clockwise, none outside the L
+        }
     }
 }

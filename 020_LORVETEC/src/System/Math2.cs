@@ -135,6 +135,11 @@ namespace System
         /// Rounds an int to a power of a specified base (e.g. 2, 8, 10, 16, etc.).
         /// If bGreater is true, it will round up, otherwise it will round to the nearest power.
         /// </summary>
+        public static int RoundToBase(int a, int b)
+        {
+            return RoundToBase(a, b, false);
+        }
+
         public static int RoundToBase(int a, int b, bool bGreater)
         {
             // The double result is truncated by the cast back to int.

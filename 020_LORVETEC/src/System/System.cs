@@ -960,7 +960,7 @@ namespace System
     //判断对象是否是指定类型的派生类
     public static bool IsDerivedOfType(
       Type    oObjectType, //被测物体
-      Type[]  pClassTypes //指定类型数组
+      params Type[]  pClassTypes //指定类型数组
       )
     {
       // An empty type array gives false.
@@ -978,7 +978,7 @@ namespace System
     //判断对象是否是指定类型的派生类
     public static bool IsDerivedOfType(
       Object    oObject, //被测物体
-      Type[]    pClassTypes //指定类型数组
+      params Type[]    pClassTypes //指定类型数组
       )
     {
       return ClassHelper.IsDerivedOfType(oObject.GetType(), pClassTypes);

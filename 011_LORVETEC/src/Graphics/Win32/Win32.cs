@@ -173,6 +173,39 @@ namespace LORVETEC.Graphics.Win32
 			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
 		}
 
+		public struct POINT
+		{
+			public int x;
+			public int y;
+
+			public POINT(int x, int y)
+			{
+				this.x = x;
+				this.y = y;
+			}
+		}
+
+		/// <summary>The cursor position in the client area of the window.</summary>
+		public static POINT GetClientPos(IntPtr hWnd)
+		{
+			Point pt = Cursor.Position;
+			Control oControl = Control.FromHandle(hWnd);
+			if (oControl != null)
+				pt = oControl.PointToClient(pt);
+			return new POINT(pt.X, pt.Y);
+		}
+
+		public static bool ScreenToClient(IntPtr hWnd, ref POINT pt)
+		{
+			Control oControl = Control.FromHandle(hWnd);
+			if (oControl == null)
+				return false;
+			Point oClient = oControl.PointToClient(new Point(pt.x, pt.y));
+			pt.x = oClient.X;
+			pt.y = oClient.Y;
+			return true;
+		}
+
 		// Fonts, device contexts and keys for the map engine (057). There is no GDI here: handles
 		// name managed objects kept in a table, a device context is a Graphics on the screen.
 		public enum EFontCharSets { ANSI_CHARSET = 0, DEFAULT_CHARSET = 1, SYMBOL_CHARSET = 2 }

@@ -500,10 +500,10 @@ namespace LORVETEC.Controls.MapEngine {
             int iMask = 0;
 
             // A forced 2D camera never sets the 3D symbol bit.
-            if (!oCamera.m_bForced2D && cMapSymbol.HasSingleSymbol (oSymbol, eSymbolTypes.Polygon | eSymbolTypes.Line, true))
+            if (!oCamera.m_bForced2D && cMapSymbol.HasSingleSymbol (oSymbol, eSymbolTypes.PolygonSymbol | eSymbolTypes.LineSymbol, true))
                 iMask |= 0x0004;
 
-            if (cMapSymbol.HasSingleSymbol (oSymbol, eSymbolTypes.TextureMap | eSymbolTypes.Text | eSymbolTypes.Marker, true))
+            if (cMapSymbol.HasSingleSymbol (oSymbol, eSymbolTypes.PictureSymbol | eSymbolTypes.TextSymbol | eSymbolTypes.PointSymbol, true))
                 iMask |= 0x0008;
 
             if (oRenderer.m_bSelecting == (int) eSelectionTypes.IdElement)
@@ -732,10 +732,10 @@ namespace LORVETEC.Controls.MapEngine {
             // than one bit.
             if (m_oFeatures != null && m_oFeatures.Count > 0)
                 foreach (cMapFeature oFeature in m_oFeatures.Values) {
-                    if (oFeature.Views.HasSingleSymbol (eSymbolTypes.Polygon | eSymbolTypes.Line, true))
+                    if (oFeature.Views.HasSingleSymbol (eSymbolTypes.PolygonSymbol | eSymbolTypes.LineSymbol, true))
                         m_bMskIs3D |= 0x04;
 
-                    if (oFeature.Views.HasSingleSymbol (eSymbolTypes.TextureMap | eSymbolTypes.Text | eSymbolTypes.Marker, true))
+                    if (oFeature.Views.HasSingleSymbol (eSymbolTypes.PictureSymbol | eSymbolTypes.TextSymbol | eSymbolTypes.PointSymbol, true))
                         m_bMskIs3D |= 0x08;
                 }
 
@@ -947,7 +947,7 @@ namespace LORVETEC.Controls.MapEngine {
             oFeature.SourceType = IGisRecordset.TypeOfSource(m_sSourceName);
 
             // Actualiza el rtype si no viene igual a
-            if (eGeometryType == eGeometryTypes.ARC) {
+            if (eGeometryType == eGeometryTypes.Null) {
                 if (IGisRecordset.IsPointType(m_eShapeType))
                    oFeature.Type = cMapFeature.eFeatureTypes.Point;
 
@@ -1043,10 +1043,10 @@ namespace LORVETEC.Controls.MapEngine {
             // New features update the symbol bits only when the mask is already computed. A zero
             // mask is left alone so Is3D rebuilds it in full.
             if (m_bMskIs3D != 0 && oFeature.Views != null) {
-                if (oFeature.Views.HasSingleSymbol(eSymbolTypes.Polygon | eSymbolTypes.Line, true))
+                if (oFeature.Views.HasSingleSymbol(eSymbolTypes.PolygonSymbol | eSymbolTypes.LineSymbol, true))
                     m_bMskIs3D |= 0x04;
 
-                if (oFeature.Views.HasSingleSymbol(eSymbolTypes.TextureMap | eSymbolTypes.Text | eSymbolTypes.Marker, true))
+                if (oFeature.Views.HasSingleSymbol(eSymbolTypes.PictureSymbol | eSymbolTypes.TextSymbol | eSymbolTypes.PointSymbol, true))
                     m_bMskIs3D |= 0x08;
             }
         }
@@ -1163,9 +1163,9 @@ namespace LORVETEC.Controls.MapEngine {
                 // Unless restored from XML, symbols are saved for every shape type except
                 // LINE_POLYGON, and always for tc_info sources.
                 if (!this.m_bSerialized)
-                    this.ForceSavingSymbology = (m_eShapeType != eShapeFileType.LINE_POLYGON || eSourceType == eSourceTypes.tc_info);
+                    this.ForceSavingSymbology = (m_eShapeType != eShapeFileType.Unknow || eSourceType == eSourceTypes.DbmsFile);
 
-                this.m_bCanGeneralize = !(eSourceType == eSourceTypes.tc_rss);
+                this.m_bCanGeneralize = !(eSourceType == eSourceTypes.ImageFile);
 
                 // The symbol definition is looked up in this order: the given file, the index
                 // file's .cgmdl, the source's .cgmdl, then global.cgmdl in the same directory.
@@ -1874,7 +1874,7 @@ namespace LORVETEC.Controls.MapEngine {
         internal int StreamingPriority {
             get {
                 if (m_bEnabled && m_oGisFile != null && m_oGisFile.IsOpen())
-                    return m_oGisFile.SourceType != eSourceTypes.tc_eqt ? 10 : 1;
+                    return m_oGisFile.SourceType != eSourceTypes.WebFile ? 10 : 1;
 
                 return 1000;
             }
@@ -1892,7 +1892,7 @@ namespace LORVETEC.Controls.MapEngine {
                     if (bIsSourceFile) {
                         m_eStreaming = eStreamingModes.Element;
                         m_pStreamQuadTree = null;
-                    } else if (m_oGisFile != null && m_oGisFile.IsOpen() && eSourceType != eSourceTypes.tc_eqt && !m_oGisFile.Recordset.CanResolveSpatialSQLs()) {
+                    } else if (m_oGisFile != null && m_oGisFile.IsOpen() && eSourceType != eSourceTypes.WebFile && !m_oGisFile.Recordset.CanResolveSpatialSQLs()) {
                         m_eStreaming = eStreamingModes.Element;
                         m_pStreamQuadTree = null;
                     } else {
@@ -1916,7 +1916,7 @@ namespace LORVETEC.Controls.MapEngine {
             bool bInvalidExtent = oExtent.IsDummy();
             bool bCanSerialize = false;
 
-            if (!bInvalidExtent && IGisRecordset.TypeOfSource(m_oGisFile.SourceName) == eSourceTypes.tc_eqt) {
+            if (!bInvalidExtent && IGisRecordset.TypeOfSource(m_oGisFile.SourceName) == eSourceTypes.WebFile) {
                 cElements oElements = m_oGisFile.Search("quadtree_get_mapping=1");
 
                 if (oElements != null && oElements.Count > 0) {

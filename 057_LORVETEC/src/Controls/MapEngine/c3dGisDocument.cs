@@ -347,7 +347,7 @@ namespace LORVETEC.Controls.MapEngine
 
 			// Passes after Texts2D count as layer passes and are handed on to each child and to
 			// the workspace callbacks.
-			bool bNowLayerPass=oRenderer.RenderMode>eRenderingPassModes.Texts2D;
+			bool bNowLayerPass=oRenderer.RenderMode>eRenderingPassModes.Points2D;
 
 			int i,iCount;
 			c3dObject oObject;

@@ -301,15 +301,15 @@ namespace LORVETEC.Controls.MapEngine
     internal virtual void UpdateDefaultFeature( cMapFeature oFeature, eGeometryTypes eGeometryType )
     {
       oFeature.SourceName = m_sSourceName;
-      oFeature.SourceType = eSourceTypes.SourceTypeUnknown;
+      oFeature.SourceType = eSourceTypes.Unknown;
       // Each geometry type maps to a feature type. The overload below reverses this mapping, and
       // any unlisted type ends up as ExtDocument.
       switch ( eGeometryType )
 			{
-				case eGeometryTypes.GeometryTypeTerrain   : oFeature.Type = cMapFeature.eFeatureTypes.Map2D;break;
-				case eGeometryTypes.GeometryTypeVector2d  : oFeature.Type = cMapFeature.eFeatureTypes.ShapeFile;break;
-				case eGeometryTypes.GeometryTypeVector3d  : oFeature.Type = cMapFeature.eFeatureTypes.Map3D;break;
-				default:																oFeature.Type = cMapFeature.eFeatureTypes.ExtDocument;break;
+				case eGeometryTypes.Point   : oFeature.Type = cMapFeature.eFeatureTypes.Point;break;
+				case eGeometryTypes.Line    : oFeature.Type = cMapFeature.eFeatureTypes.Line;break;
+				case eGeometryTypes.Polygon : oFeature.Type = cMapFeature.eFeatureTypes.Polygon;break;
+				default:																oFeature.Type = cMapFeature.eFeatureTypes.Any;break;
 			}
     }
 
@@ -321,12 +321,12 @@ namespace LORVETEC.Controls.MapEngine
     {
       // Feature types with no matching case stay GeometryTypeUnknown, which the overload above
       // maps to ExtDocument.
-      eGeometryTypes eGeometryType = eGeometryTypes.GeometryTypeUnknown;
+      eGeometryTypes eGeometryType = eGeometryTypes.Null;
       switch ( oFeature.Type )
       {
-        case cMapFeature.eFeatureTypes.Map2D: eGeometryType = eGeometryTypes.GeometryTypeTerrain; break;
-        case cMapFeature.eFeatureTypes.ShapeFile: eGeometryType = eGeometryTypes.GeometryTypeVector2d; break;
-        case cMapFeature.eFeatureTypes.Map3D: eGeometryType = eGeometryTypes.GeometryTypeVector3d; break;
+        case cMapFeature.eFeatureTypes.Point: eGeometryType = eGeometryTypes.Point; break;
+        case cMapFeature.eFeatureTypes.Line: eGeometryType = eGeometryTypes.Line; break;
+        case cMapFeature.eFeatureTypes.Polygon: eGeometryType = eGeometryTypes.Polygon; break;
       }
       UpdateDefaultFeature( oFeature, eGeometryType );
     }
@@ -365,7 +365,7 @@ namespace LORVETEC.Controls.MapEngine
     public static bool ValidSourceName( string sSourceName )
     {
       eSourceTypes eSrcType = IGisRecordset.TypeOfSource( sSourceName );
-      return eSrcType != eSourceTypes.SourceTypeUnknown;
+      return eSrcType != eSourceTypes.Unknown;
     }
 
     /// <summary>

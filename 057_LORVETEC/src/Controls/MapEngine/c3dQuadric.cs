@@ -428,7 +428,7 @@ namespace LORVETEC.Controls.MapEngine
 
 				// Clearing these flags makes the base class redo its initialisation and geometry
 				// for the newly opened source.
-				m_eInitFlags &= ~eObjectFlags.InitComplete;
+				m_eInitFlags &= ~eObjectFlags.InitAll;
 				m_eInitFlags &= ~eObjectFlags.InitNoGeometry;
 				// Always opened read-only, whatever the caller passed.
 				return base.Open (sSourceName, true, oWorkspace);

@@ -27,7 +27,7 @@ namespace LORVETEC.Controls.MapEngine
 		internal cMapAliases	m_oAliases;
 		internal IRenderer		m_oRenderer;
 		internal c3dTerrain		m_oTerrainDEF;
-		internal c3dTerrainGlobe m_oGlobeDEF;
+		internal c3dQuadric m_oGlobeDEF;
 		internal eObjectFlags	m_eInitFlags = eObjectFlags.InitGorgExtent;
 		internal cExtent		m_oBounds = new cExtent(true);
 		internal RenderObjectHandler m_OnBeforeRenderObject;
@@ -221,6 +221,32 @@ namespace LORVETEC.Controls.MapEngine
 			ApplyTransform(oElement);
 		}
 
+		/// <summary>Fija el origen de mundo en el centro de los objetos cargados (si aún no lo está).</summary>
+		internal void InitializeGorg()
+		{
+			InitializeGorg(CalculateCompletExtent());
+		}
+
+		/// <summary>Como ApplyTransform, con el objeto en el sistema de referencia iSRS.</summary>
+		public IGorgObject ApplyTransform(int iSRS, IGorgObject oObject)
+		{
+			if (oObject != null && IsGorgLoaded())
+				oObject.ApplyGorgTransform(iSRS, SRS, m_oOrgWorld);
+			return oObject;
+		}
+
+		public IGorgObject ResetTransform(int iSRS, IGorgObject oObject)
+		{
+			if (oObject != null && IsGorgLoaded())
+				oObject.ResetGorgTransform(SRS, iSRS, m_oOrgWorld);
+			return oObject;
+		}
+
+		public void ApplyTransformToElement(int iSRS, cElement oElement)
+		{
+			ApplyTransform(iSRS, oElement);
+		}
+
 		#endregion
 
 		#region Objects
@@ -248,6 +274,26 @@ namespace LORVETEC.Controls.MapEngine
 				if (oObject.GetEnabled() && oObject.GetExtent() != null && !oObject.GetExtent().IsDummy())
 					oExtent.Add(oObject.GetExtent());
 			m_oBounds = oExtent;
+			return oExtent;
+		}
+
+		/// <summary>
+		/// La unión de los extents de los objetos (activos si bOnlyEnabled), sin los terrenos salvo
+		/// bWithTerrains, sin oSkipObject y a partir de oSeedExtent; iNumImages cuenta las imágenes.
+		/// </summary>
+		public cExtent CalculateObjectsExtent(bool bWithTerrains, c3dObject oSkipObject, cExtent oSeedExtent, bool bOnlyEnabled, out int iNumImages)
+		{
+			cExtent oExtent = oSeedExtent != null ? new cExtent(oSeedExtent) : new cExtent(true);
+			iNumImages = 0;
+			foreach (c3dObject oObject in m_oObjects)
+			{
+				if (oObject == oSkipObject || (bOnlyEnabled && !oObject.GetEnabled()) || (!bWithTerrains && oObject is c3dTerrain))
+					continue;
+				if (oObject is c3dImageFile)
+					iNumImages++;
+				if (oObject.GetExtent() != null && !oObject.GetExtent().IsDummy())
+					oExtent.Add(oObject.GetExtent());
+			}
 			return oExtent;
 		}
 
@@ -298,6 +344,21 @@ namespace LORVETEC.Controls.MapEngine
 		public void NotifyInvalidate()
 		{
 			NotifyState(eNotifyCodes.NeedInvalidate, this, null);
+		}
+
+		/// <summary>Pide redibujar por un cambio de theObject.</summary>
+		public void NotifyInvalidate(object theObject)
+		{
+			NotifyState(eNotifyCodes.NeedInvalidate, this, theObject);
+		}
+
+		/// <summary>Las teclas pulsadas en la ventana de mapa del workspace.</summary>
+		public event System.Windows.Forms.KeyEventHandler OnKeyPressed;
+
+		internal void DoKeyPressed(System.Windows.Forms.KeyEventArgs e)
+		{
+			if (OnKeyPressed != null)
+				OnKeyPressed(this, e);
 		}
 
 		internal IPropertyPage[] DoPreparingPropertyPages(c3dObject oObject)

@@ -55,7 +55,8 @@ namespace LORVETEC.Controls.MapEngine
        NewWorkspace,
        NewCamera,
        
-       GetMapWindowOwner = 150
+       GetMapWindowOwner = 150,
+        WorkspacePrepareControl
     }
 
     /// <summary>
@@ -85,6 +86,20 @@ namespace LORVETEC.Controls.MapEngine
 
         // request to reload geometry asynchronously
         AsyncReloading= 0x00010000,
+
+        // state of the object's pieces (cleared to have them built again)
+        InitPosition        = 0x00020000,
+        InitAttributes      = 0x00040000,
+        InitPolymap         = 0x00080000,
+        InitNoGeometry      = 0x00100000,
+        InitMetadata        = 0x00200000,
+        InitResources       = 0x00400000,
+        InitRenderer        = 0x00800000,
+        InitError           = 0x01000000,
+        UpdatedToTerrain    = 0x02000000,
+        NeedsTransform      = 0x04000000,
+        NeedsProjectsZ      = 0x08000000,
+        flgManualCoordSystem= 0x10000000,
     }
 
     #endregion    

@@ -176,7 +176,7 @@ namespace LORVETEC.Controls.MapEngine
 			foreach (t3DObject oObject in Objects)
 				if (oObject.pVertices != null)
 					foreach (tPoint3D pt in oObject.pVertices)
-						oExtent.Union(pt);
+						oExtent.Add(pt);
 			return oExtent;
 		}
 	}

@@ -443,16 +443,16 @@ namespace LORVETEC.Controls.MapEngine
 				oTreeNode.Nodes.Clear();
 			}
 			// si es un compuesto arma un nodo con sus símbolos hijos...
-			if (oSymbol.Type == eSymbolTypes.Compound)
+			if (oSymbol.Type == eSymbolTypes.ComplexSymbol)
 			{
 				cMapSymbolCPX oCompoundSymb = (cMapSymbolCPX) oSymbol;
 				cMapSymbolTHM oCounterSymb = null;
 				cMapSymbolGRH oGraphicsSymb = null;
 				for (int i = 1, n = oCompoundSymb.ChildSymbols.Count; i < n; i++)
 				{
-					if (oCompoundSymb[i].Type == eSymbolTypes.Counter)
+					if (oCompoundSymb[i].Type == eSymbolTypes.ThematicSymbol)
 						oCounterSymb = (cMapSymbolTHM) oCompoundSymb[i];
-					else if (oCompoundSymb[i].Type == eSymbolTypes.Graphics)
+					else if (oCompoundSymb[i].Type == eSymbolTypes.GraphSymbol)
 						oGraphicsSymb = (cMapSymbolGRH) oCompoundSymb[i];
 				}
 				if (oGraphicsSymb != null && oGraphicsSymb.ThSymbols != null && oGraphicsSymb.ThSymbols.Count > 0)

@@ -61,7 +61,7 @@ namespace LORVETEC.Controls.MapEngine
 				cGisFile		oGisFile=oRecordset.OwnerFile;
 				cElements		oElements=oRecordset.GetElements();
 				cElements		oSubElems=null;
-				oSubElems=oElements.GetElements((eGeometryTypes)eGeometryTypes.POINT);
+				oSubElems=oElements.GetElements((eGeometryTypes)eGeometryTypes.Point);
 				if(oSubElems.Count>0)
 					oElements=oSubElems;
 				else
@@ -649,7 +649,7 @@ namespace LORVETEC.Controls.MapEngine
                     // avoid duplicate notifications.
                     if (!oSQLFilterDlg.HasSearchedElementsHandler())
                         { 
-                        oSQLFilterDlg.OnSearchedElements+=new cGeoSQLFilterDlg.SearchedElementsEventHandler(m_oMapWnd.NotifySearchElementsHandler); 
+                        oSQLFilterDlg.OnSearchedElements+=new cGeoSQLFilterDlg.SearchedElementsEventHandler(m_oMapWnd.DoSearchElements); 
                         }
                     if (this.ParentForm!=null)
                         {

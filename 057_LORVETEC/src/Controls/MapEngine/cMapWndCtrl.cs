@@ -353,7 +353,7 @@ namespace LORVETEC.Controls.MapEngine
 
 		public void DoSelectElements(cElements oElements, cGisFile oGisFile)
 		{
-			DoSelectElements(new IMemRecordset(oElements, false));
+			DoSelectElements(new IMemRecordset(oGisFile, oElements, false));
 		}
 
 		public void DoSelectNull()
@@ -370,7 +370,7 @@ namespace LORVETEC.Controls.MapEngine
 		public void DoModifyElements(cElements oElements, cGisFile oGisFile, eGeometryStates eAction)
 		{
 			if (OnModifiedElements != null)
-				OnModifiedElements(new IMemRecordset(oElements, false), eAction);
+				OnModifiedElements(new IMemRecordset(oGisFile, oElements, false), eAction);
 			Invalidate();
 		}
 
@@ -534,6 +534,24 @@ namespace LORVETEC.Controls.MapEngine
 			}
 		}
 
+		/// <summary>Los ficheros soltados sobre la leyenda se tratan como soltados sobre el mapa.</summary>
+		internal void cMapWndCtrl_DragEnter(object sender, DragEventArgs e)
+		{
+			OnDragEnter(e);
+		}
+
+		internal void cMapWndCtrl_DragDrop(object sender, DragEventArgs e)
+		{
+			OnDragDrop(e);
+		}
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (m_oWorkspace != null)
+				m_oWorkspace.DoKeyPressed(e);
+		}
+
 		protected override void OnDragEnter(DragEventArgs e)
 		{
 			base.OnDragEnter(e);
@@ -580,7 +598,7 @@ namespace LORVETEC.Controls.MapEngine
 
 		internal void DoMeasure(cElement oElement, double dValue1, double dValue2, bool bAngle)
 		{
-			if (oElement.GeometryType == eGeometryTypes.Polygon && OnMeasureByPolygon != null)
+			if (oElement.Type == eGeometryTypes.Polygon && OnMeasureByPolygon != null)
 				OnMeasureByPolygon(oElement, dValue1, dValue2);
 			else if (bAngle && OnMeasureByAngle != null)
 				OnMeasureByAngle(oElement, dValue1);

@@ -45,16 +45,16 @@ namespace LORVETEC.Controls.MapEngine
             {
                 // Texture and normal data start empty. The base decides what happens to the
                 // points.
-                case eAssignDataModes.NEW:
+                case eAssignDataModes.None:
                     pTexVtx = null;
                     pNmrVtx = null;
                     break;
                 // The arrays are shared, so writes through either mesh show in both.
-                case eAssignDataModes.ASG:
+                case eAssignDataModes.Reference:
                     pTexVtx = oGeometry.pTexVtx;
                     pNmrVtx = oGeometry.pNmrVtx;
                     break;
-                case eAssignDataModes.CPY:
+                case eAssignDataModes.Clone:
                     if (oGeometry.pTexVtx != null)
                     {
                         // CopyTo throws if the source array holds more than NumPoints entries.

@@ -140,6 +140,12 @@ namespace LORVETEC.Graphics.GeomEngine
 		public cRelGeoDBInfo RelGeoDBInfo { get { return m_oRelGeoDBInfo; } }
 		public cGeoSQLFilterCtrl FilterCtrl { get { return ctlFilter; } }
 
+		/// <summary>Whether a handler is attached to OnSearchedElements.</summary>
+		public bool HasSearchedElementsHandler()
+		{
+			return OnSearchedElements != null;
+		}
+
 		public string GetSQLWhere()
 		{
 			return ctlFilter.SQLWhere;

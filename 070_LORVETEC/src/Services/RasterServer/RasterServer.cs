@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using System.IO;
 
 
-using LORVETEC.Services.DynGthServer;
 using LORVETEC.Services.CoreServer;
 
 namespace LORVETEC.Services.RasterServer

@@ -123,7 +123,7 @@ namespace LORVETEC.Services.RasterServer
                 if (m.Msg == 15)
                 {
                     base.WndProc(ref m);
-                    Graphics gr = null;
+                    System.Drawing.Graphics gr = null;
                     if (Height < CNS_MIN_TREEVIEW_HEIGHT) 
                     {
                         try

@@ -88,7 +88,7 @@ namespace LORVETEC.Services.RasterServer
             // Groups and multi-layer rasters are merged under the same Capa element as the
             // single-image universes; a null byte array from the swallowed server error is passed
             // through unchanged.
-            LORVETEC.Tools.ListCtrl.cUnivSelectorCtrl.AppendResolvedExpandableNodes(bXml, eCapa, null);
+            cUnivSelectorCtrl.AppendResolvedExpandableNodes(bXml, eCapa, null);
 
             eCapas.AppendChild(eCapa);
             eConfig.AppendChild(eCapas);

@@ -361,17 +361,17 @@ namespace LORVETEC.Graphics.GeomEngine
             cElement oJointElement = cGisFileFactoryDlg.CreateElementDef(oTableDef, bIs3Type);
 
             if (IsPointType(eUniqueShapeType))
-                oJointElement.Type = eGeometryTypes.ettPoint;
+                oJointElement.Type = eGeometryTypes.Point;
             else if (IsLineType(eUniqueShapeType))
-                oJointElement.Type = eGeometryTypes.ettPline;
+                oJointElement.Type = eGeometryTypes.Line;
             else if (IsPolygonType(eUniqueShapeType))
-                oJointElement.Type = eGeometryTypes.ettRegion;
+                oJointElement.Type = eGeometryTypes.Polygon;
             else
             {
-                oJointElement.Type = eGeometryTypes.ettRegion;
+                oJointElement.Type = eGeometryTypes.Polygon;
                 oTypeTst.Add(oJointElement);
                 oJointElement = cGisFileFactoryDlg.CreateElementDef(oTableDef, bIs3Type);
-                oJointElement.Type = eGeometryTypes.ettPline;
+                oJointElement.Type = eGeometryTypes.Line;
                 oTypeTst.Add(oJointElement);
             }
             oTypeTst.Add(oJointElement);
@@ -391,17 +391,17 @@ namespace LORVETEC.Graphics.GeomEngine
             cElement oJointElement = cGisFileFactoryDlg.CreateElementDef(oTableDef, bIs3Type);
 
             if (IsPointType(eGeometryType))
-                oJointElement.Type = eGeometryTypes.ettPoint;
+                oJointElement.Type = eGeometryTypes.Point;
             else if (IsLineType(eGeometryType))
-                oJointElement.Type = eGeometryTypes.ettPline;
+                oJointElement.Type = eGeometryTypes.Line;
             else if (IsPolygonType(eGeometryType))
-                oJointElement.Type = eGeometryTypes.ettRegion;
+                oJointElement.Type = eGeometryTypes.Polygon;
             else
             {
-                oJointElement.Type = eGeometryTypes.ettRegion;
+                oJointElement.Type = eGeometryTypes.Polygon;
                 oTypeTst.Add(oJointElement);
                 oJointElement = cGisFileFactoryDlg.CreateElementDef(oTableDef, bIs3Type);
-                oJointElement.Type = eGeometryTypes.ettPline;
+                oJointElement.Type = eGeometryTypes.Line;
                 oTypeTst.Add(oJointElement);
             }
             oTypeTst.Add(oJointElement);
@@ -1219,20 +1219,20 @@ namespace LORVETEC.Graphics.GeomEngine
                 pDistValues = new ArrayList();
                 eShapeFileType eShapeType = GetShapeType();
                 if (IGisRecordset.IsPointType(eShapeType))
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point));
                 else if (IGisRecordset.IsLineType(eShapeType))
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPline));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Line));
                 else if (IGisRecordset.IsPolygonType(eShapeType))
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettRegion));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Polygon));
                 else
                 {
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint, eGeometryStates.egsPolygonHoleNode));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPline));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettRegion));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint, eGeometryStates.egsDeleted));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint, eGeometryStates.egsModeStar));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.ettPoint, eGeometryStates.egsSelected));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsPolygonHoleNode));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Line));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Polygon));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Deleted));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsModeStar));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsSelected));
                 }
                 return pDistValues;
             }
@@ -1938,19 +1938,19 @@ namespace LORVETEC.Graphics.GeomEngine
         {
             switch (oField.Type)
             {
-                case ePropertyTypes.ettInteger:
+                case ePropertyTypes.Integer:
                     pMinValue = Math.Min((int)pMinValue, ClassHelper.ToInt32(oTestValue));
                     pMaxValue = Math.Max((int)pMaxValue, ClassHelper.ToInt32(oTestValue));
                     break;
-                case ePropertyTypes.ettFloat:
+                case ePropertyTypes.Double:
                     pMinValue = Math.Min((double)pMinValue, ClassHelper.ToDouble(oTestValue));
                     pMaxValue = Math.Max((double)pMaxValue, ClassHelper.ToDouble(oTestValue));
                     break;
-                case ePropertyTypes.ettIntegerArray:
+                case ePropertyTypes.IntegerP:
                     pMinValue = Math.Min((int)pMinValue, CalculateMinValue_INT((int[])oTestValue));
                     pMaxValue = Math.Max((int)pMaxValue, CalculateMaxValue_INT((int[])oTestValue));
                     break;
-                case ePropertyTypes.ettFloatArray:
+                case ePropertyTypes.DoubleP:
                     pMinValue = Math.Min((double)pMinValue, CalculateMinValue_DBL((double[])oTestValue));
                     pMaxValue = Math.Max((double)pMaxValue, CalculateMaxValue_DBL((double[])oTestValue));
                     break;
@@ -2123,14 +2123,14 @@ namespace LORVETEC.Graphics.GeomEngine
 
             switch (oElement.Type)
             {
-                case eGeometryTypes.ettPoint:
+                case eGeometryTypes.Point:
                     if (oElement.Geometry.NumPoints <= 1)
                         return bIs3D ? eShapeFileType.PointZ : eShapeFileType.Point;
                     else
                         return bIs3D ? eShapeFileType.MultiPointZ : eShapeFileType.MultiPoint;
-                case eGeometryTypes.ettPline:
+                case eGeometryTypes.Line:
                     return bIs3D ? eShapeFileType.LineZ : eShapeFileType.Line;
-                case eGeometryTypes.ettRegion:
+                case eGeometryTypes.Polygon:
                     return bIs3D ? eShapeFileType.PolygonZ : eShapeFileType.Polygon;
                 default:
                     return eShapeFileType.NullShape;
@@ -2169,7 +2169,7 @@ namespace LORVETEC.Graphics.GeomEngine
             for (int i = 0, iF_Len = oFields.Count; i < iF_Len; i++)
             {
                 oElement.pProperties[i] = cFieldDef.ToPropertyDef(oFields[i]);
-                if (oElement.pProperties[i].Type == ePropertyTypes.ettGeometry)
+                if (oElement.pProperties[i].Type == ePropertyTypes.Geometry)
                     oElement.pProperties[i].Value = oElement.Type;
                 else
                     oElement.pProperties[i].Value = GetFieldValue(i);
@@ -2299,26 +2299,26 @@ namespace LORVETEC.Graphics.GeomEngine
                 oElement.idFeature = Convert.ToInt32(oElement.pProperties[m_iFtFdIndex].Value);
                 if (oElement.idFeature == -9999 || oElement.idFeature == 9999)
                 {
-                    if (oElement.Type == eGeometryTypes.ettPline)
+                    if (oElement.Type == eGeometryTypes.Line)
                         oElement.idFeature = 9998;
-                    else if (oElement.Type == eGeometryTypes.ettRegion)
+                    else if (oElement.Type == eGeometryTypes.Polygon)
                         oElement.idFeature = 9999;
-                    else if ((oElement.State & eGeometryStates.egsDeleted) != 0)
+                    else if ((oElement.State & eGeometryStates.Deleted) != 0)
                         oElement.idFeature = 9996;
-                    else if (oElement.Type == eGeometryTypes.ettPoint)
+                    else if (oElement.Type == eGeometryTypes.Point)
                         oElement.idFeature = 9997;
                     oElement.pProperties[m_iFtFdIndex].Value = oElement.idFeature;
                 }
             }
             else if (oElement.idFeature == -9999)
             {
-                if (oElement.Type == eGeometryTypes.ettPline)
+                if (oElement.Type == eGeometryTypes.Line)
                     oElement.idFeature = 9998;
-                else if (oElement.Type == eGeometryTypes.ettRegion)
+                else if (oElement.Type == eGeometryTypes.Polygon)
                     oElement.idFeature = 9999;
-                else if ((oElement.State & eGeometryStates.egsDeleted) != 0)
+                else if ((oElement.State & eGeometryStates.Deleted) != 0)
                     oElement.idFeature = 9996;
-                else if (oElement.Type == eGeometryTypes.ettPoint)
+                else if (oElement.Type == eGeometryTypes.Point)
                     oElement.idFeature = 9997;
             }
         }
@@ -2471,23 +2471,23 @@ namespace LORVETEC.Graphics.GeomEngine
                 oFieldDef = oTableDef[i];
                 switch (oFieldDef.Type)
                 {
-                    case ePropertyTypes.ettObject:
+                    case ePropertyTypes.Unknown:
                         break;
-                    case ePropertyTypes.ettInteger:
+                    case ePropertyTypes.Integer:
                         sTableFormula += string.Format("[{0}] {1}, ", oFieldDef.Name, bPrimaryKey && bAutonumericKey && string.Compare(sPrimaryKey, oFieldDef.Name, true) == 0 ? "INTEGER IDENTITY" : "INTEGER");
                         bCreated = true;
                         break;
-                    case ePropertyTypes.ettFloat:
+                    case ePropertyTypes.Double:
                         sTableFormula += string.Format("[{0}] DOUBLE {1}, ", oFieldDef.Name, bIsAccess ? string.Empty : "PRECISION");
                         bCreated = true;
                         break;
-                    case ePropertyTypes.ettGeometry:
+                    case ePropertyTypes.Geometry:
                         if (bIgnoreGeometry)
                             break;
                         sTableFormula += string.Format("[{0}] IMAGE NOT NULL, ", oFieldDef.Name);
                         bCreated = true;
                         break;
-                    case ePropertyTypes.ettString:
+                    case ePropertyTypes.String:
                         sTableFormula += string.Format("[{0}] VARCHAR({1}), ", oFieldDef.Name, oFieldDef.Width);
                         bCreated = true;
                         break;
@@ -2651,22 +2651,22 @@ namespace LORVETEC.Graphics.GeomEngine
                     if (oProperty.Value != null)
                         switch (oProperty.Type)
                         {
-                            case ePropertyTypes.ettObject:
+                            case ePropertyTypes.Unknown:
                                 break;
-                            case ePropertyTypes.ettInteger:
+                            case ePropertyTypes.Integer:
                                 sDbQuery += string.Format("{0}, ", oProperty.Value);
                                 bHasValue = true;
                                 break;
-                            case ePropertyTypes.ettFloat:
+                            case ePropertyTypes.Double:
                                 sDbQuery += string.Format(ClassHelper.EngCultureInfo, "{0}, ", oProperty.Value);
                                 bHasValue = true;
                                 break;
-                            case ePropertyTypes.ettGeometry:
+                            case ePropertyTypes.Geometry:
                                 sDbQuery += bSqlServer ? "@Geometry, " : "?, ";
                                 pBlobValue = (byte[])oProperty.Value;
                                 bHasValue = true;
                                 break;
-                            case ePropertyTypes.ettString:
+                            case ePropertyTypes.String:
                                 sNewValShit = oProperty.Value.ToString();
                                 if (sNewValShit.IndexOf('"') != -1)
                                     sNewValShit = sNewValShit.Replace('"', '\'');
@@ -2691,20 +2691,20 @@ namespace LORVETEC.Graphics.GeomEngine
                         bKeyField = (string.Compare(oProperty.Name, sKyFieldName, true) == 0);
                         switch (oProperty.Type)
                         {
-                            case ePropertyTypes.ettObject:
+                            case ePropertyTypes.Unknown:
                                 continue;
-                            case ePropertyTypes.ettInteger:
+                            case ePropertyTypes.Integer:
                                 sDbParam = string.Format("[{0}]={1}, ", oProperty.Name, oProperty.Value);
                                 break;
-                            case ePropertyTypes.ettFloat:
+                            case ePropertyTypes.Double:
                                 sDbParam = string.Format(ClassHelper.EngCultureInfo, "[{0}]={1}, ", new object[] { oProperty.Name, oProperty.Value });
                                 break;
-                            case ePropertyTypes.ettGeometry:
+                            case ePropertyTypes.Geometry:
                                 sDbParam = string.Format("[{0}]={1}, ", oProperty.Name, bSqlServer ? "@Geometry" : "?");
                                 pBlobValue = (byte[])oProperty.Value;
                                 bHasValue = true;
                                 break;
-                            case ePropertyTypes.ettString:
+                            case ePropertyTypes.String:
                                 sNewValShit = oProperty.Value.ToString();
                                 if (sNewValShit.IndexOf('"') != -1)
                                     sNewValShit = sNewValShit.Replace('"', '\'');

@@ -73,7 +73,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 cFieldsDef oMyTableDef = new cFieldsDef(oTableDef);
                 // Assure shape field is included
                 if (oMyTableDef["shape"] == null)
-                    oMyTableDef.Add(new cFieldDef("shape", ePropertyTypes.Point3D));
+                    oMyTableDef.Add(new cFieldDef("shape", ePropertyTypes.Geometry));
 
                 // If first property set is different, then drop
                 bool bMustEqual = true;
@@ -86,7 +86,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     cFieldsDef oCheckTableDef = new cFieldsDef(oElements[0].pProperties);
                     // Assure shape field is included
                     if (oCheckTableDef["shape"] == null)
-                        oCheckTableDef.Add(new cFieldDef("shape", ePropertyTypes.Point3D));
+                        oCheckTableDef.Add(new cFieldDef("shape", ePropertyTypes.Geometry));
 
                     if (!oMyTableDef.Equivalents(oCheckTableDef, false))
                         bMustEqual = false;
@@ -314,7 +314,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 }
                 else
                 {
-                    m_oFields.Add(new cFieldDef("shape", ePropertyTypes.Point3D, -1, 0));
+                    m_oFields.Add(new cFieldDef("shape", ePropertyTypes.Geometry, -1, 0));
                 }
             }
             return m_oFields;
@@ -350,13 +350,13 @@ namespace LORVETEC.Graphics.GeomEngine
 				cElement oElement = m_oMemElements[0];
 				switch (oElement.Type)
 				{
-					case eGeometryTypes.gvtPoint:
+					case eGeometryTypes.Point:
 						eMyShapeFileType = (oElement.GetExtent().Is3D()) ? eShapeFileType.PointZ : eShapeFileType.Point;
 						break;
-					case eGeometryTypes.gvtPath:
+					case eGeometryTypes.Line:
 						eMyShapeFileType = (oElement.GetExtent().Is3D()) ? eShapeFileType.LineZ: eShapeFileType.Line;
 						break;
-					case eGeometryTypes.gvtPolyline:
+					case eGeometryTypes.Polygon:
 						eMyShapeFileType = (oElement.GetExtent().Is3D()) ? eShapeFileType.PolygonZ : eShapeFileType.Polygon;
 						break;
 				}
@@ -368,7 +368,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					oElement = m_oMemElements[i];
 					switch (oElement.Type)
 					{
-						case eGeometryTypes.gvtPoint:
+						case eGeometryTypes.Point:
 							if ((eMyShapeFileType == eShapeFileType.Point) 
 								|| (eMyShapeFileType == eShapeFileType.PointZ))
 							{
@@ -377,7 +377,7 @@ namespace LORVETEC.Graphics.GeomEngine
 							}
 							break;
 
-						case eGeometryTypes.gvtPath:
+						case eGeometryTypes.Line:
 							if ((eMyShapeFileType == eShapeFileType.Line) 
 								|| (eMyShapeFileType == eShapeFileType.LineZ))
 							{
@@ -386,7 +386,7 @@ namespace LORVETEC.Graphics.GeomEngine
 							}
 							break;
 
-						case eGeometryTypes.gvtPolyline:
+						case eGeometryTypes.Polygon:
 							if ((eMyShapeFileType == eShapeFileType.Polygon) 
 								|| (eMyShapeFileType == eShapeFileType.PolygonZ))
 							{
@@ -477,12 +477,12 @@ namespace LORVETEC.Graphics.GeomEngine
             // Only one edit-state flag is carried over, in this priority: IsNew, IsDeleted,
             // IsChanged, IsNameSet, IsStyled. For example, an element that is both new and changed
             // is reported only as new.
-            if ((oMyElement.State & eGeometryStates.IsNew) != 0)
-                oElement.State |= eGeometryStates.IsNew;
-            else if ((oMyElement.State & eGeometryStates.IsDeleted) != 0)
-                oElement.State |= eGeometryStates.IsDeleted;
-            else if ((oMyElement.State & eGeometryStates.IsChanged) != 0)
-                oElement.State |= eGeometryStates.IsChanged;
+            if ((oMyElement.State & eGeometryStates.Added) != 0)
+                oElement.State |= eGeometryStates.Added;
+            else if ((oMyElement.State & eGeometryStates.Deleted) != 0)
+                oElement.State |= eGeometryStates.Deleted;
+            else if ((oMyElement.State & eGeometryStates.Edited) != 0)
+                oElement.State |= eGeometryStates.Edited;
             else if ((oMyElement.State & eGeometryStates.IsNameSet) != 0)
                 oElement.State |= eGeometryStates.IsNameSet;
             else if ((oMyElement.State & eGeometryStates.IsStyled) != 0)

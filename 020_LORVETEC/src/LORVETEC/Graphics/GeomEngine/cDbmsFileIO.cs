@@ -317,20 +317,20 @@ namespace LORVETEC.Graphics.GeomEngine
 					break;
 				case (int)eCadEntityFlags.Line:
 				case (int)eCadEntityFlags.Arc:
-					oElement.Type = eGeometryTypes.Polyline;
+					oElement.Type = eGeometryTypes.Line;
 					break;
 				case (int)eCadEntityFlags.Area:
 					oElement.Type = eGeometryTypes.Polygon;
 					break;
 				case (int)eCadEntityFlags.NoGraphic:
-					oElement.Type = eGeometryTypes.NoGeometry;
+					oElement.Type = eGeometryTypes.Null;
 					break;
 				default:
 					bRet = false;
 					break;
 			}
 
-			if (oElement.Type != eGeometryTypes.NoGeometry)
+			if (oElement.Type != eGeometryTypes.Null)
 			{
 				oElement.pExtent.xLow = m_oFreader.GetDouble(m_oFreader.GetOrdinal("eminx"));
 				oElement.pExtent.xHigh = m_oFreader.GetDouble(m_oFreader.GetOrdinal("emaxx"));
@@ -351,7 +351,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 		
 			// A NoGeometry element still gets its type set but is reported as false.
-			return oElement.Type != eGeometryTypes.NoGeometry ? bRet : false;
+			return oElement.Type != eGeometryTypes.Null ? bRet : false;
 		}
 
 		public override bool GetElement(int index, cElement oElement, bool bReadingProperties)
@@ -542,7 +542,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		/// </summary>
 		private int UpdateElement(cElement oElement, cProperty[] oUseProperties, bool bAddingRecord, int iElemFpos)
 		{
-			if (oElement.Type == eGeometryTypes.NoGeometry)
+			if (oElement.Type == eGeometryTypes.Null)
 				return -1;
 
 			ArrayList props = new ArrayList(IGisRecordset.GetElementLkProps((oUseProperties == null ? oElement.pProperties : oUseProperties), m_oFields, null, m_oSdeLayer.ObjectColumn, m_oSdeLayer.ObjectColumn, ref m_iLkFdIndex));
@@ -554,7 +554,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
 				pFid = cProperty.GetProperty(m_oSdeLayer.ObjectColumn, props);
 				if (pFid == null)
-					props.Insert(0, (pFid = new cProperty(m_oSdeLayer.ObjectColumn, ePropertyTypes.Number, null)));
+					props.Insert(0, (pFid = new cProperty(m_oSdeLayer.ObjectColumn, ePropertyTypes.Double, null)));
 
 				if (bAddingRecord)
 				{
@@ -567,7 +567,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			
 			cProperty pField = cProperty.GetProperty(m_oSdeLayer.SpatialColumn, props);
 			if (pField == null)
-				props.Add((pField = new cProperty(m_oSdeLayer.SpatialColumn, ePropertyTypes.Number, null)));
+				props.Add((pField = new cProperty(m_oSdeLayer.SpatialColumn, ePropertyTypes.Double, null)));
 			
 			cExtent oExt = oElement.GetExtent();
 
@@ -577,7 +577,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				case eGeometryTypes.Point:
 					iEntityF = (int)eCadEntityFlags.Point;
 					break;
-				case eGeometryTypes.Polyline:
+				case eGeometryTypes.Line:
 					iEntityF = (int)eCadEntityFlags.Line;
 					break;
 				case eGeometryTypes.Polygon:
@@ -635,9 +635,9 @@ namespace LORVETEC.Graphics.GeomEngine
 			byte[] oBytes = WriteGeometryToBytes(oElement, m_oSdeLayer, out iPointsInPart);
 			oProps.Add(new cProperty("points", ePropertyTypes.Binary, oBytes));
 
-			oProps.Add(new cProperty("fid", ePropertyTypes.Number, iElemFpos));
-			oProps.Add(new cProperty("numofpts", ePropertyTypes.Number, iPointsInPart));
-			oProps.Add(new cProperty("entity", ePropertyTypes.Number, iEntityF));
+			oProps.Add(new cProperty("fid", ePropertyTypes.Double, iElemFpos));
+			oProps.Add(new cProperty("numofpts", ePropertyTypes.Double, iPointsInPart));
+			oProps.Add(new cProperty("entity", ePropertyTypes.Double, iEntityF));
 
 			oProps.Add(new cProperty("eminx", ePropertyTypes.Double, oExt.xLow));
 			oProps.Add(new cProperty("eminy", ePropertyTypes.Double, oExt.yLow));
@@ -1006,11 +1006,11 @@ namespace LORVETEC.Graphics.GeomEngine
 			cFieldDef oFieldDef = oFields["SHAPE"];
 			if (oFieldDef != null)
 			{
-				oFieldDef.Type = ePropertyTypes.Number;
+				oFieldDef.Type = ePropertyTypes.Double;
 			}
 			else
 			{
-				oFields.Insert(0, new cFieldDef("SHAPE", ePropertyTypes.Number));
+				oFields.Insert(0, new cFieldDef("SHAPE", ePropertyTypes.Double));
 			}
 
 			oFieldDef = oFields["ObjectID"];
@@ -1021,7 +1021,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 			else
 			{
-				oFields.Insert(0, new cFieldDef("ObjectID", ePropertyTypes.Number));
+				oFields.Insert(0, new cFieldDef("ObjectID", ePropertyTypes.Double));
 			}
 			
 			return oFields;
@@ -1318,7 +1318,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 		private static byte[] WriteGeometryToBytes32(cElement oElement, cSdeLayer oSdeLayer, double gorgX, double gorgY, double scaleXY, double gorgZ, double scaleZ, double gorgM, double scaleM, out int pNumTotPoints)
 		{
-			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.vbarby);
+			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.Reference);
 			cPart[] pParts = oElement.Type == eGeometryTypes.Polygon ?
 				oParts.GetOrderedParts() : (cPart[])oParts.ToArray();
 
@@ -1526,7 +1526,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 		private static byte[] WriteGeometryToBytes64(cElement oElement, cSdeLayer oSdeLayer, double gorgX, double gorgY, double scaleXY, double gorgZ, double scaleZ, double gorgM, double scaleM, out int pNumTotPoints)
 		{
-			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.vbarby);
+			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.Reference);
 			cPart[] pParts = oElement.Type == eGeometryTypes.Polygon ?
 				oParts.GetOrderedParts() : (cPart[])oParts.ToArray();
 

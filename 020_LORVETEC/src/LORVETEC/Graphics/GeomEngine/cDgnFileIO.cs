@@ -692,26 +692,26 @@ namespace LORVETEC.Graphics.GeomEngine
             if (m_oFields == null && m_oFstream != IntPtr.Zero)
             {
                 m_oFields = new cFieldsDef();
-                m_oFields.Add(new cFieldDef("shape", ePropertyTypes.ptGeometry));   // Metodo auxiliar para leer la geometría del elemento.
-                m_oFields.Add(new cFieldDef("fpos", ePropertyTypes.ptInt32));       // Posición en el fichero físico (o virtual).
-                m_oFields.Add(new cFieldDef("feature", ePropertyTypes.ptInt32));    // Código de feature (shape binario).
-                m_oFields.Add(new cFieldDef("mslink", ePropertyTypes.ptInt32));     // Referéncia al campo objectid.
-                m_oFields.Add(new cFieldDef("attributes", ePropertyTypes.ptArrayInt32));  // Array de atributos para texto.
-                m_oFields.Add(new cFieldDef("level", ePropertyTypes.ptInt32));
-                m_oFields.Add(new cFieldDef("color", ePropertyTypes.ptInt32));
-                m_oFields.Add(new cFieldDef("style", ePropertyTypes.ptInt32));
-                m_oFields.Add(new cFieldDef("weight", ePropertyTypes.ptInt32));
-                m_oFields.Add(new cFieldDef("text", ePropertyTypes.ptString, 255));     // Textos y nombres de celdas.
-                m_oFields.Add(new cFieldDef("height", ePropertyTypes.ptDouble));        // Altura nominal de los textos
-                m_oFields.Add(new cFieldDef("font", ePropertyTypes.ptString, 32));      // Nombre de font
-                m_oFields.Add(new cFieldDef("rotation", ePropertyTypes.ptDouble));      // Angulo de rotación en grados
-                m_oFields.Add(new cFieldDef("justification", ePropertyTypes.ptInt32));  // Justificación del texto
-                m_oFields.Add(new cFieldDef("rgbcolor", ePropertyTypes.ptInt32));      // RGB Color
-                m_oFields.Add(new cFieldDef("symbol", ePropertyTypes.ptString, 32));    // Nombre de celda
-                m_oFields.Add(new cFieldDef("xscale", ePropertyTypes.ptDouble));        // Escala X de celda
-                m_oFields.Add(new cFieldDef("yscale", ePropertyTypes.ptDouble));        // Escala Y de celda
-                m_oFields.Add(new cFieldDef("idfont", ePropertyTypes.ptInt32));         // Identificador de font
-                m_oFields.Add(new cFieldDef("mstable", ePropertyTypes.ptInt32));        // Tabla física asociada al elemento, con independencia de si a esta la asociase algún atributo
+                m_oFields.Add(new cFieldDef("shape", ePropertyTypes.Geometry));   // Metodo auxiliar para leer la geometría del elemento.
+                m_oFields.Add(new cFieldDef("fpos", ePropertyTypes.Integer));       // Posición en el fichero físico (o virtual).
+                m_oFields.Add(new cFieldDef("feature", ePropertyTypes.Integer));    // Código de feature (shape binario).
+                m_oFields.Add(new cFieldDef("mslink", ePropertyTypes.Integer));     // Referéncia al campo objectid.
+                m_oFields.Add(new cFieldDef("attributes", ePropertyTypes.IntegerP));  // Array de atributos para texto.
+                m_oFields.Add(new cFieldDef("level", ePropertyTypes.Integer));
+                m_oFields.Add(new cFieldDef("color", ePropertyTypes.Integer));
+                m_oFields.Add(new cFieldDef("style", ePropertyTypes.Integer));
+                m_oFields.Add(new cFieldDef("weight", ePropertyTypes.Integer));
+                m_oFields.Add(new cFieldDef("text", ePropertyTypes.String, 255));     // Textos y nombres de celdas.
+                m_oFields.Add(new cFieldDef("height", ePropertyTypes.Double));        // Altura nominal de los textos
+                m_oFields.Add(new cFieldDef("font", ePropertyTypes.String, 32));      // Nombre de font
+                m_oFields.Add(new cFieldDef("rotation", ePropertyTypes.Double));      // Angulo de rotación en grados
+                m_oFields.Add(new cFieldDef("justification", ePropertyTypes.Integer));  // Justificación del texto
+                m_oFields.Add(new cFieldDef("rgbcolor", ePropertyTypes.Integer));      // RGB Color
+                m_oFields.Add(new cFieldDef("symbol", ePropertyTypes.String, 32));    // Nombre de celda
+                m_oFields.Add(new cFieldDef("xscale", ePropertyTypes.Double));        // Escala X de celda
+                m_oFields.Add(new cFieldDef("yscale", ePropertyTypes.Double));        // Escala Y de celda
+                m_oFields.Add(new cFieldDef("idfont", ePropertyTypes.Integer));         // Identificador de font
+                m_oFields.Add(new cFieldDef("mstable", ePropertyTypes.Integer));        // Tabla física asociada al elemento, con independencia de si a esta la asociase algún atributo
             }
             return m_oFields;
         }
@@ -949,14 +949,14 @@ namespace LORVETEC.Graphics.GeomEngine
                 case DGNT_LINE:
                 {
                     // A line element with a single point is reported as a point.
-                    oElement.Type = (oElement.Geometry.NumPoints == 1 ? eGeometryTypes.gtPoint : eGeometryTypes.gtPolyline);
+                    oElement.Type = (oElement.Geometry.NumPoints == 1 ? eGeometryTypes.Point : eGeometryTypes.Line);
                     break;
                 }
                 // Cadena de lineas
                 case DGNT_LINE_STRING:
                 case DGNT_COMPLEX_CHAIN_HEADER:
                 {
-                    oElement.Type = eGeometryTypes.gtPolyline;
+                    oElement.Type = eGeometryTypes.Line;
                     break;
                 }
                 // Shape, shape complejo y grupo con huecos
@@ -964,47 +964,47 @@ namespace LORVETEC.Graphics.GeomEngine
                 case DGNT_COMPLEX_SHAPE_HEADER:
                 case DGNT_GROUP_HOLE:
                 {
-                    oElement.Type = eGeometryTypes.gtPolygon;
+                    oElement.Type = eGeometryTypes.Polygon;
                     break;
                 }
                 case DGNT_ELLIPSE:
                 {
-                    oElement.Type = eGeometryTypes.gtPolygon;
-                    oElement.State |= eGeometryStates.gsEllipseBB;
+                    oElement.Type = eGeometryTypes.Polygon;
+                    oElement.State |= eGeometryStates.Circle;
                     break;
                 }
                 case DGNT_ARC:
                 {
-                    oElement.Type = eGeometryTypes.gtPolyline;
+                    oElement.Type = eGeometryTypes.Line;
                     oElement.State |= eGeometryStates.gsArcBB;
                     break;
                 }
                 case DGNT_CURVE:
                 {
-                    oElement.Type = eGeometryTypes.gtPolyline;
+                    oElement.Type = eGeometryTypes.Line;
                     oElement.State |= eGeometryStates.gsB_Spline;
                     break;
                 }
                 case DGNT_TEXT:
                 {
-                    oElement.Type = eGeometryTypes.gtPoint;
-                    oElement.State |= eGeometryStates.gsText;
+                    oElement.Type = eGeometryTypes.Point;
+                    oElement.State |= eGeometryStates.Text;
                     break;
                 }
                 case DGNT_CELL_HEADER:
                 case DGNT_SHARED_CELL_ELEM:
                 {
-                    oElement.Type = eGeometryTypes.gtPoint;
-                    oElement.State |= eGeometryStates.gsSymbol;
+                    oElement.Type = eGeometryTypes.Point;
+                    oElement.State |= eGeometryStates.Cell;
                     break;
                 }
                 default:
                 {
-                    oElement.Type = eGeometryTypes.gtNull;
+                    oElement.Type = eGeometryTypes.Null;
                     break;
                 }
             }
-            return (oElement.Type != eGeometryTypes.gtNull);
+            return (oElement.Type != eGeometryTypes.Null);
         }
 
         /// <summary>
@@ -1062,7 +1062,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                     i++;
                                 }
                             }
-                            if (oElement.Type == eGeometryTypes.gtPolygon)
+                            if (oElement.Type == eGeometryTypes.Polygon)
                             {
                                 // cerrar exactamente los anillos casi cerrados
                                 foreach (cPart oPart in oElement.Geometry)
@@ -1108,7 +1108,7 @@ namespace LORVETEC.Graphics.GeomEngine
         private unsafe int UpdateElement(cElement oElement, cProperty[] oUseProperties)
         {
             // Comprobar la validez del dato a actualizar
-            if (oElement.Type == eGeometryTypes.gtNull || oElement.Geometry.pPoints == null)
+            if (oElement.Type == eGeometryTypes.Null || oElement.Geometry.pPoints == null)
             {
                 return -1;
             }
@@ -1157,7 +1157,7 @@ namespace LORVETEC.Graphics.GeomEngine
             if (!bElementoYaEnlazado)
             {
                 // antes que nada: rellenar feature y objectid
-                if (oElement.Type == eGeometryTypes.gtPolygon)
+                if (oElement.Type == eGeometryTypes.Polygon)
                 {
                     // a los elementos cerrados se les añade un enlace vacío, salvo que ya lo traigan en sus atributos.
                     bool _isEmpty = false;
@@ -1269,7 +1269,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
             // 3. campo attributes
             iPos = cProperty.IndexOfProperty("attributes", mUseProperties);
-            if (iPos != -1 && (mUseProperties[iPos].Type == ePropertyTypes.ptArrayInt32) && (mUseProperties[iPos].Value != null))
+            if (iPos != -1 && (mUseProperties[iPos].Type == ePropertyTypes.IntegerP) && (mUseProperties[iPos].Value != null))
             {
                 int[] mElmAttr = (int[])mUseProperties[iPos].Value;
                 iPos = 0;
@@ -1319,7 +1319,7 @@ namespace LORVETEC.Graphics.GeomEngine
             if (m_bIgnoreSaveATTRs)
             {
                 oAlinkData.Clear();
-                if (oElement.Type == eGeometryTypes.gtPolygon)
+                if (oElement.Type == eGeometryTypes.Polygon)
                 {
                     oAlinkData.Add(0);
                     oAlinkData.Add(0);
@@ -1329,7 +1329,7 @@ namespace LORVETEC.Graphics.GeomEngine
             }
 
             // Justificación texto nominal
-            if (m_bRedefineJTXTs && (oElement.State & eGeometryStates.gsText) != 0)
+            if (m_bRedefineJTXTs && (oElement.State & eGeometryStates.Text) != 0)
             {
                 int iTextJust = cProperty.IndexOfProperty("justification", mUseProperties);
                 int iJust = (iTextJust != -1 ? ClassHelper.ToInt32(mUseProperties[iTextJust].Value) : 7);
@@ -1366,7 +1366,7 @@ namespace LORVETEC.Graphics.GeomEngine
             iPos = cProperty.IndexOfProperty("weight", mUseProperties);
             int iWeight = (iPos != -1 ? ClassHelper.ToInt32(mUseProperties[iPos].Value) : 0);
             // Create the solid element and store it in the result list.
-            if ((oElement.State & eGeometryStates.gsTrueArc) != 0 || (oElement.State & eGeometryStates.gsEllipseBB) != 0)
+            if ((oElement.State & eGeometryStates.gsTrueArc) != 0 || (oElement.State & eGeometryStates.Circle) != 0)
             {
                 iPos = cProperty.IndexOfProperty("rotation", mUseProperties);
                 double dRotation = (iPos != -1 ? ClassHelper.ToDouble(mUseProperties[iPos].Value) : 0);
@@ -1377,7 +1377,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 // rad -> 180/PI
                 dStartAngle *= Math2._180overPI;
                 dSweepAngle *= Math2._180overPI;
-                bool bIsWholeElipse = ((oElement.State & eGeometryStates.gsEllipseBB) != 0);
+                bool bIsWholeElipse = ((oElement.State & eGeometryStates.Circle) != 0);
                 pDgnElement = DGNCreateArcElem2(m_oFstream, (bIsWholeElipse ? DGNT_ELLIPSE : DGNT_ARC), oCenter.x, oCenter.y, oCenter.z,
                     dPrincipalAxis, dSecondaryAxis, dStartAngle, dSweepAngle - dStartAngle, dRotation);
                 if (pDgnElement != IntPtr.Zero)
@@ -1385,12 +1385,12 @@ namespace LORVETEC.Graphics.GeomEngine
                     oDgnElementsList.Add(pDgnElement);
                 }
             }
-            else if (oElement.Type == eGeometryTypes.gtPolyline || oElement.Type == eGeometryTypes.gtPolygon)
+            else if (oElement.Type == eGeometryTypes.Line || oElement.Type == eGeometryTypes.Polygon)
             {
                 // Create a solid element from all the parts.
                 pDgnElement = CreateSplitElement(oElement, mAlinkData, iLevel, iColor, iStyle, iWeight, oDgnElementsList);
             }
-            else if (oElement.Type == eGeometryTypes.gtPoint && (oElement.State & eGeometryStates.gsText) != 0)
+            else if (oElement.Type == eGeometryTypes.Point && (oElement.State & eGeometryStates.Text) != 0)
             {
                 iPos = cProperty.IndexOfProperty("text", mUseProperties);
                 string sText = (iPos != -1 ? mUseProperties[iPos].Value.ToString() : "<- ??? ->");
@@ -1414,7 +1414,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     oDgnElementsList.Add(pDgnElement);
                 }
             }
-            else if (oElement.Type == eGeometryTypes.gtPoint && (oElement.State & eGeometryStates.gsSymbol) != 0)
+            else if (oElement.Type == eGeometryTypes.Point && (oElement.State & eGeometryStates.Cell) != 0)
             {
                 iPos = cProperty.IndexOfProperty("symbol", mUseProperties);
                 if (iPos != -1)
@@ -1474,7 +1474,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     }
                 }
             }
-            else if (oElement.Type == eGeometryTypes.gtPoint){
+            else if (oElement.Type == eGeometryTypes.Point){
                 tPoint3D[] mPoints = new tPoint3D[] { oElement.Geometry.pPoints[0], oElement.Geometry.pPoints[0] };
                 fixed (tPoint3D* pPoints = mPoints)
                 {
@@ -1624,7 +1624,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 }
 
                 // verificar propiedades de círculos y elipses
-                if ((oElement.State & eGeometryStates.gsEllipseBB) != 0)
+                if ((oElement.State & eGeometryStates.Circle) != 0)
                 {
                     // Radio válido
                     idx = oElement.IndexOfProperty("radius");
@@ -1645,7 +1645,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     }
                 }
                 // verificar propiedades solo de celdas
-                if ((oElement.State & eGeometryStates.gsSymbol) != 0)
+                if ((oElement.State & eGeometryStates.Cell) != 0)
                 {
                     // La escala por defecto de las celdas ha de ser mayor que cero
                     idx = oElement.IndexOfProperty("xscale");
@@ -1660,7 +1660,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     }
                 }
                 // verificar propiedades solo de textos
-                if ((oElement.State & eGeometryStates.gsText) != 0)
+                if ((oElement.State & eGeometryStates.Text) != 0)
                 {
                     // justificación por defecto
                     idx = oElement.IndexOfProperty("justification");
@@ -1677,7 +1677,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     }
                     // nombre de fuente por defecto
                     idx = oElement.IndexOfProperty("font");
-                    if (idx != -1 && prtx[idx].Type == ePropertyTypes.ptString)
+                    if (idx != -1 && prtx[idx].Type == ePropertyTypes.String)
                     {
                         if (prtx[idx].Value == null || prtx[idx].Value.ToString().Length <= 0)
                         {
@@ -1983,7 +1983,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 default:
                     {
                         // DGNT_COMPLEX_CHAIN_HEADER or DGNT_COMPLEX_SHAPE_HEADER
-                        if (oElement.Type == eGeometryTypes.gtPolyline
+                        if (oElement.Type == eGeometryTypes.Line
                             && oElement.Geometry.pIxParts == null
                             && oElement.Geometry.NumPoints <= 101)
                         {
@@ -2006,7 +2006,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                     int iChainAttrib = 0;
                                     // Only counter-clockwise rings of a polygon are flagged as
                                     // holes. Other rings and all polyline parts get no flag.
-                                    if (oElement.Type == eGeometryTypes.gtPolygon && oElementPart.IsCCW())
+                                    if (oElement.Type == eGeometryTypes.Polygon && oElementPart.IsCCW())
                                     {
                                         iChainAttrib |= DGNPF_HOLE;
                                     }
@@ -2022,7 +2022,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                     // header
                                     fixed (IntPtr* ptr = pChildren)
                                     {
-                                        pDgnElem = DGNCreateComplexHeaderFromGroup(m_oFstream, (oElement.Type == eGeometryTypes.gtPolyline ? DGNT_COMPLEX_CHAIN_HEADER : DGNT_COMPLEX_SHAPE_HEADER), iChainAttrib, pChildren.GetLength(0), ptr);
+                                        pDgnElem = DGNCreateComplexHeaderFromGroup(m_oFstream, (oElement.Type == eGeometryTypes.Line ? DGNT_COMPLEX_CHAIN_HEADER : DGNT_COMPLEX_SHAPE_HEADER), iChainAttrib, pChildren.GetLength(0), ptr);
                                     }
                                     if (pDgnElem != IntPtr.Zero)
                                     {
@@ -2080,7 +2080,7 @@ namespace LORVETEC.Graphics.GeomEngine
             int numPoints = oElement.Geometry.NumPoints;
 
             int iDgnElementType = 0;
-            if (oElement.Type == eGeometryTypes.gtPolyline)
+            if (oElement.Type == eGeometryTypes.Line)
             {
                 // requiere 2 puntos o más en la última, y un máximo de 101 en el resto
                 if (numPoints <= 2)
@@ -2096,7 +2096,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     iDgnElementType = DGNT_COMPLEX_CHAIN_HEADER;    //Linea dividida
                 }
             }
-            else if (oElement.Type == eGeometryTypes.gtPolygon)
+            else if (oElement.Type == eGeometryTypes.Polygon)
             {
                 iDgnElementType = DGNT_COMPLEX_SHAPE_HEADER;   //Shape normal que se extiende en varios elementos
             }

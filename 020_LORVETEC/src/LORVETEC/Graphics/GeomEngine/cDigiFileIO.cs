@@ -255,21 +255,21 @@ namespace LORVETEC.Graphics.GeomEngine
 			if (m_oFields == null && m_oFstream != null)
 			{
 				m_oFields = new cFieldsDef();
-				m_oFields.Add(new cFieldDef("shape",		ePropertyTypes.ptShape));
-				m_oFields.Add(new cFieldDef("fpos",			ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("feature",		ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("mslink",		ePropertyTypes.ptInteger));
+				m_oFields.Add(new cFieldDef("shape",		ePropertyTypes.Geometry));
+				m_oFields.Add(new cFieldDef("fpos",			ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("feature",		ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("mslink",		ePropertyTypes.Integer));
 				m_oFields.Add(new cFieldDef("attributes",	ePropertyTypes.ptList));
-				m_oFields.Add(new cFieldDef("level",		ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("color",		ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("style",		ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("weight",		ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("text",			ePropertyTypes.ptString, 255));
-				m_oFields.Add(new cFieldDef("height",		ePropertyTypes.ptDouble));
-				m_oFields.Add(new cFieldDef("font",			ePropertyTypes.ptString, 32));
-				m_oFields.Add(new cFieldDef("rotation",		ePropertyTypes.ptDouble));
-				m_oFields.Add(new cFieldDef("justification",ePropertyTypes.ptInteger));
-				m_oFields.Add(new cFieldDef("rgbcolor",		ePropertyTypes.ptInteger));
+				m_oFields.Add(new cFieldDef("level",		ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("color",		ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("style",		ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("weight",		ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("text",			ePropertyTypes.String, 255));
+				m_oFields.Add(new cFieldDef("height",		ePropertyTypes.Double));
+				m_oFields.Add(new cFieldDef("font",			ePropertyTypes.String, 32));
+				m_oFields.Add(new cFieldDef("rotation",		ePropertyTypes.Double));
+				m_oFields.Add(new cFieldDef("justification",ePropertyTypes.Integer));
+				m_oFields.Add(new cFieldDef("rgbcolor",		ePropertyTypes.Integer));
 			}
 			return m_oFields;
 		}
@@ -506,7 +506,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					break;
 				case 13:	// justification
 					res = m_oHdrElement.tipo[0] == 'T' ?
-						ConvertDigijustToAlignment(m_oHdrExtent.ylib) : (int)eAlignmentTypes.alCenterBase;
+						ConvertDigijustToAlignment(m_oHdrExtent.ylib) : (int)eAlignmentTypes.CenterBottom;
 					break;
 				default:
 					res = 0;
@@ -580,12 +580,12 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			TIPO_DAT	hdrElm = new TIPO_DAT();		hdrElm.Serialize(m_oFreader);
 			TIPO_MAX	hdrExt = new TIPO_MAX();		hdrExt.Serialize(m_oFreader);
-			if (hdrElm.tipo[1 /*ESTADO*/] == ' ') oElement.State |= eGeometryStates.gsDeleted;
+			if (hdrElm.tipo[1 /*ESTADO*/] == ' ') oElement.State |= eGeometryStates.Deleted;
 
 			if (hdrElm.tipo[0 /*TIPO*/] == 'T')
 			{
-				oElement.Type = eGeometryTypes.gtText;
-				oElement.State |= eGeometryStates.gsElement;
+				oElement.Type = eGeometryTypes.Point;
+				oElement.State |= eGeometryStates.Text;
 				oElement.Geometry.NumPoints = 1;
 			}
 			else if (hdrElm.tipo[0 /*TIPO*/] == 'C')
@@ -593,7 +593,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				// A 'C' record with fewer than two points is treated as a one-point text.
 				if (hdrElm.npuntos < 2)
 				{
-					oElement.Type = eGeometryTypes.gtText;
+					oElement.Type = eGeometryTypes.Point;
 					oElement.Geometry.NumPoints = 1;
 				}
 				else if (hdrElm.npuntos > 2)
@@ -609,14 +609,14 @@ namespace LORVETEC.Graphics.GeomEngine
 					if (pPoints[0].x == pPoints[1].x && pPoints[0].y == pPoints[1].y && pPoints[0].z == pPoints[1].z)
 					{
 						oElement.State |= eGeometryStates.gsCandidateToClose;
-						oElement.Type = eGeometryTypes.gtPolyline;
+						oElement.Type = eGeometryTypes.Line;
 					}
-					else oElement.Type = eGeometryTypes.gtPolyline;
+					else oElement.Type = eGeometryTypes.Line;
 					oElement.Geometry.NumPoints = hdrElm.npuntos;
 				}
 				else
 				{
-					oElement.Type = eGeometryTypes.gtPolyline;
+					oElement.Type = eGeometryTypes.Line;
 					oElement.Geometry.NumPoints = hdrElm.npuntos;
 				}
 			}
@@ -628,7 +628,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			oElement.pExtent.xHigh	= m_oOrgToUOR.x + hdrExt.xmax * dfDiv;
 			oElement.pExtent.yHigh	= m_oOrgToUOR.y + hdrExt.ymax * dfDiv;
 			oElement.pExtent.zHigh	= m_oOrgToUOR.z + hdrExt.zmax * dfDiv;
-			return oElement.Type != eGeometryTypes.gtUndefined;
+			return oElement.Type != eGeometryTypes.Null;
 		}
 		/// <summary>
 		/// Método virtual que selecciona el registro y determina las características pedidas de un objecto.
@@ -665,7 +665,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						pPoints[i].z = m_oOrgToUOR.z + ms_pCoorsBuffer[i].z * dfDiv;
 					}
 					// Ajuste encaje polígono
-					if (oElement.Type == eGeometryTypes.gtPolygon)
+					if (oElement.Type == eGeometryTypes.Polygon)
 					{
 						cPart oPart = new cPart(oElement.Geometry, 0);
 						if (oPart.IsCCW()) oPart.SwapPoints();
@@ -742,12 +742,12 @@ namespace LORVETEC.Graphics.GeomEngine
 			int zexp = (int)Math.Log10(m_dDivToUOR);
 			
 			// Texto, preparar atributos para visualizar texto
-			bool bDefaultText = oElement.Type == eGeometryTypes.gtText&&
-					((oElement.State & eGeometryStates.gsElement) != 0 || (oElement.State & eGeometryStates.gsSymbol) != 0);
+			bool bDefaultText = oElement.Type == eGeometryTypes.Point&&
+					((oElement.State & eGeometryStates.Text) != 0 || (oElement.State & eGeometryStates.Cell) != 0);
 			cProperty oProperty = bDefaultText ? cProperty.GetProperty("Height", pWorkProperties) : null;
 			cProperty	oPropJust    = bDefaultText ?cProperty.GetProperty("Justification", pWorkProperties) : null;
 			cProperty	oPropRot     = bDefaultText ?cProperty.GetProperty("Rotation", pWorkProperties) : null;
-			cProperty	oPropText    = bDefaultText ?cProperty.GetProperty((oElement.State & eGeometryStates.gsElement) != 0 ? "Text" : "Symbol", pWorkProperties) : null;
+			cProperty	oPropText    = bDefaultText ?cProperty.GetProperty((oElement.State & eGeometryStates.Text) != 0 ? "Text" : "Symbol", pWorkProperties) : null;
 
 			// escritura
 			for (i = 0; i < iPartCount; i++)
@@ -1068,25 +1068,25 @@ namespace LORVETEC.Graphics.GeomEngine
 			switch ((DIGI_JUST)eJustification)
 			{
 				case DIGI_JUST.MK_JT_LEFT:
-					return (int)eAlignmentTypes.alLeftBaseline;
+					return (int)eAlignmentTypes.LeftBottom;
 				case DIGI_JUST.MK_JT_CENTER:
-					return (int)eAlignmentTypes.alCenterBaseline;
+					return (int)eAlignmentTypes.CenterBottom;
 				case DIGI_JUST.MK_JT_RIGHT:
-					return (int)eAlignmentTypes.alRightBaseline;
+					return (int)eAlignmentTypes.RightBottom;
 				case DIGI_JUST.MK_JT_BASE_LEFT:
-					return (int)eAlignmentTypes.alLeftBase;
+					return (int)eAlignmentTypes.LeftBottom;
 				case DIGI_JUST.MK_JT_BASE_CENTER:
-					return (int)eAlignmentTypes.alCenterBase;
+					return (int)eAlignmentTypes.CenterBottom;
 				case DIGI_JUST.MK_JT_BASE_RIGHT:
-					return (int)eAlignmentTypes.alRightBase;
+					return (int)eAlignmentTypes.RightBottom;
 				case DIGI_JUST.MK_JT_BOTTOM_LEFT:
-					return (int)eAlignmentTypes.alLeftBottom;
+					return (int)eAlignmentTypes.LeftBottom;
 				case DIGI_JUST.MK_JT_BOTTOM_CENTER:
-					return (int)eAlignmentTypes.alCenterBottom;
+					return (int)eAlignmentTypes.CenterBottom;
 				case DIGI_JUST.MK_JT_BOTTOM_RIGHT:
-					return (int)eAlignmentTypes.alRightBottom;
+					return (int)eAlignmentTypes.RightBottom;
 			}
-			return (int)eAlignmentTypes.alCenterBase;
+			return (int)eAlignmentTypes.CenterBottom;
 		}
 		/// <summary>
 		/// Método que convierte la alineación tipo <see cref="eAlignmentTypes" /> en tipo DIGI.
@@ -1097,23 +1097,11 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			switch (eAlignmentType)
 			{
-				case eAlignmentTypes.alLeftBaseline:
-					return (int)DIGI_JUST.MK_JT_LEFT;
-				case eAlignmentTypes.alCenterBaseline:
-					return (int)DIGI_JUST.MK_JT_CENTER;
-				case eAlignmentTypes.alRightBaseline:
-					return (int)DIGI_JUST.MK_JT_RIGHT;
-				case eAlignmentTypes.alLeftBase:
-					return (int)DIGI_JUST.MK_JT_BASE_LEFT;
-				case eAlignmentTypes.alCenterBase:
-					return (int)DIGI_JUST.MK_JT_BASE_CENTER;
-				case eAlignmentTypes.alRightBase:
-					return (int)DIGI_JUST.MK_JT_BASE_RIGHT;
-				case eAlignmentTypes.alLeftBottom:
+				case eAlignmentTypes.LeftBottom:
 					return (int)DIGI_JUST.MK_JT_BOTTOM_LEFT;
-				case eAlignmentTypes.alCenterBottom:
+				case eAlignmentTypes.CenterBottom:
 					return (int)DIGI_JUST.MK_JT_BOTTOM_CENTER;
-				case eAlignmentTypes.alRightBottom:
+				case eAlignmentTypes.RightBottom:
 					return (int)DIGI_JUST.MK_JT_BOTTOM_RIGHT;
 			}
 			return (int)DIGI_JUST.MK_JT_BASE_CENTER;
@@ -1145,5 +1133,15 @@ namespace LORVETEC.Graphics.GeomEngine
 			if (HasColorPalette()) return mc_iRdrColors;
 			return null;
 		}
+	}
+
+	/// <summary>
+	/// Códigos de justificación de texto de los ficheros DIGI, en el orden en que los listan las conversiones.
+	/// </summary>
+	internal enum DIGI_JUST
+	{
+		MK_JT_LEFT = 0, MK_JT_CENTER, MK_JT_RIGHT,
+		MK_JT_BASE_LEFT, MK_JT_BASE_CENTER, MK_JT_BASE_RIGHT,
+		MK_JT_BOTTOM_LEFT, MK_JT_BOTTOM_CENTER, MK_JT_BOTTOM_RIGHT
 	}
 }

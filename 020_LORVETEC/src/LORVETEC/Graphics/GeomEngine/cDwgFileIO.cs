@@ -401,25 +401,25 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
 				m_oFields = new cFieldsDef();
 				//Rev 04101101.	Todos los DWG empiezan en el campo 0 como shape!
-				m_oFields.Add(new cFieldDef("shape",		ePropertyTypes.NativeGeometry));//0	(String)
-				m_oFields.Add(new cFieldDef("fpos",			ePropertyTypes.Long));	//1	(Int32)
-				m_oFields.Add(new cFieldDef("feature",		ePropertyTypes.Long));	//2	(Int32)
-				m_oFields.Add(new cFieldDef("mslink",		ePropertyTypes.Long));	//3	(Int32)
-				m_oFields.Add(new cFieldDef("mstable",		ePropertyTypes.Long));	//4	(Int32)
-				m_oFields.Add(new cFieldDef("level",		ePropertyTypes.Long));	//5	(Int32)
-				m_oFields.Add(new cFieldDef("color",		ePropertyTypes.Long));	//6	(Int32)
-				m_oFields.Add(new cFieldDef("style",		ePropertyTypes.Long));	//7	(Int32)
-				m_oFields.Add(new cFieldDef("weight",		ePropertyTypes.Long));	//8	(Int32)
-				m_oFields.Add(new cFieldDef("text",			ePropertyTypes.Text,255));	//9	(String)
+				m_oFields.Add(new cFieldDef("shape",		ePropertyTypes.Geometry));//0	(String)
+				m_oFields.Add(new cFieldDef("fpos",			ePropertyTypes.Integer));	//1	(Int32)
+				m_oFields.Add(new cFieldDef("feature",		ePropertyTypes.Integer));	//2	(Int32)
+				m_oFields.Add(new cFieldDef("mslink",		ePropertyTypes.Integer));	//3	(Int32)
+				m_oFields.Add(new cFieldDef("mstable",		ePropertyTypes.Integer));	//4	(Int32)
+				m_oFields.Add(new cFieldDef("level",		ePropertyTypes.Integer));	//5	(Int32)
+				m_oFields.Add(new cFieldDef("color",		ePropertyTypes.Integer));	//6	(Int32)
+				m_oFields.Add(new cFieldDef("style",		ePropertyTypes.Integer));	//7	(Int32)
+				m_oFields.Add(new cFieldDef("weight",		ePropertyTypes.Integer));	//8	(Int32)
+				m_oFields.Add(new cFieldDef("text",			ePropertyTypes.String,255));	//9	(String)
 				m_oFields.Add(new cFieldDef("height",		ePropertyTypes.Double)); //10	(Double)
-				m_oFields.Add(new cFieldDef("font",			ePropertyTypes.Text,32));		//11	(String)
+				m_oFields.Add(new cFieldDef("font",			ePropertyTypes.String,32));		//11	(String)
 				m_oFields.Add(new cFieldDef("rotation",		ePropertyTypes.Double)); //12	(Double)
-				m_oFields.Add(new cFieldDef("justification",ePropertyTypes.Long));	//13	(Int32)
-				m_oFields.Add(new cFieldDef("rgbcolor",		ePropertyTypes.Long));	//14	(Int32)
-				m_oFields.Add(new cFieldDef("symbol",		ePropertyTypes.Text,64));		//15	(String)
+				m_oFields.Add(new cFieldDef("justification",ePropertyTypes.Integer));	//13	(Int32)
+				m_oFields.Add(new cFieldDef("rgbcolor",		ePropertyTypes.Integer));	//14	(Int32)
+				m_oFields.Add(new cFieldDef("symbol",		ePropertyTypes.String,64));		//15	(String)
 				m_oFields.Add(new cFieldDef("xscale",		ePropertyTypes.Double)); //16	(Double)
 				m_oFields.Add(new cFieldDef("yscale",		ePropertyTypes.Double)); //17	(Double)
-				m_oFields.Add(new cFieldDef("layer",		ePropertyTypes.Text,64));		//18	(String)
+				m_oFields.Add(new cFieldDef("layer",		ePropertyTypes.String,64));		//18	(String)
 			}
 			return m_oFields;
 		}
@@ -540,16 +540,16 @@ namespace LORVETEC.Graphics.GeomEngine
 									oElement.State |= (eGeometryStates)DWG_ET_ARC;	break;
 			case DWG_ET_POLYGON:	oElement.Type = eGeometryTypes.Polygon;		break;
 			case DWG_ET_ELLIPSE:	oElement.Type = eGeometryTypes.Point;
-									oElement.State |= eGeometryStates.Ellipse;		break;
+									oElement.State |= eGeometryStates.Circle;		break;
 			case DWG_ET_CELL:		oElement.Type = eGeometryTypes.Point;
 									oElement.State |= eGeometryStates.Cell;			break;
 			case DWG_ET_ARC:		oElement.Type = eGeometryTypes.Line;
 									oElement.State |= eGeometryStates.Circle;		break;
 			case DWG_ET_TEXT:		oElement.Type = eGeometryTypes.Point;
 									oElement.State |= eGeometryStates.Text;		break;
-			default:				oElement.Type = eGeometryTypes.Undefined;	break;
+			default:				oElement.Type = eGeometryTypes.Null;	break;
 			}
-			return oElement.Type != eGeometryTypes.Undefined;
+			return oElement.Type != eGeometryTypes.Null;
 		}
 		
 		public override bool GetElement(int index, cElement oElement, bool bReadingProperties)
@@ -640,7 +640,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				else if(oElement.Type == eGeometryTypes.Polygon) elementType = DWG_ET_POLYGON;
 				else if(oElement.Type == eGeometryTypes.Point && ((int)oElement.State & (int)eGeometryStates.Text) != 0) elementType = DWG_ET_TEXT;
 				else if(oElement.Type == eGeometryTypes.Point && ((int)oElement.State & (int)eGeometryStates.Cell) != 0) elementType = DWG_ET_CELL;
-				else if(oElement.Type == eGeometryTypes.Point && ((int)oElement.State & (int)eGeometryStates.Ellipse) != 0) elementType = DWG_ET_ELLIPSE;
+				else if(oElement.Type == eGeometryTypes.Point && ((int)oElement.State & (int)eGeometryStates.Circle) != 0) elementType = DWG_ET_ELLIPSE;
 				else if(oElement.Type == eGeometryTypes.Point && ((int)oElement.State & (int)eGeometryStates.Circle) != 0) elementType = DWG_ET_ARC;
 				else if(oElement.Type == eGeometryTypes.Point) elementType = DWG_ET_POINT;
 				else {
@@ -733,11 +733,11 @@ namespace LORVETEC.Graphics.GeomEngine
 				if((iIndex = oElement.IndexOfProperty("layer"))!=-1)
 				{	if(oProps[iIndex].Value == null) oProps[iIndex].Value = iLevel.ToString();
 				}
-				if(((int)oElement.State & (int)eGeometryStates.Ellipse) != 0)		//ELLIPSE
+				if(((int)oElement.State & (int)eGeometryStates.Circle) != 0)		//ELLIPSE
 				{	if((iIndex = oElement.IndexOfProperty("xscale"))!=-1)
 						if(ClassHelper.ToInt32(oProps[iIndex].Value) <= 0) oProps[iIndex].Value = (double)1;
 				}
-				if(((int)oElement.State & (int)eGeometryStates.Ellipse) != 0)		//ELLIPSE
+				if(((int)oElement.State & (int)eGeometryStates.Circle) != 0)		//ELLIPSE
 				{	if((iIndex = oElement.IndexOfProperty("yscale"))!=-1)
 						if(ClassHelper.ToInt32(oProps[iIndex].Value) <= 0) oProps[iIndex].Value = (double)1;
 				}
@@ -752,7 +752,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					{	if(ClassHelper.ToInt32(oProps[iIndex].Value) <= 0) oProps[iIndex].Value = 7;
 					}
 					if((iIndex = oElement.IndexOfProperty("font"))!=-1)						//Tipo de fuente.
-						if(oProps[iIndex].Type == ePropertyTypes.Text) 
+						if(oProps[iIndex].Type == ePropertyTypes.String) 
 						{	if(oProps[iIndex].Value == null || oProps[iIndex].Value.ToString().Length<=0)
 							oProps[iIndex].Value = "Arial";
 						}

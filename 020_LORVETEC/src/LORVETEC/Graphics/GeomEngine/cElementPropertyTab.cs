@@ -64,11 +64,11 @@ namespace LORVETEC.Graphics.GeomEngine
 			switch(pOwner.Element.Type)
 			{
 				//Si es polilinea agrega Perimeter
-				case eGeometryTypes.eLWPoly: 
+				case eGeometryTypes.Line: 
 					oArrayList.Add(new _cPerimeterDescriptor(pOwner)); 
 					break;
 				//Si es polígono agrega Perimeter y Area
-				case eGeometryTypes.ePolygon:
+				case eGeometryTypes.Polygon:
 					oArrayList.Add(new _cPerimeterDescriptor(pOwner));
 					oArrayList.Add(new _cAreaDescriptor(pOwner));
 					break;
@@ -481,7 +481,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					oProperty.Value = value;
 					// The element is flagged as having changed properties and as modified, and
 					// this happens before any feature update.
-					cGisFile.ChangeGeometryState(m_owner.Element, m_owner.Recordset.OwnerFile, eGeometryStates.eProperties | eGeometryStates.eModified);
+					cGisFile.ChangeGeometryState(m_owner.Element, m_owner.Recordset.OwnerFile, eGeometryStates.eProperties | eGeometryStates.Edited);
 
 					//Update Feature
 					if(m_owner.Recordset.OwnerFile != null && string.Compare(oProperty.Name, "Feature", true) == 0)
@@ -1135,7 +1135,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					// The same descriptor shows "length" for polylines and "perimeter" for
 					// polygons.
-					return ResourceHelper.GetString(m_owner.Element.Type == eGeometryTypes.eLWPoly? "GisRecordset.ElmLengthTitle": "GisRecordset.ElmPerimeterTitle");
+					return ResourceHelper.GetString(m_owner.Element.Type == eGeometryTypes.Line? "GisRecordset.ElmLengthTitle": "GisRecordset.ElmPerimeterTitle");
 				}
 			}
 

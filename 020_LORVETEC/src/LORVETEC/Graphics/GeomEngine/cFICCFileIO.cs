@@ -240,7 +240,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			IEntity entity = null;
 
-			if( oElement.Type == eGeometryTypes.PinMultiPatch )
+			if( oElement.Type == eGeometryTypes.Polygon )
 			{
 				// Discrimate points from lines and surfaces
 				if( ( oElement.State & eGeometryStates.DualFile ) == 0 )
@@ -257,7 +257,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					entity = m_oTexts.CreateEntity( oElement, m_oAttributes );
 				}
 			}
-			else if( oElement.Type == eGeometryTypes.MultiPolyLine )
+			else if( oElement.Type == eGeometryTypes.Line )
 			{
 				// lines
 				entity = m_oLines.CreateEntity( oElement, m_oAttributes );
@@ -691,19 +691,19 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					new cFieldDef( "shape", ePropertyTypes.Geometry, -1, 0 ),
 					new cFieldDef( "header", ePropertyTypes.String, 100 ),
-					new cFieldDef( "feature", ePropertyTypes.Int32, -1, 0 ),
-					new cFieldDef( "theme", ePropertyTypes.Int32, -1, 0 ),
-					new cFieldDef( "group", ePropertyTypes.Int32, -1, 0 ),
-					new cFieldDef( "subgroup", ePropertyTypes.Int32, -1, 0 ),
-					new cFieldDef( "sequence", ePropertyTypes.Int32, -1, 0 ),
+					new cFieldDef( "feature", ePropertyTypes.Integer, -1, 0 ),
+					new cFieldDef( "theme", ePropertyTypes.Integer, -1, 0 ),
+					new cFieldDef( "group", ePropertyTypes.Integer, -1, 0 ),
+					new cFieldDef( "subgroup", ePropertyTypes.Integer, -1, 0 ),
+					new cFieldDef( "sequence", ePropertyTypes.Integer, -1, 0 ),
 					new cFieldDef( "captunit", ePropertyTypes.String, 10, 0 ),
-					new cFieldDef( "timezone", ePropertyTypes.Int32, -1, 0 ),
-					new cFieldDef( "height", ePropertyTypes.Int32, -1 ),
+					new cFieldDef( "timezone", ePropertyTypes.Integer, -1, 0 ),
+					new cFieldDef( "height", ePropertyTypes.Integer, -1 ),
 					new cFieldDef( "rotation", ePropertyTypes.Double ),
-					new cFieldDef( "surfmuni", ePropertyTypes.Int32 ),
-					new cFieldDef( "surfzone", ePropertyTypes.Int32 ),
-					new cFieldDef( "surfpol", ePropertyTypes.Int32 ),
-					new cFieldDef( "surfpar", ePropertyTypes.Int32 ),
+					new cFieldDef( "surfmuni", ePropertyTypes.Integer ),
+					new cFieldDef( "surfzone", ePropertyTypes.Integer ),
+					new cFieldDef( "surfpol", ePropertyTypes.Integer ),
+					new cFieldDef( "surfpar", ePropertyTypes.Integer ),
 					new cFieldDef( "surfspar", ePropertyTypes.String, 4 ),
 					new cFieldDef( "surfref", ePropertyTypes.String, 14 ),
 					new cFieldDef( "surfdata", ePropertyTypes.String, 12 ),
@@ -1596,7 +1596,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			public override bool GetElementDef( cElement oElement )
 			{
-				oElement.Type = eGeometryTypes.PinMultiPatch;
+				oElement.Type = eGeometryTypes.Polygon;
 				oElement.pExtent = Extent;
 
 				return true;
@@ -2098,7 +2098,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			public override bool GetElementDef( cElement oElement )
 			{
-				oElement.Type       = eGeometryTypes.MultiPolyLine;
+				oElement.Type       = eGeometryTypes.Line;
 				oElement.pExtent    = Extent;
 
 				return true;
@@ -2553,7 +2553,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			public override bool GetElementDef( cElement oElement )
 			{
-				oElement.Type = eGeometryTypes.PinMultiPatch;
+				oElement.Type = eGeometryTypes.Polygon;
 				oElement.pExtent = Extent;
 
 				return true;

@@ -900,6 +900,41 @@ namespace LORVETEC.Graphics.GeomEngine
 			return true;
 		}
 
+		/// <summary>
+		/// Crea una versión hija de la capa (tabla "&lt;padre&gt;_v&lt;n&gt;") y la abre como capa
+		/// versionada ("ruta/hija"). Sólo para recordsets que admiten versiones.
+		/// </summary>
+		public static bool GetVersioningFactory(cGisFile oGisFile, out cGisFile oVersioningFile)
+		{
+			oVersioningFile = null;
+			if (oGisFile == null || !oGisFile.IsOpen() || !oGisFile.Recordset.CanVersioning()) return false;
+			string sPath = IGisRecordset.ExtractTableName(oGisFile.SourceName.Replace('\\', '/'));
+			string sLast = sPath.Substring(sPath.LastIndexOf('/') + 1);
+			string[] pVersions = oGisFile.Recordset.AvailableVersions(false);
+			string sSourceName = IGisRecordset.ReplaceTableName(oGisFile.SourceName, sPath + "/" + sLast + "_v" + (pVersions != null ? pVersions.GetLength(0) : 1));
+			cGisFile oNewFile = new cGisFile();
+			if (!oNewFile.Create(sSourceName, oGisFile.Recordset, null)) return false;
+			oVersioningFile = oNewFile;
+			return true;
+		}
+
+		/// <summary>
+		/// Une la última versión de la capa versionada con su padre; sNewTableName es la fuente del padre.
+		/// </summary>
+		public static bool CombineVersioningWithParent(string sSourceName, bool bDeleteFeatureDef, out string sNewTableName)
+		{
+			sNewTableName = sSourceName;
+			cGvrsFileIO oVersioned = IGisRecordset.RcstOfSource(sSourceName) as cGvrsFileIO;
+			if (oVersioned == null) return false;
+			try
+			{
+				oVersioned.Open(sSourceName, false, null);
+				sNewTableName = IGisRecordset.ReplaceTableName(sSourceName, oVersioned.GetTableName(oVersioned.NumSupportFiles - 1));
+				return oVersioned.CombineVersioningWithParent(bDeleteFeatureDef);
+			}
+			finally { oVersioned.Close(); }
+		}
+
 		private const string ENCODED_MARK = "@";
 		private static readonly string[] ms_pSecretKeys = { "password=", "pwd=" };
 

@@ -1119,7 +1119,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
                 // With no table definition, the element carries a single "feature" property
                 // holding its own feature id.
-                oElement.pProperties = new cProperty[]{new cProperty("feature", ePropertyTypes.NumericInteger, oElement.idFeature)};
+                oElement.pProperties = new cProperty[]{new cProperty("feature", ePropertyTypes.Integer, oElement.idFeature)};
 			}
 
 			return oElement;
@@ -1174,7 +1174,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			// The grid only holds normal-type fields, so "shape" is always put back at index 0 of
 			// the result.
-			oTableDef.Insert(0,new cFieldDef("shape", ePropertyTypes.NumericShapeType));
+			oTableDef.Insert(0,new cFieldDef("shape", ePropertyTypes.Integer));
 			
 			return oTableDef;
 		}
@@ -1184,9 +1184,9 @@ namespace LORVETEC.Graphics.GeomEngine
 			int i, imax;
 			cFieldsDef oTableDef = new cFieldsDef();
 			// Every format starts from these three fields, in this order.
-			oTableDef.Add(new cFieldDef("shape",ePropertyTypes.NumericShapeType));
-			oTableDef.Add(new cFieldDef("Feature",ePropertyTypes.NumericInteger));
-			oTableDef.Add(new cFieldDef("mslink",ePropertyTypes.NumericInteger));
+			oTableDef.Add(new cFieldDef("shape",ePropertyTypes.Integer));
+			oTableDef.Add(new cFieldDef("Feature",ePropertyTypes.Integer));
+			oTableDef.Add(new cFieldDef("mslink",ePropertyTypes.Integer));
 
 			cFieldDef oFieldDef = null;
 			
@@ -1224,10 +1224,10 @@ namespace LORVETEC.Graphics.GeomEngine
 				case eSourceTypes.DbmsFile:
 				case eSourceTypes.GmdbFile:
 					// objectid at the first position...
-					oTableDef.Insert(1, new cFieldDef("ObjectID", ePropertyTypes.NumericInteger));
+					oTableDef.Insert(1, new cFieldDef("ObjectID", ePropertyTypes.Integer));
 					break;
 				case eSourceTypes.DvssFile:
-					oTableDef.Add(new cFieldDef("Action",ePropertyTypes.NumericInteger));
+					oTableDef.Add(new cFieldDef("Action",ePropertyTypes.Integer));
 					lstGeometryTypes.Enabled = false;
 					break;
 				case eSourceTypes.MdtsFile:
@@ -1298,9 +1298,9 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_oDataTable                 = new System.Data.DataTable("PropertyTpes");
 			m_oDataTable.Columns.Add(new DataColumn("Type", typeof(int)));
 			m_oDataTable.Columns.Add(new DataColumn("Description", typeof(string)));
-			m_oDataTable.Rows.Add(new object[]{(int)ePropertyTypes.NumericInteger,
+			m_oDataTable.Rows.Add(new object[]{(int)ePropertyTypes.Integer,
 												  ResourceHelper.GetString("PropertyTypes.IntegerLabel")});
-			m_oDataTable.Rows.Add(new object[]{(int)ePropertyTypes.NumericFloat,
+			m_oDataTable.Rows.Add(new object[]{(int)ePropertyTypes.Double,
 												  ResourceHelper.GetString("PropertyTypes.DoubleLabel")});
 			m_oDataTable.Rows.Add(new object[]{(int)ePropertyTypes.String,
 												  ResourceHelper.GetString("PropertyTypes.StringLabel")});
@@ -1544,25 +1544,25 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				if (IGisRecordset.IsPointType(eShapeType))
 				{
-					oElement.Type = eGeometryTypes.FeaturePoint;
+					oElement.Type = eGeometryTypes.Point;
 				}
 				else if (IGisRecordset.IsLineType(eShapeType))
 				{
-					oElement.Type = eGeometryTypes.FeatureLine;
+					oElement.Type = eGeometryTypes.Line;
 				}
 				else if (IGisRecordset.IsPolygonType(eShapeType))
 				{
-					oElement.Type = eGeometryTypes.FeaturePolygon;
+					oElement.Type = eGeometryTypes.Polygon;
 				}
 				else
 				{
-					oElement.Type = eGeometryTypes.FeaturePolygon;
+					oElement.Type = eGeometryTypes.Polygon;
 					oElements.Add(oElement);
 
 					// it crates its perimeter ...
 					//
 					oElement = CreateElementDef(oTableDef, bHas3D);
-					oElement.Type = eGeometryTypes.FeatureLine;
+					oElement.Type = eGeometryTypes.Line;
 					oElements.Add(oElement);
 				}
 

@@ -63,6 +63,7 @@ namespace LORVETEC.Graphics.GeomEngine
         #region Propiedades
         internal string OBJECT_FDID { get { return this.m_sFdObjIDName; } }
         internal cSortedList ElmsIpos { get { return this.m_mElmsIpos; } }
+        internal IDbConnection DbConnection { get { return this.m_oDbConnection; } }
         #endregion
 
         #region Métodos públicos
@@ -190,15 +191,15 @@ namespace LORVETEC.Graphics.GeomEngine
                     iMaxLength = -1; iPrecision = 0;
                     // The shape column is recognised by name, ignoring case.
                     if (String.Compare(sName, m_sFdShapeName, true) == 0)
-                        eType = ePropertyTypes.Shape;
+                        eType = ePropertyTypes.Geometry;
                     else {
                         System.Type tp = oSchemaReader.GetFieldType(i);
                         if (tp == typeof(Int16) || tp == typeof(Int32) || tp == typeof(Int64))
                             eType = ePropertyTypes.Integer;
-                        else if (tp == typeof(Decimal)) { eType = ePropertyTypes.Float; iPrecision = 5; }
-                        else if (tp == typeof(Single) || tp == typeof(Double)) { eType = ePropertyTypes.Float; iPrecision = 5; }
-                        else if (tp == typeof(string)) { eType = ePropertyTypes.Text; iMaxLength = 255; }
-                        else eType = ePropertyTypes.NullType;
+                        else if (tp == typeof(Decimal)) { eType = ePropertyTypes.Double; iPrecision = 5; }
+                        else if (tp == typeof(Single) || tp == typeof(Double)) { eType = ePropertyTypes.Double; iPrecision = 5; }
+                        else if (tp == typeof(string)) { eType = ePropertyTypes.String; iMaxLength = 255; }
+                        else eType = ePropertyTypes.Unknown;
                     }
                     this.m_oFields.Add(new cFieldDef(sName, eType, iMaxLength, iPrecision));
                 }
@@ -347,9 +348,9 @@ namespace LORVETEC.Graphics.GeomEngine
             switch (this.m_oFields[index].Type) {
                 case ePropertyTypes.Integer:
                     return ClassHelper.ToInt32(this.m_oFreader.GetValue(index));
-                case ePropertyTypes.Float:
+                case ePropertyTypes.Double:
                     return ClassHelper.ToDouble(this.m_oFreader.GetValue(index));
-                case ePropertyTypes.Text:
+                case ePropertyTypes.String:
                     // DBNull becomes an empty string here.
                     return this.m_oFreader.GetValue(index).ToString();
                 case ePropertyTypes.DateTime:
@@ -566,7 +567,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     case eShapeFileType.PolygonZ:           // POLÍGONAL CON Z 
                     case eShapeFileType.LineM:              // LINEAL CON CANAL M
                     case eShapeFileType.PolygonM:           // POLÍGONAL CON CANAL M
-                        oElement.id = index; oElement.Type = (IGisRecordset.IsLineType(_eShapeType)) ? eGeometryTypes.Line : eGeometryTypes.Poly;
+                        oElement.id = index; oElement.Type = (IGisRecordset.IsLineType(_eShapeType)) ? eGeometryTypes.Line : eGeometryTypes.Polygon;
                         //
                         if (!HasShapeBytes(pShapeData, 4, 40)) return false;
                         double[] pLnExtent = new double[4];
@@ -595,7 +596,7 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             // Success also requires the element type to be set. A blob type matched by no case
             // above leaves Type as the caller passed it.
-            return ((oElement.Type != eGeometryTypes.Nothing) && bSuccesssfull);
+            return ((oElement.Type != eGeometryTypes.Null) && bSuccesssfull);
         }
 
         /// <summary>
@@ -715,7 +716,7 @@ namespace LORVETEC.Graphics.GeomEngine
         internal virtual int MyAppendElement(cElement oElement, cProperty[] oUseProperties, int iElemFpos)
         {
             int iFpos = iElemFpos;
-            if (oElement.Type == eGeometryTypes.Nothing) {
+            if (oElement.Type == eGeometryTypes.Null) {
                 return -1;
             }
             //
@@ -732,11 +733,11 @@ namespace LORVETEC.Graphics.GeomEngine
             // Shape_Length for non-point features and Shape_Area for polygons are always
             // recomputed from the geometry, overriding values passed in.
             if (oElement.Type != eGeometryTypes.Point) {
-                if ((iPropPos = cProperty.IndexOfProperty("Shape_Length", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Length", ePropertyTypes.Float, oElement.GetPerimeter()));
+                if ((iPropPos = cProperty.IndexOfProperty("Shape_Length", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Length", ePropertyTypes.Double, oElement.GetPerimeter()));
                 else ((cProperty)oProperties[iPropPos]).Value = oElement.GetPerimeter();
             }
-            if (oElement.Type == eGeometryTypes.Poly) {
-                if ((iPropPos = cProperty.IndexOfProperty("Shape_Area", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Area", ePropertyTypes.Float, oElement.GetArea()));
+            if (oElement.Type == eGeometryTypes.Polygon) {
+                if ((iPropPos = cProperty.IndexOfProperty("Shape_Area", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Area", ePropertyTypes.Double, oElement.GetArea()));
                 else ((cProperty)oProperties[iPropPos]).Value = oElement.GetArea();
             }
             // Corrige tipo de geometría cuando los objetos no son homogéneos
@@ -745,7 +746,7 @@ namespace LORVETEC.Graphics.GeomEngine
             // own type.
             if (CorrectType == eShapeFileType.MultiPatch) CorrectType = IGisRecordset.GetShapeFileType(oElement);
             //
-            oProperties.Add(new cProperty(this.m_sFdShapeName, ePropertyTypes.Shape, cShpFileIO.WriteGeometryToBytes(CorrectType, oElement)));
+            oProperties.Add(new cProperty(this.m_sFdShapeName, ePropertyTypes.Geometry, cShpFileIO.WriteGeometryToBytes(CorrectType, oElement)));
             // Si el cursor de la tabla estaba en un registro; notifica que se suspende
             this.ReleaseCurrentFpos();
             // Escribe los datos en un proceso transaccional
@@ -784,18 +785,18 @@ namespace LORVETEC.Graphics.GeomEngine
             ArrayList oProperties = new ArrayList(this.GetElementLkProps((oUseProperties == null) ? oElement.pProperties : oUseProperties, this.m_sFdObjIDName, this.m_sFdObjIDName));
             int iPropPos;
             if (oElement.Type != eGeometryTypes.Point) {
-                if ((iPropPos = cProperty.IndexOfProperty("Shape_Length", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Length", ePropertyTypes.Float, oElement.GetPerimeter()));
+                if ((iPropPos = cProperty.IndexOfProperty("Shape_Length", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Length", ePropertyTypes.Double, oElement.GetPerimeter()));
                 else ((cProperty)oProperties[iPropPos]).Value = oElement.GetPerimeter();
             }
-            if (oElement.Type == eGeometryTypes.Poly) {
-                if ((iPropPos = cProperty.IndexOfProperty("Shape_Area", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Area", ePropertyTypes.Float, oElement.GetArea()));
+            if (oElement.Type == eGeometryTypes.Polygon) {
+                if ((iPropPos = cProperty.IndexOfProperty("Shape_Area", oProperties)) == -1) oProperties.Add(new cProperty("Shape_Area", ePropertyTypes.Double, oElement.GetArea()));
                 else ((cProperty)oProperties[iPropPos]).Value = oElement.GetArea();
             }
             // Corrige tipo de geometría cuando los objetos no son homogéneos
             eShapeFileType CorrectType = m_eShapeType;
             if (CorrectType == eShapeFileType.MultiPatch) CorrectType = IGisRecordset.GetShapeFileType(oElement);
             //
-            oProperties.Add(new cProperty(this.m_sFdShapeName, ePropertyTypes.Shape, cShpFileIO.WriteGeometryToBytes(CorrectType, oElement)));
+            oProperties.Add(new cProperty(this.m_sFdShapeName, ePropertyTypes.Geometry, cShpFileIO.WriteGeometryToBytes(CorrectType, oElement)));
             //
             // Si el cursor de la tabla estaba en un registro; notifica que se suspende
             this.ReleaseCurrentFpos();
@@ -1069,21 +1070,21 @@ namespace LORVETEC.Graphics.GeomEngine
             cFieldDef oFieldDef;
             eShapeFileType eShpType = oSeedRecordset.GetShapeType();
             if (IGisRecordset.IsLineType(eShpType)) {
-                if (oFields["shape_length"] == null) { oFields.Add(new cFieldDef("shape_length", ePropertyTypes.Float)); }
+                if (oFields["shape_length"] == null) { oFields.Add(new cFieldDef("shape_length", ePropertyTypes.Double)); }
             } else if (IGisRecordset.IsPolygonType(eShpType) || IGisRecordset.IsMulPartType(eShpType)) {
-                if (oFields["shape_length"] == null) { oFields.Add(new cFieldDef("shape_length", ePropertyTypes.Float)); }
-                if (oFields["shape_area"] == null) { oFields.Add(new cFieldDef("shape_area", ePropertyTypes.Float)); }
+                if (oFields["shape_length"] == null) { oFields.Add(new cFieldDef("shape_length", ePropertyTypes.Double)); }
+                if (oFields["shape_area"] == null) { oFields.Add(new cFieldDef("shape_area", ePropertyTypes.Double)); }
             }
             // The extent fields are always added, because CanResolveSpatialSQLs and the spatial
             // query depend on them.
-            if (oFields["eminx"] == null) { oFields.Add(new cFieldDef("eminx", ePropertyTypes.Float)); }
-            if (oFields["eminy"] == null) { oFields.Add(new cFieldDef("eminy", ePropertyTypes.Float)); }
-            if (oFields["emaxx"] == null) { oFields.Add(new cFieldDef("emaxx", ePropertyTypes.Float)); }
-            if (oFields["emaxy"] == null) { oFields.Add(new cFieldDef("emaxy", ePropertyTypes.Float)); }
+            if (oFields["eminx"] == null) { oFields.Add(new cFieldDef("eminx", ePropertyTypes.Double)); }
+            if (oFields["eminy"] == null) { oFields.Add(new cFieldDef("eminy", ePropertyTypes.Double)); }
+            if (oFields["emaxx"] == null) { oFields.Add(new cFieldDef("emaxx", ePropertyTypes.Double)); }
+            if (oFields["emaxy"] == null) { oFields.Add(new cFieldDef("emaxy", ePropertyTypes.Double)); }
             //
             if ((oFieldDef = oFields["ObjectID"]) != null) { oFields.Remove(oFieldDef); oFields.Insert(0, oFieldDef); this.m_sFdObjIDName = oFieldDef.Name; }
             else oFields.Insert(0, new cFieldDef("ObjectID", ePropertyTypes.Integer));
-            if (oFields["shape"] == null) { oFields.Add(new cFieldDef("shape", ePropertyTypes.Shape)); }
+            if (oFields["shape"] == null) { oFields.Add(new cFieldDef("shape", ePropertyTypes.Geometry)); }
             //
             return oFields;
         }
@@ -1234,13 +1235,13 @@ namespace LORVETEC.Graphics.GeomEngine
                         // issues no SELECT per record. This works only when the query is SELECT *
                         // over the layer table, in table column order.
                         this.m_iRecordIndex = this.m_mElmsIpos.IndexOfKey(oDbReader.GetInt32(iObjectIDPos));
-                        if ((oElement = oFeatureCursor.GetElement(this.m_iRecordIndex, true)) != null && (oElement.State & eElementStates.Deleted) == 0) oElements.Add(oElement);
+                        if ((oElement = oFeatureCursor.GetElement(this.m_iRecordIndex, true)) != null && (oElement.State & eGeometryStates.Deleted) == 0) oElements.Add(oElement);
                     }
                 } else while (oDbReader.Read()) {
                     // The same record-index step as above, with ReadElement reading counts and
                     // then geometry from the query row.
                     this.m_iRecordIndex = this.m_mElmsIpos.IndexOfKey(oDbReader.GetInt32(iObjectIDPos));
-                    if ((oElement = this.ReadElement(this.m_iRecordIndex)) != null && (oElement.State & eElementStates.Deleted) == 0) oElements.Add(oElement);
+                    if ((oElement = this.ReadElement(this.m_iRecordIndex)) != null && (oElement.State & eGeometryStates.Deleted) == 0) oElements.Add(oElement);
                 }
                 this.DisposeFreader(pNewDbConnection);
             }

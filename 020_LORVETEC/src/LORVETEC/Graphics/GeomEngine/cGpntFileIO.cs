@@ -43,7 +43,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
 				m_sFdObjIDName = oTableDef[0].Name;
 				foreach(cFieldDef oFieldDef in oTableDef)
-					if(oFieldDef.Type==ePropertyTypes.dbInteger)
+					if(oFieldDef.Type==ePropertyTypes.Integer)
 					{
 						m_sFdObjIDName = oFieldDef.Name;
 						break;
@@ -108,7 +108,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				// Rows whose version state is marked for delete are kept in the index with a
 				// negated value, so they still count and still widen the extent. Other code can
 				// tell them apart by the sign.
-				if(iVersionStateIndex>-1 && oTableReader.GetInt32(iVersionStateIndex)==(int)Versioning.StateIds.MarkForDelete)
+				if(iVersionStateIndex>-1 && oTableReader.GetInt32(iVersionStateIndex)==(int)Versioning.eVersionStates.Deleted)
 					iFeatureId = -iFeatureId;
 				// The key is always the positive id, so lookups by id work for deleted and live
 				// rows alike. For example, id 17 marked for delete is stored as key 17 with value
@@ -138,7 +138,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(SetCurrentFpos(index)==false)
 				return false;
 			oElement.id = index;
-			oElement.Type = eGeometryTypes.gtPoint;
+			oElement.Type = eGeometryTypes.Point;
 			//
 			oElement.Geometry.NumParts = 0;
 			oElement.Geometry.NumPoints = 1;
@@ -152,7 +152,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			oElement.pExtent.zLow = oElement.pExtent.zHigh = tCurrentPoint.z;
 			oElement.pExtent.VerifyNoNull(2, true);
 			//
-			return oElement.Type!=eGeometryTypes.gtUnknown;
+			return oElement.Type!=eGeometryTypes.Null;
 		}
 		
 		public override bool GetElement(int index, cElement oElement, bool bReadingProperties)
@@ -181,7 +181,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		internal override int MyAppendElement(cElement oElement, cProperty[] oUseProperties, int iElemFpos)
 		{
 			int iResult = iElemFpos;
-			if(oElement.Type==eGeometryTypes.gtUnknown) return -1;
+			if(oElement.Type==eGeometryTypes.Null) return -1;
 			//
 			int iPropIndex;
 			// The key field name is passed to the lookup helper so that the key property is
@@ -192,7 +192,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			// With no key property present, a null integer key is inserted first. This lets the
 			// update fill it with a new id.
 			if(oKeyField==null)
-				oUsingProperties.Insert(0, (oKeyField = new cProperty(m_sFdObjIDName, ePropertyTypes.dbInteger, null)));
+				oUsingProperties.Insert(0, (oKeyField = new cProperty(m_sFdObjIDName, ePropertyTypes.Integer, null)));
 			//
 			if(iElemFpos!=-1)
 				oKeyField.Value = iElemFpos;
@@ -201,19 +201,19 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(m_sGpntFieldX!=null && m_sGpntFieldX.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldX, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldX, ePropertyTypes.dbDouble, tCurrentPoint.x));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldX, ePropertyTypes.Double, tCurrentPoint.x));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.x;
 			}
 			if(m_sGpntFieldY!=null && m_sGpntFieldY.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldY, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldY, ePropertyTypes.dbDouble, tCurrentPoint.y));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldY, ePropertyTypes.Double, tCurrentPoint.y));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.y;
 			}
 			if(m_sGpntFieldZ!=null && m_sGpntFieldZ.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldZ, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldZ, ePropertyTypes.dbDouble, tCurrentPoint.z));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldZ, ePropertyTypes.Double, tCurrentPoint.z));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.z;
 			}
 
@@ -254,19 +254,19 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(m_sGpntFieldX!=null && m_sGpntFieldX.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldX, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldX, ePropertyTypes.dbDouble, tCurrentPoint.x));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldX, ePropertyTypes.Double, tCurrentPoint.x));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.x;
 			}
 			if(m_sGpntFieldY!=null && m_sGpntFieldY.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldY, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldY, ePropertyTypes.dbDouble, tCurrentPoint.y));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldY, ePropertyTypes.Double, tCurrentPoint.y));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.y;
 			}
 			if(m_sGpntFieldZ!=null && m_sGpntFieldZ.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldZ, oUsingProperties))==-1)
-					oUsingProperties.Add(new cProperty(m_sGpntFieldZ, ePropertyTypes.dbDouble, tCurrentPoint.z));
+					oUsingProperties.Add(new cProperty(m_sGpntFieldZ, ePropertyTypes.Double, tCurrentPoint.z));
 				else ((cProperty)oUsingProperties[iPropIndex]).Value = tCurrentPoint.z;
 			}
 
@@ -401,11 +401,11 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			cFieldsDef oFdDefs = new cFieldsDef(oSeedRecordset.GetTableDef());
 			if(m_sGpntFieldX!=null && m_sGpntFieldX.Length>0 && oFdDefs[m_sGpntFieldX]==null)
-				oFdDefs.Add(new cFieldDef(m_sGpntFieldX, ePropertyTypes.dbDouble));
+				oFdDefs.Add(new cFieldDef(m_sGpntFieldX, ePropertyTypes.Double));
 			if(m_sGpntFieldY!=null && m_sGpntFieldY.Length>0 && oFdDefs[m_sGpntFieldY]==null)
-				oFdDefs.Add(new cFieldDef(m_sGpntFieldY, ePropertyTypes.dbDouble));
+				oFdDefs.Add(new cFieldDef(m_sGpntFieldY, ePropertyTypes.Double));
 			if(m_sGpntFieldZ!=null && m_sGpntFieldZ.Length>0 && oFdDefs[m_sGpntFieldZ]==null)
-				oFdDefs.Add(new cFieldDef(m_sGpntFieldZ, ePropertyTypes.dbDouble));
+				oFdDefs.Add(new cFieldDef(m_sGpntFieldZ, ePropertyTypes.Double));
 			//
 			cFieldDef oKeyDefs;
 			// An existing "mslink" field, or failing that an "ObjectID" field, is moved to the
@@ -421,7 +421,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			{ // ensure only if we open point feature class, but we do not have "MsLink" or "ObjectID" field
 				// When neither key field exists, a new integer "ObjectID" is placed first. The key
 				// field name is left as it was in this branch.
-				oFdDefs.Insert(0, new cFieldDef("ObjectID", ePropertyTypes.dbInteger));
+				oFdDefs.Insert(0, new cFieldDef("ObjectID", ePropertyTypes.Integer));
 			}
 			return oFdDefs;
 		}

@@ -213,7 +213,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				while (oIDR.Read())
 				{
 					oIdent      = (iObjIDIndex!=-1)?oIDR.GetValue(iObjIDIndex):oIDR.GetValue(0);
-					oVState     = (Versioning.eVersionStates)((iStateIndex!=-1)?oIDR.GetValue(iStateIndex).ToInt32():0);
+					oVState     = (Versioning.eVersionStates)((iStateIndex!=-1)?Convert.ToInt32(oIDR.GetValue(iStateIndex)):0);
 					aRecordValues = new object[iVueltas];
 					for (int j=0,jj=0; j<iVueltas; j++)
 					{
@@ -320,7 +320,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				// reported as not found.
 				Versioning.UndefineVersionedElement(oElement);
 				oElement.id = i;
-				return !(oElement.Type == eGeometryTypes.Undefined);
+				return !(oElement.Type == eGeometryTypes.Null);
 			}
 			oElement.id = i;
 			return false;
@@ -458,7 +458,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			foreach (cElement oElementNoDup in mRecords.Values)
 			{
 				// Elements with Undefined geometry are dropped.
-				if (oElementNoDup != null && oElementNoDup.Type!=eGeometryTypes.Undefined) { aElements.Add(oElementNoDup); }
+				if (oElementNoDup != null && oElementNoDup.Type!=eGeometryTypes.Null) { aElements.Add(oElementNoDup); }
 			}
 			return aElements;
 		}

@@ -36,10 +36,10 @@ namespace LORVETEC.Graphics.GeomEngine
 		protected string m_sFileName = String.Empty;
 
 		private static readonly cFieldsDef ms_defaultTableDef = new cFieldsDef( new cFieldDef[] {
-			new cFieldDef("shape",		ePropertyTypes.PROP_TYPE_SHAPE,		-1, 0),
-			new cFieldDef("feature",	ePropertyTypes.PROP_TYPE_INTEGER,	-1, 0),
-			new cFieldDef("mslink",		ePropertyTypes.PROP_TYPE_INTEGER,	-1, 0),
-			new cFieldDef("name",		ePropertyTypes.PROP_TYPE_STRING,	50, 0)
+			new cFieldDef("shape",		ePropertyTypes.Geometry,		-1, 0),
+			new cFieldDef("feature",	ePropertyTypes.Integer,	-1, 0),
+			new cFieldDef("mslink",		ePropertyTypes.Integer,	-1, 0),
+			new cFieldDef("name",		ePropertyTypes.String,	50, 0)
 		} );
 
 		#endregion
@@ -139,9 +139,9 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			cFieldDef oShapeColumn = oTableDef["shape"];
 			if (oShapeColumn == null)
-				oTableDef.Insert(0, new cFieldDef("shape", ePropertyTypes.PROP_TYPE_SHAPE, -1, -1));
+				oTableDef.Insert(0, new cFieldDef("shape", ePropertyTypes.Geometry, -1, -1));
 			else
-				oShapeColumn.Type = ePropertyTypes.PROP_TYPE_SHAPE;
+				oShapeColumn.Type = ePropertyTypes.Geometry;
 		}
 
 		public override int GetSRS(string sSourceName)
@@ -154,13 +154,13 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_bNeedFlushing = true;
 			// A copy is stored, so later changes to the caller's element do not reach the
 			// in-memory set.
-			return base.AppendElement(oElement.Clone(eAssignDataModes.LoadData, eAssignDataModes.LoadData), oUseProperties);
+			return base.AppendElement(oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone), oUseProperties);
 		}
 
 		public override int UpdateElement(int index, cElement oElement, cProperty[] oUseProperties)
 		{
 			m_bNeedFlushing = true;
-			return base.UpdateElement(index, oElement.Clone(eAssignDataModes.LoadData, eAssignDataModes.LoadData), oUseProperties);
+			return base.UpdateElement(index, oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone), oUseProperties);
 		}
 
 		public override bool DeleteElement(int index)
@@ -220,7 +220,7 @@ namespace LORVETEC.Graphics.GeomEngine
 							string sFieldName = XmlUtils.GetNodeName(oFieldNode, oNamespaceMgr);
 							ePropertyTypes eFieldType = XmlUtils.ParseFieldType(oFieldNode, oNamespaceMgr);
 
-							if (sFieldName != ""  &&  eFieldType != ePropertyTypes.PROP_TYPE_UNKOWN)
+							if (sFieldName != ""  &&  eFieldType != ePropertyTypes.Unknown)
 								m_oFields.Add( new cFieldDef(sFieldName, eFieldType) );
 						}
 					}
@@ -368,16 +368,16 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				switch (element.Type)
 				{
-					case eGeometryTypes.LINE:
+					case eGeometryTypes.Line:
 						this.TextKML = $"<LineStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> <width>{width}</width> </LineStyle>";
 						break;
 
-					case eGeometryTypes.POLYGON:
+					case eGeometryTypes.Polygon:
 						this.TextKML = $"<LineStyle> <color>{colorGIS.ToShadowRGB().ToHexadecimalRGB()}</color> <width>{width}</width> </LineStyle> <PolyStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> </PolyStyle>";
 						break;
 
 					default:
-						if ((element.State & eGeometryStates.ElementIsTextAnnotation) == eGeometryStates.ElementIsTextAnnotation)
+						if ((element.State & eGeometryStates.Text) == eGeometryStates.Text)
 							this.TextKML = $"<LabelStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> <scale>{height.ToString(ClassHelper.EngCultureInfo)}</scale> </LabelStyle>";
 						else
 							this.TextKML = $"<IconStyle> <Icon><href>http://maps.google.com/mapfiles/kml/pal3/icon19.png</href></Icon> </IconStyle>";
@@ -502,13 +502,13 @@ namespace LORVETEC.Graphics.GeomEngine
 						XmlNode oDataNode = AddNode(oSchemaNode, "SimpleField");
 						AddName(oDataNode, oFieldDef.Name);
 
-						if (oFieldDef.Type == ePropertyTypes.PROP_TYPE_INTEGER)
+						if (oFieldDef.Type == ePropertyTypes.Integer)
 							AddNode(oDataNode, "type", "uint");
-						else if (oFieldDef.Type == ePropertyTypes.PROP_TYPE_REAL)
+						else if (oFieldDef.Type == ePropertyTypes.Double)
 							AddNode(oDataNode, "type", "double");
-						else if (oFieldDef.Type == ePropertyTypes.PROP_TYPE_STRING)
+						else if (oFieldDef.Type == ePropertyTypes.String)
 							AddNode(oDataNode, "type", "string");
-						else if (oFieldDef.Type == ePropertyTypes.PROP_TYPE_BOOL)
+						else if (oFieldDef.Type == ePropertyTypes.Boolean)
 							AddNode(oDataNode, "type", "bool");
 					}
 				}
@@ -566,20 +566,20 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			private static void AddElement(XmlNode oParentNode, cElement oElement, cFieldsDef oTableDef)
 			{
-				if (oElement.Type == eGeometryTypes.NONE  ||  oElement.Geometry.pPoints == null)
+				if (oElement.Type == eGeometryTypes.Null  ||  oElement.Geometry.pPoints == null)
 					return;
 
 				XmlNode oAnnotationNode = AddNode(oParentNode, SCHEMA_ITEM_NAME);
 
-				if (oElement.Type == eGeometryTypes.POINT)
+				if (oElement.Type == eGeometryTypes.Point)
 				{
 					cProperty oProp = null;
 
 					// The && binds tighter than ||, so the text property is used for text
 					// annotations and the symbol property for cell symbols; either one gives the
 					// label and the text style.
-					if ( (oElement.State & eGeometryStates.ElementIsTextAnnotation) != 0  &&  (oProp = oElement.GetProperty("text")) != null ||
-						 (oElement.State & eGeometryStates.ElementIsCellSymbol) != 0  &&  (oProp = oElement.GetProperty("symbol")) != null )
+					if ( (oElement.State & eGeometryStates.Text) != 0  &&  (oProp = oElement.GetProperty("text")) != null ||
+						 (oElement.State & eGeometryStates.Cell) != 0  &&  (oProp = oElement.GetProperty("symbol")) != null )
 					{
 						AddName(oAnnotationNode, oProp.SafeValue.ToString());
 						AddNode(oAnnotationNode, "styleUrl", $"#{TEXT_STYLE_NAME}");
@@ -593,7 +593,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					XmlNode oPointNode = AddNode(oAnnotationNode, POINT_TAG_NAME);
 					AddCoordinate(oPointNode, oElement.Geometry.pPoints[0]);
 				}
-				else if (oElement.Type == eGeometryTypes.LINE)
+				else if (oElement.Type == eGeometryTypes.Line)
 				{
 					var oDoc = XmlUtils.GetDocument(oAnnotationNode);
 					var oParent = oAnnotationNode as XmlNode;
@@ -626,7 +626,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						oParent.AppendChild(oLineNode);
 					}
 				}
-				else if (oElement.Type == eGeometryTypes.POLYGON)
+				else if (oElement.Type == eGeometryTypes.Polygon)
 				{
 					var oDoc = XmlUtils.GetDocument(oAnnotationNode);
 					var oParent = oAnnotationNode as XmlNode;
@@ -683,10 +683,10 @@ namespace LORVETEC.Graphics.GeomEngine
 
 						// The shape column is written as "Text" or "Cell" for those annotation
 						// kinds instead of the geometry type.
-						if ((oElement.State & eGeometryStates.ElementIsTextAnnotation) == eGeometryStates.ElementIsTextAnnotation  &&
+						if ((oElement.State & eGeometryStates.Text) == eGeometryStates.Text  &&
 							prop.Name == "shape")
 							sNodeValue = "Text";
-						else if ((oElement.State & eGeometryStates.ElementIsCellSymbol) == eGeometryStates.ElementIsCellSymbol  &&
+						else if ((oElement.State & eGeometryStates.Cell) == eGeometryStates.Cell  &&
 								prop.Name == "shape")
 							sNodeValue = "Cell";
 
@@ -798,33 +798,33 @@ namespace LORVETEC.Graphics.GeomEngine
 				// markers loads as a cell symbol.
 				if (oXmlElement.SelectSingleNode(".//kml:Cell", oNamespaceMgr) is XPathNavigator)
 				{
-					eElementState = eGeometryStates.ElementIsCellSymbol;
-					return eGeometryTypes.POINT;
+					eElementState = eGeometryStates.Cell;
+					return eGeometryTypes.Point;
 				}
 				if (oXmlElement.SelectSingleNode(".//kml:Text", oNamespaceMgr) is XPathNavigator)
 				{
-					eElementState = eGeometryStates.ElementIsTextAnnotation;
-					return eGeometryTypes.POINT;
+					eElementState = eGeometryStates.Text;
+					return eGeometryTypes.Point;
 				}
 				if (oXmlElement.SelectSingleNode(".//kml:Point", oNamespaceMgr) is XPathNavigator)
-					return eGeometryTypes.POINT;
+					return eGeometryTypes.Point;
 				if (oXmlElement.SelectSingleNode(".//kml:LineString", oNamespaceMgr) is XPathNavigator)
-					return eGeometryTypes.LINE;
+					return eGeometryTypes.Line;
 				if (oXmlElement.SelectSingleNode(".//kml:Polygon", oNamespaceMgr) is XPathNavigator)
-					return eGeometryTypes.POLYGON;
+					return eGeometryTypes.Polygon;
 
-				return eGeometryTypes.NONE;
+				return eGeometryTypes.Null;
 			}
 
 			public static cElement ParseGeometryElement(XPathNavigator oXmlElement, XmlNamespaceManager oNamespaceMgr, out eGeometryStates eElementState)
 			{
 				eGeometryTypes eElementType = GetElementType(oXmlElement, oNamespaceMgr, out eElementState);
 				
-				if (eElementType == eGeometryTypes.POINT)
+				if (eElementType == eGeometryTypes.Point)
 					return ParseGeometryPoint(oXmlElement, oNamespaceMgr);
-				else if (eElementType == eGeometryTypes.LINE)
+				else if (eElementType == eGeometryTypes.Line)
 					return ParseGeometryLine(oXmlElement, oNamespaceMgr);
-				else if (eElementType == eGeometryTypes.POLYGON)
+				else if (eElementType == eGeometryTypes.Polygon)
 					return ParseGeometryPolygon(oXmlElement, oNamespaceMgr);
 				
 				return null;
@@ -833,7 +833,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			private static cElement ParseGeometryPoint(XPathNavigator oXmlElement, XmlNamespaceManager oNamespaceMgr)
 			{
 				cElement oElement = new cElement();
-				oElement.Type = eGeometryTypes.POINT;
+				oElement.Type = eGeometryTypes.Point;
 				oElement.Geometry = new cParts();
 
 				XPathNavigator oGeometryNode = oXmlElement.SelectSingleNode(".//kml:Point", oNamespaceMgr);
@@ -850,7 +850,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			private static cElement ParseGeometryLine(XPathNavigator oXmlElement, XmlNamespaceManager oNamespaceMgr)
 			{
 				cElement oElement = new cElement();
-				oElement.Type = eGeometryTypes.LINE;
+				oElement.Type = eGeometryTypes.Line;
 				oElement.Geometry = new cParts();
 
 				XPathNodeIterator oGeometryNodes = oXmlElement.Select(".//kml:LineString", oNamespaceMgr);
@@ -869,7 +869,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			private static cElement ParseGeometryPolygon(XPathNavigator oXmlElement, XmlNamespaceManager oNamespaceMgr)
 			{
 				cElement oElement = new cElement();
-				oElement.Type = eGeometryTypes.POLYGON;
+				oElement.Type = eGeometryTypes.Polygon;
 				oElement.Geometry = new cParts();
 
 				XPathNodeIterator oGeometryNodes = oXmlElement.Select(".//kml:Polygon", oNamespaceMgr);
@@ -1025,10 +1025,10 @@ namespace LORVETEC.Graphics.GeomEngine
 						{
 							// Integer and boolean values use Convert, which throws on text that
 							// does not parse.
-							case ePropertyTypes.PROP_TYPE_INTEGER:	value = Convert.ToInt32 (oXmlPropNode.Value);	break;
-							case ePropertyTypes.PROP_TYPE_REAL:		value = oXmlPropNode.Value.ToDouble();			break;
+							case ePropertyTypes.Integer:	value = Convert.ToInt32 (oXmlPropNode.Value);	break;
+							case ePropertyTypes.Double:		value = oXmlPropNode.Value.ToDouble();			break;
 							default:								value = oXmlPropNode.Value;						break;
-							case ePropertyTypes.PROP_TYPE_BOOL:		value = Convert.ToBoolean (oXmlPropNode.Value);	break;
+							case ePropertyTypes.Boolean:		value = Convert.ToBoolean (oXmlPropNode.Value);	break;
 						}
 					}
 					else
@@ -1038,16 +1038,16 @@ namespace LORVETEC.Graphics.GeomEngine
 						if (String.Compare(oProp.Name, "feature", true) == 0)
 							value = -9999;
 						else if (String.Compare(oProp.Name, "shape", true) == 0)
-							value = eGeometryTypes.NONE;
+							value = eGeometryTypes.Null;
 						else
 						{
 							switch (oProp.Type)
 							{
-								case ePropertyTypes.PROP_TYPE_INTEGER:	value = 0;		break;
-								case ePropertyTypes.PROP_TYPE_REAL:		value = (double)0;	break;
+								case ePropertyTypes.Integer:	value = 0;		break;
+								case ePropertyTypes.Double:		value = (double)0;	break;
 								default:								value = String.Empty;	break;
 								// A missing boolean gets the integer 0, not false.
-								case ePropertyTypes.PROP_TYPE_BOOL:		value = 0;		break;
+								case ePropertyTypes.Boolean:		value = 0;		break;
 							}
 						}
 					}
@@ -1068,21 +1068,21 @@ namespace LORVETEC.Graphics.GeomEngine
 					sType == "int" ||
 					sType == "short" ||
 					sType == "ushort")
-					return ePropertyTypes.PROP_TYPE_INTEGER;
+					return ePropertyTypes.Integer;
 
 				if (sType == "float" ||
 					sType == "double")
-					return ePropertyTypes.PROP_TYPE_REAL;
+					return ePropertyTypes.Double;
 
 				if (sType == "string" ||
 					sType == "wstring")
-					return ePropertyTypes.PROP_TYPE_STRING;
+					return ePropertyTypes.String;
 
 				if (sType == "bool")
-					return ePropertyTypes.PROP_TYPE_BOOL;
+					return ePropertyTypes.Boolean;
 
 				// Unrecognised types make the loader skip that field.
-				return ePropertyTypes.PROP_TYPE_UNKOWN;
+				return ePropertyTypes.Unknown;
 			}
 			#endregion
 		}

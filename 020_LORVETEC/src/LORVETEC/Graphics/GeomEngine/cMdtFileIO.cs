@@ -845,7 +845,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(this.m_oFields==null && this.m_oFstream!=null)
 			{
 				this.m_oFields=new cFieldsDef();
-				this.m_oFields.Add(new cFieldDef("shape", ePropertyTypes.Shape, -1, 0));
+				this.m_oFields.Add(new cFieldDef("shape", ePropertyTypes.Geometry, -1, 0));
 				this.m_oFields.Add(new cFieldDef("fpos", ePropertyTypes.Integer, -1, 0));
 				this.m_oFields.Add(new cFieldDef("feature", ePropertyTypes.Integer, -1, 0));
 				this.m_oFields.Add(new cFieldDef("mslink", ePropertyTypes.Integer, -1, 0));
@@ -1064,7 +1064,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			tPoint3D[] pts=new tPoint3D[3];
 			this.ReadVtxTriangle(index, pts);
 			oElement.pExtent.Dummy3D();oElement.pExtent.Add(pts[0]);oElement.pExtent.Add(pts[1]);oElement.pExtent.Add(pts[2]);
-			return oElement.Type!=eGeometryTypes.null_Element;
+			return oElement.Type!=eGeometryTypes.Null;
 		}
 
 		/// <summary>

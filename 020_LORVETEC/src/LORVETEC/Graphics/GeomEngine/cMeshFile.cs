@@ -105,7 +105,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		
 		public Boolean SaveAs(string sOutputSourceName, tPoint3D.ApplyTransformEventHandler OnResetTransform)
 		{
-			if(!this.IsOpen() || (this.m_oMesh.GeometryType == GeomEngine.eGeometryTypes.Unknown)) return false;
+			if(!this.IsOpen() || (this.m_oMesh.GeometryType == GeomEngine.eGeometryTypes.Null)) return false;
 			
 			string sValue = Path.GetExtension(sOutputSourceName).ToLower();
             bool bolValue = false;
@@ -189,7 +189,7 @@ namespace LORVETEC.Graphics.GeomEngine
             #endregion
 
             if(oFaces == null) return false;
-            m_oMesh = new cMesh(eGeometryTypes.TIN_MESH, (tPoint3D[])oVertices.ToArray(typeof(tPoint3D)), (int[])oFaces.ToArray(typeof(int)));
+            m_oMesh = new cMesh(eGeometryTypes.Polygon, (tPoint3D[])oVertices.ToArray(typeof(tPoint3D)), (int[])oFaces.ToArray(typeof(int)));
             return (oFaces.Count > 0) && ((oFaces.Count % 3) == 0);
         }
 
@@ -226,7 +226,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
             }
 
-            m_oMesh = new cMesh(eGeometryTypes.TIN_MESH, (tPoint3D[])oVertices.ToArray(typeof(tPoint3D)), (int[])oFaces.ToArray(typeof(int)));
+            m_oMesh = new cMesh(eGeometryTypes.Polygon, (tPoint3D[])oVertices.ToArray(typeof(tPoint3D)), (int[])oFaces.ToArray(typeof(int)));
             return (oFaces.Count > 0) && ((oFaces.Count % 3) == 0);
         }
 
@@ -270,7 +270,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
 			}
 			
-			this.m_oMesh = new cMesh(eGeometryTypes.MULTI_POINT);
+			this.m_oMesh = new cMesh(eGeometryTypes.Point);
 			this.m_oMesh.AddVertex(vertices);
 			return true;
 		}
@@ -343,7 +343,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
 			}
 			
-			this.m_oMesh = new cMesh((aSegments != null) && (aSegments.GetLength(0) > 0) ? eGeometryTypes.LINESTRING : eGeometryTypes.MULTI_POINT);
+			this.m_oMesh = new cMesh((aSegments != null) && (aSegments.GetLength(0) > 0) ? eGeometryTypes.Line : eGeometryTypes.Point);
 			this.m_oMesh.AddVertex(vertices, aSegments);
 			
 			return true;
@@ -450,7 +450,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
 			}
 			
-            this.m_oMesh = new cMesh((aTriangles != null) && (aTriangles.Count > 0) ? eGeometryTypes.TIN_MESH : eGeometryTypes.MULTI_POINT);
+            this.m_oMesh = new cMesh((aTriangles != null) && (aTriangles.Count > 0) ? eGeometryTypes.Polygon : eGeometryTypes.Point);
 			this.m_oMesh.AddVertex(vertices, (int[])aTriangles.ToArray(typeof(int)));
 			return true;
 		}

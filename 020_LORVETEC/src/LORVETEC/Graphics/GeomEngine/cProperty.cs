@@ -81,7 +81,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 ePropertyTypes eType = cFieldDef.GetBasicType(value);
                 switch (eType)
                 {
-                    case ePropertyTypes.Int32:
+                    case ePropertyTypes.Integer:
                         return string.Format("{0:#,##0}", value, culture);
 
                     case ePropertyTypes.Double:
@@ -99,7 +99,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         // the current culture's default decimal count is used.
                         return string.Format("{0:N}", value, culture);
 
-                    case ePropertyTypes.Int32Array:
+                    case ePropertyTypes.IntegerP:
                         int[] oInt32Values = (int[])value;
                         string strInt32Values = string.Empty;
                         for (int i = 0, n = oInt32Values.GetLength(0); i < n; i++)
@@ -112,7 +112,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         }
                         return strInt32Values;
 
-                    case ePropertyTypes.DoubleArray:
+                    case ePropertyTypes.DoubleP:
 
                         double[] oDoubleValues = (double[])value;
                         oFieldDef = this.GetFieldDef(context);
@@ -140,7 +140,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         return strDoubleValues;
 
 
-                    case ePropertyTypes.StringArray:
+                    case ePropertyTypes.StringP:
                         string[] oStringValues = (string[])value;
                         string strStringValues = string.Empty;
                         for (int i = 0, n = oStringValues.GetLength(0); i < n; i++)

@@ -733,7 +733,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 					StringBuilder oStrBuilder = new StringBuilder();
 					oStrBuilder.Append(string.Format("{0} In (", FieldName));
-					if(oLclFieldDef.Type == ePropertyTypes.ptString)
+					if(oLclFieldDef.Type == ePropertyTypes.String)
 					{
                         for (int i = 0, iMax = pMslinks.GetLength(0); i < iMax; i++)
 						{

@@ -294,13 +294,13 @@ namespace LORVETEC.Graphics.GeomEngine
                     iCurr = oSeedRecordset.GetCurrentIpos();
                     oSeedRecordset.GetElementDef(0, oCElement);
                     switch (oCElement.Type) {
-                    case eGeometryTypes.gtPoint: 
+                    case eGeometryTypes.Point: 
                         eShapeType = oCElement.pExtent.Is3D()?eShapeFileType.PointZ : eShapeFileType.Point;
                         break;
-                    case eGeometryTypes.gtLine:
+                    case eGeometryTypes.Line:
                         eShapeType = oCElement.pExtent.Is3D() ? eShapeFileType.LineZ : eShapeFileType.Line;
                         break;
-                    case eGeometryTypes.gtPolygon:
+                    case eGeometryTypes.Polygon:
                         eShapeType = oCElement.pExtent.Is3D() ? eShapeFileType.PolygonZ : eShapeFileType.Polygon;
                         break;
                     }
@@ -309,7 +309,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         oCElement.pExtent.Dummy3D();
                         oSeedRecordset.GetElementDef(s, oCElement);
                         switch (oCElement.Type) {
-                        case eGeometryTypes.gtPoint:
+                        case eGeometryTypes.Point:
                             switch (eShapeType) {
                             case eShapeFileType.Point:
                             case eShapeFileType.PointZ:
@@ -325,7 +325,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                 break;
                             }
                             break;
-                        case eGeometryTypes.gtLine:
+                        case eGeometryTypes.Line:
                             switch (eShapeType) {
                             case eShapeFileType.Line:
                             case eShapeFileType.LineZ:
@@ -341,7 +341,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                 break;
                             }
                             break;
-                        case eGeometryTypes.gtPolygon:
+                        case eGeometryTypes.Polygon:
                             switch (eShapeType) {
                             case eShapeFileType.Polygon:
                             case eShapeFileType.PolygonZ:
@@ -519,10 +519,10 @@ namespace LORVETEC.Graphics.GeomEngine
                 return m_oFields;
             }
             m_oFields = new cFieldsDef(m_oDbfFile.GetTableDef());
-            m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.ptGeometry, 0, 0));
+            m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.Geometry, 0, 0));
             if (this.IsMD()) {
                 m_iIxMDvalue = m_oFields.Count;
-                m_oFields.Add(new cFieldDef("_MD", ePropertyTypes.ptFloat, 0, 0));
+                m_oFields.Add(new cFieldDef("_MD", ePropertyTypes.Double, 0, 0));
             }
             return m_oFields;
         }
@@ -625,12 +625,12 @@ namespace LORVETEC.Graphics.GeomEngine
         ///<return>The number of fields added</return>
         public virtual int AddTable(cFieldsDef oFields) {
             for (int s = 0, f = oFields.Count; s < f; s++) {
-                if (oFields[s].Type != ePropertyTypes.ptGeometry) {
+                if (oFields[s].Type != ePropertyTypes.Geometry) {
                     m_oDbfFile.AddField(oFields[s]);
                 }
             }
             m_oFields = new cFieldsDef(m_oDbfFile.GetTableDef());
-            m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.ptGeometry, 0, 0));
+            m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.Geometry, 0, 0));
             return m_oFields.Count;
         }
 
@@ -643,12 +643,12 @@ namespace LORVETEC.Graphics.GeomEngine
         /// <param name="iDecimals">Decimal units of the field</param>
         /// <returns>The index of the added field</returns>
         public virtual int AddField(string sName, ePropertyTypes eType, int iWidth, int iDecimals) {
-            if (eType != ePropertyTypes.ptGeometry) {
+            if (eType != ePropertyTypes.Geometry) {
                 m_oDbfFile.AddField(sName, eType, iWidth, iDecimals);
             }
             m_oFields.Add(new cFieldDef(sName, eType, iWidth, iDecimals));
-            if (m_oFields[0].Type != ePropertyTypes.ptGeometry) {
-                m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.ptGeometry, 0, 0));
+            if (m_oFields[0].Type != ePropertyTypes.Geometry) {
+                m_oFields.Insert(0, new cFieldDef("shape", ePropertyTypes.Geometry, 0, 0));
             }
             return m_oFields.Count-1;
         }
@@ -831,14 +831,14 @@ namespace LORVETEC.Graphics.GeomEngine
 
             switch (eRecType) {
                 case eShapeFileType.NullShape:
-                    oElement.Type = eGeometryTypes.gtNull;
+                    oElement.Type = eGeometryTypes.Null;
                     break;
                 case eShapeFileType.Point:
                 case eShapeFileType.PointZ:
                 case eShapeFileType.PointM:
                     oElement.Geometry.NumParts = 0;
                     oElement.Geometry.NumPoints = 1;
-                    oElement.Type = eGeometryTypes.gtPoint;
+                    oElement.Type = eGeometryTypes.Point;
                     break;
                 case eShapeFileType.MultiPoint:
                 case eShapeFileType.MultiPointZ:
@@ -846,7 +846,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oFstream_SHP.Position = FileRegPos + 36;//NumPoints
                     oElement.Geometry.NumParts = 0;
                     oElement.Geometry.NumPoints = m_oFreader_SHP.ReadInt32();
-                    oElement.Type = eGeometryTypes.gtPoint;
+                    oElement.Type = eGeometryTypes.Point;
                     break;
                 case eShapeFileType.Line:
                 case eShapeFileType.LineZ:
@@ -854,7 +854,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oFstream_SHP.Position = FileRegPos + 36;//NumParts
                     oElement.Geometry.NumParts = m_oFreader_SHP.ReadInt32();
                     oElement.Geometry.NumPoints = m_oFreader_SHP.ReadInt32();
-                    oElement.Type = eGeometryTypes.gtLine;
+                    oElement.Type = eGeometryTypes.Line;
                     break;
                 case eShapeFileType.Polygon:
                 case eShapeFileType.PolygonZ:
@@ -862,13 +862,13 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oFstream_SHP.Position = FileRegPos + 36;//NumParts
                     oElement.Geometry.NumParts = m_oFreader_SHP.ReadInt32();
                     oElement.Geometry.NumPoints = m_oFreader_SHP.ReadInt32();
-                    oElement.Type = eGeometryTypes.gtPolygon;
+                    oElement.Type = eGeometryTypes.Polygon;
                     break;
                 default:
                     m_oFstream_SHP.Position = FileRegPos + 36;//NumParts
                     oElement.Geometry.NumParts = m_oFreader_SHP.ReadInt32();
                     oElement.Geometry.NumPoints = m_oFreader_SHP.ReadInt32();
-                    oElement.Type = eGeometryTypes.gtPolygon;
+                    oElement.Type = eGeometryTypes.Polygon;
                     break;
             }
             // read Coordinates -------------------------------------------------------
@@ -922,8 +922,8 @@ namespace LORVETEC.Graphics.GeomEngine
                 if ((nGeomType & eGeometryStates.gsLabeled) != 0) {
                     oElement.State |= eGeometryStates.gsLabeled;
                 }
-                if ((nGeomType & eGeometryStates.gsInvisible) != 0) {
-                    oElement.State |= eGeometryStates.gsInvisible;
+                if ((nGeomType & eGeometryStates.Hidded) != 0) {
+                    oElement.State |= eGeometryStates.Hidded;
                 }
                 if ((nGeomType & eGeometryStates.gsSelected) != 0) {
                     oElement.State |= eGeometryStates.gsSelected;
@@ -931,7 +931,7 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             // close method -------------------------
             m_oFstream_SHP.Position = Oldposition;
-            if (oElement.Type == eGeometryTypes.gtNull) {
+            if (oElement.Type == eGeometryTypes.Null) {
                 oElement.State |= eGeometryStates.gsTableRow;
             }
             return true;
@@ -1002,7 +1002,7 @@ namespace LORVETEC.Graphics.GeomEngine
         }
         /*inherit doc*/
         public override int AppendElement(cElement oElement, cProperty[] oUseProperties) {
-            if (oElement.Type == eGeometryTypes.gtNull) {
+            if (oElement.Type == eGeometryTypes.Null) {
                 return -1;
             }
             cProperty[] oUseProps = oUseProperties == null ? oElement.pProperties : oUseProperties;
@@ -1014,7 +1014,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 m_oDbfFile.CreateRecord();
                 for (int s = 0, f = oUseProps.GetLength(0); s < f; s++) {
                     oProperty = oUseProps[s];
-                    if (s != m_iIxMDvalue && oProperty.Type != ePropertyTypes.ptGeometry) {
+                    if (s != m_iIxMDvalue && oProperty.Type != ePropertyTypes.Geometry) {
                         m_oDbfFile.SetFieldValue(oProperty.Name, oProperty.Value);
                     }
                 }
@@ -1045,7 +1045,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oDbfFile.EditRecord();
                     for (int s = 0, f = oUseProps.GetLength(0); s < f; s++) {
                         oProperty = oUseProps[s];
-                        if (s != m_iIxMDvalue && oProperty.Type != ePropertyTypes.ptGeometry) {
+                        if (s != m_iIxMDvalue && oProperty.Type != ePropertyTypes.Geometry) {
                             m_oDbfFile.SetFieldValue(oUseProps[s].Name, oUseProps[s].Value);
                         }
                     }
@@ -1097,7 +1097,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
         private int UpdateGeometry(cElement oElement, int index, _eUpdateGeometryTypes eAction) {
             tPoint3D[] pPoints = oElement.Geometry.pPoints;
-            if (oElement.Type != eGeometryTypes.gtNull) { //No tiene 0 puntos
+            if (oElement.Type != eGeometryTypes.Null) { //No tiene 0 puntos
                 if (oElement.Geometry.NumPoints == 0) {
                     throw(new Exception("No se puede grabar una geometría con 0 puntos"));
                 }
@@ -1221,7 +1221,7 @@ namespace LORVETEC.Graphics.GeomEngine
                             pPartInfo[s].IsClosed = true;
                             //En un polígono damos todos los puntos del borde, incluido el inicial
                             //esa es la única forma que ArcView no de problemas
-                            if (oElement.Type == eGeometryTypes.gtPolygon && pPoints[iLastIx] != pPoints[iNextIx - 1]) {
+                            if (oElement.Type == eGeometryTypes.Polygon && pPoints[iLastIx] != pPoints[iNextIx - 1]) {
                                 iNumPoints++;
                                 pPartInfo[s].IsClosed = false;
                             }
@@ -1239,7 +1239,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         //Duplicamos el primer punto si no estuviera cerrado
                         //En un polígono damos todos los puntos del borde, incluido el inicial
                         //esa es la única forma que ArcView no de problemas
-                        if (oElement.Type == eGeometryTypes.gtPolygon && pPoints[0] != pPoints[iNumPoints - 1]) {
+                        if (oElement.Type == eGeometryTypes.Polygon && pPoints[0] != pPoints[iNumPoints - 1]) {
                             iNumPoints++;
                             pPartInfo[0].IsClosed = false;
                         }
@@ -1474,7 +1474,7 @@ namespace LORVETEC.Graphics.GeomEngine
                                 pPartInfo[s].IsClosed = true;
                                 //En un polígono damos todos los puntos del borde, incluido el inicial
                                 //esa es la única forma que ArcView no de problemas
-                                if (oElement.Type == eGeometryTypes.gtPolygon && pPoints[iLastIx] != pPoints[iNextIx - 1]) {
+                                if (oElement.Type == eGeometryTypes.Polygon && pPoints[iLastIx] != pPoints[iNextIx - 1]) {
                                     iNumPoints++;
                                     pPartInfo[s].IsClosed = false;
                                 }
@@ -1492,7 +1492,7 @@ namespace LORVETEC.Graphics.GeomEngine
                             //Duplicamos el primer punto si no estuviera cerrado
                             //En un polígono damos todos los puntos del borde, incluido el inicial
                             //esa es la única forma que ArcView no de problemas
-                            if (oElement.Type == eGeometryTypes.gtPolygon && pPoints[0] != pPoints[iNumPoints - 1]) {
+                            if (oElement.Type == eGeometryTypes.Polygon && pPoints[0] != pPoints[iNumPoints - 1]) {
                                 iNumPoints++;
                                 pPartInfo[0].IsClosed = false;
                             }

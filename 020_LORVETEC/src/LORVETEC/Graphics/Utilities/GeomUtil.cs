@@ -264,7 +264,7 @@ namespace LORVETEC.Graphics.Utilities
 		{
 			// Work on a copy so the caller's element is not changed. A full clone is made when the
 			// element carries transformers, because those apply to its geometry.
-			oElement = oElement.Clone((oElement.State & eGeometryStates.Tranformers) != 0 ? eAssignDataModes.FullClone : eAssignDataModes.LazyClone, eAssignDataModes.LazyClone);
+			oElement = oElement.Clone((oElement.State & eGeometryStates.Tranformers) != 0 ? eAssignDataModes.Clone : eAssignDataModes.Reference, eAssignDataModes.Reference);
 
 			cProperty       oProperty;
 			eShapeFileType  eDstShapeType;
@@ -356,7 +356,7 @@ namespace LORVETEC.Graphics.Utilities
 
 				// Full clone so the transform in the handler cannot alter geometry shared with the
 				// source element.
-				oElement = oElement.Clone(eAssignDataModes.FullClone, eAssignDataModes.FullClone);
+				oElement = oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
 				// The handler is attached once per family file, and its captured SRIDs come from
 				// the first element that needed reprojection. Later elements are converted with
 				// those same values.

@@ -166,7 +166,7 @@ namespace LORVETEC.Graphics.GeomEngine
         {
           // Returns a copy with its rings made counter-clockwise; the stored polygon geometry is
           // not changed.
-          oElement = new cElement( m_oPolygon, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+          oElement = new cElement( m_oPolygon, eAssignDataModes.Clone, eAssignDataModes.Clone );
           oElement.Geometry.FixCounterClockwiseRings();
         }
         return oElement;
@@ -410,7 +410,7 @@ namespace LORVETEC.Graphics.GeomEngine
       for( count = oCentroids.Count, i = 0; i < count; i++ )
       {
         oCurrentElement = oCentroids[i];
-        if( oCurrentElement != null && !oCurrentElement.HasFlagState( eGeometryStates.eDeleted ) && oCurrentElement.Type == eGeometryTypes.ePoint &&
+        if( oCurrentElement != null && !oCurrentElement.HasFlagState( eGeometryStates.Deleted ) && oCurrentElement.Type == eGeometryTypes.Point &&
             oCurrentElement.HasFlagState( eGeometryStates.eHasExtent ) && oCurrentElement.Geometry.pPoints != null )
         {
           bIsPointin = false;
@@ -431,7 +431,7 @@ namespace LORVETEC.Graphics.GeomEngine
               // to it and a copy is also reported as a duplicate text.
               if( res == 1 || res == 2 )
               {
-                cElement objcentroidElement = new cElement( oCurrentElement, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+                cElement objcentroidElement = new cElement( oCurrentElement, eAssignDataModes.Clone, eAssignDataModes.Clone );
                 objcentroidElement.AddUserData( oCurrentElement );
                 objcentroidElement.AddUserData( oPolygon );
                 bIsPointin = true;
@@ -448,7 +448,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
                 oPolygon.m_oCentroids.Add( objcentroidElement );
 
-                cElement duplicateCentroid = new cElement( oCurrentElement, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+                cElement duplicateCentroid = new cElement( oCurrentElement, eAssignDataModes.Clone, eAssignDataModes.Clone );
 
                 duplicateCentroid.idFeature = 0xf0dc;
 
@@ -464,7 +464,7 @@ namespace LORVETEC.Graphics.GeomEngine
           // Labels that fall in no face are reported with their own error feature id.
           if( !bIsPointin )
           {
-            cElement oInvalidPointElement = new cElement( oCurrentElement, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+            cElement oInvalidPointElement = new cElement( oCurrentElement, eAssignDataModes.Clone, eAssignDataModes.Clone );
             oInvalidPointElement.idFeature = 0xf0da;
             m_oTextsWithoutPolygon.Add( oInvalidPointElement );
             bAllRight = false;
@@ -498,13 +498,13 @@ namespace LORVETEC.Graphics.GeomEngine
             if( oElements_aux != null && oElements_aux.Count > 0 )
             {
               bAddPolyWithoutCentroid = false;
-              cElement oErrorElement = new cElement( objPolygon.m_oPolygon, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+              cElement oErrorElement = new cElement( objPolygon.m_oPolygon, eAssignDataModes.Clone, eAssignDataModes.Clone );
               m_oAuxiliaryPolygons.Add( oErrorElement );
             }
           }
           if( bAddPolyWithoutCentroid )
           {
-            cElement oErrorElement = new cElement( objPolygon.m_oPolygon, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+            cElement oErrorElement = new cElement( objPolygon.m_oPolygon, eAssignDataModes.Clone, eAssignDataModes.Clone );
             oErrorElement.idFeature = 0xf0d9;
             oErrorElement.AddUserData( objPolygon );
             m_oPolygonsWithoutCentroid.Add( oErrorElement );
@@ -538,7 +538,7 @@ namespace LORVETEC.Graphics.GeomEngine
       for( count = oLines.Count, i = 0; i < count; i++ )
       {
         oCurrentElement = oLines[i];
-        if( oCurrentElement != null && !oCurrentElement.HasFlagState( eGeometryStates.eDeleted ) && oCurrentElement.Type == eGeometryTypes.ePolyline &&
+        if( oCurrentElement != null && !oCurrentElement.HasFlagState( eGeometryStates.Deleted ) && oCurrentElement.Type == eGeometryTypes.Line &&
             oCurrentElement.Geometry.NumPoints != 1 )
         {
           //Ignorar los tramos cuyos principio y fin sean el mismo punto
@@ -942,7 +942,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
           tPoint3D[] pPoints = (tPoint3D[])arr.ToArray( typeof( tPoint3D ) );
           objPolygon.m_oPolygon = new cElement();
-          objPolygon.m_oPolygon.Type = eGeometryTypes.ePolygon;
+          objPolygon.m_oPolygon.Type = eGeometryTypes.Polygon;
           objPolygon.m_oPolygon.Geometry.NumPoints = pPoints.GetLength( 0 );
           objPolygon.m_oPolygon.Geometry.pPoints = pPoints;
           objPolygon.m_oPolygon.State |= this.m_oNewElementsState;
@@ -1001,7 +1001,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
         tPoint3D[] pPoints = (tPoint3D[])arr.ToArray( typeof( tPoint3D ) );
         objPath.m_oElementPath = new cElement();
-        objPath.m_oElementPath.Type = eGeometryTypes.ePolyline;
+        objPath.m_oElementPath.Type = eGeometryTypes.Line;
         objPath.m_oElementPath.Geometry.NumPoints = pPoints.GetLength( 0 );
         objPath.m_oElementPath.Geometry.pPoints = pPoints;
 
@@ -1590,12 +1590,12 @@ namespace LORVETEC.Graphics.GeomEngine
     /// <returns>Resultado de las estructuras calculada</returns>
     public cElements CreateTopology( cElements oElements )
     {
-      cElements oCentroids = ( oElements != null ? oElements.GetElements( eGeometryTypes.ePoint ) : null );
+      cElements oCentroids = ( oElements != null ? oElements.GetElements( eGeometryTypes.Point ) : null );
       cElements oPolylines = new cElements();
 
       foreach( cElement oElement in oElements )
       {
-        if( oElement.Type == eGeometryTypes.ePolyline )
+        if( oElement.Type == eGeometryTypes.Line )
           oPolylines.Add( oElement );
       }
 
@@ -1749,7 +1749,7 @@ namespace LORVETEC.Graphics.GeomEngine
       bool bRemoveOpenNodesSource = RemoveOpenNodes;
       bool bRemoveDuplicatesSource = RemoveDuplicates;
 
-      cElements oPolylines = ( oElements != null ? oElements.GetElements( eGeometryTypes.ePolyline ) : null );
+      cElements oPolylines = ( oElements != null ? oElements.GetElements( eGeometryTypes.Line ) : null );
 
       // Deleted elements are removed in place, stepping the index back after each removal;
       // oPolylines was already taken from the list before this.
@@ -1757,7 +1757,7 @@ namespace LORVETEC.Graphics.GeomEngine
       {
         cElement currentEle = oElements[i];
 
-        if( currentEle.HasFlagState( eGeometryStates.eDeleted ) )
+        if( currentEle.HasFlagState( eGeometryStates.Deleted ) )
         {
           oElements.Remove( currentEle );
           i--;
@@ -1914,8 +1914,8 @@ namespace LORVETEC.Graphics.GeomEngine
         // node.
         for( int i = 0; i < oEle.Geometry.NumPoints - 1; i++ )
         {
-          cElement oSimpleLine = new cElement( oEle, eAssignDataModes.AssignUserData, eAssignDataModes.AssignMetadata );
-          oSimpleLine.Type = eGeometryTypes.ePolyline;
+          cElement oSimpleLine = new cElement( oEle, eAssignDataModes.AssignUserData, eAssignDataModes.Clone );
+          oSimpleLine.Type = eGeometryTypes.Line;
           oSimpleLine.Geometry.NumPoints = 2;
           oSimpleLine.Geometry.pPoints = new tPoint3D[2];
           oSimpleLine.Geometry.pPoints[0] = oEle.Geometry.pPoints[i];
@@ -1948,7 +1948,7 @@ namespace LORVETEC.Graphics.GeomEngine
       foreach( cTopoNode topoNode in m_mTotalNodes.Values )
       {
         oNewNodeElement = new cElement();
-        oNewNodeElement.Type = eGeometryTypes.ePoint;
+        oNewNodeElement.Type = eGeometryTypes.Point;
         oNewNodeElement.Geometry.NumPoints = 1;
         oNewNodeElement.Geometry.pPoints = new tPoint3D[1];
         oNewNodeElement.Geometry.pPoints[0] = topoNode.m_oIdPoint;
@@ -1968,7 +1968,7 @@ namespace LORVETEC.Graphics.GeomEngine
         {
           oCurrentNodeElement = oFeatureCursor[i];
 
-          if( !oCurrentNodeElement.HasFlagState( eGeometryStates.eDeleted ) )
+          if( !oCurrentNodeElement.HasFlagState( eGeometryStates.Deleted ) )
           {
             oSearchExt = new cExtent();
 
@@ -1989,13 +1989,13 @@ namespace LORVETEC.Graphics.GeomEngine
               for( int j = 0; j < oNearElements.Count; j++ )
               {
                 oNearElement = (cElement)oNearElements[j];
-                if( oNearElement != oCurrentNodeElement && !oNearElement.HasFlagState( eGeometryStates.eDeleted ) )
+                if( oNearElement != oCurrentNodeElement && !oNearElement.HasFlagState( eGeometryStates.Deleted ) )
                 {
-                  oNearElement.State |= eGeometryStates.eDeleted;
+                  oNearElement.State |= eGeometryStates.Deleted;
                   this.AjustNodeElement( oCurrentNodeElement, oNearElement, pTolerance );
                 }
               }
-              oCurrentNodeElement.State |= eGeometryStates.eDeleted;
+              oCurrentNodeElement.State |= eGeometryStates.Deleted;
             }
           }
         }
@@ -2037,7 +2037,7 @@ namespace LORVETEC.Graphics.GeomEngine
             oPartElement.Geometry.pPoints[0].x = pNodeToJoin.x;
             oPartElement.Geometry.pPoints[0].y = pNodeToJoin.y;
 
-            oPartElement.State |= eGeometryStates.eModified;
+            oPartElement.State |= eGeometryStates.Edited;
 
             oPBxpPart.m_pTopoNodes[0] = oPBxpNode;
           }
@@ -2056,9 +2056,9 @@ namespace LORVETEC.Graphics.GeomEngine
         // A two-point line that collapses to one point is marked deleted.
         if( oPartElement.Geometry.NumPoints == 2 &&
                 tPoint3D.CmpDp2dTol( oPartElement.Geometry.pPoints[0], oPartElement.Geometry.pPoints[1] ) )
-          oPartElement.State |= eGeometryStates.eDeleted;
+          oPartElement.State |= eGeometryStates.Deleted;
         else
-          oPartElement.State |= eGeometryStates.eModified;
+          oPartElement.State |= eGeometryStates.Edited;
 
         cExtent NewExtent = new cExtent();
         // The extent is rebuilt from vertex 1 onwards; vertex 0 is not added.
@@ -2184,8 +2184,8 @@ namespace LORVETEC.Graphics.GeomEngine
 
       bool ret = true;
 
-      cElement oDupliCopyElement1 = new cElement( oElement1, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
-      cElement oDupliCopyElement2 = new cElement( oElement2, eAssignDataModes.AssignMetadata, eAssignDataModes.AssignMetadata );
+      cElement oDupliCopyElement1 = new cElement( oElement1, eAssignDataModes.Clone, eAssignDataModes.Clone );
+      cElement oDupliCopyElement2 = new cElement( oElement2, eAssignDataModes.Clone, eAssignDataModes.Clone );
 
       tPoint3D[] pNodesElement1 = new tPoint3D[2];
       tPoint3D[] pNodesElement2 = new tPoint3D[2];

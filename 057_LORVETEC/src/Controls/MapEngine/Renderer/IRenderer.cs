@@ -11,6 +11,20 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 	/// Base de los motores de dibujo de una ventana de mapa (GDI: cGdRenderer; OpenGL:
 	/// cGlRenderer). Guarda la cámara, el modo de pasada y el estado de selección que comparten.
 	/// </summary>
+	/// <summary>Renderer constants: a colour value no RGB colour takes (use the symbol's colour).</summary>
+	internal sealed class eConstants
+	{
+		public const int eOutOfColorRange = -1;
+	}
+
+	/// <summary>What a selection pass (m_bSelecting) picks.</summary>
+	internal enum eSelectionTypes
+	{
+		None = 0,
+		IdObject = 1,
+		IdElement = 2
+	}
+
 	public abstract class IRenderer : IDisposable
 	{
 		#region Shared state
@@ -139,6 +153,81 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 				return CreateTextures(bmp, oExtent, oTransparency, bWireframe);
 		}
 
+		public ITexture CreateTexture(System.Drawing.Bitmap bmp, cExtent oExtent, ITexture.cTransparency oTransparency)
+		{
+			return CreateTexture(bmp, oExtent, oTransparency, 1.0f, 1.0f);
+		}
+
+		public ITexture CreateTexture(System.Drawing.Bitmap bmp, cExtent oExtent)
+		{
+			return CreateTexture(bmp, oExtent, null, 1.0f, 1.0f);
+		}
+
+		public void RenderBounds(cExtent oExtent, Color oForeColor, bool bBlending)
+		{
+			RenderBounds(oExtent.xLow, oExtent.yLow, oExtent.xHigh, oExtent.yHigh, oExtent.zLow, oExtent.zHigh, oForeColor, bBlending);
+		}
+
+		#region Element rendering
+
+		/// <summary>The feature file whose elements are being drawn (symbols and selection come from it).</summary>
+		internal void InitFeatureReferences(c3dFeatureFile oFeatureFile)
+		{
+			m_oCrrShapeFile = oFeatureFile;
+		}
+
+		internal void FreeFeatureReferences()
+		{
+			m_oCrrShapeFile = null;
+		}
+
+		/// <summary>The symbol an element of the current feature file is drawn with.</summary>
+		internal cMapSymbol UpdateDefaultSymbol(cElement oElement, int index, bool bGeneralized, bool bForceUpdate)
+		{
+			return m_oCrrShapeFile != null ? m_oCrrShapeFile.GetDefFeatureSymbol(oElement, index, bGeneralized) : null;
+		}
+
+		internal void MyRender(cElement oElement, cMapSymbol oSymbol, bool bGeneralized)
+		{
+			RenderElement(oElement, oSymbol, oSymbol != null ? oSymbol.Type : eSymbolTypes.PolygonSymbol, bGeneralized, eConstants.eOutOfColorRange);
+		}
+
+		/// <summary>While picking elements of a feature set, only those of the selected features count.</summary>
+		internal bool CheckSelectingElement(cElement oElement)
+		{
+			return m_pSelFeatures == null || Array.IndexOf(m_pSelFeatures, oElement.idFeature) >= 0;
+		}
+
+		/// <summary>The colour an element is drawn with, given its symbol's colour.</summary>
+		internal int CalculateElementColor(cElement oElement, int iSymbolColor)
+		{
+			return iSymbolColor;
+		}
+
+		/// <summary>The default symbol of an element: by its kind, with the given colour, style and width.</summary>
+		internal static cMapSymbol CreateSymbol(cElement oElement, int iColor, byte iStyle, byte iWidth, string sHeightField)
+		{
+			eSymbolTypes eType;
+			if ((oElement.State & eGeometryStates.Text) != 0) eType = eSymbolTypes.TextSymbol;
+			else if (oElement.Type == eGeometryTypes.Point) eType = eSymbolTypes.PointSymbol;
+			else if (oElement.Type == eGeometryTypes.Line) eType = eSymbolTypes.LineSymbol;
+			else eType = eSymbolTypes.PolygonSymbol;
+			cMapSymbol oSymbol = cMapSymbol.CreateObject(eType);
+			oSymbol.Color = iColor;
+			oSymbol.Style = iStyle;
+			oSymbol.Width = iWidth;
+			if (sHeightField != null && oSymbol is cMapSymbolTXT)
+				((cMapSymbolTXT)oSymbol).HeightField = sHeightField;
+			return oSymbol;
+		}
+
+		internal static cMapSymbol CreateSymbol(cElement oElement)
+		{
+			return CreateSymbol(oElement, 0, 0, 1, null);
+		}
+
+		#endregion
+
 		internal void MyDeleteContext()
 		{
 			DeleteContext();
@@ -146,12 +235,12 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 
 		internal bool MyPushDrawingState(cMapSymbol oSymbol, cElement oElement)
 		{
-			return PushDrawingState(oSymbol, oSymbol != null ? oSymbol.Type : eSymbolTypes.eSTPolygon, oElement);
+			return PushDrawingState(oSymbol, oSymbol != null ? oSymbol.Type : eSymbolTypes.PolygonSymbol, oElement);
 		}
 
 		internal bool MyPopsDrawingState(cMapSymbol oSymbol)
 		{
-			return PopsDrawingState(oSymbol, oSymbol != null ? oSymbol.Type : eSymbolTypes.eSTPolygon);
+			return PopsDrawingState(oSymbol, oSymbol != null ? oSymbol.Type : eSymbolTypes.PolygonSymbol);
 		}
 
 		/// <summary>Libera el recurso de dibujo que un elemento guarda.</summary>

@@ -31,7 +31,7 @@ namespace LORVETEC.Controls.MapEngine.Streaming
 
 
 			cGisFile oGisFile = m_oOwnerFile.GetGisFile();
-			cElements oElemz = oGisFile.Search(GetExtent().Clone(), eSearchingModes.OverlappedElements, string.Empty);
+			cElements oElemz = oGisFile.Search(GetExtent().Clone(), eSearchingModes.Overlaps, string.Empty);
 
 			cElement oCacheElem = null;
 			cElement oSourceElem = null;

@@ -94,6 +94,16 @@ namespace LORVETEC.Graphics.GeomEngine
 			return oElement;
 		}
 
+		/// <summary>
+		/// Resultados que dejó en la ejecución en curso la salida-parámetro de id idOutputNode, o
+		/// null si aún no se ha ejecutado.
+		/// </summary>
+		public cGpcResult[] GetResultFromOutputDataWorkingAsParameter(int idOutputNode)
+		{
+			IGeoProcessorNode oNode = (m_oGpcContext == null ? null : m_oGpcContext.m_oProcessorNodes.GetNode(idOutputNode));
+			return (oNode == null ? null : (cGpcResult[])m_oGpcContext.m_oExecutingPrms[oNode]);
+		}
+
 		protected void ReportMessage(string sMessage)
 		{
 			System.Console.WriteLine(sMessage);

@@ -181,6 +181,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		private ArrayList				m_oMatrixStack = new ArrayList (32);
 		private string					m_sCurrentError;
 		private cFonts					m_oFonts = new cFonts();
+		private uint					m_iAlphaComponent = 255;
 
 		public static Matrix IdentityTransform = new Matrix();
 
@@ -368,7 +369,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 		public override bool CanGeneralizeFrame (eGeometryTypes eGeometryType, cExtent oExtent)
 		{
-			if (eGeometryType == eGeometryTypes.gtLabel)
+			if (eGeometryType == eGeometryTypes.Point)
 				return false;
 
 			Point minPT, maxPT;
@@ -669,8 +670,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		{
 			switch (eGeometryType)
 			{
-				case eGeometryTypes.gtLabel:
-				case eGeometryTypes.gtPolyLine:
+				case eGeometryTypes.Point:
+				case eGeometryTypes.Line:
 					RenderState.LineWidth = 1.0f;
 
 					if (IRenderer.QualityRenderer != 0 && m_bSelecting == 0 &&
@@ -691,7 +692,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 			switch (eGeometryType)
 			{
-				case eGeometryTypes.gtPolyLine:
+				case eGeometryTypes.Line:
 					RenderState.LineWidth = 1.0f;
 
 					if (IRenderer.QualityRenderer != 0 && m_bSelecting == 0 &&
@@ -701,7 +702,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 					}
 					break;
 
-				case eGeometryTypes.gtPolygon:
+				case eGeometryTypes.Polygon:
 					RenderState.LineWidth = 1.0f;
 					break;
 			}
@@ -1145,39 +1146,39 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		{
 			switch (eSymbolType)
 			{
-				case eSymbolTypes.eSTPoint:   
+				case eSymbolTypes.PointSymbol:   
 					RenderState.PointSize = (oSymbol.Width <= 1) ? 1.0f : oSymbol.Width;
 					return true;
 
-				case eSymbolTypes.eSTLine:
-					if (IRenderer.QualityRenderer != 0 && oSymbol.Type == eSymbolTypes.eSTPolygon && 
+				case eSymbolTypes.LineSymbol:
+					if (IRenderer.QualityRenderer != 0 && oSymbol.Type == eSymbolTypes.PolygonSymbol && 
 						m_bSelecting == 0 && !IRenderer.MustbeUseMaterialColor())
 					{
 						RenderState.Blending = true;
 					}
 
-					eSymbolLineStyles eLineStyle = (oSymbol.Type == eSymbolTypes.eSTPolygon) ? 
+					eSymbolLineStyles eLineStyle = (oSymbol.Type == eSymbolTypes.PolygonSymbol) ? 
 						((cMapSymbolPOL) oSymbol).OutlineStyle : (eSymbolLineStyles) oSymbol.Style;
 					switch (eLineStyle)
 					{
-						case eSymbolLineStyles.eSLSSolid:
+						case eSymbolLineStyles.SolidLine:
 							RenderState.Pencil.DashStyle = DashStyle.Solid;
 							break;
-						case eSymbolLineStyles.eSLSDash:
+						case eSymbolLineStyles.DashLine:
 							// Dashed styles turn antialiasing off; only solid lines keep the
 							// blended look.
 							RenderState.Pencil.DashStyle = DashStyle.Dot;
 							RenderState.Blending = false;
 							break;
-						case eSymbolLineStyles.eSLSDashMedium:
+						case eSymbolLineStyles.DotLine:
 							RenderState.Pencil.DashStyle = DashStyle.Dash;
 							RenderState.Blending = false;
 							break;
-						case eSymbolLineStyles.eSLSDashDot:
+						case eSymbolLineStyles.DashDotLine:
 							RenderState.Pencil.DashStyle = DashStyle.DashDot;
 							RenderState.Blending = false;
 							break;
-						case eSymbolLineStyles.eSLSDashDotDot:
+						case eSymbolLineStyles.DashDotDotLine:
 							RenderState.Pencil.DashStyle = DashStyle.DashDotDot;
 							RenderState.Blending = false;
 							break;
@@ -1189,7 +1190,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 					else RenderState.LineWidth = (oSymbol.Width <= 1) ? 1.0f : oSymbol.Width;
 					return true;
 
-				case eSymbolTypes.eSTPolygon:
+				case eSymbolTypes.PolygonSymbol:
 					bool b3DLines = ((m_eRenderMode & eRenderingPassModes.Lines2D) != 0) || 
 						((m_eRenderMode & eRenderingPassModes.Lines3D) != 0);
 
@@ -1204,67 +1205,67 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 					// line state.
 					if (b3DLines || (oSymbol.Style == 1 && oElement != null))
 					{
-						return PushDrawingState (oSymbol, eSymbolTypes.eSTLine, oElement);
+						return PushDrawingState (oSymbol, eSymbolTypes.LineSymbol, oElement);
 					}
 
 					switch ((eSymbolPolygonStyles) oSymbol.Style)
 					{
-						case eSymbolPolygonStyles.eSPSNull:
+						case eSymbolPolygonStyles.NoneFill:
 							RenderState.EnablePolygonStipple = false;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSTransparence25:
+						case eSymbolPolygonStyles.LightGrayFill:
 							RenderState.EnablePolygonStipple = false;
 							// The transparency styles set the fill alpha used by RenderElement;
 							// PopsDrawingState sets it back to 255.
 							m_iAlphaComponent = 60;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSTransparence50:
+						case eSymbolPolygonStyles.GrayFill:
 							RenderState.EnablePolygonStipple = false;
 							m_iAlphaComponent = 120;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSTransparence75:
+						case eSymbolPolygonStyles.DarkGrayFill:
 							RenderState.EnablePolygonStipple = false;
 							m_iAlphaComponent = 190;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSSolid:
+						case eSymbolPolygonStyles.SolidFill:
 							RenderState.EnablePolygonStipple = false;
 							break;
 
-						case eSymbolPolygonStyles.eSPSHorizontal:
+						case eSymbolPolygonStyles.HorizontalFill:
 							RenderState.PolygonStipple = HatchStyle.Horizontal;
 							RenderState.EnablePolygonStipple = true;
 							break;
 
-						case eSymbolPolygonStyles.eSPSVertical:
+						case eSymbolPolygonStyles.VerticalFill:
 							RenderState.PolygonStipple = HatchStyle.Vertical;
 							RenderState.EnablePolygonStipple = true;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSForwarDiagonal:
+						case eSymbolPolygonStyles.DownwardDiagonalFill:
 							RenderState.PolygonStipple = HatchStyle.BackwardDiagonal;
 							RenderState.EnablePolygonStipple = true;
 							break;
 					
-						case eSymbolPolygonStyles.eSPSBackwardDiagonal:
+						case eSymbolPolygonStyles.UpwardDiagonalFill:
 							RenderState.PolygonStipple = HatchStyle.ForwardDiagonal;
 							RenderState.EnablePolygonStipple = true;
 							break;
 						
-						case eSymbolPolygonStyles.eSPSCross:
+						case eSymbolPolygonStyles.CrossFill:
 							RenderState.PolygonStipple = HatchStyle.Cross;
 							RenderState.EnablePolygonStipple = true;
 							break;
 					
-						case eSymbolPolygonStyles.eSPSDiagonalCross:
+						case eSymbolPolygonStyles.DiagonalCrossFill:
 							RenderState.PolygonStipple = HatchStyle.DiagonalCross;
 							RenderState.EnablePolygonStipple = true;
 							break;
 
-						case eSymbolPolygonStyles.eSPSTextureMap:
+						case eSymbolPolygonStyles.TextureFill:
 						{
 							Image pImage = ((cMapSymbolPOL) oSymbol).TextureImage;
 							if (pImage != null)
@@ -1280,7 +1281,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 					return true;
 
-				case eSymbolTypes.eSTComplex:
+				case eSymbolTypes.ComplexSymbol:
 					return false;
 
 				default:
@@ -1292,22 +1293,22 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		{
 			switch (eSymbolType)
 			{
-				case eSymbolTypes.eSTPoint:   
+				case eSymbolTypes.PointSymbol:   
 					return true;
 
-				case eSymbolTypes.eSTLine:
+				case eSymbolTypes.LineSymbol:
 					// Alpha is reset here too, because polygon outlines go through the line path.
 					m_iAlphaComponent = (uint) 255;
-					eSymbolLineStyles eLineStyle = (oSymbol.Type == eSymbolTypes.eSTPolygon) ? 
+					eSymbolLineStyles eLineStyle = (oSymbol.Type == eSymbolTypes.PolygonSymbol) ? 
 						((cMapSymbolPOL) oSymbol).OutlineStyle : (eSymbolLineStyles) oSymbol.Style;
 
-					if (IRenderer.QualityRenderer != 0 && oSymbol.Type == eSymbolTypes.eSTPolygon)
+					if (IRenderer.QualityRenderer != 0 && oSymbol.Type == eSymbolTypes.PolygonSymbol)
 						RenderState.Blending = false;
-					if (eLineStyle != eSymbolLineStyles.eSLSSolid)
+					if (eLineStyle != eSymbolLineStyles.SolidLine)
 						RenderState.Pencil.DashStyle = DashStyle.Solid;
 					return true;
 
-				case eSymbolTypes.eSTPolygon:
+				case eSymbolTypes.PolygonSymbol:
 				{
 					m_iAlphaComponent = (uint) 255;
 
@@ -1321,7 +1322,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 					return true;
 				}
 
-				case eSymbolTypes.eSTComplex:
+				case eSymbolTypes.ComplexSymbol:
 					return false;
 
 				default:
@@ -1355,7 +1356,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 			
 			switch (eSymbolType)
 			{
-				case eSymbolTypes.eSTPoint:
+				case eSymbolTypes.PointSymbol:
 				{
 					RenderState.ColorValue = (iUseColor != eConstants.eOutOfColorRange) ? 
 						iUseColor : CalculateElementColor (oElement, oSymbol.Color);
@@ -1372,11 +1373,11 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 					switch ((eSymbolPointStyles) oSymbol.Style)
 					{
-						case eSymbolPointStyles.eSPtSnGlBlEllipse:
+						case eSymbolPointStyles.CircleMarker:
 							for (int i = 0, c = oElement.Geometry.NumPoints; i < c; i++)
 								m_hRC.FillEllipse (RenderState.Brush, pWinPT[i].X - fBase, pWinPT[i].Y - fBase, 2.0f*fBase, 2.0f*fBase);
 							break;
-						case eSymbolPointStyles.eSPtSnReCross:
+						case eSymbolPointStyles.CrossMarker:
 							for (int i = 0, c = oElement.Geometry.NumPoints; i < c; i++)
 							{	
 								m_hRC.DrawLine (RenderState.Pencil, pWinPT[i].X - fBase, pWinPT[i].Y + fBase, pWinPT[i].X + fBase, pWinPT[i].Y - fBase);
@@ -1384,11 +1385,11 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 							}
 							break;
 
-						case eSymbolPointStyles.eSPtSnGlSqRe:
+						case eSymbolPointStyles.SquareMarker:
 							for (int i = 0, c = oElement.Geometry.NumPoints; i < c; i++)
 								m_hRC.FillRectangle (RenderState.Brush, pWinPT[i].X - fBase, pWinPT[i].Y - fBase, 2.0f*fBase, 2.0f*fBase);
 							break;
-						case eSymbolPointStyles.eSPtSnReTriangle:
+						case eSymbolPointStyles.TriangleMarker:
 							for (int i = 0, c = oElement.Geometry.NumPoints; i < c; i++)
 							{	
 								m_hRC.DrawLine (RenderState.Pencil, pWinPT[i].X - fBase, pWinPT[i].Y + fBase, pWinPT[i].X, pWinPT[i].Y - fBase);
@@ -1404,7 +1405,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 				}
 
-				case eSymbolTypes.eSTLine:
+				case eSymbolTypes.LineSymbol:
 				{
 					RenderState.ColorValue = CalculateElementColor (oElement, (iUseColor != eConstants.eOutOfColorRange) ? 
 						iUseColor : oSymbol.Color);
@@ -1414,7 +1415,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 					// A generalized line is drawn as the diagonal of its extent, from low corner
 					// to high corner.
-					if (bGeneralized && oSymbol.Type == eSymbolTypes.eSTLine)
+					if (bGeneralized && oSymbol.Type == eSymbolTypes.LineSymbol)
 					{
 						PointF[] pPts = ToGdiPoint (oElement.pExtent);
 						m_hRC.DrawLines (RenderState.Pencil, new PointF[]{pPts[0], pPts[2]});
@@ -1464,7 +1465,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 					break;
 				}
 
-				case eSymbolTypes.eSTPolygon:
+				case eSymbolTypes.PolygonSymbol:
 					cMapSymbolPOL icSymbol = (cMapSymbolPOL) oSymbol;
 					bool bRenderUsingFillColor = (oSymbol.Style != 1) && (oSymbol.Style != 0 || icSymbol.ForceSolid || 
 						!m_oCrrWorkspace.HasTerrainEnabled());
@@ -1513,7 +1514,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 							}
 
 							Brush pBrush = RenderState.Brush;
-							if (icSymbol.Style == (int) eSymbolPolygonStyles.eSPSTextureMap && pBrush is TextureBrush)
+							if (icSymbol.Style == (int) eSymbolPolygonStyles.TextureFill && pBrush is TextureBrush)
 							{
 								// ajusta el origen de la textura
 								cExtent oExtent = oElement.pExtent;
@@ -1547,7 +1548,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 							// The outline is drawn here only when no shape file is current.
 							if (icSymbol.Outline && m_oCrrShapeFile == null)
 							{
-								RenderElement(oElement, oSymbol, eSymbolTypes.eSTLine, bGeneralized, icSymbol.OutlineColor);
+								RenderElement(oElement, oSymbol, eSymbolTypes.LineSymbol, bGeneralized, icSymbol.OutlineColor);
 							}
 						}
 
@@ -1561,7 +1562,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 								m_oCrrWorkspace.HasTerrainEnabled()) ? 
 								icSymbol.Color : icSymbol.OutlineColor;
 							iOutlineColor = CalculateElementColor (oElement, iOutlineColor);
-							RenderElement (oElement, oSymbol, eSymbolTypes.eSTLine, bGeneralized, 
+							RenderElement (oElement, oSymbol, eSymbolTypes.LineSymbol, bGeneralized, 
 								iOutlineColor);
 						}
 
@@ -1570,8 +1571,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 
 					break;
 
-				case eSymbolTypes.eSTModel:
-				case eSymbolTypes.eSTComplex:
+				case eSymbolTypes.PictureSymbol:
+				case eSymbolTypes.ComplexSymbol:
 					bhRet = true;
 					break;
 			}
@@ -1592,8 +1593,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 			/// </summary>
 			public _cRendereingElmInfo (cElement oElement)
 			{
-				ResourceLNS = oElement.ToGraphicsPath (eGeometryTypes.gtPolyLine);
-				ResourcePOL = (oElement.Type == eGeometryTypes.gtPolygon || 
+				ResourceLNS = oElement.ToGraphicsPath (eGeometryTypes.Line);
+				ResourcePOL = (oElement.Type == eGeometryTypes.Polygon || 
 					(oElement.State & eGeometryStates.IsMultiPart) != 0) ? 
 					oElement.ToGraphicsPath () : null;
 			}

@@ -381,7 +381,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 			int i, index, numVertices;
 			switch (oMesh.GeometryType)
 			{
-			case eGeometryTypes.Points:
+			case eGeometryTypes.Point:
 				{	ptrVtxRenderer.Begin(IVertexRenderer.ePrimitiveTypes.Points, numVertices = oMesh.NumVertices);
 
 					for (i = 0; i < numVertices; i++ )
@@ -391,7 +391,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 				};
 				break;
 
-			case eGeometryTypes.Lines:
+			case eGeometryTypes.Line:
 				{	int	numSegments		= oMesh.NumSegments;			
 					ptrVtxRenderer.Begin(IVertexRenderer.ePrimitiveTypes.Lines, numSegments * 2);
 
@@ -458,12 +458,12 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 			cMesh						oMesh			= ptrMeshFile.ObjectMesh;
 			switch (oMesh.GeometryType)
 			{
-			case eGeometryTypes.Points:
+			case eGeometryTypes.Point:
 				// Only point size is restored in PopsDrawingState; line width is left at 1.
 				ptrRenderer.RenderState.PointSize = 3.0f;
 				break;
 
-			case eGeometryTypes.Lines:
+			case eGeometryTypes.Line:
 				ptrRenderer.RenderState.LineWidth = 1.0f;
 				break;
 
@@ -482,7 +482,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 			cMesh						oMesh			= ptrMeshFile.ObjectMesh;
 			eGeometryTypes				iGeometryType	= oMesh.GeometryType;
 
-			if (iGeometryType == eGeometryTypes.Points)
+			if (iGeometryType == eGeometryTypes.Point)
 				ptrRenderer.RenderState.PointSize = 1.0f;
 		}
 

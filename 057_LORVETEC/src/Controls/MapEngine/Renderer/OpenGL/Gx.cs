@@ -1750,7 +1750,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 		public static bool glRenderGeometry(cElement oElement, bool bForced2D, bool bCheckEquivsPT)
 		{
 			return Gx.glRenderGeometry(oElement.Geometry, 
-				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.NoGeometry : oElement.Type,
+				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
 				bForced2D, bCheckEquivsPT);
 		}
 
@@ -1758,7 +1758,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 		{
 			return glRenderCompiled(
 				oElement.Geometry, 
-				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.NoGeometry : oElement.Type,
+				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
 				bForced2D, bCheckEquivsPT);
 		}
 		

@@ -1,4 +1,5 @@
 using LORVETEC.Controls.MapEngine;
+using System;
 using LORVETEC.Graphics;
 using Bindings.Graphics.OpenGL;
 using LORVETEC.Graphics.GeomEngine;
@@ -93,7 +94,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                                 bMustbeUseMaterialObjectColor = IRenderer.MustbeUseMaterialObjectColor();
                                 if (bMustbeUseMaterialObjectColor && oRenderer.GetMaterialObjectColor(oOwnerObject, out oMatObjColor))
                                 {
-                                    Gl.glRGB(oMatObjColor.ToRGB());
+                                    Gl.glRGB(ClassHelper.ToRGB(oMatObjColor));
                                 }
 
                                 if (oMaterialTexture != null && !bMustbeUseMaterialObjectColor)

@@ -438,7 +438,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
         private static void OnEndTransparencyChanged(object oInitContext)
         {
-            if (oInitContext != null && oInitContext.IsDerivedOfType(typeof(_cTrnspContext)))
+            if (oInitContext != null && ClassHelper.IsDerivedOfType(oInitContext, typeof(_cTrnspContext)))
                 ((_cTrnspContext)oInitContext).Dispose();
         }
 
@@ -655,7 +655,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             else clr = Color.Red;
 
             
-            Gl.glRGB(clr.ToRGB());
+            Gl.glRGB(ClassHelper.ToRGB(clr));
 
             Gl.glLineWidth(1);
 
@@ -733,7 +733,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             else clr = Color.Red;
 
             
-            Gl.glRGB(clr.ToRGB());
+            Gl.glRGB(ClassHelper.ToRGB(clr));
 
             Gl.glLineWidth(1);
 

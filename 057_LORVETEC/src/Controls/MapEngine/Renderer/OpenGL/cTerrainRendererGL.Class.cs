@@ -340,7 +340,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                 if (bMustReleaseColorResources = oRenderer.GetMaterialObjectColor(oOwnerObject, out oColor))
                 {
                     Gl.glDisable(Gl.TEXTURE_2D);
-                    Gl.glRGB(oColor.ToRGB());
+                    Gl.glRGB(ClassHelper.ToRGB(oColor));
                 }
             }
             else
@@ -430,7 +430,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                 case 9: oColor = Color.Gray; break;
                 case 10: oColor = Color.Fuchsia; break;
             }
-            Gl.glRGB(oColor.ToRGB());
+            Gl.glRGB(ClassHelper.ToRGB(oColor));
 
             cExtent oExt = oQuadTile.Extent;
             if (oCamera.Forced2D)
