@@ -10,7 +10,6 @@ using System.Text;
 using LORVETEC.Data;
 using LORVETEC.Forms;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Services.FeatureServer;
 
 namespace LORVETEC.Controls
 {
@@ -639,10 +638,10 @@ namespace LORVETEC.Controls
 			eSourceTypes eType = IGisRecordset.TypeOfSource(txtOutputName.Text);
 			switch(eType)
 			{
-				case eSourceTypes.sFormatDriver:
-				case eSourceTypes.sFileDriver:
-				case eSourceTypes.sDBase:
-				case eSourceTypes.sOleDB:
+				case eSourceTypes.ShapeFile:
+				case eSourceTypes.GisDocument:
+				case eSourceTypes.DbmsFile:
+				case eSourceTypes.GmdbFile:
 					chkIgnoreCmpxFields.Enabled = true;
 					break;
 				

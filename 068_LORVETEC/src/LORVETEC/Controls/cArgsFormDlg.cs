@@ -172,9 +172,9 @@ namespace LORVETEC.Controls {
             //
             if (chkCreateIxMDB.Checked) {
                 if (txtOutputDB.Text.Length > 0) {
-                    // The path is quoted so spaces survive; nothing is sent when the path is
-                    // empty, and IxMdbField is sent only together with a path.
-                    listArgs.Add(String.Format("IxMdbPath=\"{0}\"", txtOutputDB.Text));
+                    // The arguments go straight to Main, no shell strips quotes: the path is sent as
+                    // it is. Nothing is sent when the path is empty, and IxMdbField only with a path.
+                    listArgs.Add(String.Format("IxMdbPath={0}", txtOutputDB.Text));
                     if (txtOutputFD.Text.Length > 0) {
                         listArgs.Add("IxMdbField=" + txtOutputFD.Text);
                     }

@@ -69,6 +69,10 @@ internal class cGisConverter
 				slcargs = oDlg.GetCommandArgs();
 				oUserParameters = oDlg.UserParameters;
 			}
+			else {
+				// GetCommandLineArgs() holds the program itself first: the job's arguments are args.
+				slcargs = args;
+			}
 
 			// Verificar  argumentos
 			if (slcargs.GetLength(0) < 2) {

@@ -258,7 +258,7 @@ namespace LORVETEC.Graphics.Utilities
 		public static bool BuildIndexesFile(string sSourceName, cFieldsDef oTableDef, 
 		                                    bool bCreateIndexVFP, bool bDeleteIndexOLD, bool bUpdateIrecord, string sIrecordName)
 		{
-			if(IGisRecordset.TypeOfSource(sSourceName) != eSourceTypes.FileGIS) 
+			if(IGisRecordset.TypeOfSource(sSourceName) != eSourceTypes.ShapeFile) 
 				return false;
 			Console.WriteLine("\n\tRellenando índices alfanuméricos de DBF...");
 
@@ -289,7 +289,7 @@ namespace LORVETEC.Graphics.Utilities
 					{
 						Dbf.AppendField(sIrecordName, ePropertyTypes.Integer, 11, 0);
 						oTableDef = new cFieldsDef( Dbf.GetTableDef() );
-						index = oTableDef.Index(sIrecordName);
+						index = oTableDef.Index(sIrecordName) -1;
 					}
 					// Each record gets its zero-based position, so the first record stores 0. This
 					// rewrites the field on every run.
@@ -313,7 +313,7 @@ namespace LORVETEC.Graphics.Utilities
 				try
 				{
 					bool isThereIndex		= false;
-					string sDirProgram		= Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\vfp\\";
+					string sDirProgram		= Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\vfp\\";
 					string sFileProject		= sDirProgram + "vfp6.exe";
 					// Without vfp6.exe in the "vfp" folder next to this program, no alphanumeric
 					// indexes are built and false is returned. The DBF changes above are kept.
