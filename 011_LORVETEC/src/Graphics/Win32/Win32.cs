@@ -27,6 +27,31 @@ namespace LORVETEC.Graphics.Win32
 			SB_VERT = 1
 		}
 
+		public enum DeviceCap
+		{
+			HORZRES = 8,
+			VERTRES = 10,
+			PHYSICALOFFSETX = 112,
+			PHYSICALOFFSETY = 113
+		}
+
+		/// <summary>
+		/// Sin gdi32 no se puede preguntar al dispositivo del hdc: la respuesta es la de una hoja
+		/// A4 (210 x 297 mm) a la resolución de la pantalla, sin márgenes físicos.
+		/// </summary>
+		public static int GetDeviceCaps(IntPtr hdc, int nIndex)
+		{
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+			{
+				switch ((DeviceCap)nIndex)
+				{
+					case DeviceCap.HORZRES: return (int)(210 * g.DpiX / 25.4f);
+					case DeviceCap.VERTRES: return (int)(297 * g.DpiY / 25.4f);
+				}
+			}
+			return 0;
+		}
+
 		private static MethodInfo g_oWndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>
@@ -146,6 +171,31 @@ namespace LORVETEC.Graphics.Win32
 		public static Point LONGTOPOINT(int nLong)
 		{
 			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
+		}
+
+		public enum eShowWindowCommands
+		{
+			SW_HIDE = 0,
+			SW_SHOWNORMAL = 1,
+			SW_SHOWMINIMIZED = 2,
+			SW_SHOWMAXIMIZED = 3
+		}
+
+		/// <summary>
+		/// Sin shell32: arranca el programa con sus argumentos en la carpeta dada y espera a que
+		/// termine; devuelve su código de salida.
+		/// </summary>
+		public static int ShellExecuteSync(IntPtr hWnd, string sVerb, string sFile, string sParameters, string sDirectory, eShowWindowCommands eShow)
+		{
+			System.Diagnostics.ProcessStartInfo oInfo = new System.Diagnostics.ProcessStartInfo(sFile, sParameters);
+			oInfo.UseShellExecute = false;
+			oInfo.CreateNoWindow = (eShow == eShowWindowCommands.SW_HIDE);
+			if (sDirectory != null && sDirectory.Length > 0) oInfo.WorkingDirectory = sDirectory;
+			using (System.Diagnostics.Process oProcess = System.Diagnostics.Process.Start(oInfo))
+			{
+				oProcess.WaitForExit();
+				return oProcess.ExitCode;
+			}
 		}
 	}
 }
