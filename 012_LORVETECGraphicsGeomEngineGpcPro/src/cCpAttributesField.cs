@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using GPCFieldComposer_NET;
-using TCUtilsGUI;
 using LORVETEC.Graphics.GeomEngine;
-using TCOperation;
 using LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields.Controls;
 using LORVETEC.Utils;
 
@@ -452,7 +449,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
 
             //Si las propiedades existen y son del tipo adecuado
             if (oAttribsProp != null && oNewFieldProperty != null 
-                && oAttribsProp.Type == ePropertyTypes.INTEGER_ARRAY)
+                && oAttribsProp.Type == ePropertyTypes.IntegerP)
             {
                 // The property type was checked above, so the cast is expected to succeed.
                 int[] pAttribs = oAttribsProp.Value as int[];
@@ -1004,7 +1001,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
                 return nRes;
             }
 
-            public ePropertyTypes Type { get { return ePropertyTypes.SHORT; } }
+            public ePropertyTypes Type { get { return ePropertyTypes.Integer; } }
         }
 
         /// <summary>
@@ -1041,7 +1038,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
                 return nRes;
             }
 
-            public ePropertyTypes Type { get { return ePropertyTypes.SHORT; } }
+            public ePropertyTypes Type { get { return ePropertyTypes.Integer; } }
         }
 
         /// <summary>
@@ -1083,7 +1080,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
                 return nRes;
             }
 
-            public ePropertyTypes Type { get { return ePropertyTypes.SHORT; } }
+            public ePropertyTypes Type { get { return ePropertyTypes.Integer; } }
         }
 
         /// <summary>
@@ -1131,7 +1128,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
                 return fRes;
             }
 
-            public ePropertyTypes Type { get { return ePropertyTypes.REAL; } }
+            public ePropertyTypes Type { get { return ePropertyTypes.Double; } }
         }
 
         /// <summary>
@@ -1179,7 +1176,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
                 return dRes;
             }
 
-            public ePropertyTypes Type { get { return ePropertyTypes.REAL; } }
+            public ePropertyTypes Type { get { return ePropertyTypes.Double; } }
         }
         #endregion
 

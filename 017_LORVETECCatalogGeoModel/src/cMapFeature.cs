@@ -60,6 +60,7 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
    Line         =     1,
    Polygon      =     2,
    CADFile      =     3,
+   MultiPoint   =     4,
    RasterFile   =    99,
    Object3D     =  1000
   } ;

@@ -53,7 +53,12 @@ namespace LORVETEC.Catalog.GeoModel
             /// <summary>
             /// Thematic type
             /// </summary>
-            Thematic	= 5
+            Thematic	= 5,
+
+            /// <summary>
+            /// Dataset node type (legend)
+            /// </summary>
+            Dataset		= 6
 		};
 
 		// Members

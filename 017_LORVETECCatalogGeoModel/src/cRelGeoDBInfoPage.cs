@@ -7,17 +7,20 @@ namespace LORVETEC.Catalog.GeoModel
 {
 	/// <summary>
 	/// Property page of a feature's link to an outside database (cRelGeoDBInfo): link and
-	/// index databases, table, key field and attribute. Empty boxes remove the link.
+	/// index databases, table, key field and attribute. Empty boxes remove the link. With no
+	/// feature the page edits the owner file's link.
 	/// </summary>
 	internal class cRelGeoDBInfoPage : IPropertyPage
 	{
 		private cMapFeature	m_oFeature;
+		private cGisFile	m_oOwnerFile;
 		private TextBox[]	m_pBoxes = new TextBox[5];
 		private static readonly string[] ms_pCaptions = {"Base de datos enlazada", "Base de datos índice", "Tabla", "Campo", "Atributo"};
 
 		public cRelGeoDBInfoPage(cMapFeature oFeature, cGisFile oOwnerFile)
 		{
 			m_oFeature = oFeature;
+			m_oOwnerFile = oOwnerFile;
 			this.Size = new Size(360, 190);
 			for(int i = 0; i < m_pBoxes.Length; i++)
 			{
@@ -37,6 +40,12 @@ namespace LORVETEC.Catalog.GeoModel
 			return new string[]{oInfo.LkDatabase, oInfo.IxDatabase, oInfo.TableName, oInfo.FieldName, oInfo.AttrbName};
 		}
 
+		private cRelGeoDBInfo Info
+		{
+			get { return m_oFeature != null ? m_oFeature.RelGeoDBInfo : m_oOwnerFile.RelGeoDBInfo; }
+			set { if(m_oFeature != null) m_oFeature.RelGeoDBInfo = value; else m_oOwnerFile.RelGeoDBInfo = value; }
+		}
+
 		private string[] GetTexts()
 		{
 			string[] pTexts = new string[m_pBoxes.Length];
@@ -52,14 +61,14 @@ namespace LORVETEC.Catalog.GeoModel
 
 		public override void Initialize()
 		{
-			string[] pValues = GetValues(m_oFeature.RelGeoDBInfo);
+			string[] pValues = GetValues(Info);
 			for(int i = 0; i < pValues.Length; i++)
 				m_pBoxes[i].Text = pValues[i] != null ? pValues[i] : string.Empty;
 		}
 
 		public override bool IsDirty()
 		{
-			string[] pValues = GetValues(m_oFeature.RelGeoDBInfo), pTexts = GetTexts();
+			string[] pValues = GetValues(Info), pTexts = GetTexts();
 			for(int i = 0; i < pTexts.Length; i++)
 				if(string.Compare(pValues[i] != null ? pValues[i] : string.Empty, pTexts[i]) != 0)
 					return true;
@@ -71,16 +80,16 @@ namespace LORVETEC.Catalog.GeoModel
 			string[] pTexts = GetTexts();
 			if(string.Join("", pTexts).Trim().Length == 0)
 			{
-				m_oFeature.RelGeoDBInfo = null;
+				Info = null;
 				return;
 			}
-			cRelGeoDBInfo oInfo = m_oFeature.RelGeoDBInfo != null ? m_oFeature.RelGeoDBInfo : new cRelGeoDBInfo();
+			cRelGeoDBInfo oInfo = Info != null ? Info : new cRelGeoDBInfo();
 			oInfo.LkDatabase	= pTexts[0];
 			oInfo.IxDatabase	= pTexts[1];
 			oInfo.TableName		= pTexts[2];
 			oInfo.FieldName		= pTexts[3];
 			oInfo.AttrbName		= pTexts[4];
-			m_oFeature.RelGeoDBInfo = oInfo;
+			Info = oInfo;
 		}
 
 		public override void CancelData()
@@ -89,7 +98,7 @@ namespace LORVETEC.Catalog.GeoModel
 
 		public override bool HandleObject(object oRefObject)
 		{
-			return m_oFeature == oRefObject;
+			return (m_oFeature != null ? (object) m_oFeature : m_oOwnerFile) == oRefObject;
 		}
 	}
 }

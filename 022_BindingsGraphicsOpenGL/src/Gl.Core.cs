@@ -46,6 +46,7 @@ namespace Bindings.Graphics.OpenGL
 		public const int GL_NORMALIZE = 0x0BA1;
 		public const int GL_NORMAL_ARRAY = 0x8075;
 		public const int GL_OBJECT_PLANE = 0x2501;
+		public const int GL_POINTS = 0x0000;
 		public const int GL_POINT_SMOOTH = 0x0B10;
 		public const int GL_POLYGON_BIT = 0x00000008;
 		public const int GL_POLYGON_OFFSET_FILL = 0x8037;

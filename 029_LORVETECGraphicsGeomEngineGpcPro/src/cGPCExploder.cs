@@ -131,10 +131,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         public override cFieldsDef GetParametersDef()
         {
             cFieldsDef fieldsDef = new cFieldsDef();
-            fieldsDef.Add(new cFieldDef("OperationType"	, ePropertyTypes.TypeNone));
-            fieldsDef.Add(new cFieldDef("OperationFlags", ePropertyTypes.TypeNone));
-            fieldsDef.Add(new cFieldDef("FieldList"		, ePropertyTypes.TypeNone));  // FieldList class 
-            fieldsDef.Add(new cFieldDef("NamingMode"	, ePropertyTypes.TypeNone));
+            fieldsDef.Add(new cFieldDef("OperationType"	, ePropertyTypes.Unknown));
+            fieldsDef.Add(new cFieldDef("OperationFlags", ePropertyTypes.Unknown));
+            fieldsDef.Add(new cFieldDef("FieldList"		, ePropertyTypes.Unknown));  // FieldList class 
+            fieldsDef.Add(new cFieldDef("NamingMode"	, ePropertyTypes.Unknown));
             return fieldsDef;
         }
 
@@ -315,21 +315,21 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         if (oElement != null)
                         {
                             // consider points : text, button click, display points (cells)
-                            if (oElement.Type == eGeometryTypes.ptPoint)
+                            if (oElement.Type == eGeometryTypes.Point)
                             {
                                 if ((operationFlags & eOperationFlags.ConsiderPointTypes) == eOperationFlags.ConsiderPointTypes &&
-                                    (oElement.State & eGeometryStates.AnnControlPoint) == eGeometryStates.AnnControlPoint)
+                                    (oElement.State & eGeometryStates.Text) == eGeometryStates.Text)
                                     textsBuffer.Add(oElement);
 
                                 else if ((operationFlags & eOperationFlags.ConsiderPointTypes) == eOperationFlags.ConsiderPointTypes &&
-                                    (oElement.State & eGeometryStates.DisPointElement) == eGeometryStates.DisPointElement)
+                                    (oElement.State & eGeometryStates.Cell) == eGeometryStates.Cell)
                                     cellsBuffer.Add(oElement);
 
                                 else
                                     pointsBuffer.Add(oElement);
                             }
-                            else if (oElement.Type == eGeometryTypes.ptLine)    linesBuffer.Add(oElement);
-                            else if (oElement.Type == eGeometryTypes.ptPolygon) polygonsBuffer.Add(oElement);
+                            else if (oElement.Type == eGeometryTypes.Line)    linesBuffer.Add(oElement);
+                            else if (oElement.Type == eGeometryTypes.Polygon) polygonsBuffer.Add(oElement);
                         }
                         if (progressDlg != null)
 							if (numFeatures < 400 || (j % 100) == 0)
@@ -598,9 +598,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				val = val.PadLeft(pFields[i].FieldWidth);
 
 				// left pad numbers with zeros						
-				if (pProperties[i].Type == ePropertyTypes.TypeLong
+				if (pProperties[i].Type == ePropertyTypes.Integer
 					||
-					pProperties[i].Type == ePropertyTypes.TypeDouble)
+					pProperties[i].Type == ePropertyTypes.Double)
 				{
 					val = val.Replace(' ', '0');
 				}				
@@ -652,23 +652,23 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 // use special comparison in case of geometry
                 object x = property.SafeValue;
                 object y = check.SafeValue;
-                if (check.Type == ePropertyTypes.TypeGeometry)
+                if (check.Type == ePropertyTypes.Geometry)
                 {
                     // Geometry values are mapped to the numeric codes kept in the distinct-value
                     // list, so Equals can match them. Points are further split by their state
                     // flags; a point with none of the checked flags becomes 3.
-                    if ((eGeometryTypes) x == eGeometryTypes.ptElement) x = 0;
-                    else if ((eGeometryTypes)x == eGeometryTypes.ptLine) x = 12;
-                    else if ((eGeometryTypes)x == eGeometryTypes.ptPolygon) x = 14;
-                    else if ((eGeometryTypes)x == eGeometryTypes.ptPoint) 
+                    if ((eGeometryTypes) x == eGeometryTypes.Null) x = 0;
+                    else if ((eGeometryTypes)x == eGeometryTypes.Line) x = 12;
+                    else if ((eGeometryTypes)x == eGeometryTypes.Polygon) x = 14;
+                    else if ((eGeometryTypes)x == eGeometryTypes.Point) 
                     {
-                        if (element.HasFlagState(eGeometryStates.TextElement))
+                        if (element.HasFlagState(eGeometryStates.Text))
                             x = 2;
                         else if (element.HasFlagState(eGeometryStates.RuleElement))
                             x = 15;
                         else if (element.HasFlagState(eGeometryStates.PolyRuleElement))
                             x = 15;
-                        else if (element.HasFlagState(eGeometryStates.SymbolElement))
+                        else if (element.HasFlagState(eGeometryStates.Cell))
                             x = 16;
                         else if (element.HasFlagState(eGeometryStates.PadElement))
                             x = 17;

@@ -371,7 +371,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			// 
 			this.m_scConfig.Panel2.Controls.Add(this.m_stFieldConfig);
 			this.m_scConfig.Size = new System.Drawing.Size(580, 322);
-			this.m_scConfig.SplitterButtonStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterButtonStyle.PanelHide;
+			this.m_scConfig.SplitterButtonStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterButtonStyle.Graphic;
 			this.m_scConfig.SplitterDistance = 163;
 			this.m_scConfig.TabIndex = 4;
 			// 
@@ -413,7 +413,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			this.splitContainer2.Panel2.Controls.Add(this.groupBox2);
 			this.splitContainer2.Panel2.Controls.Add(this.cCollapsableGroupBox1);
 			this.splitContainer2.Size = new System.Drawing.Size(777, 491);
-			this.splitContainer2.SplitterButtonStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterButtonStyle.PanelHide;
+			this.splitContainer2.SplitterButtonStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterButtonStyle.Graphic;
 			this.splitContainer2.SplitterDistance = 184;
 			this.splitContainer2.TabIndex = 4;
 			// 

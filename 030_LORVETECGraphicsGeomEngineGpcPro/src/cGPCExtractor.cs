@@ -47,11 +47,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         {
             cFieldsDef pCustomParameters = new cFieldsDef();
 
-            pCustomParameters.Add(new cFieldDef("GridFile", ePropertyTypes.tkString, 255));
-            pCustomParameters.Add(new cFieldDef("GridField", ePropertyTypes.tkString, 50));
-            pCustomParameters.Add(new cFieldDef("NamingMode", ePropertyTypes.tkUnknown));
-            pCustomParameters.Add(new cFieldDef("ClipElements", ePropertyTypes.tkUnknown));
-            pCustomParameters.Add(new cFieldDef("ExtractInsiders", ePropertyTypes.tkUnknown));
+            pCustomParameters.Add(new cFieldDef("GridFile", ePropertyTypes.String, 255));
+            pCustomParameters.Add(new cFieldDef("GridField", ePropertyTypes.String, 50));
+            pCustomParameters.Add(new cFieldDef("NamingMode", ePropertyTypes.Unknown));
+            pCustomParameters.Add(new cFieldDef("ClipElements", ePropertyTypes.Unknown));
+            pCustomParameters.Add(new cFieldDef("ExtractInsiders", ePropertyTypes.Unknown));
 
             return pCustomParameters;
         }
@@ -138,12 +138,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 
                                 // Candidates are grid features whose bounds intersect the element.
                                 // Hidden and non-polygon features are filtered out below.
-                                cElements oExtractGeometries = pGrid.Search(pElement, eSearchingModes.Intersects, "");
+                                cElements oExtractGeometries = pGrid.Search(pElement, eSearchingModes.Overlaps, "");
 
                                 for (int nExtractIndex = 0; nExtractIndex < oExtractGeometries.Count; nExtractIndex++)
                                 {
                                     pExtractGeometry = oExtractGeometries[nExtractIndex];
-                                    if (!pExtractGeometry.HasFlagState(eGeometryStates.hidden) && (pExtractGeometry.Type == eGeometryTypes.gtPolygon))
+                                    if (!pExtractGeometry.HasFlagState(eGeometryStates.Hidded) && (pExtractGeometry.Type == eGeometryTypes.Polygon))
                                     {
                                         // With ExtractInsiders set, only grid cells whose extent
                                         // lies completely inside the input layer's bounds are
@@ -157,18 +157,18 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                             cElement pClippedGeometry = new cElement(pElement);
                                             if (clipElements)
                                             {
-                                                if (!pElement.CheckSpatial(eSearchingModes.Intersects, pExtractGeometry))
+                                                if (!pElement.CheckSpatial(eSearchingModes.Overlaps, pExtractGeometry))
                                                 {
                                                     pClippedGeometry.Geometry = null;
                                                 }
                                                 else
                                                 {
-                                                    pClippedGeometry.Geometry = pElement.MakeSpatialOperation(eSpatialOperationTypes.And, pExtractGeometry);
+                                                    pClippedGeometry.Geometry = pElement.MakeSpatialOperation(eSpatialOperationTypes.Intersection, pExtractGeometry);
                                                 }
                                             }
                                             else // simplemente tomamos aquellos elementos que cumplen la condición
                                             {
-                                                if (!pElement.CheckSpatial(eSearchingModes.Includes, pExtractGeometry))
+                                                if (!pElement.CheckSpatial(eSearchingModes.Within, pExtractGeometry))
                                                 {
                                                     pClippedGeometry.Geometry = null;
                                                 }

@@ -194,9 +194,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         {
                             // Only string, integer and boolean fields are offered, since the grid
                             // value becomes part of an output name.
-                            if (oFieldsDef[iField].Type == ePropertyTypes.tkString ||
-                                oFieldsDef[iField].Type == ePropertyTypes.tkInteger ||
-                                oFieldsDef[iField].Type == ePropertyTypes.tkBoolean)
+                            if (oFieldsDef[iField].Type == ePropertyTypes.String ||
+                                oFieldsDef[iField].Type == ePropertyTypes.Integer ||
+                                oFieldsDef[iField].Type == ePropertyTypes.Boolean)
                             {
                                 m_cbGridField.Items.Add(oFieldsDef[iField].Name);
                             }
@@ -221,9 +221,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         cFieldsDef oFieldsDef = m_refObject.GetParameterTableDef(Convert.ToInt32(fileName));
                         for (int iField = 0; iField < oFieldsDef.Count; iField++)
                         {
-                            if (oFieldsDef[iField].Type == ePropertyTypes.tkString ||
-                                oFieldsDef[iField].Type == ePropertyTypes.tkInteger ||
-                                oFieldsDef[iField].Type == ePropertyTypes.tkBoolean)
+                            if (oFieldsDef[iField].Type == ePropertyTypes.String ||
+                                oFieldsDef[iField].Type == ePropertyTypes.Integer ||
+                                oFieldsDef[iField].Type == ePropertyTypes.Boolean)
                             {
                                 m_cbGridField.Items.Add(oFieldsDef[iField].Name);
                             }

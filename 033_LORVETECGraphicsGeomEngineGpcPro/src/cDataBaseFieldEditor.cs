@@ -408,7 +408,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     }
 
                     // Restore config if database available
-                    if (m_currentField.Type != ePropertyTypes.Invalid)
+                    if (m_currentField.Type != ePropertyTypes.Unknown)
                     {
                         // Width and precision are put back only when the field has a valid type,
                         // and then the base editor is rebound to show them.
@@ -594,7 +594,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                             // of both lists.
                             cFieldDefWrapperEx wf = new cFieldDefWrapperEx(row);
 
-                            if( wf.Type != ePropertyTypes.Invalid)
+                            if( wf.Type != ePropertyTypes.Unknown)
                             {
                                 m_cbField.Items.Add( wf );
                                 // The same wrapper instance backs both the data field list and the
@@ -684,7 +684,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             m_currentField.Name          = null;
 
             // Clear field type because of the type is derived from field type
-            m_currentField.Type          = ePropertyTypes.Invalid;
+            m_currentField.Type          = ePropertyTypes.Unknown;
 
             // Without a selection, the field is left with no data field, no name and an Invalid
             // type.
@@ -746,7 +746,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             public cFieldDefWrapperEx(DataRow row) 
             {
                 // Set inicial type
-                Type = ePropertyTypes.Invalid;
+                Type = ePropertyTypes.Unknown;
 
                 // Get the database type
                 int iType = Convert.ToInt32(row["DATA_TYPE"]);
@@ -757,20 +757,20 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     iType == 0x00000011)   // = TINYINT - Integer-type data in the range from 0 to 255
                 {
                     // SMALLINT, INT and TINYINT all become Short with a width of 32.
-                    Type = ePropertyTypes.Short;
+                    Type = ePropertyTypes.Integer;
                     Width = 0x00000020;
                 }
                 
                 if (iType == 0x00000005) // = FLOAT - Float-type, -1.797E + 308 to 1.797E + 308
                 {
-                    Type = ePropertyTypes.Float;
+                    Type = ePropertyTypes.Double;
                     Width = 0x00000020;
                     Decimals = 0x00000004;
                 }
 
                 if (iType == 0x0000000B) // = BIT - Yes-and-no-type	
                 {
-                    Type = ePropertyTypes.Bool;
+                    Type = ePropertyTypes.Boolean;
                 }
 
                 if (iType == 0x00000082) // = nvarchar Unicode	
@@ -779,7 +779,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 }
 
                 // The name is set only for mapped types, so an unmapped column keeps no name.
-                if (Type != ePropertyTypes.Invalid)
+                if (Type != ePropertyTypes.Unknown)
                     Name = row["COLUMN_NAME"].ToString();
             }
         }

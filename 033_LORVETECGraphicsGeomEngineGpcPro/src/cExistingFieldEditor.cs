@@ -193,7 +193,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				{
 					// Generamos una definición por defecto
 					oFieldDef = new cFieldDefWrapper(
-						new cFieldDef(m_cbField.Text, ePropertyTypes.m_STRING)
+						new cFieldDef(m_cbField.Text, ePropertyTypes.String)
 					);
 				}
 

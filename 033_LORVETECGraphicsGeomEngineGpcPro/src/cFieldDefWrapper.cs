@@ -24,7 +24,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         /// Crea una definición de campo con el nombre indicado y el tipo texto
         /// </summary>
         /// <param name="fieldName">Nombre del campo. Ej: TIPO</param>
-        public cFieldDefWrapper(string fieldName) : base(fieldName, ePropertyTypes.Text) { }
+        public cFieldDefWrapper(string fieldName) : base(fieldName, ePropertyTypes.String) { }
         /// <summary>
         /// Crea una definición de campo con el nombre indicado y el tipo dado
         /// </summary>

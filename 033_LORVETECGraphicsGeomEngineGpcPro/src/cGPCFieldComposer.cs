@@ -9,6 +9,7 @@ using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml;
  
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.GeoProcessor;
@@ -20,6 +21,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 {
     public class cGPCFieldComposer : IGpcProgram
     {
+        static cGPCFieldComposer()
+        {
+            ResourceHelper.InitResourceHelper("LORVETEC.Graphics.GeomEngine.GpcPrograms");
+        }
         /// <summary>
         /// The registry is built once per process from the built-in types and from the DLLs in a
         /// folder named after this assembly, next to it. The key is each type's TypeName, so two
@@ -832,7 +837,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
  
             public cNewField()
-                : this(m_typeName, ePropertyTypes.propertyString, 10, 0, "")
+                : this(m_typeName, ePropertyTypes.String, 10, 0, "")
             {
             }
             public cNewField(cNewField newField)
@@ -920,11 +925,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         }
                         else
                         {
-                            if (oProperty.Type == ePropertyTypes.propertyString)
+                            if (oProperty.Type == ePropertyTypes.String)
                             {
                                 oProperty.SafeValue = oExistingProperty.SafeValue.ToString();
                             }
-                            else if (oProperty.Type == ePropertyTypes.propertyBoolean)
+                            else if (oProperty.Type == ePropertyTypes.Boolean)
                             {
                                 try
                                 {
@@ -934,7 +939,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                 {
                                 }
                             }
-                            else if (oProperty.Type == ePropertyTypes.propertyInteger)
+                            else if (oProperty.Type == ePropertyTypes.Integer)
                             {
                                 try
                                 {
@@ -942,7 +947,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                 }
                                 catch { }
                             }
-                            else if (oProperty.Type == ePropertyTypes.propertyDouble)
+                            else if (oProperty.Type == ePropertyTypes.Double)
                             {
                                 try
                                 {
@@ -1450,7 +1455,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         // This element is replaced immediately by the MakePoint result on the next
                         // line.
                         pSearchingElement = new cElement();
-                        pSearchingElement = m_oGisSource.MakePoint(oElement.GetCentroid(eCentroidSearchingModes.vertex, true));
+                        pSearchingElement = m_oGisSource.MakePoint(oElement.GetCentroid(eCentroidSearchingModes.Within, true));
                     }
                     else
                     {
@@ -1486,11 +1491,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                             }
                             else
                             {
-                                if (propNew.Type == ePropertyTypes.propertyString)
+                                if (propNew.Type == ePropertyTypes.String)
                                 {
                                     propNew.SafeValue = propExisting.SafeValue.ToString();
                                 }
-                                else if (propNew.Type == ePropertyTypes.propertyBoolean)
+                                else if (propNew.Type == ePropertyTypes.Boolean)
                                 {
                                     try
                                     {
@@ -1500,7 +1505,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                     {
                                     }
                                 }
-                                else if (propNew.Type == ePropertyTypes.propertyInteger)
+                                else if (propNew.Type == ePropertyTypes.Integer)
                                 {
                                     try
                                     {
@@ -1508,7 +1513,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                     }
                                     catch { }
                                 }
-                                else if (propNew.Type == ePropertyTypes.propertyDouble)
+                                else if (propNew.Type == ePropertyTypes.Double)
                                 {
                                     try
                                     {
@@ -1537,7 +1542,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 cProperty oProperty = m_oCurrentInputElement.GetProperty(sPropertyName);
                 if (oProperty != null)
                 {
-                    if (oProperty.Type == ePropertyTypes.propertyString)
+                    if (oProperty.Type == ePropertyTypes.String)
                     {
                         // String values are passed through TextUtils.InQuotes. Every other type is
                         // inserted as Convert.ToString output, which follows the current culture,
@@ -1985,23 +1990,23 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
  
                     m_oCurrentInputElement = oElement;
  
-                    if (this.Type == ePropertyTypes.propertyString)
+                    if (this.Type == ePropertyTypes.String)
                     {
                         oProperty.SafeValue = cGisFile.ResolveExpr(this.Expression, oElement, new tPoint3D.ApplyFunctionEventHandler(OnExpressionResolve));
                     }
                     else
                     {
                         double value = cGisFile.ResolveExprAsDouble(this.Expression, oElement, new tPoint3D.ApplyFunctionEventHandler(OnExpressionResolve));
-                        if (this.Type == ePropertyTypes.propertyInteger)
+                        if (this.Type == ePropertyTypes.Integer)
                         {
                             // Convert.ToInt32 rounds half to even, so 2.5 gives 2 and 3.5 gives 4.
                             oProperty.SafeValue = Convert.ToInt32(value);
                         }   
-                        else if (this.Type == ePropertyTypes.propertyDouble)
+                        else if (this.Type == ePropertyTypes.Double)
                         {
                             oProperty.SafeValue = value;
                         }
-                        else if (this.Type == ePropertyTypes.propertyBoolean)
+                        else if (this.Type == ePropertyTypes.Boolean)
                         {
                             oProperty.SafeValue = (value!=0)?true:false;
                         }
@@ -2078,7 +2083,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
  
             public cExpressionField()
-                : this(m_typeName, ePropertyTypes.propertyString, 10, 0, "")
+                : this(m_typeName, ePropertyTypes.String, 10, 0, "")
             {
             }
  

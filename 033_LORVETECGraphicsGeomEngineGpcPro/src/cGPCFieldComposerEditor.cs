@@ -7,11 +7,8 @@ using System.Drawing;
 
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.GpcPrograms;
-using LORVETEC.Graphics.GeomEngine.GpcPrograms.NodeTree;
 using LORVETEC.Utils.GUI.CommonControls;
 using LORVETEC.Utils;
-using LORVETEC.TcGeom;
-using LORVETEC.TcGeom.Utils;
 using LORVETEC.Data;
 using TcGpcFieldComposer.Properties;
 
@@ -72,7 +69,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             // m_splitContainer.Panel2
             // 
             m_splitContainer.Panel2.Controls.Add(this.m_stHelp);
-            m_splitContainer.SplitterButtonStyle = cSplitterButton.eSplitterButtonStyle.Left;
+            m_splitContainer.SplitterButtonStyle = cSplitterButton.eSplitterButtonStyle.Graphic;
             resources.ApplyResources(columnHeader1, "columnHeader1");
             resources.ApplyResources(columnHeader2, "columnHeader2");
             // 

@@ -195,7 +195,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
             // The type check matters because RefreshDialog also sets Text for non-text fields, for
             // example clearing it for an unknown type. That must not overwrite their default
             // value.
-            if (m_currentField != null && m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Text)
+            if (m_currentField != null && m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.String)
             {
                 m_currentField.DefaultValue = m_edValue.Text;
             }
@@ -225,7 +225,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
                 // conversion cannot overflow.
                 m_currentField.DefaultValue = Convert.ToInt32(m_nValue.Value);
             }
-            else if (m_currentField != null && m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Real)
+            else if (m_currentField != null && m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Double)
             {
                 // Converting decimal to double can drop digits beyond about 15 significant
                 // figures.
@@ -246,7 +246,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
             // FormatException.
             if (m_currentField != null)
             {
-                if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Text)
+                if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.String)
                 {
                     m_currentField.DefaultValue = "";
                 }
@@ -254,7 +254,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
                 {
                     m_currentField.DefaultValue = 0;
                 }
-                else if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Real)
+                else if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Double)
                 {
                     m_currentField.DefaultValue = 0.0;
                 }
@@ -299,7 +299,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
             {
                 m_stFieldConfig.Enabled = true;
                 
-                if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Text)
+                if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.String)
                 {
                     m_edValue.Enabled = true;
                     m_edValue.Visible = true;
@@ -322,7 +322,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
                     // null default becomes 0.
                     m_nValue.Value = Convert.ToDecimal((m_currentField.DefaultValue != null) ? m_currentField.DefaultValue : 0);
                 }
-                else if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Real)
+                else if (m_currentField.Type == LORVETEC.Graphics.GeomEngine.ePropertyTypes.Double)
                 {
                     m_edValue.Enabled = true;
                     m_edValue.Visible = false;

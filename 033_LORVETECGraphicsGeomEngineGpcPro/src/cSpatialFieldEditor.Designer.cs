@@ -176,7 +176,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             // m_btSQLQuery
             // 
             this.m_btSQLQuery.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.m_btSQLQuery.Image = global::RalveRio.Properties.Resources.Formula;
+            this.m_btSQLQuery.Image = global::TcGpcFieldComposer.Properties.Resources.Formula;
             this.m_btSQLQuery.Location = new System.Drawing.Point(329, 19);
             this.m_btSQLQuery.Name = "m_btSQLQuery";
             this.m_btSQLQuery.Size = new System.Drawing.Size(25, 25);

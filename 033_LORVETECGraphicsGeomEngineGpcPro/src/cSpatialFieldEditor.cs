@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.CodeDom;
 using cc = LORVETEC.Data;
-using Properties = RalveRio.Properties;
+using Properties = TcGpcFieldComposer.Properties;
 
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.GpcPrograms;
@@ -123,7 +123,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             cFieldDefWrapper fDef = m_cbField.SelectedItem as cFieldDefWrapper;
             if (fDef == null)
             {
-                fDef = new cFieldDefWrapper(m_cbField.Text, ePropertyTypes.eInvalid);
+                fDef = new cFieldDefWrapper(m_cbField.Text, ePropertyTypes.Unknown);
             }
             // The output field's name follows the chosen source field and replaces any name set
             // earlier.
@@ -184,19 +184,19 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         private cFieldsDef GetSelectedSourceTableDef()
         {
             cFieldsDef fDef = null;
-            if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.Parameter)
+            if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.File)
             {
                 string sFile = m_gfcInput.Source;
                 fDef = new cFieldsDef(GPCProgram.GetSourceTableDef(sFile));
             }
             else
-                if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.Figure)
+                if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.Parameter)
                 {
                     // For this source type, Source must hold integer text for Convert.ToInt32.
                     fDef = new cFieldsDef(GPCProgram.GetParameterTableDef(Convert.ToInt32(m_gfcInput.Source)));
                 }
                 else
-                    if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.RootNode)
+                    if (m_gfcInput.SourceType == cGPCSourceChooser.eSourceType.Self)
                     {
                         fDef = new cFieldsDef(GPCProgram.GetRootNodeTableDef());
                     }

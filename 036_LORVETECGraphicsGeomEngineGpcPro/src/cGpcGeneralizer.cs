@@ -43,12 +43,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		{
 			cFieldsDef oReturnVal = new cFieldsDef();
 			// Order of these definitions gives no meaning; values are read by name.
-			oReturnVal.Add(new cFieldDef("GnMethod", ePropertyTypes.PRPT_INTEGER, 11, 0));
-			oReturnVal.Add(new cFieldDef("Tolerance", ePropertyTypes.PRPT_FLOAT, 15, 2));
+			oReturnVal.Add(new cFieldDef("GnMethod", ePropertyTypes.Integer, 11, 0));
+			oReturnVal.Add(new cFieldDef("Tolerance", ePropertyTypes.Double, 15, 2));
 
 			// Ajouter le param checkSharedElm et checkSharedPoints
-			oReturnVal.Add(new cFieldDef("CheckSharedElements", ePropertyTypes.PRPT_INTEGER, 11, 0));
-			oReturnVal.Add(new cFieldDef("CheckSharedPoints", ePropertyTypes.PRPT_INTEGER, 11, 0));
+			oReturnVal.Add(new cFieldDef("CheckSharedElements", ePropertyTypes.Integer, 11, 0));
+			oReturnVal.Add(new cFieldDef("CheckSharedPoints", ePropertyTypes.Integer, 11, 0));
 
 			return oReturnVal;
 		}
@@ -93,7 +93,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			if (bCheckSharedElements)
 			{
 				// Search possible related elements
-				cElements pRelatedElements = oOwnerFile.Search(oElement, eSearchingModes.SEME_SEARCHXY, string.Empty);
+				cElements pRelatedElements = oOwnerFile.Search(oElement, eSearchingModes.Overlaps, string.Empty);
 
 				// Generalize the primitive
 				oElement.Geometry = oElement.Generalize((eGeneralizingModes)nGnMethod, dTolerance, 
@@ -105,8 +105,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			
 			// Flags are added to the existing state, never cleared, and set for every element
 			// whether or not its geometry actually moved.
-			oElement.State = oElement.State | eGeometryStates.GEST_CHANGED | 
-												   eGeometryStates.GEST_REVALIDATED;
+			oElement.State = oElement.State | eGeometryStates.Edited | 
+												   eGeometryStates.Generalized;
 			// Always reports the element as handled.
 			return true;
 		}

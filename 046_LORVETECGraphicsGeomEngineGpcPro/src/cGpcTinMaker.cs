@@ -2,7 +2,6 @@ using System;
 using LORVETEC.Data;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using gidl;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 {
@@ -44,11 +43,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		public override cFieldsDef GetParametersDef()
 		{
 			cFieldsDef oProperties = new cFieldsDef();
-			oProperties.Add(new cFieldDef("OutputFileName", ePropertyTypes.OLE_STR, 255, 0));
-			oProperties.Add(new cFieldDef("IgnoreSeqOutput", ePropertyTypes.BOOL, 11, 0));
-			oProperties.Add(new cFieldDef("DeleteCHull", ePropertyTypes.BOOL, 11, 0));
-			oProperties.Add(new cFieldDef("ForceCDT", ePropertyTypes.BOOL, 11, 0));
-			oProperties.Add(new cFieldDef("ForceCCDT", ePropertyTypes.BOOL, 11, 0));
+			oProperties.Add(new cFieldDef("OutputFileName", ePropertyTypes.String, 255, 0));
+			oProperties.Add(new cFieldDef("IgnoreSeqOutput", ePropertyTypes.Boolean, 11, 0));
+			oProperties.Add(new cFieldDef("DeleteCHull", ePropertyTypes.Boolean, 11, 0));
+			oProperties.Add(new cFieldDef("ForceCDT", ePropertyTypes.Boolean, 11, 0));
+			oProperties.Add(new cFieldDef("ForceCCDT", ePropertyTypes.Boolean, 11, 0));
 			return oProperties;
 		}
 
@@ -138,14 +137,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					System.GC.Collect();
 					System.GC.WaitForPendingFinalizers();
 
-					// When the source has a transformer, the mesh is saved through the direct
-					// transformer. Otherwise it is saved with unchanged coordinates.
-					if ((oGpcResult.GisFile.State & GisFileState.STATE_HAS_TRANSFORMER) != 0)
+					// When the source has a transformer, the mesh is saved through its reset
+					// transform. Otherwise it is saved with unchanged coordinates.
+					if ((oGpcResult.GisFile.State & eGeometryStates.Transformed) != 0)
 					{
-						tPoint3D.ApplyTransformEventHandler oInverseTransformer = null;
-						tPoint3D.ApplyTransformEventHandler oDirectTransformer = null;
-						oGpcResult.GisFile.CloneTransformers(out oInverseTransformer, out oDirectTransformer);
-						oTin.SaveAs(sOutputFileName, oDirectTransformer);
+						oTin.SaveAs(sOutputFileName, new tPoint3D.ApplyTransformEventHandler(oGpcResult.GisFile.ResetTransform));
 					}
 					else
 						oTin.SaveAs(sOutputFileName);

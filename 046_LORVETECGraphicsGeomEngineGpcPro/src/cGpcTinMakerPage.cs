@@ -305,7 +305,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				{
 					// A name whose source type cannot be resolved is rejected with a message, and
 					// the text box keeps its previous value.
-					if(IGisRecordset.TypeOfSource(dlg.FileName) == eSourceType.Undefined)
+					if(IGisRecordset.TypeOfSource(dlg.FileName) == eSourceTypes.Unknown)
 					{
 						System.Windows.Forms.MessageBox.Show(LORVETEC.Data.ResourceHelper.GetString("GisFiles.InvalidObject"), 
 							LORVETEC.Data.ResourceHelper.GetString("Application.Title"), 

@@ -20,15 +20,17 @@ namespace LORVETEC.Graphics.GeomEngine
 		/// Polygon.
 		/// </summary>
 		Line,					// 22
-		Polygon					// 23
+		Polygon,				// 23
+		MultiElement			// 24: element of a multi-part file (any kind of geometry)
 		};
 
 	/// <summary>
-	/// Bit flags combined with OR; each member must keep a distinct single bit.
+	/// Bit flags combined with OR; each member must keep a distinct single bit. 64 bits wide: the
+	/// low 32 are those a shapefile's .sbe keeps.
 	/// </summary>
 	[ Flags ]
 	[ Serializable ]
-	public enum eGeometryStates
+	public enum eGeometryStates : long
 		{
 		None					= 0x00000000,
 		Text					= 0x00000001,	// Text Geometry
@@ -66,7 +68,35 @@ namespace LORVETEC.Graphics.GeomEngine
 
 		VirtualPolygon			= 0x00040000,
 
-		ControlRepeated			= 0x00080000	// Error found again by a repeated quality control (ECF errors handler)
+		ControlRepeated			= 0x00080000,	// Error found again by a repeated quality control (ECF errors handler)
+
+		// Map engine (057) rendering states
+		BestForRender			= 0x00100000,	// Rendering info cached in the element's user data
+		IsMultiPart				= 0x00200000,	// Multi-part element: its path is filled too
+		ExtentFillInfo			= 0x00400000,	// Element holds extent fill info
+		PendingExtentFillInfo	= 0x00800000,	// Extent fill info must be recomputed (z changed)
+		Clipped					= 0x01000000,	// Element crosses quad cells: offered to every new cell
+		RenderTypePending		= 0x02000000,	// Rendering resources pending: released on next pass
+		NotArc					= 0x04000000,	// Line that is a closed ring: rendered as polygon
+		IsNoGeomType			= 0x08000000,	// Rendered with no geometry type (as plain vertices)
+
+		// Drawing states kept in a shapefile's .sbe (one 32-bit word per record)
+		Drawable				= 0x10000000,
+		Flipped					= 0x20000000,
+		Labeled					= 0x40000000,
+		Selected				= 0x80000000,
+
+		// States above 32 bits (not kept in the .sbe)
+		PostOnEdit				= 0x0000000100000000,
+		MustRefreshDimension	= 0x0000000200000000,
+		IsNameSet				= 0x0000000400000000,	// Element name was set
+		IsStyled				= 0x0000000800000000,	// Element style was set
+		Properties				= 0x0000001000000000,	// Element attributes were changed
+		TableRow				= 0x0000002000000000,	// Record with no geometry (table row only)
+		CandidateToClose		= 0x0000004000000000,	// Line whose first and last points are equal
+		RuleElement				= 0x0000008000000000,	// Point kinds told apart by the exploder (029): rule,
+		PolyRuleElement			= 0x0000010000000000,	// poly-rule
+		PadElement				= 0x0000020000000000	// and pad points
 		};
 
 	[ Serializable ] 
@@ -75,11 +105,13 @@ namespace LORVETEC.Graphics.GeomEngine
 		Unknown					= 0x0000,
 		Integer					= 0x0003,
 		Double					= 0x0005,
+		DateTime				= 0x0007,
 		String					= 0x0008,
 		Boolean					= 0x000B,
 
 		IntegerP				= 0x000D,
 		DoubleP					= 0x000F,
+		Binary					= 0x0011,	// byte[]
 		StringP					= 0x0012,
 
 		/// <summary>

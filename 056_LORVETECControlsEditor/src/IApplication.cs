@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using LORVETEC.Data;
-using LORVETEC.Xml;
 
 namespace LORVETEC.Controls.Editor
 {
@@ -610,7 +609,7 @@ namespace LORVETEC.Controls.Editor
 	/// The Main Class for who will to proggram Extensions. The only way to proggram Extensions is with class who inheritate of this class.
 	/// </remarks>
 	[Serializable]
-	public class IExtension: MapEngine.IMapExtension
+	public abstract class IExtension: MapEngine.IMapExtension
 	{
 
         #region Initialize

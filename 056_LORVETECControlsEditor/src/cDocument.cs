@@ -423,7 +423,7 @@ namespace LORVETEC.Controls.Editor
 		{
 			c3dObject oObject = GetObject(sSourceName);
 			// Returns null when no object has this source name or when it is not a feature file.
-			if (oObject != null && oObject.IsDerivedOfType(typeof(c3dFeatureFile)))
+			if (oObject != null && ClassHelper.IsDerivedOfType(oObject, typeof(c3dFeatureFile)))
 			{
 				c3dFeatureFile oFileGIS = (c3dFeatureFile)oObject;
 				return oFileGIS.GetGisFile();
@@ -489,7 +489,7 @@ namespace LORVETEC.Controls.Editor
 			if (m_oDocParent != null)
 			{
 				// Patch to domestic document "auto-closing"...
-				if (eNotifyCode == eNotifyCodes.NewEmptyWorkspace
+				if (eNotifyCode == eNotifyCodes.ObjectRemoved
 					   && ((ArrayList)m_oWorkspace.Objects).Count == 0
 					   && m_oDocParent != null)
 				{
@@ -499,16 +499,9 @@ namespace LORVETEC.Controls.Editor
 				}
 
 				// make sure the document has been dirtied on write operations (intelligent dirties the least)...
-				if (eNotifyCode == eNotifyCodes.NewObject
-					|| eNotifyCode == eNotifyCodes.NewEmptyWorkspace
-					|| eNotifyCode == eNotifyCodes.RemovedObject
-					|| eNotifyCode == eNotifyCodes.ChangedObject
-					|| eNotifyCode == eNotifyCodes.NewProject
-					|| eNotifyCode == eNotifyCodes.RemovedProject
-					|| eNotifyCode == eNotifyCodes.ChangedProject
-					|| eNotifyCode == eNotifyCodes.NewEmptyCamera
-					|| eNotifyCode == eNotifyCodes.RenamedObject
-					|| eNotifyCode == eNotifyCodes.ChangedDocText
+				if (eNotifyCode == eNotifyCodes.ObjectAdded
+					|| eNotifyCode == eNotifyCodes.ObjectRemoved
+					|| eNotifyCode == eNotifyCodes.ObjectSymbChanged
 					)
 				{
 					// Only the first change after a clean state raises OnModified and refreshes

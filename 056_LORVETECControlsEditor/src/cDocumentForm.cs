@@ -11,7 +11,6 @@ using LORVETEC.Data;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;
 
-using LORVETEC.Controls.Print;
 using LORVETEC.Controls.WinFormsUI;
 using LORVETEC.Controls.MapEngine;
 
@@ -436,7 +435,7 @@ namespace LORVETEC.Controls.Editor
 					pt.x,
 					pt.y,
 					pt.z,
-                    (oElement.Type == eGeometryTypes.gtMultiPolygon ? oElement.Geometry.GetArea() : 0.0D),
+                    (oElement.Type == eGeometryTypes.Polygon ? oElement.Geometry.GetArea() : 0.0D),
 					oElement.GetPerimeter()
 					);
 			}
@@ -455,7 +454,7 @@ namespace LORVETEC.Controls.Editor
 					pt.x,
 					pt.y,
 					pt.z,
-                    (oElement.Type == eGeometryTypes.gtMultiPolygon ? oElement.Geometry.GetArea() : 0.0D),
+                    (oElement.Type == eGeometryTypes.Polygon ? oElement.Geometry.GetArea() : 0.0D),
 					oElement.GetPerimeter()
 					);
 			}
@@ -467,20 +466,20 @@ namespace LORVETEC.Controls.Editor
 			string sMessage = ResourceHelper.GetString("UserTools.Title");
 			switch (eUserTool)
 			{
-				case eUserToolTypes.utZoomRect: sMessage += ResourceHelper.GetString("UserTools.PromptZoomWnd"); break;
-				case eUserToolTypes.utZoomIn: sMessage += ResourceHelper.GetString("UserTools.PromptZoomIn"); break;
-				case eUserToolTypes.utZoomOut: sMessage += ResourceHelper.GetString("UserTools.PromptZoomOut"); break;
-				case eUserToolTypes.utZoomPan: sMessage += ResourceHelper.GetString("UserTools.PromptZoomPan"); break;
-				case eUserToolTypes.utIdentifyPan: bDoChange = true; sMessage += ResourceHelper.GetString("UserTools.PromptNavigate"); break;
-				case eUserToolTypes.utIdentifyByPoint: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByPoint"); break;
-				case eUserToolTypes.utIdentifyByRect: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByRect"); break;
-				case eUserToolTypes.utIdentifyByCircle: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByCircle"); break;
-				case eUserToolTypes.utIdentifyByLine: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByLine"); break;
-				case eUserToolTypes.utIdentifyByPolygon: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByPolygon"); break;
-				case eUserToolTypes.utMeasureByPoint: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByPoint"); break;
-				case eUserToolTypes.utMeasureByLine: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByLine"); break;
-				case eUserToolTypes.utMeasureByPolygon: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByPolygon"); break;
-				case eUserToolTypes.utMeasureByAngle: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByAngle"); break;
+				case eUserToolTypes.ZoomWnd: sMessage += ResourceHelper.GetString("UserTools.PromptZoomWnd"); break;
+				case eUserToolTypes.ZoomIn: sMessage += ResourceHelper.GetString("UserTools.PromptZoomIn"); break;
+				case eUserToolTypes.ZoomOut: sMessage += ResourceHelper.GetString("UserTools.PromptZoomOut"); break;
+				case eUserToolTypes.ZoomPan: sMessage += ResourceHelper.GetString("UserTools.PromptZoomPan"); break;
+				case eUserToolTypes.Navigate: bDoChange = true; sMessage += ResourceHelper.GetString("UserTools.PromptNavigate"); break;
+				case eUserToolTypes.IdentifyByPoint: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByPoint"); break;
+				case eUserToolTypes.IdentifyByRect: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByRect"); break;
+				case eUserToolTypes.IdentifyByCircle: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByCircle"); break;
+				case eUserToolTypes.IdentifyByLine: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByLine"); break;
+				case eUserToolTypes.IdentifyByPolygon: sMessage += ResourceHelper.GetString("UserTools.PromptIdentifyByPolygon"); break;
+				case eUserToolTypes.MeasureByPoint: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByPoint"); break;
+				case eUserToolTypes.MeasureByLine: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByLine"); break;
+				case eUserToolTypes.MeasureByPolygon: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByPolygon"); break;
+				case eUserToolTypes.MeasureByAngle: sMessage += ResourceHelper.GetString("UserTools.PromptMeasureByAngle"); break;
 				// Unrecognised tools still update the status text with the bare title, but they
 				// are not propagated to other documents.
 				default: bDoChange = false; break;
@@ -498,11 +497,11 @@ namespace LORVETEC.Controls.Editor
                             // active feature; every other recognised tool is applied to the first
                             // view of each open document.
                             if ((oMapWndCtrl.ActiveFeature != null) || (
-                                     eUserTool != eUserToolTypes.utIdentifyByPoint
-                                  && eUserTool != eUserToolTypes.utIdentifyByRect
-                                  && eUserTool != eUserToolTypes.utIdentifyByCircle
-                                  && eUserTool != eUserToolTypes.utIdentifyByLine
-                                  && eUserTool != eUserToolTypes.utIdentifyByPolygon))
+                                     eUserTool != eUserToolTypes.IdentifyByPoint
+                                  && eUserTool != eUserToolTypes.IdentifyByRect
+                                  && eUserTool != eUserToolTypes.IdentifyByCircle
+                                  && eUserTool != eUserToolTypes.IdentifyByLine
+                                  && eUserTool != eUserToolTypes.IdentifyByPolygon))
                                 oMapWndCtrl.UserTool = eUserTool;
                         }
                     }
@@ -572,14 +571,14 @@ namespace LORVETEC.Controls.Editor
 
 			// Modifications are ignored. New records become the current list, and deleted records
 			// are dropped from the document before the list is rebuilt.
-			if ((eAction & eGeometryStates.gsModified) != 0)
+			if ((eAction & eGeometryStates.Edited) != 0)
 				return;
 
-			if ((eAction & eGeometryStates.gsNew) != 0)
+			if ((eAction & eGeometryStates.Added) != 0)
 			{
 				oRecordsetsForm.RecordsetExplorer.CurrentRecordset = oRecordset;
 			}
-			else if ((eAction & eGeometryStates.gsDeleted) != 0)
+			else if ((eAction & eGeometryStates.Deleted) != 0)
 			{
 				oDocument.m_oRecordsets.Remove(oRecordset);
 			}
@@ -629,7 +628,7 @@ namespace LORVETEC.Controls.Editor
 							{
 								cFieldsDef fsOld = pcurRecordset.GetTableDef();
 								cFieldsDef fsNew = mrs.GetTableDef();
-								if (fsOld.Equivalents(fsNew))
+								if (fsOld.Equivalents(fsNew, false))
 								{
 									// Shift appends the current records to the new selection. With
 									// Ctrl only, the new records are removed from the current set
@@ -735,7 +734,7 @@ namespace LORVETEC.Controls.Editor
 				return;
 			c3dWorkspace oRender = oDocument.Workspace;
 
-            cMapSymbol oGrSymbol = cMapSymbol.CreateObject(eSymbolTypes.stLine);
+            cMapSymbol oGrSymbol = cMapSymbol.CreateObject(eSymbolTypes.LineSymbol);
 			oGrSymbol.Width = 2;
             oGrSymbol.Style = 0;
 
@@ -747,7 +746,7 @@ namespace LORVETEC.Controls.Editor
 
 			// Selected records are drawn in magenta at width 2, and after them the recordsets in
 			// m_oGpcRecordsets are drawn in blue.
-			oGrSymbol.Color = Color.Magenta.ToRGB();
+			oGrSymbol.Color = ClassHelper.ToRGB(Color.Magenta);
 			foreach(IMemRecordset mrs in oDocument.m_oRecordsets)
 			{
 				oRender.Render(mrs, oGrSymbol);
@@ -757,7 +756,7 @@ namespace LORVETEC.Controls.Editor
 			// again in purple over the magenta highlight to mark it as current.
 			if (iFullcount > 1)
 			{
-				oGrSymbol.Color = Color.Purple.ToRGB();
+				oGrSymbol.Color = ClassHelper.ToRGB(Color.Purple);
 				foreach(IMemRecordset mrs in oDocument.m_oRecordsets)
 				{
 					oRender.Render(mrs[0], oGrSymbol);
@@ -766,7 +765,7 @@ namespace LORVETEC.Controls.Editor
 			}
 
 			oGrSymbol.Width = 2;
-			oGrSymbol.Color = Color.Blue.ToRGB();
+			oGrSymbol.Color = ClassHelper.ToRGB(Color.Blue);
 			foreach(IMemRecordset mrst in oDocument.m_oGpcRecordsets)
 			{
 				oRender.Render(mrst, oGrSymbol);

@@ -9,7 +9,6 @@ using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.GeoProcessor;
 using LORVETEC.Graphics.PrinterEngine;
-using LORVETEC.Graphics.MapEngine;
 using LORVETEC.Controls;
 using LORVETEC.Controls.WinFormsUI;
 
@@ -198,24 +197,6 @@ namespace LORVETEC.Controls.Editor
 				return;	
 
 			LORVETEC.Controls.Editor.cDocument oDocument = mi_Application.ActiveDocument;
-			cElement oElement = null;
-			
-			int i, s;
-			for (i = 0; i < pRecordsets.Length; i++) 
-			{
-				oElement = null;
-				for (s = 0; s < pRecordsets[i].GetRecordCount(); s++) 
-				{
-					oElement = pRecordsets[i].GetElement(s);
-					// Only points that are both selected and thematic get gsNADrawActive. All
-					// other elements keep their state.
-					if (oElement.Type == eGeometryTypes.gtPoint && ((eGeometryStates.gsSelected & oElement.State) != 0)  && ((eGeometryStates.gsThematicElement & oElement.State) != 0)) 
-					{
-						oElement.State |= eGeometryStates.gsNADrawActive;
-					}
-				}
-			}
-
 			if (oDocument != null) 
 			{
 				// New results replace earlier ones rather than being added to them.
@@ -284,7 +265,9 @@ namespace LORVETEC.Controls.Editor
 					}
 					else
 					{
-						oGisFile = new cGisFile(new LORVETEC.Graphics.GeomEngine.tPoint3D.ApplyTransformEventHandler(oDocument.m_oWorkspace.ApplyTransform), new LORVETEC.Graphics.GeomEngine.tPoint3D.ApplyTransformEventHandler(oDocument.m_oWorkspace.ResetTransform));
+						oGisFile = new cGisFile();
+						oGisFile.OnApplyTransform += new LORVETEC.Graphics.GeomEngine.tPoint3D.ApplyTransformEventHandler(oDocument.m_oWorkspace.ApplyTransform);
+						oGisFile.OnResetTransform += new LORVETEC.Graphics.GeomEngine.tPoint3D.ApplyTransformEventHandler(oDocument.m_oWorkspace.ResetTransform);
 						oGisFile.Open(pSourceNames[i], bReadOnly, true);					
 						pCanCloseFiles[i] = true;
 					}

@@ -10,14 +10,11 @@ using System.Text;
 
 using System.IO;
 using LORVETEC.Data;
-using LORVETEC.Constants;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Controls;
-using LORVETEC.Controls.WinForms;
-using LORVETEC.Database;
 
 namespace LORVETEC.Controls.Editor
 {
@@ -411,7 +408,7 @@ namespace LORVETEC.Controls.Editor
 				IMemRecordset oRecordset = (IMemRecordset)m_oDocument.m_oRecordsets[i];
 				cGisRecordsetCtrl oRecordsetCtrl = new cGisRecordsetCtrl();
 				oDocument.m_oWorkspace.NotifyState(
-					eNotifyCodes.enScriptControlReady, this, oRecordsetCtrl);
+					eNotifyCodes.WorkspacePrepareControl, this, oRecordsetCtrl);
 				oRecordsetCtrl.Dock = DockStyle.Fill;
 				oRecordsetCtrl.OnZoomElement += new cGisRecordsetCtrl.ZoomElementEventHandler(OnZoomElement);
 				oRecordsetCtrl.OnFlashElement += new cGisRecordsetCtrl.FlashElementEventHandler(OnFlashElement);

@@ -21,7 +21,6 @@ using LORVETEC.Graphics.PrinterEngine;
 using LORVETEC.Controls.MapEngine;
 
 using LORVETEC.Services.RasterServer;
-using LORVETEC.Services.FeatureServer;
 
 using LORVETEC.Controls.WinFormsUI;
 #endregion
@@ -2088,7 +2087,7 @@ namespace LORVETEC.Controls.Editor
                 c3dObject oNewObject = null;
                 // Only this image type gets a prebuilt picture object. Other images are created
                 // from the file name by the document.
-                if (IGisRecordset.TypeOfSource(sSourceName) == eSourceTypes.RF_ERMAPPER_IMAGE)
+                if (IGisRecordset.TypeOfSource(sSourceName) == eSourceTypes.Terrain)
                     oNewObject = new c3dPictureFile();
                 if (AppendObject(sSourceName, false, ref oNewObject))
                     m_sLastSourceName = sSourceName;
@@ -2239,7 +2238,7 @@ namespace LORVETEC.Controls.Editor
             {
                 oDocument.m_oWorkspace.EcfContext = oEcfConfiguration.IsOpen() ? oEcfConfiguration : null;
                 // Listeners are notified so they pick up the new configuration.
-                oDocument.m_oWorkspace.NotifyState(eNotifyCodes.EcfConfigurationNotifyState, oDocument.m_oWorkspace, this);
+                oDocument.m_oWorkspace.NotifyState(eNotifyCodes.NeedInvalidate, oDocument.m_oWorkspace, this);
             }
         }
         public DialogResult ShowExtensionDlg()

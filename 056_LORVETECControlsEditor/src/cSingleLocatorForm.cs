@@ -98,7 +98,7 @@ namespace LORVETEC.Controls.Editor
 			this.m_oMainWND.Name = "m_oMainWND";
 			this.m_oMainWND.TabStop = false;
 			this.m_oMainWND.ToolBar = null;
-			this.m_oMainWND.UserTool = LORVETEC.Controls.MapEngine.eUserToolTypes.eUT_None;
+			this.m_oMainWND.UserTool = LORVETEC.Controls.MapEngine.eUserToolTypes.None;
 			this.m_oMainWND.Workspace = null;
 			this.m_oMainWND.Enter += new System.EventHandler(this.cMapWndCtrl_OnEnter);
 			this.m_oMainWND.MouseDown += new System.Windows.Forms.MouseEventHandler(this.cMapWndCtrl_OnMouseDown);
@@ -253,7 +253,7 @@ namespace LORVETEC.Controls.Editor
 
 		private void cMapWndCtrl_OnMouseDown(object sender, MouseEventArgs e)
 		{
-			if(m_oMainWND.UserTool==eUserToolTypes.eUT_None)
+			if(m_oMainWND.UserTool==eUserToolTypes.None)
 			{
 				cMapWndCtrl oDocWND=GetDocumentWND();
 				if (oDocWND == null)
@@ -429,7 +429,7 @@ namespace LORVETEC.Controls.Editor
 					m_oMainWND.Camera.SetUpVector(tPoint3D.AxisY);
 					
 					// Notifying the workspace redraws the locator for the new camera.
-					m_oMainWND.Workspace.NotifyState(eNotifyCodes.eNC_CamMoved,null,null);
+					m_oMainWND.Workspace.NotifyState(eNotifyCodes.CameraStateChanged,null,null);
 				}
 			}
 		}

@@ -146,7 +146,7 @@ namespace LORVETEC.Controls.Editor
                 // Goes through the property so the menu check mark follows the flag. The refresh
                 // makes OnAfterRenderWorkspace draw or drop the camera marker.
                 this.ShowCameraPos = !this.ShowCameraPos;
-                m_oMainWND.Workspace.NotifyState(eNotifyCodes.NC_Refresh, m_oMainWND.Workspace, null);
+                m_oMainWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, m_oMainWND.Workspace, null);
             }
         }
 
@@ -224,7 +224,7 @@ namespace LORVETEC.Controls.Editor
                 if (pFeature != null)
                 {
                     m_oMainWND.ActiveFeature = pFeature;
-                    m_oMainWND.UserTool = eUserToolTypes.UTT_Select;
+                    m_oMainWND.UserTool = eUserToolTypes.IdentifyByPoint;
                     m_oMainWND.MouseMove += new MouseEventHandler(this.cMapWndCtrl_OnMouseMove);
                     m_oMainWND.OnSelectedElements += new cMapWndCtrl.SelectedElementsEventHandler(this.OnSelectedElements);
                     m_oMainWND.Workspace.OnAfterRenderWorkspace += new c3dWorkspace.AfterRenderWorkspace(this.OnAfterRenderWorkspace);
@@ -305,7 +305,7 @@ namespace LORVETEC.Controls.Editor
             // Refreshes only while the marker is shown, the selector has a live workspace and
             // window handle, and the extent is real (not a dummy).
             if (oExtent != null && !oExtent.IsDummy() && this.m_oMainWND != null && this.m_oMainWND.Workspace != null && this.m_oMainWND.IsHandleCreated && this.ShowCameraPos)
-				this.m_oMainWND.Workspace.NotifyState(eNotifyCodes.NC_Refresh, m_oMainWND.Workspace, null);
+				this.m_oMainWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, m_oMainWND.Workspace, null);
 		}
 
 		private void OnSelectedElements(IMemRecordset[] pRecordsets)
@@ -339,7 +339,7 @@ namespace LORVETEC.Controls.Editor
             if (pWorkspace != null && this.m_oRecordset != null && this.m_oRecordset.GetRecordCount() > 0)
             {
                 // The selected feature is outlined in magenta, two units wide.
-                cMapSymbol pSymbol = cMapSymbol.CreateObject(eSymbolTypes.POLYGON_SYMBOL);
+                cMapSymbol pSymbol = cMapSymbol.CreateObject(eSymbolTypes.PolygonSymbol);
                 pSymbol.Color = ClassHelper.ToRGB(Color.Magenta);
                 pSymbol.Width = 2;
                 pSymbol.Style = 0;
@@ -348,7 +348,7 @@ namespace LORVETEC.Controls.Editor
 
             if (pWorkspace != null && this.ShowCameraPos)
             {
-                cMapSymbolPNT pSymbol = (cMapSymbolPNT)cMapSymbol.CreateObject(eSymbolTypes.POINT_SYMBOL);
+                cMapSymbolPNT pSymbol = (cMapSymbolPNT)cMapSymbol.CreateObject(eSymbolTypes.PointSymbol);
                 pSymbol.Color = ClassHelper.ToRGB(Color.Red);
                 pSymbol.Width = 10;
                 pSymbol.Style = 0;

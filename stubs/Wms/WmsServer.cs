@@ -94,12 +94,19 @@ namespace Stubs.Wms
             sb.Append("<?xml version=\"1.0\" encoding=\"UTF-8\"?><WMT_MS_Capabilities version=\"1.1.1\"><Service><Name>OGC:WMS</Name><Title>WMS</Title></Service>");
             sb.Append("<Capability><Request><GetCapabilities><Format>application/vnd.ogc.wms_xml</Format></GetCapabilities>");
             sb.Append("<GetMap><Format>image/png</Format><Format>image/jpeg</Format></GetMap></Request>");
-            sb.Append("<Layer><Title>Root</Title><SRS>EPSG:4326</SRS>");
             lock (m_aLayers)
+            {
+                RectangleF all = RectangleF.Empty;
+                foreach (Layer l in m_aLayers)
+                    all = all.IsEmpty ? l.Extent : RectangleF.Union(all, l.Extent);
+                sb.AppendFormat(CultureInfo.InvariantCulture,
+                    "<Layer><Title>Root</Title><SRS>EPSG:4326</SRS><BoundingBox SRS=\"EPSG:4326\" minx=\"{0}\" miny=\"{1}\" maxx=\"{2}\" maxy=\"{3}\" />",
+                    all.Left, all.Top, all.Right, all.Bottom);
                 foreach (Layer l in m_aLayers)
                     sb.AppendFormat(CultureInfo.InvariantCulture,
                         "<Layer><Name>{0}</Name><Title>{1}</Title><SRS>EPSG:4326</SRS><BoundingBox SRS=\"EPSG:4326\" minx=\"{2}\" miny=\"{3}\" maxx=\"{4}\" maxy=\"{5}\" /></Layer>",
                         l.Name, l.Title, l.Extent.Left, l.Extent.Top, l.Extent.Right, l.Extent.Bottom);
+            }
             sb.Append("</Layer></Capability></WMT_MS_Capabilities>");
             return sb.ToString();
         }

@@ -90,7 +90,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			}
 
 			//-- Change Geometry State
-			oElement.State |= eGeometryStates.eTransformed;
+			oElement.State |= eGeometryStates.Transformed;
 
 			return true;
 		}
@@ -122,18 +122,18 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			cFieldsDef pDef = new cFieldsDef();
 			
 			//-- Offsets
-			pDef.Add(new cFieldDef("xOffset", ePropertyTypes.eDouble, 25, 0));
-			pDef.Add(new cFieldDef("yOffset", ePropertyTypes.eDouble,  25, 0));
-			pDef.Add(new cFieldDef("zOffset", ePropertyTypes.eDouble,  25, 0));
+			pDef.Add(new cFieldDef("xOffset", ePropertyTypes.Double, 25, 0));
+			pDef.Add(new cFieldDef("yOffset", ePropertyTypes.Double,  25, 0));
+			pDef.Add(new cFieldDef("zOffset", ePropertyTypes.Double,  25, 0));
 						
-			pDef.Add(new cFieldDef("xScale", ePropertyTypes.eDouble, 25, 0));
-			pDef.Add(new cFieldDef("yScale", ePropertyTypes.eDouble,  25, 0));
-			pDef.Add(new cFieldDef("zScale", ePropertyTypes.eDouble,  25, 0));
+			pDef.Add(new cFieldDef("xScale", ePropertyTypes.Double, 25, 0));
+			pDef.Add(new cFieldDef("yScale", ePropertyTypes.Double,  25, 0));
+			pDef.Add(new cFieldDef("zScale", ePropertyTypes.Double,  25, 0));
             
-            pDef.Add(new cFieldDef("MakeTo2D", ePropertyTypes.eBool,  11, 0));
+            pDef.Add(new cFieldDef("MakeTo2D", ePropertyTypes.Boolean,  11, 0));
             // The SRS codes are declared as bool fields but read back as integers in DoProcess.
-            pDef.Add(new cFieldDef("InputSRS", ePropertyTypes.eBool, 11, 0));
-            pDef.Add(new cFieldDef("OutputSRS", ePropertyTypes.eBool, 11, 0));
+            pDef.Add(new cFieldDef("InputSRS", ePropertyTypes.Boolean, 11, 0));
+            pDef.Add(new cFieldDef("OutputSRS", ePropertyTypes.Boolean, 11, 0));
 			return pDef;
 		}
 		

@@ -332,6 +332,14 @@ namespace LORVETEC.Graphics.Win32
 			}
 			return g_oKeyFilter.Down.ContainsKey(vKey & 0xFF) ? unchecked((short)0x8000) : (short)0;
 		}
+		/// <summary>
+		/// Sin kernel32 no hay nombres cortos 8.3: el camino se da tal cual.
+		/// </summary>
+		public static string GetShortPathName2(string sLongPath)
+		{
+			return sLongPath;
+		}
+
 		public enum eShowWindowCommands
 		{
 			SW_HIDE = 0,

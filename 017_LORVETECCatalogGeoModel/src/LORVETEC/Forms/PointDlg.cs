@@ -66,6 +66,21 @@ namespace LORVETEC.Forms
 			return Input("Punto", b3D, ref oPoint);
 		}
 
+		/// <summary>
+		/// As InputPoint, with the point's reference system: this dialog offers no choice of
+		/// system, so the point comes back in eInputSRS.
+		/// </summary>
+		public static DialogResult InputPoint(bool b3D, ref tPoint3D oPoint, int eInputSRS, out int eOutputSRS)
+		{
+			eOutputSRS = eInputSRS;
+			return Input("Punto", b3D, ref oPoint);
+		}
+
+		public static DialogResult InputPoint(string sTitle, bool b3D, ref tPoint3D oPoint)
+		{
+			return Input(sTitle != null && sTitle.Length > 0 ? sTitle : "Punto", b3D, ref oPoint);
+		}
+
 		public static DialogResult InputDistance(bool b3D, ref tPoint3D oPoint)
 		{
 			return Input("Distancia", b3D, ref oPoint);

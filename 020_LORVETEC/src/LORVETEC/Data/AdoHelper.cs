@@ -69,6 +69,17 @@ namespace LORVETEC.Data
 			}
 		}
 
+		/// <summary>
+		/// Releases the transaction (one not committed is rolled back by its Dispose) before the
+		/// connection. Either argument may be null.
+		/// </summary>
+		public static void DisposeConnection(IDbConnection oDbConnection, IDbTransaction oTransaction)
+		{
+			if(oTransaction != null)
+				oTransaction.Dispose();
+			DisposeConnection(oDbConnection, (IDataReader)null);
+		}
+
 		public static IDataParameter CreateParameter(IDbCommand oDbCommand, String sName, Type eType, int iParameterSize)
 		{
 			if (oDbCommand.Connection == null) return null;

@@ -140,24 +140,24 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.Controls.GPCFieldComposer
                 // Each control write in this method fires that control's change handler, which
                 // copies the value back into the field. Forcing a value to 0 here therefore also
                 // sets the field's Width or Precission to 0.
-                if (m_currentField.Type == ePropertyTypes.ePropertyString)
+                if (m_currentField.Type == ePropertyTypes.String)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = false;
                     m_nPrecission.Value = 0;
                 }
-                else if (m_currentField.Type == ePropertyTypes.ePropertyInt)
+                else if (m_currentField.Type == ePropertyTypes.Integer)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = false;
                     m_nPrecission.Value = 0;
                 }
-                else if (m_currentField.Type == ePropertyTypes.ePropertyDouble)
+                else if (m_currentField.Type == ePropertyTypes.Double)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = true;
                 }
-                else if (m_currentField.Type == ePropertyTypes.ePropertyGeometry)
+                else if (m_currentField.Type == ePropertyTypes.Geometry)
                 {
                     m_nWidth.Enabled = false;
                     m_nWidth.Value = 0;

@@ -61,23 +61,18 @@ namespace LORVETEC.Forms
 					eSourceTypes eType = IGisRecordset.TypeOfSource (pSourceNames [i]);
 					switch (eType)
 					{
-						case eSourceTypes.SOURCE_GIS:
-						case eSourceTypes.SOURCE_CHARTSERVER:
-						case eSourceTypes.SOURCE_LAYERMANAGER:
+						case eSourceTypes.GisDocument:
 						{
 							bCanWritemode = false;
 							break;
 						}
-						case eSourceTypes.SOURCE_UNKNOWN:
-						case eSourceTypes.SOURCE_RASTER:
-						case eSourceTypes.SOURCE_STATICMAP:
-						case eSourceTypes.SOURCE_STATICMAPCMB:
-						case eSourceTypes.SOURCE_DISTR_STATICMAP:
+						case eSourceTypes.Unknown:
+						case eSourceTypes.ImageFile:
 						{
 							bCanWritemode = m_bCanSupportsSRS = false;
 							break;
 						}
-						case eSourceTypes.SOURCE_SYSTEMREFERENCE:
+						case eSourceTypes.Terrain:
 						{
 							// Whatever it can be, no modification
 							bCanWritemode = false;

@@ -211,7 +211,7 @@ namespace LORVETEC.Controls.MapEngine {
             IPropertyPage[] pPages = new IPropertyPage[2];
 
             pPages[0] = new c3dFeatureFilePage(this);
-            pPages[1] = new cRelGeoDBInfoPage(m_oGisFile);
+            pPages[1] = new cRelGeoDBInfoPage(null, m_oGisFile);
             return cPropertySheet.ConcatPropertyPages(pPages, DoPreparingPropertyPages());
         }
 
@@ -430,14 +430,14 @@ namespace LORVETEC.Controls.MapEngine {
                     return;
             }
 
-            if ((oElement.State & eGeometryStates.Erased) != 0 || (oElement.State & eGeometryStates.NotRendering) != 0)
+            if ((oElement.State & eGeometryStates.Deleted) != 0 || (oElement.State & eGeometryStates.Hidded) != 0)
                 return;
 
             if (oRenderer.m_bSelecting == (int) eSelectionTypes.IdElement && oElement.idFeature != -9999 && !oRenderer.CheckSelectingElement(oElement))
                 return;
             
             // Evita repetir elementos ya añadidos al pipeline
-            if ((oElement.State & eGeometryStates.RenderingPipeStarted) != 0)
+            if ((oElement.State & eGeometryStates.Pipelined) != 0)
                 return;
 
             if (!oFrustum.Overlaps2D(oElement.pExtent, zEye))
@@ -769,7 +769,7 @@ namespace LORVETEC.Controls.MapEngine {
                 if (bGeneralized) {
                     switch (oElement.Type) {
                         case eGeometryTypes.Point:
-                            idFeature = ((oElement.State & eGeometryStates.FoundText) != 0) ? m_iFeatureID_TXT : m_iFeatureID_PNT;
+                            idFeature = ((oElement.State & eGeometryStates.Text) != 0) ? m_iFeatureID_TXT : m_iFeatureID_PNT;
                             break;
 
                         case eGeometryTypes.Line:
@@ -842,7 +842,7 @@ namespace LORVETEC.Controls.MapEngine {
             // Se actualizan las últimas referencias de Id
             switch (oElement.Type) {
                 case eGeometryTypes.Point:
-                    if ((oElement.State&eGeometryStates.FoundText) != 0)
+                    if ((oElement.State&eGeometryStates.Text) != 0)
                         this.m_iFeatureID_TXT = idFeature;
                     else
                         this.m_iFeatureID_PNT = idFeature;
@@ -892,7 +892,7 @@ namespace LORVETEC.Controls.MapEngine {
 
             bool bRgbcolor = (oFieldsDef.IndexOf("rgbcolor") != -1);
             
-            if ((oElement.State & eGeometryStates.FoundText) != 0) {
+            if ((oElement.State & eGeometryStates.Text) != 0) {
                 ixField = oFieldsDef.Index(bRgbcolor ? "rgbcolor" : "color");
                 iColor = (ixField != -1) ? oRecordset.GetFieldValueINT(ixField) : 0;
                 iStyle = 0;
@@ -903,7 +903,7 @@ namespace LORVETEC.Controls.MapEngine {
                     sHeightField = "Size";
                 }
 
-            } else if ((oElement.State & eGeometryStates.FoundArc) != 0) {
+            } else if ((oElement.State & eGeometryStates.Arc) != 0) {
                 ixField = oFieldsDef.Index(bRgbcolor ? "rgbcolor" : "color");
                 iColor = (ixField != -1) ? oRecordset.GetFieldValueINT(ixField) : 0;
                 iStyle = 0;
@@ -1146,7 +1146,7 @@ namespace LORVETEC.Controls.MapEngine {
                         if (oFeatureCursor.HasElement (i)) {
                             oElement = oFeatureCursor[i];
 
-                            if (oElement.Geometry.NumPoints > 0 && (oElement.State & eGeometryStates.NotTransform) == 0)
+                            if (oElement.Geometry.NumPoints > 0 && (oElement.State & eGeometryStates.Transformed) == 0)
                                 oWorkspace.ApplyTransformToElement(this.SRS, oElement);
                         }
                 }
@@ -1315,7 +1315,7 @@ namespace LORVETEC.Controls.MapEngine {
 						oWorkspace.InitializeGorg();
 
 					foreach (cElement oElement in (ArrayList) oElements)
-						if ((oElement.State & eGeometryStates.NotTransform) == 0)
+						if ((oElement.State & eGeometryStates.Transformed) == 0)
 							oWorkspace.ApplyTransformToElement(this.SRS, oElement);
                 }
 
@@ -1837,7 +1837,7 @@ namespace LORVETEC.Controls.MapEngine {
                 if (oFeatureCursor.HasElement(i)) {
                     oElement = oFeatureCursor[i];
                     
-                    if (oElement != null && (oElement.State & eGeometryStates.Erased) == 0)
+                    if (oElement != null && (oElement.State & eGeometryStates.Deleted) == 0)
                         if (hFeaturesCount.ContainsKey (oElement.idFeature)) {
                             int iCount = (int) hFeaturesCount [oElement.idFeature];
                             hFeaturesCount [oElement.idFeature] = ++iCount;
@@ -2151,7 +2151,7 @@ namespace LORVETEC.Controls.MapEngine {
 
             public void PreparePipeline() {
                 for (int i = 0; i < ItemsCount; i++)
-                    Items[i].Element.State &= ~eGeometryStates.RenderingPipeStarted;
+                    Items[i].Element.State &= ~eGeometryStates.Pipelined;
 
                 ItemsCount = 0;
             }
@@ -2159,8 +2159,8 @@ namespace LORVETEC.Controls.MapEngine {
             public bool AppendPipeline (cMapSymbol oSymbol, cElement oElement, bool bGeneralized) {
                 // Returns false for an element already in this frame's pipeline, so the pre-render
                 // event fires once per element.
-                if ((oElement.State&eGeometryStates.RenderingPipeStarted) == 0) {
-                    oElement.State |= eGeometryStates.RenderingPipeStarted;
+                if ((oElement.State&eGeometryStates.Pipelined) == 0) {
+                    oElement.State |= eGeometryStates.Pipelined;
                     
                     // The buffer grows in blocks of 4096, copying the old items. Items are never
                     // shrunk; the count is reset each frame.

@@ -1026,7 +1026,7 @@ namespace LORVETEC.Controls.MapEngine
       m_bNeedDrawObject = false;
 
       // Check object in view
-      if ( m_oWorkspace == null || !IsOpen() || ( !m_bEnabled && oRenderer.m_bSelecting == (int)cRenderOptions.eSelectingOptions.SelectingNone ) )
+      if ( m_oWorkspace == null || !IsOpen() || ( !m_bEnabled && oRenderer.m_bSelecting == (int)eSelectionTypes.None ) )
         return false;
 
       // Lazy init runs in a fixed order: the extent, then the transform into workspace
@@ -1046,7 +1046,7 @@ namespace LORVETEC.Controls.MapEngine
 
       m_bNeedDrawObject = this.IsObjectInFrustum( oRenderer.m_oCamera );
       // When selecting features, only the selected object and GIS documents are drawn.
-      if ( oRenderer.m_bSelecting == (int)cRenderOptions.eSelectingOptions.SelectingFeatures && oRenderer.m_pSelObject != this && !this.IsKindOfGisDocument() )
+      if ( oRenderer.m_bSelecting == (int)eSelectionTypes.IdElement && oRenderer.m_pSelObject != this && !this.IsKindOfGisDocument() )
       {
         m_bNeedDrawObject = false;
       }
@@ -1079,7 +1079,7 @@ namespace LORVETEC.Controls.MapEngine
       }
 
       // The object index becomes the pick name, so a selection hit maps back to ixObject.
-      if ( oRenderer.m_bSelecting == (int)cRenderOptions.eSelectingOptions.SelectingObjects )
+      if ( oRenderer.m_bSelecting == (int)eSelectionTypes.IdObject )
         oRenderer.LoadName( ixObject );
       // Push and pop must stay paired and in mirrored order around Render, and early returns must
       // happen before the pushes.

@@ -77,7 +77,7 @@ namespace LORVETEC.Controls.MapEngine
 			base.Serialize(oXwriter, false);
 			oXwriter.WriteAttributeString("Yoffset", dYoffsetToSerialize.ToString());
 			oXwriter.WriteAttributeString("MakeAs2D", m_bMakeAs2D.ToString());
-			oXwriter.WriteAttributeString("ZoffsetToTerrain3D", ZoffsetToTerrain3D.ToString(cSys.EngCultureInfo));
+			oXwriter.WriteAttributeString("ZoffsetToTerrain3D", ZoffsetToTerrain3D.ToString(ClassHelper.EngCultureInfo));
 			m_oTransparency.Serialize(oXwriter);
 			oXwriter.WriteEndElement();
 		}
@@ -91,7 +91,7 @@ namespace LORVETEC.Controls.MapEngine
 			// loads.
 			m_bMakeAs2D = (sVal != null && sVal.Length > 0) ? Convert.ToBoolean(sVal) : false;
 			sVal = oXreader.GetAttribute("ZoffsetToTerrain3D");
-			ZoffsetToTerrain3D = (sVal != null && sVal.Length > 0) ? cNumberHelper.ToSingle(sVal) : 0;
+			ZoffsetToTerrain3D = (sVal != null && sVal.Length > 0) ? ClassHelper.ToSingle(sVal) : 0;
 			m_oTransparency.Serialize(oXreader);
 		}
 
@@ -132,7 +132,7 @@ namespace LORVETEC.Controls.MapEngine
 		/// </summary>
 		public bool Open(string sUniverseName, string[] pLibraryImgFiles, string[] pLibraryMdtFiles, c3dWorkspace oWorkspace)
 		{
-			string sTmpDoc = cSys.GetTempFileName(@"xml");
+			string sTmpDoc = FileHelper.GetTempFileName(@"xml");
 			try
 			{
 				using (XmlTextWriter oXmlTw = new XmlTextWriter(sTmpDoc, System.Text.Encoding.UTF8))
@@ -643,7 +643,7 @@ namespace LORVETEC.Controls.MapEngine
 						return false;
 					}
 					oMemStream = new MemoryStream(pImage);
-					bmpTileFix = cBitmapHelper.FromStream(oMemStream);
+					bmpTileFix = BitmapHelper.FromStream(oMemStream);
 				}
 				catch(Exception oErr)
 				{
@@ -651,14 +651,14 @@ namespace LORVETEC.Controls.MapEngine
 					// On a server or decode error, a labelled placeholder bitmap of the requested
 					// size is used, so the flow still produces a texture. An empty image instead
 					// returns false without one.
-					bmpTileFix = cBitmapHelper.CreateBitmapLabeled(new Size(iWidth, iHeight), string.Format(LORVETEC.Data.ResourceHelper.GetString("Terrain.PromptUnavailableImage"), oErr.Message), Brushes.LightCyan);
+					bmpTileFix = BitmapHelper.CreateBitmapLabeled(new Size(iWidth, iHeight), string.Format(LORVETEC.Data.ResourceHelper.GetString("Terrain.PromptUnavailableImage"), oErr.Message), Brushes.LightCyan);
 				}						
 				//Notificamos de la carga..
 				if (bmpTileFix.PixelFormat == System.Drawing.Imaging.PixelFormat.Format1bppIndexed
 					||  bmpTileFix.PixelFormat == System.Drawing.Imaging.PixelFormat.Format4bppIndexed
 					||  bmpTileFix.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
 				{
-					bmpTileFix = cBitmapHelper.FixPixelFormat(bmpTileFix, System.Drawing.Imaging.PixelFormat.Format24bppRgb, true);
+					bmpTileFix = BitmapHelper.FixPixelFormat(bmpTileFix, System.Drawing.Imaging.PixelFormat.Format24bppRgb, true);
 				}
 				NotifyLoadedTexture(bmpTileFix, oFrExtent);
 				//Redimensioamos la textura a los cánones..

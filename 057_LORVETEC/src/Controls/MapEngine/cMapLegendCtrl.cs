@@ -1189,7 +1189,7 @@ namespace LORVETEC.Controls.MapEngine
 					bOpenElement = oLcFeatureCursor.HasElement(i);
 					oLcElement = oLcFeatureCursor.GetElement(i, true);
 					// Deleted elements are not written.
-					if ((oLcElement.State & eElementStates.ElementIsDeleted) != eElementStates.ElementIsDeleted)
+					if ((oLcElement.State & eGeometryStates.Deleted) != eGeometryStates.Deleted)
 						oLcTempGFile.SaveElement(oLcElement, oLcGisFile);
 					if (i > 0 && n > 20 && i % (n / 20) == 0) 
 					{
@@ -1424,9 +1424,9 @@ namespace LORVETEC.Controls.MapEngine
 									}
 									if (oMultiElement != null)
 									{
-										if (eFeatureType == 1 && (oMultiElement.State & eElementStates.FeatureIsTXT) == eElementStates.Zero) 
+										if (eFeatureType == 1 && (oMultiElement.State & eGeometryStates.Text) == eGeometryStates.None) 
 											bAction = true;
-										else if (eFeatureType == 4 && (oMultiElement.State & eElementStates.FeatureIsTXT) != eElementStates.Zero)
+										else if (eFeatureType == 4 && (oMultiElement.State & eGeometryStates.Text) != eGeometryStates.None)
 											bAction = true;
 									}
 									#endregion

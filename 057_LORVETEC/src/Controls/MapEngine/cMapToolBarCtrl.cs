@@ -66,7 +66,7 @@ namespace LORVETEC.Controls.MapEngine
 					oElements=oSubElems;
 				else
 					{
-					oSubElems=oElements.GetElements((eGeometryTypes)eGeometryTypes.FEATURE);
+					oSubElems=oElements.GetElements((eGeometryTypes)eGeometryTypes.MultiElement);
 					if(oSubElems.Count>0)
 						oElements=oSubElems;
 					}

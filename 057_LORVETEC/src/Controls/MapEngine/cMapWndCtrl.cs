@@ -14,7 +14,7 @@ namespace LORVETEC.Controls.MapEngine
 	/// cámara, convierte coordenadas de ventana y de mapa, hace los zooms (con historia), lleva la
 	/// herramienta de usuario activa y avisa de selecciones y cambios.
 	/// </summary>
-	public class cMapWndCtrl : UserControl
+	public class cMapWndCtrl : UserControl, LORVETEC.Graphics.PrinterEngine.IUserItem
 	{
 		#region Delegates
 
@@ -476,17 +476,21 @@ namespace LORVETEC.Controls.MapEngine
 		public Image ToImage(int width, int height)
 		{
 			using (System.Drawing.Graphics g = CreateGraphics())
+				return ToImage(null, null, g, width, height);
+		}
+
+		/// <summary>IUserItem: el mapa como elemento "mapwindow" de una plantilla de impresión.</summary>
+		public Image ToImage(LORVETEC.Graphics.PrinterEngine.cPrintDocument oDocument, LORVETEC.Graphics.PrinterEngine.ITemplateItem oTemplateItem, System.Drawing.Graphics g, int width, int height)
+		{
+			Size oOld = Camera.m_oViewport;
+			try
 			{
-				Size oOld = Camera.m_oViewport;
-				try
-				{
-					return m_oRenderer.ToImage(m_oWorkspace, g, width, height);
-				}
-				finally
-				{
-					m_oBmpRenderer = null;
-					Camera.m_oViewport = oOld;
-				}
+				return m_oRenderer.ToImage(m_oWorkspace, g, width, height);
+			}
+			finally
+			{
+				m_oBmpRenderer = null;
+				Camera.m_oViewport = oOld;
 			}
 		}
 

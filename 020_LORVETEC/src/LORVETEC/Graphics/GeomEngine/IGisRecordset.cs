@@ -1226,13 +1226,13 @@ namespace LORVETEC.Graphics.GeomEngine
                     pDistValues.Add(cElement.TypeToID(eGeometryTypes.Polygon));
                 else
                 {
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsPolygonHoleNode));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Cell));
                     pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point));
                     pDistValues.Add(cElement.TypeToID(eGeometryTypes.Line));
                     pDistValues.Add(cElement.TypeToID(eGeometryTypes.Polygon));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Deleted));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsModeStar));
-                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.egsSelected));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Circle));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Arc));
+                    pDistValues.Add(cElement.TypeToID(eGeometryTypes.Point, eGeometryStates.Text));
                 }
                 return pDistValues;
             }
@@ -1954,7 +1954,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     pMinValue = Math.Min((double)pMinValue, CalculateMinValue_DBL((double[])oTestValue));
                     pMaxValue = Math.Max((double)pMaxValue, CalculateMaxValue_DBL((double[])oTestValue));
                     break;
-                case ePropertyTypes.ettBinary:
+                case ePropertyTypes.StringP:
                     pMinValue = CalculateMinValue_STR((string)pMinValue, (string[])oTestValue);
                     pMaxValue = CalculateMaxValue_STR((string)pMaxValue, (string[])oTestValue);
                     break;

@@ -493,7 +493,7 @@ namespace LORVETEC.Graphics.GeomEngine
             if (oElement.pExtent == null && oMyElement.pExtent != null)
                 oElement.pExtent = oMyElement.pExtent.Clone();
             else if (oElement.pExtent != null &&
-                oElement.pExtent.IsEmpty() && oMyElement.pExtent != null)
+                oElement.pExtent.IsDummy() && oMyElement.pExtent != null)
             {
                 oElement.pExtent.Copy(oMyElement.pExtent);
             }

@@ -1256,7 +1256,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			
 				Versioning.RedefineFeaturesByVersions(oDbConnection, oDbmsrLayers);
 			
-				AdoHelper.DisposeConnection(oDbConnection, null);
+				AdoHelper.DisposeConnection(oDbConnection, (IDataReader)null);
 
 				return (string[])oDbmsrLayers.ToArray(typeof(string));
 			}
@@ -1269,7 +1269,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					GetSdeLayers(oDbConnection.ConnectionString).Clear();
 					GetSdeSystemReferences(oDbConnection.ConnectionString).Clear();
 					
-					AdoHelper.DisposeConnection(oDbConnection, null);
+					AdoHelper.DisposeConnection(oDbConnection, (IDataReader)null);
 				}
 
 				throw new Exception(e.Message);

@@ -976,13 +976,13 @@ namespace LORVETEC.Graphics.GeomEngine
                 case DGNT_ARC:
                 {
                     oElement.Type = eGeometryTypes.Line;
-                    oElement.State |= eGeometryStates.gsArcBB;
+                    oElement.State |= eGeometryStates.Arc;
                     break;
                 }
                 case DGNT_CURVE:
                 {
                     oElement.Type = eGeometryTypes.Line;
-                    oElement.State |= eGeometryStates.gsB_Spline;
+                    oElement.State |= eGeometryStates.Curve;
                     break;
                 }
                 case DGNT_TEXT:
@@ -1366,7 +1366,7 @@ namespace LORVETEC.Graphics.GeomEngine
             iPos = cProperty.IndexOfProperty("weight", mUseProperties);
             int iWeight = (iPos != -1 ? ClassHelper.ToInt32(mUseProperties[iPos].Value) : 0);
             // Create the solid element and store it in the result list.
-            if ((oElement.State & eGeometryStates.gsTrueArc) != 0 || (oElement.State & eGeometryStates.Circle) != 0)
+            if ((oElement.State & eGeometryStates.Arc) != 0 || (oElement.State & eGeometryStates.Circle) != 0)
             {
                 iPos = cProperty.IndexOfProperty("rotation", mUseProperties);
                 double dRotation = (iPos != -1 ? ClassHelper.ToDouble(mUseProperties[iPos].Value) : 0);

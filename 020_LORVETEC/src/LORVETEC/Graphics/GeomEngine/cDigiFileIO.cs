@@ -259,7 +259,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				m_oFields.Add(new cFieldDef("fpos",			ePropertyTypes.Integer));
 				m_oFields.Add(new cFieldDef("feature",		ePropertyTypes.Integer));
 				m_oFields.Add(new cFieldDef("mslink",		ePropertyTypes.Integer));
-				m_oFields.Add(new cFieldDef("attributes",	ePropertyTypes.ptList));
+				m_oFields.Add(new cFieldDef("attributes",	ePropertyTypes.IntegerP));
 				m_oFields.Add(new cFieldDef("level",		ePropertyTypes.Integer));
 				m_oFields.Add(new cFieldDef("color",		ePropertyTypes.Integer));
 				m_oFields.Add(new cFieldDef("style",		ePropertyTypes.Integer));
@@ -608,7 +608,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					// type stays polyline.
 					if (pPoints[0].x == pPoints[1].x && pPoints[0].y == pPoints[1].y && pPoints[0].z == pPoints[1].z)
 					{
-						oElement.State |= eGeometryStates.gsCandidateToClose;
+						oElement.State |= eGeometryStates.CandidateToClose;
 						oElement.Type = eGeometryTypes.Line;
 					}
 					else oElement.Type = eGeometryTypes.Line;

@@ -100,7 +100,7 @@ namespace LORVETEC.Graphics.GeomEngine
 							lname == "shape_area" || lname == "shape_length") continue;
 
 						//Grupo de propiedades
-						if(oFieldDef.Type == ePropertyTypes.ptCmpx)
+						if(oFieldDef.Type == ePropertyTypes.PropertyP)
 						{
 							// Group fields are added before the geometric-type check and never get
 							// an editor from the pickers below.
@@ -359,7 +359,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			public override object GetValue(object component)
 			{
-				tPoint3D oCentroid = (tPoint3D) m_owner.ResetTransform(m_owner.Element.GetCentroid(eCentroidSearchingModes.csmAny));
+				tPoint3D oCentroid = (tPoint3D) m_owner.ResetTransform(m_owner.Element.GetCentroid(eCentroidSearchingModes.Normal));
 
 				return oCentroid;
 			}
@@ -481,7 +481,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					oProperty.Value = value;
 					// The element is flagged as having changed properties and as modified, and
 					// this happens before any feature update.
-					cGisFile.ChangeGeometryState(m_owner.Element, m_owner.Recordset.OwnerFile, eGeometryStates.eProperties | eGeometryStates.Edited);
+					cGisFile.ChangeGeometryState(m_owner.Element, m_owner.Recordset.OwnerFile, eGeometryStates.Properties | eGeometryStates.Edited);
 
 					//Update Feature
 					if(m_owner.Recordset.OwnerFile != null && string.Compare(oProperty.Name, "Feature", true) == 0)

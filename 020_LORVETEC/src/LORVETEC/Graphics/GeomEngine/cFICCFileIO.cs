@@ -243,7 +243,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			if( oElement.Type == eGeometryTypes.Polygon )
 			{
 				// Discrimate points from lines and surfaces
-				if( ( oElement.State & eGeometryStates.DualFile ) == 0 )
+				if( ( oElement.State & eGeometryStates.Text ) == 0 )
 				{
 					// points or surface
 					if( IsSurface( oElement ) )
@@ -708,7 +708,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					new cFieldDef( "surfref", ePropertyTypes.String, 14 ),
 					new cFieldDef( "surfdata", ePropertyTypes.String, 12 ),
 					new cFieldDef( "text", ePropertyTypes.String, 100 ),
-					new cFieldDef( "coincidences", ePropertyTypes.Object )
+					new cFieldDef( "coincidences", ePropertyTypes.StringP )
 				}
 			);
 		//-----------------------------------------------------
@@ -1761,7 +1761,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			public override bool GetElementDef( cElement oElement )
 			{
 				bool bOK = base.GetElementDef( oElement );
-				oElement.State    |= eGeometryStates.DualFile;
+				oElement.State    |= eGeometryStates.Text;
 				return bOK;
 			}
 

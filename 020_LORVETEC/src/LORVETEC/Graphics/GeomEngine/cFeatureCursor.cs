@@ -276,7 +276,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 						// Compruebo que el elemento es válido...
 						if (!pElem.GetExtent().IsDummy() &&
-							(pElem.State & cState.stValid) == 0)
+							(pElem.State & eGeometryStates.Deleted) == 0)
 						{
 							qRoot.AppendElement(pElem.Extent, i, true);
 							// The extent has been copied into the tree, so the element can be
@@ -404,7 +404,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         }
 
                         // Compruebo que el elemento es válido...
-                        if (!pElem.GetExtent().IsDummy() && (pElem.State & cState.stValid) == 0)
+                        if (!pElem.GetExtent().IsDummy() && (pElem.State & eGeometryStates.Deleted) == 0)
                         {
                             qRoot.AppendElement(pElem.Extent, i, true);
 
@@ -562,7 +562,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					if (m_bReleaseMemory &&
 						elem != null && 
 						elem.Geometry.pPoints != null &&
-						(elem.State & cState.reuse) == 0)
+						(elem.State & eGeometryStates.NeedFlushing) == 0)
 					{
 						m_oFeatureCursor.ReleaseElement(m_iCurrentPos);
 					}

@@ -495,6 +495,28 @@ namespace LORVETEC.Graphics.GeomEngine
 				if (oDef.EvalSQL(oElement, mConvAttrToFdNames)) return true;
 			return false;
 		}
+
+		private cGeoSQLFilterDlg m_oFilterDlg = null;
+
+		/// <summary>El diálogo de filtro GeoSQL del fichero (se reutiliza mientras no se destruya).</summary>
+		public cGeoSQLFilterDlg GetFilterDlg()
+		{
+			return GetFilterDlg(-9999, RelGeoDBInfo, null);
+		}
+
+		public cGeoSQLFilterDlg GetFilterDlg(int idFeature, cRelGeoDBInfo oRelGeoDBInfo, cGeoSQLFilterDlg.SearchedElementsEventHandler fnSearchedEventHandler)
+		{
+			if (m_oFilterDlg == null || m_oFilterDlg.IsDisposed || m_oFilterDlg.FeatureId != idFeature || m_oFilterDlg.RelGeoDBInfo != oRelGeoDBInfo)
+				m_oFilterDlg = new cGeoSQLFilterDlg(Path.GetFileName(SourceName), this, idFeature, oRelGeoDBInfo);
+			if (fnSearchedEventHandler != null)
+				m_oFilterDlg.OnSearchedElements += fnSearchedEventHandler;
+			return m_oFilterDlg;
+		}
+
+		public bool HasVisibleFilterDlg()
+		{
+			return m_oFilterDlg != null && !m_oFilterDlg.IsDisposed && m_oFilterDlg.Visible;
+		}
 		#endregion
 
 		#region Edición de elementos

@@ -760,9 +760,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 for (; i < nRegister; i++)
                 {
                     oElement = m_oRecordset[i];
-                    // Only elements without the ReadOnly state bit are written, but every record
-                    // still counts toward progress.
-                    if (((int)oElement.State & (int)eElementState.ReadOnly) == 0)	//Save
+                    // Only elements not deleted are written, but every record still counts toward
+                    // progress.
+                    if ((oElement.State & eGeometryStates.Deleted) == 0)	//Save
                     {
                         oFamilyGroupFile.SaveElement(oElement, oOwnerFile);
                     }
@@ -1095,15 +1095,15 @@ namespace LORVETEC.Graphics.GeomEngine
 
             internal static System.Drawing.Design.UITypeEditor ToEditor(cPropertyEditorControl oEditorCtrl, cGisFile oOwnerFile, cElement oElement, cFieldDef oFieldDef)
             {
-                // Guid fields get the editor that supports painting values. All other types get
-                // the plain drop-down editor.
-                if (oFieldDef.Type != ePropertyTypes.Guid)
+                // Group fields (PropertyP) get the editor that supports painting values. All other
+                // types get the plain drop-down editor.
+                if (oFieldDef.Type != ePropertyTypes.PropertyP)
                 { return new UIPropertyEditor(oEditorCtrl, oOwnerFile, oElement, oFieldDef); }
                 return new UIPropertyCmpxEditor(oEditorCtrl, oOwnerFile, oElement, oFieldDef);
             }
             internal System.Drawing.Design.UITypeEditor ToEditor(cGisFile oOwnerFile, cElement oElement, cFieldDef oFieldDef)
             {
-                if (oFieldDef.Type != ePropertyTypes.Guid)
+                if (oFieldDef.Type != ePropertyTypes.PropertyP)
                 { return new UIPropertyEditor(this, oOwnerFile, oElement, oFieldDef); }
                 return new UIPropertyCmpxEditor(this, oOwnerFile, oElement, oFieldDef);
             }

@@ -197,7 +197,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(iElemFpos!=-1)
 				oKeyField.Value = iElemFpos;
 			//
-			tPoint3D tCurrentPoint = oElement.GetCentroid(eCentroidSearchingModes.cssSearchingVertices);
+			tPoint3D tCurrentPoint = oElement.GetCentroid(eCentroidSearchingModes.Normal);
 			if(m_sGpntFieldX!=null && m_sGpntFieldX.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldX, oUsingProperties))==-1)
@@ -250,7 +250,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			int iResult = (int)m_mElmsIpos.GetByIndex(index);
 			int iPropIndex;
 			ArrayList oUsingProperties = new ArrayList(GetElementLkProps(oUseProperties==null ? oElement.pProperties : oUseProperties, m_sFdObjIDName, m_sFdObjIDName));
-			tPoint3D tCurrentPoint = oElement.GetCentroid(eCentroidSearchingModes.cssSearchingVertices);
+			tPoint3D tCurrentPoint = oElement.GetCentroid(eCentroidSearchingModes.Normal);
 			if(m_sGpntFieldX!=null && m_sGpntFieldX.Length>0)
 			{
 				if((iPropIndex=cProperty.IndexOfProperty(m_sGpntFieldX, oUsingProperties))==-1)

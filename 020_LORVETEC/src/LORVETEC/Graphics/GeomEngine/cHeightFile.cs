@@ -876,6 +876,32 @@ namespace LORVETEC.Graphics.GeomEngine
 			return(bRet);
 		}
 
+		/// <summary>
+		/// Imagen de alturas de iWidth x iHeight (fila 0 al norte): tintas hipsométricas si
+		/// bColored, si no grises; con bZzeroIsOcean las cotas &lt;= 0 salen en azul.
+		/// </summary>
+		public System.Drawing.Bitmap CreateHeightBitmap(int iWidth, int iHeight, bool bColored, bool bZzeroIsOcean)
+		{
+			System.Drawing.Bitmap oBitmap = new System.Drawing.Bitmap(iWidth, iHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+			double zLow = m_oExtent.zLow, zRange = Math.Max(m_oExtent.zHigh - m_oExtent.zLow, 1e-9);
+			for (int y = 0; y < iHeight; y++)
+				for (int x = 0; x < iWidth; x++)
+				{
+					double z = GetMdtZ(x * (m_iNumCols - 1) / Math.Max(iWidth - 1, 1), y * (m_iNumRows - 1) / Math.Max(iHeight - 1, 1));
+					int v = (int)(255 * Math.Max(0, Math.Min(1, (z - zLow) / zRange)));
+					System.Drawing.Color c;
+					if (bZzeroIsOcean && z <= 0)
+						c = System.Drawing.Color.FromArgb(0, 64, 160);
+					else if (bColored)
+						c = (v < 128) ? System.Drawing.Color.FromArgb(34 + 105 * v / 127, 139 - 49 * v / 127, 34 + 9 * v / 127)	// verde a marrón
+							: System.Drawing.Color.FromArgb(139 + 116 * (v - 128) / 127, 90 + 165 * (v - 128) / 127, 43 + 212 * (v - 128) / 127);	// marrón a blanco
+					else
+						c = System.Drawing.Color.FromArgb(v, v, v);
+					oBitmap.SetPixel(x, y, c);
+				}
+			return oBitmap;
+		}
+
 		public void ComputeHeightExtents()
 		{
 			m_oExtent.zLow = 1e20f;

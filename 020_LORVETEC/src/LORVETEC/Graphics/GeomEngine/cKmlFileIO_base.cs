@@ -289,7 +289,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				foreach (cElement oElement in m_oMemElements)
 				{
-					if (oElement != null  &&  (oElement.State & eGeometryStates.ElementIsDeleted) == 0)
+					if (oElement != null  &&  (oElement.State & eGeometryStates.Deleted) == 0)
 					{
 						int idFeature = oElement.idFeature;
 						cElements oFeatureElements = null;
@@ -356,29 +356,29 @@ namespace LORVETEC.Graphics.GeomEngine
 				int color		= ColorTranslator.ToWin32(Color.FromArgb((byte)(255 * ms_irv.NextDouble()), (byte)(255 * ms_irv.NextDouble()), (byte)(255 * ms_irv.NextDouble())));
 
 				if ( (oProp = element.GetProperty("rgbcolor")) != null )
-					color = oProp.Value.ToInt32();
+					color = ClassHelper.ToInt32(oProp.Value);
 
 				if ( (oProp = element.GetProperty("width")) != null )
-					width = Math.Min(1, oProp.Value.ToInt32());
+					width = Math.Min(1, ClassHelper.ToInt32(oProp.Value));
 
 				if ( (oProp = element.GetProperty("height")) != null )
-					height = Math.Min(1.0, oProp.Value.ToDouble());
+					height = Math.Min(1.0, ClassHelper.ToDouble(oProp.Value));
 
 				var colorGIS = ColorTranslator.FromWin32(color);
 
 				switch (element.Type)
 				{
 					case eGeometryTypes.Line:
-						this.TextKML = $"<LineStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> <width>{width}</width> </LineStyle>";
+						this.TextKML = $"<LineStyle> <color>{ClassHelper.ToHexadecimalRGB(colorGIS)}</color> <width>{width}</width> </LineStyle>";
 						break;
 
 					case eGeometryTypes.Polygon:
-						this.TextKML = $"<LineStyle> <color>{colorGIS.ToShadowRGB().ToHexadecimalRGB()}</color> <width>{width}</width> </LineStyle> <PolyStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> </PolyStyle>";
+						this.TextKML = $"<LineStyle> <color>{ClassHelper.ToHexadecimalRGB(ClassHelper.ToShadowRGB(colorGIS))}</color> <width>{width}</width> </LineStyle> <PolyStyle> <color>{ClassHelper.ToHexadecimalRGB(colorGIS)}</color> </PolyStyle>";
 						break;
 
 					default:
 						if ((element.State & eGeometryStates.Text) == eGeometryStates.Text)
-							this.TextKML = $"<LabelStyle> <color>{colorGIS.ToHexadecimalRGB()}</color> <scale>{height.ToString(ClassHelper.EngCultureInfo)}</scale> </LabelStyle>";
+							this.TextKML = $"<LabelStyle> <color>{ClassHelper.ToHexadecimalRGB(colorGIS)}</color> <scale>{height.ToString(ClassHelper.EngCultureInfo)}</scale> </LabelStyle>";
 						else
 							this.TextKML = $"<IconStyle> <Icon><href>http://maps.google.com/mapfiles/kml/pal3/icon19.png</href></Icon> </IconStyle>";
 						break;
@@ -1026,7 +1026,7 @@ namespace LORVETEC.Graphics.GeomEngine
 							// Integer and boolean values use Convert, which throws on text that
 							// does not parse.
 							case ePropertyTypes.Integer:	value = Convert.ToInt32 (oXmlPropNode.Value);	break;
-							case ePropertyTypes.Double:		value = oXmlPropNode.Value.ToDouble();			break;
+							case ePropertyTypes.Double:		value = ClassHelper.ToDouble(oXmlPropNode.Value);			break;
 							default:								value = oXmlPropNode.Value;						break;
 							case ePropertyTypes.Boolean:		value = Convert.ToBoolean (oXmlPropNode.Value);	break;
 						}

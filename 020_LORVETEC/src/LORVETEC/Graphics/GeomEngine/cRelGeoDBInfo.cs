@@ -538,7 +538,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     oPropListC.Add(oProp);
                   }
                 }
-                oProp = new cProperty("group_" + iGroup.ToString(), ePropertyTypes.ptGroup, (object)(cProperty[])oPropListC.ToArray(typeof(cProperty))); 
+                oProp = new cProperty("group_" + iGroup.ToString(), ePropertyTypes.PropertyP, (object)(cProperty[])oPropListC.ToArray(typeof(cProperty))); 
                 oPropListE.Add(oProp);
               }			
               oElement.pProperties = (cProperty[])oPropListE.ToArray(typeof(cProperty));
@@ -653,7 +653,7 @@ namespace LORVETEC.Graphics.GeomEngine
       if(oSearchChain != null && !oSearchChain.IsDummy())
 			{
 				oGisFile.ApplyTransform(oSearchChain);
-				return oGisFile.Search(oSearchChain, eSearchingModes.smSpatialRelation, sSQLWhere, mConvAttrToFdNames);
+				return oGisFile.Search(oSearchChain, eSearchingModes.Overlaps, sSQLWhere, mConvAttrToFdNames);
 			}
 			return new cElements();
 		}

@@ -910,29 +910,29 @@ namespace LORVETEC.Graphics.GeomEngine
                 using (FileStream oFileStream = new FileStream(Path.ChangeExtension(m_sFileName, ".sbe"), FileMode.Open, FileAccess.Read)) {
                     using (BinaryReader oBReader = new BinaryReader(oFileStream)) {
                         oFileStream.Position = index * 4;
-                        nGeomType = (eGeometryStates)oBReader.ReadInt32();
+                        nGeomType = (eGeometryStates)(uint)oBReader.ReadInt32();
                     }
                 }
-                if ((nGeomType & eGeometryStates.gsDrawable) != 0) {
-                    oElement.State |= eGeometryStates.gsDrawable;
+                if ((nGeomType & eGeometryStates.Drawable) != 0) {
+                    oElement.State |= eGeometryStates.Drawable;
                 }
-                if ((nGeomType & eGeometryStates.gsFlipped) != 0) {
-                    oElement.State |= eGeometryStates.gsFlipped;
+                if ((nGeomType & eGeometryStates.Flipped) != 0) {
+                    oElement.State |= eGeometryStates.Flipped;
                 }
-                if ((nGeomType & eGeometryStates.gsLabeled) != 0) {
-                    oElement.State |= eGeometryStates.gsLabeled;
+                if ((nGeomType & eGeometryStates.Labeled) != 0) {
+                    oElement.State |= eGeometryStates.Labeled;
                 }
                 if ((nGeomType & eGeometryStates.Hidded) != 0) {
                     oElement.State |= eGeometryStates.Hidded;
                 }
-                if ((nGeomType & eGeometryStates.gsSelected) != 0) {
-                    oElement.State |= eGeometryStates.gsSelected;
+                if ((nGeomType & eGeometryStates.Selected) != 0) {
+                    oElement.State |= eGeometryStates.Selected;
                 }
             }
             // close method -------------------------
             m_oFstream_SHP.Position = Oldposition;
             if (oElement.Type == eGeometryTypes.Null) {
-                oElement.State |= eGeometryStates.gsTableRow;
+                oElement.State |= eGeometryStates.TableRow;
             }
             return true;
         }

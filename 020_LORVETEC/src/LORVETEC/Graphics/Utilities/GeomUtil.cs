@@ -160,7 +160,7 @@ namespace LORVETEC.Graphics.Utilities
 
 			// The new file inherits the source's transformers only when the source reports that it
 			// has some.
-			if (oOwnerFile != null  &&  (oOwnerFile.State & eGisFileStates.Tranformers) != 0  )
+			if (oOwnerFile != null  &&  (oOwnerFile.State & eGeometryStates.Transformed) != 0  )
 				oFile.AssignTransformers(oOwnerFile);
 
 			return oFile;
@@ -264,7 +264,7 @@ namespace LORVETEC.Graphics.Utilities
 		{
 			// Work on a copy so the caller's element is not changed. A full clone is made when the
 			// element carries transformers, because those apply to its geometry.
-			oElement = oElement.Clone((oElement.State & eGeometryStates.Tranformers) != 0 ? eAssignDataModes.Clone : eAssignDataModes.Reference, eAssignDataModes.Reference);
+			oElement = oElement.Clone((oElement.State & eGeometryStates.Transformed) != 0 ? eAssignDataModes.Clone : eAssignDataModes.Reference, eAssignDataModes.Reference);
 
 			cProperty       oProperty;
 			eShapeFileType  eDstShapeType;
@@ -338,12 +338,12 @@ namespace LORVETEC.Graphics.Utilities
 			{
 				cProperty symbol = oElement.GetProperty("symbol");
 				if ( (symbol != null) && (symbol.Value != null) && (symbol.Value.ToString().Length>0) ) 
-					oElement.State |= eGeometryStates.Graphic;
+					oElement.State |= eGeometryStates.Cell;
 				else
 				{
 					cProperty text = oElement.GetProperty("text");
 					if ( (text != null) && (text.Value != null) && (text.Value.ToString().Length>0) ) 
-						oElement.State |= eGeometryStates.AnchorPoint;
+						oElement.State |= eGeometryStates.Text;
 				}
 			}
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using LORVETEC.Data;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 {
@@ -43,13 +42,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			
 			// Parameter order here must match the order of the array built in DoProcess and read
 			// by index in CheckBruteElement.
-			parametersDef.Add(new cFieldDef("FeatureBLK", ePropertyTypes.ptINTEGER, 11, 0));
-			parametersDef.Add(new cFieldDef("FeatureTXT", ePropertyTypes.ptINTEGER, 11, 0));
-			parametersDef.Add(new cFieldDef("FeaturePNT", ePropertyTypes.ptINTEGER, 11, 0));
-			parametersDef.Add(new cFieldDef("FeatureLNS", ePropertyTypes.ptINTEGER, 11, 0));
-			parametersDef.Add(new cFieldDef("FeaturePOL", ePropertyTypes.ptINTEGER, 11, 0));
-			parametersDef.Add(new cFieldDef("FeatureXPR", ePropertyTypes.ptTEXT, 255, 0));
-			parametersDef.Add(new cFieldDef("FeatureDAT", ePropertyTypes.ptTEXT, 255, 0));
+			parametersDef.Add(new cFieldDef("FeatureBLK", ePropertyTypes.Integer, 11, 0));
+			parametersDef.Add(new cFieldDef("FeatureTXT", ePropertyTypes.Integer, 11, 0));
+			parametersDef.Add(new cFieldDef("FeaturePNT", ePropertyTypes.Integer, 11, 0));
+			parametersDef.Add(new cFieldDef("FeatureLNS", ePropertyTypes.Integer, 11, 0));
+			parametersDef.Add(new cFieldDef("FeaturePOL", ePropertyTypes.Integer, 11, 0));
+			parametersDef.Add(new cFieldDef("FeatureXPR", ePropertyTypes.String, 255, 0));
+			parametersDef.Add(new cFieldDef("FeatureDAT", ePropertyTypes.String, 255, 0));
                         
 			return parametersDef;
 		}
@@ -84,35 +83,35 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 
 			// Order matters: blocked entities are matched before textual ones, and plain entities
 			// only when neither flag is set. An entity with both flags takes the block code.
-			if (oElement.Type == eGeometryTypes.geoENTITY && (oElement.State & eGeometryStates.gsBLOCKED) != 0)
+			if (oElement.Type == eGeometryTypes.Point && (oElement.State & eGeometryStates.Cell) != 0)
 			{
 				if (featureBLK != -9999)
 				{
 					newFeature = featureBLK;
 				}
 			}
-			else if (oElement.Type == eGeometryTypes.geoENTITY && (oElement.State & eGeometryStates.gsTEXTUAL) != 0)
+			else if (oElement.Type == eGeometryTypes.Point && (oElement.State & eGeometryStates.Text) != 0)
 			{
 				if (featureTXT != -9999)
 				{
 					newFeature = featureTXT;
 				}
 			}
-			else if (oElement.Type == eGeometryTypes.geoENTITY)
+			else if (oElement.Type == eGeometryTypes.Point)
 			{
 				if (featurePNT != -9999)
 				{
 					newFeature = featurePNT;
 				}
 			}
-			else if (oElement.Type == eGeometryTypes.geoLINE)
+			else if (oElement.Type == eGeometryTypes.Line)
 			{
 				if (featureLNS != -9999)
 				{
 					newFeature = featureLNS;
 				}
 			}
-			else if (oElement.Type == eGeometryTypes.geoPOLYGON)
+			else if (oElement.Type == eGeometryTypes.Polygon)
 			{
 				if (featurePOL != -9999)
 				{
@@ -139,7 +138,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				oElement.idFeature = newFeature;
 				// Both the field and the "Feature" property are written so that they stay in step.
 				oElement.SetProperty("Feature", newFeature);			
-				oElement.State |= eGeometryStates.gsMODIFIED;
+				oElement.State |= eGeometryStates.Edited;
 			}
 			
 			// Always true, so every element is kept whether or not it changed.

@@ -675,7 +675,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         foreach (string sName in m_oRefObject.ContextSourceNames) {
           // Sources whose type is not recognized are skipped, so the fields come from the first
           // recognized source.
-          if (IGisRecordset.TypeOfSource(sName) == ePropertySourceTypes.eNone) continue;
+          if (IGisRecordset.TypeOfSource(sName) == eSourceTypes.Unknown) continue;
           // An open context for a different source is closed and disposed before another one is
           // opened.
           if (oContext != null && oContext.IsOpen())
@@ -684,7 +684,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
               oContext.Dispose();
               oContext = null;
             }
-          if ((oContext == null) && (IGisRecordset.TypeOfSource(sName) != ePropertySourceTypes.eNone)) {
+          if ((oContext == null) && (IGisRecordset.TypeOfSource(sName) != eSourceTypes.Unknown)) {
             oContext = new cGisFile();
             oContext.Open(sName, true, false);
           }
@@ -703,8 +703,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
       if (m_oTableDef == null) {
         // Without a readable source, the expression builder still gets two fields to offer.
         m_oTableDef = new cFieldsDef();
-        m_oTableDef.Add(new cFieldDef("Fd1", ePropertyTypes.eString, 100, 0));
-        m_oTableDef.Add(new cFieldDef("Fd2", ePropertyTypes.eInteger, 11, 0));
+        m_oTableDef.Add(new cFieldDef("Fd1", ePropertyTypes.String, 100, 0));
+        m_oTableDef.Add(new cFieldDef("Fd2", ePropertyTypes.Integer, 11, 0));
       }
       int obj;
       // Texts are filled before the boxes are checked. Checking a box runs its CheckedChanged

@@ -408,7 +408,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 m_nWidth.Value = m_currentField.Width;
                 m_nPrecission.Value = m_currentField.Precission;
 
-                if (m_currentField.Type == ePropertyTypes.STRING)
+                if (m_currentField.Type == ePropertyTypes.String)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = false;
@@ -422,7 +422,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 
                     m_edValue.Text = (m_currentField.DefaultValue != null) ? m_currentField.DefaultValue.ToString() : "";
                 }
-                else if (m_currentField.Type == ePropertyTypes.INTEGER)
+                else if (m_currentField.Type == ePropertyTypes.Integer)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = false;
@@ -441,7 +441,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     m_nValue.DecimalPlaces = 0;
                     m_nValue.Value = Convert.ToDecimal((m_currentField.DefaultValue != null) ? m_currentField.DefaultValue : 0);
                 }
-                else if (m_currentField.Type == ePropertyTypes.DOUBLE)
+                else if (m_currentField.Type == ePropertyTypes.Double)
                 {
                     m_nWidth.Enabled = true;
                     m_nPrecission.Enabled = true;
@@ -459,7 +459,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     m_nValue.DecimalPlaces = m_currentField.Precission;
                     m_nValue.Value = Convert.ToDecimal((m_currentField.DefaultValue != null) ? m_currentField.DefaultValue : 0);
                 }
-                else if (m_currentField.Type == ePropertyTypes.BOOLEAN)
+                else if (m_currentField.Type == ePropertyTypes.Boolean)
                 {
                     m_nWidth.Enabled = false;
                     // BOOLEAN fields have no width or precision. Writing 0 here also stores 0 in
@@ -525,25 +525,25 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 m_currentField.Type = (ePropertyTypes)m_cbType.Value;
 
-                if (m_currentField.Type == ePropertyTypes.STRING)
+                if (m_currentField.Type == ePropertyTypes.String)
                 {
                     m_currentField.DefaultValue = "";
                     // STRING starts at width 20, INTEGER at width 32, and DOUBLE at width 32 with
                     // precision 4. BOOLEAN keeps its old width until RefreshDialog zeroes it.
                     m_currentField.Width = 20;
                 }
-                else if (m_currentField.Type == ePropertyTypes.INTEGER)
+                else if (m_currentField.Type == ePropertyTypes.Integer)
                 {
                     m_currentField.DefaultValue = (int)0;
                     m_currentField.Width = 32;
                 }
-                else if (m_currentField.Type == ePropertyTypes.DOUBLE)
+                else if (m_currentField.Type == ePropertyTypes.Double)
                 {
                     m_currentField.DefaultValue = (double)0.0;
                     m_currentField.Width = 32;
                     m_currentField.Precission = 4;
                 }
-                else if (m_currentField.Type == ePropertyTypes.BOOLEAN)
+                else if (m_currentField.Type == ePropertyTypes.Boolean)
                 {
                     m_currentField.DefaultValue = false;
                 }
@@ -597,7 +597,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 m_currentField.Precission = Convert.ToInt32(m_nPrecission.Value);
 
-                if (m_currentField.Type == ePropertyTypes.DOUBLE)
+                if (m_currentField.Type == ePropertyTypes.Double)
                 {
                     m_nValue.DecimalPlaces = m_currentField.Precission;
                 }
@@ -612,7 +612,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         private void m_edValue_TextChanged(object sender, System.EventArgs e)
         {
             if ((m_currentField != null) &&
-                (m_currentField.Type == ePropertyTypes.STRING))
+                (m_currentField.Type == ePropertyTypes.String))
             {
                 // Text is stored as the default only for STRING fields. The hidden text box is
                 // ignored for the other types.
@@ -628,7 +628,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         private void m_cbBoolValue_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             if ((m_currentField != null) &&
-                (m_currentField.Type == ePropertyTypes.BOOLEAN))
+                (m_currentField.Type == ePropertyTypes.Boolean))
             {
                 m_currentField.DefaultValue = (m_cbBoolValue.SelectedIndex == 0) ? true : false;
             }
@@ -642,14 +642,14 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         private void m_nValue_ValueChanged(object sender, System.EventArgs e)
         {
             if ((m_currentField != null) &&
-                (m_currentField.Type == ePropertyTypes.INTEGER))
+                (m_currentField.Type == ePropertyTypes.Integer))
             {
                 // The editor is set to 0 decimal places for INTEGER, so the value passed in here
                 // is already whole.
                 m_currentField.DefaultValue = Convert.ToInt32(m_nValue.Value);
             }
             else if ((m_currentField != null) &&
-                (m_currentField.Type == ePropertyTypes.DOUBLE))
+                (m_currentField.Type == ePropertyTypes.Double))
             {
                 m_currentField.DefaultValue = Convert.ToDouble(m_nValue.Value);
             }
@@ -680,7 +680,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 // Añade un nuevo campo.
                 m_currentField = new cGPCFieldAdder.cNewField("Nuevo",
-                                                LORVETEC.Graphics.GeomEngine.ePropertyTypes.STRING,
+                                                LORVETEC.Graphics.GeomEngine.ePropertyTypes.String,
                                                 20, 0, "");
                 // New rows start as a STRING field named "Nuevo" with width 20 and an empty
                 // default. A row that already carries an object keeps it.

@@ -51,7 +51,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		public override cFieldsDef GetParametersDef()
 		{
             cFieldsDef oFieldsDef = new cFieldsDef();
-            oFieldsDef.Add(new cFieldDef("FieldsToRemove", ePropertyTypes.eString));
+            oFieldsDef.Add(new cFieldDef("FieldsToRemove", ePropertyTypes.String));
 			return oFieldsDef;
 		}
 

@@ -1,10 +1,7 @@
 using System;
 
 using LORVETEC.Catalog;
-using LORVETEC.Catalog.Recordset;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.Database;
-using LORVETEC.Catalog.Command;
 using LORVETEC.Graphics.GeomEngine;
 
 
@@ -45,7 +42,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		{
 			cFieldsDef oFieldsDef = new cFieldsDef();
 			// The condition is a single string parameter limited to 1000 characters.
-			oFieldsDef.Add(new cFieldDef("SQLWhere",ePropertyTypes.etgGridString,1000,0));
+			oFieldsDef.Add(new cFieldDef("SQLWhere",ePropertyTypes.String,1000,0));
 			return(oFieldsDef);
 		}
 

@@ -98,7 +98,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				// later sources are not examined.
 				foreach(string s in m_oRefObject.ContextSourceNames)
 				{
-					if (LORVETEC.Graphics.GeomEngine.IGisRecordset.TypeOfSource(s)!=eGisItemTypes.etgUnknown)
+					if (LORVETEC.Graphics.GeomEngine.IGisRecordset.TypeOfSource(s)!=eSourceTypes.Unknown)
 					{
 						// A file left open for a different source is closed and released before
 						// another is opened, so only one is held at a time.
@@ -108,7 +108,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 							m_oGisFile.Dispose();
 							m_oGisFile=null;
 						}
-						if (m_oGisFile==null && LORVETEC.Graphics.GeomEngine.IGisRecordset.TypeOfSource(s)!=eGisItemTypes.etgUnknown)
+						if (m_oGisFile==null && LORVETEC.Graphics.GeomEngine.IGisRecordset.TypeOfSource(s)!=eSourceTypes.Unknown)
 						{
 							m_oGisFile = new LORVETEC.Graphics.GeomEngine.cGisFile();
 							m_oGisFile.Open(s,true,false);
@@ -135,8 +135,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				{
 					//Example	
 					LORVETEC.Graphics.GeomEngine.cFieldsDef oFieldsDef = new LORVETEC.Graphics.GeomEngine.cFieldsDef();
-					oFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef("Fd1",ePropertyTypes.etgGridString,100,0));
-					oFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef("Fd2",ePropertyTypes.etgGridInteger,11,0));				
+					oFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef("Fd1",ePropertyTypes.String,100,0));
+					oFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef("Fd2",ePropertyTypes.Integer,11,0));				
 					oRecordset = new LORVETEC.Graphics.GeomEngine.IMemRecordset(new LORVETEC.Graphics.GeomEngine.cElements(),false,oFieldsDef);
 					oBuilderCtrl.Initialize(oRecordset,string.Empty,null);		
 				}

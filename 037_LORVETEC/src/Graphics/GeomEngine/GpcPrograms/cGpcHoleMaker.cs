@@ -96,11 +96,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		private static cElement GetElementHoled( cGisFile oOwnerFile, cElement oElement, int index, bool bNonAutonulled, ref string sNulledMessage)
 		{
 			//Type of element to search
-			if( oElement.Type != eGeometryTypes.gtSurfaceLine)
+			if( oElement.Type != eGeometryTypes.Polygon)
 				return oElement;
 
 			//Filter Elements by Holes
-			cElements oHolingElements= oOwnerFile.Search( oElement, eSearchingModes.smWithin, string.Empty);
+			cElements oHolingElements= oOwnerFile.Search( oElement, eSearchingModes.Within, string.Empty);
 			if( oHolingElements == null || oHolingElements.Count <= 0)
 				return oElement;
 
@@ -110,7 +110,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				return oElement;
 
 			//Make the spatial operation
-			cParts oResultingParts= oElement.MakeSpatialOperation( eSpatialOperationTypes.stSunion, oHolingElements);
+			cParts oResultingParts= oElement.MakeSpatialOperation( eSpatialOperationTypes.Difference, oHolingElements);
 			// A null result means the holes consume the whole area. The element is reported here
 			// whatever the value of bNonAutonulled.
 			if( oResultingParts == null)
@@ -125,7 +125,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			//Updates de geometry of original element
 			oElement.Geometry= oResultingParts;
 			// The flag is OR'ed in so that other state bits on the element are kept.
-			oElement.State |= eGeometryStates.gsModified;
+			oElement.State |= eGeometryStates.Edited;
 
 			return oElement;
 		}
@@ -145,8 +145,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			cFieldsDef raParametersDef= new cFieldsDef( );
 
 			// Both parameters are stored as integers, where 0 is off and any other value is on.
-			raParametersDef.Add( new cFieldDef( "NonAutonulled", ePropertyTypes.ptInteger, 11, 0));	//0
-			raParametersDef.Add( new cFieldDef( "RptAutonulled", ePropertyTypes.ptInteger, 11, 0));	//1
+			raParametersDef.Add( new cFieldDef( "NonAutonulled", ePropertyTypes.Integer, 11, 0));	//0
+			raParametersDef.Add( new cFieldDef( "RptAutonulled", ePropertyTypes.Integer, 11, 0));	//1
 
 			return raParametersDef;
 		}

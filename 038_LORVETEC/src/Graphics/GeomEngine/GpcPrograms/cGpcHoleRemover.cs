@@ -101,7 +101,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                     cPart oPart = oElement.Geometry[nPart];
                                     // Each part gets a deep copy of the source attributes; the
                                     // geometry is cleared and rebuilt with just this part.
-                                    cElement oNewElement = new cElement(oElement, eAssignDataModes.CloneOwner, eAssignDataModes.DeepCopy);
+                                    cElement oNewElement = new cElement(oElement, eAssignDataModes.Clone, eAssignDataModes.Clone);
                                     oNewElement.Geometry = null;
                                     // Counter-clockwise parts are treated as holes; clockwise ones
                                     // as outer rings, each of which becomes its own feature.
@@ -118,7 +118,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                                                 // Only features overlapping the hole's area are
                                                 // candidates, so the duplicate check doesn't scan
                                                 // the whole file.
-                                                cElements oCandidates = oGisFile.Search(oNewElement, eSearchingModes.Area, "");
+                                                cElements oCandidates = oGisFile.Search(oNewElement, eSearchingModes.Overlaps, "");
                                                 if (FindDuplicate(oNewElement, oCandidates) > -1)
                                                 {
                                                     bKeepHole = false;

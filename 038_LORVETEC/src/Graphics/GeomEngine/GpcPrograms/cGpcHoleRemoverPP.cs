@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomEngine.Symbology;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 {

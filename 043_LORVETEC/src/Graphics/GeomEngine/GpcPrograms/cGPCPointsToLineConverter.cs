@@ -57,7 +57,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 
 			// DummyParam2: Program parameter 2	(default = 1)
 			fldsDias.Add(new cFieldDef("DummyParam2",
-				ePropertyTypes.Int32));
+				ePropertyTypes.Integer));
 
 			return fldsDias;
 		}
@@ -190,12 +190,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         if(oPointList.Count > 0)
                         {
                             cFieldDef[] flds = new cFieldDef[]{
-                                                                  new cFieldDef("MsLink", ePropertyTypes.Int32)};
+                                                                  new cFieldDef("MsLink", ePropertyTypes.Integer)};
 
                             cFieldsDef fldsDef = new cFieldsDef(flds);
 
                             cElement oNewElem = new cElement();
-                            oNewElem.Type = eGeometryTypes.PolyLine;
+                            oNewElem.Type = eGeometryTypes.Line;
                             oNewElem.pProperties = fldsDef.ToProperties();
                             // Each output polyline gets the ID 1, so IDs repeat across layers.
                             oNewElem.pProperties[0].Value = 1;

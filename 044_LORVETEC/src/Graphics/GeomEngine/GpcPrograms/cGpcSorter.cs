@@ -47,7 +47,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 
             // Stored as an integer 0/1 rather than bool; the page and DoProcess both convert it
             // that way.
-            oFieldDefs.Add(new cFieldDef("InverseOrder", ePropertyTypes.PROP_TYPE_BOOLEAN, 11, 0));
+            oFieldDefs.Add(new cFieldDef("InverseOrder", ePropertyTypes.Boolean, 11, 0));
 
 			return oFieldDefs;
 		}
@@ -281,7 +281,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			if (oGisFile.LoadElement (oElement, index, false))
 			{
 				// Only polygons carry an area; every other geometry type counts as 0.
-				_cElementArea oElementArea = new _cElementArea(index, (oElement.Type == eGeometryTypes.GEOM_POLYGON) ? oElement.GetArea() : 0.0);
+				_cElementArea oElementArea = new _cElementArea(index, (oElement.Type == eGeometryTypes.Polygon) ? oElement.GetArea() : 0.0);
 				oElement.Dispose();
 				return oElementArea;
 			}

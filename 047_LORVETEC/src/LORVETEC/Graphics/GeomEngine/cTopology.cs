@@ -411,7 +411,7 @@ namespace LORVETEC.Graphics.GeomEngine
       {
         oCurrentElement = oCentroids[i];
         if( oCurrentElement != null && !oCurrentElement.HasFlagState( eGeometryStates.Deleted ) && oCurrentElement.Type == eGeometryTypes.Point &&
-            oCurrentElement.HasFlagState( eGeometryStates.eHasExtent ) && oCurrentElement.Geometry.pPoints != null )
+            oCurrentElement.HasFlagState( eGeometryStates.Text ) && oCurrentElement.Geometry.pPoints != null )
         {
           bIsPointin = false;
           // The search returns every closed polygon containing the point, hulls included; hulls
@@ -527,7 +527,7 @@ namespace LORVETEC.Graphics.GeomEngine
       cElement oCurrentElement = null;
       cTopoPart oCurrentTopoPart = null;
 
-      this.m_oNewElementsState = eGeometryStates.eNone;
+      this.m_oNewElementsState = eGeometryStates.None;
       tPoint3D[] pNodes = new tPoint3D[2];
       tPoint3D[] pNextNodes = new tPoint3D[2];
 
@@ -549,12 +549,12 @@ namespace LORVETEC.Graphics.GeomEngine
           if( oCurrentElement.Geometry.GetSafeNumParts() > 1 )
             throw new Exception( "No se puede crear topología de elementos lineales ' Multi Parte '" );
 
-          if( oCurrentElement.HasFlagState( eGeometryStates.eSimulated ) )
-            m_oNewElementsState |= eGeometryStates.eSimulated;
+          if( oCurrentElement.HasFlagState( eGeometryStates.Transformed ) )
+            m_oNewElementsState |= eGeometryStates.Transformed;
 
           // All lines must share the same simulated state; once one simulated line has been seen,
           // any line without that state stops the load.
-          if( oCurrentElement.HasFlagState( eGeometryStates.eSimulated ) != m_oNewElementsState.HasFlag( eGeometryStates.eSimulated ) )
+          if( oCurrentElement.HasFlagState( eGeometryStates.Transformed ) != m_oNewElementsState.HasFlag( eGeometryStates.Transformed ) )
             throw new Exception( "Hay mezcla de elementos transformados y no transformados" );
 
           cPart oCurrentPart = new cPart( oCurrentElement, 0 );
@@ -1914,7 +1914,7 @@ namespace LORVETEC.Graphics.GeomEngine
         // node.
         for( int i = 0; i < oEle.Geometry.NumPoints - 1; i++ )
         {
-          cElement oSimpleLine = new cElement( oEle, eAssignDataModes.AssignUserData, eAssignDataModes.Clone );
+          cElement oSimpleLine = new cElement( oEle, eAssignDataModes.None, eAssignDataModes.Clone );
           oSimpleLine.Type = eGeometryTypes.Line;
           oSimpleLine.Geometry.NumPoints = 2;
           oSimpleLine.Geometry.pPoints = new tPoint3D[2];
@@ -1980,7 +1980,7 @@ namespace LORVETEC.Graphics.GeomEngine
             oSearchExt.xHigh = oCurrentNodeElement.Geometry.pPoints[0].x + pTolerance;
             oSearchExt.yHigh = oCurrentNodeElement.Geometry.pPoints[0].y + pTolerance;
 
-            cElements oNearElements = oGisFileNode.Search( oSearchExt, eSearchingModes.Intersects, "" );
+            cElements oNearElements = oGisFileNode.Search( oSearchExt, eSearchingModes.Overlaps, "" );
 
             if( oNearElements.Count > 1 ) //Se ignora el mismo
             {

@@ -280,7 +280,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		public override cFieldsDef GetParametersDef()
 		{
             cFieldsDef parameters_def = new cFieldsDef();
-            cFieldDef moduleNames = new cFieldDef("AttribModules", ePropertyTypes.ANY);
+            cFieldDef moduleNames = new cFieldDef("AttribModules", ePropertyTypes.Unknown);
             parameters_def.Add(moduleNames);
 			return parameters_def;
         }
@@ -342,7 +342,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					{
 						oNewFieldsDef.Remove( attrs_def );
 					}
-					attrs_def = new cFieldDef( "attributes", ePropertyTypes.INT_VECTOR );
+					attrs_def = new cFieldDef( "attributes", ePropertyTypes.IntegerP );
 					oNewFieldsDef.Add( attrs_def );
 					cGisFile oOutputFile = new cGisFile( new cElements(), false, oNewFieldsDef, false );
 					oOutBuffer = OutputBuffer.CreateInstance( new cGpcResult(oOutputFile, oGpcResult ) );

@@ -374,7 +374,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 		{
 			get
 			{
-				return this[oRenderer, oSymbol.FontName, oSymbol.Bold, oSymbol.Italic, oSymbol.Underline, oSymbol.Strikeout, (int) oSymbol.Width, (oSymbol.Style == eStyles.Locked)];
+				return this[oRenderer, oSymbol.FontName, oSymbol.Bold, oSymbol.Italic, oSymbol.Underline, oSymbol.Strikeout, (int) oSymbol.Width, (oSymbol.Style == (int) eSymbolTextStyles.LockedHeight)];
 			}
 		}
 

@@ -62,6 +62,12 @@ namespace LORVETEC.Graphics.GeomEngine
 		public IGeoProcessorNode GpcNode { get { return m_oGpcNode; } }
 		public cProperty[] Parameters { get { return m_pParameters; } }
 
+		/// <summary>Configuración de calidad (catálogo) del flujo, o null si no la tiene.</summary>
+		public cEcfConfiguration EcfContext
+		{
+			get { return (m_oGpcContext == null ? null : m_oGpcContext.EcfContext); }
+		}
+
 		public cProperty GetParameter(string sName)
 		{
 			return cProperty.GetProperty(sName, m_pParameters);
@@ -102,6 +108,12 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			IGeoProcessorNode oNode = (m_oGpcContext == null ? null : m_oGpcContext.m_oProcessorNodes.GetNode(idOutputNode));
 			return (oNode == null ? null : (cGpcResult[])m_oGpcContext.m_oExecutingPrms[oNode]);
+		}
+
+		/// <summary>Identifica un elemento en los mensajes de un programa.</summary>
+		public static string ReportFromElement(cElement oElement)
+		{
+			return string.Format("Id: {0}, Feature: {1}", oElement.id, oElement.idFeature);
 		}
 
 		protected void ReportMessage(string sMessage)

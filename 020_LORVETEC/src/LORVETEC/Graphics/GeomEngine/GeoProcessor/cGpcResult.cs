@@ -78,6 +78,11 @@ namespace LORVETEC.Graphics.GeomEngine
 			if (oElement != null) m_oElements.Add(oElement);
 		}
 
+		public void Add(cElements oElements)
+		{
+			if (oElements != null) foreach (cElement oElement in oElements) Add(oElement);
+		}
+
 		/// <summary>
 		/// Libera los elementos de la fuente que ya se han copiado al buffer; con bCloseSource se
 		/// cierra además el fichero de la fuente (cuando nadie más lo usa).

@@ -52,10 +52,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		{
 			cFieldsDef	oNewFieldsDef	= new	cFieldsDef();
 			
-			oNewFieldsDef.Add(new	cFieldDef("LabelField",			ePropertyTypes.Code,	20));
+			oNewFieldsDef.Add(new	cFieldDef("LabelField",			ePropertyTypes.String,	20));
 			oNewFieldsDef.Add(new	cFieldDef("IncludeOriginalElements",				ePropertyTypes.Boolean));
-			oNewFieldsDef.Add(new	cFieldDef("Test", ePropertyTypes.Long));
-			oNewFieldsDef.Add(new	cFieldDef("Test2", ePropertyTypes.Long));
+			oNewFieldsDef.Add(new	cFieldDef("Test", ePropertyTypes.Integer));
+			oNewFieldsDef.Add(new	cFieldDef("Test2", ePropertyTypes.Integer));
 			
 			return oNewFieldsDef;
 		}
@@ -132,7 +132,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					// always have a column.
 					cFieldsDef	oNewRecordsetTableDef	= new cFieldsDef(oGisFile.Recordset.GetTableDef());
 					if(oNewRecordsetTableDef["text"] == null)
-						oNewRecordsetTableDef.Add(new cFieldDef("text", ePropertyTypes.Code, 20));
+						oNewRecordsetTableDef.Add(new cFieldDef("text", ePropertyTypes.String, 20));
 					if(oNewRecordsetTableDef["rotation"] == null)
 						oNewRecordsetTableDef.Add(new cFieldDef("rotation", ePropertyTypes.Double));
 					cGisFile	oNewGisFile		= new cGisFile(new cElements(), false, oNewRecordsetTableDef, false);
@@ -155,14 +155,14 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 						// still runs for its index.
 						if(oElement != null)
 						{
-							if(	oElement.Type == eGeometryTypes.Polygon	||	oElement.Type == eGeometryTypes.Polyline	||	oElement.Type == eGeometryTypes.Point)
+							if(	oElement.Type == eGeometryTypes.Polygon	||	oElement.Type == eGeometryTypes.Line	||	oElement.Type == eGeometryTypes.Point)
 							{
 								double	dRotation	= 0;
 								// The centroid is taken before the copy below replaces the
 								// geometry, so it always comes from the source shape.
-								tPoint3D		oCenter		= oElement.GetCentroid(eCentroidSearchingModes.GroundSurface, true);
+								tPoint3D		oCenter		= oElement.GetCentroid(eCentroidSearchingModes.Within, true);
 								
-								oNewElement			= new cElement(oElement, eAssignDataModes.DoNotDuplicate, eAssignDataModes.DoNotDuplicate);
+								oNewElement			= new cElement(oElement, eAssignDataModes.Reference, eAssignDataModes.Reference);
 								oNewElement.Type	= eGeometryTypes.Point;
 								oNewElement.Geometry	= new cParts();
 								oNewElement.Geometry.Add(oCenter, true);
@@ -175,7 +175,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 								{
 									// ElementType properties are not copied, so the point keeps
 									// the Point type set above instead of the source type.
-									if(oProperty.Type != ePropertyTypes.ElementType)
+									if(oProperty.Type != ePropertyTypes.Geometry)
 										oNewElement.GetProperty(oProperty.Name).Value	= oProperty.Value;
 								}
 
@@ -190,7 +190,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 								}
 						
 								//PERFORM ROTATION DEFINITION / REDEFINITION FOR LINES
-								if(oElement.Type == eGeometryTypes.Polyline)
+								if(oElement.Type == eGeometryTypes.Line)
 								{
 									if(bUseRotation)
 									{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using System.Collections.Generic;
 
 using LORVETEC.Catalog.GeoModel;
@@ -296,7 +297,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
     override public cFieldsDef GetParametersDef()
     {
       cFieldsDef Parameter_FieldsDef = new cFieldsDef();
-      Parameter_FieldsDef.Add(new cFieldDef("CleanerModules", ePropertyTypes.ptObject));
+      Parameter_FieldsDef.Add(new cFieldDef("CleanerModules", ePropertyTypes.Unknown));
 
       return Parameter_FieldsDef;
     }
@@ -376,7 +377,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             if(element != null)
             {
               // leave the caller's instance unchanged if needed
-              cElement oElement = new cElement(element, eAssignDataModes.assignDataByClone, eAssignDataModes.assignDataByClone);
+              cElement oElement = new cElement(element, eAssignDataModes.Clone, eAssignDataModes.Clone);
 
               // apply IGpcCleanerModule's process chain on the element
               for(int k = 0; k < modules.Length; k++)

@@ -64,7 +64,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     }
                     // For sections, spikes that wrap around the ring seam are also checked. n > 3
                     // keeps at least two points after a removal.
-                    if (oElement.Type == eGeometryTypes.gtSection && n > 3)
+                    if (oElement.Type == eGeometryTypes.Polygon && n > 3)
                     {
                         /* Check first */
                         int l = cActivePart.StartIndex + n - 1;

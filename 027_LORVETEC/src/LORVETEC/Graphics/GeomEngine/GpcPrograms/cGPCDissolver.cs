@@ -4,10 +4,7 @@ using System.Collections;
 
 using LORVETEC.Utils;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Graphics.GeomEngine.Spatial;
-using LORVETEC.Graphics.GeomEngine.Spatial.Features;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Kernel.ClassFactory;
 using LORVETEC.Data;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
@@ -56,7 +53,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			cFieldsDef listNoAdd = new cFieldsDef();
 
 			// A single string parameter; null selects the "dissolve all" mode.
-			listNoAdd.Add(new cFieldDef("DissolveField", ePropertyTypes.STRING, 20/*desc*/));
+			listNoAdd.Add(new cFieldDef("DissolveField", ePropertyTypes.String, 20/*desc*/));
 
 			return listNoAdd;
 		}
@@ -144,7 +141,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                         fieldValues = gisFile.Recordset.GetDistinctFieldValues(dissolveField);
                         // String values need quoting in the search expression, while numeric
                         // values are inserted as they are.
-                        addQuotes = gisFile.Recordset.GetTableDef()[dissolveField].Type == ePropertyTypes.STRING;
+                        addQuotes = gisFile.Recordset.GetTableDef()[dissolveField].Type == ePropertyTypes.String;
                     }
                     else
                     {
@@ -173,11 +170,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                             // of all matches.
                             oDissolvedElem = new cElement(
                                 oCurrentFeaturesList[0], //Usamos este elemento como muestra
-                                eAssignDataModes.NONE, //No nos quedamos con los datos
-                                eAssignDataModes.NONE); //No nos quedamos con la geometria
+                                eAssignDataModes.None, //No nos quedamos con los datos
+                                eAssignDataModes.None); //No nos quedamos con la geometria
                             oDissolvedElem.Geometry =
                                 oDissolvedElem.MakeSpatialOperation(
-                                    eSpatialOperationTypes.UNION,
+                                    eSpatialOperationTypes.Join,
                                     oCurrentFeaturesList);
                         }
 

@@ -5,11 +5,8 @@ using System.Windows.Forms;
 
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Graphics.GeomEngine.Spatial;
-using LORVETEC.Graphics.GeomEngine.Spatial.Features;
 using LORVETEC.Data;
 using LORVETEC.Utils;
-using LORVETEC.Kernel.ClassFactory;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 {

@@ -77,8 +77,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 // Create dummy structures
                 cFieldsDef pFieldsDef = new cFieldsDef();
-                pFieldsDef.Add(new cFieldDef("Fd1", ePropertyTypes.ptString, 100, 0));
-                pFieldsDef.Add(new cFieldDef("Fd2", ePropertyTypes.ptInteger, 11, 0));
+                pFieldsDef.Add(new cFieldDef("Fd1", ePropertyTypes.String, 100, 0));
+                pFieldsDef.Add(new cFieldDef("Fd2", ePropertyTypes.Integer, 11, 0));
 
                 // Create recordset
                 pRecSet = new IMemRecordset(new cElements(), false, pFieldsDef);

@@ -128,7 +128,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 int nPointIndex = i + oOuterPart.StartIndex;
 
-                bool bInside = oInnerPart.IsPointIn(oOuterPart.pElmPoints[nPointIndex]);
+                bool bInside = (oInnerPart.IsPointIn(oOuterPart.pElmPoints[nPointIndex]) == cGPCEliminator.CNS_DENTRO);
                 bool bInBorder = IsPointInBorder(oInnerPart, oOuterPart.pElmPoints[nPointIndex]);
                 if (bInBorder)
                 {

@@ -8,8 +8,6 @@ using LORVETEC.Utils.GUI.CommonControls;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine.GpcPrograms;
 
-using GISEngine.DataBase;
-using GISEngine.DataBase.Maps;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Graphics.GeomEngine.GpcPrograms

@@ -236,19 +236,19 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			
 			moFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef(
 								"SelectionCriteriaModule",
-								LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptOBJECT));
+								LORVETEC.Graphics.GeomEngine.ePropertyTypes.Unknown));
 			moFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef(
 								"GuardContour",
-								LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptOBJECT));
+								LORVETEC.Graphics.GeomEngine.ePropertyTypes.Unknown));
 			moFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef(
 								"EliminatorModules",
-								LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptOBJECT));
+								LORVETEC.Graphics.GeomEngine.ePropertyTypes.Unknown));
 			moFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef(
 								"WriteErrors",
-								LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptOBJECT));
+								LORVETEC.Graphics.GeomEngine.ePropertyTypes.Unknown));
 			moFieldsDef.Add(new LORVETEC.Graphics.GeomEngine.cFieldDef(
 								"GenerateErrorCodes",
-								LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptOBJECT));
+								LORVETEC.Graphics.GeomEngine.ePropertyTypes.Unknown));
 			return(moFieldsDef);
 		}
 
@@ -405,7 +405,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 										LORVETEC.Graphics.GeomEngine.cElement oRecipient = 
 											new LORVETEC.Graphics.GeomEngine.cElement(pRecipientCandidates[0]);
 										oRecipient.Geometry = oRecipient.MakeSpatialOperation(
-											LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.opUNION,
+											LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Join,
 											oCurrentElement);
 										if(oRecipient.Geometry != null)
 										{
@@ -468,7 +468,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					oErrorColumn =
 						new LORVETEC.Graphics.GeomEngine.cFieldDef(
 							ERROR_CODE_FIELD,
-							LORVETEC.Graphics.GeomEngine.ePropertyTypes.ptINTEGER);
+							LORVETEC.Graphics.GeomEngine.ePropertyTypes.Integer);
 					oNewTableDef.Add(oErrorColumn);
 
 					bool bUsingErrorDb = false;
@@ -635,7 +635,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				oGisFile.FeatureCursor.ReleaseElement(n);
 			}
 			oUnion.Geometry = oUnion.MakeSpatialOperation(
-				LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.opUNION,pElements);
+				LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Join,pElements);
 			//Fill contour list
 			for(int n = 0; n < oGisFile.FeatureCursor.NumElements; n++)
 			{
@@ -696,7 +696,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			System.Collections.Generic.Dictionary<int, LORVETEC.Graphics.GeomEngine.cElement> mEliminated)
 		{
 			LORVETEC.Graphics.GeomEngine.cElements pRecipients = oGisFile.Search(oElement,
-				LORVETEC.Graphics.GeomEngine.eSearchingModes.srcTOUCHES,"");
+				LORVETEC.Graphics.GeomEngine.eSearchingModes.Touches,"");
 			LORVETEC.Graphics.GeomEngine.cElements pApplicableRecipients = null;
 			if (pRecipients != null && ((System.Collections.ArrayList)pRecipients).Count > 0)
 			{
@@ -721,7 +721,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				foreach(LORVETEC.Graphics.GeomEngine.cElement oResultingElement in mRecipients.Values)
 				{
 					if (oResultingElement.Geometry != null && oElement.id != oResultingElement.id &&
-						oElement.CheckSpatial(LORVETEC.Graphics.GeomEngine.eSearchingModes.srcTOUCHES,
+						oElement.CheckSpatial(LORVETEC.Graphics.GeomEngine.eSearchingModes.Touches,
 						oResultingElement))
 					{
 						((System.Collections.ArrayList)pApplicableRecipients).Add(oResultingElement);

@@ -76,7 +76,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
 			if (pTableDefs != null)
 			{
 				foreach(cFieldsDef oFieldsDef in pTableDefs)
-					if (!oTableDef_1.Equivalents(oFieldsDef))
+					if (!oTableDef_1.Equivalents(oFieldsDef, false))
 						return false;
 				
 				return true;
@@ -99,8 +99,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
         {
             cFieldsDef defs = new cFieldsDef();
 
-            defs.Add( new cFieldDef("JoinCriterion", ePropertyTypes.Short) );
-            defs.Add( new cFieldDef("JoinFlags", ePropertyTypes.Short) );
+            defs.Add( new cFieldDef("JoinCriterion", ePropertyTypes.Integer) );
+            defs.Add( new cFieldDef("JoinFlags", ePropertyTypes.Integer) );
             defs.Add( new cFieldDef("FeatureName", ePropertyTypes.String) );
 
 		    return defs;

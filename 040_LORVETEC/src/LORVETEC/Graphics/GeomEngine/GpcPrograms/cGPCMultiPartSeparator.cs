@@ -95,7 +95,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 										// The copy keeps attributes and class name, but extent,
 										// centroid and geometry are cleared so that only the parts
 										// added here define the new shape.
-										oTmpElement = new cElement(oElement, eAssignDataModes.Attributes, eAssignDataModes.ClassNameOnly);
+										oTmpElement = new cElement(oElement, eAssignDataModes.None, eAssignDataModes.Clone);
 										oTmpElement.pExtent = null;
 										oTmpElement.pCentroid = null;
 										oTmpElement.Geometry = new cParts();

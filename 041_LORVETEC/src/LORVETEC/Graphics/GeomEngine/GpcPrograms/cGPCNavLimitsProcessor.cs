@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using LORVETEC.Data;
 using System.Drawing;
 using System.IO;
 using LORVETEC.Graphics.GeomEngine;
@@ -29,7 +30,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		{
 			cFieldsDef oParametersDef = new cFieldsDef();
 
-			oParametersDef.Add(new cFieldDef("DataBase", ePropertyTypes.ptString, 255));
+			oParametersDef.Add(new cFieldDef("DataBase", ePropertyTypes.String, 255));
 
 			return oParametersDef;
 		}
@@ -54,13 +55,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			string sMdbFile = GetParameter("DataBase").Value.ToString();
 			// Build output layer definition
 			cFieldDef [] fieldDefs = new cFieldDef[]{
-				new cFieldDef("ID_MUNI", ePropertyTypes.ptLong),
-				new cFieldDef("ID_POL", ePropertyTypes.ptLong),
-				new cFieldDef("DGN_FILE", ePropertyTypes.ptString, 255),
-				new cFieldDef("MSLINK_ODB", ePropertyTypes.ptLong),
-				new cFieldDef("MSLINK_LM", ePropertyTypes.ptLong),
-				new cFieldDef("attributes", ePropertyTypes.ptIntegerArray),
-				new cFieldDef("attribsOk", ePropertyTypes.ptLong)
+				new cFieldDef("ID_MUNI", ePropertyTypes.Integer),
+				new cFieldDef("ID_POL", ePropertyTypes.Integer),
+				new cFieldDef("DGN_FILE", ePropertyTypes.String, 255),
+				new cFieldDef("MSLINK_ODB", ePropertyTypes.Integer),
+				new cFieldDef("MSLINK_LM", ePropertyTypes.Integer),
+				new cFieldDef("attributes", ePropertyTypes.IntegerP),
+				new cFieldDef("attribsOk", ePropertyTypes.Integer)
 			};
 			cFieldsDef newLayout = new cFieldsDef(fieldDefs);
 			cGisFile pOutputGisFile = new cGisFile(new cElements(), false, newLayout, false);

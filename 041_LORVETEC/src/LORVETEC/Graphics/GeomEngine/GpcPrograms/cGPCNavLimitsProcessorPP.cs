@@ -9,7 +9,6 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 	using LORVETEC.Graphics;
 	using LORVETEC.Graphics.GeomEngine;
 	using LORVETEC.Utils.GUI.CommonControls;
-	using LORVETEC.Graphics.GeomEngine.GPC;
 	using LORVETEC.Data;
 
 	/// <summary>

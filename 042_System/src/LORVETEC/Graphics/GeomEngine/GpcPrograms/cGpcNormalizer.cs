@@ -92,7 +92,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			if(oCurFile!=oOwnerFile)
 			{
 				if(eShapeType!=eOwnerShapeType ||
-					!oCurFile.Recordset.GetTableDef().Equivalents(oOwnerFile.Recordset.GetTableDef()))
+					!oCurFile.Recordset.GetTableDef().Equivalents(oOwnerFile.Recordset.GetTableDef(), true))
 				{
 					return oCurFile;
 				}
@@ -114,7 +114,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			{
 				oFlds = oCurFile.GetTableDef();
 			}
-			if(!oFlds.Equivalents(oOwnerFile.Recordset.GetTableDef()))
+			if(!oFlds.Equivalents(oOwnerFile.Recordset.GetTableDef(), true))
 			{
 				cProperty[] pOldProps = oElement.pProperties;
 				oElement.pProperties = oFlds.ToProperties();

@@ -39,13 +39,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		public override cFieldsDef GetParametersDef() 
 		{
 			cFieldsDef oFieldsDef = new cFieldsDef();
-			oFieldsDef.Add(new cFieldDef("SfMethod", ePropertyTypes.FLD_INT, 
+			oFieldsDef.Add(new cFieldDef("SfMethod", ePropertyTypes.Integer, 
 				11, 0));
-			oFieldsDef.Add(new cFieldDef("StrNameCadFile", ePropertyTypes.FLD_STRING, 
+			oFieldsDef.Add(new cFieldDef("StrNameCadFile", ePropertyTypes.String, 
 				255, 2));
-			oFieldsDef.Add(new cFieldDef("StrSQLWhere", ePropertyTypes.FLD_STRING, 
+			oFieldsDef.Add(new cFieldDef("StrSQLWhere", ePropertyTypes.String, 
 				50, 2));
-			oFieldsDef.Add(new cFieldDef("OutputParamID", ePropertyTypes.FLD_INT, 
+			oFieldsDef.Add(new cFieldDef("OutputParamID", ePropertyTypes.Integer, 
 				11, 0));
 			return oFieldsDef;
 		}

@@ -46,7 +46,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		public override void Render(IRenderer oRenderer, cElement oElement, string sText, cMapSymbolTXT oSymbol, tPoint3D oOrigin, tPoint3D oOffset, eAlignmentTypes eUseAlignment, double dRotation, double dHeight)
 		{
 			tPoint3D oOriginOffset = oOrigin + oOffset;
-			cCamera oCamera = oRenderer.m_oCamera;
+			c3dCamera oCamera = oRenderer.m_oCamera;
 			cGdRenderer oGdRenderer = (cGdRenderer)oRenderer;
 			System.Drawing.Graphics oDevice = oGdRenderer.MyDevice;
 			// Heights above 10000 are capped to 2500 rather than to 10000.

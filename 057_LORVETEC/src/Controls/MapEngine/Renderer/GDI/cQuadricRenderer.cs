@@ -18,7 +18,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		public void	RenderObject(IRenderer oRenderer, c3dObject oOwnerObject, c3dCamera oCamera, cExtent oFullExtent, object theOwner, object theObject, object[] pParameters)
 		{
 			c3dQuadric			oQuadric		= (c3dQuadric)theObject;
-			cWorkspace			oWorkspace		= oQuadric.m_oWorkspace;
+			c3dWorkspace			oWorkspace		= oQuadric.m_oWorkspace;
 
 			cGdRenderer			oGdRenderer		= (cGdRenderer)oRenderer;
 			System.Drawing.Graphics				m_oGraphics		= oGdRenderer.MyDevice;

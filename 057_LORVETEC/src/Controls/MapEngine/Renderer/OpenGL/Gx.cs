@@ -1750,15 +1750,70 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 		public static bool glRenderGeometry(cElement oElement, bool bForced2D, bool bCheckEquivsPT)
 		{
 			return Gx.glRenderGeometry(oElement.Geometry, 
-				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
+				((oElement.State&eGeometryStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
 				bForced2D, bCheckEquivsPT);
+		}
+
+		/// <summary>
+		/// Envía la geometría: Null/Point como puntos, Line como una tira por parte y Polygon
+		/// teselado. bCheckEquivsPT salta los puntos repetidos seguidos.
+		/// </summary>
+		public static bool glRenderGeometry(cParts oGeometry, eGeometryTypes eGeometryType, bool bForced2D, bool bCheckEquivsPT)
+		{
+			if (oGeometry == null || oGeometry.NumPoints == 0)
+				return false;
+
+			if (eGeometryType == eGeometryTypes.Polygon)
+				return bForced2D ? cVtxTesselator.Tesselate2D(oGeometry) : cVtxTesselator.Tesselate3D(oGeometry);
+
+			tPoint3D[] pPoints = oGeometry.pPoints;
+			int iMode = (eGeometryType == eGeometryTypes.Line) ? Gl.GL_LINE_STRIP : Gl.GL_POINTS;
+			for (int j = 0, iStart = 0, n = oGeometry.GetSafeNumParts(); j < n; j++)
+			{
+				int iEnd = (oGeometry.pIxParts != null && oGeometry.NumParts > 1) ? oGeometry.pIxParts[j] : oGeometry.NumPoints;
+				Gl.glBegin(iMode);
+				for (int i = iStart; i < iEnd; i++)
+				{
+					if (bCheckEquivsPT && i > iStart && pPoints[i].x == pPoints[i - 1].x && pPoints[i].y == pPoints[i - 1].y && (bForced2D || pPoints[i].z == pPoints[i - 1].z))
+						continue;
+					if (bForced2D) glVertex2d(pPoints[i]); else glVertex3d(pPoints[i]);
+				}
+				Gl.glEnd();
+				iStart = iEnd;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Envía los vértices de la malla con sus normales y coordenadas de textura, si las tiene,
+		/// como primitivas ePrimitiveType.
+		/// </summary>
+		public static bool glRenderMesh(cMesh oMesh, int ePrimitiveType, bool bForced2D, bool bCheckEquivsPT)
+		{
+			if (oMesh == null || oMesh.NumPoints == 0)
+				return false;
+
+			tPoint3D[] pPoints = oMesh.pPoints;
+			Gl.glBegin(ePrimitiveType);
+			for (int i = 0; i < oMesh.NumPoints; i++)
+			{
+				if (bCheckEquivsPT && i > 0 && pPoints[i].x == pPoints[i - 1].x && pPoints[i].y == pPoints[i - 1].y && (bForced2D || pPoints[i].z == pPoints[i - 1].z))
+					continue;
+				if (oMesh.pNmrVtx != null)
+					glNormal3d(oMesh.pNmrVtx[i]);
+				if (oMesh.pTexVtx != null)
+					Gl.glTexCoord2f(oMesh.pTexVtx[i].x, oMesh.pTexVtx[i].y);
+				if (bForced2D) glVertex2d(pPoints[i]); else glVertex3d(pPoints[i]);
+			}
+			Gl.glEnd();
+			return true;
 		}
 
 		public static int glRenderCompiled(cElement oElement, bool bForced2D, bool bCheckEquivsPT)
 		{
 			return glRenderCompiled(
 				oElement.Geometry, 
-				((oElement.State&eElementStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
+				((oElement.State&eGeometryStates.IsNoGeomType)!=0) ? eGeometryTypes.Null : oElement.Type,
 				bForced2D, bCheckEquivsPT);
 		}
 		

@@ -277,7 +277,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             fRasterCharHeight = (float)(12.0 * (dHeight > 0.0 ? dHeight : 10.0) / (double)m_fPointSize);
             if (fRasterCharHeight <= 0)
                 fRasterCharHeight = 1.0f;
-            CalculateJustify(eUseAlignment != eAlignmentTypes.esaTextDefined ? eUseAlignment : oSymbol.Alignment,
+            CalculateJustify(eUseAlignment != eAlignmentTypes.Unknown ? eUseAlignment : oSymbol.Alignment,
                              out m_enumJustifyX, out m_enumJustifyY);
             //
             Gl.glRGB(Gx.glSafeRGB(oRenderer.CalculateElementColor(oElement, ((cMapSymbol)oSymbol).Color), oRenderer.m_oCamera.m_iBackColor));

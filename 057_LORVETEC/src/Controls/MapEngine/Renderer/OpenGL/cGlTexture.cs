@@ -868,7 +868,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
                 int texwrap = Gl.GL_REPEAT;
 
-                if (cTransparency.eTextureWrappingModes.Clamp == m_oTransparency.WrappingMode)
+                if (cTransparency.eTextureWrappingModes.ClampToEdge == m_oTransparency.WrappingMode)
                     texwrap = Gx.m_bTextureEdgeClampEXT ? Gl.GL_CLAMP_TO_EDGE : Gl.GL_CLAMP;
 
                 Gl.glTexParameteri(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_WRAP_S, texwrap);
@@ -919,6 +919,42 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                 // bounds to draw.
                 this.Extent.Copy(oExtent);
                 DisableTextureARB(Gl.GL_TEXTURE2_ARB, true, Gl.GL_TEXTURE0_ARB);
+            }
+        }
+
+        /// <summary>
+        /// Textura de valores (alturas de una tesela para el vertex shader): la malla cuadrada de
+        /// valores se sube tal cual en coma flotante, de un canal y sin filtrar.
+        /// </summary>
+        private void CreateTextureFValuemap(float[] values, cExtent oExtent)
+        {
+            m_iXsize = m_iYsize = (int)Math.Sqrt(values.Length);
+            this.FactorOkX = this.FactorOkY = 1.0f;
+            m_oTransparency = new cTransparency();
+            m_oTransparency.Enabled = false;
+
+            System.Runtime.InteropServices.GCHandle hValues = System.Runtime.InteropServices.GCHandle.Alloc(values, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                Gl.glGenTextures(1, out m_iTextureID);
+                Gl.glBindTexture(Gl.GL_TEXTURE_2D, m_iTextureID);
+                Gl.glTexParameteri(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_MIN_FILTER, Gl.GL_NEAREST);
+                Gl.glTexParameteri(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_MAG_FILTER, Gl.GL_NEAREST);
+                Gl.glTexParameteri(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_WRAP_S, Gl.GL_CLAMP_TO_EDGE);
+                Gl.glTexParameteri(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_WRAP_T, Gl.GL_CLAMP_TO_EDGE);
+                Gl.glPixelStorei(Gl.GL_UNPACK_ALIGNMENT, 1);
+                Gl.glPixelStorei(Gl.GL_UNPACK_ROW_LENGTH, 0);
+                Gl.glTexImage2D(Gl.GL_TEXTURE_2D, 0, 0x8818 /*GL_LUMINANCE32F_ARB*/, m_iXsize, m_iYsize, 0, 0x1909 /*GL_LUMINANCE*/, Gl.GL_FLOAT, hValues.AddrOfPinnedObject());
+            }
+            catch (Exception ex)
+            {
+                IRenderer.TraceErrorFile("cTexture::CreateTextureFValuemap(); " + ex.ToString());
+                m_bInvalid = true;
+            }
+            finally
+            {
+                hValues.Free();
+                this.Extent.Copy(oExtent);
             }
         }
 

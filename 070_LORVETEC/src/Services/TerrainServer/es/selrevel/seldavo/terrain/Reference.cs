@@ -16,8 +16,10 @@ namespace LORVETEC.Services.TerrainServer.es.selrevel.seldavo.terrain {
     public class cWebTerrainService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         /// <remarks/>
         public cWebTerrainService() {
-            // Default endpoint; a caller can assign Url afterwards to reach another server.
-            this.Url = "http://terrain-server.example/TcWebTerrainService/TcWebTerrainService.asmx";
+            // The endpoint comes from the application setting named after this class (the
+            // "webservice" connection string carries no host); without it, the default endpoint.
+            string urlSetting = System.Configuration.ConfigurationManager.AppSettings["LORVETEC.Services.TerrainServer.es.selrevel.seldavo.terrain.cWebTerrainService"];
+            this.Url = (urlSetting != null) ? urlSetting : "http://terrain-server.example/TcWebTerrainService/TcWebTerrainService.asmx";
         }
         
         /// <remarks/>
