@@ -247,7 +247,7 @@ namespace LORVETEC.Controls.Editor
                 m_oGisRecordsets = new cGisRecordsetsForm(mi_Application);
             }
 
-            Text = Path.GetFileNameWithoutExtension(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+            Text = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
         }
 
         /// <summary> Limpiar los recursos que se estén utilizando. </summary>

@@ -81,6 +81,31 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void NodePagesOpenWithTheNodeSettingsAndWriteEditsBack()
+        {
+            using (var c = new cGeoProcessorCtrl())
+            {
+                var src = (cGpcSourceData)c.Nodes.Add(T.Source, new Rectangle(20, 20, 60, 40));
+                src.SourceName = "roads.shp";
+                var outp = (cGpcOutputData)c.Nodes.Add(T.Output, new Rectangle(260, 20, 60, 40));
+                outp.OutputName = "out.shp";
+                var j = (cGpcJunction)c.Nodes.Add(T.Junction, new Rectangle(100, 20, 40, 40));
+                foreach (IGeoProcessorNode n in new IGeoProcessorNode[] { src, outp, j })
+                {
+                    IPropertyPage p = n.GetPropertyPages()[0];
+                    p.Initialize();
+                    Assert.False(p.IsDirty());
+                }
+                IPropertyPage page = outp.GetPropertyPages()[0];
+                page.Initialize();
+                page.Controls.Find("txtOutputName", true)[0].Text = "new.shp";
+                Assert.True(page.IsDirty());
+                page.UpdateData();
+                Assert.Equal("new.shp", outp.OutputName);
+            }
+        }
+
+        [Fact]
         public void JunctionPairsFiltersWithBranchesUnlessCloningAndKeepsTheStreamOnTheRemainBranch()
         {
             using (var c = new cGeoProcessorCtrl())

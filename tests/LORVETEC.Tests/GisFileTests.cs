@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using LORVETEC.Graphics.GeomEngine;
 using Xunit;
 
@@ -76,6 +77,8 @@ namespace LORVETEC.Tests
             Assert.Equal(1.5, ext.xLow); Assert.Equal(20.0, ext.yHigh);
             Assert.Equal(ePropertyTypes.Integer, io.GetTableDef()["code"].Type);
             io.Close();
+            File.WriteAllText(Path.ChangeExtension(shp, ".prj"), "PROJCS[\"Sistema_local\",GEOGCS[\"ETRS89\",AUTHORITY[\"EPSG\",\"4258\"]],AUTHORITY[\"EPSG\",\"25830\"]]");
+            Assert.Equal(25830, io.GetSRS(shp));                // unknown name: the WKT's own EPSG code
         }
 
         [Fact]
@@ -108,6 +111,53 @@ namespace LORVETEC.Tests
                 area += ((b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x)) / 2;
             }
             Assert.Equal(3.0, area, 9);                         // counter-clockwise, none outside the L
+        }
+
+        [Fact]
+        public void KmzIsWrittenAsZipAndItsSchemaReadBack()
+        {
+            string kmz = Path.Combine(dir, "k.kmz");
+            IGisRecordset io = IGisRecordset.RcstOfSource(kmz);
+            Assert.True(io.Create(kmz, null, null));
+            io.Close();                                         // writes doc.kml into the zip
+            io = IGisRecordset.RcstOfSource(kmz);
+            Assert.True(io.Open(kmz, true, null));
+            Assert.Equal(0, io.GetRecordCount());
+            Assert.Equal(ePropertyTypes.Geometry, io.GetTableDef()["shape"].Type);
+            Assert.Equal(ePropertyTypes.String, io.GetTableDef()["name"].Type);
+            io.Close();
+        }
+
+        static void SameTree(cQuad a, cQuad b)
+        {
+            Assert.Equal(new[] { a.GetExtent().xLow, a.GetExtent().yLow, a.GetExtent().xHigh, a.GetExtent().yHigh },
+                         new[] { b.GetExtent().xLow, b.GetExtent().yLow, b.GetExtent().xHigh, b.GetExtent().yHigh });
+            Assert.Equal(a.RefsElements.ToArray(), b.RefsElements.ToArray());
+            var kids = Array.FindAll(a.pcChilds, q => q != null);
+            Assert.Equal(kids.Length, b.GetChildsCount());
+            for (int i = 0; i < kids.Length; i++) SameTree(kids[i], b.pcChilds[i]);
+        }
+
+        [Fact]
+        public void QuadTreeOfExtentsIsWrittenAndReadBack()
+        {
+            var root = new cQuadRoot(new cFeatureCursor(), new cExtent(0, 0, 8000, 8000), 3, true);
+            Assert.True(root.AppendElement(new cExtent(10, 10, 20, 20), 0, true));        // deep in the lower-left
+            Assert.True(root.AppendElement(new cExtent(4800, 4800, 7200, 7200), 1, true));
+            Assert.True(root.AppendElement(new cExtent(800, 800, 6400, 6400), 2, true));  // spans the centre
+            Assert.Equal(new object[] { 2 }, root.RefsElements.ToArray());
+            Assert.Equal(new object[] { 0 }, root.pcChilds[0].pcChilds[0].pcChilds[0].RefsElements.ToArray());
+            string tl3x = Path.Combine(dir, "q.tl3x");
+            using (var w = new BinaryWriter(File.Create(tl3x))) root.Serialize(w, null);
+            using (var fs = File.OpenRead(tl3x))
+            {
+                var back = new cQuadRoot(null, fs, new BinaryReader(fs), 3);
+                SameTree(root, back);
+                Assert.Equal(new object[] { 0, 1, 2 }, back.GetRefsElements(true).ToArray().OrderBy(x => x).ToArray());
+            }
+            File.WriteAllBytes(tl3x, new byte[] { 0, 0, 0, 0 }.Concat(new byte[24]).Concat(new byte[] { 9, 0, 0, 0 }).ToArray());
+            using (var fs = File.OpenRead(tl3x))                                       // 9 children: corrupt
+                Assert.Throws<InvalidDataException>(() => new cQuadRoot(null, fs, new BinaryReader(fs), 3));
         }
     }
 }

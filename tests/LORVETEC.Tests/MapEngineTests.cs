@@ -13,7 +13,10 @@ namespace LORVETEC.Tests
 		{
 			c3dWorkspace oWorkspace = new c3dWorkspace("Prueba", null);
 			c3dQuadric oQuadric = new c3dQuadric();
-			oQuadric.FitExtent(new cExtent(100, 100, 300, 300));
+			oQuadric.Name = "Esfera";
+			oQuadric.Scale = new tPoint3D(200, 200, 200);
+			oQuadric.Position = new tPoint3D(200, 200, 0);
+			oQuadric.Open("QuadricType=Sphere;", true, oWorkspace);
 			oWorkspace.Objects.Add(oQuadric);
 			return oWorkspace;
 		}
@@ -70,14 +73,45 @@ namespace LORVETEC.Tests
 		}
 
 		[Fact]
+		public void ObjectPageWritesOnlyValidChangedValues()
+		{
+			c3dQuadric oQuadric = new c3dQuadric();
+			c3dQuadricPage oPage = new c3dQuadricPage(oQuadric);
+			oPage.Initialize();
+			Assert.False(oPage.IsDirty());
+			System.Windows.Forms.Control oSlices = oPage.Controls[5];	// etiqueta y control por fila: Tipo, Color, Sectores
+			oSlices.Text = "36";
+			Assert.True(oPage.IsDirty());
+			oPage.UpdateData();
+			Assert.Equal(36, oQuadric.Slices);
+			oSlices.Text = "x";
+			Assert.True(oPage.IsDirty());
+			Assert.ThrowsAny<System.FormatException>(() => oPage.UpdateData());
+		}
+
+		[Fact]
+		public void HeightBitmapPaintsOceanAndRamp()
+		{
+			cHeightFile oHgt = new cHeightFile(new cExtent(0, 0, 10, 10), new float[] { -5, 0, 50, 100 }, 2, 2);
+			oHgt.ComputeHeightExtents();
+			using (Bitmap oBitmap = oHgt.CreateHeightBitmap(2, 2, false, true))
+			{
+				Assert.Equal(Color.FromArgb(0, 64, 160).ToArgb(), oBitmap.GetPixel(0, 0).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), oBitmap.GetPixel(1, 1).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void MapWindowRendersWorkspaceToImage()
 		{
 			using (cMapWndCtrl oMapWnd = NewMapWindow(NewWorkspace()))
 			{
 				oMapWnd.DoZoomToExtent(new cExtent(0, 0, 400, 400));
 				Bitmap oImage = (Bitmap)oMapWnd.ToImage(200, 150);
-				Color oBack = oImage.GetPixel(0, 0);
-				Assert.NotEqual(oBack.ToArgb(), oImage.GetPixel(100, 75).ToArgb());
+				// 400 m over 150 px: the sphere (200 m across) is a red disc 75 px wide in the middle,
+				// and 50 px (133 m) above its centre is background.
+				Assert.Equal(Color.Red.ToArgb(), oImage.GetPixel(100, 75).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), oImage.GetPixel(100, 25).ToArgb());
 			}
 		}
 	}

@@ -188,9 +188,7 @@ namespace LORVETEC.Data
 
         public static Icon GetIcon(string sIconName)
         {
-            Assembly assembly = typeof(ResourceHelper).Assembly;
-            string str = m_prefixResourceName + ".Resources.";
-            return new Icon(assembly.GetManifestResourceStream(str + sIconName));
+            return new Icon(GetFile(sIconName));
         }
 
         /// <summary>

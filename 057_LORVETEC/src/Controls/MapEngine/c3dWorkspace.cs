@@ -389,7 +389,7 @@ namespace LORVETEC.Controls.MapEngine
 			for (int i = 0; i < m_oObjects.Count && !bSkipAll; i++)
 			{
 				c3dObject oObject = m_oObjects[i];
-				if (!oObject.GetEnabled() || !oObject.IsOpen())
+				if (!oObject.GetEnabled() || !oObject.IsOpen() || !oObject.MyPrepareRenderer(oRenderer, oCamera, i, ref bSkipAll))
 					continue;
 				m_OnBeforeRenderObject(oCamera, oObject, false);
 				oObject.MyRender(oRenderer, oCamera, oFullExtent, i, ref bSkipAll);

@@ -394,7 +394,7 @@ namespace LORVETEC.Graphics.Utilities
 			// Only Integer and Text fields qualify, and the listed names are excluded in any
 			// letter case.
 			if(((oField.Type != ePropertyTypes.Integer) &&
-				(oField.Type != ePropertyTypes.Text)) ||
+				(oField.Type != ePropertyTypes.String)) ||
 				(oField.Name.ToLower()	== "text")								||
 				(oField.Name.ToLower()	== "level")								||
 				(oField.Name.ToLower()	== "color")								||
@@ -464,7 +464,7 @@ namespace LORVETEC.Graphics.Utilities
 				string sTypeName		= "INTEGER";
 				if(oIndexField.Type == ePropertyTypes.Double)					  
 					sTypeName = "DOUBLE";
-				else if(oIndexField.Type == ePropertyTypes.Text)
+				else if(oIndexField.Type == ePropertyTypes.String)
 					sTypeName = "VARCHAR(32)";
 
 				IDbConnection Connection= AdoHelper.OpenConnection(string.Format("PROVIDER=Microsoft.Jet.OLEDB.4.0;DATA SOURCE={0};", sDatabaseName));
@@ -517,7 +517,7 @@ namespace LORVETEC.Graphics.Utilities
 						Command.Parameters.Clear();
 						// Text values are sent as a parameter, which handles quoting. Integer and
 						// double values are written straight into the statement.
-						if(oIndexField.Type == ePropertyTypes.Text)
+						if(oIndexField.Type == ePropertyTypes.String)
 						{
 							Command.CommandText= string.Format("INSERT INTO [{0}] ({1}, xLow, yLow, xHigh, yHigh) VALUES (?,{2},{3},{4},{5});",
 							                                    sTableName, sFieldName, strXlo, strYlo, strXhi, strYhi);
@@ -622,8 +622,8 @@ namespace LORVETEC.Graphics.Utilities
 					// "altura" holds the storey description, and the computed height in metres is
 					// written into "zplanta".
 					pNumPlant.Value		= CalculateZplant(pHeigth.Value.ToString().ToUpper());
-					// The Modified flag is set on the element.
-					oElement.State		|= eGeometryStates.Modified;					
+					// The Edited flag is set on the element.
+					oElement.State		|= eGeometryStates.Edited;					
 					return true;
 				}
 				default: return false;

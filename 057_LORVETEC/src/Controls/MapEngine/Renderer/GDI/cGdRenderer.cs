@@ -17,7 +17,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 		{
 			public cGdRenderer	m_oRenderer;
 			
-			public Pen				Pencil = new Pen (Color.White);
+			// Width 0 draws one pixel, as LineWidth stores widths of 1 or less; 1 would be one map unit.
+			public Pen				Pencil = new Pen (Color.White, 0);
 			private Brush			m_oBrush;
 			private bool			m_bEnablePolygonStipple;
 			private HatchStyle		m_ePolygonStipple = HatchStyle.Cross;

@@ -1,0 +1,11 @@
+// Tile vertex shader (placeholder): the vertex takes its height from the m_height attribute and
+// keeps its colour and texture coordinates.
+attribute float m_height;
+void main()
+{
+	vec4 v = gl_Vertex;
+	v.z = m_height;
+	gl_FrontColor = gl_Color;
+	gl_TexCoord[0] = gl_MultiTexCoord0;
+	gl_Position = gl_ModelViewProjectionMatrix * v;
+}
