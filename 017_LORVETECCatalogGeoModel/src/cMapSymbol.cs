@@ -123,6 +123,28 @@ namespace LORVETEC.Catalog.GeoModel
 		}
 
 		/// <summary>
+		/// The symbol of a catalogue feature, for drawing an element of oGisFile as that feature:
+		/// its kind (polygon, line, text or point) and its basic symbology (colour through the
+		/// catalogue's palette, weight, DGN style as map style). Without a palette the colour is
+		/// seeded by the feature id. A null feature gives null.
+		/// </summary>
+		public static cMapSymbol CreateObject(cEcfConfiguration.cFeature oFeature, cGisFile oGisFile)
+		{
+			if(oFeature == null) return null;
+			cMapSymbol oSymbol = CreateObject(oFeature.IsPolygonType() ? eSymbolTypes.PolygonSymbol : oFeature.IsLineType() ? eSymbolTypes.LineSymbol
+				: oFeature.IsTextType() ? eSymbolTypes.TextSymbol : eSymbolTypes.PointSymbol);
+			int iLevel, iColor, iStyle, iWeight;
+			oFeature.GetBasicSymbology(true, out iLevel, out iColor, out iStyle, out iWeight);
+			int[] pPalette = oFeature.EcfOwnerContext != null ? oFeature.EcfOwnerContext.ColorPalette : null;
+			Random pRandom = new Random(oFeature.id);
+			oSymbol.Color = pPalette != null ? pPalette[iColor & 0xFF] : ClassHelper.ToRGB(pRandom.Next(255), pRandom.Next(255), pRandom.Next(255));
+			oSymbol.Width = (byte)(iWeight + 1);
+			if(oSymbol is cMapSymbolLNS) oSymbol.Style = (byte)iStyle;
+			if(oSymbol is cMapSymbolPOL) ((cMapSymbolPOL)oSymbol).OutlineColor = oSymbol.Color;
+			return oSymbol;
+		}
+
+		/// <summary>
 		/// A new symbol equal to oSymbol.
 		/// </summary>
 		public static cMapSymbol CreateObject(cMapSymbol oSymbol)

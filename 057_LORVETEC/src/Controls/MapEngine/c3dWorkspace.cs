@@ -400,6 +400,17 @@ namespace LORVETEC.Controls.MapEngine
 				OnAfterRenderWorkspace(oCamera);
 		}
 
+		/// <summary>Dibuja un elemento suelto con un símbolo, con el renderizador del último pintado
+		/// (desde OnAfterRenderWorkspace).</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null || oElement == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
+		}
+
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>
 		internal void RenderAfterPaint(System.Drawing.Graphics g, int width, int height)
 		{

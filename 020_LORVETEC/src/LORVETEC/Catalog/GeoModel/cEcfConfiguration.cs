@@ -1568,6 +1568,7 @@ namespace LORVETEC.Catalog.GeoModel
             }
 
             private cEcfConfiguration m_oEcfOwnerContext;
+            internal cEcfConfiguration EcfOwnerContext { get { return m_oEcfOwnerContext; } }
 
             public readonly int id;
             public readonly string Description;

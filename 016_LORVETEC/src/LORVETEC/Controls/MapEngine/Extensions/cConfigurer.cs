@@ -264,19 +264,19 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     // entry.
                     foreach (cEcfConfiguration.cErrorsHandler.eErrorStates eState in m_lItems)
                     {
-                        if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.NORMAL)
+                        if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.Normal)
                         {
                             this.m_cboItems.Items.Add(ResourceHelper.GetString("Normal_State"));
                         }
-                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.IGNORED)
+                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious)
                         {
                             this.m_cboItems.Items.Add(ResourceHelper.GetString("Ignored_State"));
                         }
-                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.RESOLVED)
+                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved)
                         {
                             this.m_cboItems.Items.Add(ResourceHelper.GetString("Resolved_State"));
                         }
-                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.WARNING)
+                        else if (eState == cEcfConfiguration.cErrorsHandler.eErrorStates.Warning)
                         {
                             this.m_cboItems.Items.Add(ResourceHelper.GetString("Warning_State"));
                         }
@@ -366,19 +366,19 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     string sState = m_cboItems.Items[oCmb.SelectedIndex].ToString();
                     if (sState == ResourceHelper.GetString("Normal_State"))
                     {
-                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.NORMAL;
+                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.Normal;
                     }
                     else if (sState == ResourceHelper.GetString("Ignored_State"))
                     {
-                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.IGNORED;
+                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious;
                     }
                     else if (sState == ResourceHelper.GetString("Resolved_State"))
                     {
-                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.RESOLVED;
+                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved;
                     }
                     else if (sState == ResourceHelper.GetString("Warning_State"))
                     {
-                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.WARNING;
+                        this.m_eErrorState = cEcfConfiguration.cErrorsHandler.eErrorStates.Warning;
                     }
 
                     break;

@@ -7,6 +7,7 @@ using System.Collections;
 
 using LORVETEC.Utils;
 using LORVETEC.Utils.GUI.CommonControls;
+using EditableListView = LORVETEC.Utils.GUI.CommonControls.EditableListView;
 using LORVETEC.Data;
 using LORVETEC.Controls.WinFormsUI;
 
@@ -80,6 +81,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
         /// Constructor for objects of the class.
         /// </summary>
         public cErrorsManager() {
+            ResourceHelper.InitResourceHelper("TcErrorsManager");
             //
             // Registro de Filtros.
             //
@@ -112,7 +114,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             // Order matters: the state filter's first check starts from m_lStates[0].
             m_lStates.Add(cEcfConfiguration.cErrorsHandler.eErrorStates.Normal);
             m_lStates.Add(cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved);
-            m_lStates.Add(cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored);
+            m_lStates.Add(cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious);
             m_lStates.Add(cEcfConfiguration.cErrorsHandler.eErrorStates.Warning);
 
             InitializeComponent();
@@ -518,14 +520,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
 
         bool Workspace_OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
         {
-            // Catalog or map mode changes only update filter status. Model or file changes also
+            // Feature file or feature on/off changes only update filter status. Files added or removed also
             // rebuild the list. The handler returns true in every case.
-            if (eNotifyCode == eNotifyCodes.SetCatalog || eNotifyCode == eNotifyCodes.SetMapMode)
+            if (eNotifyCode == eNotifyCodes.ObjectOnOff || eNotifyCode == eNotifyCodes.FeatureOnOff)
             {
                 m_oFiltersManager.RefreshStatus();
             }
 
-            if (eNotifyCode == eNotifyCodes.ModelRefreshed || eNotifyCode == eNotifyCodes.FileAddedOrRemoved)
+            if (eNotifyCode == eNotifyCodes.ObjectAdded || eNotifyCode == eNotifyCodes.ObjectRemoved)
             {
                 m_oFiltersManager.RefreshStatus();
                 ShowErrors();
@@ -776,7 +778,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             else
             {
                 nImageIndex = 3;
-                nState = cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored;
+                nState = cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious;
             }
             oEditor.ListViewItem.ImageIndex = nImageIndex;
             oErrorItem.State = nState;
@@ -948,8 +950,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     string sState = m_lStates[0].ToString();
                     if (sState == cEcfConfiguration.cErrorsHandler.eErrorStates.Normal.ToString())
                         m_oStateFilter.State = cEcfConfiguration.cErrorsHandler.eErrorStates.Normal;
-                    else if (sState == cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored.ToString())
-                        m_oStateFilter.State = cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored;
+                    else if (sState == cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious.ToString())
+                        m_oStateFilter.State = cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious;
                     else if (sState == cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved.ToString())
                         m_oStateFilter.State = cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved;
                     else if (sState == cEcfConfiguration.cErrorsHandler.eErrorStates.Warning.ToString())
@@ -971,7 +973,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                         m_oStateFilter.Enabled = true;
                         if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Normal)
                             m_tstxtState.Text = ResourceHelper.GetString("Normal_State");
-                        else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored)
+                        else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious)
                             m_tstxtState.Text = ResourceHelper.GetString("Ignored_State");
                         else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved)
                             m_tstxtState.Text = ResourceHelper.GetString("Resolved_State");
@@ -986,7 +988,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     m_oStateFilter.Enabled = true;
                     if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Normal)
                         m_tstxtState.Text = ResourceHelper.GetString("Normal_State");
-                    else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored)
+                    else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious)
                         m_tstxtState.Text = ResourceHelper.GetString("Ignored_State");
                     else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved)
                         m_tstxtState.Text = ResourceHelper.GetString("Resolved_State");
@@ -1103,7 +1105,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             {
                 if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Normal)
                     m_tstxtState.Text = ResourceHelper.GetString("Normal_State");
-                else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored)
+                else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious)
                     m_tstxtState.Text = ResourceHelper.GetString("Ignored_State");
                 else if (m_oStateFilter.State == cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved)
                     m_tstxtState.Text = ResourceHelper.GetString("Resolved_State");
@@ -1248,22 +1250,22 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     {
                         case 0:
                             tPoint3D oLocation = m_oCurrent.GetCentroid();
-                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, null, 60001, cEcfConfiguration.cErrorsHandler.eErrorStates.Ignored, oLocation, cEcfConfiguration.cErrorsHandler.eFigureTypes.LocationAreal, "(NULL)");
+                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, null, 60001, cEcfConfiguration.cErrorsHandler.eErrorStates.Fictitious, oLocation, cEcfConfiguration.cErrorsHandler.eFigureTypes.Envelope, "(NULL)");
                             break;
                         case 1:
                             cElement oElement = new cElement();
                             oElement.id = 555;
-                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61603, cEcfConfiguration.cErrorsHandler.eErrorStates.Normal, cEcfConfiguration.cErrorsHandler.eFigureTypes.LocationAreal, "");
+                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61603, cEcfConfiguration.cErrorsHandler.eErrorStates.Normal, cEcfConfiguration.cErrorsHandler.eFigureTypes.Envelope, "");
                             break;
                         case 2:
                             cElement oElement1 = new cElement();
                             oElement1.id = 333;
-                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61600, cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved, cEcfConfiguration.cErrorsHandler.eFigureTypes.LocationAreal, "");
+                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61600, cEcfConfiguration.cErrorsHandler.eErrorStates.Resolved, cEcfConfiguration.cErrorsHandler.eFigureTypes.Envelope, "");
                             break;
                         default:
                             cElement oElement2 = new cElement();
                             oElement2.id = 333;
-                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61205, cEcfConfiguration.cErrorsHandler.eErrorStates.Warning, cEcfConfiguration.cErrorsHandler.eFigureTypes.LocationAreal, "");
+                            m_oCatalog.ErrorsHandler.AppendError(m_oGisFile, m_oCurrent, 61205, cEcfConfiguration.cErrorsHandler.eErrorStates.Warning, cEcfConfiguration.cErrorsHandler.eFigureTypes.Envelope, "");
                             break;
                     }
                     m_nIndex++;
@@ -1288,7 +1290,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                 ShowErrors();
                 // Notifies the workspace that the errors window is shown. Any failure is traced,
                 // not thrown.
-                m_oMapWND.Workspace.NotifyState(eNotifyCodes.ShowErrorsWindow, null, null);
+                m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, null, null);
             }
             catch (Exception ex)
             {
