@@ -51,5 +51,29 @@ namespace LORVETEC.Tests
             Assert.Equal(2, oFilters.Filter(lErrors).Count);
             Assert.Empty(oFilters.Filter(null));
         }
+
+        /// <summary>Digitizer undo buffer: while grouping, later steps hang on the first one's chain; undoing
+        /// the group runs every step of the chain, each telling the map window its elements changed.</summary>
+        [Fact]
+        public void DigitizerUndoBufferGroupsOperations()
+        {
+            EM.IOperations oUndo = new EM.IOperations();
+            oUndo.Add(new EM.cDummyOperation());
+            oUndo.EnableGroupOperations = true;
+            EM.IOperation oHead = new EM.cUpdateOperation(eUserToolTypes.None, "Unir", new IMemRecordset(), new cParts[0]);
+            EM.IOperation oChild = new EM.cUpdateOperation(eUserToolTypes.None, "Unir", new IMemRecordset(), new cParts[0]);
+            Assert.Equal(1, oUndo.Add(oHead));
+            Assert.Equal(-1, oUndo.Add(oChild));
+            oUndo.EnableGroupOperations = false;
+            Assert.Equal(2, oUndo.Count);
+            Assert.Same(oChild, oHead.ChildOperation);
+            Assert.True(oUndo.HasDummyOperations());
+
+            int n = 0;
+            cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI");
+            oMapWnd.OnModifiedElements += delegate (IMemRecordset r, eGeometryStates e) { n++; };
+            oUndo[1].ExecuteUndo(oMapWnd);
+            Assert.Equal(2, n);
+        }
     }
 }

@@ -367,6 +367,13 @@ namespace LORVETEC.Controls.MapEngine
 				OnSearchedElements(oRecordset);
 		}
 
+		public void DoModifyElements(IMemRecordset oRecordset, eGeometryStates eAction)
+		{
+			if (OnModifiedElements != null)
+				OnModifiedElements(oRecordset, eAction);
+			Invalidate();
+		}
+
 		public void DoModifyElements(cElements oElements, cGisFile oGisFile, eGeometryStates eAction)
 		{
 			if (OnModifiedElements != null)

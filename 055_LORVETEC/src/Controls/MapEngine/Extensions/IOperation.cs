@@ -57,13 +57,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			switch (eOperation)
 			{
-				case eGeometryStates.gsCopied:
+				case eGeometryStates.Added:
 					return new cCopyOperation(eCurrentTool, sDescription, oRecordset);
-				case eGeometryStates.gsDeleted:
+				case eGeometryStates.Deleted:
 					return new cDeleteOperation(eCurrentTool, sDescription, oRecordset);
-				case eGeometryStates.gsUpdateTopology:
+				case eGeometryStates.MustRefreshDimension:
 					return new cUpdateOperation(eCurrentTool, sDescription, oRecordset, pUndoGeometries);
-				case eGeometryStates.gsModified:
+				case eGeometryStates.Edited:
 					// A modified state with saved geometries is a reshape and is restored by
 					// swapping geometries; without them it is a transform, undone by the inverse
 					// matrix.
@@ -148,17 +148,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		protected void FlushEditOperation(cMapWndCtrl oMapWND, int iOperationN)
 		{
 			cGisFile oFile = m_oRecordset.OwnerFile;
-			cWorkspace oWorkspace = oMapWND.Workspace;
+			c3dWorkspace oWorkspace = oMapWND.Workspace;
 			if( oFile != null )
 			{
 				oFile.UpdateElements(m_oRecordset, false);
 			}
-			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.gsModified);
+			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.Edited);
 
 			if(iOperationN == 0)
 			{
 				oMapWND.DoSelectElements(m_oRecordset);
-				if(m_eCurrentTool != eUserToolTypes.tuNone)
+				if(m_eCurrentTool != eUserToolTypes.None)
 				{
 					oMapWND.UserTool = m_eCurrentTool;
 				}

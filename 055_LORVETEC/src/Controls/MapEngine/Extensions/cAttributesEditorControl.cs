@@ -173,13 +173,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				switch(m_oProperty.Type)
 				{
-					case ePropertyTypes.ePropertyString:
+					case ePropertyTypes.String:
 						m_edValue = new TextBox();
 						m_edValue.Text = (m_oProperty.Value == null) ? string.Empty : m_oProperty.Value.ToString();
 						m_edValue.TextChanged += new EventHandler(OnValueChanged);
 						m_editorControl = m_edValue;
 					break;
-					case ePropertyTypes.ePropertyInteger:
+					case ePropertyTypes.Integer:
 						m_nmValue = new NumericUpDown();
 						// The bounds match Int32, so converting the value back to int cannot
 						// overflow.
@@ -191,7 +191,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						m_nmValue.ValueChanged += new EventHandler(OnValueChanged);
 						m_editorControl = m_nmValue;
 					break;
-					case ePropertyTypes.ePropertyDouble:
+					case ePropertyTypes.Double:
 						m_nmValue = new NumericUpDown();
 						m_nmValue.Maximum = Decimal.MaxValue;
 						m_nmValue.Minimum = Decimal.MinValue;
@@ -202,7 +202,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						m_nmValue.ValueChanged += new EventHandler(OnValueChanged);
 						m_editorControl = m_nmValue;
 					break;
-					case ePropertyTypes.ePropertyBoolean:
+					case ePropertyTypes.Boolean:
 						m_chValue = new CheckBox();
 						m_chValue.Checked = (m_oProperty.Value == null) ? false : System.Convert.ToBoolean(m_oProperty.Value);
 						m_chValue.CheckedChanged += new EventHandler(OnValueChanged);
@@ -270,16 +270,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				switch(m_oProperty.Type)
 				{
-					case ePropertyTypes.ePropertyString:
+					case ePropertyTypes.String:
 						m_oProperty.Value = m_edValue.Text;
 					break;
-					case ePropertyTypes.ePropertyInteger:
+					case ePropertyTypes.Integer:
 						m_oProperty.Value = System.Convert.ToInt32(m_nmValue.Value);
 					break;
-					case ePropertyTypes.ePropertyDouble:
+					case ePropertyTypes.Double:
 						m_oProperty.Value = System.Convert.ToDouble(m_nmValue.Value);
 					break;
-					case ePropertyTypes.ePropertyBoolean:
+					case ePropertyTypes.Boolean:
 						m_oProperty.Value = m_chValue.Checked;
 					break;
 					default:

@@ -22,12 +22,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		protected override void DoUndo(cMapWndCtrl oMapWND, int iOperationN)
 		{
 			cGisFile oFile = m_oRecordset.OwnerFile;
-			cWorkspace oWorkspace = oMapWND.Workspace;
+			c3dWorkspace oWorkspace = oMapWND.Workspace;
 			if( oFile != null )
 			{
 				oFile.DeleteElements(m_oRecordset, false);
 			}
-			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.gsDeleted);
+			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.Deleted);
 			// Only the last step of a group clears the selection, as there is nothing left to
 			// select.
 			if(iOperationN == 0)
@@ -41,7 +41,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			// Redo clears the deleted flag so the copies are written back as live elements.
 			foreach(cElement oElement in m_oRecordset.GetElements())
 			{
-				oElement.State &= ~eGeometryStates.gsDeleted;
+				oElement.State &= ~eGeometryStates.Deleted;
 			}
 			FlushEditOperation(oMapWND, iOperationN);
 		}

@@ -24,7 +24,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			foreach(cElement oElement in m_oRecordset.GetElements())
 			{
-				oElement.State &= ~eGeometryStates.gsDeleted;
+				oElement.State &= ~eGeometryStates.Deleted;
 			}
 			FlushEditOperation(oMapWND, iOperationN);
 		}
@@ -35,12 +35,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		protected override void DoRedo(cMapWndCtrl oMapWND, int iOperationN)
 		{
 			cGisFile oFile = m_oRecordset.OwnerFile;
-			cWorkspace oWorkspace = oMapWND.Workspace;
+			c3dWorkspace oWorkspace = oMapWND.Workspace;
 			if( oFile != null )
 			{
 				oFile.DeleteElements(m_oRecordset, false);
 			}
-			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.gsDeleted);
+			oMapWND.DoModifyElements(m_oRecordset, eGeometryStates.Deleted);
 			// Only the last step of a group clears the selection.
 			if(iOperationN == 0)
 			{

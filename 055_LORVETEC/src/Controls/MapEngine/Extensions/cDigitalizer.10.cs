@@ -5,22 +5,12 @@ using System.Windows.Forms;
 using System.Collections;
 // geometric
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomEngine.Geom;
-using LORVETEC.Controls.GraphEngine;
 // catalog
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.Export;
-using LORVETEC.Catalog.GeoModel.Import;
-using LORVETEC.Engine;
-using LORVETEC.Controls.UIEngine;
-using LORVETEC.Geodetic;
-using LORVETEC.Controls.GeoDesk;
 using LORVETEC.Data;
-using LORVETEC.Controls.GeoModelHandler;
 using System.Runtime.CompilerServices;
 using System.Drawing.Drawing2D;
 using LORVETEC.Utils;
-using LORVETEC.Graphics.GeomEngine.Proj;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {

@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using LORVETEC.Application;
 using LORVETEC.Catalog;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls;
-using LORVETEC.Controls.AppEngine;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Data;
-using LORVETEC.Data.AppEngine;
 using LORVETEC.Forms;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;

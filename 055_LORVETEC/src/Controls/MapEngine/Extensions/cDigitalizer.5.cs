@@ -5,12 +5,9 @@ using System.Windows.Forms;
 using System.Collections;
 
 using LORVETEC.Graphics;
-using LORVETEC.Graphics.GraphEngine;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GisEngine;
 using LORVETEC.Catalog;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Controls.GisModel;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Controls.MapEngine.Extensions;
 

@@ -3,12 +3,8 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using LORVETEC.Controls.MapEngine;
-using LORVETEC.Controls.MapEngine.Forms;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Catalog.EcfEngine;
-using LORVETEC.Portability;
-using LORVETEC.UI;
 using LORVETEC.Catalog.GeoModel;
 
 namespace LORVETEC.Controls.MapEngine.Extensions

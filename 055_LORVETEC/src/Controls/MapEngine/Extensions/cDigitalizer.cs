@@ -1,12 +1,7 @@
 using LORVETEC.Controls.MapEngine;
-using LORVETEC.Controls.MapEngine.Forms;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Data.Windows.Forms;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.Forms;
-using LORVETEC.Catalog.Data;
-using LORVETEC.Catalog.Data.Forms;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {

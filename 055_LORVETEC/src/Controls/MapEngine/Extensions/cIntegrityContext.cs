@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {

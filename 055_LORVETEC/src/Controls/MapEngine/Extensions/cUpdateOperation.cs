@@ -37,9 +37,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				cElement oElement = m_oRecordset[i];
 				// Multipolygon M elements are flagged for a topology update whenever their
 				// geometry is swapped.
-				if(oElement.Type == eGeometryTypes.gtMultiPolygonM)
+				if(oElement.Type == eGeometryTypes.MultiElement)
 				{
-					oElement.State |= eGeometryStates.gsUpdateTopology;
+					oElement.State |= eGeometryStates.MustRefreshDimension;
 				}
 				// The current geometry is saved before being replaced, so redo can restore it.
 				m_pModGeometries[i] = oElement.Geometry;
@@ -59,9 +59,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			for(int i=0, iEnd=m_pModGeometries.GetLength(0); i<iEnd; i++)
 			{
 				cElement oElement = m_oRecordset[i];
-				if(oElement.Type == eGeometryTypes.gtMultiPolygonM)
+				if(oElement.Type == eGeometryTypes.MultiElement)
 				{
-					oElement.State |= eGeometryStates.gsUpdateTopology;
+					oElement.State |= eGeometryStates.MustRefreshDimension;
 				}
 				oElement.Geometry = m_pModGeometries[i];
 			}

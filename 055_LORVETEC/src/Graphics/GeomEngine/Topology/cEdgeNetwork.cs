@@ -1,4 +1,3 @@
-using LORVETEC.ADK;
 using System;
 using System.Collections;
 using System.Drawing;
