@@ -419,9 +419,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         m_fnPreselectionTool = null;
         // The handler is attached only for the length of this OnMouseDown call. If tracking is
         // cancelled, it puts back the selection that was there before oRecordset was swapped in.
-        a += new EventHandler(this.OnMyCancelTracking);
+        OnCancelTracking += new EventHandler(this.OnMyCancelTracking);
         OnMouseDown(this, e);
-        a -= new EventHandler(this.OnMyCancelTracking);
+        OnCancelTracking -= new EventHandler(this.OnMyCancelTracking);
         m_fnPreselectionTool = _tmp;
         if (m_oSelRecordset == null)
         {

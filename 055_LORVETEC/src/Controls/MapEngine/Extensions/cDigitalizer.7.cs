@@ -152,7 +152,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					//
 					this.m_oMapWND.UseWaitCursor = true;
 					// Only a two-point result (start and end of the drag or axis) is applied.
-					// Anything else counts as a cancelled track and raises TrackCanceled.
+					// Anything else counts as a cancelled track and raises OnCancelTracking.
 					if ( pElement != null && pElement.Geometry.NumPoints == 2 )
 					{
 						LORVETEC.Graphics.GeomEngine.cGisFile pOutputGisFile = m_oSelRecordset.OwnerFile;
@@ -224,8 +224,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus();
 					}
-					else if ( this.TrackCanceled != null )
-						this.TrackCanceled( this , new System.EventArgs() );
+					else if ( this.OnCancelTracking != null )
+						this.OnCancelTracking( this , new System.EventArgs() );
 					pElement = null;
 					// After a quadrature step, the tool falls back to the matching equidistance
 					// tool, so the next click uses the normal offset tracking.
