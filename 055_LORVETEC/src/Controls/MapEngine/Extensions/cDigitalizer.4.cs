@@ -80,8 +80,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             }
                             // The added pieces are saved before the deleted sources, and the new
                             // pieces become the selection.
-                            base.SaveOperation(this.m_oSelRecordset = this.ToMemRecordset(newElements, cGisFile), eGeometryStates.Added);
-                            base.SaveOperation(this.ToMemRecordset(oldelements, cGisFile), eGeometryStates.Deleted);
+                            this.SaveOperation(this.m_oSelRecordset = this.ToMemRecordset(newElements, cGisFile), eGeometryStates.Added);
+                            this.SaveOperation(this.ToMemRecordset(oldelements, cGisFile), eGeometryStates.Deleted);
                             (this as cDigitalizer).EnableGroupOperations = false;
                             this.m_oMapWND.DoSelectElements(this.m_oSelRecordset);
                             this.m_pTopolnsWndPoints = (LORVETEC.Graphics.GeomEngine.tPoint3D[]) ptsList.ToArray(typeof(LORVETEC.Graphics.GeomEngine.tPoint3D));
@@ -296,7 +296,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 if (cGisFile.AppendElements(this.m_oSelRecordset, false)) {
                     this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Added);
                     this.m_oMapWND.DoSelectElements(this.m_oSelRecordset);
-                    base.AppendUndoOperation(eGeometryStates.Added, ResourceHelper.GetString("Digitalizer.PromptUndoMessageCPY"), this.m_oSelRecordset, new tPoint3D(this.m_dMnOffsetX, this.m_dMnOffsetY, 0.0));
+                    this.AppendUndoOperation(eGeometryStates.Added, ResourceHelper.GetString("Digitalizer.PromptUndoMessageCPY"), this.m_oSelRecordset, new tPoint3D(this.m_dMnOffsetX, this.m_dMnOffsetY, 0.0));
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 if (cGisFile.AppendElements(this.m_oSelRecordset, false)) {
                     this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Added);
                     this.m_oMapWND.DoSelectElements(this.m_oSelRecordset);
-                    base.AppendUndoOperation(eGeometryStates.Added, ResourceHelper.GetString("Digitalizer.PromptUndoMessageCPY"), this.m_oSelRecordset, this.m_oLastOffst);
+                    this.AppendUndoOperation(eGeometryStates.Added, ResourceHelper.GetString("Digitalizer.PromptUndoMessageCPY"), this.m_oSelRecordset, this.m_oLastOffst);
                 }
             }
         }
@@ -342,7 +342,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 }
                 if (cGisFile.UpdateElements(this.m_oSelRecordset, false)) {
                     this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
-                    base.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageMOV"), this.m_oSelRecordset, this.m_oLastOffst);
+                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageMOV"), this.m_oSelRecordset, this.m_oLastOffst);
                 }
             }
         }
@@ -371,7 +371,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
                     // The matrix and pivot are stored with the undo step so the transform can be
                     // reversed.
-                    base.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageROT"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
+                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageROT"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
                 }
             }
         }
@@ -391,7 +391,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 }
                 if (gpcfile.UpdateElements(this.m_oSelRecordset, false)) {
                     this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
-                    base.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageSCA"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
+                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageSCA"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
                 }
             }
         }
