@@ -4,10 +4,7 @@ using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
 using LORVETEC.Data;
-using LORVETEC.Data.Controls;
-using LORVETEC.Catalog.GisData;
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.Extensions;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Controls.WinFormsUI;
@@ -658,10 +655,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
     {
       switch(eNotifyCode)
       {
-        case eNotifyCodes.eNotify_LoadObject:
+        case eNotifyCodes.ObjectAdded:
         // Results were built from the loaded feature files, so loading or removing one discards
         // them and repaints.
-        case eNotifyCodes.eNotify_RemoveObject:
+        case eNotifyCodes.ObjectRemoved:
 
           if ((theObject != null) && 
               (ClassHelper.IsDerivedOfType(theObject, typeof(c3dFeatureFile))))
@@ -782,8 +779,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
       {
         foreach (cElement oElement in m_oContext.ElementsRslt)
         {
-          tPoint3D  oPoint    = m_oMapWND.ToWndPoint(oElement.GetCentroid());
-          Point     oWndPoint = new Point(Convert.ToInt32(oPoint.x), Convert.ToInt32(oPoint.y));
+          Point     oWndPoint = m_oMapWND.ToWndPoint(oElement.GetCentroid());
           double    nArea     = oElement.GetArea();
           string    sArea     = nArea.ToString("0.00");
 
@@ -1064,7 +1060,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         foreach (cElement oElement in oFeatures)
         {
           if (oElement.Geometry != null &&
-            !oElement.HasFlagState(eGeometryStates.eGeometryState_Hide))
+            !oElement.HasFlagState(eGeometryStates.Hidded))
           {
             oFiltredLayers.Add(oElement);
           }
@@ -1106,7 +1102,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
           {
             // Topology works on new cElement instances built from each layer element, with
             // idFeature passed through ResolveIdFeature.
-            cElement  oElemCopy   = new cElement(oElement, eAssignDataModes.eAppendClone, eAssignDataModes.eAppendClone);
+            cElement  oElemCopy   = new cElement(oElement, eAssignDataModes.Clone, eAssignDataModes.Clone);
             oElemCopy.idFeature   = OnResolveIdFeature(oElemCopy);
             oElementsToProcess.Add(oElemCopy);
           }
@@ -1274,7 +1270,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         tPoint3D[]  lRangePoints  = new tPoint3D[5];
         double      nHalfBox      = 0.5 * (oElement.Extent.yLow - oElement.Extent.xLow);
 
-        if (oElement.Type == eGeometryTypes.eGeometryType_Point)
+        if (oElement.Type == eGeometryTypes.Point)
         {
           // For a point, the first vertex is the point itself and the next four are corners of a
           // square around it.
@@ -1304,7 +1300,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         // Every vertex takes the first vertex's z.
         lRangePoints[1].z       = lRangePoints[2].z = lRangePoints[3].z = lRangePoints[4].z = lRangePoints[0].z;
         cElement      oPolyline             = new cElement();
-        oPolyline.Type                      = eGeometryTypes.eGeometryType_Polyline;
+        oPolyline.Type                      = eGeometryTypes.Line;
         oPolyline.Geometry.NumPoints        = lRangePoints.GetLength(0);
         oPolyline.Geometry.pPoints          = lRangePoints;
         oPolyline.idFeature                 = oElement.idFeature;

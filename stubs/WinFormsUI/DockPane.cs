@@ -124,7 +124,7 @@ namespace LORVETEC.Controls.WinFormsUI
 		}
 		private void Strip_Paint(object sender, PaintEventArgs e)
 		{
-			Graphics g = e.Graphics;
+			System.Drawing.Graphics g = e.Graphics;
 			for (int i = 0; i < m_aContents.Count; i++)
 			{
 				Rectangle rc = GetTabRect(i);

@@ -16,6 +16,7 @@ namespace LORVETEC.Data
         private static ResourceManager m_resourceManager;
         private static string m_prefixResourceName;
         private static System.Collections.Generic.Dictionary<string, ResourceManager> m_mManagers = new System.Collections.Generic.Dictionary<string, ResourceManager>();
+        private static System.Collections.Generic.Dictionary<Assembly, ResourceManager[]> m_mCallers = new System.Collections.Generic.Dictionary<Assembly, ResourceManager[]>();
 
         // Methods
         static ResourceHelper()
@@ -195,8 +196,27 @@ namespace LORVETEC.Data
         /// The first registered table that holds the name answers; null when none does. A part
         /// whose table is not embedded is passed over.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetString(string sStringName)
         {
+            // The calling part's own tables answer first, so plug-ins that share key names each
+            // get theirs; a plug-in that never calls InitResourceHelper(prefix) is found this way.
+            Assembly oCaller = Assembly.GetCallingAssembly();
+            ResourceManager[] aOwn;
+            if (!m_mCallers.TryGetValue(oCaller, out aOwn))
+            {
+                System.Collections.Generic.List<ResourceManager> lOwn = new System.Collections.Generic.List<ResourceManager>();
+                foreach (string sName in oCaller.GetManifestResourceNames())
+                    if (sName.EndsWith(".Resources.Strings.resources") && sName.IndexOf(".Properties.Resources.") == -1)
+                        lOwn.Add(new ResourceManager(sName.Substring(0, sName.Length - ".resources".Length), oCaller));
+                m_mCallers[oCaller] = aOwn = lOwn.ToArray();
+            }
+            foreach (ResourceManager oManager in aOwn)
+            {
+                string sValue = oManager.GetString(sStringName);
+                if (sValue != null)
+                    return sValue;
+            }
             foreach (ResourceManager oManager in m_mManagers.Values)
             {
                 try

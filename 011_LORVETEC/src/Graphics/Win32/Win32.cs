@@ -364,5 +364,28 @@ namespace LORVETEC.Graphics.Win32
 				return oProcess.ExitCode;
 			}
 		}
+
+		public struct RECT
+		{
+			public int Left, Top, Right, Bottom;
+		}
+
+		/// <summary>El escritorio no es un control: se representa con el handle nulo.</summary>
+		public static IntPtr GetDesktopWindow()
+		{
+			return IntPtr.Zero;
+		}
+
+		/// <summary>Área cliente del control del handle; la de la pantalla para el escritorio.</summary>
+		public static bool GetClientRect(IntPtr hWnd, ref RECT lpRect)
+		{
+			Control oControl = Control.FromHandle(hWnd);
+			Rectangle oRect = (oControl != null) ? oControl.ClientRectangle : (hWnd == IntPtr.Zero ? Screen.PrimaryScreen.Bounds : Rectangle.Empty);
+			lpRect.Left = 0;
+			lpRect.Top = 0;
+			lpRect.Right = oRect.Width;
+			lpRect.Bottom = oRect.Height;
+			return oControl != null || hWnd == IntPtr.Zero;
+		}
 	}
 }

@@ -400,6 +400,39 @@ namespace LORVETEC.Controls.MapEngine
 				OnAfterRenderWorkspace(oCamera);
 		}
 
+		/// <summary>
+		/// Dibuja el modelo del fichero en la posición, rotación (grados) y escala dadas, con el
+		/// renderer del último dibujado (desde OnAfterRenderWorkspace).
+		/// </summary>
+		public void Render(c3dObjectFile oObjectFile, tPoint3D oPosition, tPoint3D oRotation, tPoint3D oScale, bool bForceDoubleSided, bool bForceRepeatTexture)
+		{
+			if (m_oRenderer == null || oObjectFile == null)
+				return;
+			oObjectFile.ForceRepeatTexture = bForceRepeatTexture;
+			c3dObjectFile.MyRender(oObjectFile.SourceName, m_oRenderer, oPosition, oRotation, oScale, -1, bForceDoubleSided, oObjectFile.AnimateTexture);
+		}
+
+		/// <summary>Dibuja el elemento con el símbolo dado, en coordenadas del workspace.</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer != null && oElement != null)
+				m_oRenderer.MyRender(oElement, oSymbol, false);
+		}
+
+		/// <summary>Dibuja un punto con el símbolo dado (tamaño), en coordenadas del workspace.</summary>
+		public void Render(tPoint3D oPosition, cMapSymbolPNT oSymbol)
+		{
+			if (m_oRenderer == null || oSymbol == null)
+				return;
+			if (m_oRenderer.PushDrawingState(oSymbol, eSymbolTypes.PointSymbol, null))
+			{
+				m_oRenderer.VertexRenderer.Begin(IVertexRenderer.ePrimitiveTypes.Points, 1);
+				m_oRenderer.VertexRenderer.SendVertex(oPosition);
+				m_oRenderer.VertexRenderer.End();
+				m_oRenderer.PopsDrawingState(oSymbol, eSymbolTypes.PointSymbol);
+			}
+		}
+
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>
 		internal void RenderAfterPaint(System.Drawing.Graphics g, int width, int height)
 		{

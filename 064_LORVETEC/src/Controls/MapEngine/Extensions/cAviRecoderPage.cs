@@ -3,9 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using LORVETEC.MapEngine;
-using LORVETEC.Exceptions;
-using LORVETEC.MapEngine.Internal;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.Utilities;
 using LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO;

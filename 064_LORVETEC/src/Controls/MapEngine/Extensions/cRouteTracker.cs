@@ -11,7 +11,6 @@ using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics.GeomEngine.Spline;
 using LORVETEC.Graphics.GeomEngine.Topology;
 using LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO;
-using LORVETEC.Catalog.GeoDB;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.MapEngine.Extensions;
 
@@ -591,7 +590,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					m_oObjectFile.Close();
 
 				if (!m_oObjectFile.IsOpen() && System.IO.File.Exists(m_oObjectFile.Name))
-					m_oObjectFile.Open(m_oObjectFile.Name);
+					m_oObjectFile.Open(m_oObjectFile.Name, true);
 			}
 
 			Cursor.Current	= oCursor;
@@ -695,7 +694,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			tPoint3D[]	pPoints	= null;
 
 			if (oElements != null)
-				oElements = oElements.GetElements(eGeometryTypes.eArcGeometry);
+				oElements = oElements.GetElements(eGeometryTypes.Line);
 
 			if (oElements == null || oElements.Count < 1)
 				return null;
@@ -713,7 +712,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(m_oMapWND.Workspace.HasTerrain3D())
 				{
-					c3dTerrain		oTerrain	= m_oMapWND.Workspace.LastTerrain();
+					c3dTerrain		oTerrain	= m_oMapWND.Workspace.LastTerrain;
 					for (int i = 0, iNumber = pPoints.GetLength(0); i < iNumber; i++)
 					{
 						// Only points with z exactly 0 take terrain height; points that carry
@@ -729,7 +728,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			if (pPoints != null && pPoints.GetLength(0) > 0 && MapDefined() )	//MutliGeometry
 			{
 				cElement	oElem	= new cElement();
-				oElem.Type			= eGeometryTypes.eArcGeometry;
+				oElem.Type			= eGeometryTypes.Line;
 				oElem.Geometry.NumPoints	= pPoints.GetLength(0);
 				oElem.Geometry.pPoints		= pPoints;
 	
@@ -748,7 +747,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				m_oMapWND.Invalidate(true);
 			
 			else 
-				m_oMapWND.Workspace.NotifyState(eNotifyCodes.eStdNotifyCode + 10, this, this);
+				m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 
 			Application.DoEvents();
 		}
@@ -921,7 +920,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		#endregion
 
 		#region Event Invokers
-		private void OnCheckCameraState(LORVETEC.Graphics.GeomEngine.c3dCamera oCamera)
+		private void OnCheckCameraState(c3dCamera oCamera)
 		{
 			if (!tbExecute.Enabled || !tbExecute.Pushed || !MapDefined() || m_pTrkPoints == null || m_pTrkPoints.GetLength(0) == 0 || !m_bCameraNavigate)
 				return ;
@@ -997,7 +996,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				default:
 					break;
 
-				case eNotifyCodes.eOnTerrainCombined:
+				case eNotifyCodes.ObjectAdded:
 				{
 					if (ClassHelper.IsDerivedOfType(theObject, typeof(c3dTerrain)))
 					{

@@ -561,9 +561,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			for (iIndex = 0 ; iIndex < oFD.Count ; iIndex++)
 			{
 				// Only fields of a normal type are offered for selecting the route.
-				if (!((IFieldDef)oFD[iIndex]).IsNormalType()) 
+				if (!oFD[iIndex].IsNormalType()) 
 					continue;
-				this.lstFields.Items.Add(((IFieldDef)oFD[iIndex]).Name);
+				this.lstFields.Items.Add(oFD[iIndex].Name);
 			}
 
 			// Select the same value
