@@ -12,8 +12,6 @@ using LORVETEC.Controls.Editor.Extensions;
 
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
-using LORVETEC.Data.GeoModelHandler;
 using System.IO;
 
 

@@ -344,6 +344,32 @@ namespace LORVETEC.Controls.MapEngine
 			return pRecordsets;
 		}
 
+		/// <summary>
+		/// Los elementos del objeto dado dentro de la figura trazada (rectángulo, círculo, línea o
+		/// polígono en coordenadas de mapa), buscados en la ventana que ocupa su extensión.
+		/// </summary>
+		public IMemRecordset[] SelectElements(c3dFeatureFile oObject, cElement oShape)
+		{
+			if (m_oWorkspace == null || oObject == null || oShape == null)
+				return null;
+			cExtent oExtent = oShape.GetExtent();
+			Point p1 = ToWndPoint(new tPoint3D(oExtent.xLow, oExtent.yLow, 0));
+			Point p2 = ToWndPoint(new tPoint3D(oExtent.xHigh, oExtent.yHigh, 0));
+			Rectangle oRect = Rectangle.FromLTRB(Math.Min(p1.X, p2.X), Math.Min(p1.Y, p2.Y), Math.Max(p1.X, p2.X) + 1, Math.Max(p1.Y, p2.Y) + 1);
+			ResetView();
+			IMemRecordset[] pRecordsets = m_oRenderer.SelectElements(m_oWorkspace, oObject, null, oRect);
+			if (OnSelectedElements != null)
+				OnSelectedElements(pRecordsets);
+			return pRecordsets;
+		}
+
+		public void DoSelectElements(IMemRecordset[] pRecordsets)
+		{
+			if (OnSelectedElements != null)
+				OnSelectedElements(pRecordsets != null ? pRecordsets : new IMemRecordset[0]);
+			Invalidate();
+		}
+
 		public void DoSelectElements(IMemRecordset oRecordset)
 		{
 			if (OnSelectedElements != null)
