@@ -12,7 +12,7 @@ using System.ComponentModel;
 using LORVETEC.Controls.WinFormsUI;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Controls.Upv;
+
 using LORVETEC.Data;
 using LORVETEC.Utils;
 
@@ -665,7 +665,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				cGisFile oGisFile = new cGisFile();
 				if (!File.Exists(path))
 				{
-					oGisFile.Create(path, eShapeFileType.GIS_DGN3D, new cFieldsDef(), null);
+					oGisFile.Create(path, eShapeFileType.LineZ, new cFieldsDef(), null);
 				}
 				else
 					oGisFile.Open(path, false, true);
@@ -683,7 +683,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		void oGisFile_OnAddedElement(cElement oElement, int index, int itotCount)
 		{
 			
-			if (oElement.Type == eGeometryTypes.GEOM_POLYLINE)
+			if (oElement.Type == eGeometryTypes.Line)
 			{
 			}
 		}
@@ -764,7 +764,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		}
 		#endregion
 
-		private void Workspace_OnAfterRenderWorkspace(LORVETEC.Graphics.GeomEngine.c3dCamera oCamera)
+		private void Workspace_OnAfterRenderWorkspace(c3dCamera oCamera)
 		{
 		}
 
@@ -942,7 +942,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			if (bShowProgressMessage)
 				m_oMapWND.Invalidate(true);
 			else
-				m_oMapWND.Workspace.NotifyState(eNotifyCodes.eRefreshWorkspaceLater, this, this);
+				m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 		}
 		
 		bool IsMapDefined()
@@ -1030,7 +1030,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			
 			bool m_oWorkspace_OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 			{
-				if (eNotifyCode == eNotifyCodes.eLoadedFeatureFile)
+				if (eNotifyCode == eNotifyCodes.ObjectOpened)
 				{
 					c3dObject oObject = theObject as c3dObject;
 					// Contours are rebuilt only if the loaded file is the contour layer.
@@ -1299,7 +1299,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			public override bool ElementCreated(ref cElement oElement)
 			{
-				if (oElement.Type == eGeometryTypes.GEOM_LINE)
+				if (oElement.Type == eGeometryTypes.Line)
 				{
 
 				}
