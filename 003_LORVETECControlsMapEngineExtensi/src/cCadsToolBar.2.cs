@@ -7,7 +7,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 
-using LORVETEC.Controls.Editor;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Controls.MapEngine.Extensions {
@@ -81,11 +80,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     ElementTransform trans = new ElementTransform();
                     trans.Description = xn.Attributes["description"].Value;
                     switch (xn.Attributes["type"].Value) {
-                        case "Polygon": trans.Type = eGeometryTypes.gtPolygon; break;
-                        case "Line": trans.Type = eGeometryTypes.gtLine; break;
-                        case "Point": trans.Type = eGeometryTypes.gtPoint; break;
+                        case "Polygon": trans.Type = eGeometryTypes.Polygon; break;
+                        case "Line": trans.Type = eGeometryTypes.Line; break;
+                        case "Point": trans.Type = eGeometryTypes.Point; break;
                         // An unknown type string gives gtNone rather than an error.
-                        default: trans.Type = eGeometryTypes.gtNone; break;
+                        default: trans.Type = eGeometryTypes.Null; break;
                     }
                     // A non-numeric feature value is ignored, and the default feature is kept.
                     if (xn.Attributes["feature"] != null && IsNumeric(xn.Attributes["feature"].Value)) {
@@ -187,14 +186,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             for (int i = 0; i < fc.NumElements; i++) {//Ojo, no puede usarse elementcursor con modificaciones del gisfile
                 cElement element = fc.GetElement(i);
                 // Deleted elements, non-lines and lines without a "feature" property are left out.
-                if((element.State & eGeometryStates.gsDeleted)==0
-                    && element.Type==eGeometryTypes.gtLine && element.IndexOfProperty("feature")>=0){
+                if((element.State & eGeometryStates.Deleted)==0
+                    && element.Type==eGeometryTypes.Line && element.IndexOfProperty("feature")>=0){
                     //Si es una línea que incluya rasante...
                     int feature = Convert.ToInt32(element.GetProperty("feature").Value);
                     if( srcFloor.IsFeatureInFloor(feature) ){
                         cElement cloning = element.Clone(
-                            eAssignDataModes.admAssignStylesAndProperties,
-                            eAssignDataModes.admAssignStylesAndProperties);
+                            eAssignDataModes.Clone,
+                            eAssignDataModes.Clone);
                         SetFeature(cloning, srcFloor.ConvertFeatureToFloor(feature, destFloor));
                         // A clone is kept only when the converted feature is positive; a zero or
                         // negative result from the conversion discards it.
@@ -211,7 +210,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             } else {
                 foreach(cElement ce in cloned){
                    cElement appended = gisfile.AppendElement(ce, true);
-                   _MapWindow.DoModifyElements(appended, gisfile, eGeometryStates.gsAppended);
+                   _MapWindow.DoModifyElements(appended, gisfile, eGeometryStates.Added);
                 }
             }
             // Returns true even when no line was cloned, once the active file and floor checks
@@ -231,15 +230,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             cGisFile gisfile = ((c3dFeatureFile)_MapWindow.ActiveObject).GetGisFile();
             cElements copied = new cElements();
             foreach (cElement element in selection.GetElements()) {
-                if (element.Type == eGeometryTypes.gtLine && element.IndexOfProperty("feature") >= 0) {
+                if (element.Type == eGeometryTypes.Line && element.IndexOfProperty("feature") >= 0) {
                     int feature = Convert.ToInt32(element.GetProperty("feature").Value);
                     FloorDef fd = _FloorCtrl.GetFloorByFeature(feature);
                     // Lines with no known floor, and lines already on the destination floor, are
                     // not copied.
                     if (fd != null && fd!=destFloor) {
                         cElement copying = element.Clone(
-                            eAssignDataModes.admAssignStylesAndProperties,
-                            eAssignDataModes.admAssignStylesAndProperties);
+                            eAssignDataModes.Clone,
+                            eAssignDataModes.Clone);
                         SetFeature(copying, fd.ConvertFeatureToFloor(feature, destFloor));
                         copied.Add(copying);
                     }
@@ -247,7 +246,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             }
             if (copied.Count > 0) {
                 foreach (cElement copied_elem in copied) {
-                    if (copied_elem.Type == eGeometryTypes.gtLine) {
+                    if (copied_elem.Type == eGeometryTypes.Line) {
                         // Copied lines are inserted through the breaking-line tool rather than
                         // being appended as they are.
                         CLineTool.InsertBreakingLine(_MapWindow, gisfile, destFloor, copied_elem, false, null);
@@ -257,7 +256,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                             _MapWindow.DoSelectNull();
                         } else {
                             gisfile.AppendElement(copied_elem, true);
-                            _MapWindow.DoModifyElements(copied_elem, gisfile, eGeometryStates.gsAppended);
+                            _MapWindow.DoModifyElements(copied_elem, gisfile, eGeometryStates.Added);
                         }
                     }
                 }
@@ -351,7 +350,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                 cElements elementsWithArea = topo.CreateTopology(elements);
                 _AreaInfoElems = new cElements();
                 foreach (cElement element in elementsWithArea) {
-                    cElement text = gisfile.MakeText(element.GetArea().ToString(), element.GetCentroid(eCentroidSearchingModes.csmInterior), 0.5);
+                    cElement text = gisfile.MakeText(element.GetArea().ToString(), element.GetCentroid(eCentroidSearchingModes.Within), 0.5);
                     text.SetProperty("color", 65535);
                     text.SetProperty("height", 1);
                     // Area labels are tagged with feature 606 and drawn in colour 65535.
@@ -443,7 +442,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             bool createNew = true;
             cElements parcels = new cElements();
             foreach( cElement element in _CurrentSelection.GetElements() ){
-                if (element.Type == eGeometryTypes.gtPolygon) {
+                if (element.Type == eGeometryTypes.Polygon) {
                     parcels.Add(element);
                 }
             }
@@ -526,7 +525,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 if (wsObject is c3dFeatureFile) {
                                     cGisFile enum_gisfile = ((c3dFeatureFile)wsObject).GetGisFile();
                                     //Buscamos sólo las entidades que "lleguen" al polígono
-                                    cElements intersected = enum_gisfile.Search(parcela, eSearchingModes.smtRectOverlap, "", null);
+                                    cElements intersected = enum_gisfile.Search(parcela, eSearchingModes.Overlaps, "", null);
                                     foreach (cElement element in intersected) {
                                         extracted.AddRange(_ExtractCtrl.ExtractElement(enum_gisfile, element, ext_gisfile.Recordset.GetTableDef()));
                                     }
@@ -542,7 +541,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 }
                             }
                             //Tratar líneas de rasante de forma especial si es preciso
-                            cElements lines = extracted.GetElements(eGeometryTypes.gtLine);
+                            cElements lines = extracted.GetElements(eGeometryTypes.Line);
                             // Duplicate lines are only resolved when there are at least two lines
                             // and a line priority list is configured; otherwise every extracted
                             // line is written.
@@ -551,12 +550,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 lines = topo.getLinesNoDuplicates(lines, priorityFeatures);
                             }
                             //Juntar todos los elementos extraídos
-                            extracted = extracted.GetElements(eGeometryTypes.gtPoint);
+                            extracted = extracted.GetElements(eGeometryTypes.Point);
                             extracted.AddRange(lines);
                             foreach (cElement extractedElem in extracted) {
                                 // Elements are marked as already stored before they are appended
                                 // to the new file.
-                                extractedElem.State |= eGeometryStates.gsPstored;
+                                extractedElem.State |= eGeometryStates.None;
                                 ext_gisfile.AppendElement(extractedElem, true);
                             }
                             // The file is closed before it may be reopened as a document below; a

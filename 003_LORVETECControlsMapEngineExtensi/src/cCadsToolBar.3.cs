@@ -12,7 +12,6 @@ using GARVEREX.Cadastre.Diagrams;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.MapEngine.Extensions;
 using LORVETEC.Data;
-using LORVETEC.Diagram.Gis;
 using LORVETEC.Graphics.GeomEngine;
 
 
@@ -55,7 +54,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // the elements that fall in its feature range, so what is left at the end belongs to
             // no floor.
             foreach (cElement tElem in (ArrayList)gFile.ToElements())
-                if (!tElem.HasFlagState(eGeometryStates.geDelete) && tElem.Geometry != null)
+                if (!tElem.HasFlagState(eGeometryStates.Deleted) && tElem.Geometry != null)
                     tElemsToReport.Add(tElem);
 
             foreach (FloorDef tFloor in _FloorCtrl.GetFloors())
@@ -142,9 +141,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                 /* Crear todos los textos (rótulos) internos de recintos de este forjado. */
                 cElements tElemsTexts = new cElements();
-                foreach (cElement tElem in tElemsFloorOrig.GetElements(eGeometryTypes.LineString | eGeometryTypes.Text))
+                foreach (cElement tElem in tElemsFloorOrig)
                 {
-                    if ((tElem.State & eGeometryStates.geVisible) != 0 &&
+                    if ((tElem.State & eGeometryStates.Hidded) == 0 &&
                         tElem.IndexOfProperty("feature") >= 0 && tElem.IndexOfProperty("text") >= 0)
                     {
                         tElemsTexts.Add(tElem);
@@ -167,7 +166,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     #region Buscar textos (rótulos) dentro del precinto.
                     foreach (cElement tText in tElemsTexts)
                     {
-                        if (tText.CheckSpatial(eSearchingModes.quContained, tElem))
+                        if (tText.CheckSpatial(eSearchingModes.Within, tElem))
                         {
                             tFeat = Convert.ToInt32(tText.GetProperty("feature").Value);
                             // On every floor but the general one, the stored feature code is made
@@ -178,7 +177,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             // Texts in the selected state take their anchor through
                             // ResetTransform, like the centroid above. Unselected texts use their
                             // first point as stored.
-                            tCent = ((tText.State & eGeometryStates.geSelected) == 0) ?
+                            tCent = ((tText.State & eGeometryStates.Selected) == 0) ?
                                 tText.Geometry.pPoints[0] : (tPoint3D)_MapWindow.Workspace.ResetTransform(tText.Geometry.pPoints[0]);
                             tDiaText = new DiagramText(tFeat, tText.GetProperty("text").Value.ToString(), tCent.x, tCent.y);
                             tDiaPrec.AddText(tDiaText);
@@ -202,7 +201,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     int tFeat;
                     tFeat = Convert.ToInt32(tElem.GetProperty("feature").Value);
                     tFeat -= (tFloor.IsGeneral ? 0 : tFloor.FeatureBase);
-                    tCent = ((tElem.State & eGeometryStates.geSelected) == 0) ?
+                    tCent = ((tElem.State & eGeometryStates.Selected) == 0) ?
                         tElem.Geometry.pPoints[0] : (tPoint3D)_MapWindow.Workspace.ResetTransform(tElem.Geometry.pPoints[0]);
                     tDiaText = new DiagramText(tFeat, tElem.GetProperty("text").Value.ToString(), tCent.x, tCent.y);
                     tDiaFloor.AddOuterText(tDiaText);
@@ -617,7 +616,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             if (_AreaInfoElems != null)
             {
-                cMapSymbolCPX tFill = new cMapSymbolCPX(eSymbolTypes.eInstance);
+                cMapSymbolCPX tFill = new cMapSymbolCPX();
                 cMapSymbolTXT tText = new cMapSymbolTXT();
                 cMapSymbolPNT tPoint = new cMapSymbolPNT();
                 // Colors are packed RGB integers. 0xFF is the low byte, 0xFFFF00 sets the upper

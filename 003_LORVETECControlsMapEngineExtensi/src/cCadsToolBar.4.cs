@@ -3,16 +3,9 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data.Odbc;
-using GrEngine.Tools;
-using LORVETEC.Catastro;
-using LORVETEC.Catastro.Diagrams.API;
-using LORVETEC.Catastro.Diagrams.API.Reports;
-using TcGeo.TcMapEditor;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Controls.MapEngine.Extensions;
 using LORVETEC.Controls.WinFormsUI;
-using LORVETEC.Controls.IContainer;
-using LORVETEC.Controls.Forms;
 using LORVETEC.Controls;
 
 

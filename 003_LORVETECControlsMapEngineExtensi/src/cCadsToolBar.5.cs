@@ -9,10 +9,6 @@ using System.Windows.Forms;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GrphEngine;
-using LORVETEC.Topology.MapEngine;
-using LORVETEC.Graphics.MapEngine;
-using LORVETEC.Controls.MapEngine.Diagrams;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {
@@ -638,7 +634,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // A missing option or a null floor silently does nothing. The target id is the
                 // floor base plus the tool's offset.
                 if (window != null && floor != null && window.ActiveObject is c3dFeatureFile && _options.ContainsKey(option))
-                    InsertText(window, _options[option], this.Size, 0, eAlignmentTypes.atc, floor.FeatureBase + FeatureOffset);
+                    InsertText(window, _options[option], this.Size, 0, eAlignmentTypes.CenterCenter, floor.FeatureBase + FeatureOffset);
             }
 
             protected void InsertText(cMapWndCtrl window, string textString, double height, double rotation, eAlignmentTypes alignment, int feature)
@@ -650,7 +646,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                 // The element gets the deleted flag before it is appended, and the line and facade
                 // tools do the same. Keep this order unchanged.
-                text.State |= eGeometryStates.gsDeleted;
+                text.State |= eGeometryStates.Deleted;
                 // Keep the tracked properties so their values can be copied onto the active
                 // feature's fields built next.
                 cProperty[] tempProperties = text.pProperties;
@@ -682,7 +678,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 else
                 {
                     text = gisFile.AppendElement(text, true);
-                    window.DoModifyElements(text, gisFile, eGeometryStates.gsMultiplied);
+                    window.DoModifyElements(text, gisFile, eGeometryStates.Added);
                 }
 
                 window.Refresh();
@@ -731,7 +727,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 if (window != null && floor != null && window.ActiveObject is c3dFeatureFile && _options.ContainsKey(option))
                 {
-                    InsertText(window, _options[option] + (_doorPresent ? "." + _doorText : ""), this.Size, 0, eAlignmentTypes.atc, floor.FeatureBase + FeatureOffset);
+                    InsertText(window, _options[option] + (_doorPresent ? "." + _doorText : ""), this.Size, 0, eAlignmentTypes.CenterCenter, floor.FeatureBase + FeatureOffset);
                     
                     // The increment happens after insertion, so the next click uses the next
                     // number: "5" becomes "6". Non-numeric door text never changes.
@@ -764,7 +760,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 if (window != null && floor != null && window.ActiveObject is c3dFeatureFile && AutoText != null)
                 {
-                    InsertText(window, this.AutoText, this.Size, 0, eAlignmentTypes.atc, floor.FeatureBase + FeatureOffset);
+                    InsertText(window, this.AutoText, this.Size, 0, eAlignmentTypes.CenterCenter, floor.FeatureBase + FeatureOffset);
                     // A numeric text with AutoIncrement goes up by one after each insert.
                     // Otherwise, when AutoReqConfig is set, the user is asked for new text.
                     if (AutoIncrement && cCadsToolBar.IsNumeric(AutoText))
@@ -821,12 +817,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // Lines snap to points of existing curves, so their ends join existing
                         // geometry.
                         window.DrawingEngine.AlwaysSnapping = true;
-                        window.DrawingEngine.SnapMethod = eSnapMethodTypes.smmPoints;
+                        window.DrawingEngine.SnapMethod = eSnapMethodTypes.FinalVertex;
                     }
 
                     if (window.SnapProvider != null)
                     {
-                        window.SnapProvider.DoSnapeable(eGeometryTypes.etCurve, true);
+                        window.SnapProvider.DoSnapeable(eGeometryTypes.Line, true);
                     }
                 }
             }
@@ -842,7 +838,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                     line.pProperties = window.ActiveFeature.GetTableDef(gisFile).ToProperties();
                     cCadsToolBar.SetFeature(line, floor.FeatureBase + FeatureOffset);
-                    line.State |= eGeometryStates.gsDeleted;
+                    line.State |= eGeometryStates.Deleted;
 
                     if (window.EditorProvider != null)
                     {
@@ -852,7 +848,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     else
                     {
                         line = gisFile.AppendElement(line, true);
-                        window.DoModifyElements(line, gisFile, eGeometryStates.gsMultiplied);
+                        window.DoModifyElements(line, gisFile, eGeometryStates.Added);
                     }
 
                     window.Refresh();
@@ -876,12 +872,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 if (window.DrawingEngine != null)
                 {
                     window.DrawingEngine.AlwaysSnapping = true;
-                    window.DrawingEngine.SnapMethod = eSnapMethodTypes.smmPoints;
+                    window.DrawingEngine.SnapMethod = eSnapMethodTypes.FinalVertex;
                 }
 
                 if (window.SnapProvider != null)
                 {
-                    window.SnapProvider.DoSnapeable(eGeometryTypes.etCurve, true);
+                    window.SnapProvider.DoSnapeable(eGeometryTypes.Line, true);
                 }
             }
 
@@ -952,11 +948,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                         cElement lengthText = gisFile.MakeText(string.Format(culture, "{0:F2}", length).Trim(), ltxtPoint, angleDegree, TextSize * scale, 6);
                         cCadsToolBar.SetFeature(lengthText, LengthTextFeature);
-                        lengthText.State |= eGeometryStates.gsDeleted;
+                        lengthText.State |= eGeometryStates.Deleted;
 
                         cElement streetText = gisFile.MakeText(string.Format("NOMBRE DE VIA", length), stxtPoint, textAngle, TextSize * scale, 7);
                         cCadsToolBar.SetFeature(streetText, StreetTextFeature);
-                        streetText.State |= eGeometryStates.gsDeleted;
+                        streetText.State |= eGeometryStates.Deleted;
 
                         // The arrow outline on a unit grid, with the tip at (0,1). It is closed
                         // because the last point repeats the first.
@@ -983,7 +979,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                         cElement arrow = gisFile.MakeLine(arrowPoints);
                         cCadsToolBar.SetFeature(arrow, ArrowFeature);
-                        arrow.State |= eGeometryStates.gsDeleted;
+                        arrow.State |= eGeometryStates.Deleted;
 
                         if (window.EditorProvider != null)
                         {
@@ -996,13 +992,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         else
                         {
                             lengthText = gisFile.AppendElement(lengthText, true);
-                            window.DoModifyElements(lengthText, gisFile, eGeometryStates.gsMultiplied);
+                            window.DoModifyElements(lengthText, gisFile, eGeometryStates.Added);
 
                             streetText = gisFile.AppendElement(streetText, true);
-                            window.DoModifyElements(streetText, gisFile, eGeometryStates.gsMultiplied);
+                            window.DoModifyElements(streetText, gisFile, eGeometryStates.Added);
 
                             arrow = gisFile.AppendElement(arrow, true);
-                            window.DoModifyElements(arrow, gisFile, eGeometryStates.gsMultiplied);
+                            window.DoModifyElements(arrow, gisFile, eGeometryStates.Added);
                         }
 
                         window.Refresh();
@@ -1027,7 +1023,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                     line.pProperties = window.ActiveFeature.GetTableDef(gisFile).ToProperties();
                     cCadsToolBar.SetFeature(line, floor.FeatureBase + FeatureOffset);
-                    line.State |= eGeometryStates.gsDeleted;
+                    line.State |= eGeometryStates.Deleted;
 
                     // InsertBreakingLine takes the line after it has been tagged with the floor
                     // feature and marked deleted.

@@ -2,10 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using LORVETEC.Controls.MapEngine;
-using LORVETEC.Graphics.MapEngine;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.MapProviders;
-using LORVETEC.Graphics.MapEditorCore;
 using LORVETEC.Utils.GUI.CommonDialogs;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
@@ -30,7 +27,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				// The search uses the new line's extent, so only lines near its bounding box are
 				// checked for splitting.
-				cElements candidates = gFile.Search(line.Extent, eSearchingModes.smExtend, string.Empty);
+				cElements candidates = gFile.Search(line.Extent, eSearchingModes.Overlaps, string.Empty);
 				if (candidates != null && candidates.Count > 0)
 				{
 					// Only the two end points are used as split points. Where the new line crosses
@@ -44,7 +41,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					{
 						// The new line must be skipped so it is not split at its own ends. Lines
 						// of other floors or other geometry types are never touched.
-						if (!ReferenceEquals(candidate, line) && candidate.Type == eGeometryTypes.gtLineString && floor.IsFeatureInFloor(candidate.idFeature))
+						if (!ReferenceEquals(candidate, line) && candidate.Type == eGeometryTypes.Line && floor.IsFeatureInFloor(candidate.idFeature))
 							floorLines.Add(candidate);
 					}
 					candidates = floorLines;
@@ -75,7 +72,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							{
 								crossedLine.Geometry = divisions[0];
 								gFile.UpdateElement(crossedLine.id, crossedLine, true);
-								window.DoModifyElements(crossedLine, eGeometryStates.gsModified);
+								window.DoModifyElements(crossedLine, eGeometryStates.Edited);
 								window.FlashElement(crossedLine, 1);
 							}
 
@@ -83,7 +80,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							{
 								// A clone takes its data from the split line and its geometry from
 								// the next piece, so every piece keeps the same attributes.
-								cElement item = crossedLine.Clone(eAssignDataModes.adNone, eAssignDataModes.adAll);
+								cElement item = crossedLine.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
 								item.Geometry = divisions[n];
 								if (window.EditorProvider != null)
 								{
@@ -92,7 +89,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								else
 								{
 									item = gFile.AppendElement(item, true);
-									window.DoModifyElements(item, gFile, eGeometryStates.gsUpdated);
+									window.DoModifyElements(item, gFile, eGeometryStates.Edited);
 									window.FlashElement(item, 1);
 								}
 							}
@@ -117,12 +114,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				{
 					if (isModifiedGeometry)
 					{
-						window.DoModifyElements(line, gFile, eGeometryStates.gsModified);
+						window.DoModifyElements(line, gFile, eGeometryStates.Edited);
 					}
 					else
 					{
 						line = gFile.AppendElement(line, true);
-						window.DoModifyElements(line, gFile, eGeometryStates.gsUpdated);
+						window.DoModifyElements(line, gFile, eGeometryStates.Edited);
 					}
 				}
 			}
@@ -187,10 +184,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (window.DrawingEngine != null)
 					{
 						window.DrawingEngine.AlwaysSnapping = true;
-						window.DrawingEngine.SnapMethod = eSnapMethodTypes.smtNearEdge;
+						window.DrawingEngine.SnapMethod = eSnapMethodTypes.ClosestTo;
 					}
 					if (window.SnapProvider != null)
-						window.SnapProvider.DoSnapeable(eGeometryTypes.gtLineString, true);
+						window.SnapProvider.DoSnapeable(eGeometryTypes.Line, true);
 				}
 				ResetMode();
 			}
@@ -241,12 +238,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				if (snapPoint == null)
 					return;
 
-				snapPoint.State|= eGeometryStates.gsTempElement;
+				snapPoint.State|= eGeometryStates.None;
 				foreach (cElement topoElement in topoElements)
 				{
 					// The first face that holds the point and has at most one part is taken. Rooms
 					// made of several parts are never picked.
-					if (snapPoint.CheckSpatial(eSearchingModes.smContains, topoElement) && topoElement.Geometry.NumParts <= 1)
+					if (snapPoint.CheckSpatial(eSearchingModes.Contains, topoElement) && topoElement.Geometry.NumParts <= 1)
 					{
 						_workPrecinct = topoElement;
 						break;
@@ -255,7 +252,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// Clicking outside every room leaves the tool at the room-picking step.
 				if (_workPrecinct == null)
 					return;
-				_workPrecinct.State|= eGeometryStates.gsTempElement;
+				_workPrecinct.State|= eGeometryStates.None;
 				window.FlashElement(_workPrecinct, 1);
 
 				SetNextMode();
@@ -309,9 +306,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					ResetMode();
 					return;
 				}
-				guidePoly.State|= eGeometryStates.gsTempElement;
+				guidePoly.State|= eGeometryStates.None;
 
-				cParts prevIntersection = guidePoly.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+				cParts prevIntersection = guidePoly.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 				if (prevIntersection == null)
 				{
 					ResetMode();
@@ -319,7 +316,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				double adjustTarget = -1;
 				Form form = (Form)((Control)window).Parent;
-				string adjustTargetString = InputBox.Show(form, "Introduzca la superficie deseada:\n(Marcada: " + String.Format("{0,10:F2}", prevIntersection.GetArea()).Trim() + ",  Máxima: " + String.Format("{0,10:F2}", _workPrecinct.GetArea()).Trim() + "):", "Ajuste de superficie", "", false);
+				string adjustTargetString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca la superficie deseada:\n(Marcada: " + String.Format("{0,10:F2}", prevIntersection.GetArea()).Trim() + ",  Máxima: " + String.Format("{0,10:F2}", _workPrecinct.GetArea()).Trim() + "):", "Ajuste de superficie", "", false);
 				if (adjustTargetString == null || adjustTargetString == "")
 				{
 					ResetMode();
@@ -345,7 +342,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				for (int n=0; n < 10 && difference > 0.005 && !isValid; n++)
 				{
 					cElement differenceElement = gFile.MakeLine(guidePoly.Geometry.pPoints);
-					cParts intersection = differenceElement.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+					cParts intersection = differenceElement.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 					if (intersection == null)
 						break;
 					cElement intersectionElement = gFile.MakeLine(intersection.pPoints);
@@ -362,10 +359,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					double adjust = (distToCentroid+deltaPerim)/distToCentroid;
 					cMatrix44 resizeMatrix = new cMatrix44();
 					resizeMatrix.Scale(adjust, adjust, 1);
-					cElement resizedGuide = new cElement(guidePoly, eAssignDataModes.adAll, eAssignDataModes.adNone);
+					cElement resizedGuide = new cElement(guidePoly, eAssignDataModes.Clone, eAssignDataModes.None);
 					resizeMatrix.Transform(resizedGuide, guideCentroid);
 
-					cParts newIntersection = resizedGuide.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+					cParts newIntersection = resizedGuide.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 					double breakDifference = Math.Abs(adjustTarget - newIntersection.GetArea());
 					// A step is kept only if it gets closer to the target. Otherwise the last good
 					// guide is kept and the loop ends.
@@ -383,12 +380,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				// As a line string, the intersection below gives the part of the guide outline
 				// that lies inside the room, not an area.
-				guidePoly.Type = eGeometryTypes.gtLineString;
+				guidePoly.Type = eGeometryTypes.Line;
 
-				prevIntersection = guidePoly.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+				prevIntersection = guidePoly.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 				cElement guideIntersectionElement = gFile.MakeLine(prevIntersection.pPoints);
 				SetFeature(guideIntersectionElement, floor.FeatureBase+FeatureOffset);
-				guideIntersectionElement.State|= eGeometryStates.gsTempElement;
+				guideIntersectionElement.State|= eGeometryStates.None;
 
 				cCadsToolBar.CLineTool.InsertBreakingLine(window, gFile, floor, guideIntersectionElement, false, null);
 
@@ -446,7 +443,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				bool success = false;
 				double total = _workPrecinct.GetArea();
 				Form form = (Form)((Control)window).Parent;
-				string numdivString = InputBox.Show(form, "Introduzca el número de divisiones que desea:\n(Superficie del recinto: " + total.ToString().Trim() + ")", "Ajuste de superficie", "", false);
+				string numdivString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca el número de divisiones que desea:\n(Superficie del recinto: " + total.ToString().Trim() + ")", "Ajuste de superficie", "", false);
 				if (numdivString == null || numdivString.Trim() == "")
 				{
 					ResetMode();
@@ -492,14 +489,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 						thisDirector = (pC-pA)*(breakPercent/divisionLength);
 						cElement breakShape = gFile.MakePolygon(pA, pB, pB+thisDirector, pA+thisDirector);
-						cParts tempBreakIntersection = breakShape.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+						cParts tempBreakIntersection = breakShape.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 						// Results with several parts are ignored, so the area and the cut length
 						// from the last single-part result are kept.
 						if (tempBreakIntersection != null && tempBreakIntersection.NumParts <= 1)
 						{
 							partialBreakArea = tempBreakIntersection.GetArea();
-							breakShape.Type = eGeometryTypes.gtLineString;
-							tempBreakIntersection = breakShape.MakeSpatialOperation(eSpatialOperationTypes.sopIntersection, _workPrecinct);
+							breakShape.Type = eGeometryTypes.Line;
+							tempBreakIntersection = breakShape.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
 							if (tempBreakIntersection != null && tempBreakIntersection.NumParts <= 1)
 							{
 								// The measured cut length replaces the average width in the next
@@ -516,7 +513,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					}
 					if (breakIntersection != null)
 					{
-						breakIntersection.State|= eGeometryStates.gsTempElement;
+						breakIntersection.State|= eGeometryStates.None;
 						SetFeature(breakIntersection, floor.FeatureBase+FeatureOffset);
 						lineElements.Add(breakIntersection);
 					}
@@ -580,10 +577,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (window.DrawingEngine != null)
 					{
 						window.DrawingEngine.AlwaysSnapping = true;
-						window.DrawingEngine.SnapMethod = eSnapMethodTypes.smtLineStroke;
+						window.DrawingEngine.SnapMethod = eSnapMethodTypes.ClosestTo;
 					}
 					if (window.SnapProvider != null)
-						window.SnapProvider.DoSnapeable(eGeometryTypes.gtLineString, true);
+						window.SnapProvider.DoSnapeable(eGeometryTypes.Line, true);
 				}
 				ResetMode();
 			}
@@ -671,7 +668,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							{
 								_distance = 0;
 								Form form = (Form)((Control)window).Parent;
-								string distString = InputBox.Show(form, "Introduzca la distancia deseada:", "Paralela a distancia", "", false);
+								string distString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca la distancia deseada:", "Paralela a distancia", "", false);
 								if (distString == null || distString.Trim() == "")
 								{
 									ResetMode();
@@ -753,7 +750,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// told and the tool stays at the picking step.
 				if (records.Length > 0 && ((IGisRecordset)records[0]).GetRecordCount() == 1)
 				{
-					if (records[0][0].Type == eGeometryTypes.gtLineString)
+					if (records[0][0].Type == eGeometryTypes.Line)
 					{
 						_lineSelection = records[0];
 						_pickedPoint = snapPoint;
@@ -770,7 +767,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								_closestVertexPos = n;
 							}
 						}
-						selectedLine.Geometry.GetClosestStretch2D(snapPoint, eSearchingClosestModes.scmFirstVertex, out _stretchSelA, out _stretchSelB);
+						selectedLine.Geometry.GetClosestStretch2D(snapPoint, eSearchingClosestModes.MinimunDistance, out _stretchSelA, out _stretchSelB);
 						SetNextMode();
 					}
 				}
@@ -799,7 +796,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (targetLine == null)
 						return;
 
-					cElement target = new cElement(workLine, eAssignDataModes.adAll, eAssignDataModes.adAll);
+					cElement target = new cElement(workLine, eAssignDataModes.Clone, eAssignDataModes.Clone);
 					cMatrix44 matrix = new cMatrix44();
 					matrix.Translate(targetLine.Geometry.pPoints[0] - _pickedPoint);
 					matrix.Transform(target);
@@ -807,7 +804,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					{
 						bool crossStair = false;
 						cElements stairLines = gFile.Search("feature >= " + floor.FeatureBase.ToString() + " and feature < " + (floor.FeatureBase+floor.FeatureExtent).ToString());
-						stairLines = stairLines.GetElements(eGeometryTypes.gtLineString);
+						stairLines = stairLines.GetElements(eGeometryTypes.Line);
 						foreach (cElement stairLine in stairLines)
 						{
 							// Checks whether the target point lies on any line of this floor.
@@ -833,7 +830,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						{
 							for (int n=0; n<intersectedParts.Length; n++)
 							{
-								cElement item = target.Clone(eAssignDataModes.adNone, eAssignDataModes.adAll);
+								cElement item = target.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
 								item.Geometry = intersectedParts[n];
 								InsertBreakingLine(window, gFile, floor, item, false, null);
 							}
@@ -849,7 +846,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						else
 						{
 							target = gFile.AppendElement(target, true);
-							window.DoModifyElements(target, gFile, eGeometryStates.gsUpdated);
+							window.DoModifyElements(target, gFile, eGeometryStates.Edited);
 						}
 					}
 

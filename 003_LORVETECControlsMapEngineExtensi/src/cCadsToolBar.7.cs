@@ -4,13 +4,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Logic2D.TopologyEngine;
 
-using LORVETEC.Utils.GeomUtils;
-using LORVETEC.Utils.FunctionalUtils;
 using GUI = LORVETEC.Utils.GUI;
-using Symbols = LORVETEC.Graphics.Symbols;
-using GeomUtils = LORVETEC.Utils.GeomUtils;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {
@@ -28,7 +23,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			if (window.DrawingEngine!=null)
 			{
 				window.DrawingEngine.AlwaysSnapping = false;
-				window.DrawingEngine.SnapMethod = eSnapMethodTypes.siSnapNone;
+				window.DrawingEngine.SnapMethod = eSnapMethodTypes.None;
 			}
 		}
 	}
@@ -58,7 +53,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 					// The pre-move geometry is copied before the in-place transform, so undo or
 					// the breaking insert can restore it.
-					cParts oldParts = new cParts(lineElement.Geometry, eAssignDataModes.CopyData);
+					cParts oldParts = new cParts(lineElement.Geometry, eAssignDataModes.Clone);
 
 					cMatrix44 tMove = new cMatrix44();
 					tMove.Translate(trackElement.Geometry.pPoints[0] - _pickedPoint);
@@ -79,7 +74,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						cElements lineElements = lineGisFile.Search(
 							"feature >= " + floor.FeatureBase.ToString() + " and feature < " + 
 							(floor.FeatureBase + floor.FeatureExtent));
-						lineElements = lineElements.GetElements(eGeometryTypes.siLineGeometry);
+						lineElements = lineElements.GetElements(eGeometryTypes.Line);
 						foreach (cElement lineElement2 in lineElements)
 						{
 							// Skips the moved line itself, because it always contains its own new
@@ -115,7 +110,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 							for (int i = 1; i<allParts.Length; i++)
 							{
-								cElement newElement = lineElement.Clone(eAssignDataModes.ReferenceData, eAssignDataModes.CopyData);
+								cElement newElement = lineElement.Clone(eAssignDataModes.Reference, eAssignDataModes.Clone);
 								newElement.Geometry = allParts[i];
 
 								InsertBreakingLine(window, gFile, floor, newElement, false, null);
@@ -131,7 +126,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						else
 						{
-							window.DoModifyElements(lineElement, gFile, eGeometryStates.siGeometryUpdated);
+							window.DoModifyElements(lineElement, gFile, eGeometryStates.Edited);
 						}
 					}
 
@@ -170,7 +165,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// perpendicular to the stretch and reaches the line through the picked point.
 					tTemp -= _stretchSelA;
 
-					cElement newElement = new cElement(lineElement, eAssignDataModes.CopyData, eAssignDataModes.CopyData);
+					cElement newElement = new cElement(lineElement, eAssignDataModes.Clone, eAssignDataModes.Clone);
 
 					// Traslación de la geometría...
 
@@ -198,7 +193,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						else
 						{
 							newElement = gFile.AppendElement(newElement, true);
-							window.DoModifyElements(newElement, gFile, eGeometryStates.NewGeometry);
+							window.DoModifyElements(newElement, gFile, eGeometryStates.Added);
 						}
 					}
 
@@ -241,7 +236,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 					tTemp *= _distance/tTemp.Length2D();
 
-					cElement newElement = new cElement(lineElement, eAssignDataModes.CopyData, eAssignDataModes.CopyData);
+					cElement newElement = new cElement(lineElement, eAssignDataModes.Clone, eAssignDataModes.Clone);
 
 					// Traslación de la geometría...
 
@@ -267,7 +262,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						else
 						{
 							newElement = gFile.AppendElement(newElement, true);
-							window.DoModifyElements(newElement, gFile, eGeometryStates.NewGeometry);
+							window.DoModifyElements(newElement, gFile, eGeometryStates.Added);
 						}
 					}
 
@@ -305,7 +300,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						trackElement.Geometry.pPoints[0], trackElement.Geometry.pPoints[0]+newVector, out tTemp))
 						return;
 
-					cElement newElement = lineElement.Clone(eAssignDataModes.ReferenceData, eAssignDataModes.CopyData);
+					cElement newElement = lineElement.Clone(eAssignDataModes.Reference, eAssignDataModes.Clone);
 					// The new segment runs from the picked point to its foot on the infinite line
 					// through the selected stretch.
 					newElement.Geometry = gFile.MakeLine(trackElement.Geometry.pPoints[0], tTemp).Geometry;
@@ -326,7 +321,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						else
 						{
 							newElement = gFile.AppendElement(newElement, true);
-							window.DoModifyElements(newElement, gFile, eGeometryStates.NewGeometry);
+							window.DoModifyElements(newElement, gFile, eGeometryStates.Added);
 						}
 					}
 
@@ -359,7 +354,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						trackElement.Geometry.pPoints[0], trackElement.Geometry.pPoints[0]+stretchVector, out tTemp))
 						return;
 
-					cElement newElement = lineElement.Clone(eAssignDataModes.ReferenceData, eAssignDataModes.CopyData);
+					cElement newElement = lineElement.Clone(eAssignDataModes.Reference, eAssignDataModes.Clone);
 					newElement.Geometry = gFile.MakeLine(_pickedPoint, tTemp).Geometry;
 				
 					// Insert new line
@@ -378,7 +373,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						else
 						{
 							newElement = gFile.AppendElement(newElement, true);
-							window.DoModifyElements(newElement, gFile, eGeometryStates.NewGeometry);
+							window.DoModifyElements(newElement, gFile, eGeometryStates.Added);
 						}
 					}
 
@@ -422,7 +417,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					cElement newElement = null;
 					// The target line is accepted only when exactly one line lies under the point.
 					// Otherwise the line is extended to meet a perpendicular through the point.
-					if (elements.Length>0 && elements[0].GetRecordCount() == 1 && elements[0][0].Type==eGeometryTypes.siLineGeometry)
+					if (elements.Length>0 && elements[0].GetRecordCount() == 1 && elements[0][0].Type==eGeometryTypes.Line)
 						newElement = elements[0][0];
 
 					// Buscar entre los vértices la más cercana a _selA y _selB
@@ -464,7 +459,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					tPoint3D	lineIntA, lineIntB;
 					if (newElement!=null)
 					{
-						newElement.Geometry.GetClosestStretch2D(pMapToIntersect, eSearchingClosestModes.siFullLines, out lineIntA, out lineIntB);
+						newElement.Geometry.GetClosestStretch2D(pMapToIntersect, eSearchingClosestModes.ProjectTo, out lineIntA, out lineIntB);
 					}
 					else
 					{
@@ -477,7 +472,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 					// Cálculo del punto de intersección entre el segmento existente y la línea track
 
-					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.CopyData);
+					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.Clone);
 
 					tPoint3D	tmpInt;
 					if (!GetTwoLinesCrossing2D(lineElement.Geometry.pPoints[ptIndexA], lineElement.Geometry.pPoints[ptIndexB], lineIntA, lineIntB, out tmpInt))
@@ -501,7 +496,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						else
 						{
-							window.DoModifyElements(lineElement, gFile, eGeometryStates.siGeometryUpdated);
+							window.DoModifyElements(lineElement, gFile, eGeometryStates.Edited);
 						}
 					}
 
@@ -557,7 +552,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// Input box
 
 				double extend = 0;
-				String str = GUI.CommonDialogs.InputBox.Show((Form) window.Parent, "Introduzca la longitud que desea extender\n(longitud actual de la línea: "+String.Format("{0,10:F2}", lineElement.GetPerimeter()).Trim()+"m)", "Extender por distancia", "", false);
+				String str = LORVETEC.Forms.InputTextDlg.InputText((Form) window.Parent, "Introduzca la longitud que desea extender\n(longitud actual de la línea: "+String.Format("{0,10:F2}", lineElement.GetPerimeter()).Trim()+"m)", "Extender por distancia", "", false);
 				if (str==null || str.Trim()=="")
 					return;
 				// Text that is not numeric leaves extend at 0, which is reported as invalid below.
@@ -570,7 +565,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				else
 				{
-					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.CopyData);
+					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.Clone);
 					// The end moves by exactly extend metres along the end stretch. For a stretch
 					// of (3,4), length 5, and extend 2, the end moves by (1.2,1.6). Coincident end
 					// vertices give a zero length and a non-finite result.
@@ -590,7 +585,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						else
 						{
-							window.DoModifyElements(lineElement, gFile, eGeometryStates.siGeometryUpdated);
+							window.DoModifyElements(lineElement, gFile, eGeometryStates.Edited);
 						}
 					}
 
@@ -620,7 +615,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					cMatrix44 transforMatrix = new cMatrix44();
 					transforMatrix.Rotate(angle, tPoint3D.AxisZ);
 
-					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.CopyData);
+					cParts oldParts = lineElement.Geometry.Clone(eAssignDataModes.Clone);
 					// Rotates about vPivot around the Z axis, so z values are kept.
 					transforMatrix.Transform(lineElement, vPivot);
 
@@ -637,7 +632,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						else
 						{
-							window.DoModifyElements(lineElement, gFile, eGeometryStates.siGeometryUpdated);
+							window.DoModifyElements(lineElement, gFile, eGeometryStates.Edited);
 						}
 					}
 
@@ -713,13 +708,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// Drawing and breaking snap to vertices, because breaking uses the vertex
 					// nearest the click. Recoding needs no snapping.
 					if (ToolCursor==Cursors.Cross || ToolCursor==Cursors.Arrow)
-						window.DrawingEngine.SnapMethod = eSnapMethodTypes.siSnapVertex;
+						window.DrawingEngine.SnapMethod = eSnapMethodTypes.FinalVertex;
 					else
-						window.DrawingEngine.SnapMethod = eSnapMethodTypes.siSnapNone;
+						window.DrawingEngine.SnapMethod = eSnapMethodTypes.None;
 				}
 				if (window.SnapProvider!=null)
 				{
-					window.SnapProvider.DoSnapeable(eGeometryTypes.siLineGeometry, true);
+					window.SnapProvider.DoSnapeable(eGeometryTypes.Line, true);
 				}
 			}
 			
@@ -742,7 +737,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			
 					if (elements.Length>0 && elements[0].GetRecordCount() == 1)
 					{
-						if (elements[0][0].Type==eGeometryTypes.siLineGeometry)
+						if (elements[0][0].Type==eGeometryTypes.Line)
 						{
 							cElement lineElement = elements[0][0];
 							cGisFile owner = elements[0].OwnerFile;
@@ -751,7 +746,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							{
 								if (window.EditorProvider!=null)
 								{
-									cElement updateElement = lineElement.Clone(eAssignDataModes.CopyData, eAssignDataModes.CopyData);
+									cElement updateElement = lineElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
 									// With an editor, recoding is a delete plus an append inside
 									// one group operation, so a single undo restores the original
 									// line.
@@ -768,7 +763,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 									// The new code is the current floor's base plus this tool's
 									// offset.
 									owner.ChangeFeature(lineElement, floor.FeatureBase + FeatureOffset);
-									window.DoModifyElements(lineElement, eGeometryStates.siGeometryUpdated);
+									window.DoModifyElements(lineElement, eGeometryStates.Edited);
 								}
 							}
 							window.Refresh();
@@ -795,7 +790,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (elements.Length>0 && elements[0].GetRecordCount() == 1)
 					{
 						cGisFile owner = elements[0].OwnerFile;
-						if (owner!=null && elements[0][0].Type==eGeometryTypes.siLineGeometry)
+						if (owner!=null && elements[0][0].Type==eGeometryTypes.Line)
 						{
 							cElement lineElement = elements[0][0];
 							tPoint3D pickPoint = window.ToMapPoint(wndX, wndY);
@@ -844,7 +839,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 									lineElement.Geometry = breakParts[0];
 									owner.UpdateElement(lineElement.id, lineElement, true);
 
-									window.DoModifyElements(lineElement, eGeometryStates.siGeometryUpdated);
+									window.DoModifyElements(lineElement, eGeometryStates.Edited);
 									window.FlashElement(lineElement, 1);
 								}
 
@@ -854,7 +849,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								{
 									// Each extra part shares the reference data of the original
 									// and copies the rest.
-									cElement newLineElement = lineElement.Clone(eAssignDataModes.ReferenceData, eAssignDataModes.CopyData);
+									cElement newLineElement = lineElement.Clone(eAssignDataModes.Reference, eAssignDataModes.Clone);
 									newLineElement.Geometry = breakParts[i];
 
 									if (window.EditorProvider!=null)
@@ -864,7 +859,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 									else
 									{
 										newLineElement = owner.AppendElement(newLineElement, true);
-										window.DoModifyElements(newLineElement, owner, eGeometryStates.NewGeometry);
+										window.DoModifyElements(newLineElement, owner, eGeometryStates.Added);
 										window.FlashElement(newLineElement, 1);
 									}
 

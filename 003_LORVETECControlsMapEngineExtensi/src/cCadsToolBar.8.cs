@@ -8,9 +8,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Utils.GUI;
-using LORVETEC.Utils.GUI.Controls;
 using LORVETEC.Utils.GUI.CommonDialogs;
-using GARVEREX.Automation.Explorer;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {
@@ -34,7 +32,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     {
                         foreach (cElement texteleme in recordsets[0].GetElements())
                         {
-                            if (texteleme.Type == eGeometryTypes.gtText && (texteleme.State & eGeometryStates.sfAlive) != 0)
+                            if ((texteleme.State & eGeometryStates.Text) != 0 && (texteleme.State & eGeometryStates.Deleted) == 0)
                             {
                                 textElement = texteleme;
                                 break;
@@ -66,7 +64,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                     else
                                     {
                                         recordsets[0].OwnerFile.UpdateElement(textElement.id, textElement, true);
-                                        window.DoModifyElements(textElement, eGeometryStates.sfChanged);
+                                        window.DoModifyElements(textElement, eGeometryStates.Edited);
                                     }
 
                                     window.DoSelectNull();
@@ -74,14 +72,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             }
                             else if (mouseBtn == MouseButtons.Right)
                             {
-                                string txt = InputBox.Show((Form)window.Parent, "Edición de texto:", "", textElement.GetProperty("text").Value.ToString(), false);
+                                string txt = LORVETEC.Forms.InputTextDlg.InputText((Form)window.Parent, "Edición de texto:", "", textElement.GetProperty("text").Value.ToString(), false);
                                 // Empty input, Cancel (null) and unchanged text all leave the
                                 // element as it is.
                                 if (txt != null && txt != "" && txt != textElement.GetProperty("text").Value.ToString())
                                 {
                                     if (window.EditorProvider != null)
                                     {
-                                        cElement newElement = textElement.Clone(eAssignDataModes.eAssignNative, eAssignDataModes.eAssignNative) as cElement;
+                                        cElement newElement = textElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone) as cElement;
                                         newElement.SetProperty("text", txt);
 
                                         // Under the editor provider, the rename is recorded as a
@@ -100,7 +98,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                     {
                                         textElement.SetProperty("text", txt);
                                         recordsets[0].OwnerFile.UpdateElement(textElement.id, textElement, true);
-                                        window.DoModifyElements(textElement, eGeometryStates.sfChanged);
+                                        window.DoModifyElements(textElement, eGeometryStates.Edited);
                                     }
                                 }
                             }
@@ -150,7 +148,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                         // the right-click path passes false. This flag is the only
                                         // difference between the two direct-delete calls.
                                         gFile.DeleteElements(selection, true);
-                                        window.DoModifyElements(selection, eGeometryStates.sfDead);
+                                        window.DoModifyElements(selection, eGeometryStates.Deleted);
                                     }
                                 }
                             }
@@ -182,7 +180,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             else
                             {
                                 gFile.DeleteElements(selection, false);
-                                window.DoModifyElements(selection, eGeometryStates.sfDead);
+                                window.DoModifyElements(selection, eGeometryStates.Deleted);
                             }
                         }
 
@@ -243,16 +241,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // No usamos window.DrawingEngine.PickPoint() porque produce efectos de pantalla no deseados
                 // Hay que evitar el texto, que ya se hace con PickPoint, porque en el texto hay dibujo
                 // en lugar de un acceso directo a posiciones
-                cElement pTest = window.DrawingEngine.TrackText(false, "", 1, 0, eAlignmentTypes.eLeftBase);
+                cElement pTest = window.DrawingEngine.TrackText(false, "", 1, 0, eAlignmentTypes.LeftBottom);
                 if (pTest == null) return;
                 // The pick is marked temporary so it is not treated as a real element.
-                pTest.State |= eGeometryStates.sfTemporal;
+                pTest.State |= eGeometryStates.None;
 
                 // The first polygon that contains the point wins. Nested enclosures therefore
                 // depend on the order returned by CreateTopology.
                 foreach (cElement poly in polys)
                 {
-                    if (pTest.CheckSpatial(eSearchingModes.smInclude, poly))
+                    if (pTest.CheckSpatial(eSearchingModes.Within, poly))
                     {
                         window.FlashElement(poly, 1);
 
@@ -270,7 +268,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             /// The default code matches the plain selection tool. It only stays in effect until
             /// AddButton assigns a unique ID.
             /// </summary>
-            public eUserToolTypes Code = eUserToolTypes.eSelectUserTool;
+            public eUserToolTypes Code = eUserToolTypes.None;
             public ToolClass CalledTool;
             public string Option;
         }
@@ -337,7 +335,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             public eUserToolTypes GetSelectedToolCode()
             {
                 if (_selectedCaller != null) return _selectedCaller.Code;
-                else return eUserToolTypes.eSelectUserTool;
+                else return eUserToolTypes.None;
             }
 
             // Desde que variable está usando la herramienta seleccionada?
@@ -487,7 +485,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // A tool that is not allowed on the new floor is deselected, and the
                         // window falls back to the plain selection tool so later clicks don't
                         // reach it.
-                        _selectedCaller = null; _mapWindow.UserTool = eUserToolTypes.eSelectUserTool;
+                        _selectedCaller = null; _mapWindow.UserTool = eUserToolTypes.None;
                     }
 
                     // Aplicar en botones
@@ -509,7 +507,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     // disables every button.
                     if (_mapWindow != null && _mapWindow.UserTool == GetSelectedToolCode()) 
                     {
-                        _mapWindow.UserTool = eUserToolTypes.eSelectUserTool;
+                        _mapWindow.UserTool = eUserToolTypes.None;
                     }
                     else
                     {
@@ -681,7 +679,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     // Priority order: a fixed rotation, then the slope of a two-point line, then a
                     // numeric field, and otherwise 0. The result is in radians.
                     if (LabelRotation.HasValue) return LabelRotation.Value;
-                    else if (LabelUseLineRotation && elem.Type == eGeometryTypes.gtLine && elem.Geometry.pPoints.Length == 2)
+                    else if (LabelUseLineRotation && elem.Type == eGeometryTypes.Line && elem.Geometry.pPoints.Length == 2)
                     {
                         // Atan of the slope gives a value in (-π/2, π/2), so a line and its
                         // reverse give the same label angle. For example, (0,0)-(1,1) gives π/4.
@@ -737,19 +735,19 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                             // Importante respetar el tipo de la geometría
                             // El procedimiento asume que el tipo es correcto
-                            if ( (outElem.OutType == TransformOutType.Line && elem.Type == eGeometryTypes.gtLine) ||
-                                 (outElem.OutType == TransformOutType.Point && elem.Type == eGeometryTypes.gtText)
+                            if ( (outElem.OutType == TransformOutType.Line && elem.Type == eGeometryTypes.Line) ||
+                                 (outElem.OutType == TransformOutType.Point && (elem.State & eGeometryStates.Text) != 0)
                                )
                             {
                                 cElement line;
-                                line = new cElement(elem, eAssignDataModes.eAssignNative, eAssignDataModes.eAssignNative);
+                                line = new cElement(elem, eAssignDataModes.Clone, eAssignDataModes.Clone);
                                 // The copy takes the output field set and loses the source
                                 // attributes. Only the feature code is set afterwards.
                                 line.pProperties = propsdef.ToProperties();
                                 SetFeature(line, (outElem.OutCode.HasValue ? outElem.OutCode.Value : 0));
                                 ret.Add(line);
                             }
-                            else if (outElem.OutType == TransformOutType.Line && elem.Type == eGeometryTypes.gtPolygon)
+                            else if (outElem.OutType == TransformOutType.Line && elem.Type == eGeometryTypes.Polygon)
                             {
                                 // A polygon is split into one open line per part, so a polygon
                                 // with a hole yields two lines.
@@ -768,11 +766,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             cElement point = null;
 
                             // Colocarlo segun el origen del elemento
-                            if (elem.Type == eGeometryTypes.gtText)
+                            if ((elem.State & eGeometryStates.Text) != 0)
                             {
-                                point = new cElement(elem, eAssignDataModes.eAssignNative, eAssignDataModes.eAssignNative);
+                                point = new cElement(elem, eAssignDataModes.Clone, eAssignDataModes.Clone);
                             }
-                            else if (elem.Type == eGeometryTypes.gtLine && elem.Geometry.pPoints.Length == 2)
+                            else if (elem.Type == eGeometryTypes.Line && elem.Geometry.pPoints.Length == 2)
                             {
                                 tPoint3D pos;
                                 switch (outElem.LabelPosition)
@@ -785,16 +783,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                 }
                                 point = gfile.MakePoint(pos);
                             }
-                            else if (elem.Type == eGeometryTypes.gtPolygon)
+                            else if (elem.Type == eGeometryTypes.Polygon)
                             {
                                 // For polygons the label is placed at the centroid, whatever
                                 // LabelPosition says.
-                                point = gfile.MakePoint(elem.GetCentroid(eCentroidSearchingModes.scmFormula));
+                                point = gfile.MakePoint(elem.GetCentroid(eCentroidSearchingModes.Normal));
                             }
                             
                             if (point != null)
                             {
-                                point.State |= eGeometryStates.sfAlive;
+                                point.State &= ~eGeometryStates.Deleted;
                                 point.pProperties = propsdef.ToProperties();
 
                                 SetFeature(point, (outElem.OutCode.HasValue ? outElem.OutCode.Value : 0));
@@ -912,23 +910,23 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         {
                             foreach (cElement elem in addt_elems)
                             {
-                                if (elem.Type == eGeometryTypes.gtPolygon || elem.Type == eGeometryTypes.gtLine)
+                                if (elem.Type == eGeometryTypes.Polygon || elem.Type == eGeometryTypes.Line)
                                 {
-                                    cElement new_elem = elem.Clone(eAssignDataModes.eAssignNative, eAssignDataModes.eAssignNative);
+                                    cElement new_elem = elem.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                                     // Polygons are treated as lines so that they can be cut
                                     // against the boundary of the limits.
-                                    new_elem.Type = eGeometryTypes.gtLine;
+                                    new_elem.Type = eGeometryTypes.Line;
                                     cParts[] parts = new_elem.MakeLinearDivision(limits.Geometry.pPoints);
 
                                     if (parts != null)
                                     {
                                         foreach (cParts part in parts)
                                         {
-                                            cElement part_elem = new_elem.Clone(eAssignDataModes.eAssignMemory, eAssignDataModes.eAssignNative);
+                                            cElement part_elem = new_elem.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                                             part_elem.Geometry = part;
                                             // Each cut piece is kept or dropped by a spatial test
                                             // against the limits polygon.
-                                            if (limits.CheckSpatial(eSearchingModes.smExcludes, part_elem))
+                                            if (limits.CheckSpatial(eSearchingModes.Contains, part_elem))
                                             {
                                                 elems.Add(part_elem);
                                             }

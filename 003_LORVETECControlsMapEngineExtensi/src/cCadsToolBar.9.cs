@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GisEngine;
 using LORVETEC.Controls.MapEngine.Extensions;
 using LORVETEC.Data;
 

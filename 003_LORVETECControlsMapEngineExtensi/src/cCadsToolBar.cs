@@ -9,15 +9,7 @@ using System.IO;
 using System.Text;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomEngine.Layer;
 using LORVETEC.Controls.MapEngine;
-using LORVETEC.Controls.MapEngine.Command;
-using LORVETEC.Controls.MapEngine.GUI;
-using LORVETEC.Graphics.BasicEngine;
-using LORVETEC.Controls.MapEngine.GeomEngine.Layer;
-using LORVETEC.Graphics.MapEngine.GeomEngine.Layer;
-using LORVETEC.Graphics.GeomModel;
-using LORVETEC.GeomModel.ExtraHandler;
 using LORVETEC.Controls.MapEngine.Extensions;
 
 namespace LORVETEC.Controls.MapEngine.Extensions

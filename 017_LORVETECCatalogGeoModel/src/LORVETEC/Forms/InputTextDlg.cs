@@ -55,6 +55,14 @@ namespace LORVETEC.Forms
 		/// </summary>
 		public static string InputText(string sPrompt, string sTitle, string sDefault, bool bNotEmpty)
 		{
+			return InputText(null, sPrompt, sTitle, sDefault, bNotEmpty);
+		}
+
+		/// <summary>
+		/// The same, modal to oOwner (null: the active window).
+		/// </summary>
+		public static string InputText(IWin32Window oOwner, string sPrompt, string sTitle, string sDefault, bool bNotEmpty)
+		{
 			using(InputTextDlg oDlg = new InputTextDlg(sPrompt, sTitle, sDefault))
 			{
 				if(bNotEmpty)
@@ -62,7 +70,7 @@ namespace LORVETEC.Forms
 					oDlg.txtValue.TextChanged += delegate { oDlg.cmdAccept.Enabled = oDlg.txtValue.Text.Trim().Length > 0; };
 					oDlg.cmdAccept.Enabled = oDlg.txtValue.Text.Trim().Length > 0;
 				}
-				return oDlg.ShowDialog() == DialogResult.OK ? oDlg.Value : null;
+				return oDlg.ShowDialog(oOwner) == DialogResult.OK ? oDlg.Value : null;
 			}
 		}
 	}

@@ -148,6 +148,45 @@ namespace LORVETEC.Controls.MapEngine
 			return oElement != null;
 		}
 
+		/// <summary>Sitúa un texto con un clic: un punto marcado como texto, con su cadena, altura,
+		/// giro y alineación como propiedades (las que el elemento tenga).</summary>
+		public cElement TrackText(bool bAutoEnd, string sText, double dHeight, double dRotation)
+		{
+			return TrackText(bAutoEnd, sText, dHeight, dRotation, eAlignmentTypes.LeftBottom);
+		}
+
+		public cElement TrackText(bool bAutoEnd, string sText, double dHeight, double dRotation, eAlignmentTypes eAlignment)
+		{
+			cElement oElement = Track(eGeometryTypes.Point, 1);
+			if (oElement == null)
+				return null;
+			oElement.State |= eGeometryStates.Text;
+			object[] pValues = { sText, dHeight, dRotation, (int)eAlignment };
+			string[] pNames = { "Text", "Height", "Rotation", "Justification" };
+			for (int i = 0; i < pNames.Length; i++)
+			{
+				int iProp = oElement.IndexOfProperty(pNames[i]);
+				if (iProp != -1) oElement.pProperties[iProp].Value = pValues[i];
+			}
+			return oElement;
+		}
+
+		/// <summary>Mueve con un clic el vértice del elemento más próximo al punto dado; devuelve la
+		/// geometría nueva (el elemento no cambia) o null si se cancela.</summary>
+		public cParts TrackVertex(cElement oElement, tPoint3D pVertex)
+		{
+			cElement oPick = Track(eGeometryTypes.Point, 1);
+			if (oPick == null || oElement.Geometry.NumPoints == 0)
+				return null;
+			cParts oParts = oElement.Geometry.Clone();
+			int iVertex = 0;
+			for (int i = 1; i < oParts.NumPoints; i++)
+				if (tPoint3D.Length2D(oParts.pPoints[i], pVertex) < tPoint3D.Length2D(oParts.pPoints[iVertex], pVertex))
+					iVertex = i;
+			oParts.pPoints[iVertex] = oPick.Geometry.pPoints[0];
+			return oParts;
+		}
+
 		/// <summary>Termina el trazado en curso (aceptándolo o no).</summary>
 		public void EndTracking(bool bAccept)
 		{
