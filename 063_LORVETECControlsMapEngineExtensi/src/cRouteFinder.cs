@@ -16,53 +16,53 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		///    Tipo de herramienta para incorporar bloqueos en los sentidos de circulación definido
 		///    por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyMakeLockNON = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyMakeLockNON = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para incorporar bloqueos en los sentidos de circulación definido
 		///    por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyMakeLockNIJ = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyMakeLockNIJ = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para incorporar bloqueos en los sentidos de circulación definido
 		///    por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyMakeLockALL = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyMakeLockALL = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para incorporar un punto de partida definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyCreateSTART = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyCreateSTART = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para actualizar el punto de partida  definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyUpdateSTART = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyUpdateSTART = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para suprimir todos los puntos de partida definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyRemoveSTART = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyRemoveSTART = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para incorporar un punto de destino definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyCreateFINAL = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyCreateFINAL = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para actualizar el punto de destino definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyUpdateFINAL = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyUpdateFINAL = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		/// <summary>
 		///    Tipo de herramienta para suprimir un punto de destino definido por el usuario.
 		/// </summary>
-		private static eUserToolTypes m_eToolID_MyRemoveFINAL = LORVETEC.Controls.cMapWndCtrl.MakeUserToolID();
+		private static eUserToolTypes m_eToolID_MyRemoveFINAL = LORVETEC.Controls.MapEngine.cMapWndCtrl.MakeUserToolID();
 
 		private System.Windows.Forms.ToolTip oToolTip;
 		private System.Windows.Forms.ImageList oImageList;
-		private LORVETEC.Controls.cMapWndCtrl m_oMapWND = null;
+		private LORVETEC.Controls.MapEngine.cMapWndCtrl m_oMapWND = null;
 		private System.Windows.Forms.ToolBar tlbToolBar;
 		private System.Windows.Forms.ToolBarButton tbSeparator0;
 		private System.Windows.Forms.ToolBarButton tbOpenNtwk;
@@ -100,7 +100,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		private IMapApplication m_oApplication;
 
 		/// <summary>Archivo cartográfico seleccionado actualmente.</summary>
-		private LORVETEC.Controls.c3dFeatureFile m_oSelFeatureFile;
+		private LORVETEC.Controls.MapEngine.c3dFeatureFile m_oSelFeatureFile;
 
 		/// <summary>Nombre del último archivo de red topológica utilizado.</summary>
 		private string m_sNetSourceName;
@@ -175,6 +175,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		public cRouteFinder()
 		{
 			//
+			LORVETEC.Data.ResourceHelper.InitResourceHelper("LORVETEC.Controls.MapEngine.Extensions");
 			// Necesario para admitir el Diseñador de Windows Forms
 			//
 			InitializeComponent();
@@ -979,8 +980,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				return;
 			}
 
-			LORVETEC.Controls.c3dObject oObject = m_oMapWND.Workspace.Objects.GetObject(sSourceName);
-			if ((oObject != null) && ClassHelper.IsDerivedOfType(oObject, typeof (LORVETEC.Controls.c3dFeatureFile)))
+			LORVETEC.Controls.MapEngine.c3dObject oObject = m_oMapWND.Workspace.Objects.GetObject(sSourceName);
+			if ((oObject != null) && ClassHelper.IsDerivedOfType(oObject, typeof (LORVETEC.Controls.MapEngine.c3dFeatureFile)))
 			{
 				pGisFile = (oObject as c3dFeatureFile).GetGisFile();
 			}
@@ -988,7 +989,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				// A file not yet in the workspace is opened, marked temporary and added to the
 				// workspace so later lookups by name find it.
-				LORVETEC.Controls.c3dFeatureFile oFeatureFile = new LORVETEC.Controls.c3dFeatureFile();
+				LORVETEC.Controls.MapEngine.c3dFeatureFile oFeatureFile = new LORVETEC.Controls.MapEngine.c3dFeatureFile();
 				oFeatureFile.Open(sSourceName, true, m_oMapWND.Workspace);
 				oFeatureFile.Temporary = true;
 
@@ -1001,7 +1002,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <summary>
 		///    Dibuja todos los elementos asociados a la red topológica de tramos del archivo activo.
 		/// </summary>
-		private void OnAfterRenderWorkspace(LORVETEC.Controls.c3dCamera oCamera)
+		private void OnAfterRenderWorkspace(LORVETEC.Controls.MapEngine.c3dCamera oCamera)
 		{
 			LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace oEdges = this.CurrentNetwork;
 			// Nothing is drawn until the network has nodes.
@@ -1126,7 +1127,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 					// When the lock comes only from the feature attributes and the user has set
 					// nothing, the symbol is drawn in gray instead of the branch colour.
-					if ((eEvents == LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.LockedNON) && ((eAttr != LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.LockedNON)))
+					if ((eEvents == LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.None) && ((eAttr != LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.None)))
 					{
 						oMapSymbLNS.Color = System.ClassHelper.ToRGB(System.Drawing.Color.Gray);
 					}
@@ -1207,13 +1208,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			foreach (LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace.cTxPoint3D oTxPoint in oEdges.StartPoints)
 			{
 				// Labels are drawn in window coordinates, so map positions are converted first.
-				pTxt = this.m_oMapWND.ToWndPoint(oTxPoint.Position).ToGdiPoint();
+				pTxt = this.m_oMapWND.ToWndPoint(oTxPoint.Position);
 				System.GraphicsHelper.DrawBalloon(e.Graphics, pTxt.X, pTxt.Y, System.Drawing.Brushes.LightGreen, oTxPoint.Description, this.Font, System.Drawing.Brushes.Black);
 			}
 
 			foreach (LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace.cTxPoint3D oTxPoint in oEdges.FinalPoints)
 			{
-				pTxt = this.m_oMapWND.ToWndPoint(oTxPoint.Position).ToGdiPoint();
+				pTxt = this.m_oMapWND.ToWndPoint(oTxPoint.Position);
 				System.GraphicsHelper.DrawBalloon(e.Graphics, pTxt.X, pTxt.Y, System.Drawing.Brushes.LightPink, oTxPoint.Description, this.Font, System.Drawing.Brushes.Black);
 			}
 		}
@@ -1222,11 +1223,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		///    Este método libera la red topológica del archivo activo cuando se va a descargar
 		///    dicho archivo.
 		/// </summary>
-		private bool OnNotifiedState(LORVETEC.eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
+		private bool OnNotifiedState(LORVETEC.Controls.MapEngine.eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 		{
 			// Reacts only when the file about to be unloaded is the selected one and the current
 			// network was built from it.
-			if ((eNotifyCode == LORVETEC.eNotifyCodes.PreUnloadData) && (m_oSelFeatureFile == theObject))
+			if ((eNotifyCode == LORVETEC.Controls.MapEngine.eNotifyCodes.ObjectClosing) && (m_oSelFeatureFile == theObject))
 			{
 				LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace oEdges = this.CurrentNetwork;
 				if ((oEdges != null) && (oEdges.OwnerFile == m_oSelFeatureFile.GetGisFile()))
@@ -1279,7 +1280,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			// If the active tool's button has just been disabled, the tool switches to a sibling.
 			// For example, removing the last start turns the remove tool into the create tool.
-			LORVETEC.eUserToolTypes eUserTool = m_oMapWND.UserTool;
+			LORVETEC.Controls.MapEngine.eUserToolTypes eUserTool = m_oMapWND.UserTool;
 			if ((!tbCreateStart.Enabled) && (eUserTool == m_eToolID_MyCreateSTART))
 			{
 				m_oMapWND.UserTool = m_eToolID_MyRemoveSTART;
@@ -1310,9 +1311,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <summary>
 		///    Este método selecciona la interfaz gráfica.
 		/// </summary>
-		private void UpdateInterface(LORVETEC.Controls.c3dObject oObject)
+		private void UpdateInterface(LORVETEC.Controls.MapEngine.c3dObject oObject)
 		{
-			if ((oObject != null) && ClassHelper.IsDerivedOfType(oObject, typeof (LORVETEC.Controls.c3dFeatureFile)))
+			if ((oObject != null) && ClassHelper.IsDerivedOfType(oObject, typeof (LORVETEC.Controls.MapEngine.c3dFeatureFile)))
 			{
 				m_oSelFeatureFile = (c3dFeatureFile) oObject;
 
@@ -1344,7 +1345,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// tool.
 					if ((tbMakeLockNON.Pushed == true) || (tbMakeLockNIJ.Pushed == true) || (tbMakeLockALL.Pushed == true) || (tbCreateStart.Pushed == true) || (tbRemoveStart.Pushed == true) || (tbCreateFinal.Pushed == true) || (tbRemoveFinal.Pushed == true))
 					{
-						m_oMapWND.UserTool = LORVETEC.eUserToolTypes.Arrow;
+						m_oMapWND.UserTool = LORVETEC.Controls.MapEngine.eUserToolTypes.None;
 					}
 				}
 			}
@@ -1355,7 +1356,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// </summary>
 		private void UpdateInterface()
 		{
-			LORVETEC.Controls.c3dObject oObject = m_oSelFeatureFile;
+			LORVETEC.Controls.MapEngine.c3dObject oObject = m_oSelFeatureFile;
 			// The feature file is resolved from the current selection first, then the window's
 			// active object, then the legend's selected node or its parent feature file.
 			if ((oObject == null) && (m_oMapWND != null))
@@ -1367,7 +1368,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						System.Windows.Forms.TreeNode pNode = m_oMapWND.Legend.TreeView.SelectedNode;
 						if ((pNode != null) && (pNode.Tag != null))
 						{
-							pNode = LORVETEC.Controls.cMapLegendCtrl.GetParentNode(pNode, typeof (c3dFeatureFile));
+							pNode = LORVETEC.Controls.MapEngine.cMapLegendCtrl.GetParentNode(pNode, typeof (c3dFeatureFile));
 							if ((pNode != null) && (pNode.Tag != null))
 							{
 								oObject = (c3dFeatureFile) pNode.Tag;
@@ -1383,7 +1384,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <summary>
 		///    Este método selecciona la interfaz gráfica cuando se selecciona un objeto.
 		/// </summary>
-		private void OnChangeCurrentFeature(LORVETEC.Controls.c3dObject oObject, LORVETEC.Catalog.GeoModel.cMapFeature oFeature)
+		private void OnChangeCurrentFeature(LORVETEC.Controls.MapEngine.c3dObject oObject, LORVETEC.Catalog.GeoModel.cMapFeature oFeature)
 		{
 			this.UpdateInterface(oObject);
 		}
@@ -1391,7 +1392,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <summary>
 		///    Este método selecciona la interfaz gráfica cuando se selecciona un objeto.
 		/// </summary>
-		private void OnLegendSelectedObject(LORVETEC.Controls.c3dObject oObject)
+		private void OnLegendSelectedObject(LORVETEC.Controls.MapEngine.c3dObject oObject)
 		{
 			this.UpdateInterface(oObject);
 		}
@@ -1399,7 +1400,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <summary>
 		///    Este método muestra la notificación de cambio de herramienta de usuario.
 		/// </summary>
-		private void OnChangeUserTool(LORVETEC.eUserToolTypes eUserTool)
+		private void OnChangeUserTool(LORVETEC.Controls.MapEngine.eUserToolTypes eUserTool)
 		{
 			LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace oEdges = this.CurrentNetwork;
 			// Each tool button mirrors whether its tool is active, so at most one of them stays
@@ -1474,7 +1475,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				return;
 			}
 
-			LORVETEC.eUserToolTypes eUserTool = m_oMapWND.UserTool;
+			LORVETEC.Controls.MapEngine.eUserToolTypes eUserTool = m_oMapWND.UserTool;
 			if ((eUserTool == m_eToolID_MyMakeLockNON) || (eUserTool == m_eToolID_MyMakeLockNIJ) || (eUserTool == m_eToolID_MyMakeLockALL))
 			{
 				LORVETEC.Graphics.GeomEngine.tPoint3D pPoint3D, pPointI, pPointJ;
@@ -1495,7 +1496,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					{
 						// Any flag set means the lock bits are cleared. An edge with no flags gets
 						// both directions locked, so this tool also toggles.
-						if (eEvents != LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.LockedNON)
+						if (eEvents != LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.None)
 						{
 							oEdge.Events &= ~(LORVETEC.Graphics.GeomEngine.Topology.cNodeNetwork.eEventsTypes.LockedAll);
 						}
@@ -1676,21 +1677,21 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		///    Este método indica que la ventana de control de mapas se ha agregado al espacio
 		///    de trabajo.
 		/// </summary>
-		public override void AttachWindow(LORVETEC.Controls.cMapWndCtrl oMapWnd)
+		public override void AttachWindow(LORVETEC.Controls.MapEngine.cMapWndCtrl oMapWnd)
 		{
 			m_oMapWND = oMapWnd;
 
 			m_oMapWND.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnMouseDown);
-			m_oMapWND.OnAfterPaint += new LORVETEC.Controls.cMapWndCtrl.AfterPaintEventHandler(this.OnAfterPaint);
-			m_oMapWND.OnChangeUserTool += new LORVETEC.Controls.cMapWndCtrl.ChangeUserToolEventHandler(this.OnChangeUserTool);
-			m_oMapWND.OnChangeCurrentFeature += new LORVETEC.Controls.cMapWndCtrl.ChangeCurrentFeatureEventHandler(this.OnChangeCurrentFeature);
+			m_oMapWND.OnAfterPaint += new LORVETEC.Controls.MapEngine.cMapWndCtrl.AfterPaintEventHandler(this.OnAfterPaint);
+			m_oMapWND.OnChangeUserTool += new LORVETEC.Controls.MapEngine.cMapWndCtrl.ChangeUserToolEventHandler(this.OnChangeUserTool);
+			m_oMapWND.OnChangeCurrentFeature += new LORVETEC.Controls.MapEngine.cMapWndCtrl.ChangeCurrentFeatureEventHandler(this.OnChangeCurrentFeature);
 
-			m_oMapWND.Workspace.OnNotifiedState += new LORVETEC.Controls.c3dWorkspace.NotifyStateEventHandler(this.OnNotifiedState);
-			m_oMapWND.Workspace.OnAfterRenderWorkspace += new LORVETEC.Controls.c3dWorkspace.AfterRenderWorkspace(this.OnAfterRenderWorkspace);
+			m_oMapWND.Workspace.OnNotifiedState += new LORVETEC.Controls.MapEngine.c3dWorkspace.NotifyStateEventHandler(this.OnNotifiedState);
+			m_oMapWND.Workspace.OnAfterRenderWorkspace += new LORVETEC.Controls.MapEngine.c3dWorkspace.AfterRenderWorkspace(this.OnAfterRenderWorkspace);
 
 			if (m_oMapWND.Legend != null)
 			{
-				m_oMapWND.Legend.OnSelectedObject += new LORVETEC.Controls.cMapLegendCtrl.SelectedObjectEventHandler(this.OnLegendSelectedObject);
+				m_oMapWND.Legend.OnSelectedObject += new LORVETEC.Controls.MapEngine.cMapLegendCtrl.SelectedObjectEventHandler(this.OnLegendSelectedObject);
 			}
 
 			// actualizar las características de la interfaz
@@ -1708,17 +1709,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if (m_oMapWND.Legend != null)
 				{
-					m_oMapWND.Legend.OnSelectedObject -= new LORVETEC.Controls.cMapLegendCtrl.SelectedObjectEventHandler(this.OnLegendSelectedObject);
+					m_oMapWND.Legend.OnSelectedObject -= new LORVETEC.Controls.MapEngine.cMapLegendCtrl.SelectedObjectEventHandler(this.OnLegendSelectedObject);
 				}
 
 				// Removing a newly created delegate detaches the handler, because delegates
 				// compare equal by target and method.
-				m_oMapWND.Workspace.OnAfterRenderWorkspace -= new LORVETEC.Controls.c3dWorkspace.AfterRenderWorkspace(this.OnAfterRenderWorkspace);
-				m_oMapWND.Workspace.OnNotifiedState -= new LORVETEC.Controls.c3dWorkspace.NotifyStateEventHandler(this.OnNotifiedState);
+				m_oMapWND.Workspace.OnAfterRenderWorkspace -= new LORVETEC.Controls.MapEngine.c3dWorkspace.AfterRenderWorkspace(this.OnAfterRenderWorkspace);
+				m_oMapWND.Workspace.OnNotifiedState -= new LORVETEC.Controls.MapEngine.c3dWorkspace.NotifyStateEventHandler(this.OnNotifiedState);
 
-				m_oMapWND.OnChangeCurrentFeature -= new LORVETEC.Controls.cMapWndCtrl.ChangeCurrentFeatureEventHandler(this.OnChangeCurrentFeature);
-				m_oMapWND.OnChangeUserTool -= new LORVETEC.Controls.cMapWndCtrl.ChangeUserToolEventHandler(this.OnChangeUserTool);
-				m_oMapWND.OnAfterPaint -= new LORVETEC.Controls.cMapWndCtrl.AfterPaintEventHandler(this.OnAfterPaint);
+				m_oMapWND.OnChangeCurrentFeature -= new LORVETEC.Controls.MapEngine.cMapWndCtrl.ChangeCurrentFeatureEventHandler(this.OnChangeCurrentFeature);
+				m_oMapWND.OnChangeUserTool -= new LORVETEC.Controls.MapEngine.cMapWndCtrl.ChangeUserToolEventHandler(this.OnChangeUserTool);
+				m_oMapWND.OnAfterPaint -= new LORVETEC.Controls.MapEngine.cMapWndCtrl.AfterPaintEventHandler(this.OnAfterPaint);
 				m_oMapWND.MouseDown -= new System.Windows.Forms.MouseEventHandler(this.OnMouseDown);
 
 				// Both the selection and the window are cleared before the refresh, so the toolbar

@@ -376,6 +376,16 @@ namespace LORVETEC.Controls.MapEngine
 
 		#region Rendering
 
+		/// <summary>Dibuja un elemento suelto con un símbolo en el renderizador del último dibujado (extensiones, en AfterRenderWorkspace).</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
+		}
+
 		/// <summary>Dibuja los objetos activos, del primero al último.</summary>
 		internal void RenderWorkspace(IRenderer oRenderer, bool bForce)
 		{

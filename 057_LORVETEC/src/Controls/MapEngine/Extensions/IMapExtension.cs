@@ -89,6 +89,33 @@ namespace LORVETEC.Controls.MapEngine
 
 		#endregion
 
+		#region Progress
+
+		/// <summary>Muestra el mensaje en la barra de estado, pone a cero la barra de avance y el cursor de espera.</summary>
+		protected void PrepareProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			if (oApplication != null)
+			{
+				if (oApplication.StatusMessagePanel != null) oApplication.StatusMessagePanel.Text = sMessagePanel;
+				if (oApplication.ProgressPanel != null) { oApplication.ProgressPanel.Value = 0; oApplication.ProgressPanel.Visible = true; }
+			}
+			if (oMapWnd != null) oMapWnd.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		/// <summary>Deja el mensaje final, oculta la barra de avance y repone el cursor.</summary>
+		protected void ReleaseProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			if (oApplication != null)
+			{
+				if (oApplication.StatusMessagePanel != null) oApplication.StatusMessagePanel.Text = sMessagePanel;
+				if (oApplication.ProgressPanel != null) { oApplication.ProgressPanel.Value = 0; oApplication.ProgressPanel.Visible = false; }
+			}
+			if (oMapWnd != null) oMapWnd.Cursor = System.Windows.Forms.Cursors.Default;
+		}
+
+		#endregion
+
 		#region Settings (XML attributes)
 
 		/// <summary>Escribe la configuración de la extensión como atributos del elemento actual.</summary>
