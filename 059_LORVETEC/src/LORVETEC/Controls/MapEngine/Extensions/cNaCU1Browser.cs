@@ -27,17 +27,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         /// keys on "util", and the link tool reads "building".
         /// </summary>
         internal static cFieldsDef m_sBuildingsFileTableDef =
-            new cFieldsDef(
-            new cFieldDef("feature", ePropertyTypes.DB_INTEGER),
-            new cFieldDef("baseZ", ePropertyTypes.DB_DOUBLE),
-            new cFieldDef("floorBaseZ", ePropertyTypes.DB_DOUBLE),
-            new cFieldDef("height", ePropertyTypes.DB_DOUBLE),
-            new cFieldDef("descr", ePropertyTypes.DB_CHAR, 40),
-            new cFieldDef("building", ePropertyTypes.DB_CHAR, 40),
-            new cFieldDef("util", ePropertyTypes.DB_INTEGER),
-            new cFieldDef("utilDesc", ePropertyTypes.DB_CHAR, 40),
-            new cFieldDef("type", ePropertyTypes.DB_INTEGER)
-            );
+            new cFieldsDef(new cFieldDef[] {
+            new cFieldDef("feature", ePropertyTypes.Integer),
+            new cFieldDef("baseZ", ePropertyTypes.Double),
+            new cFieldDef("floorBaseZ", ePropertyTypes.Double),
+            new cFieldDef("height", ePropertyTypes.Double),
+            new cFieldDef("descr", ePropertyTypes.String, 40),
+            new cFieldDef("building", ePropertyTypes.String, 40),
+            new cFieldDef("util", ePropertyTypes.Integer),
+            new cFieldDef("utilDesc", ePropertyTypes.String, 40),
+            new cFieldDef("type", ePropertyTypes.Integer)
+            });
         private const int URBAN_UNIT_FEATURE = 1001;
         private const int DECORATION_LINE_FEATURE = 1002;
         /// <summary>
@@ -440,6 +440,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             
             m_oUrbanParcels = null;
 
+            ResourceHelper.InitResourceHelper("LORVETEC.Controls.MapEngine.Extensions");
             InitializeComponent();
             this.Text = ResourceHelper.GetString("Application.ExtName");
 
@@ -554,7 +555,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         point.y -= 4000000;
 
                     //Make the search over this point
-                    cElements oParcels = m_oUrbanParcels.Search(point, eSearchingModes.ByCoordinates, "");
+                    cElements oParcels = m_oUrbanParcels.Search(point, eSearchingModes.Contains, "");
 
                     //If found an cElements ...
                     bool bParcelFound = false;
@@ -575,7 +576,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             // commands work.
                             if (oBuilding.Centroid == tPoint3D.Empty)
                             {
-                                tPoint3D pCentroid = oParcels[0].GetCentroid(eCentroidSearchingModes.ObjectCentroid, true);
+                                tPoint3D pCentroid = oParcels[0].GetCentroid(eCentroidSearchingModes.Normal, true);
                                 pCentroid.z = GetZ(pCentroid, m_mapWND.Workspace);
 
                                 oBuilding.Centroid = pCentroid;
@@ -1078,7 +1079,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
 
             c3dFeatureFile featureFile = m_oMainManager.GetFeatureFile(m_mapWND.Workspace);
-            m_mapWND.Workspace.NotifyState(eNotifyCodes.ChangedSymbology, featureFile, m_oSelectedFeature);
+            m_mapWND.Workspace.NotifyState(eNotifyCodes.ObjectSymbChanged, featureFile, m_oSelectedFeature);
         }
 
         /// <summary>
@@ -1148,9 +1149,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 c3dFeatureFile featureFile = m_oMainManager.GetFeatureFile(m_mapWND.Workspace);
                 if (featureFile != null)
                 {
-                    cMapSymbolTHM pThematicSymbol = new cMapSymbolTHM(eSymbolTypes.Thematic);
+                    cMapSymbolTHM pThematicSymbol = new cMapSymbolTHM(eSymbolTypes.ThematicSymbol);
                     pThematicSymbol.KeyField = "util";
-                    pThematicSymbol.ThematicType = eThematicTypes.ChartThem;
+                    pThematicSymbol.ThematicType = eThematicTypes.ExactValue;
 
                     cGisFile gisFile = featureFile.GetGisFile();
                     cElements pElements = gisFile.Search("feature = " + oFeature.Id);
@@ -1315,7 +1316,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             if (bShowProgressMessage)
                 m_mapWND.Invalidate(true);
             else
-                m_mapWND.Workspace.NotifyState(eNotifyCodes.ChangedState, this, this);
+                m_mapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
         }
 
         private void RefreshGUI()
@@ -1485,7 +1486,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     oPrecinct.Geometry.pPoints[i] = point;
                 }
 
-                cElements oParcels = m_oUrbanParcels.Search(oPrecinct, eSearchingModes.ByElement, "");
+                cElements oParcels = m_oUrbanParcels.Search(oPrecinct, eSearchingModes.Within, "");
                 if (oParcels != null && oParcels.Count > 0)
                 {
                     List<cBuilding> lParcels = new List<cBuilding>();
@@ -1637,7 +1638,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             sLink = sLink.Replace("[Pol]", polId.ToString());
             sLink = sLink.Replace("[Par]", parId.ToString());
 
-            Win32.ShellExecute(IntPtr.Zero, "Open", sLink, "", "", Win32.eShowWindowCommands.SW_SHOW);
+            Win32.ShellExecuteSync(IntPtr.Zero, "Open", sLink, "", "", Win32.eShowWindowCommands.SW_SHOWNORMAL);
         }
 
         /// <summary>
@@ -1656,8 +1657,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     point.y -= 4000000;
                 point = (tPoint3D)oWorkspace.ApplyTransform(point);
 
-                c3dTerrain oTerrain = oWorkspace.LastTerrain();
-                oTerrain.SearchMdtZ(point, ref z);
+                c3dTerrain oTerrain = oWorkspace.LastTerrain;
+                oTerrain.SearchMdtZ(point, out z);
             }
             return z;
         }
@@ -2053,7 +2054,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                 }
                                 m_bHideAllIssued = false;
                             }
-                            m_oWorkspace.NotifyState(eNotifyCodes.ChangedState, this, this);
+                            m_oWorkspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
                         }
                         catch
                         {
@@ -2173,7 +2174,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     m_oShownFloor = null;
                 }
 
-                m_oWorkspace.NotifyState(eNotifyCodes.ChangedState, this, this);
+                m_oWorkspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 
                 m_o3dFeatureFile.GetTreeNode("").TreeView.Refresh();
 
@@ -2857,7 +2858,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             /// </summary>
             public bool IsVisible { get { return (m_type == "S" && m_elements != null && m_floorLevel >= 0); } }
             
-            public tPoint3D Centroid { get { return m_elements.GetCentroid(); } }
+            public tPoint3D Centroid { get { return m_elements.GetCentroid(eCentroidSearchingModes.Normal); } }
             public cExtent Extent { get { return m_elements.GetExtent(); } }
             public double BuildingBaseZ {
                 get { return m_buildingBaseZ; }
@@ -2875,7 +2876,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             private void AssignHeight(cElement element)
             {
                 double dHeight = FLOOR_HEIGHT;
-                if (element.Type == eGeometryTypes.SHAPE)
+                if (element.Type == eGeometryTypes.Polygon)
                 {
                     int utilType = (int)element.GetProperty("type").Value;
                     if (utilType == 8888)
@@ -2941,7 +2942,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             private bool IsUrbanUnit(cElement element)
             {
                 bool bIsUrbanUnit = false;
-                if (element.Type == eGeometryTypes.SHAPE)
+                if (element.Type == eGeometryTypes.Polygon)
                 {
                     bIsUrbanUnit = true;
                     if (element.idFeature != 3509)
@@ -2998,7 +2999,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             private bool IsDecorationLine(cElement element)
             {
                 bool IsDecoLine = false;
-                if (element.Type == eGeometryTypes.CHAIN)
+                if (element.Type == eGeometryTypes.Line)
                 {
                     if (element.idFeature != 3543)
                     {
@@ -3041,7 +3042,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             // terrain at 512.3 and the third floor (floor base 8) give z = 520.3.
                             element.Geometry.pPoints[i].z = m_buildingBaseZ + m_floorBaseZ;
                         }
-                        element.GetCentroid(eCentroidSearchingModes.ObjectCentroid, true);
+                        element.GetCentroid(eCentroidSearchingModes.Normal, true);
                         // A clone is appended. The id the file assigns is kept on the local
                         // element so RemoveFromGisFile can delete exactly what was added.
                         element.id = gisFile.AppendElement(element.Clone(), tPoint3D.Empty, true).id;
@@ -3358,7 +3359,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             this.splitContainer1.Panel2.Controls.Add(this.splitContainer2);
             this.splitContainer1.Size = new System.Drawing.Size(438, 246);
             this.splitContainer1.SplitterDistance = 116;
-            this.splitContainer1.SplitterStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterStyle.Button;
+            this.splitContainer1.SplitterStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterStyle.None;
             this.splitContainer1.TabIndex = 0;
             // 
             // m_stMuns
@@ -3444,7 +3445,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             this.splitContainer2.Panel2.Controls.Add(this.m_stPars);
             this.splitContainer2.Size = new System.Drawing.Size(315, 246);
             this.splitContainer2.SplitterDistance = 112;
-            this.splitContainer2.SplitterStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterStyle.Button;
+            this.splitContainer2.SplitterStyle = LORVETEC.Utils.GUI.CommonControls.cSplitterButton.eSplitterStyle.None;
             this.splitContainer2.TabIndex = 1;
             // 
             // m_stPols
