@@ -376,16 +376,6 @@ namespace LORVETEC.Controls.MapEngine
 
 		#region Rendering
 
-		/// <summary>Dibuja un elemento suelto con un símbolo en el renderizador del último dibujado (extensiones, en AfterRenderWorkspace).</summary>
-		public void Render(cElement oElement, cMapSymbol oSymbol)
-		{
-			if (m_oRenderer == null)
-				return;
-			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
-			m_oRenderer.MyRender(oElement, oSymbol, false);
-			m_oRenderer.MyPopsDrawingState(oSymbol);
-		}
-
 		/// <summary>Dibuja los objetos activos, del primero al último.</summary>
 		internal void RenderWorkspace(IRenderer oRenderer, bool bForce)
 		{
@@ -408,6 +398,17 @@ namespace LORVETEC.Controls.MapEngine
 
 			if (OnAfterRenderWorkspace != null)
 				OnAfterRenderWorkspace(oCamera);
+		}
+
+		/// <summary>Dibuja un elemento suelto con un símbolo, con el renderizador del último pintado
+		/// (desde OnAfterRenderWorkspace).</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null || oElement == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
 		}
 
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>

@@ -5,22 +5,12 @@ using System.Windows.Forms;
 using System.Collections;
 // geometric
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.GeomEngine.Geom;
-using LORVETEC.Controls.GraphEngine;
 // catalog
 using LORVETEC.Catalog.GeoModel;
-using LORVETEC.Catalog.GeoModel.Export;
-using LORVETEC.Catalog.GeoModel.Import;
-using LORVETEC.Engine;
-using LORVETEC.Controls.UIEngine;
-using LORVETEC.Geodetic;
-using LORVETEC.Controls.GeoDesk;
 using LORVETEC.Data;
-using LORVETEC.Controls.GeoModelHandler;
 using System.Runtime.CompilerServices;
 using System.Drawing.Drawing2D;
 using LORVETEC.Utils;
-using LORVETEC.Graphics.GeomEngine.Proj;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {
@@ -429,9 +419,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         m_fnPreselectionTool = null;
         // The handler is attached only for the length of this OnMouseDown call. If tracking is
         // cancelled, it puts back the selection that was there before oRecordset was swapped in.
-        a += new EventHandler(this.OnMyCancelTracking);
+        OnCancelTracking += new EventHandler(this.OnMyCancelTracking);
         OnMouseDown(this, e);
-        a -= new EventHandler(this.OnMyCancelTracking);
+        OnCancelTracking -= new EventHandler(this.OnMyCancelTracking);
         m_fnPreselectionTool = _tmp;
         if (m_oSelRecordset == null)
         {

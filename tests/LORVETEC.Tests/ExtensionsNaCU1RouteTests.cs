@@ -12,10 +12,10 @@ using Ws = Extensions::LORVETEC.Graphics.GeomEngine.Topology.cEdgeWorkspace;
 namespace LORVETEC.Tests
 {
     /// <summary>Map extensions 059 (NaCU1 browser), 061 (locator menus) and 063 (route finder).</summary>
-    public class ExtensionsGroup2Tests
+    public class ExtensionsNaCU1RouteTests
     {
         static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-            new Uri(typeof(ExtensionsGroup2Tests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
+            new Uri(typeof(ExtensionsNaCU1RouteTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
 
         static cNodeNetwork.cEdge Link(cNodeNetwork.cNode a, cNodeNetwork.cNode b)
         {
