@@ -8,8 +8,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
-using LORVETEC.Controls.DataHandler;
-using LORVETEC.Controls.HMI;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Controls.WinFormsUI;
 using LORVETEC.Data;
@@ -354,7 +352,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				else
 				{
-					m_oMapWND.UserTool = eUserToolTypes.NONE;
+					m_oMapWND.UserTool = eUserToolTypes.None;
 				}
 			}
 			else if (e.Button.Equals(m_chRemove))
@@ -367,7 +365,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				else
 				{
-					m_oMapWND.UserTool = eUserToolTypes.NONE;
+					m_oMapWND.UserTool = eUserToolTypes.None;
 				}
 			}
 			else if (e.Button.Equals(m_btRemoveAll))
@@ -395,7 +393,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					AddDocumentLeafsInRange();
 				}
 
-				m_oMapWND.UserTool = eUserToolTypes.NONE;
+				m_oMapWND.UserTool = eUserToolTypes.None;
 			}
 			else if (e.Button.Equals(m_btRemoveSheetsInRange))
 			{
@@ -410,7 +408,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					RemoveDocumentLeafsInRange();
 				}
 
-				m_oMapWND.UserTool = eUserToolTypes.NONE;
+				m_oMapWND.UserTool = eUserToolTypes.None;
 			}
 			else if (e.Button.Equals(m_chShowDynamic))
 			{
@@ -425,7 +423,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				else
 				{
-					m_oMapWND.UserTool = eUserToolTypes.NONE;
+					m_oMapWND.UserTool = eUserToolTypes.None;
 				}
 			}
 		}
@@ -620,7 +618,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			if (m_nSelectedGridIndex != (-1) && m_oGridFile.IsOpen())
 			{
-				cElements elements = m_oGridFile.Search(pt, eSearchingModes.CONTAINS, "");
+				cElements elements = m_oGridFile.Search(pt, eSearchingModes.Contains, "");
 				if (elements.Count > 0)
 				{
 					string sMsg = "";
@@ -661,7 +659,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				pt = (tPoint3D)m_oMapWND.Workspace.ResetTransform(pt);
 
-				cElements elements = m_oGridFile.Search(pt, eSearchingModes.CONTAINS, "");
+				cElements elements = m_oGridFile.Search(pt, eSearchingModes.Contains, "");
 				if (elements.Count > 0)
 				{
 					if (m_chAdd.Pushed)
@@ -768,7 +766,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				// A sheet's leaf is dropped when its object is removed from the workspace, so the
 				// sheet list follows deletions made elsewhere. Always returns true.
-				case eNotifyCodes.REMOVEITEM:
+				case eNotifyCodes.ObjectRemoved:
 				{
 					if (ClassHelper.IsDerivedOfType(theObject, typeof(c3dObject)) && m_oCurrentDocumentSheets != null)
 					{
@@ -809,7 +807,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 			else
 			{
-				m_oMapWND.Workspace.NotifyState(eNotifyCodes.INVALIDATERECT3D, this, this);
+				m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 			}
 		}
 
@@ -877,7 +875,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			cExtent oExtent = m_oMapWND.GetExtent(true);
 			oExtent = (cExtent)m_oMapWND.Workspace.ResetTransform(oExtent);
 
-			cElements elements = m_oGridFile.Search(oExtent, eSearchingModes.INTERSECTS, "");
+			cElements elements = m_oGridFile.Search(oExtent, eSearchingModes.Overlaps, "");
 			
 			List<FieldInfo> fieldList = GetFieldList();
 
@@ -926,7 +924,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 
 			// A fresh search becomes the baseline that the next call compares against.
-			m_oPreviousElements=m_oGridFile.Search(oExtent, eSearchingModes.INTERSECTS, "");
+			m_oPreviousElements=m_oGridFile.Search(oExtent, eSearchingModes.Overlaps, "");
 
 			MapInvalidate(true);
 		}
@@ -936,7 +934,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			cExtent oExtent = m_oMapWND.GetExtent(true);
 			oExtent = (cExtent)m_oMapWND.Workspace.ResetTransform(oExtent);
 
-			cElements elements = m_oGridFile.Search(oExtent, eSearchingModes.INTERSECTS, "");
+			cElements elements = m_oGridFile.Search(oExtent, eSearchingModes.Overlaps, "");
 
 			cProperty prop = null;
 			foreach (cElement element in elements)

@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections;
 
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.VectorRendering;
-using LORVETEC.Graphics.GeomWrapper;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {

@@ -72,17 +72,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // that element's attributes.
             this.Description = oXreader.GetAttribute("Description");
             this.SourceName = oXreader.GetAttribute("SourceName");
-            this.Extent.xLow = oXreader.GetAttribute("Theta1").ToDouble();
-            this.Extent.xHigh = oXreader.GetAttribute("Theta2").ToDouble();
-            this.Extent.yLow = oXreader.GetAttribute("Landa1").ToDouble();
-            this.Extent.yHigh = oXreader.GetAttribute("Landa2").ToDouble();
+            this.Extent.xLow = ClassHelper.ToDouble(oXreader.GetAttribute("Theta1"));
+            this.Extent.xHigh = ClassHelper.ToDouble(oXreader.GetAttribute("Theta2"));
+            this.Extent.yLow = ClassHelper.ToDouble(oXreader.GetAttribute("Landa1"));
+            this.Extent.yHigh = ClassHelper.ToDouble(oXreader.GetAttribute("Landa2"));
         }
 
         //---------------------------------------------------------------------------
         //
         public override bool Equals(object Object)
         {
-            if (!Object.IsDerivedOfType(typeof(cAvailableZone)))
+            if (!ClassHelper.IsDerivedOfType(Object, typeof(cAvailableZone)))
                 return false;
             cAvailableZone oAvZones = (cAvailableZone)Object;
             // Extents are compared with exact double equality, so values that went through a text
@@ -112,7 +112,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             if (m_oGcnZone == null)
             {
                 m_oGcnZone = new cElement();
-                m_oGcnZone.Type = eGeometryTypes.geomPolygon;
+                m_oGcnZone.Type = eGeometryTypes.Polygon;
                 m_oGcnZone.Geometry.NumParts = 6;
                 // These are end offsets of six closed rings of five points each: ring k spans
                 // points 5k to 5k+4, and the last value equals NumPoints.
@@ -255,7 +255,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         //
         public override bool Equals(object Object)
         {
-            if (!Object.IsDerivedOfType(typeof(cAvailableZones)))
+            if (!ClassHelper.IsDerivedOfType(Object, typeof(cAvailableZones)))
                 return false;
             cAvailableZones oAvZones = (cAvailableZones)Object;
             if (this.Count != oAvZones.Count)

@@ -1,15 +1,12 @@
 using LORVETEC.Data;
 using LORVETEC.Graphics;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Toolkit;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Data;
-using tcEngine;
-using tcGeometry;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
 {

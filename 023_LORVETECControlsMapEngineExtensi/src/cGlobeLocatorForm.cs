@@ -333,7 +333,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{                
                 // The globe is redrawn only when the property sheet reports acceptance.
                 if(cPropertySheet.ShowDialog(new IPropertyPage[] { 
-                    new c3dGlobePage(oGlobe), 
+                    new c3dQuadricPage(oGlobe), 
                     new cAvailableZonesPage(m_oZones)
                 }, string.Empty))
                     m_oMainWND.Invalidate();                
@@ -353,7 +353,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
             tbZoomPan.Pushed = true;
             tbIdentify.Pushed = false;
-            m_oMainWND.UserTool = (eUserToolTypes)UserToolTypes.UT_ZoomPan;
+            m_oMainWND.UserTool = eUserToolTypes.ZoomPan;
         }
 
         private void DoPrepareIdentify()

@@ -367,13 +367,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (oFilter.RasterFile!=null)
 						return false;
 				}
-				if (oRasterFile.IsDerivedOfType(typeof(c3dImageFile)))
+				if (ClassHelper.IsDerivedOfType(oRasterFile, typeof(c3dImageFile)))
 				{
 					c3dImageFile oImageFile = (c3dImageFile)oRasterFile;
 					oImageFile.OnLoadedTexture += new c3dImageFile.LoadedTextureEventHandler(OnLoadedTexture);
                     oImageFile.OnPreparingPropertyPages += OnPreparingPropertyPages;
                 }
-				else if (oRasterFile.IsDerivedOfType(typeof(c3dTerrain)))
+				else if (ClassHelper.IsDerivedOfType(oRasterFile, typeof(c3dTerrain)))
 				{
 					c3dTerrain oTerrainFile = (c3dTerrain)oRasterFile;
 					oTerrainFile.OnLoadedTexture += new c3dTerrain.LoadedTextureEventHandler(OnLoadedTexture);
@@ -397,7 +397,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				if (!this.RasterFiles.ContainsKey(oRasterFile.Guid))
 					return false;
 
-				if (oRasterFile.IsDerivedOfType(typeof(c3dImageFile)))
+				if (ClassHelper.IsDerivedOfType(oRasterFile, typeof(c3dImageFile)))
 				{
 					c3dImageFile oImageFile = (c3dImageFile)oRasterFile;
 					// A new delegate instance still removes the handler, because delegates compare
@@ -405,7 +405,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					oImageFile.OnLoadedTexture -= new c3dImageFile.LoadedTextureEventHandler(OnLoadedTexture);
                     oImageFile.OnPreparingPropertyPages -= OnPreparingPropertyPages;
                 }
-				else if (oRasterFile.IsDerivedOfType(typeof(c3dTerrain)))
+				else if (ClassHelper.IsDerivedOfType(oRasterFile, typeof(c3dTerrain)))
                 {
 					c3dTerrain oTerrainFile = (c3dTerrain)oRasterFile;
 					oTerrainFile.OnLoadedTexture -= new c3dTerrain.LoadedTextureEventHandler(OnLoadedTexture);
@@ -750,9 +750,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// <returns>If notifed, return a valid object.</returns>
 		private bool OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 		{
-			if (eNotifyCode == eNotifyCodes.AddedObject)
+			if (eNotifyCode == eNotifyCodes.ObjectAdded)
 				this.LinkFilterObject(theObject as c3dObject, true, false);
-			else if (eNotifyCode == eNotifyCodes.RemovingObject)
+			else if (eNotifyCode == eNotifyCodes.ObjectRemoved)
 				this.LinkFilterObject(theObject as c3dObject, false, true);
 			// Always returns false; the notification is only observed here.
 			return false;

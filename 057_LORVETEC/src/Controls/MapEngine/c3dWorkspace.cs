@@ -65,6 +65,12 @@ namespace LORVETEC.Controls.MapEngine
 		/// <summary>Crea un workspace y lo lee del fichero .wld dado (sin fichero, vacío).</summary>
 		public static c3dWorkspace CreateWorkspace(string sSourceName, cMapAliases oAliases)
 		{
+			return CreateWorkspace(sSourceName, oAliases, null);
+		}
+
+		/// <summary>Como CreateWorkspace(sSourceName, oAliases); la cámara guardada en el .wld se lee sobre oCamera.</summary>
+		public static c3dWorkspace CreateWorkspace(string sSourceName, cMapAliases oAliases, c3dCamera oCamera)
+		{
 			c3dWorkspace oWorkspace = new c3dWorkspace(Path.GetFileNameWithoutExtension(sSourceName), oAliases);
 			if (sSourceName != null && File.Exists(sSourceName))
 			{
@@ -72,7 +78,6 @@ namespace LORVETEC.Controls.MapEngine
 				oReader.XmlResolver = null;
 				try
 				{
-					c3dCamera oCamera = null;
 					oWorkspace.Serialize(oReader, sSourceName, ref oCamera, true);
 				}
 				finally
@@ -398,6 +403,37 @@ namespace LORVETEC.Controls.MapEngine
 
 			if (OnAfterRenderWorkspace != null)
 				OnAfterRenderWorkspace(oCamera);
+		}
+
+		/// <summary>Dibuja un objeto fuera de la lista (p.ej. una imagen de fondo) durante el dibujo del workspace.</summary>
+		public void Render(c3dObject oObject)
+		{
+			if (m_oRenderer == null || oObject == null || !oObject.IsOpen())
+				return;
+			bool bSkipAll = false;
+			c3dCamera oCamera = m_oRenderer.m_oCamera;
+			if (oObject.MyPrepareRenderer(m_oRenderer, oCamera, m_oObjects.Count, ref bSkipAll))
+				oObject.MyRender(m_oRenderer, oCamera, CalculateObjectsExtent(), m_oObjects.Count, ref bSkipAll);
+		}
+
+		/// <summary>Dibuja un elemento con el símbolo dado durante el dibujo del workspace.</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null || oElement == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
+		}
+
+		/// <summary>Dibuja un punto con el símbolo dado (un elemento de un solo punto).</summary>
+		public void Render(tPoint3D oPoint, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null)
+				return;
+			cElement oElement = new cElement();
+			oElement.Geometry.Add(new tPoint3D[] { oPoint }, true);
+			Render(oElement, oSymbol);
 		}
 
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>

@@ -11,7 +11,6 @@ using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls;
 using General;
 using LORVETEC.Data;
-using LORVETEC.GeoLib.MapLayers;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Services.DtmServer;
 using LORVETEC.Services.RasterServer;
@@ -200,8 +199,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 																		   this.oTopmostPanel,
 																		   this.lblCaption0,
 																		   this.tlbToolBar});
-			this.DockableAreas					= ((LORVETEC.Controls.WinFormsUI.DockAreas.Top 
-												| LORVETEC.Controls.WinFormsUI.DockAreas.Bottom));
+			this.DockableAreas					= ((LORVETEC.Controls.WinFormsUI.DockAreas.DockTop 
+												| LORVETEC.Controls.WinFormsUI.DockAreas.DockBottom));
 			this.MinimumSize					= new System.Drawing.Size(50, 50);
 			this.Name							= "cDtmHandler";
 			this.Text							= " Mapa de pendientes";
@@ -505,7 +504,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					m_oMapWND.Invalidate(true);
 				else
 					m_oMapWND.Workspace.NotifyState(
-						eNotifyCodes.RedrawMap, this, this);
+						eNotifyCodes.NeedInvalidate, this, this);
 			}
 		}
 

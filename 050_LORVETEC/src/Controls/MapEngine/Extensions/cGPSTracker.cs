@@ -9,7 +9,6 @@ using System.Xml;
 using LORVETEC.Utils;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.Viewers;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.WinFormsUI;
 
@@ -238,7 +237,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             if (m_bAnimateMarker ||
                 (m_bNeedsMapInvalidate && m_mapWND != null))
             {
-                m_mapWND.Workspace.NotifyState(eNotifyCodes.eInvalidateDisplay, this, this);
+                m_mapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
             }
 
             // The flag is cleared on every tick, whether or not a redraw was sent.
@@ -393,7 +392,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Terrain already present is picked up here. Terrain attached later arrives through
             // OnNotifiedState.
             if (m_mapWND.Workspace.HasTerrain3D())
-                m_3dTerrain = m_mapWND.Workspace.LastTerrain();
+                m_3dTerrain = m_mapWND.Workspace.LastTerrain;
 
             // Refresh dialog items
             RefreshDialog();
@@ -526,7 +525,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             switch (eNotifyCode)
             {
-                case eNotifyCodes.eMapAttachedExtension:
+                case eNotifyCodes.ObjectAdded:
                     // Terrain attached after the window replaces the cached one.
                     if(ClassHelper.IsDerivedOfType(theObject, typeof(c3dTerrain)))
 		                m_3dTerrain = (c3dTerrain)theObject;
@@ -609,7 +608,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
 
 			if(m_mapWND != null)
-				m_mapWND.Workspace.NotifyState(eNotifyCodes.eInvalidateDisplay, this, this);
+				m_mapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
         }
 
         private bool MapDefined()

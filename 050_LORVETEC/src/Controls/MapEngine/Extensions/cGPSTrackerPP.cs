@@ -2,10 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using LORVETEC.GraphEngine;
-using LORVETEC.MapEngine;
 using LORVETEC.Data;
-using LORVETEC.Geometry;
 using LORVETEC.Graphics.GeomEngine;
 using System.IO.Ports;
 

@@ -79,6 +79,33 @@ namespace LORVETEC.Controls.MapEngine
 				OnExtensionUnselected();
 		}
 
+		/// <summary>Cierto mientras la aplicación libera sus extensiones (cMapExtensions.Dispose).</summary>
+		protected bool UnloadingApplication
+		{
+			get { return m_bUnloadingApplication; }
+		}
+		internal bool m_bUnloadingApplication = false;
+
+		/// <summary>Muestra el mensaje en la barra de estado y el cursor de espera mientras dura un proceso.</summary>
+		protected void PrepareProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			if (oApplication != null && oApplication.StatusMessagePanel != null)
+				oApplication.StatusMessagePanel.Text = sMessagePanel;
+			if (oMapWnd != null)
+				oMapWnd.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+		}
+
+		/// <summary>Deja el mensaje final en la barra de estado y devuelve el cursor.</summary>
+		protected void ReleaseProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			if (oApplication != null && oApplication.StatusMessagePanel != null)
+				oApplication.StatusMessagePanel.Text = sMessagePanel;
+			if (oMapWnd != null)
+				oMapWnd.Cursor = System.Windows.Forms.Cursors.Default;
+			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+		}
+
 		protected virtual void OnExtensionSelected()
 		{
 		}

@@ -99,6 +99,7 @@ namespace LORVETEC.Controls.MapEngine
 			{
 				try
 				{
+					oExtension.m_bUnloadingApplication = true;
 					oExtension.DetachWindow();
 					oExtension.Terminate();
 					oExtension.Dispose();
