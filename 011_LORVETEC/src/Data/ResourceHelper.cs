@@ -141,8 +141,17 @@ namespace LORVETEC.Data
             return new Bitmap(GetFile(sBitmapName));
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Stream GetFile(string sResourceFile)
         {
+            // A plug-in's files live in its own assembly, under its table's prefix.
+            Assembly caller = Assembly.GetCallingAssembly();
+            foreach (string sKey in CallerTables(caller))
+            {
+                Stream oOwn = caller.GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
+                if (oOwn != null)
+                    return oOwn;
+            }
             // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>",
             // the first prefix first and then each registered part's; a name that does not
             // exist gives a null stream.
@@ -195,8 +204,39 @@ namespace LORVETEC.Data
         /// The first registered table that holds the name answers; null when none does. A part
         /// whose table is not embedded is passed over.
         /// </summary>
+        /// <summary>
+        /// The string tables of a plug-in assembly (registered here on first use), so that each
+        /// plug-in reads its own table before the others, which use the same key names.
+        /// </summary>
+        private static System.Collections.Generic.List<string> CallerTables(Assembly caller)
+        {
+            System.Collections.Generic.List<string> oKeys = new System.Collections.Generic.List<string>();
+            if (caller == typeof(ResourceHelper).Assembly)
+                return oKeys;
+            string sPrefix = caller.FullName + "/";
+            foreach (string sKey in m_mManagers.Keys)
+                if (sKey.StartsWith(sPrefix))
+                    oKeys.Add(sKey);
+            if (oKeys.Count == 0)
+                foreach (string str in caller.GetManifestResourceNames())
+                    if (str.IndexOf(".Properties.Resources.") == -1 && str.EndsWith(".Resources.Strings.resources"))
+                    {
+                        string sTable = str.Substring(0, str.Length - ".resources".Length);
+                        m_mManagers[sPrefix + sTable] = new ResourceManager(sTable, caller);
+                        oKeys.Add(sPrefix + sTable);
+                    }
+            return oKeys;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetString(string sStringName)
         {
+            foreach (string sKey in CallerTables(Assembly.GetCallingAssembly()))
+            {
+                string sOwn = m_mManagers[sKey].GetString(sStringName);
+                if (sOwn != null)
+                    return sOwn;
+            }
             foreach (ResourceManager oManager in m_mManagers.Values)
             {
                 try
