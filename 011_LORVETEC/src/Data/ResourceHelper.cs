@@ -137,13 +137,40 @@ namespace LORVETEC.Data
             return (m_resourceManager != null);
         }
 
+        /// <summary>
+        /// The string tables of the calling assembly, found on first use, so that each plug-in
+        /// reads its own table before the others, which use the same key names.
+        /// </summary>
+        private static ResourceManager[] CallerTables(Assembly oCaller)
+        {
+            ResourceManager[] aOwn;
+            if (!m_mCallers.TryGetValue(oCaller, out aOwn))
+            {
+                System.Collections.Generic.List<ResourceManager> lOwn = new System.Collections.Generic.List<ResourceManager>();
+                foreach (string sName in oCaller.GetManifestResourceNames())
+                    if (sName.EndsWith(".Resources.Strings.resources") && sName.IndexOf(".Properties.Resources.") == -1)
+                        lOwn.Add(new ResourceManager(sName.Substring(0, sName.Length - ".resources".Length), oCaller));
+                m_mCallers[oCaller] = aOwn = lOwn.ToArray();
+            }
+            return aOwn;
+        }
+
         public static Bitmap GetBitmap(string sBitmapName)
         {
             return new Bitmap(GetFile(sBitmapName));
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Stream GetFile(string sResourceFile)
         {
+            // A plug-in's files live in its own assembly, under its table's prefix.
+            Assembly caller = Assembly.GetCallingAssembly();
+            foreach (ResourceManager oManager in CallerTables(caller))
+            {
+                Stream oOwn = caller.GetManifestResourceStream(oManager.BaseName.Replace(".Resources.Strings", ".Resources.") + sResourceFile);
+                if (oOwn != null)
+                    return oOwn;
+            }
             // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>",
             // the first prefix first and then each registered part's; a name that does not
             // exist gives a null stream.
@@ -201,17 +228,7 @@ namespace LORVETEC.Data
         {
             // The calling part's own tables answer first, so plug-ins that share key names each
             // get theirs; a plug-in that never calls InitResourceHelper(prefix) is found this way.
-            Assembly oCaller = Assembly.GetCallingAssembly();
-            ResourceManager[] aOwn;
-            if (!m_mCallers.TryGetValue(oCaller, out aOwn))
-            {
-                System.Collections.Generic.List<ResourceManager> lOwn = new System.Collections.Generic.List<ResourceManager>();
-                foreach (string sName in oCaller.GetManifestResourceNames())
-                    if (sName.EndsWith(".Resources.Strings.resources") && sName.IndexOf(".Properties.Resources.") == -1)
-                        lOwn.Add(new ResourceManager(sName.Substring(0, sName.Length - ".resources".Length), oCaller));
-                m_mCallers[oCaller] = aOwn = lOwn.ToArray();
-            }
-            foreach (ResourceManager oManager in aOwn)
+            foreach (ResourceManager oManager in CallerTables(Assembly.GetCallingAssembly()))
             {
                 string sValue = oManager.GetString(sStringName);
                 if (sValue != null)
