@@ -1324,7 +1324,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						this.m_oMapWND.UserTool == m_eToolID_MyMoveVector ||
 						this.m_oMapWND.UserTool == m_eToolID_MyMtrxOffset ||
 						this.m_oMapWND.UserTool == m_eToolID_MyMtrxRotate)
-						this.m_oMapWND.UserTool = eUserToolTypes.Zoom;
+						this.m_oMapWND.UserTool = eUserToolTypes.ZoomWnd;
 				}
 			}
 
@@ -1548,14 +1548,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				oStylePNT.Width = 8;
 
 				cElement		oLineElement = new cElement();
-				oLineElement.Type  = eGeometryTypes.elLINE;
-				oLineElement.State |= eGeometryStates.gsREGENERATE;
+				oLineElement.Type  = eGeometryTypes.Line;
+				oLineElement.State |= eGeometryStates.Edited;
 				oLineElement.Geometry.NumPoints = 2;
 				oLineElement.Geometry.pPoints = new tPoint3D[2];
 
 				cElement		oPointElement = new cElement();
-				oPointElement.Type  = eGeometryTypes.elPOINT;
-				oPointElement.State |= eGeometryStates.gsREGENERATE;
+				oPointElement.Type  = eGeometryTypes.Point;
+				oPointElement.State |= eGeometryStates.Edited;
 				oPointElement.Geometry.NumPoints = 1;
 				oPointElement.Geometry.pPoints = new tPoint3D[1];
 
@@ -1603,7 +1603,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// </summary>
 		private bool OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 		{
-			if (eNotifyCode == eNotifyCodes.NOTIFY_OBJECT_REMOVED && ClassHelper.IsDerivedOfType(theObject, typeof(c3dImageFile)))
+			if (eNotifyCode == eNotifyCodes.ObjectRemoved && ClassHelper.IsDerivedOfType(theObject, typeof(c3dImageFile)))
 			{
 				// Dropping the entry releases a removed image's control points. If that image was
 				// selected, the panel is reset.
@@ -1770,12 +1770,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			else if (this.m_oMapWND.UserTool == m_eToolID_MyMtrxRotate)
 			{
 				cElement	oTrackingElement = new cElement();
-				oTrackingElement.Type  = eGeometryTypes.elREGION;
-				oTrackingElement.State = eGeometryStates.gsREGENERATE;
+				oTrackingElement.Type  = eGeometryTypes.Polygon;
+				oTrackingElement.State = eGeometryStates.Edited;
 				cElement	oElement = oTrackingElement;
 				oElement.pProperties = new cProperty[1]
 					{
-						new cProperty("shape", ePropertyTypes.tpOBJECT, oTrackingElement.Type)
+						new cProperty("shape", ePropertyTypes.Integer, oTrackingElement.Type)
 					};
 
 				oElement.Geometry.NumPoints = 5;

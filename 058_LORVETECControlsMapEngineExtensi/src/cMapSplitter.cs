@@ -225,7 +225,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		    this.Controls.Add(this.tlbToolBar);
 		    this.DockableAreas = ((LORVETEC.Controls.WinFormsUI.DockAreas) (((LORVETEC.Controls.WinFormsUI.DockAreas.Document | LORVETEC.Controls.WinFormsUI.DockAreas.DockLeft) 
 		        | LORVETEC.Controls.WinFormsUI.DockAreas.DockRight) 
-		        | LORVETEC.Controls.WinFormsUI.DockAreas.Floating));
+		        | LORVETEC.Controls.WinFormsUI.DockAreas.Float));
 		    this.MinimumSize = new System.Drawing.Size(50, 50);
 		    this.Name = "cMapSplitter";
 		    this.Text = " Visualización simultánea";

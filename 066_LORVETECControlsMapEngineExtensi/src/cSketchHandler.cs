@@ -11,7 +11,6 @@ using LORVETEC.Graphics.GeomEngine;
 
 using LORVETEC.Controls;
 using LORVETEC.Controls.MapEngine;
-using LORVETEC.Controls.TranformEngine;
 using LORVETEC.Controls.WinFormsUI;
 
 
@@ -384,7 +383,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			if (bShowProgressMessage)
 				m_oMapWND.Invalidate(true);
 			else
-				m_oMapWND.Workspace.NotifyState(eNotifyCodes.VIEWSTATE, this, this);
+				m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 		}
 
 		private bool MapDefined()

@@ -20,7 +20,7 @@ namespace LORVETEC.Controls.MapEngine
 		public delegate void BeforeRenderWorkspace(c3dCamera oCamera);
 		public delegate void CheckCameraState(c3dCamera oCamera);
 		public delegate void ChangeEcfContextEventHandler(cEcfConfiguration oEcfContext);
-		public delegate IPropertyPage[] PreparingPropertyPagesEventHandler(c3dObject oObject);
+		public delegate IPropertyPage[] PreparingPropertyPagesEventHandler(c3dWorkspace oWorkspace);
 		internal delegate void RenderObjectHandler(c3dCamera oCamera, c3dObject oObject, bool bLayerPass);
 
 		internal c3dObjects		m_oObjects;
@@ -361,9 +361,9 @@ namespace LORVETEC.Controls.MapEngine
 				OnKeyPressed(this, e);
 		}
 
-		internal IPropertyPage[] DoPreparingPropertyPages(c3dObject oObject)
+		internal IPropertyPage[] DoPreparingPropertyPages()
 		{
-			return OnPreparingPropertyPages != null ? OnPreparingPropertyPages(oObject) : null;
+			return OnPreparingPropertyPages != null ? OnPreparingPropertyPages(this) : null;
 		}
 
 		internal void DoCheckCameraState(c3dCamera oCamera)
@@ -398,6 +398,27 @@ namespace LORVETEC.Controls.MapEngine
 
 			if (OnAfterRenderWorkspace != null)
 				OnAfterRenderWorkspace(oCamera);
+		}
+
+		/// <summary>Dibuja un elemento suelto con un símbolo sobre el mapa (desde OnAfterRenderWorkspace).</summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null || oElement == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
+		}
+
+		/// <summary>Dibuja sobre el mapa un objeto abierto fuera de la lista del workspace.</summary>
+		public void Render(c3dObject oObject)
+		{
+			if (m_oRenderer == null || oObject == null || !oObject.IsOpen())
+				return;
+			c3dCamera oCamera = m_oRenderer.m_oCamera;
+			bool bSkipAll = false;
+			if (oObject.MyPrepareRenderer(m_oRenderer, oCamera, m_oObjects.Count, ref bSkipAll))
+				oObject.MyRender(m_oRenderer, oCamera, CalculateObjectsExtent(), m_oObjects.Count, ref bSkipAll);
 		}
 
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>

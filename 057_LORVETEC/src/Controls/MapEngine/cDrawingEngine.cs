@@ -132,12 +132,76 @@ namespace LORVETEC.Controls.MapEngine
 			return Track(eGeometryTypes.Line, 2);
 		}
 
-		/// <summary>Traza un ángulo: el primer punto es el pivote y los otros dos sus brazos.</summary>
-		public cElement TrackAngle(bool bAutoEnd, IMemRecordset oSelection, out tPoint3D pPointRef)
+		/// <summary>Traza un ángulo: el primer punto es el pivote y los otros dos sus brazos. Devuelve
+		/// el giro (radianes, antihorario) del primer brazo al segundo, o NaN si se cancela.</summary>
+		public double TrackAngle(bool bAutoEnd, IMemRecordset oSelection, out tPoint3D pPointRef)
 		{
 			cElement oElement = Track(eGeometryTypes.Line, 3);
 			pPointRef = oElement != null ? oElement.Geometry.pPoints[0] : tPoint3D.Empty;
-			return oElement;
+			if (oElement == null || oElement.Geometry.pPoints.Length < 3)
+				return double.NaN;
+			tPoint3D[] p = oElement.Geometry.pPoints;
+			return Math.Atan2(p[2].y - p[0].y, p[2].x - p[0].x) - Math.Atan2(p[1].y - p[0].y, p[1].x - p[0].x);
+		}
+
+		/// <summary>Croquis a mano alzada: un trazo desde el punto pulsado hasta soltar el botón (Esc
+		/// cancela). Devuelve su imagen (trazo de oColor sobre negro, el color que el croquis hace
+		/// transparente) y en pExtent el extent de mapa que cubre, o null.</summary>
+		public Bitmap TrackSketch(bool bAutoEnd, Color oColor, out cExtent pExtent)
+		{
+			pExtent = null;
+			if (m_bTracking)
+				return null;
+			ArrayList oWnd = new ArrayList();
+			oWnd.Add(m_oMapWnd.PointToClient(Control.MousePosition));
+			MouseEventHandler fnMove = delegate(object sender, MouseEventArgs e) { oWnd.Add(new Point(e.X, e.Y)); m_oMapWnd.Invalidate(); };
+			MouseEventHandler fnUp = delegate(object sender, MouseEventArgs e) { EndTracking(oWnd.Count > 1); };
+			m_bTracking = true;
+			m_bFinished = m_bCancelled = false;
+			m_oPoints.Clear();
+			m_oMapWnd.MouseMove += fnMove;
+			m_oMapWnd.MouseUp += fnUp;
+			m_oMapWnd.KeyDown += new KeyEventHandler(MapWnd_KeyDown);
+			try
+			{
+				while (!m_bFinished && !m_oMapWnd.IsDisposed && m_oMapWnd.Visible)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(10);
+				}
+			}
+			finally
+			{
+				m_oMapWnd.MouseMove -= fnMove;
+				m_oMapWnd.MouseUp -= fnUp;
+				m_oMapWnd.KeyDown -= new KeyEventHandler(MapWnd_KeyDown);
+				m_bTracking = false;
+				m_oMapWnd.Invalidate();
+			}
+			if (m_bCancelled || oWnd.Count < 2)
+				return null;
+			return RasterizeSketch((Point[])oWnd.ToArray(typeof(Point)), oColor, out pExtent);
+		}
+
+		/// <summary>La imagen de un trazo en píxeles de ventana, recortada a su contorno (más un
+		/// píxel), y el extent de mapa de esa imagen.</summary>
+		internal Bitmap RasterizeSketch(Point[] pWnd, Color oColor, out cExtent pExtent)
+		{
+			Rectangle oRect = new Rectangle(pWnd[0], Size.Empty);
+			foreach (Point pt in pWnd)
+				oRect = Rectangle.Union(oRect, new Rectangle(pt, new Size(1, 1)));
+			oRect.Inflate(1, 1);
+			Bitmap oBitmap = new Bitmap(oRect.Width, oRect.Height);
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oBitmap))
+			using (Pen oPen = new Pen(oColor, 2))
+			{
+				g.Clear(Color.Black);
+				g.TranslateTransform(-oRect.X, -oRect.Y);
+				g.DrawLines(oPen, pWnd);
+			}
+			tPoint3D p0 = m_oMapWnd.ToMapPoint(oRect.Left, oRect.Bottom), p1 = m_oMapWnd.ToMapPoint(oRect.Right, oRect.Top);
+			pExtent = new cExtent(Math.Min(p0.x, p1.x), Math.Min(p0.y, p1.y), Math.Max(p0.x, p1.x), Math.Max(p0.y, p1.y));
+			return oBitmap;
 		}
 
 		/// <summary>Espera un clic y devuelve su punto de mapa (ajustado).</summary>

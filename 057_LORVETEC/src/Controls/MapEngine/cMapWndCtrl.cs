@@ -208,6 +208,12 @@ namespace LORVETEC.Controls.MapEngine
 			return pt;
 		}
 
+		/// <summary>Como ToMapPoint(x, y); el motor de dibujo no ajusta a entidades (ver cDrawingEngine.SnapPoint).</summary>
+		public tPoint3D ToMapPoint(int x, int y, eSnapMethodTypes eSnapMethod)
+		{
+			return ToMapPoint(x, y);
+		}
+
 		/// <summary>El píxel de la ventana en que cae el punto de mapa dado.</summary>
 		public Point ToWndPoint(tPoint3D pt)
 		{

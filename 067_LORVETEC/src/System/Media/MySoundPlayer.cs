@@ -5,21 +5,16 @@ namespace System.Media
     {
         #region API引用...
 
-        [System.Runtime.InteropServices.DllImport("winmm.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi,
-                        SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall),
-		System.Security.SuppressUnmanagedCodeSecurity]
-        private static extern int mciSendString(string sCommand, System.Text.StringBuilder sReturnString,
-            int uReturnLengh, int hwndCallback);
+        // winmm.dll's MCI is Windows only: its stand-in (stubs/Winmm) takes the commands.
+        private static int mciSendString(string sCommand, System.Text.StringBuilder sReturnString,
+            int uReturnLengh, int hwndCallback) { return Winmm.Mci.mciSendString(sCommand, sReturnString, uReturnLengh, hwndCallback); }
 
         [System.Runtime.InteropServices.DllImport("winmm.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi,
                         SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall),
 		System.Security.SuppressUnmanagedCodeSecurity]
         private static extern int waveOutGetNumDevs();
 
-        [System.Runtime.InteropServices.DllImport("winmm.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi,
-                        SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall),
-		System.Security.SuppressUnmanagedCodeSecurity]
-        private static extern int mciGetErrorString(int fwdError, System.Text.StringBuilder sErrorText, int cchErrorText); 
+        private static int mciGetErrorString(int fwdError, System.Text.StringBuilder sErrorText, int cchErrorText) { return Winmm.Mci.mciGetErrorString(fwdError, sErrorText, cchErrorText); }
         #endregion
 
         #region 变量通用定义...

@@ -13,7 +13,6 @@ using LORVETEC;
 using LORVETEC.Data;
 using LORVETEC.Controls.WinFormsUI;
 using LORVETEC.Graphics.GeomEngine;
-using LORVETEC.Graphics.DrawTools;
 using LORVETEC.Controls.MapEngine;
 
 
