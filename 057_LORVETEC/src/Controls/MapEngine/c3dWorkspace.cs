@@ -20,7 +20,7 @@ namespace LORVETEC.Controls.MapEngine
 		public delegate void BeforeRenderWorkspace(c3dCamera oCamera);
 		public delegate void CheckCameraState(c3dCamera oCamera);
 		public delegate void ChangeEcfContextEventHandler(cEcfConfiguration oEcfContext);
-		public delegate IPropertyPage[] PreparingPropertyPagesEventHandler(c3dObject oObject);
+		public delegate IPropertyPage[] PreparingPropertyPagesEventHandler(c3dWorkspace oWorkspace);
 		internal delegate void RenderObjectHandler(c3dCamera oCamera, c3dObject oObject, bool bLayerPass);
 
 		internal c3dObjects		m_oObjects;
@@ -366,9 +366,9 @@ namespace LORVETEC.Controls.MapEngine
 				OnKeyPressed(this, e);
 		}
 
-		internal IPropertyPage[] DoPreparingPropertyPages(c3dObject oObject)
+		internal IPropertyPage[] DoPreparingPropertyPages()
 		{
-			return OnPreparingPropertyPages != null ? OnPreparingPropertyPages(oObject) : null;
+			return OnPreparingPropertyPages != null ? OnPreparingPropertyPages(this) : null;
 		}
 
 		internal void DoCheckCameraState(c3dCamera oCamera)
