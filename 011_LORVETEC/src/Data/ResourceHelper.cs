@@ -192,21 +192,30 @@ namespace LORVETEC.Data
         }
 
         /// <summary>
-        /// The first registered table that holds the name answers; null when none does. A part
+        /// The caller's tables first, then the first other table that holds the name; null when none does. A part
         /// whose table is not embedded is passed over.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetString(string sStringName)
         {
-            foreach (ResourceManager oManager in m_mManagers.Values)
+            // The calling assembly's own tables answer first, so parts that use the same names
+            // (every extension's "Application.ExtName") each read their own.
+            string sOwn = Assembly.GetCallingAssembly().FullName + "/";
+            for (int iPass = 0; iPass < 2; iPass++)
             {
-                try
+                foreach (System.Collections.Generic.KeyValuePair<string, ResourceManager> oEntry in m_mManagers)
                 {
-                    string sValue = oManager.GetString(sStringName);
-                    if (sValue != null)
-                        return sValue;
-                }
-                catch (MissingManifestResourceException)
-                {
+                    if (oEntry.Key.StartsWith(sOwn) != (iPass == 0))
+                        continue;
+                    try
+                    {
+                        string sValue = oEntry.Value.GetString(sStringName);
+                        if (sValue != null)
+                            return sValue;
+                    }
+                    catch (MissingManifestResourceException)
+                    {
+                    }
                 }
             }
             return null;

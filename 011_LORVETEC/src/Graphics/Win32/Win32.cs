@@ -168,6 +168,16 @@ namespace LORVETEC.Graphics.Win32
 			return (nHigh << 16) | (nLow & 0xFFFF);
 		}
 
+		public static int LOWORD(int nLong)
+		{
+			return nLong & 0xFFFF;
+		}
+
+		public static int HIWORD(int nLong)
+		{
+			return (nLong >> 16) & 0xFFFF;
+		}
+
 		public static Point LONGTOPOINT(int nLong)
 		{
 			return new Point((short)(nLong & 0xFFFF), (short)((nLong >> 16) & 0xFFFF));
@@ -363,6 +373,16 @@ namespace LORVETEC.Graphics.Win32
 				oProcess.WaitForExit();
 				return oProcess.ExitCode;
 			}
+		}
+	}
+
+	/// <summary>Códigos de mensaje de ventana que las herramientas de trazado reenvían.</summary>
+	public static class Msgs
+	{
+		public enum eWM
+		{
+			PAINT = 0x000F,
+			KEYDOWN = 0x0100,
 		}
 	}
 }

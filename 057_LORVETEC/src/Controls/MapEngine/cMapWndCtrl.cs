@@ -344,6 +344,33 @@ namespace LORVETEC.Controls.MapEngine
 			return pRecordsets;
 		}
 
+		/// <summary>
+		/// Los elementos de las entidades dadas (ficheros c3dFeatureFile o rasgos cMapFeature) dentro
+		/// del rectángulo de ventana dado; una consulta que no cambia la selección (snaps).
+		/// </summary>
+		public IMemRecordset[] SelectElements(object[] pEntities, Rectangle oSelectWND)
+		{
+			ArrayList oResult = new ArrayList();
+			if (m_oWorkspace != null && pEntities != null)
+			{
+				ResetView();
+				foreach (object oEntity in pEntities)
+				{
+					c3dObject oObject = oEntity as c3dFeatureFile;
+					int[] pIdFeatures = null;
+					if (oEntity is cMapFeature)
+					{
+						oObject = m_oWorkspace.Objects.GetObject((cMapFeature)oEntity);
+						pIdFeatures = new int[] { ((cMapFeature)oEntity).Id };
+					}
+					IMemRecordset[] pRecordsets = oObject != null ? m_oRenderer.SelectElements(m_oWorkspace, oObject, pIdFeatures, oSelectWND) : null;
+					if (pRecordsets != null)
+						oResult.AddRange(pRecordsets);
+				}
+			}
+			return (IMemRecordset[])oResult.ToArray(typeof(IMemRecordset));
+		}
+
 		public void DoSelectElements(IMemRecordset oRecordset)
 		{
 			if (OnSelectedElements != null)

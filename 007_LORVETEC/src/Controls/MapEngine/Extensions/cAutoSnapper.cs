@@ -435,7 +435,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			this.Controls.Add(this.tlbToolbar);
 			this.DockableAreas = ((LORVETEC.Controls.WinFormsUI.DockAreas)((((LORVETEC.Controls.WinFormsUI.DockAreas.Float | LORVETEC.Controls.WinFormsUI.DockAreas.DockLeft) 
 				| LORVETEC.Controls.WinFormsUI.DockAreas.DockRight) 
-				| LORVETEC.Controls.WinFormsUI.DockAreas.Bottom)));
+				| LORVETEC.Controls.WinFormsUI.DockAreas.DockBottom)));
 			this.Name = "cAutoSnapper";
 			this.Text = " Referencia a objetos";
 			this.DockStateChanged += new System.EventHandler(this.OnDockStateChanged);
@@ -478,11 +478,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// each branch sets or clears its flag from it.
 				if(tbSkipFLAGS.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeFORCE;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.IgnoreFlags;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeFORCE;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.IgnoreFlags;
 				}
 				return;
 			}
@@ -497,11 +497,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSkipDGVRT.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeDGVRT;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.VirtualTracking;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeDGVRT;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.VirtualTracking;
 				}
 				return;
 			}
@@ -509,11 +509,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToEND.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeEND;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.FinalVertex;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeEND;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.FinalVertex;
 				}
 				return;
 			}
@@ -521,11 +521,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToMID.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeMID;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.MiddleVertex;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeMID;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.MiddleVertex;
 				}
 				return;
 			}
@@ -533,11 +533,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToINT.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeINT;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.Intersection;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeINT;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.Intersection;
 				}
 				return;
 			}
@@ -545,11 +545,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToPRJ.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypePRJ;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.ClosestTo;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypePRJ;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.ClosestTo;
 				}
 				return;
 			}
@@ -557,11 +557,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToPRP.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypePRP;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.PerpendicularTo;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypePRP;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.PerpendicularTo;
 				}
 				return;
 			}
@@ -569,11 +569,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToPRF.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypePRF;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.PerpendicularFrom;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypePRF;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.PerpendicularFrom;
 				}
 				return;
 			}
@@ -581,11 +581,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToDRF.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeDRF;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.DirectionFrom;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeDRF;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.DirectionFrom;
 				}
 				return;
 			}
@@ -593,11 +593,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToCEN.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeCEN;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.Centroid;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeCEN;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.Centroid;
 				}
 				return;
 			}
@@ -605,11 +605,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToLXY.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeLXY;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.LockedXY;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLXY;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedXY;
 				}
 				return;
 			}
@@ -617,12 +617,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToLDS.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeLDS;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.LockedDistance;
 
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLDS;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedDistance;
 
 				}
 				// A vertical bar hides txtLockedLDS, so the value is asked for in a dialog.
@@ -643,11 +643,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				if(tbSnapToLRT.Pushed)
 				{
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeLRT;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.LockedAngle;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLRT;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedAngle;
 				}
 				if(tbSnapToLRT.Pushed && DockHelper.IsDockVerticalBar(DockState))
 				{
@@ -671,13 +671,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// LKZ and LZZ exclude each other in the engine flags. Only the other
 						// button's flag is cleared here; its Pushed state follows when
 						// cDrawingEngine_OnChangeSnapMethod runs.
-						m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLZZ;
+						m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedCoordZ;
 					}
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeLKZ;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.LockedZ;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLKZ;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedZ;
 				}
 				return;
 			}
@@ -688,13 +688,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if(tbSnapToLKZ.Pushed)
 					{
 						// Mirrors the LKZ branch: turning on LZZ clears LKZ.
-						m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLKZ;
+						m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedZ;
 					}
-					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.SnapTypeLZZ;
+					m_oMapWND.DrawingEngine.SnapMethod |= eSnapMethodTypes.LockedCoordZ;
 				}
 				else
 				{
-					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.SnapTypeLZZ;
+					m_oMapWND.DrawingEngine.SnapMethod &= ~eSnapMethodTypes.LockedCoordZ;
 				}
 				if(tbSnapToZZZ.Pushed && DockHelper.IsDockVerticalBar(DockState))
 				{
@@ -812,7 +812,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 			else
 			{
-				m_oMapWND.Workspace.NotifyState(eNotifyCodes.Snapping, this, this);
+				m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
 			}
 		}
 		private bool MapDefined()
@@ -1187,21 +1187,21 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			m_oApplication = oApplication;
 			eSnapMethodTypes eSnapMethods = AvailableMethods();
-			this.tbSkipFLAGS.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeFORCE)!=0;
-			this.tbSkipDGVRT.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeDGVRT)!=0;
-			this.tbSnapToEND.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeEND)!=0;
-			this.tbSnapToMID.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeMID)!=0;
-			this.tbSnapToINT.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeINT)!=0;
-			this.tbSnapToPRJ.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypePRJ)!=0;
-			this.tbSnapToPRP.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypePRP)!=0;
-			this.tbSnapToPRF.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypePRF)!=0;
-			this.tbSnapToDRF.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeDRF)!=0;
-			this.tbSnapToCEN.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeCEN)!=0;
-			this.tbSnapToLXY.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeLXY)!=0;
-			this.tbSnapToLKZ.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeLKZ)!=0;
-			this.tbSnapToZZZ.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeLZZ)!=0;
-			this.tbSnapToLDS.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeLDS)!=0;
-			this.tbSnapToLRT.Visible = (eSnapMethods & eSnapMethodTypes.SnapTypeLRT)!=0;
+			this.tbSkipFLAGS.Visible = (eSnapMethods & eSnapMethodTypes.IgnoreFlags)!=0;
+			this.tbSkipDGVRT.Visible = (eSnapMethods & eSnapMethodTypes.VirtualTracking)!=0;
+			this.tbSnapToEND.Visible = (eSnapMethods & eSnapMethodTypes.FinalVertex)!=0;
+			this.tbSnapToMID.Visible = (eSnapMethods & eSnapMethodTypes.MiddleVertex)!=0;
+			this.tbSnapToINT.Visible = (eSnapMethods & eSnapMethodTypes.Intersection)!=0;
+			this.tbSnapToPRJ.Visible = (eSnapMethods & eSnapMethodTypes.ClosestTo)!=0;
+			this.tbSnapToPRP.Visible = (eSnapMethods & eSnapMethodTypes.PerpendicularTo)!=0;
+			this.tbSnapToPRF.Visible = (eSnapMethods & eSnapMethodTypes.PerpendicularFrom)!=0;
+			this.tbSnapToDRF.Visible = (eSnapMethods & eSnapMethodTypes.DirectionFrom)!=0;
+			this.tbSnapToCEN.Visible = (eSnapMethods & eSnapMethodTypes.Centroid)!=0;
+			this.tbSnapToLXY.Visible = (eSnapMethods & eSnapMethodTypes.LockedXY)!=0;
+			this.tbSnapToLKZ.Visible = (eSnapMethods & eSnapMethodTypes.LockedZ)!=0;
+			this.tbSnapToZZZ.Visible = (eSnapMethods & eSnapMethodTypes.LockedCoordZ)!=0;
+			this.tbSnapToLDS.Visible = (eSnapMethods & eSnapMethodTypes.LockedDistance)!=0;
+			this.tbSnapToLRT.Visible = (eSnapMethods & eSnapMethodTypes.LockedAngle)!=0;
 			return base.Initialize(oApplication);
 		}
 
@@ -1329,21 +1329,21 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		}
 		private void cDrawingEngine_OnChangeSnapMethod(eSnapMethodTypes eSnapMethod)
 		{
-			this.tbSkipFLAGS.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeFORCE)!=0;
-			this.tbSkipDGVRT.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeDGVRT)!=0;
-			this.tbSnapToEND.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeEND)!=0;
-			this.tbSnapToMID.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeMID)!=0;
-			this.tbSnapToINT.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeINT)!=0;
-			this.tbSnapToPRJ.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypePRJ)!=0;
-			this.tbSnapToPRP.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypePRP)!=0;
-			this.tbSnapToPRF.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypePRF)!=0;
-			this.tbSnapToDRF.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeDRF)!=0;
-			this.tbSnapToCEN.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeCEN)!=0;
-			this.tbSnapToLXY.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeLXY)!=0;
-			this.tbSnapToLKZ.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeLKZ)!=0;
-			this.tbSnapToZZZ.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeLZZ)!=0;
-			this.tbSnapToLDS.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeLDS)!=0;
-			this.tbSnapToLRT.Pushed = (eSnapMethod & eSnapMethodTypes.SnapTypeLRT)!=0;
+			this.tbSkipFLAGS.Pushed = (eSnapMethod & eSnapMethodTypes.IgnoreFlags)!=0;
+			this.tbSkipDGVRT.Pushed = (eSnapMethod & eSnapMethodTypes.VirtualTracking)!=0;
+			this.tbSnapToEND.Pushed = (eSnapMethod & eSnapMethodTypes.FinalVertex)!=0;
+			this.tbSnapToMID.Pushed = (eSnapMethod & eSnapMethodTypes.MiddleVertex)!=0;
+			this.tbSnapToINT.Pushed = (eSnapMethod & eSnapMethodTypes.Intersection)!=0;
+			this.tbSnapToPRJ.Pushed = (eSnapMethod & eSnapMethodTypes.ClosestTo)!=0;
+			this.tbSnapToPRP.Pushed = (eSnapMethod & eSnapMethodTypes.PerpendicularTo)!=0;
+			this.tbSnapToPRF.Pushed = (eSnapMethod & eSnapMethodTypes.PerpendicularFrom)!=0;
+			this.tbSnapToDRF.Pushed = (eSnapMethod & eSnapMethodTypes.DirectionFrom)!=0;
+			this.tbSnapToCEN.Pushed = (eSnapMethod & eSnapMethodTypes.Centroid)!=0;
+			this.tbSnapToLXY.Pushed = (eSnapMethod & eSnapMethodTypes.LockedXY)!=0;
+			this.tbSnapToLKZ.Pushed = (eSnapMethod & eSnapMethodTypes.LockedZ)!=0;
+			this.tbSnapToZZZ.Pushed = (eSnapMethod & eSnapMethodTypes.LockedCoordZ)!=0;
+			this.tbSnapToLDS.Pushed = (eSnapMethod & eSnapMethodTypes.LockedDistance)!=0;
+			this.tbSnapToLRT.Pushed = (eSnapMethod & eSnapMethodTypes.LockedAngle)!=0;
 
 			// Setting the text boxes here raises their TextChanged handlers, which write nothing
 			// because the values already match the engine. Each text box is editable only while
@@ -1387,27 +1387,27 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			// Short-circuiting means GetCurrentSnapperEntities runs only when there is no active
 			// feature. That call walks every workspace file, and this test runs on every mouse
 			// move. The FORCE flag (tbSkipFLAGS) turns all snap processing off.
-			if(m_oMapWND==null || !m_oMapWND.IsHandleCreated || m_oMapWND.Workspace==null || m_oMapWND.DrawingEngine.SnapMethod==eSnapMethodTypes.SnapTypeNONE || (m_oMapWND.DrawingEngine.SnapMethod & eSnapMethodTypes.SnapTypeFORCE)!=0 || (m_oMapWND.ActiveFeature==null && GetCurrentSnapperEntities().GetLength(0)<=0))
+			if(m_oMapWND==null || !m_oMapWND.IsHandleCreated || m_oMapWND.Workspace==null || m_oMapWND.DrawingEngine.SnapMethod==eSnapMethodTypes.None || (m_oMapWND.DrawingEngine.SnapMethod & eSnapMethodTypes.IgnoreFlags)!=0 || (m_oMapWND.ActiveFeature==null && GetCurrentSnapperEntities().GetLength(0)<=0))
 			{
 				return false;
 			}
-			// AlwaysSnapping bypasses the tool check. Otherwise only the pointing, tracking and
-			// selecting tools snap.
+			// AlwaysSnapping bypasses the tool check. Otherwise only the pointer (no tool), a
+			// drawing-engine track and the select-by-point tool snap.
 			if(m_oMapWND.DrawingEngine.AlwaysSnapping)
 			{
 				return true;
 			}
 			eUserToolTypes eTool = m_oMapWND.UserTool;
-			return eTool==eUserToolTypes.Pointing || eTool==eUserToolTypes.Tracking || eTool==eUserToolTypes.Selecting;
+			return eTool==eUserToolTypes.None || m_oMapWND.DrawingEngine.IsTracking || eTool==eUserToolTypes.IdentifyByPoint;
 		}
 		bool ISnapProvider.ToSnapPoint(tPoint3D pt, eSnapMethodTypes eSnapMethod, ref tPoint3D outpt)
 		{
 			if(m_oMapWND!=null && m_oMapWND.Workspace!=null)
 			{
-				tPoint3D itPoFrto = m_oMapWND.ToWndPoint(pt);
-				// Pixel coordinates are truncated to int. This uses the method passed in, not the
+				Point itPoFrto = m_oMapWND.ToWndPoint(pt);
+				// This uses the method passed in, not the
 				// engine's SnapMethod.
-				m_oSelector.ProcessSnapRegion(m_oMapWND, this, eSnapMethod, pt, (int)itPoFrto.x, (int)itPoFrto.y);
+				m_oSelector.ProcessSnapRegion(m_oMapWND, this, eSnapMethod, pt, itPoFrto.X, itPoFrto.Y);
 				if(m_oSelector.SnapPoints!=null && m_oSelector.Selected != null)
 				{
 					outpt = m_oSelector.Selected.MapPoint;
@@ -1465,13 +1465,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			cMapFeature.eFeatureTypes eType = (cMapFeature.eFeatureTypes)(-9999);
 			switch(eGeometryType)
 			{
-				case eGeometryTypes.gtPoint:
+				case eGeometryTypes.Point:
 					eType = cMapFeature.eFeatureTypes.Point;
 					break;
-				case eGeometryTypes.gtLine:
+				case eGeometryTypes.Line:
 					eType = cMapFeature.eFeatureTypes.Line;
 					break;
-				case eGeometryTypes.gtPolygon:
+				case eGeometryTypes.Polygon:
 					eType = cMapFeature.eFeatureTypes.Polygon;
 					break;
 			}
@@ -1497,7 +1497,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		
 		public eSnapMethodTypes AvailableMethods()
 		{
-			return eSnapMethodTypes.SnapTypeEND | eSnapMethodTypes.SnapTypeMID | eSnapMethodTypes.SnapTypeCEN | eSnapMethodTypes.SnapTypePRJ | eSnapMethodTypes.SnapTypeINT | eSnapMethodTypes.SnapTypePRP | eSnapMethodTypes.SnapTypePRF | eSnapMethodTypes.SnapTypeLXY | eSnapMethodTypes.SnapTypeLKZ | eSnapMethodTypes.SnapTypeLZZ | eSnapMethodTypes.SnapTypeLDS | eSnapMethodTypes.SnapTypeLRT | eSnapMethodTypes.SnapTypeDRF | eSnapMethodTypes.SnapTypeFORCE | eSnapMethodTypes.SnapTypeDGVRT;
+			return eSnapMethodTypes.FinalVertex | eSnapMethodTypes.MiddleVertex | eSnapMethodTypes.Centroid | eSnapMethodTypes.ClosestTo | eSnapMethodTypes.Intersection | eSnapMethodTypes.PerpendicularTo | eSnapMethodTypes.PerpendicularFrom | eSnapMethodTypes.LockedXY | eSnapMethodTypes.LockedZ | eSnapMethodTypes.LockedCoordZ | eSnapMethodTypes.LockedDistance | eSnapMethodTypes.LockedAngle | eSnapMethodTypes.DirectionFrom | eSnapMethodTypes.IgnoreFlags | eSnapMethodTypes.VirtualTracking;
 		}
 		
 		#endregion

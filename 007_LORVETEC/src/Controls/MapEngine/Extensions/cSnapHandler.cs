@@ -45,6 +45,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 		public  cElement                        TrackingElement;
 		private int                             m_iSizePOI      = 10;
+		// Los snaps sobre entidades (todos los que miran los elementos cercanos).
+		private const eSnapMethodTypes          BaseEntity      = eSnapMethodTypes.FinalVertex | eSnapMethodTypes.MiddleVertex | eSnapMethodTypes.Centroid | eSnapMethodTypes.ClosestTo | eSnapMethodTypes.Intersection | eSnapMethodTypes.PerpendicularTo | eSnapMethodTypes.PerpendicularFrom | eSnapMethodTypes.DirectionFrom;
 		public  cSnapPoint                      Selected        = null;
 		public  cSnapPoints                     SnapPoints      = new cSnapPoints();
 
@@ -62,7 +64,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			// A change of snap method drops the cached region. None, and any method containing all
 			// of BaseEntity, keep it.
-			if(oMapCtrl.DrawingEngine != null && oMapCtrl.DrawingEngine.SnapMethod != eSnapMethod && eSnapMethod != eSnapMethodTypes.None && (eSnapMethod & eSnapMethodTypes.BaseEntity) != eSnapMethodTypes.BaseEntity)
+			if(oMapCtrl.DrawingEngine != null && oMapCtrl.DrawingEngine.SnapMethod != eSnapMethod && eSnapMethod != eSnapMethodTypes.None && (eSnapMethod & BaseEntity) != BaseEntity)
 				this.ResetSnapRegion();
 
 			// Elements are searched again only when the cursor leaves the 20×20 pixel box around
@@ -209,49 +211,49 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			bool     b;
 
 			if(bForced2D)
-				b = oElement.Geometry.GetClosestStretch2D(oSelectorPt, eSearchingClosestModes.SearchingInsideClosestParts, out p0, out p1);
+				b = oElement.Geometry.GetClosestStretch2D(oSelectorPt, eSearchingClosestModes.ProjectAndInsideTo, out p0, out p1);
 			else
-				b = oElement.Geometry.GetClosestStretch(oSelectorPt, eSearchingClosestModes.SearchingInsideClosestParts, out p0, out p1);
+				b = oElement.Geometry.GetClosestStretch(oSelectorPt, eSearchingClosestModes.ProjectAndInsideTo, out p0, out p1);
 
 			if(b)
 			{
 				//======= ENDPOINT ==========
-				if((eSnapMethod & eSnapMethodTypes.Endpoint) == eSnapMethodTypes.Endpoint)
+				if((eSnapMethod & eSnapMethodTypes.FinalVertex) == eSnapMethodTypes.FinalVertex)
 				{
-					oRsPoints.Add(p0, oElement, eSnapMethodTypes.Endpoint);
-					oRsPoints.Add(p1, oElement, eSnapMethodTypes.Endpoint);
+					oRsPoints.Add(p0, oElement, eSnapMethodTypes.FinalVertex);
+					oRsPoints.Add(p1, oElement, eSnapMethodTypes.FinalVertex);
 				}
 
 				//======= MIDDLE =============
-				if((eSnapMethod & eSnapMethodTypes.Middle) == eSnapMethodTypes.Middle)
+				if((eSnapMethod & eSnapMethodTypes.MiddleVertex) == eSnapMethodTypes.MiddleVertex)
 				{
 					p = tPoint3D.GetMiddlePoint(p0, p1);
-					oRsPoints.Add(p, oElement, eSnapMethodTypes.Middle);
+					oRsPoints.Add(p, oElement, eSnapMethodTypes.MiddleVertex);
 				}
 
 				//====== CENTROID ============
 				if((eSnapMethod & eSnapMethodTypes.Centroid) == eSnapMethodTypes.Centroid)
 				{
-					if(oElement.Type == eGeometryTypes.Region)
+					if(oElement.Type == eGeometryTypes.Polygon)
 					{
-						p = oElement.GetCentroid(eCentroidSearchingModes.SolveCentroid);
+						p = oElement.GetCentroid(eCentroidSearchingModes.Within);
 						oRsPoints.Add(p, oElement, eSnapMethodTypes.Centroid);
 					}
 				}
 
 				//====== NEAREST =============
-				if((eSnapMethod & eSnapMethodTypes.Nearest) == eSnapMethodTypes.Nearest)
+				if((eSnapMethod & eSnapMethodTypes.ClosestTo) == eSnapMethodTypes.ClosestTo)
 				{
 					#region NEAREST
 
 					cLine.ProjectToVector(p0, p1, oSelectorPt, out p);
 
-					oRsPoints.Add(p, oElement, eSnapMethodTypes.Nearest);
+					oRsPoints.Add(p, oElement, eSnapMethodTypes.ClosestTo);
 					#endregion
 				}
 
 				//======= TANGENTIAL ==========
-				if((eSnapMethod & eSnapMethodTypes.Tangential) == eSnapMethodTypes.Tangential)
+				if((eSnapMethod & eSnapMethodTypes.PerpendicularTo) == eSnapMethodTypes.PerpendicularTo)
 				{
 					#region TANGENTIAL
 
@@ -261,13 +263,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// stretch. It carries no priority, so it sorts before prioritised points.
 						p = this.TrackingElement.Geometry.pPoints[this.TrackingElement.Geometry.NumPoints-1];
 						cLine.ProjectToVector(p0, p1, p, out p);
-						oRsPoints.AddOrReplace(oSelectorPt, p, oElement, eSnapMethodTypes.Tangential, false, false);
+						oRsPoints.AddOrReplace(oSelectorPt, p, oElement, eSnapMethodTypes.PerpendicularTo, false, false);
 					}
 					#endregion
 				}
 
 				//======= PERPENDICULAR & DIRECTED ==========
-				if((eSnapMethod & eSnapMethodTypes.Perpendicular) == eSnapMethodTypes.Perpendicular || (eSnapMethod & eSnapMethodTypes.Directed) == eSnapMethodTypes.Directed)
+				if((eSnapMethod & eSnapMethodTypes.PerpendicularFrom) == eSnapMethodTypes.PerpendicularFrom || (eSnapMethod & eSnapMethodTypes.DirectionFrom) == eSnapMethodTypes.DirectionFrom)
 				{
 					#region PERPENDICULAR & DIRECTED 
 
@@ -277,10 +279,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						oCtxElements.Add(this.TrackingElement);
 
 						p = this.TrackingElement.Geometry.pPoints[this.TrackingElement.Geometry.NumPoints-1];
-						tPoint3D      wndPt   = oMapCtrl.ToWndPoint(p);
+						Point         wndPt   = oMapCtrl.ToWndPoint(p);
 						// Searches a 20×20 pixel box around the tracking element's last vertex for
 						// the elements used as context.
-						Rectangle    region  = new Rectangle((int)wndPt.x - this.m_iSizePOI, (int)wndPt.y - this.m_iSizePOI, 2 * this.m_iSizePOI, 2 * this.m_iSizePOI);
+						Rectangle    region  = new Rectangle(wndPt.X - this.m_iSizePOI, wndPt.Y - this.m_iSizePOI, 2 * this.m_iSizePOI, 2 * this.m_iSizePOI);
 						object[]                 oEnts   = oSnapperCtrl.GetCurrentSnapperEntities();
 						IMemRecordset[] records = oMapCtrl.SelectElements(oEnts, region);
 
@@ -288,17 +290,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							foreach(IMemRecordset oRS in records)
 								oCtxElements.AddRange(oRS.GetElements());
 
-						if((eSnapMethod & eSnapMethodTypes.Perpendicular) == eSnapMethodTypes.Perpendicular)
+						if((eSnapMethod & eSnapMethodTypes.PerpendicularFrom) == eSnapMethodTypes.PerpendicularFrom)
 						{
-							tPoint3D pPerp = cSnapPoint.CalculateBestPerpendicular(p, eSearchingClosestModes.SearchingInsideClosestParts, oSelectorPt, oCtxElements, bForced2D);
+							tPoint3D pPerp = cSnapPoint.CalculateBestPerpendicular(p, eSearchingClosestModes.ProjectAndInsideTo, oSelectorPt, oCtxElements, bForced2D);
 							if(!pPerp.IsDummy())
-								oRsPoints.AddOrReplace(oSelectorPt, pPerp, oCtxElements, eSnapMethodTypes.Perpendicular);
+								oRsPoints.AddOrReplace(oSelectorPt, pPerp, oCtxElements, eSnapMethodTypes.PerpendicularFrom);
 						}
-						if((eSnapMethod & eSnapMethodTypes.Directed) == eSnapMethodTypes.Directed)
+						if((eSnapMethod & eSnapMethodTypes.DirectionFrom) == eSnapMethodTypes.DirectionFrom)
 						{
-							tPoint3D pDir = cSnapPoint.CalculateBestDirected(p, eSearchingClosestModes.SearchingInsideClosestParts, oSelectorPt, oCtxElements, bForced2D);
+							tPoint3D pDir = cSnapPoint.CalculateBestDirected(p, eSearchingClosestModes.ProjectAndInsideTo, oSelectorPt, oCtxElements, bForced2D);
 							if(!pDir.IsDummy())
-								oRsPoints.AddOrReplace(oSelectorPt, pDir, oCtxElements, eSnapMethodTypes.Directed);
+								oRsPoints.AddOrReplace(oSelectorPt, pDir, oCtxElements, eSnapMethodTypes.DirectionFrom);
 						}
 					}
 

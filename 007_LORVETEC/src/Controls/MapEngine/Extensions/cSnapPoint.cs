@@ -22,7 +22,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
         /// <summary>
         /// Tipo de snap
         /// </summary>
-        public eSnapMethodTypes SnapType = eSnapMethodTypes.Node;
+        public eSnapMethodTypes SnapType = eSnapMethodTypes.None;
         /// <summary>
         /// Coordenada de ventana Windows
         /// </summary>
@@ -53,10 +53,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
         internal void UpdateSnapPoint (cMapWndCtrl oMapCtrl, cAutoSnapper oSnapperCtrl, cSnapHandler oSnapHandler, tPoint3D oSelectorPt, Rectangle oSelectorHIS) {
             // The perpendicular candidate is recomputed from the last vertex of the element being
             // tracked. This only happens when that element has points.
-            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.Perpendicular) && (oSnapHandler.TrackingElement != null) && (oSnapHandler.TrackingElement.Geometry.pPoints != null)) {
+            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.PerpendicularFrom) && (oSnapHandler.TrackingElement != null) && (oSnapHandler.TrackingElement.Geometry.pPoints != null)) {
                 cElement pTrkElem = oSnapHandler.TrackingElement;
                 tPoint3D pLastPt = pTrkElem.Geometry.pPoints[pTrkElem.Geometry.NumPoints - 1];
-                tPoint3D pBestSnapPt = CalculateBestPerpendicular (pLastPt, eSearchingClosestModes.ClosestXY, oSelectorPt, CtxElements, oMapCtrl.Camera.Forced2D);
+                tPoint3D pBestSnapPt = CalculateBestPerpendicular (pLastPt, eSearchingClosestModes.ProjectTo, oSelectorPt, CtxElements, oMapCtrl.Camera.Forced2D);
                 if (!pBestSnapPt.IsDummy ()) {
                     this.MapPoint = pBestSnapPt;
                     // Clearing WndPoint forces PrepareAsSnap to recompute the window point from
@@ -65,20 +65,20 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     PrepareAsSnap (oMapCtrl, oSelectorPt, oSelectorHIS);
                 }
             }
-            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.AngleRel) && (oSnapHandler.TrackingElement != null) && (oSnapHandler.TrackingElement.Geometry.pPoints != null)) {
+            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.DirectionFrom) && (oSnapHandler.TrackingElement != null) && (oSnapHandler.TrackingElement.Geometry.pPoints != null)) {
                 cElement pTrkElem = oSnapHandler.TrackingElement;
                 tPoint3D pLastPt = pTrkElem.Geometry.pPoints[pTrkElem.Geometry.NumPoints - 1];
-                tPoint3D pBestSnapPt = CalculateBestDirected (pLastPt, eSearchingClosestModes.ClosestXY, oSelectorPt, CtxElements, oMapCtrl.Camera.Forced2D);
+                tPoint3D pBestSnapPt = CalculateBestDirected (pLastPt, eSearchingClosestModes.ProjectTo, oSelectorPt, CtxElements, oMapCtrl.Camera.Forced2D);
                 if (!pBestSnapPt.IsDummy ()) {
                     this.MapPoint = pBestSnapPt;
                     this.WndPoint = Point.Empty;
                     PrepareAsSnap (oMapCtrl, oSelectorPt, oSelectorHIS);
                 }
             }
-            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.Nearest)) {
+            if ((CtxElements != null) && (SnapType == eSnapMethodTypes.ClosestTo)) {
                 tPoint3D pVtx1, pVtx2;
                 // Only the first context element is searched for the nearest segment.
-                bool bFound = oMapCtrl.Camera.Forced2D ? CtxElements[0].Geometry.GetClosestStretch2D (oSelectorPt, eSearchingClosestModes.ClosestXY, out pVtx1, out pVtx2) : CtxElements[0].Geometry.GetClosestStretch (oSelectorPt, eSearchingClosestModes.ClosestXY, out pVtx1, out pVtx2);
+                bool bFound = oMapCtrl.Camera.Forced2D ? CtxElements[0].Geometry.GetClosestStretch2D (oSelectorPt, eSearchingClosestModes.ProjectTo, out pVtx1, out pVtx2) : CtxElements[0].Geometry.GetClosestStretch (oSelectorPt, eSearchingClosestModes.ProjectTo, out pVtx1, out pVtx2);
                 if (bFound) {
                     // Snaps to the projection of the selector onto the closest segment.
                     cLine.ProjectToVector (pVtx1, pVtx2, oSelectorPt, out this.MapPoint);
@@ -91,8 +91,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             // Point.Empty means "not yet computed". A real window point at (0,0) is therefore
             // recomputed as well.
             if (this.WndPoint == Point.Empty) {
-                tPoint3D pPoint = oMapCtrl.ToWndPoint (this.MapPoint);
-                this.WndPoint = new Point ((int)pPoint.x, (int)pPoint.y);
+                this.WndPoint = oMapCtrl.ToWndPoint (this.MapPoint);
             }
             // With CheckPriority, a snap whose window point lies outside the selector rectangle
             // gets -1 and is treated as invalid. Otherwise the distance is always kept.
@@ -113,21 +112,21 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
             if (oFrame == Rectangle.Empty) return;
             // While auto-tracking, nearest markers are drawn only if the nearest snap method is
             // enabled.
-            if ((oMapCtrl.DrawingEngine.AutoTracking) && (SnapType == eSnapMethodTypes.Nearest) && ((oMapCtrl.DrawingEngine.SnapMethod & eSnapMethodTypes.Nearest) == 0)) return;
+            if ((oMapCtrl.DrawingEngine.AutoTracking) && (SnapType == eSnapMethodTypes.ClosestTo) && ((oMapCtrl.DrawingEngine.SnapMethod & eSnapMethodTypes.ClosestTo) == 0)) return;
             Color oFrameColor = (this.Equals (oSelectedNode)) ? Color.Red : cSnapHandler.SnapColor;
             switch (this.SnapType) {
-            case eSnapMethodTypes.Xor: {
+            case eSnapMethodTypes.None: {
                 // Reversible drawing XORs with the screen, so drawing the same marker again erases
                 // it. The black pass and the coloured pass are always done together.
                 ControlPaint.DrawReversibleFrame (oFrame, Color.Black, FrameStyle.Thick);
                 ControlPaint.DrawReversibleFrame (oFrame, oFrameColor, FrameStyle.Thick);
                 break;
             }
-            case eSnapMethodTypes.Nearest:
-            case eSnapMethodTypes.Middle:
+            case eSnapMethodTypes.ClosestTo:
+            case eSnapMethodTypes.MiddleVertex:
             case eSnapMethodTypes.Intersection:
-            case eSnapMethodTypes.Perpendicular:
-            case eSnapMethodTypes.AngleRel: {
+            case eSnapMethodTypes.PerpendicularFrom:
+            case eSnapMethodTypes.DirectionFrom: {
                 cSnapHandler.DrawReversibleCross (oFrame, Color.Black, true);
                 cSnapHandler.DrawReversibleCross (oFrame, oFrameColor, true);
                 break;
