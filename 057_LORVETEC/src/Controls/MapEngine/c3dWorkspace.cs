@@ -307,6 +307,24 @@ namespace LORVETEC.Controls.MapEngine
 			return oExtent;
 		}
 
+		/// <summary>
+		/// Dibuja un elemento con el símbolo dado con el renderizador de la pasada en curso (desde
+		/// OnAfterRenderWorkspace); antes de la primera pasada no hay renderizador y no dibuja.
+		/// </summary>
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer != null && oElement != null)
+				m_oRenderer.MyRender(oElement, oSymbol, false);
+		}
+
+		/// <summary>Dibuja un punto con el símbolo dado (como elemento de un punto).</summary>
+		public void Render(tPoint3D pt, cMapSymbol oSymbol)
+		{
+			cElement oElement = new cElement();
+			oElement.Geometry.Add(new tPoint3D[] { pt }, true);
+			Render(oElement, oSymbol);
+		}
+
 		public bool HasTerrain3D()
 		{
 			return m_oTerrainDEF != null && m_oTerrainDEF.GetEnabled();

@@ -1,4 +1,3 @@
-using LORVETEC.Graphics.GdoModel;
 using LORVETEC.Graphics.GeomEngine;
 
 namespace LORVETEC.Controls.MapEngine.Extensions

@@ -21,15 +21,13 @@ using System.Collections;
 
 using LORVETEC.Data;
 using LORVETEC.Utils;
-using LORVETEC.Utils.LogManager;
 using LORVETEC.Utils.GUI;
 using LORVETEC.Utils.GUI.CommonDialogs;
+using LORVETEC.Forms;
 using LORVETEC.Controls.WinFormsUI;
-using LORVETEC.Controls.WinFormsUI.Docking;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
 using LORVETEC.Graphics;
-using LORVETEC.Graphics.MapEngineWrapper;
 #endregion
 
 namespace LORVETEC.Controls.MapEngine.Extensions
@@ -85,7 +83,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         private cDocumentBookmarks m_oCurrentDocumentBookmarks;
 
         private c3dTerrain m_o3dTerrain = null;
-        private cMapSymbolPNT m_oBookmarkPointSymbol;
+        internal cMapSymbolPNT m_oBookmarkPointSymbol;
         private int m_oPreviousToolId;
 
         private eDropDownOperation m_oDropDownOperation;
@@ -103,6 +101,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             m_oBookmarkPointSymbol = new cMapSymbolPNT();
             m_oBookmarkPointSymbol.Width = 5;
             m_oBookmarkPointSymbol.Color = System.ClassHelper.ToRGB(75, 75, 255);
+
+            // The part's string table, before any GetString.
+            ResourceHelper.InitResourceHelper("LORVETEC.Controls.MapEngine.Extensions");
 
             // Required for Win Form Designer support
             InitializeComponent();
@@ -487,7 +488,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             m_o3dTerrain = null;
 
             if(m_oMapWND.Workspace != null && m_oMapWND.Workspace.HasTerrain3D())
-                m_o3dTerrain = m_oMapWND.Workspace.LastTerrain();
+                m_o3dTerrain = m_oMapWND.Workspace.LastTerrain;
 
             ApplyTerrain();
 
@@ -561,7 +562,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 // Only a notified c3dTerrain object changes the terrain used for the bookmarks.
                 // Other notifications are ignored, and true is returned for all of them.
-                case eNotifyCodes.notify_add_terrain3d:
+                case eNotifyCodes.ObjectAdded:
                     c3dTerrain terrain = theObject as c3dTerrain;
                     if (terrain != null)
                     {
@@ -570,7 +571,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     }
                     break;
 
-                case eNotifyCodes.notify_remove_terrain3d:
+                case eNotifyCodes.ObjectRemoved:
                     c3dTerrain remTerrain = theObject as c3dTerrain;
 
                     if (remTerrain != null)
@@ -604,8 +605,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
         private void m_mapWND_OnAfterPaint(PaintEventArgs e)
         {
-            // Draws the name balloons in window coordinates after painting. Convert.ToInt32 rounds
-            // to the nearest integer, with halves going to the even value, so 2.5 becomes 2.
+            // Draws the name balloons in window coordinates after painting.
             if (m_chBookmarksVisible.Pushed)
             {
                 Image bookmarSetlImage = (Image)this.m_ilImageList.Images[1];
@@ -614,8 +614,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // AttachWindow assigns it and removed before DetachWindow clears it.
                 foreach (cBookmark oBookmark in m_oCurrentDocumentBookmarks.m_pBookmarks)
                 {
-                    tPoint3D pointWnd = m_oMapWND.ToWndPoint(oBookmark.m_oBookMarkPoint);
-                    Point oPoint = new Point(Convert.ToInt32(pointWnd.x), Convert.ToInt32(pointWnd.y));
+                    Point oPoint = m_oMapWND.ToWndPoint(oBookmark.m_oBookMarkPoint);
                     GraphicsHelper.DrawBalloon(e.Graphics, oPoint, Brushes.LightBlue, oBookmark.m_name, Font, SystemBrushes.ControlText, bookmarSetlImage);
                 }
             }
@@ -687,7 +686,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
             else if (e.Button.Equals(m_btAdd))
             {
-                string name = InputBox.Show((Form)m_oMapWND.Parent, ResourceHelper.GetString("BookmarkManager.InsertName"));
+                string name = InputTextDlg.InputText(ResourceHelper.GetString("BookmarkManager.InsertName"), Text, "");
 
                 // A null name is treated as a cancelled dialog.
                 if (name != null)
@@ -760,7 +759,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             else if (e.Button.Equals(m_btGotoXY))
             {
                 cCoordinateInputBox oCoordinateInputBox = new cCoordinateInputBox();
-                oCoordinateInputBox.Type = LORVETEC.Utils.GUI.CommonControls.cCoordinateBox.eType.PlaneXY_Coordinate;
+                oCoordinateInputBox.Type = LORVETEC.Utils.GUI.CommonControls.cCoordinateBox.eType.UTM;
                 oCoordinateInputBox.EnableTypeChange = false;
 
                 // subtract current transform to transform to map coordinates
@@ -860,7 +859,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
             else
             {
-                m_oMapWND.Workspace.NotifyState(eNotifyCodes.notify_view_invalidate, this, this);
+                m_oMapWND.Workspace.NotifyState(eNotifyCodes.NeedInvalidate, this, this);
             }
         }
 
