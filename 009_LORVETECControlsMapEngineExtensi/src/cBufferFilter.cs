@@ -395,7 +395,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// Grabar el fichero...
 						cGisFile oGisFile = new cGisFile();
 						oGisFile.AssignTransformers(new tPoint3D.ApplyTransformEventHandler(m_oMapWND.Workspace.ApplyTransform), new tPoint3D.ApplyTransformEventHandler(m_oMapWND.Workspace.ResetTransform));
-						oGisFile.Create(sTempGisSrc, new IMemRecordset(oCfgBuffer.BufferedElements, false), hAdditionals);
+						oGisFile.Create(sTempGisSrc, new IMemRecordset(oCfgBuffer.BufferedElements, false, null), hAdditionals);
 						foreach(cElement oElement in oCfgBuffer.BufferedElements)
 							oGisFile.AppendElement(oElement, true);
 						// The file is closed before the confirmation, so the message appears only
@@ -438,11 +438,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								// Every ring buffers the original element at the ring's own
 								// distance, not the ring before it. Ring k (counting from 0)
 								// therefore lies at (k + 1) times the entered distance.
-								cParts oPolyBuffer = oElement.MakeBuffer(dBufferDistance, true, 20, eEndLineCapBufferStyles.ebsManyAnglesOnRound);
+								cParts oPolyBuffer = oElement.MakeBuffer(dBufferDistance, true, 20, eEndLineCapBufferStyles.Round);
 								if (oPolyBuffer != null)
 								{ // Añadir el elemento buffer a la cascada...
 									cElement oBufElement = new cElement(oElement);
-									oBufElement.Type = eGeometryTypes.ePolygon;
+									oBufElement.Type = eGeometryTypes.Polygon;
 									oBufElement.Geometry = oPolyBuffer;
 									// Guardar y controlar los atributos...
 									cElement_FixBufferAttributes(oBufElement, dBufferDistance);
@@ -463,11 +463,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							{ // Los primeros elementos son los buffers de todos los elementos que preceden, habría que generar uno...
 								// oBufResult[0] is always the hull, because it is the first item
 								// this branch ever adds to the result.
-								cParts oPolyBuffer = oBufResult[0].MakeBuffer(dBufferDistance, true, 20, eEndLineCapBufferStyles.ebsManyAnglesOnRound);
+								cParts oPolyBuffer = oBufResult[0].MakeBuffer(dBufferDistance, true, 20, eEndLineCapBufferStyles.Round);
 								if (oPolyBuffer != null)
 								{ // Añadir el elemento buffer a la cascada...
 									oPolyHull = new cElement(oBufResult[0]);
-									oPolyHull.Type = eGeometryTypes.ePolygon;
+									oPolyHull.Type = eGeometryTypes.Polygon;
 									oPolyHull.Geometry = oPolyBuffer;
 									// Guardar y controlar los atributos...
 									cElement_FixBufferAttributes(oPolyHull, dBufferDistance);
@@ -494,7 +494,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								foreach(cElement oElement in oSrcElements)
 									oAllPoints.AddRange(oElement.Geometry.pPoints);
 								oPolyHull = new cElement(oSrcElements[0]);
-								oPolyHull.Type = eGeometryTypes.ePolygon;
+								oPolyHull.Type = eGeometryTypes.Polygon;
 								oPolyHull.Geometry = new cParts();
 								oPolyHull.Geometry.Add((tPoint3D[])oAllPoints.ToArray(typeof(tPoint3D)));
 								// If no hull can be built, nothing is added and oBufResult stays
@@ -516,7 +516,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						{ // Intentar unificar 1º con 2º, unificado con 3º, ...
 							cElement oBase = oBufCascade[0];
 							oBufCascade.RemoveAt(0);
-							cParts oJoined = oBase.MakeSpatialOperation(eSpatialOperationTypes.eUnion, oBufCascade);
+							cParts oJoined = oBase.MakeSpatialOperation(eSpatialOperationTypes.Join, oBufCascade);
 							if (oJoined != null)
 							{ // Actualizar base...
 								oBase.Geometry = oJoined;
@@ -568,7 +568,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				cElements oSelectResult;
 				try
 				{ // Relacionar todos los elementos con el último buffer generado...
-					oSelectResult = oCloseGISFile.Search(oRelationTest, eSearchingModes.AllElementsInteringDetail, string.Empty);
+					oSelectResult = oCloseGISFile.Search(oRelationTest, eSearchingModes.Overlaps, string.Empty);
 					// The search result is narrowed to the feature family active in the map
 					// window, when there is one.
 					if (m_oMapWND.ActiveFeature != null && oSelectResult != null && oSelectResult.Count > 0)
@@ -612,13 +612,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				if (oElement.pProperties != null)
 					oArrayList.AddRange(oElement.pProperties);
 				if (oPropShape == null)
-					oArrayList.Add(new cProperty("shape", ePropertyTypes.ciNumeric, oElement.Type));
+					oArrayList.Add(new cProperty("shape", ePropertyTypes.Integer, oElement.Type));
 				if (oPropDistance == null)
-					oArrayList.Add(new cProperty("distance", ePropertyTypes.ciDecimal, dBufferDistance));
+					oArrayList.Add(new cProperty("distance", ePropertyTypes.Double, dBufferDistance));
 				if (oPropLength == null)
-					oArrayList.Add(new cProperty("length", ePropertyTypes.ciDecimal, oElement.GetPerimeter()));
+					oArrayList.Add(new cProperty("length", ePropertyTypes.Double, oElement.GetPerimeter()));
 				if (oPropArea == null)
-					oArrayList.Add(new cProperty("area", ePropertyTypes.ciDecimal, oElement.GetArea()));
+					oArrayList.Add(new cProperty("area", ePropertyTypes.Double, oElement.GetArea()));
 				// The properties found above are still in this new array, so the updates that
 				// follow reach the stored values.
 				oElement.pProperties = (cProperty[])oArrayList.ToArray(typeof(cProperty));
@@ -883,16 +883,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			oMapSymbolPNT.Width = 6;
 			oMapSymbolLNS.Width = (byte)(oMapSymbolPOL.Width = 2);
 			// Digitized polygons are drawn as outlines only.
-			oMapSymbolPOL.Style = (byte)eMapSymbolPOLStyle.fsNone;
+			oMapSymbolPOL.Style = (byte)eSymbolPolygonStyles.NoneFill;
 			foreach(cElement oElement in oCfgBuffer.DigitateElements)
 			{ switch (oElement.Type)
-				{ case eGeometryTypes.ePoint: m_oMapWND.Workspace.Render(oElement, oMapSymbolPNT); break;
-					case eGeometryTypes.eLine: m_oMapWND.Workspace.Render(oElement, oMapSymbolLNS); break;
-					case eGeometryTypes.ePolygon: m_oMapWND.Workspace.Render(oElement, oMapSymbolPOL); break;
+				{ case eGeometryTypes.Point: m_oMapWND.Workspace.Render(oElement, oMapSymbolPNT); break;
+					case eGeometryTypes.Line: m_oMapWND.Workspace.Render(oElement, oMapSymbolLNS); break;
+					case eGeometryTypes.Polygon: m_oMapWND.Workspace.Render(oElement, oMapSymbolPOL); break;
 				}
 			}
 			// Buffers para crear...
-			oMapSymbolPOL.Style = (byte)eMapSymbolPOLStyle.fsHatch | (byte)eMapSymbolPOLStyle.fsRound;
+			oMapSymbolPOL.Style = (byte)eSymbolPolygonStyles.UpwardDiagonalFill;
 			oMapSymbolPOL.Width = 6;
 			foreach(cElement oElement in oCfgBuffer.BufferedElements)
 			{ m_oMapWND.Workspace.Render(oElement, oMapSymbolPOL);
@@ -950,7 +950,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			else if (oUserTool == m_eToolID_MyEraseSEL)
 			{ // Seleccionar la geometría más cercana al puntero y quitarla de la lista...
 				// Snapping is turned off so the raw pointer position is tested.
-				tPoint3D oTestPoint = m_oMapWND.ToMapPoint(e.X, e.Y, eSnapMethodTypes.imNone);
+				tPoint3D oTestPoint = m_oMapWND.ToMapPoint(e.X, e.Y, eSnapMethodTypes.None);
 				cElement oCloseElement = null;
 				cElements oDigitateElements = this.CurrentBuffer.DigitateElements;
 				double dDistance = double.MaxValue, dCurrentDistance;

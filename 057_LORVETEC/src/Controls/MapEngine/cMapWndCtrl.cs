@@ -209,6 +209,18 @@ namespace LORVETEC.Controls.MapEngine
 		}
 
 		/// <summary>El píxel de la ventana en que cae el punto de mapa dado.</summary>
+		/// <summary>
+		/// El punto de mapa bajo el píxel dado, ajustado por el proveedor de snap de la ventana con
+		/// el método dado; None, o sin proveedor o sin ajuste, da el punto sin ajustar.
+		/// </summary>
+		public tPoint3D ToMapPoint(int x, int y, eSnapMethodTypes eSnapMethod)
+		{
+			tPoint3D pt = ToMapPoint(x, y), outpt = pt;
+			if (eSnapMethod != eSnapMethodTypes.None && SnapProvider != null && SnapProvider.ToSnapPoint(pt, eSnapMethod, ref outpt))
+				return outpt;
+			return pt;
+		}
+
 		public Point ToWndPoint(tPoint3D pt)
 		{
 			Point winPT;

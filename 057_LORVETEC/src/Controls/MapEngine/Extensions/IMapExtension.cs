@@ -89,6 +89,37 @@ namespace LORVETEC.Controls.MapEngine
 
 		#endregion
 
+		#region Progress
+
+		/// <summary>
+		/// Prepara la aplicación para un proceso largo: cursor de espera en la ventana de mapa, el
+		/// mensaje en el panel de mensajes y la barra de progreso a cero.
+		/// </summary>
+		protected void PrepareProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+			if (oMapWnd != null)
+				oMapWnd.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+			if (oApplication != null && oApplication.StatusMessagePanel != null)
+				oApplication.StatusMessagePanel.Text = sMessagePanel;
+			if (oApplication != null && oApplication.ProgressPanel != null)
+				oApplication.ProgressPanel.Value = 0;
+		}
+
+		/// <summary>Deja la aplicación como estaba antes del proceso, con el mensaje final.</summary>
+		protected void ReleaseProgressInterface(IMapApplication oApplication, cMapWndCtrl oMapWnd, string sMessagePanel)
+		{
+			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+			if (oMapWnd != null)
+				oMapWnd.Cursor = System.Windows.Forms.Cursors.Default;
+			if (oApplication != null && oApplication.StatusMessagePanel != null)
+				oApplication.StatusMessagePanel.Text = sMessagePanel;
+			if (oApplication != null && oApplication.ProgressPanel != null)
+				oApplication.ProgressPanel.Value = 0;
+		}
+
+		#endregion
+
 		#region Settings (XML attributes)
 
 		/// <summary>Escribe la configuración de la extensión como atributos del elemento actual.</summary>
