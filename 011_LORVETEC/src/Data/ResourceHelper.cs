@@ -220,7 +220,7 @@ namespace LORVETEC.Data
         }
 
         /// <summary>
-        /// The first registered table that holds the name answers; null when none does. A part
+        /// The caller's tables first, then the first other table that holds the name; null when none does. A part
         /// whose table is not embedded is passed over.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -208,10 +208,16 @@ namespace LORVETEC.Controls.MapEngine
 			return pt;
 		}
 
-		/// <summary>Como ToMapPoint(x, y); el motor de dibujo no ajusta a entidades (ver cDrawingEngine.SnapPoint).</summary>
+		/// <summary>
+		/// El punto de mapa bajo el píxel dado, ajustado por el proveedor de snap de la ventana con
+		/// el método dado; None, o sin proveedor o sin ajuste, da el punto sin ajustar.
+		/// </summary>
 		public tPoint3D ToMapPoint(int x, int y, eSnapMethodTypes eSnapMethod)
 		{
-			return ToMapPoint(x, y);
+			tPoint3D pt = ToMapPoint(x, y), outpt = pt;
+			if (eSnapMethod != eSnapMethodTypes.None && SnapProvider != null && SnapProvider.ToSnapPoint(pt, eSnapMethod, ref outpt))
+				return outpt;
+			return pt;
 		}
 
 		/// <summary>El píxel de la ventana en que cae el punto de mapa dado.</summary>
@@ -374,6 +380,33 @@ namespace LORVETEC.Controls.MapEngine
 			if (OnSelectedElements != null)
 				OnSelectedElements(pRecordsets != null ? pRecordsets : new IMemRecordset[0]);
 			Invalidate();
+		}
+
+		/// <summary>
+		/// Los elementos de las entidades dadas (ficheros c3dFeatureFile o rasgos cMapFeature) dentro
+		/// del rectángulo de ventana dado; una consulta que no cambia la selección (snaps).
+		/// </summary>
+		public IMemRecordset[] SelectElements(object[] pEntities, Rectangle oSelectWND)
+		{
+			ArrayList oResult = new ArrayList();
+			if (m_oWorkspace != null && pEntities != null)
+			{
+				ResetView();
+				foreach (object oEntity in pEntities)
+				{
+					c3dObject oObject = oEntity as c3dFeatureFile;
+					int[] pIdFeatures = null;
+					if (oEntity is cMapFeature)
+					{
+						oObject = m_oWorkspace.Objects.GetObject((cMapFeature)oEntity);
+						pIdFeatures = new int[] { ((cMapFeature)oEntity).Id };
+					}
+					IMemRecordset[] pRecordsets = oObject != null ? m_oRenderer.SelectElements(m_oWorkspace, oObject, pIdFeatures, oSelectWND) : null;
+					if (pRecordsets != null)
+						oResult.AddRange(pRecordsets);
+				}
+			}
+			return (IMemRecordset[])oResult.ToArray(typeof(IMemRecordset));
 		}
 
 		public void DoSelectElements(IMemRecordset oRecordset)
