@@ -1,3 +1,4 @@
+extern alias PocketGUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +9,7 @@ using System.Drawing;
 
 using LORVETEC.Controls.WinFormsUI;
 
-using LORVETEC.Controls.Editor.Extensions;
+using PocketGUI::LORVETEC.Controls.Editor.Extensions;
 
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;

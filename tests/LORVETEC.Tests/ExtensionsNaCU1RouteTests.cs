@@ -80,6 +80,7 @@ namespace LORVETEC.Tests
             cMapExtensions oExtensions = new cMapExtensions(null, Dir);
             Assert.NotNull(oExtensions["LORVETEC.Controls.MapEngine.Extensions.cRouteFinder"]);
             Assert.Equal("Buscador de rutas", oExtensions["LORVETEC.Controls.MapEngine.Extensions.cRouteFinder"].GetExtensionName());
+            Assert.NotNull(oExtensions["LORVETEC.Controls.MapEngine.Extensions.cNaCU1Browser"]);
         }
     }
 }
