@@ -162,7 +162,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Tools
 			{
 				cUseOption oOption = GetOption(option) as cUseOption;
 				string sValue = m_bUseAbreviations? oOption.Abreviation : oOption.Key; 
-				InsertText(window, sValue,Size, 0, eAlignmentTypes.TC, floor);
+				InsertText(window, sValue,Size, 0, eAlignmentTypes.CenterTop, floor);
 			}
 		}	
 		// ---------------------------------------------------------------------
