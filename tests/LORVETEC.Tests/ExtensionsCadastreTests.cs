@@ -1,9 +1,11 @@
+extern alias Extensions;
 using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using LORVETEC.Controls.MapEngine;
 using Xunit;
+using Altavan = Extensions::LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan;
 
 namespace LORVETEC.Tests
 {
@@ -72,6 +74,46 @@ namespace LORVETEC.Tests
 				File.Delete(sFile);
 				oExtensions.Dispose();
 			}
+		}
+			/// <summary>014 use-text tool: each child of its node is an option; an option without an
+		/// abbreviation takes its key, and the status text shows the abbreviation only when they are on.</summary>
+		[Fact]
+		public void UseTextToolOptionsAndAbbreviations()
+		{
+			Altavan.Tools.cUseTextTool oTool = new Altavan.Tools.cUseTextTool();
+			oTool.LoadFromXML(new System.Xml.XPath.XPathDocument(new StringReader("<t description=\"Uso\" feature=\"2508\">"
+				+ "<o value=\"VIVIENDA\" Abreviation=\"V\" description=\"Vivienda\" group=\"2\"/><o value=\"GARAJE\"/></t>")).CreateNavigator().SelectSingleNode("t"));
+			Assert.Equal(2508, oTool.Feature);
+			Assert.Equal(2, oTool.GetOption("VIVIENDA").Group);
+			Assert.Equal("GARAJE", ((Altavan.Tools.cUseTextTool.cUseOption)oTool.GetOption("GARAJE")).Abreviation);
+			Altavan.Tools.cUseTextTool.UseAbreviations = false;
+			Assert.Equal("Uso Vivienda", oTool.GetStatusText("VIVIENDA"));
+			Altavan.Tools.cUseTextTool.UseAbreviations = true;
+			Assert.Equal("Uso Vivienda (V)", oTool.GetStatusText("VIVIENDA"));
+			Altavan.Tools.cUseTextTool.UseAbreviations = false;
+		}
+
+		/// <summary>014 alphanumeric data: floors are saved in Order, renumbered 0..n-1, and come back
+		/// keyed by that number; the underground marker and the elevation survive the round trip.</summary>
+		[Fact]
+		public void AlphanumericInfoRenumbersFloorsOnSave()
+		{
+			Altavan.Alphanumeric.cAlphanumericInfo oInfo = new Altavan.Alphanumeric.cAlphanumericInfo();
+			oInfo.ParcelId = 17;
+			foreach (int i in new int[] { 7, 3 })
+			{
+				Altavan.Alphanumeric.cAlphanumericInfo.cFloor oFloor = new Altavan.Alphanumeric.cAlphanumericInfo.cFloor();
+				oFloor.Id = i; oFloor.Order = i + 2; oFloor.Name = "P" + i; oFloor.Underground = i == 7; oFloor.Elevation = 2.5 * i;
+				oInfo.Floors[i] = oFloor;
+			}
+			Altavan.Alphanumeric.cAlphanumericInfo oBack = new Altavan.Alphanumeric.cAlphanumericInfo();
+			oBack.LoadFromXML(oInfo.SaveToXML());
+			Assert.Equal(17, oBack.ParcelId);
+			Assert.Equal("P3", oBack.Floors[0].Name);
+			Assert.False(oBack.Floors[0].Underground);
+			Assert.Equal("P7", oBack.Floors[1].Name);
+			Assert.True(oBack.Floors[1].Underground);
+			Assert.Equal(17.5, oBack.Floors[1].Elevation);
 		}
 	}
 }
