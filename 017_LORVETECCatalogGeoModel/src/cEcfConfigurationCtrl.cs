@@ -289,6 +289,8 @@ namespace LORVETEC.Catalog.GeoModel{
       /// </summary>
       LineAsCutterLine    = 0x0400,
       PolygonAsRect       = 0x0800,
+      EnableElementsIcons = 0x1000,
+      EnableElementsDirection = 0x2000,
     }//eVisibilityModes
 
     /// <summary>

@@ -8,6 +8,15 @@ namespace LORVETEC.Catalog.GeoModel
 
     #endregion
 
+    /// <summary>
+    /// Indices into the predefined ramps (cRampColor.GetPredefinedRampColor): IndependentColors is
+    /// the first preset (id 0), 25 unrelated colours, one per category.
+    /// </summary>
+    public enum eColorRamps
+    {
+        IndependentColors = 1
+    }
+
     #region cRampColor class definition
 
     /// <summary>

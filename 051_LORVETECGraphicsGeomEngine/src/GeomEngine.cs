@@ -21,7 +21,8 @@ namespace LORVETEC.Graphics.GeomEngine
 		/// </summary>
 		Line,					// 22
 		Polygon,				// 23
-		MultiElement			// 24: element of a multi-part file (any kind of geometry)
+		MultiElement,			// 24: element of a multi-part file (any kind of geometry)
+		TextAligned				// 25: text laid along its own baseline (digitizer)
 		};
 
 	/// <summary>
@@ -96,7 +97,8 @@ namespace LORVETEC.Graphics.GeomEngine
 		CandidateToClose		= 0x0000004000000000,	// Line whose first and last points are equal
 		RuleElement				= 0x0000008000000000,	// Point kinds told apart by the exploder (029): rule,
 		PolyRuleElement			= 0x0000010000000000,	// poly-rule
-		PadElement				= 0x0000020000000000	// and pad points
+		PadElement				= 0x0000020000000000,	// and pad points
+		Highlighted				= 0x0000040000000000	// Item shown highlighted (digitizer rotation keeps text angles of selected or highlighted items)
 		};
 
 	[ Serializable ] 
@@ -134,6 +136,17 @@ namespace LORVETEC.Graphics.GeomEngine
 		ExclusiveOr				= 0x0002,
 		Join					= 0x0003,
 		Within					= 0x0004
+		};
+
+	/// <summary>
+	/// How a run of points joins a line when it is added or inserted (cParts.Add/InsertRange).
+	/// </summary>
+	[ Serializable, Flags ]  
+	public enum eLinearDivisionExtensionModes
+		{
+		None					= 0x0000,
+		BackTo					= 0x0001,
+		InFrontTo				= 0x0002
 		};
 
 	[ Serializable ]  

@@ -419,6 +419,31 @@ namespace LORVETEC.Graphics.GeomEngine
         }
 
         /// <summary>
+        /// The points of a run that join a line (digitizer fillets): BackTo in eFirst takes the run
+        /// back to its last point only (the line begins where the run ends), else from its first
+        /// point; InFrontTo in eLast keeps the run's last point, else it is left out.
+        /// </summary>
+        private static tPoint3D[] TakeRun(tPoint3D[] pts, eLinearDivisionExtensionModes eFirst, eLinearDivisionExtensionModes eLast)
+        {
+            int iFrom = (eFirst & eLinearDivisionExtensionModes.BackTo) != 0 ? pts.Length - 1 : 0;
+            int iTo = (eLast & eLinearDivisionExtensionModes.InFrontTo) != 0 ? pts.Length : pts.Length - 1;
+            tPoint3D[] pRun = new tPoint3D[Math.Max(0, iTo - iFrom)];
+            Array.Copy(pts, iFrom, pRun, 0, pRun.Length);
+            return pRun;
+        }
+
+        public void Add(tPoint3D[] oPoints, eLinearDivisionExtensionModes eFirst, eLinearDivisionExtensionModes eLast, bool newPart)
+        {
+            tPoint3D[] pRun = TakeRun(oPoints, eFirst, eLast);
+            if (pRun.Length > 0) Add(pRun, newPart);
+        }
+
+        public void InsertRange(int index, tPoint3D[] pts, eLinearDivisionExtensionModes eFirst, eLinearDivisionExtensionModes eLast)
+        {
+            InsertRange(index, TakeRun(pts, eFirst, eLast));
+        }
+
+        /// <summary>
         /// index must be an existing point index, so appending at NumPoints is ignored. End indices
         /// at or after index are shifted. Example: parts {3, 6} with one point inserted at 3 become
         /// {4, 7}, so the new point ends part 0.

@@ -71,6 +71,7 @@ namespace LORVETEC.Controls.MapEngine
         MeasureByLine,
         MeasureByPolygon,
         MeasureByAngle,
+        SearchAttributes,
 
         /// <summary>
         /// Navigate is set to 20 explicitly, leaving a gap after the measure tools.

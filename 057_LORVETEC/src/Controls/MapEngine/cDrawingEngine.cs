@@ -61,9 +61,12 @@ namespace LORVETEC.Controls.MapEngine
 
 		#region Tracking tools
 
-		public cElement TrackPoint(bool bAutoEnd)
+		/// <summary>Espera un clic y devuelve su punto de mapa (tPoint3D.Empty si se cancela).</summary>
+		public tPoint3D TrackPoint(bool bAutoEnd)
 		{
-			return Track(eGeometryTypes.Point, 1);
+			tPoint3D pt;
+			PickPoint(out pt);
+			return pt;
 		}
 
 		public cElement TrackLine(bool bAutoEnd)
@@ -142,6 +145,19 @@ namespace LORVETEC.Controls.MapEngine
 				return double.NaN;
 			tPoint3D[] p = oElement.Geometry.pPoints;
 			return Math.Atan2(p[2].y - p[0].y, p[2].x - p[0].x) - Math.Atan2(p[1].y - p[0].y, p[1].x - p[0].x);
+		}
+
+		/// <summary>Traza una escala: el primer punto es el pivote; devuelve la razón de la distancia
+		/// pivote-tercer punto a la distancia pivote-segundo punto, o NaN si se cancela.</summary>
+		public double TrackScale(bool bAutoEnd, IMemRecordset oSelection, out tPoint3D pPointRef)
+		{
+			cElement oElement = Track(eGeometryTypes.Line, 3);
+			pPointRef = oElement != null ? oElement.Geometry.pPoints[0] : tPoint3D.Empty;
+			if (oElement == null || oElement.Geometry.pPoints.Length < 3)
+				return double.NaN;
+			tPoint3D[] p = oElement.Geometry.pPoints;
+			double dBase = tPoint3D.Length2D(p[0], p[1]);
+			return dBase > 0.0 ? tPoint3D.Length2D(p[0], p[2]) / dBase : double.NaN;
 		}
 
 		/// <summary>Croquis a mano alzada: un trazo desde el punto pulsado hasta soltar el botón (Esc
@@ -249,6 +265,45 @@ namespace LORVETEC.Controls.MapEngine
 					iVertex = i;
 			oParts.pPoints[iVertex] = oPick.Geometry.pPoints[0];
 			return oParts;
+		}
+
+		/// <summary>Mueve un vértice con dos clics: el primero toma el vértice más próximo del
+		/// elemento y el segundo da su nueva posición. Devuelve la geometría nueva (el elemento no
+		/// cambia) y en iVertex su índice, o null y -1 si se cancela.</summary>
+		public cParts TrackVertex(cElement oElement, out int iVertex)
+		{
+			iVertex = -1;
+			cElement oPick = Track(eGeometryTypes.Line, 2);
+			if (oPick == null || oPick.Geometry.NumPoints < 2 || oElement.Geometry.NumPoints == 0)
+				return null;
+			tPoint3D[] p = oPick.Geometry.pPoints;
+			cParts oParts = oElement.Geometry.Clone();
+			iVertex = 0;
+			for (int i = 1; i < oParts.NumPoints; i++)
+				if (tPoint3D.Length2D(oParts.pPoints[i], p[0]) < tPoint3D.Length2D(oParts.pPoints[iVertex], p[0]))
+					iVertex = i;
+			oParts.pPoints[iVertex] = p[1];
+			return oParts;
+		}
+
+		private string m_sPreparedText = null;
+
+		/// <summary>Pide el texto a digitalizar. Su posición se da después con un clic (TrackTextDlg):
+		/// devuelve Retry con el texto guardado, o Cancel (oText es siempre null aquí).</summary>
+		public DialogResult PrepareTextDlg(out cElement oText)
+		{
+			oText = null;
+			m_sPreparedText = LORVETEC.Forms.InputTextDlg.InputText("Texto:", "Nuevo texto", string.Empty, true);
+			return m_sPreparedText != null ? DialogResult.Retry : DialogResult.Cancel;
+		}
+
+		/// <summary>Sitúa con un clic el texto preparado por PrepareTextDlg (si no lo hay, lo pide
+		/// antes), de una unidad de mapa de alto y sin giro; null si se cancela.</summary>
+		public cElement TrackTextDlg(bool bAutoEnd)
+		{
+			string sText = m_sPreparedText != null ? m_sPreparedText : LORVETEC.Forms.InputTextDlg.InputText("Texto:", "Nuevo texto", string.Empty, true);
+			m_sPreparedText = null;
+			return sText != null ? TrackText(bAutoEnd, sText, 1.0, 0.0) : null;
 		}
 
 		/// <summary>Termina el trazado en curso (aceptándolo o no).</summary>

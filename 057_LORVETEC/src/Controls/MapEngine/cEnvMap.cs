@@ -39,6 +39,7 @@ namespace LORVETEC.Controls.MapEngine
        ObjectOpened,
        ObjectClosing,
        ObjectClosed,
+       ObjectSaved,
        
        FeatureAdded = 10,
        FeatureOnOff, 
@@ -56,7 +57,8 @@ namespace LORVETEC.Controls.MapEngine
        NewCamera,
        
        GetMapWindowOwner = 150,
-        WorkspacePrepareControl
+        WorkspacePrepareControl,
+        GetMapLayer
     }
 
     /// <summary>

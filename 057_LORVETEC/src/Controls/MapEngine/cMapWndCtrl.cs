@@ -369,6 +369,30 @@ namespace LORVETEC.Controls.MapEngine
 			return pRecordsets;
 		}
 
+		/// <summary>Los elementos de las capas dadas bajo el píxel dado, buscados en cada objeto que las tiene.</summary>
+		public IMemRecordset[] SelectElements(cMapFeature[] pFeatures, int x, int y)
+		{
+			if (m_oWorkspace == null || pFeatures == null)
+				return null;
+			ResetView();
+			ArrayList oResult = new ArrayList();
+			foreach (cMapFeature oFeature in pFeatures)
+			{
+				c3dObject[] pObjects = m_oWorkspace.Objects.GetObjects(oFeature);
+				if (pObjects == null)
+					continue;
+				foreach (c3dObject oObject in pObjects)
+				{
+					IMemRecordset[] pFound = m_oRenderer.SelectElements(m_oWorkspace, oObject, new int[] { oFeature.Id }, new Rectangle(x - 2, y - 2, 5, 5));
+					if (pFound != null) oResult.AddRange(pFound);
+				}
+			}
+			IMemRecordset[] pRecordsets = (IMemRecordset[])oResult.ToArray(typeof(IMemRecordset));
+			if (OnSelectedElements != null)
+				OnSelectedElements(pRecordsets);
+			return pRecordsets;
+		}
+
 		public void DoSelectElements(IMemRecordset[] pRecordsets)
 		{
 			if (OnSelectedElements != null)
@@ -423,6 +447,13 @@ namespace LORVETEC.Controls.MapEngine
 		public void DoModifyElements(cElement oElement, eGeometryStates eAction)
 		{
 			DoModifyElements(oElement, null, eAction);
+		}
+
+		public void FlashElement(cElement[] pElements, int iTimes)
+		{
+			if (pElements != null)
+				foreach (cElement oElement in pElements)
+					FlashElement(oElement, iTimes);
 		}
 
 		/// <summary>Hace parpadear el elemento dado las veces dadas, con el color inverso del fondo.</summary>

@@ -37,6 +37,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		private cFeatureCursor m_oFeatureCursor = new cFeatureCursor();
 		private bool m_bReadOnly = true;
 		private int m_iSRS = 0;
+		private bool m_bNeedFlushing = false;
 
 		/// <summary>Cobertura de los elementos (coordenadas de mundo).</summary>
 		public cExtent pBounds = new cExtent(true);
@@ -201,11 +202,27 @@ namespace LORVETEC.Graphics.GeomEngine
 		/// </summary>
 		public bool Save()
 		{
+			m_bNeedFlushing = false;
 			if (!IsOpen() || m_oFeatureCursor.QuadTree == null || m_sSourceName == MEMORY_SOURCE)
 				return false;
 			if (!IGisRecordset.CanGetIndexFileName(m_sSourceName))
 				return false;
 			return SaveQuadTree();
+		}
+
+		/// <summary>
+		/// Hay elementos añadidos, actualizados o borrados desde que se abrió o guardó el fichero
+		/// (el recordset ya los tiene escritos; falta guardar el índice espacial).
+		/// </summary>
+		public bool NeedFlushing
+		{
+			get { return m_bNeedFlushing; }
+		}
+
+		/// <summary>Da por descartados los cambios pendientes: el índice espacial no se guarda.</summary>
+		public void CancelFlushing()
+		{
+			m_bNeedFlushing = false;
 		}
 
 		public void SaveAndClose()
@@ -548,6 +565,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				if (m_oFeatureCursor.TempTree == null) m_oFeatureCursor.TempTree = new cTempTree(m_oFeatureCursor);
 				m_oFeatureCursor.TempTree.AppendElement(oElement.GetExtent());
 			}
+			m_bNeedFlushing = true;
 			if (OnAddedElement != null) OnAddedElement(oElement, oElement.id, m_oFeatureCursor.NumElements);
 			return oElement;
 		}
@@ -588,6 +606,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				if (m_oFeatureCursor.TempTree == null) m_oFeatureCursor.TempTree = new cTempTree(m_oFeatureCursor);
 				m_oFeatureCursor.TempTree.UpdateElement(oElement.GetExtent(), index);
 			}
+			m_bNeedFlushing = true;
 			if (OnUpdatedElement != null) OnUpdatedElement(oElement, index, m_oFeatureCursor.NumElements);
 			return oElement;
 		}
@@ -607,6 +626,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			cElement oElement = m_oFeatureCursor.GetElement(index);
 			oElement.State |= eGeometryStates.Deleted;
+			m_bNeedFlushing = true;
 			if (bUpdateSpatialIndex && m_oFeatureCursor.TempTree != null)
 				m_oFeatureCursor.TempTree.DeleteElement(index);
 			if (OnDeletedElement != null) OnDeletedElement(oElement, index, m_oFeatureCursor.NumElements);

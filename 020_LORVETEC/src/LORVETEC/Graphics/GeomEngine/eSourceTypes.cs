@@ -30,6 +30,9 @@ namespace LORVETEC.Graphics.GeomEngine
 		ObjectFile,		// .3ds .wrl
 		FiccFile,		// .a (.p .s .t .x)
 		Quadric,		// quadrictype=
-		MeshFile		// .node .poly .smesh .stl
+		MeshFile,		// .node .poly .smesh .stl
+		Oracle,			// database sources the digitizer tells apart (no reader here: TypeOfSource never returns them)
+		PostGIS,
+		BGMK
 	}
 }

@@ -329,7 +329,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					}
 
 					if(fGeomChanged)
-						oRecordset.OwnerFile.ChangeGeometryState(oElement, eGeometryStates.eGeometryProperties | eGeometryStates.eGeometryModified);
+						cGisFile.ChangeGeometryState(oElement, oRecordset.OwnerFile, eGeometryStates.Properties | eGeometryStates.Edited);
 
 					if(fFeatureChanged)
 						oRecordset.OwnerFile.ChangeFeature(oElement, oElement.idFeature);
@@ -343,7 +343,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				m_oParent.AppendUndoOperation(new cAttributesChangeOperation(m_oMapWND.UserTool, ResourceHelper.GetString("Digitalizer.PromptUndoMessageATT"), oRecordset, pOldValues, pValue));
 
-				m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.eGeometryProperties);
+				m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.Properties);
 
 				m_oApplication.StatusMessagePanel.Text = ResourceHelper.GetString("AttrEditor.PromptApplyed");
 			}
@@ -358,7 +358,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			int nUserTool = (int)eUserTool;
 
 			// Si la herramienta actual es la búsqueda de atributos, activar el botón de referencia.
-			m_chSelectReference.Checked = (nUserTool == (int)eUserToolTypes.eUserToolSearchAttributes);
+			m_chSelectReference.Checked = (nUserTool == (int)eUserToolTypes.SearchAttributes);
 		}
 
 		private void OnSelectedElements(IMemRecordset[] pRecordsets)
@@ -381,7 +381,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			// Si la herramienta activa es la de "get_attributes", capturar el elemento que se haya selecionado y mostrar
 			// los atributos asociados a este elemento.
 
-			if(m_oMapWND != null && m_oMapWND.Workspace != null && m_oMapWND.UserTool == eUserToolTypes.eUserToolSearchAttributes)
+			if(m_oMapWND != null && m_oMapWND.Workspace != null && m_oMapWND.UserTool == eUserToolTypes.SearchAttributes)
 			{
 				// The search is limited to the selected feature when there is one; otherwise it
 				// uses the selected object.
@@ -426,7 +426,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			if(m_oMapWND != null && m_chSelectReference.Checked)
 			{
-				m_oMapWND.UserTool = eUserToolTypes.eUserToolSearchAttributes;
+				m_oMapWND.UserTool = eUserToolTypes.SearchAttributes;
 				m_oMapWND.Cursor = Cursors.Hand;
 				m_oApplication.StatusMessagePanel.Text = ResourceHelper.GetString("AttrEditor.PromptSelectREF");
 			}

@@ -252,39 +252,39 @@ namespace LORVETEC.Controls.MapEngine.Extensions
       {
         switch (eOprAction)
         {
-          case eGeometryStates.GS_MODIFIED:
+          case eGeometryStates.Edited:
             // The file is changed first. The map redraw and undo entry happen only if that
             // succeeds, so a failed write leaves no undo record.
             if (!_oFile.UpdateElements(oRecordset, false))
             {
               return false;
             }
-            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.GS_MODIFIED);
+            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.Edited);
             // An empty or null message falls back to the default text for this kind of action.
-            AppendUndoOperation(eGeometryStates.GS_MODIFIED, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageEDT"),
+            AppendUndoOperation(eGeometryStates.Edited, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageEDT"),
               oRecordset, pPrevGeometries);
             return true;
-          case eGeometryStates.GS_DELETED:
+          case eGeometryStates.Deleted:
             if (!_oFile.DeleteElements(oRecordset, false))
             {
               return false;
             }
-            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.GS_DELETED);
-            AppendUndoOperation(eGeometryStates.GS_DELETED, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageDEL"),
+            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.Deleted);
+            AppendUndoOperation(eGeometryStates.Deleted, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageDEL"),
               oRecordset);
             return true;
-          case eGeometryStates.GS_CREATED:
+          case eGeometryStates.Added:
             if (!_oFile.AppendElements(oRecordset, false))
             {
               return false;
             }
-            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.GS_CREATED);
+            m_oMapWND.DoModifyElements(oRecordset, eGeometryStates.Added);
             // In group mode, newly created elements are not selected one by one.
             if (!this.EnableGroupOperations)
             {
               m_oMapWND.DoSelectElements(oRecordset);
             }
-            AppendUndoOperation(eGeometryStates.GS_CREATED, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageADD"),
+            AppendUndoOperation(eGeometryStates.Added, (sOprMessage != null && sOprMessage.Length > 0) ? sOprMessage : ResourceHelper.GetString("Digitalizer.PromptUndoMessageADD"),
               oRecordset);
             return true;
         }
@@ -313,44 +313,44 @@ namespace LORVETEC.Controls.MapEngine.Extensions
       // The owner file is set on the caller's recordset, so the change stays on that object after
       // the call.
       oRecordset.OwnerFile = oGisFile;
-      return SaveOperation(oRecordset, eGeometryStates.GS_CREATED, sActionMessage);
+      return SaveOperation(oRecordset, eGeometryStates.Added, sActionMessage);
     }
     Boolean IEditorProvider.DoUpdateRecordset(cGisFile oGisFile, IMemRecordset oRecordset, cParts[] pPrevGeometries, String sActionMessage)
     {
       oRecordset.OwnerFile = oGisFile;
-      return SaveOperation(oRecordset, eGeometryStates.GS_MODIFIED, pPrevGeometries, sActionMessage);
+      return SaveOperation(oRecordset, eGeometryStates.Edited, pPrevGeometries, sActionMessage);
     }
     Boolean IEditorProvider.DoDeleteRecordset(cGisFile oGisFile, IMemRecordset oRecordset, String sActionMessage)
     {
       oRecordset.OwnerFile = oGisFile;
-      return SaveOperation(oRecordset, eGeometryStates.GS_DELETED, sActionMessage);
+      return SaveOperation(oRecordset, eGeometryStates.Deleted, sActionMessage);
     }
 
     Boolean IEditorProvider.DoAppendElements(cGisFile oGisFile, cElements oElements, String sActionMessage)
     {
-      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.GS_CREATED, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.Added, sActionMessage);
     }
     Boolean IEditorProvider.DoUpdateElements(cGisFile oGisFile, cElements oElements, cParts[] pPrevGeometries, String sActionMessage)
     {
-      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.GS_MODIFIED, pPrevGeometries, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.Edited, pPrevGeometries, sActionMessage);
     }
     Boolean IEditorProvider.DoDeleteElements(cGisFile oGisFile, cElements oElements, String sActionMessage)
     {
-      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.GS_DELETED, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElements, oGisFile), eGeometryStates.Deleted, sActionMessage);
     }
     Boolean IEditorProvider.DoAppendElement(cGisFile oGisFile, cElement oElement, String sActionMessage)
     {
-      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.GS_CREATED, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.Added, sActionMessage);
     }
     Boolean IEditorProvider.DoUpdateElement(cGisFile oGisFile, cElement oElement, cParts oPrevGeometry, String sActionMessage)
     {
       // The single previous geometry is wrapped so its index lines up with the one element in the
       // recordset.
-      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.GS_MODIFIED, new cParts[] { oPrevGeometry }, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.Edited, new cParts[] { oPrevGeometry }, sActionMessage);
     }
     Boolean IEditorProvider.DoDeleteElement(cGisFile oGisFile, cElement oElement, String sActionMessage)
     {
-      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.GS_DELETED, sActionMessage);
+      return SaveOperation(ToMemRecordset(oElement, oGisFile), eGeometryStates.Deleted, sActionMessage);
     }
 
     Boolean IEditorProvider.EnableGroupOperations
@@ -465,7 +465,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
       cElement[] _pElements = (cElement[])oRecordset.GetElements().ToArray(typeof(cElement));
       // The elements flash before deletion, while they still exist to be drawn.
       m_oMapWND.FlashElement(_pElements, 1);
-      SaveOperation(oRecordset, eGeometryStates.GS_DELETED);
+      SaveOperation(oRecordset, eGeometryStates.Deleted);
       m_oMapWND.DoSelectNull();
       return true;
     }

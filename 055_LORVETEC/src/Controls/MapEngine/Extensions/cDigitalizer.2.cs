@@ -1034,10 +1034,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			this.oEcfHanderCtrl.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.oEcfHanderCtrl.Location = new System.Drawing.Point(0, 28);
 			this.oEcfHanderCtrl.Name = "oEcfHanderCtrl";
-			this.oEcfHanderCtrl.OrderingMode = LORVETEC.Catalog.GeoModel.cEcfConfigurationCtrl.eOrderingModes.TotalOrder;
+			this.oEcfHanderCtrl.OrderingMode = LORVETEC.Catalog.GeoModel.cEcfConfigurationCtrl.eOrderingModes.RowsAsObjects;
 			this.oEcfHanderCtrl.Size = new System.Drawing.Size(932, 0);
 			this.oEcfHanderCtrl.TabIndex = 2;
-			this.oEcfHanderCtrl.VisibilityMode = LORVETEC.Catalog.GeoModel.cEcfConfigurationCtrl.eVisibilityModes.VisibleDigitizables;
+			this.oEcfHanderCtrl.VisibilityMode = LORVETEC.Catalog.GeoModel.cEcfConfigurationCtrl.eVisibilityModes.ShowAll;
 			this.oEcfHanderCtrl.Visible = false;
 			// 
 			// cDigitalizer

@@ -387,12 +387,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cGisFile oOwnerFile = m_oSelRecordset.OwnerFile;
                 // Only line geometries take part. If fewer than two remain there is nothing to
                 // union, even when the selection held more records.
-                cElements g_oElements = m_oSelRecordset.GetElements().GetElements(eGeometryTypes.Lines);
+                cElements g_oElements = m_oSelRecordset.GetElements().GetElements(eGeometryTypes.Line);
                 if (g_oElements.Count <= 1)
                     return;
                 cElement oMasterElement = g_oElements[0];
                 g_oElements.Remove(oMasterElement);
-                cParts oResultPart = oMasterElement.MakeSpatialOperation(eSpatialOperationTypes.Union, g_oElements);
+                cParts oResultPart = oMasterElement.MakeSpatialOperation(eSpatialOperationTypes.Join, g_oElements);
                 // An empty union result leaves every element untouched and shows a warning.
                 if (oResultPart == null || oResultPart.pPoints == null || oResultPart.NumPoints <= 0)
                 {
@@ -403,7 +403,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // recorded together as one undo step.
                 EnableGroupOperations = true;
                 UpdateEditedGeometry(m_oSelRecordset = ToMemRecordset(oMasterElement, oOwnerFile), oMasterElement, oResultPart);
-                SaveOperation(ToMemRecordset(g_oElements, oOwnerFile), eGeometryStates.Erased);
+                SaveOperation(ToMemRecordset(g_oElements, oOwnerFile), eGeometryStates.Deleted);
                 EnableGroupOperations = false;
                 m_oMapWND.FlashElement(oMasterElement, 1);
                 m_oMapWND.Invalidate();
@@ -476,7 +476,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				EnableGroupOperations = true;
 				// Works on a cloned geometry so the master's current shape is still available for
 				// the undo record made by UpdateEditedGeometry.
-				cParts oUnionPart = oMasterElement.Geometry.Clone(eAssignDataModes.New);
+				cParts oUnionPart = oMasterElement.Geometry.Clone(eAssignDataModes.Clone);
 				foreach(cElement oTmpElement in oAllElements)
 					oUnionPart = cParts.ConcatGeometry(oUnionPart, oTmpElement.Geometry);
 				UpdateEditedGeometry(m_oSelRecordset = ToMemRecordset(oMasterElement, oOwnerFile), oMasterElement, oUnionPart);
@@ -484,7 +484,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// are flashed.
 				oMasterElement = null;
                 IMemRecordset oErasedLines = ToMemRecordset(oAllElements, oOwnerFile);
-                SaveOperation(oErasedLines, eGeometryStates.Erased);
+                SaveOperation(oErasedLines, eGeometryStates.Deleted);
                 m_oMapWND.FlashElement(oErasedLines.GetElements().ToArray(typeof(cElement)) as cElement[], 1);
 				EnableGroupOperations = false;
 				m_oMapWND.Invalidate();
@@ -506,7 +506,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if(oTmpElement.Geometry.GetSafeNumParts() <= 1)
 						continue;		// already simple
 					{
-						cParts oAllParts= oTmpElement.Geometry.Clone(eAssignDataModes.New);
+						cParts oAllParts= oTmpElement.Geometry.Clone(eAssignDataModes.Clone);
 						cElements oSimpleLines= new cElements();
 						cParts oFirstPart = new cParts();
 						// The original element keeps only part 0. Parts 1..n become new clones
@@ -517,12 +517,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						int iPartIndex, iNumParts;
 						for(iPartIndex = 1, iNumParts = oAllParts.GetSafeNumParts(); iPartIndex < iNumParts; iPartIndex++)
 						{
-                            cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.New);
+                            cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
                             oNewElement.Geometry = new cParts();
 							oNewElement.Geometry.Add(new cPart(oAllParts, iPartIndex), false);
                             oSimpleLines.Add(oNewElement);
 						}
-                        SaveOperation(ToMemRecordset(oSimpleLines, oOwnerFile), eGeometryStates.AllNew);
+                        SaveOperation(ToMemRecordset(oSimpleLines, oOwnerFile), eGeometryStates.Added);
                         oNewElements.AddRange(oSimpleLines);
 					}
 				}
@@ -544,7 +544,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				foreach(cElement oTmpElement in m_oSelRecordset.GetElements())
 				{
 					{
-						cParts oAllParts= oTmpElement.Geometry.Clone(eAssignDataModes.New);
+						cParts oAllParts= oTmpElement.Geometry.Clone(eAssignDataModes.Clone);
 						cElements oNewSubElements= new cElements();
 						cParts oFirstPart= new cParts();
 						// The original element keeps only the first segment of its first part.
@@ -560,7 +560,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						for(iVertex = 1, iVertexCount = oNewPart.NumPoints;
 							iVertex < iVertexCount - 1; iVertex++)
 						{
-                            cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.New);
+                            cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
 							oNewElement.Geometry = new cParts();
 							oNewElement.Geometry.Add(new tPoint3D[] { oNewPart.pElmPoints[oNewPart.StartIndex + iVertex   ],
 																	  oNewPart.pElmPoints[oNewPart.StartIndex + iVertex + 1]}, false);
@@ -575,14 +575,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							for(iVertex = 0, iVertexCount = oNewPart.NumPoints;
 								iVertex < iVertexCount - 1; iVertex++)
 							{
-                                cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.New);
+                                cElement oNewElement = oTmpElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
 								oNewElement.Geometry = new cParts();
 								oNewElement.Geometry.Add(new tPoint3D[] { oNewPart.pElmPoints[oNewPart.StartIndex + iVertex   ],
                                                                           oNewPart.pElmPoints[oNewPart.StartIndex + iVertex + 1]}, false);
 								oNewSubElements.Add(oNewElement);
 							}
 						}
-                        SaveOperation(ToMemRecordset(oNewSubElements, oOwnerFile), eGeometryStates.AllNew);
+                        SaveOperation(ToMemRecordset(oNewSubElements, oOwnerFile), eGeometryStates.Added);
                         oNewElements.AddRange(oNewSubElements);
 					}
 				}

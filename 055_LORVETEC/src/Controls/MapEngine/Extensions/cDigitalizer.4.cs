@@ -23,7 +23,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // Splits every selected polyline at its own vertices and at crossings with the
                 // other selected lines, so each edge returned belongs to exactly one source
                 // element.
-                cNodeNetwork.cNode[] nodes = cNodeNetwork.SplitElements(this.m_oSelRecordset.GetElements().GetElements(eGeometryTypes.Polyline), cNodeNetwork.eSplittingModes.AllVertex | cNodeNetwork.eSplittingModes.IntersectVertex | cNodeNetwork.eSplittingModes.IntersectEdges | cNodeNetwork.eSplittingModes.SkipAttributeSuperflous);
+                cNodeNetwork.cNode[] nodes = cNodeNetwork.SplitElements(this.m_oSelRecordset.GetElements().GetElements(eGeometryTypes.Line), cNodeNetwork.eSplittingModes.AllVertex | cNodeNetwork.eSplittingModes.IntersectVertex | cNodeNetwork.eSplittingModes.IntersectEdges | cNodeNetwork.eSplittingModes.SkipAttributeSuperflous);
                 if (null != nodes && nodes.GetLength(0) > 0) {
                     // Groups the resulting edges by the element they came from; an element with
                     // one edge was not split and is left untouched.
@@ -64,7 +64,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                         // Each edge becomes a new element that keeps the header
                                         // and user data of its source, with only its geometry
                                         // replaced by that edge.
-                                        cElement clone = element.Clone(eAssignDataModes.Header, eAssignDataModes.User);
+                                        cElement clone = element.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
                                         clone.Geometry = new cParts();
                                         clone.Geometry.Add(cEdge.Geometry, false);
                                         newElements.Add(clone);
@@ -80,8 +80,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             }
                             // The added pieces are saved before the deleted sources, and the new
                             // pieces become the selection.
-                            this.SaveOperation(this.m_oSelRecordset = this.ToMemRecordset(newElements, cGisFile), eGeometryStates.Added);
-                            this.SaveOperation(this.ToMemRecordset(oldelements, cGisFile), eGeometryStates.Deleted);
+                            this.SaveOperation(this.m_oSelRecordset = ToMemRecordset(newElements, cGisFile), eGeometryStates.Added);
+                            this.SaveOperation(ToMemRecordset(oldelements, cGisFile), eGeometryStates.Deleted);
                             (this as cDigitalizer).EnableGroupOperations = false;
                             this.m_oMapWND.DoSelectElements(this.m_oSelRecordset);
                             this.m_pTopolnsWndPoints = (LORVETEC.Graphics.GeomEngine.tPoint3D[]) ptsList.ToArray(typeof(LORVETEC.Graphics.GeomEngine.tPoint3D));
@@ -101,7 +101,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             c3dFeatureFile feature_file = this.m_oSelObject as c3dFeatureFile;
             cGisFile cGisFile = feature_file.GetGisFile();
             cElements xcElements = cGisFile.ToElements();
-            xcElements = xcElements.GetElements(eGeometryTypes.Polyline);
+            xcElements = xcElements.GetElements(eGeometryTypes.Line);
             if (xcElements.Count > 0) {
                 // Ids of the enabled features; polylines whose feature is disabled or not loaded
                 // are left out.
@@ -119,7 +119,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 }
                 xcElements = target;
                 if (xcElements.Count > 0) {
-                    this.m_oSelRecordset = this.ToMemRecordset(xcElements, cGisFile);
+                    this.m_oSelRecordset = ToMemRecordset(xcElements, cGisFile);
                     // Reuses the selection-based split by replacing the selection with the
                     // filtered polylines first.
                     this.mnTopoLNS_Click(sender, e);
@@ -150,11 +150,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             if (null != cGisFile) {
                 // Only the first selected element is reversed; the loop exits after one pass.
                 foreach (cElement current in this.m_oSelRecordset.GetElements()) {
-                    cParts geometry = current.Geometry.Clone(eAssignDataModes.User);
+                    cParts geometry = current.Geometry.Clone(eAssignDataModes.Clone);
                     geometry.SwapPoints();
                     // The selection is narrowed to the reversed element before its geometry is
                     // updated.
-                    this.m_oSelRecordset = this.ToMemRecordset(current, cGisFile);
+                    this.m_oSelRecordset = ToMemRecordset(current, cGisFile);
                     this.UpdateEditedGeometry(this.m_oSelRecordset, current, geometry);
                     break;
                 }
@@ -189,7 +189,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     (this as cDigitalizer).EnableGroupOperations = true;
                 }
                 foreach (cElement item in items.GetElements()) {
-                    cParts geometry = item.Geometry.Clone(eAssignDataModes.User);
+                    cParts geometry = item.Geometry.Clone(eAssignDataModes.Clone);
                     // All heights are cleared first, so a vertex outside the terrain keeps the
                     // height left by this call instead of its old height.
                     geometry.MakeTo2D();
@@ -202,7 +202,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     }
                     // The first element becomes the new selection; the others get their own
                     // recordset only to carry the update.
-                    IMemRecordset op = (iStep++ == 0) ? (this.m_oSelRecordset = this.ToMemRecordset(item, cGisFile)) : this.ToMemRecordset(item, cGisFile);
+                    IMemRecordset op = (iStep++ == 0) ? (this.m_oSelRecordset = ToMemRecordset(item, cGisFile)) : ToMemRecordset(item, cGisFile);
                     this.UpdateEditedGeometry(op, item, geometry);
                 }
                 (this as cDigitalizer).EnableGroupOperations = false;
@@ -222,10 +222,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     (this as cDigitalizer).EnableGroupOperations = true;
                 }
                 foreach (cElement item in items.GetElements()) {
-                    cParts geometry = item.Geometry.Clone(eAssignDataModes.User);
+                    cParts geometry = item.Geometry.Clone(eAssignDataModes.Clone);
                     // Drops the height values of every vertex in each selected element.
                     geometry.MakeTo2D();
-                    IMemRecordset op = (iStep++ == 0) ? (this.m_oSelRecordset = this.ToMemRecordset(item, cGisFile)) : this.ToMemRecordset(item, cGisFile);
+                    IMemRecordset op = (iStep++ == 0) ? (this.m_oSelRecordset = ToMemRecordset(item, cGisFile)) : ToMemRecordset(item, cGisFile);
                     this.UpdateEditedGeometry(op, item, geometry);
                 }
                 (this as cDigitalizer).EnableGroupOperations = false;
@@ -269,14 +269,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // the next use.
             if (null != this.m_oSelRecordset && null != this.m_oSelRecordset.OwnerFile && DialogResult.OK == MxNmatrixDlg.InputMxNmatrix(string.Empty, ref this.m_iMnNumCols, ref this.m_dMnOffsetX, ref this.m_iMnNumRows, ref this.m_dMnOffsetY)) {
                 cGisFile cGisFile = this.m_oSelRecordset.OwnerFile;
-                cWksTransactionHandler cActEvtHandler = this.m_oMapWND.Workspace;
+                c3dWorkspace cActEvtHandler = this.m_oMapWND.Workspace;
                 cElements xcElements = new cElements();
                 for (int i = 0; i < this.m_iMnNumCols; i++) {
                     for (int j = 0; j < this.m_iMnNumRows; j++) {
                         // Cell (0,0) is the original position and is skipped, so a 3 by 2 grid
                         // adds 5 copies of the selection.
                         if (0 != i || 0 != j) {
-                            IMemRecordset gisrecordset = this.m_oSelRecordset.Clone(eAssignDataModes.User);
+                            IMemRecordset gisrecordset = this.m_oSelRecordset.Clone(eAssignDataModes.Clone);
                             foreach (cElement item in gisrecordset.GetElements()) {
                                 // A copy in column i and row j is moved by i times the X offset
                                 // and j times the Y offset; with an X offset of 10, column 2 sits
@@ -287,7 +287,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         }
                     }
                 }
-                this.m_oSelRecordset = this.ToMemRecordset(xcElements, cGisFile);
+                this.m_oSelRecordset = ToMemRecordset(xcElements, cGisFile);
                 // The cached screen points of the old selection are dropped because the selection
                 // is now the copies.
                 this.m_pSelWndPoints = null;
@@ -305,10 +305,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             if (null != this.m_oSelRecordset && null != this.m_oSelRecordset.OwnerFile && DialogResult.OK == PointDlg.InputDistance(this.m_oSelRecordset.OwnerFile.Recordset.Is3D(), ref this.m_oLastOffst)) {
                 cGisFile cGisFile = this.m_oSelRecordset.OwnerFile;
-                cWksTransactionHandler cActEvtHandler = this.m_oMapWND.Workspace;
+                c3dWorkspace cActEvtHandler = this.m_oMapWND.Workspace;
                 // The copy works on a clone, so the original elements stay where they were and the
                 // clone becomes the selection.
-                this.m_oSelRecordset = this.m_oSelRecordset.Clone(eAssignDataModes.User);
+                this.m_oSelRecordset = this.m_oSelRecordset.Clone(eAssignDataModes.Clone);
                 this.m_pSelWndPoints = null;
                 int count = this.m_oSelRecordset.GetRecordCount();
                 for (int i = 0; i < count; i++) {
@@ -334,15 +334,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             if (null != this.m_oSelRecordset && null != this.m_oSelRecordset.OwnerFile && DialogResult.OK == PointDlg.InputDistance(this.m_oSelRecordset.OwnerFile.Recordset.Is3D(), ref this.m_oLastOffst)) {
                 cGisFile cGisFile = this.m_oSelRecordset.OwnerFile;
-                cWksTransactionHandler cActEvtHandler = this.m_oMapWND.Workspace;
+                c3dWorkspace cActEvtHandler = this.m_oMapWND.Workspace;
                 int count = this.m_oSelRecordset.GetRecordCount();
                 for (int i = 0; i < count; i++) {
                     // Moves the selected elements in place; unlike the copy there is no clone.
                     this.m_oSelRecordset[i].Translate(this.m_oLastOffst);
                 }
                 if (cGisFile.UpdateElements(this.m_oSelRecordset, false)) {
-                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
-                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageMOV"), this.m_oSelRecordset, this.m_oLastOffst);
+                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Edited);
+                    this.AppendUndoOperation(eGeometryStates.Edited, ResourceHelper.GetString("Digitalizer.PromptUndoMessageMOV"), this.m_oSelRecordset, this.m_oLastOffst);
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             if (null != this.m_oSelRecordset && null != this.m_oSelRecordset.OwnerFile && DialogResult.OK == PointDlg.InputRotation(this.m_oSelRecordset.OwnerFile.Recordset.Is3D(), ref this.m_oLastPivot, ref this.m_dLastAngle)) {
                 cGisFile gpcfile = this.m_oSelRecordset.OwnerFile;
-                cWksTransactionHandler wksted = this.m_oMapWND.Workspace;
+                c3dWorkspace wksted = this.m_oMapWND.Workspace;
                 cMatrix44 matrix = new cMatrix44();
                 // Rotation is about the vertical axis only, around the pivot entered in the
                 // dialog.
@@ -368,10 +368,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     matrix.Transform(this.m_oSelRecordset[i], this.m_oLastPivot);
                 }
                 if (gpcfile.UpdateElements(this.m_oSelRecordset, false)) {
-                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
+                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Edited);
                     // The matrix and pivot are stored with the undo step so the transform can be
                     // reversed.
-                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageROT"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
+                    this.AppendUndoOperation(eGeometryStates.Edited, ResourceHelper.GetString("Digitalizer.PromptUndoMessageROT"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
                 }
             }
         }
@@ -380,7 +380,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             if (null != this.m_oSelRecordset && null != this.m_oSelRecordset.OwnerFile && DialogResult.OK == PointDlg.InputScale(this.m_oSelRecordset.OwnerFile.Recordset.Is3D(), ref this.m_oLastPivot, ref this.m_dLastScale)) {
                 cGisFile gpcfile = this.m_oSelRecordset.OwnerFile;
-                cWksTransactionHandler wksted = this.m_oMapWND.Workspace;
+                c3dWorkspace wksted = this.m_oMapWND.Workspace;
                 cMatrix44 matrix = new cMatrix44();
                 // The same factor is used on all three axes, so shapes scale uniformly around the
                 // pivot.
@@ -390,8 +390,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     matrix.Transform(this.m_oSelRecordset[i], this.m_oLastPivot);
                 }
                 if (gpcfile.UpdateElements(this.m_oSelRecordset, false)) {
-                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Updated);
-                    this.AppendUndoOperation(eGeometryStates.Updated, ResourceHelper.GetString("Digitalizer.PromptUndoMessageSCA"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
+                    this.m_oMapWND.DoModifyElements(this.m_oSelRecordset, eGeometryStates.Edited);
+                    this.AppendUndoOperation(eGeometryStates.Edited, ResourceHelper.GetString("Digitalizer.PromptUndoMessageSCA"), this.m_oSelRecordset, matrix, this.m_oLastPivot);
                 }
             }
         }
@@ -479,7 +479,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             // Fixes need a writable open feature file and errors from a previous check.
             if (null != this.m_oSelObject && this.m_oSelObject is c3dFeatureFile && this.m_oSelObject.IsOpen() && !this.m_oSelObject.ReadOnly && this.m_hIntegrityContext.ErrorsCount > 0) {
-                int numFixes = this.m_hIntegrityContext.FixIntegrity(this as IMapExtension);
+                int numFixes = this.m_hIntegrityContext.FixIntegrity(this as IEditorProvider);
                 string message = string.Format(ResourceHelper.GetString("Digitalizer.PromptInfomsgFIXVAL"), numFixes);
                 MessageBox.Show(message, ResourceHelper.GetString("Application.Title"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 // The errors are cleared after fixing so they are no longer drawn or selected.
@@ -528,12 +528,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         /// </summary>
         private bool IsJoinToolID(int eUserTool)
         {
-            return 90157 == eUserTool || 90174 == eUserTool || this.m_iToolID_MyJoinDEL == eUserTool;
+            return 90157 == eUserTool || 90174 == eUserTool || m_iToolID_MyJoinDEL == eUserTool;
         }
 
         private bool IsHoleToolID(int eUserTool)
         {
-            return 90158 == eUserTool || 90176 == eUserTool || this.m_iToolID_MyHoleDEL == eUserTool;
+            return 90158 == eUserTool || 90176 == eUserTool || m_iToolID_MyHoleDEL == eUserTool;
         }
 
         private bool IsLineToolID(int eUserTool)

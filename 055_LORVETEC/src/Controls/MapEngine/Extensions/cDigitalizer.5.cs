@@ -26,7 +26,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             m_oSelObject = oObject;
             m_oSelFeature = oFeature;
 
-            eShapeFileType eShapeType = eShapeFileType.Null;
+            eShapeFileType eShapeType = eShapeFileType.NullShape;
 
             // Everything starts disabled and is switched on below only where the layer and
             // selection allow it. A branch that doesn't touch a control therefore leaves it off.
@@ -53,8 +53,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     if (oFeature != null)
                     {
                         if (oFeature.Type == cMapFeature.eFeatureTypes.Point) eShapeType = eShapeFileType.Point;
-                        else if (oFeature.Type == cMapFeature.eFeatureTypes.Line) eShapeType = eShapeFileType.Arc;
-                        else if (oFeature.Type == cMapFeature.eFeatureTypes.Area) eShapeType = eShapeFileType.Polygon;
+                        else if (oFeature.Type == cMapFeature.eFeatureTypes.Line) eShapeType = eShapeFileType.Line;
+                        else if (oFeature.Type == cMapFeature.eFeatureTypes.Polygon) eShapeType = eShapeFileType.Polygon;
                     }
                     
                     // The selection recordset can belong to a different layer. Each edit tool
@@ -195,11 +195,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cEcfConfigurationCtrl.eVisibilityModes eVisibilityMode = oEcfHanderCtrl.VisibilityMode;
                 // These flags mark categories as hidden, so the logic is inverted: an enabled tool
                 // clears its flag and a disabled tool sets it.
-                if (tbDigiBLK.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.Blocks; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.Blocks;
-                if (tbDigiPNT.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.Points; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.Points;
-                if (tbDigiLNS.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.Lines; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.Lines;
-                if (tbDigiPOL.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.Areas; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.Areas;
-                if (tbDigiTXT.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.Texts; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.Texts;
+                if (tbDigiBLK.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.HideBlocks; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.HideBlocks;
+                if (tbDigiPNT.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.HidePoints; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.HidePoints;
+                if (tbDigiLNS.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.HideLines; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.HideLines;
+                if (tbDigiPOL.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.HidePolygons; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.HidePolygons;
+                if (tbDigiTXT.Enabled) eVisibilityMode &= ~cEcfConfigurationCtrl.eVisibilityModes.HideTexts; else eVisibilityMode |= cEcfConfigurationCtrl.eVisibilityModes.HideTexts;
                 oEcfHanderCtrl.VisibilityMode = eVisibilityMode;
             }
             UpdateUndoSaveInterface();
@@ -217,7 +217,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             int iUsrTool = (int)eUserTool;
 
-            if (eShapeType == eShapeFileType.Null)
+            if (eShapeType == eShapeFileType.NullShape)
             {
                 if (iUsrTool != m_iToolID_MyDigiPNT && iUsrTool != m_iToolID_MyDigiLNS && iUsrTool != m_iToolID_MyDigiCR1 &&
                     iUsrTool != m_iToolID_MyDigiCR2 && iUsrTool != m_iToolID_MyDigiAR1 && iUsrTool != m_iToolID_MyDigiAR2 &&
@@ -230,7 +230,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     return eUserTool;
                 }
                 else
-                    return eUserToolTypes.zzNull;
+                    return eUserToolTypes.None;
             }
             else
             {
@@ -290,7 +290,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         else if (tbDigiPNT.Enabled) iUsrTool = m_iToolID_MyDigiPNT;
                         else if (tbDigiTXT.Enabled) iUsrTool = m_iToolID_MyDigiTXT;
                         else if (tbDigiBLK.Enabled) iUsrTool = m_iToolID_MyDigiBLK;
-                        else iUsrTool = (int)eUserToolTypes.zzNull;
+                        else iUsrTool = (int)eUserToolTypes.None;
                     }
                 }
             }
@@ -305,12 +305,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         /// </summary>
         private static cParts cElement_MakeExtendsTo(cElement oElement, cElement oExtendsOp, tPoint3D pt)
         {
-            cParts oTargetParts = new cParts(oElement.Geometry, eAssignDataModes.CopyData);
+            cParts oTargetParts = new cParts(oElement.Geometry, eAssignDataModes.Clone);
 
             tPoint3D ptOrigClosest, ptCurClosest;
             int iOrigClosestIndex, iCurClosestIndex;
             cPart oCurClosestPrt = null;
-            cParts oExtenParts = new cParts(oExtendsOp.Geometry, eAssignDataModes.CopyData);
+            cParts oExtenParts = new cParts(oExtendsOp.Geometry, eAssignDataModes.Clone);
 
             // Each part of the target is lengthened by 100000 units at both ends, so an extension
             // can meet its line beyond the drawn ends. For example, first (0,0) and second (10,0)
@@ -329,7 +329,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 oExtenParts.pPoints[oExtenPart.StartIndex + oExtenPart.NumPoints - 1] = ptLast;
             }
 
-            if (!oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.FarFirst, out oCurClosestPrt, out ptOrigClosest, out iOrigClosestIndex, out ptCurClosest, out iCurClosestIndex))
+            if (!oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.MinimunDistance, out oCurClosestPrt, out ptOrigClosest, out iOrigClosestIndex, out ptCurClosest, out iCurClosestIndex))
             {
                 return null;
             }

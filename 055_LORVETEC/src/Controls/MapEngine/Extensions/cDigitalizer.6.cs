@@ -28,7 +28,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			cPart oLine = null;
 			// Returns None when no stretch lies near the picked point, so the caller makes neither
 			// a cut nor an extension.
-			if (!oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.Vertex, out oLine, out pt3d, out nIndex, out pt3df, out nSubIndex)) return _OperationToStrecthLine.None;
+			if (!oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.MinimunDistance, out oLine, out pt3d, out nIndex, out pt3df, out nSubIndex)) return _OperationToStrecthLine.None;
 
 			// Project specific point to existen line
 			tPoint3D pt3dProj;
@@ -110,7 +110,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			tPoint3D pt3d, pt3df;
 			cPart oLine = null;
 			int nIndex, nSubIndex;
-			oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.Line, out oLine, out pt3d, out nIndex, out pt3df, out nSubIndex);
+			oElement.Geometry.GetClosestStretch2D(pt, eSearchingClosestModes.MinimunDistance, out oLine, out pt3d, out nIndex, out pt3df, out nSubIndex);
 			// When no closest stretch is found, the first part of the geometry is used.
 			if (oLine == null) oLine = new cPart(oElement.Geometry, 0);
 
@@ -118,7 +118,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			var pPoints = oElement.Geometry.GetCrossingPoints(oCuttingOp.Geometry);
 
 			// Make sub-lines instances using cut points
-			cElement oTempElement = oElement.Clone(eAssignDataModes.SkipFeature, eAssignDataModes.SkipFeature);
+			cElement oTempElement = oElement.Clone(eAssignDataModes.None, eAssignDataModes.None);
 			// The clone holds only the chosen part, so the division below splits that part alone
 			// and leaves the other parts as they are.
 			oTempElement.Geometry = new cParts();
@@ -136,7 +136,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				hRectangle.OffsetRectangle(0.001, 0.001);
 				var hElement1 = hRectangle.ToElement();
 
-				var hTestingLine = oElement.Clone(eAssignDataModes.SkipFeature, eAssignDataModes.SkipFeature);
+				var hTestingLine = oElement.Clone(eAssignDataModes.None, eAssignDataModes.None);
 				var hParts = new ArrayList();
 				hParts.AddRange(oSubLines);
 				bool bCondition1 = false;
@@ -148,7 +148,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					{
 						// Execute spatial query with projection rectangle
 						hTestingLine.Geometry = hSubLine;
-						if (hTestingLine.CheckSpatial(eSearchingModes.Intersected, hElement1))
+						if (hTestingLine.CheckSpatial(eSearchingModes.Overlaps, hElement1))
 						{
 							// Insert resultant line without retrieved segment
 							hParts.Remove(hSubLine);

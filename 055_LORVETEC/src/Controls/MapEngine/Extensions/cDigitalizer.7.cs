@@ -29,11 +29,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// 0. The single-element tools below act only on m_oSelRecordset[0]. Cloning
 					// with Ignore keeps the live recordset unchanged until DoSelectElements
 					// replaces it.
-					LORVETEC.Graphics.GeomEngine.cElements oElements = m_oSelRecordset.GetElements().Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Ignore );
+					LORVETEC.Graphics.GeomEngine.cElements oElements = m_oSelRecordset.GetElements().Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Reference );
 					LORVETEC.Graphics.GeomEngine.cElement oElmItem = oElements[ 0 ];
 					oElements.RemoveAt( 0 );
 					oElements.Add( oElmItem );
-					m_oMapWND.DoSelectElements( this.ToMemRecordset( oElements, m_oSelRecordset.OwnerFile ) );
+					m_oMapWND.DoSelectElements( ToMemRecordset( oElements, m_oSelRecordset.OwnerFile ) );
 					return;
 				}
 				//
@@ -44,60 +44,60 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				else if ( bPoint3D && this.tbDigiPNT.Enabled )
 				{
 					pElement = new LORVETEC.Graphics.GeomEngine.cElement();
-					pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Points;
-					pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiPNT;
+					pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Point;
+					pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.Added;
 					pElement.Geometry.NumPoints = 1;
 					pElement.Geometry.pPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[]{ ( LORVETEC.Graphics.GeomEngine.tPoint3D ) oSender };
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiPNT && this.tbDigiPNT.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiPNT && this.tbDigiPNT.Enabled )
 				{
 					pElement = new LORVETEC.Graphics.GeomEngine.cElement();
-					pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Points;
-					pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiPNT;
+					pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Point;
+					pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.Added;
 					pElement.Geometry.NumPoints = 1;
 					pElement.Geometry.pPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[]{ m_oMapWND.ToMapPoint( e.X , e.Y , m_oMapWND.DrawingEngine.SnapMethod ) };
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiLNS && this.tbDigiLNS.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiLNS && this.tbDigiLNS.Enabled )
 				{
 					pElement = m_oMapWND.DrawingEngine.TrackLine( false );
 				}
-				else if ( ( iUserTool == this.m_iToolID_MyDigiCR1 || iUserTool == this.m_iToolID_MyDigiCR2 ) && this.tbDigiLNS.Enabled )
+				else if ( ( iUserTool == m_iToolID_MyDigiCR1 || iUserTool == m_iToolID_MyDigiCR2 ) && this.tbDigiLNS.Enabled )
 				{
 					// The tracked circle is used only for its centre (pPoints[0]) and its "radius"
 					// property. It is replaced by a 64-vertex polyline built by CreateCircle, so
 					// the stored feature is a line and not a true circle.
-					if ( ( pElement = ( iUserTool == this.m_iToolID_MyDigiCR1 ? m_oMapWND.DrawingEngine.TrackCircle( false , false ) : m_oMapWND.DrawingEngine.TrackCircleByThreePoints( false ) ) ) != null )
+					if ( ( pElement = ( iUserTool == m_iToolID_MyDigiCR1 ? m_oMapWND.DrawingEngine.TrackCircle( false , false ) : m_oMapWND.DrawingEngine.TrackCircleByThreePoints( false ) ) ) != null )
 					{
 						LORVETEC.Graphics.GeomEngine.tPoint3D[] pPoints = pElement.Geometry.pPoints;
 						pElement = LORVETEC.Graphics.GeomEngine.cEllipse.CreateCircle( pPoints[ 0 ] , ( double ) pElement.GetProperty( "radius" ).Value , 64 );
-						pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines;
-						pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiPNT;
+						pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line;
+						pElement.State |= LORVETEC.Graphics.GeomEngine.eGeometryStates.Added;
 					}
 				}
-				else if ( ( iUserTool == this.m_iToolID_MyDigiAR1 || iUserTool == this.m_iToolID_MyDigiAR2 ) && this.tbDigiLNS.Enabled )
+				else if ( ( iUserTool == m_iToolID_MyDigiAR1 || iUserTool == m_iToolID_MyDigiAR2 ) && this.tbDigiLNS.Enabled )
 				{
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiLNC && this.tbDigiLNC.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiLNC && this.tbDigiLNC.Enabled )
 				{
 					pElement = m_oMapWND.DrawingEngine.TrackLine( false );
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiRCT && this.tbDigiRCT.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiRCT && this.tbDigiRCT.Enabled )
 				{
 					pElement = m_oMapWND.DrawingEngine.TrackRectangle( false );
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiPOL && this.tbDigiPOL.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiPOL && this.tbDigiPOL.Enabled )
 				{
 					int iEditDigiMode = 0;
 					if ( m_oSelObject != null )
 					{
-						LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = ( m_oSelObject as LORVETEC.Graphics.MapEngine.c3dFeatureFile ).GetGisFile();
+						LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = ( m_oSelObject as LORVETEC.Controls.MapEngine.c3dFeatureFile ).GetGisFile();
 						// BGMK sources track polygons with edit mode 3. Other sources use 0.
 						if ( pGisFile.SourceType == LORVETEC.Graphics.GeomEngine.eSourceTypes.BGMK )
 							iEditDigiMode = 3;
 					}
 					pElement = m_oMapWND.DrawingEngine.TrackPolygon( false , iEditDigiMode );
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiTXT && this.tbDigiTXT.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiTXT && this.tbDigiTXT.Enabled )
 				{
 					// The text tool forces bEditNodes so that dialog-entered properties survive
 					// normalisation, and so that the text toolbar button is clicked again at the
@@ -105,15 +105,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					bEditNodes = true;
 					pElement = m_oMapWND.DrawingEngine.TrackTextDlg( false );
 				}
-				else if ( iUserTool == this.m_iToolID_MyDigiBLK && this.tbDigiBLK.Enabled )
+				else if ( iUserTool == m_iToolID_MyDigiBLK && this.tbDigiBLK.Enabled )
 				{
 				}
-				else if ( iUserTool == this.m_iToolID_MyEditCPY || iUserTool == this.m_iToolID_MyEditMOV || iUserTool == this.m_iToolID_MyEditCEQ || iUserTool == this.m_iToolID_MyEditMEQ ||
-					iUserTool == this.m_iToolID_MyEditCQ2 || iUserTool == this.m_iToolID_MyEditMQ2 || iUserTool == this.m_iToolID_MyEditCSY || iUserTool == this.m_iToolID_MyEditMSY )
+				else if ( iUserTool == m_iToolID_MyEditCPY || iUserTool == m_iToolID_MyEditMOV || iUserTool == m_iToolID_MyEditCEQ || iUserTool == m_iToolID_MyEditMEQ ||
+					iUserTool == m_iToolID_MyEditCQ2 || iUserTool == m_iToolID_MyEditMQ2 || iUserTool == m_iToolID_MyEditCSY || iUserTool == m_iToolID_MyEditMSY )
 				{
-					bool bEditEquidistance = iUserTool == this.m_iToolID_MyEditCEQ || iUserTool == this.m_iToolID_MyEditMEQ;
-					bool bEditQuadrature = iUserTool == this.m_iToolID_MyEditCQ2 || iUserTool == this.m_iToolID_MyEditMQ2;
-					bool bEditMirror = iUserTool == this.m_iToolID_MyEditCSY || iUserTool == this.m_iToolID_MyEditMSY;
+					bool bEditEquidistance = iUserTool == m_iToolID_MyEditCEQ || iUserTool == m_iToolID_MyEditMEQ;
+					bool bEditQuadrature = iUserTool == m_iToolID_MyEditCQ2 || iUserTool == m_iToolID_MyEditMQ2;
+					bool bEditMirror = iUserTool == m_iToolID_MyEditCSY || iUserTool == m_iToolID_MyEditMSY;
 					//
 					if ( m_oSelRecordset == null || m_oSelRecordset.GetRecordCount() <= 0 )
 						return;
@@ -137,7 +137,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						pStart = pStart - pProject;
 						pStart = pStart.ToLength( m_oLastOffst.Length2D() );
 						pElement = new LORVETEC.Graphics.GeomEngine.cElement();
-						pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines;
+						pElement.Type = LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line;
 						pElement.Geometry.NumPoints = 2;
 						pElement.Geometry.pPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[]{ pProject , pProject + pStart };
 					}
@@ -156,14 +156,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if ( pElement != null && pElement.Geometry.NumPoints == 2 )
 					{
 						LORVETEC.Graphics.GeomEngine.cGisFile pOutputGisFile = m_oSelRecordset.OwnerFile;
-						LORVETEC.Graphics.GeomEngine.cWorkspace pWorkspace = m_oMapWND.Workspace;
-						if ( iUserTool == this.m_iToolID_MyEditCPY || iUserTool == this.m_iToolID_MyEditCEQ || iUserTool == this.m_iToolID_MyEditCQ2 || iUserTool == this.m_iToolID_MyEditCSY )
+						LORVETEC.Controls.MapEngine.c3dWorkspace pWorkspace = m_oMapWND.Workspace;
+						if ( iUserTool == m_iToolID_MyEditCPY || iUserTool == m_iToolID_MyEditCEQ || iUserTool == m_iToolID_MyEditCQ2 || iUserTool == m_iToolID_MyEditCSY )
 						{
 							// The copy variants work on a clone, so the originals stay in place
 							// and only the copies are translated, mirrored or offset and then
 							// appended. The cached window points belong to the old selection, so
 							// they are cleared.
-							this.m_oSelRecordset = this.m_oSelRecordset.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+							this.m_oSelRecordset = this.m_oSelRecordset.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 							this.m_pSelWndPoints = null;
 						}
 						LORVETEC.Graphics.GeomEngine.tPoint3D pDisp = LORVETEC.Graphics.GeomEngine.tPoint3D.Empty;
@@ -194,30 +194,30 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							for ( int i = 0 ; i < iRecordCount ; i ++ )
 								this.m_oSelRecordset[ i ].Translate( pDisp );
 						}
-						if ( iUserTool == this.m_iToolID_MyEditCPY || iUserTool == this.m_iToolID_MyEditCEQ || iUserTool == this.m_iToolID_MyEditCQ2 || iUserTool == this.m_iToolID_MyEditCSY )
+						if ( iUserTool == m_iToolID_MyEditCPY || iUserTool == m_iToolID_MyEditCEQ || iUserTool == m_iToolID_MyEditCQ2 || iUserTool == m_iToolID_MyEditCSY )
 						{
 							if ( pOutputGisFile.AppendElements( this.m_oSelRecordset , false ) )
 							{
-								this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
+								this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
 								this.m_oMapWND.DoSelectElements( this.m_oSelRecordset );
 								// Undo is recorded either with the saved geometries
 								// (mirror/offset) or with the displacement (move/copy), depending
 								// on which one the branch above filled in.
 								if ( arrOldGeometrySelRecordset != null )
-									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageCPY" ) , m_oSelRecordset , arrOldGeometrySelRecordset );
+									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageCPY" ) , m_oSelRecordset , arrOldGeometrySelRecordset );
 								else
-									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageCPY" ) , m_oSelRecordset , pDisp );
+									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageCPY" ) , m_oSelRecordset , pDisp );
 							}
 						}
 						else
 						{
 							if ( pOutputGisFile.UpdateElements( this.m_oSelRecordset , false ) )
 							{
-								this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY );
+								this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited );
 								if ( arrOldGeometrySelRecordset != null )
-									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageMOV" ) , this.m_oSelRecordset , arrOldGeometrySelRecordset );
+									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageMOV" ) , this.m_oSelRecordset , arrOldGeometrySelRecordset );
 								else
-									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageMOV" ) , this.m_oSelRecordset , pDisp );
+									AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageMOV" ) , this.m_oSelRecordset , pDisp );
 							}
 						}
 						pElement = null;
@@ -229,12 +229,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					pElement = null;
 					// After a quadrature step, the tool falls back to the matching equidistance
 					// tool, so the next click uses the normal offset tracking.
-					if ( iUserTool == this.m_iToolID_MyEditCQ2 )
-						m_oMapWND.UserTool = ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyEditCEQ;
-					else if ( iUserTool == this.m_iToolID_MyEditMQ2 )
-						m_oMapWND.UserTool = ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyEditMEQ;
+					if ( iUserTool == m_iToolID_MyEditCQ2 )
+						m_oMapWND.UserTool = ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyEditCEQ;
+					else if ( iUserTool == m_iToolID_MyEditMQ2 )
+						m_oMapWND.UserTool = ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyEditMEQ;
 				}
-				else if ( iUserTool == this.m_iToolID_MyEditROT )
+				else if ( iUserTool == m_iToolID_MyEditROT )
 				{
 					// TrackAngle returns NaN when the user cancels, and nothing is changed in that
 					// case.
@@ -243,7 +243,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if ( !double.IsNaN( dAngle ) )
 					{
 						LORVETEC.Graphics.GeomEngine.cGisFile pOutputGisFile = m_oSelRecordset.OwnerFile;
-						LORVETEC.Graphics.GeomEngine.cWorkspace pWorkspace = m_oMapWND.Workspace;
+						LORVETEC.Controls.MapEngine.c3dWorkspace pWorkspace = m_oMapWND.Workspace;
 						LORVETEC.Graphics.GeomEngine.cMatrix44 pTransform = new LORVETEC.Graphics.GeomEngine.cMatrix44();
 						pTransform.Rotate( dAngle , LORVETEC.Graphics.GeomEngine.tPoint3D.AxisZ );
 						LORVETEC.Graphics.GeomEngine.cProperty pProperty = null;
@@ -259,15 +259,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						pElement = null;
 						if ( pOutputGisFile.UpdateElements( this.m_oSelRecordset , false ) )
 						{
-							this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY );
-							AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageROT" ) , m_oSelRecordset , pTransform , pPointRef );
+							this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited );
+							AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageROT" ) , m_oSelRecordset , pTransform , pPointRef );
 						}
 						pElement = null;
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus();
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyEditSCA )
+				else if ( iUserTool == m_iToolID_MyEditSCA )
 				{
 					// Scaling is uniform on all three axes about the tracked reference point. A
 					// NaN result means the track was cancelled.
@@ -276,24 +276,24 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if ( !double.IsNaN( dScale ) )
 					{
 						LORVETEC.Graphics.GeomEngine.cGisFile pOutputGisFile = m_oSelRecordset.OwnerFile;
-						LORVETEC.Graphics.GeomEngine.cWorkspace pWorkspace = m_oMapWND.Workspace;
+						LORVETEC.Controls.MapEngine.c3dWorkspace pWorkspace = m_oMapWND.Workspace;
 						LORVETEC.Graphics.GeomEngine.cMatrix44 pTransform = new LORVETEC.Graphics.GeomEngine.cMatrix44();
 						pTransform.Scale( dScale , dScale , dScale );
 						for ( int i = 0 , iCount = this.m_oSelRecordset.GetRecordCount() ; i < iCount ; i ++ )
 							pTransform.Transform( m_oSelRecordset[ i ] , pPointRef );
 						if ( pOutputGisFile.UpdateElements( this.m_oSelRecordset , false ) )
 						{
-							this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY );
-							AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageSCA" ) , m_oSelRecordset , pTransform , pPointRef );
+							this.m_oMapWND.DoModifyElements( this.m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited );
+							AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageSCA" ) , m_oSelRecordset , pTransform , pPointRef );
 						}
 						pElement = null;
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus(); 
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyVrtxADD )
+				else if ( iUserTool == m_iToolID_MyVrtxADD )
 				{
-					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Graphics.GeomEngine.eSnapMethodTypes.Ignore );
+					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Controls.MapEngine.eSnapMethodTypes.None );
 					m_oMapWND.UseWaitCursor = true;
 					if ( !pPoint.IsDummy() )
 					{
@@ -302,12 +302,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// Finds the segment closest to the click. The new vertex is the click
 						// projected onto that segment, and it is used only if the projection falls
 						// within the segment.
-						if ( pElement.Geometry.GetClosestStretch( pPoint , LORVETEC.Graphics.GeomEngine.eSearchingClosestModes.ClosestSegment , out LORVETEC.Graphics.GeomEngine.cPart pPart , out LORVETEC.Graphics.GeomEngine.tPoint3D pStartPoint , out int iStretchIndex , out LORVETEC.Graphics.GeomEngine.tPoint3D pFinishPoint , out int iPointIndex ) )
+						if ( pElement.Geometry.GetClosestStretch( pPoint , LORVETEC.Graphics.GeomEngine.eSearchingClosestModes.MinimunDistance , out LORVETEC.Graphics.GeomEngine.cPart pPart , out LORVETEC.Graphics.GeomEngine.tPoint3D pStartPoint , out int iStretchIndex , out LORVETEC.Graphics.GeomEngine.tPoint3D pFinishPoint , out int iPointIndex ) )
 						{
 							LORVETEC.Graphics.GeomEngine.cLine.Project( pStartPoint , pFinishPoint , pPoint , out LORVETEC.Graphics.GeomEngine.tPoint3D pResult );
 							if ( LORVETEC.Graphics.GeomEngine.cLine.PointInSegment2D( pStartPoint , pFinishPoint , pResult ) != -1 )
 							{
-								LORVETEC.Graphics.GeomEngine.cParts pNewGeometry = pElement.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+								LORVETEC.Graphics.GeomEngine.cParts pNewGeometry = pElement.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 								// The insert index is absolute within the geometry: the part's
 								// start plus the stretch index plus one, which places the vertex
 								// right after the segment's first point.
@@ -322,7 +322,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								UpdateEditedGeometry( pMemRecordset , pElement , pNewGeometry );
 								if ( bIsSharedVertex )
 								{
-									UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , false , pPoint , LORVETEC.Graphics.GeomEngine.tPoint3D.Empty );
+									UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , false , pPoint , LORVETEC.Graphics.GeomEngine.tPoint3D.Empty );
 									this.EnableGroupOperations = false;
 								}
 							}
@@ -332,9 +332,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						this.m_oMapWND.Focus();
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyVrtxDEL )
+				else if ( iUserTool == m_iToolID_MyVrtxDEL )
 				{
-					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Graphics.GeomEngine.eSnapMethodTypes.Ignore );
+					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Controls.MapEngine.eSnapMethodTypes.None );
 					m_oMapWND.UseWaitCursor = true;
 					if ( !pPoint.IsDummy() )
 					{
@@ -356,7 +356,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						if ( iVertexIndex != -1 )
 						{
-							var pNewGeometry = pElement.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+							var pNewGeometry = pElement.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 							if ( pNewGeometry.RemoveAt( iVertexIndex , pElement.Type ) )
 							{
 								// The shared-vertex lookup uses the exact coordinate of the
@@ -369,7 +369,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								UpdateEditedGeometry( pMemRecordset , pElement , pNewGeometry );
 								if ( bIsSharedVertex )
 								{
-									UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiDELETE , false , pPoint , LORVETEC.Graphics.GeomEngine.tPoint3D.Empty );
+									UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.Deleted , false , pPoint , LORVETEC.Graphics.GeomEngine.tPoint3D.Empty );
 									this.EnableGroupOperations = false;
 								}
 							}
@@ -379,7 +379,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					this.m_oMapWND.Focus();
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyVrtxMOV )
+				else if ( iUserTool == m_iToolID_MyVrtxMOV )
 				{
 					LORVETEC.Graphics.GeomEngine.cParts pNewGeometry = m_oMapWND.DrawingEngine.TrackVertex( m_oSelRecordset[ 0 ] , out int iVertex );
 					m_oMapWND.UseWaitCursor = true;
@@ -398,7 +398,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						UpdateEditedGeometry( pMemRecordset , pElement , pNewGeometry );
 						if ( bIsSharedVertex )
 						{
-							UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , false , pStartPoint , pFinishPoint );
+							UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , false , pStartPoint , pFinishPoint );
 							this.EnableGroupOperations = false;
 						}
 						pElement = null;
@@ -418,7 +418,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// feature when one is set.
 						if ( iUserTool != m_iToolID_MyEditJNN && iUserTool != m_iToolID_MyEditDFF )
 						{
-							var oMemRecordsets = m_oSelFeature == null ? m_oMapWND.SelectElements( m_oSelObject as LORVETEC.Graphics.MapEngine.c3dFeatureFile , e.X , e.Y ) : m_oMapWND.SelectElements( new LORVETEC.Catalog.GeoModel.cMapFeature[] { m_oSelFeature } , e.X , e.Y );
+							var oMemRecordsets = m_oSelFeature == null ? m_oMapWND.SelectElements( m_oSelObject as LORVETEC.Controls.MapEngine.c3dFeatureFile , e.X , e.Y ) : m_oMapWND.SelectElements( new LORVETEC.Catalog.GeoModel.cMapFeature[] { m_oSelFeature } , e.X , e.Y );
 							if ( oMemRecordsets != null && oMemRecordsets.GetLength( 0 ) > 0 )
 							{
 								pResultMemRecordset = oMemRecordsets[ 0 ];
@@ -434,9 +434,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 									for ( int i = pResultMemRecordset.GetRecordCount() - 1 ; i >= 0 ; i -- )
 									{
 										LORVETEC.Graphics.GeomEngine.cElement pEvaluateContainer = pResultMemRecordset.GetElements()[ i ];
-										foreach ( var pPart in pContainer.Geometry )
+										foreach ( LORVETEC.Graphics.GeomEngine.cPart pPart in pContainer.Geometry )
 										{
-											foreach ( var pDiferentPart in pEvaluateContainer.Geometry )
+											foreach ( LORVETEC.Graphics.GeomEngine.cPart pDiferentPart in pEvaluateContainer.Geometry )
 											{
 												if ( pDiferentPart.IsPointIn2( pPart ) )
 												{
@@ -465,7 +465,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						{
 							LORVETEC.Graphics.GeomEngine.IMemRecordset pMemRecordset = m_oSelRecordset;
 							pElement = this.m_oSelRecordset[ 0 ];
-							LORVETEC.Graphics.GeomEngine.cParts pNewGeometry = IsJoinToolID( iUserTool ) ? pElement.MakeSpatialOperation( LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Union , pJoiningOrHoleElement ) : pElement.MakeSpatialOperation( LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Difference , pJoiningOrHoleElement );
+							LORVETEC.Graphics.GeomEngine.cParts pNewGeometry = IsJoinToolID( iUserTool ) ? pElement.MakeSpatialOperation( LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Join , pJoiningOrHoleElement ) : pElement.MakeSpatialOperation( LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Difference , pJoiningOrHoleElement );
 							// The DEL variants also delete the element that was consumed. Group
 							// operations are switched on so that the union/difference and the
 							// deletion form a single undo step.
@@ -479,7 +479,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							// the setting requires it. The points are those that differ between
 							// the new and old geometry.
 							if ( MustuseSharedVertex() && IsHoleToolID( iUserTool ) )
-								arrDiferentPoints = this.CalculateDiferentPoints( pNewGeometry , pElement.Geometry );
+								arrDiferentPoints = CalculateDiferentPoints( pNewGeometry , pElement.Geometry );
 							bool bIsSharedVertex = CheckSharedVertex( pElement , arrDiferentPoints , out LORVETEC.Graphics.GeomEngine.IMemRecordset[] oRelatedElements );
 							if ( bIsSharedVertex )
 								this.EnableGroupOperations = true;
@@ -491,7 +491,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								{
 									LORVETEC.Graphics.GeomEngine.cGisFile pResultGisFile = pResultMemRecordset.OwnerFile;
 									pResultMemRecordset = ToMemRecordset( pJoiningOrHoleElement , pResultGisFile );
-									this.SaveOperation( pResultMemRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiDELETE );
+									this.SaveOperation( pResultMemRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Deleted );
 									m_oMapWND.FlashElement( pJoiningOrHoleElement , 1 );
 									if ( !bIsSharedVertex )
 										this.EnableGroupOperations = false;
@@ -502,7 +502,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								// The new-position array has the same length as the changed points
 								// and holds default values for them.
 								LORVETEC.Graphics.GeomEngine.tPoint3D[] arrNewDiferentPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[ arrDiferentPoints.GetLength( 0 ) ];
-								UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , true , arrDiferentPoints , arrNewDiferentPoints );
+								UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , true , arrDiferentPoints , arrNewDiferentPoints );
 								this.EnableGroupOperations = false;
 							}
 							this.m_oMapWND.Invalidate();
@@ -510,7 +510,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyCutsPOL && this.tbEditPOL.Enabled )
+				else if ( iUserTool == m_iToolID_MyCutsPOL && this.tbEditPOL.Enabled )
 				{
 					LORVETEC.Graphics.GeomEngine.cElement pCutLine = m_oMapWND.DrawingEngine.TrackLine( false );
 					this.m_oMapWND.UseWaitCursor = true;
@@ -531,7 +531,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							this.EnableGroupOperations = true;
 						LORVETEC.Graphics.GeomEngine.tPoint3D[] arrDiferentPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[ 0 ];
 						if ( MustuseSharedVertex() )
-							arrDiferentPoints = this.CalculateDiferentPoints( arrNewGeometry[ 0 ] , pElement.Geometry );
+							arrDiferentPoints = CalculateDiferentPoints( arrNewGeometry[ 0 ] , pElement.Geometry );
 						bool bIsSharedVertex = CheckSharedVertex( pElement , arrDiferentPoints , out LORVETEC.Graphics.GeomEngine.IMemRecordset[] oRelatedElements );
 						if ( bIsSharedVertex )
 							this.EnableGroupOperations = true;
@@ -545,11 +545,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							LORVETEC.Graphics.GeomEngine.cElements oAppendElements = new LORVETEC.Graphics.GeomEngine.cElements();
 							for ( int i = 1 , iCount = arrNewGeometry.GetLength( 0 ) ; i < iCount ; i ++ )
 							{
-								LORVETEC.Graphics.GeomEngine.cElement pNewElement = pElement.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+								LORVETEC.Graphics.GeomEngine.cElement pNewElement = pElement.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 								pNewElement.Geometry = arrNewGeometry[ i ];
 								oAppendElements.Add( pNewElement );
 							}
-							this.SaveOperation( ToMemRecordset( oAppendElements , pResultGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
+							this.SaveOperation( ToMemRecordset( oAppendElements , pResultGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
 							if( !bIsSharedVertex )
 								this.EnableGroupOperations = false;
 						}
@@ -557,14 +557,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						if ( bIsSharedVertex )
 						{
 							LORVETEC.Graphics.GeomEngine.tPoint3D[] arrNewDiferentPoints = new LORVETEC.Graphics.GeomEngine.tPoint3D[ arrDiferentPoints.GetLength( 0 ) ];
-							UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , true , arrDiferentPoints , arrNewDiferentPoints );
+							UpdateSharedVertex( oRelatedElements , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , true , arrDiferentPoints , arrNewDiferentPoints );
 							this.EnableGroupOperations = false;
 						}
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus();
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyExplLNS && this.tbEditLNS.Enabled && this.mnExplLNS.Enabled )
+				else if ( iUserTool == m_iToolID_MyExplLNS && this.tbEditLNS.Enabled && this.mnExplLNS.Enabled )
 				{
 					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , m_oMapWND.DrawingEngine.SnapMethod );
 					this.m_oMapWND.UseWaitCursor = true;
@@ -576,7 +576,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = pMemRecordset.OwnerFile;
 						foreach( LORVETEC.Graphics.GeomEngine.cElement pElem in pMemRecordset.GetElements() )
 						{
-							if ( pElem.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines )
+							if ( pElem.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line )
 							{
 								if( m_oSelFeature == null || pElem.idFeature == m_oSelFeature.Id  )
 								{
@@ -592,20 +592,20 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 										pElem.Geometry = arrNewGeometryParts[ 0 ];
 										if ( pGisFile.UpdateElement( pElem.id , pElem , false ) != null )
 										{
-											m_oMapWND.DoModifyElements( pElem , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY );
-											this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageGPC" ) , this.ToMemRecordset( pElem , pGisFile ) , arrOldGeometryParts );
+											m_oMapWND.DoModifyElements( pElem , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited );
+											this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageGPC" ) , ToMemRecordset( pElem , pGisFile ) , arrOldGeometryParts );
 											m_oMapWND.FlashElement( pElem , 1 );
 											oOutputElements.Add( pElem );
 										}
 										for( int i = 1 , iCount = arrNewGeometryParts.GetLength( 0 ) ; i < iCount ; i ++ )
 										{
-											LORVETEC.Graphics.GeomEngine.cElement pNewElement = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+											LORVETEC.Graphics.GeomEngine.cElement pNewElement = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 											pNewElement.Geometry = arrNewGeometryParts[ i ];
 											pNewElement = pGisFile.AppendElement( pNewElement , false );
 											if ( pNewElement != null )
 											{
-												m_oMapWND.DoModifyElements( pNewElement , pGisFile , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
-												this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageADD" ) , this.ToMemRecordset( pNewElement , pGisFile ) );
+												m_oMapWND.DoModifyElements( pNewElement , pGisFile , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
+												this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageADD" ) , ToMemRecordset( pNewElement , pGisFile ) );
 												m_oMapWND.FlashElement( pNewElement , 1 );
 												oOutputElements.Add( pNewElement );
 											}
@@ -618,7 +618,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// split, only a warning is shown.
 						if ( oOutputElements.Count > 0 )
 						{
-							this.m_oSelRecordset = this.ToMemRecordset( oOutputElements , pMemRecordset.OwnerFile );
+							this.m_oSelRecordset = ToMemRecordset( oOutputElements , pMemRecordset.OwnerFile );
 							this.EnableGroupOperations = false;
 						}
 						else
@@ -630,11 +630,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						this.m_oMapWND.Focus();
 					}
 				}
-				else if ( ( iUserTool == this.m_iToolID_MyChmfLNS || iUserTool == this.m_iToolID_MyFlltLNS ) && this.tbEditLNS.Enabled && this.mnExplLNS.Enabled )
+				else if ( ( iUserTool == m_iToolID_MyChmfLNS || iUserTool == m_iToolID_MyFlltLNS ) && this.tbEditLNS.Enabled && this.mnExplLNS.Enabled )
 				{
 					// Snapping to nodes is added so that the click lands exactly on a vertex.
 					// GetIndexOfPoint below matches only exact vertex positions.
-					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , m_oMapWND.DrawingEngine.SnapMethod | LORVETEC.Graphics.GeomEngine.eSnapMethodTypes.SnapToNodes );
+					LORVETEC.Graphics.GeomEngine.tPoint3D pPoint = m_oMapWND.ToMapPoint( e.X , e.Y , m_oMapWND.DrawingEngine.SnapMethod | LORVETEC.Controls.MapEngine.eSnapMethodTypes.FinalVertex );
 					if ( pPoint.IsDummy() || m_oSelRecordset == null || m_oSelRecordset.GetRecordCount() <= 0 )
 						return;
 					// The distance is entered and parsed with English culture, so "0.5" uses a
@@ -654,7 +654,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = pMemRecordset.OwnerFile;
 					foreach ( LORVETEC.Graphics.GeomEngine.cElement pElem in pMemRecordset.GetElements() )
 					{
-						if ( pElem.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines )
+						if ( pElem.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line )
 						{
 							if ( m_oSelFeature == null || pElem.idFeature == m_oSelFeature.Id )
 							{
@@ -680,9 +680,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							int iPointIndexB = iPointIndex + 1 - pActivePart.StartIndex < pActivePart.NumPoints ? iPointIndex + 1 : -1;
 							if ( iPointIndexA != -1 && iPointIndexB != -1 )
 							{
-								LORVETEC.Graphics.GeomEngine.cParts pNewgeometry = pElem.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+								LORVETEC.Graphics.GeomEngine.cParts pNewgeometry = pElem.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 								pNewgeometry.RemoveAt( iPointIndex );
-								LORVETEC.Graphics.GeomEngine.tPoint3D[] arrPoints = iUserTool == this.m_iToolID_MyChmfLNS ? cElement_MakeChamfer( dDistance , pElem.Geometry.pPoints[ iPointIndexA ] , pElem.Geometry.pPoints[ iPointIndex ] , pElem.Geometry.pPoints[ iPointIndexB ] ) : cElement_MakeFillet( dDistance , pElem.Geometry.pPoints[ iPointIndexA ] , pElem.Geometry.pPoints[ iPointIndex ] , pElem.Geometry.pPoints[ iPointIndexB ] );
+								LORVETEC.Graphics.GeomEngine.tPoint3D[] arrPoints = iUserTool == m_iToolID_MyChmfLNS ? cElement_MakeChamfer( dDistance , pElem.Geometry.pPoints[ iPointIndexA ] , pElem.Geometry.pPoints[ iPointIndex ] , pElem.Geometry.pPoints[ iPointIndexB ] ) : cElement_MakeFillet( dDistance , pElem.Geometry.pPoints[ iPointIndexA ] , pElem.Geometry.pPoints[ iPointIndex ] , pElem.Geometry.pPoints[ iPointIndexB ] );
 								if ( arrPoints.GetLength( 0 ) > 0 )
 									pNewgeometry.InsertRange( iPointIndex , arrPoints );
 								this.UpdateEditedGeometry( pMemRecordset , pElem , pNewgeometry );
@@ -718,14 +718,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								}
 								else if( pElementReferenceToCutA == null && iPointIndex == pActivePart.StartIndex )
 								{
-									pElementReferenceToCutA = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default , LORVETEC.Graphics.GeomEngine.eAssignDataModes.SameRpr );
+									pElementReferenceToCutA = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Reference );
 									pElementReferenceToCutA.Geometry.SwapPoints();
 									iPointIndexReferenceToCutA = pActivePart.StartIndex + pActivePart.NumPoints - 1;
 									bElementToCutIsAStartPoint = true;
 								}
 								else if( pElementReferenceToCutB == null && iPointIndex == pActivePart.StartIndex + pActivePart.NumPoints - 1 )
 								{
-									pElementReferenceToCutB = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default , LORVETEC.Graphics.GeomEngine.eAssignDataModes.SameRpr );
+									pElementReferenceToCutB = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Reference );
 									pElementReferenceToCutB.Geometry.SwapPoints();
 									iPointIndexReferenceToCutB = iPointIndex;
 									bElementToCutIsBStartPoint = true;
@@ -734,12 +734,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 						if ( pElementReferenceToCutA != null && pElementReferenceToCutB != null )
 						{
-							LORVETEC.Graphics.GeomEngine.cParts pNewGeometryA = pElementReferenceToCutA.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+							LORVETEC.Graphics.GeomEngine.cParts pNewGeometryA = pElementReferenceToCutA.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 							pNewGeometryA.RemoveAt( iPointIndexReferenceToCutA );
-							LORVETEC.Graphics.GeomEngine.cParts pNewGeometryB = pElementReferenceToCutB.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+							LORVETEC.Graphics.GeomEngine.cParts pNewGeometryB = pElementReferenceToCutB.Geometry.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 							pNewGeometryB.RemoveAt( iPointIndexReferenceToCutB );
 							LORVETEC.Graphics.GeomEngine.tPoint3D[] arrPoints = null;
-							if( iUserTool == this.m_iToolID_MyChmfLNS )
+							if( iUserTool == m_iToolID_MyChmfLNS )
 							{
 								// The corner uses the point before the end of A, the click, and
 								// the point after the start of B.
@@ -793,7 +793,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// shown.
 					if ( oOutputElements.Count > 0 )
 					{
-						this.m_oSelRecordset = this.ToMemRecordset( oOutputElements , pMemRecordset.OwnerFile );
+						this.m_oSelRecordset = ToMemRecordset( oOutputElements , pMemRecordset.OwnerFile );
 						this.m_oMapWND.DoSelectElements( this.m_oSelRecordset );
 					}
 					else
@@ -804,9 +804,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					this.m_oMapWND.Invalidate();
 					this.m_oMapWND.Focus();
 				}
-				else if( ( iUserTool == this.m_iToolID_MyCutsLNS || iUserTool == this.m_iToolID_MyProjLNS ) && this.tbEditLNS.Enabled )
+				else if( ( iUserTool == m_iToolID_MyCutsLNS || iUserTool == m_iToolID_MyProjLNS ) && this.tbEditLNS.Enabled )
 				{
-					if ( iUserTool == this.m_iToolID_MyProjLNS )
+					if ( iUserTool == m_iToolID_MyProjLNS )
 					{
 						LORVETEC.Graphics.GeomEngine.cElement pReferenceLine = m_oMapWND.DrawingEngine.TrackLine( false );
 						if ( pReferenceLine == null )
@@ -815,7 +815,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						// Cut/extend is a two-step tool. The first click fixes the reference line
 						// (tracked for projection, or the current selection for cutting), then the
 						// tool switches to its second-step ID.
-						m_oMapWND.UserTool = iUserTool == this.m_iToolID_MyCutsLNS ? ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyCutsLN2 : ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyProjLN2;
+						m_oMapWND.UserTool = iUserTool == m_iToolID_MyCutsLNS ? ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyCutsLN2 : ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyProjLN2;
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus();
 					}
@@ -823,12 +823,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					{
 						m_oCutextdElement = m_oSelRecordset[ 0 ];
 						m_oMapWND.DoSelectNull();
-						m_oMapWND.UserTool = iUserTool == this.m_iToolID_MyCutsLNS ? ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyCutsLN2 : ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyProjLN2;
+						m_oMapWND.UserTool = iUserTool == m_iToolID_MyCutsLNS ? ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyCutsLN2 : ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyProjLN2;
 						this.m_oMapWND.Invalidate();
 						this.m_oMapWND.Focus();
 					}
 				}
-				else if ( iUserTool == this.m_iToolID_MyCutsLN2 || iUserTool == this.m_iToolID_MyProjLN2 )
+				else if ( iUserTool == m_iToolID_MyCutsLN2 || iUserTool == m_iToolID_MyProjLN2 )
 				{
 					if ( tbEditLNS.Enabled )
 					{
@@ -837,7 +837,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						if ( ( e.Button & System.Windows.Forms.MouseButtons.Right ) == System.Windows.Forms.MouseButtons.Right )
 						{
 							m_oCutextdElement = null;
-							this.m_oMapWND.UserTool = iUserTool == this.m_iToolID_MyCutsLN2 ? ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyCutsLNS : ( LORVETEC.Graphics.MapEngine.eUserToolTypes ) this.m_iToolID_MyProjLNS;
+							this.m_oMapWND.UserTool = iUserTool == m_iToolID_MyCutsLN2 ? ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyCutsLNS : ( LORVETEC.Controls.MapEngine.eUserToolTypes ) m_iToolID_MyProjLNS;
 							this.m_oMapWND.Invalidate();
 							this.m_oMapWND.Focus();
 						}
@@ -847,16 +847,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							if ( m_oCutextdElement != null )
 							{
 								bool bFoundSome = false;
-								var oMemRecordsets = m_oSelFeature == null ? m_oMapWND.SelectElements( m_oSelObject as LORVETEC.Graphics.MapEngine.c3dFeatureFile , e.X , e.Y ) : m_oMapWND.SelectElements( new LORVETEC.Catalog.GeoModel.cMapFeature[] { m_oSelFeature } , e.X , e.Y );
+								var oMemRecordsets = m_oSelFeature == null ? m_oMapWND.SelectElements( m_oSelObject as LORVETEC.Controls.MapEngine.c3dFeatureFile , e.X , e.Y ) : m_oMapWND.SelectElements( new LORVETEC.Catalog.GeoModel.cMapFeature[] { m_oSelFeature } , e.X , e.Y );
 								if ( oMemRecordsets != null && oMemRecordsets.GetLength( 0 ) > 0 )
 								{
-									var pEditPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Graphics.GeomEngine.eSnapMethodTypes.Ignore );
+									var pEditPoint = m_oMapWND.ToMapPoint( e.X , e.Y , LORVETEC.Controls.MapEngine.eSnapMethodTypes.None );
 									foreach ( var oMemRecordset in oMemRecordsets )
 									{
-										foreach ( var _Element in oMemRecordset.GetElements() )
+										foreach ( LORVETEC.Graphics.GeomEngine.cElement _Element in oMemRecordset.GetElements() )
 										{
 											int iToolID = iUserTool;
-											if ( _Element.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines && !bFoundSome )
+											if ( _Element.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line && !bFoundSome )
 											{
 												// For each polyline under the cursor, the code
 												// decides whether to cut it back or extend it to the
@@ -864,19 +864,19 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 												// edited for each click.
 												cDigitalizer._OperationToStrecthLine eLineExtendAndCut = cElement_CalculateIfMakeCuttingTo( _Element , m_oCutextdElement , pEditPoint );
 												if ( eLineExtendAndCut != cDigitalizer._OperationToStrecthLine.None )
-													iToolID = eLineExtendAndCut == cDigitalizer._OperationToStrecthLine.Cutting ? this.m_iToolID_MyCutsLN2 : this.m_iToolID_MyProjLN2;
+													iToolID = eLineExtendAndCut == cDigitalizer._OperationToStrecthLine.Cutting ? m_iToolID_MyCutsLN2 : m_iToolID_MyProjLN2;
 												else
 													continue;
-												var pNewGeometry = iToolID == this.m_iToolID_MyCutsLN2 ? cElement_MakeCuttingTo( _Element , m_oCutextdElement , pEditPoint ) : cElement_MakeExtendsTo( _Element , m_oCutextdElement , pEditPoint );
+												var pNewGeometry = iToolID == m_iToolID_MyCutsLN2 ? cElement_MakeCuttingTo( _Element , m_oCutextdElement , pEditPoint ) : cElement_MakeExtendsTo( _Element , m_oCutextdElement , pEditPoint );
 												if ( pNewGeometry != null )
 												{
 													var pOldGeometry = _Element.Geometry;
 													_Element.Geometry = pNewGeometry;
 													m_oMapWND.DoSelectNull();
-													m_oSelRecordset = this.ToMemRecordset( _Element , oMemRecordset.OwnerFile );
+													m_oSelRecordset = ToMemRecordset( _Element , oMemRecordset.OwnerFile );
 													// The old geometry is passed with the save so that
 													// undo can restore it.
-													this.SaveOperation( m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , new LORVETEC.Graphics.GeomEngine.cParts[]{ pOldGeometry } );
+													this.SaveOperation( m_oSelRecordset , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , new LORVETEC.Graphics.GeomEngine.cParts[]{ pOldGeometry } );
 													m_oMapWND.DoSelectElements( m_oSelRecordset );
 													bFoundSome = true;
 												}
@@ -894,7 +894,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					}
 				}
 				//
-				if ( pElement != null && pElement.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polygons )
+				if ( pElement != null && pElement.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polygon )
 				{
 					// The minimum area applies only when the threshold is positive and the polygon
 					// has more than two points. A polygon below it is rejected with a warning and
@@ -906,7 +906,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					}
 				}
 				//
-				if ( pElement != null && pElement.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines )
+				if ( pElement != null && pElement.Type == LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line )
 				{
 					// The minimum length applies only when the threshold is positive and the line
 					// has at least two points. Shorter lines are rejected.
@@ -919,8 +919,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				//
 				if ( pElement != null && pElement.Geometry.NumPoints > 0 && m_oSelObject != null )
 				{
-					LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = ( m_oSelObject as LORVETEC.Graphics.MapEngine.c3dFeatureFile ).GetGisFile();
-					LORVETEC.Graphics.GeomEngine.cWorkspace pWorkspace = m_oMapWND.Workspace;
+					LORVETEC.Graphics.GeomEngine.cGisFile pGisFile = ( m_oSelObject as LORVETEC.Controls.MapEngine.c3dFeatureFile ).GetGisFile();
+					LORVETEC.Controls.MapEngine.c3dWorkspace pWorkspace = m_oMapWND.Workspace;
 					LORVETEC.Catalog.GeoModel.cEcfConfiguration.cFeature pTableData = null;
 					//
 					m_oMapWND.UseWaitCursor = true;
@@ -968,18 +968,18 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 					}
 					//
-					if ( iUserTool == this.m_iToolID_MyDigiLNC && this.tbDigiLNC.Enabled && pElement != null && pGisFile != null )
+					if ( iUserTool == m_iToolID_MyDigiLNC && this.tbDigiLNC.Enabled && pElement != null && pGisFile != null )
 					{
 						// A new LNC line splits existing polylines of the active feature that it
 						// meets at its end points. The new line itself is removed from the search
 						// results.
-						LORVETEC.Graphics.GeomEngine.cElements arrElements = pGisFile.Search( pElement.Extent , LORVETEC.Graphics.GeomEngine.eSearchingModes.Intersects , string.Empty );
+						LORVETEC.Graphics.GeomEngine.cElements arrElements = pGisFile.Search( pElement.Extent , LORVETEC.Graphics.GeomEngine.eSearchingModes.Overlaps , string.Empty );
 						if ( arrElements != null && arrElements.Count > 0 )
 						{
 							arrElements.ClearDeletedElements();
 							LORVETEC.Graphics.GeomEngine.tPoint3D pStartPoint = pElement.Geometry.pPoints[ 0 ];
 							LORVETEC.Graphics.GeomEngine.tPoint3D pFinishPoint = pElement.Geometry.pPoints[ pElement.Geometry.NumPoints - 1 ];
-							arrElements = arrElements.GetElements( LORVETEC.Graphics.GeomEngine.eGeometryTypes.Polylines );
+							arrElements = arrElements.GetElements( LORVETEC.Graphics.GeomEngine.eGeometryTypes.Line );
 							arrElements.Remove( pElement );
 							bool bIsSaveOperation = false;
 							foreach ( LORVETEC.Graphics.GeomEngine.cElement pEditElement in arrElements )
@@ -994,26 +994,26 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 										// it joins the same undo group as the splits.
 										if ( !bIsSaveOperation )
 										{
-											this.SaveOperation( m_oSelRecordset = ToMemRecordset( pElement , pGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
+											this.SaveOperation( m_oSelRecordset = ToMemRecordset( pElement , pGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
 											bIsSaveOperation = true;
 										}
 										var arrOldGeometryParts = new LORVETEC.Graphics.GeomEngine.cParts[] { pEditElement.Geometry };
 										pEditElement.Geometry = arrNewGeometryParts[ 0 ];
 										if ( pGisFile.UpdateElement( pEditElement.id , pEditElement , false ) != null )
 										{
-											m_oMapWND.DoModifyElements( pEditElement , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY );
-											this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiMODIFY , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageGPC" ) , this.ToMemRecordset( pEditElement , pGisFile ) , arrOldGeometryParts );
+											m_oMapWND.DoModifyElements( pEditElement , LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited );
+											this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Edited , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageGPC" ) , ToMemRecordset( pEditElement , pGisFile ) , arrOldGeometryParts );
 											m_oMapWND.FlashElement( pEditElement , 1 );
 										}
 										for ( int i = 1 , iCount = arrNewGeometryParts.GetLength( 0 ) ; i < iCount ; i ++ )
 										{
-											LORVETEC.Graphics.GeomEngine.cElement pNewElement = pEditElement.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Default );
+											LORVETEC.Graphics.GeomEngine.cElement pNewElement = pEditElement.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone );
 											pNewElement.Geometry = arrNewGeometryParts[ i ];
 											pNewElement = pGisFile.AppendElement( pNewElement , false );
 											if( pNewElement != null )
 											{
-												m_oMapWND.DoModifyElements( pNewElement , pGisFile , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
-												this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageADD" ) , this.ToMemRecordset( pNewElement , pGisFile ) );
+												m_oMapWND.DoModifyElements( pNewElement , pGisFile , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
+												this.AppendUndoOperation( LORVETEC.Graphics.GeomEngine.eGeometryStates.Added , LORVETEC.Data.ResourceHelper.GetString( "Digitalizer.PromptUndoMessageADD" ) , ToMemRecordset( pNewElement , pGisFile ) );
 												m_oMapWND.FlashElement( pNewElement , 1 );
 											}
 										}
@@ -1029,7 +1029,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					//
 					if ( pElement != null )
 					{
-						this.SaveOperation( m_oSelRecordset = ToMemRecordset( pElement , pGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.EditDigiADD );
+						this.SaveOperation( m_oSelRecordset = ToMemRecordset( pElement , pGisFile ) , LORVETEC.Graphics.GeomEngine.eGeometryStates.Added );
 					}
 					this.EnableGroupOperations = false;
 					//

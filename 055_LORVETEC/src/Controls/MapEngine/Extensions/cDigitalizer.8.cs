@@ -503,16 +503,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                         for (int i = 0; i < oElement.Geometry.NumPoints; i++) 
                         {
-                            tPoint3D p = m_oMapWND.ToWndPoint(oElement.Geometry.pPoints[i]);
-                            // World points are converted to window coordinates and truncated to
-                            // whole pixels.
-                            m_pSelWndPoints[i].X = (int)p.x;
-                            m_pSelWndPoints[i].Y = (int)p.y;
+                            Point p = m_oMapWND.ToWndPoint(oElement.Geometry.pPoints[i]);
+                            // World points are converted to window pixels.
+                            m_pSelWndPoints[i].X = p.X;
+                            m_pSelWndPoints[i].Y = p.Y;
                         }
                     }
                     if (m_pSelWndPoints != null) 
                     {
-                        Graphics oGraphics = e.Graphics;
+                        System.Drawing.Graphics oGraphics = e.Graphics;
                         int      iPoint    = 0;
                         Brush    oBrush1   = Brushes.Green;
                         Brush    oBrush2   = Brushes.LimeGreen;
@@ -539,14 +538,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         {
             switch (eNotifyCode)
             {
-                case eNotifyCodes.notifyItemCreated:
+                case eNotifyCodes.ObjectAdded:
                     // Only feature files matter here; other created items are ignored.
                     if (theObject != null && ClassHelper.IsDerivedOfType(theObject, typeof(c3dFeatureFile)))
                     {
                         UpdateGeoModel();
                     }
                     break;
-                case eNotifyCodes.notifyItemSaved:
+                case eNotifyCodes.ObjectSaved:
                     if (theObject != null && ClassHelper.IsDerivedOfType(theObject, typeof(c3dFeatureFile)))
                     {
                         // The saved file is saved again through SaveFeatureFiles before the model

@@ -36,7 +36,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cMapSymbolLNS oSymbol = new cMapSymbolLNS();
                 oSymbol.Color = 255;
                 oSymbol.Width = 2;
-                oSymbol.Style = (int)eSymbolLineStyles.Dash;
+                oSymbol.Style = (int)eSymbolLineStyles.DashLine;
                 m_oMapWND.Workspace.Render(m_oCutextdElement, oSymbol);
             }
 
@@ -46,7 +46,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cMapSymbolPNT oSymbol = new cMapSymbolPNT();
                 oSymbol.Color = ClassHelper.ToRGB(0, 122, 255);
                 oSymbol.Width = 6;
-                oSymbol.Style = (int)eSymbolPointStyles.BoxFillFrame;
+                oSymbol.Style = (int)eSymbolPointStyles.SquareMarker;
                 foreach (tPoint3D pt in m_pTopolnsWndPoints)
                 {
                     m_oMapWND.Workspace.Render(pt, oSymbol);
@@ -61,13 +61,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cMapSymbolPOL oPolSymbol = new cMapSymbolPOL();
                 oPntSymbol.Color = oLnsSymbol.Color = 255;
                 oPntSymbol.Width = 6;
-                oPntSymbol.Style = (int)eSymbolPointStyles.Circle;
+                oPntSymbol.Style = (int)eSymbolPointStyles.CircleMarker;
                 oLnsSymbol.Width = 2;
-                oLnsSymbol.Style = (int)eSymbolLineStyles.Solid;
+                oLnsSymbol.Style = (int)eSymbolLineStyles.SolidLine;
                 oPolSymbol.OutlineColor = 255;
                 oPolSymbol.Width = 2;
-                oPolSymbol.Style = (int)eSymbolFillStyles.Meshed2;
-                oPolSymbol.OutlineStyle = eSymbolLineStyles.Solid;
+                oPolSymbol.Style = (int)eSymbolPolygonStyles.DiagonalCrossFill;
+                oPolSymbol.OutlineStyle = eSymbolLineStyles.SolidLine;
                 oPolSymbol.Outline = true;
 
                 int[] pColors = cRampColor.GetPredefinedRampColor((int)eColorRamps.IndependentColors);
@@ -213,11 +213,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 if (tbVrtxSHF.Enabled)
                 {
-                    return eSharedVertexTypes.SharedTopology_Forced;
+                    return eSharedVertexTypes.ByCurrentFeature;
                 }
                 else if (tbVrtxSHA.Enabled)
                 {
-                    return eSharedVertexTypes.SharedTopology_Automatic;
+                    return eSharedVertexTypes.ByFeatureSnappers;
                 }
                 else
                 {
@@ -226,11 +226,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
             set
             {
-                if (value == eSharedVertexTypes.SharedTopology_Forced)
+                if (value == eSharedVertexTypes.ByCurrentFeature)
                 {
                     tbVrtxSHF.Pushed = true;
                 }
-                else if (value == eSharedVertexTypes.SharedTopology_Automatic)
+                else if (value == eSharedVertexTypes.ByFeatureSnappers)
                 {
                     tbVrtxSHA.Pushed = true;
                 }
@@ -383,14 +383,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // The undo step has to cover only this element. When the recordset holds other
                 // records, or a different first record, it is swapped for a one-element recordset.
                 if(oOwnerRecordset.GetRecordCount()>1 || oOwnerRecordset[0]!=oElement)
-                    oOwnerRecordset=this.ToMemRecordset(oElement ,oOwnerRecordset.OwnerFile);
+                    oOwnerRecordset=ToMemRecordset(oElement ,oOwnerRecordset.OwnerFile);
                 // A failed file update returns before the map is notified or an undo step is
                 // added.
                 if (oFile != null && oFile.UpdateElement(oElement.id, oElement, false) == null) return false;
 
-                m_oMapWND.DoModifyElements(oElement,oFile,eGeometryStates.MovePoint);
+                m_oMapWND.DoModifyElements(oElement,oFile,eGeometryStates.Edited);
 
-                AppendUndoOperation(eGeometryStates.GeometryChange, ResourceHelper.GetString("Digitalizer.PromptUndoMessageGPC"), oOwnerRecordset, new cParts[1] { oOldGeometry });
+                AppendUndoOperation(eGeometryStates.Edited, ResourceHelper.GetString("Digitalizer.PromptUndoMessageGPC"), oOwnerRecordset, new cParts[1] { oOldGeometry });
 
                 // invalidate temporaly data
                 m_pSelWndPoints = null;
@@ -474,7 +474,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                         foreach (tPoint3D pt in pts)
                         {
-                            oElements = oFile.Search(pt, eSearchingModes.Logical_Intersects, string.Empty);
+                            oElements = oFile.Search(pt, eSearchingModes.Overlaps, string.Empty);
                             if (oElements != null)
                             {
                                 // Deleted elements and the element being edited must never be
@@ -502,7 +502,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             oMyElements = FilterSnapperEntities(oMyElements, pTestSnappers);
 
                             if(oMyElements.Count > 0) // turn again, for not empty recordsets.
-                                oResult.Add(this.ToMemRecordset(oMyElements, oFile));
+                                oResult.Add(ToMemRecordset(oMyElements, oFile));
                         }
                     }// end for each valid feature file
                 }                
@@ -544,7 +544,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 for (i = 0, c = ptSources.GetLength(0); i < c; i++)
                 {
                     cElement oTouchElement = ptSources[i].ToElement();
-                    if (oElement.CheckSpatial(eSearchingModes.Logical_Intersects, oTouchElement))
+                    if (oElement.CheckSpatial(eSearchingModes.Overlaps, oTouchElement))
                     {
                         oNewSources.Add(ptSources[i]);
                         oNewOutputs.Add(ptOutputs[i]);
@@ -557,7 +557,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
             switch (eOperation)
             {
-                case eGeometryStates.InsertPoint: // backup insert point
+                case eGeometryStates.Added: // backup insert point
                     oActualGeometry = oElement.Geometry.Clone();
                     bRebuildPoints = false;
                     for (i = 0, c = ptSources.GetLength(0); i < c; i++)
@@ -565,7 +565,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // The source point is projected onto the closest segment. It is inserted
                         // after that segment's first vertex, offset by the part's start index, and
                         // only when the projection falls inside the segment.
-                        if (oActualGeometry.GetClosestStretch(ptSources[i], eSearchingClosestModes.ClosestToMe, out oTargetPart, out pt1, out j, out pt2, out k))
+                        if (oActualGeometry.GetClosestStretch(ptSources[i], eSearchingClosestModes.MinimunDistance, out oTargetPart, out pt1, out j, out pt2, out k))
                         {
                             cLine.Project(pt1, pt2, ptSources[i], out pt3);
                             if (cLine.PointInSegment2D(pt1, pt2, pt3) != -1)
@@ -581,7 +581,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         UpdateEditedGeometry(oOwnerRecordset, oElement, oActualGeometry);
                     }
                     break;
-                case eGeometryStates.RemovePoint: // backup remove point
+                case eGeometryStates.Deleted: // backup remove point
                     oActualGeometry = oElement.Geometry.Clone();
                     bRebuildPoints = false;
                     int iPointIndexGPC = -1;
@@ -613,7 +613,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         UpdateEditedGeometry(oOwnerRecordset, oElement, oActualGeometry);
                     }
                     break;
-                case eGeometryStates.MovePoint: // move point
+                case eGeometryStates.Edited: // move point
                     pNewGeometry = oElement.Geometry.Clone();
                     bIsAlwaysEmpty = false;
                     // Every vertex within tolerance of a source is moved, so duplicate vertices at
@@ -752,7 +752,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         cMapLayer oNewL;
                         foreach (c3dFeatureFile oItem in oObjects)
                         {
-                            m_oMapWND.Workspace.NotifyState(eNotifyCodes.GetMapLayer, m_oMapWND.Workspace, oItem, ref oResult);
+                            oResult = m_oMapWND.Workspace.NotifyState(eNotifyCodes.GetMapLayer, m_oMapWND.Workspace, oItem);
                             if (oResult != null)
                             {
                                 cMapLayer oMapLayer = (cMapLayer)oResult;

@@ -159,7 +159,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     }
                     switch (element.Type)
                     {
-                        case eGeometryTypes.LineString:
+                        case eGeometryTypes.Line:
                             // A line needs at least 2 vertices and a polygon at least 3. The whole
                             // geometry becomes the error figure.
                             if (element.Geometry.NumPoints < 2)
@@ -222,7 +222,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             break;
 
                         case 1:
-                            stackElements = oElements.GetElements(eGeometryTypes.LineString);
+                            stackElements = oElements.GetElements(eGeometryTypes.Line);
                             break;
 
                         case 2:
@@ -357,7 +357,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                     continue;
 
                                 case cIntegrityContext.eIntegrityTypes.GeometryNonMinimal:
-                                    bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement);
+                                    bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement, null);
                                     if (bSaved) iRes++;
                                     break;
 
@@ -374,7 +374,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                             // minimum for its type: 1 vertex for a point, 2 for a
                                             // line, 3 for a polygon. If no part survives, the
                                             // element is deleted instead of updated.
-                                            if (((iLen > 0) && (delElement.Type == eGeometryTypes.Point)) || ((iLen > 1) && (delElement.Type == eGeometryTypes.LineString)) || ((iLen > 2) && (delElement.Type == eGeometryTypes.Polygon)))
+                                            if (((iLen > 0) && (delElement.Type == eGeometryTypes.Point)) || ((iLen > 1) && (delElement.Type == eGeometryTypes.Line)) || ((iLen > 2) && (delElement.Type == eGeometryTypes.Polygon)))
                                             {
                                                 oGeometry.Add(oPoints);
                                             }
@@ -386,11 +386,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                         // record the update for undo.
                                         cParts oOldPart = delElement.Geometry;
                                         delElement.Geometry = oGeometry;
-                                        bSaved = oEditorProvider.DoUpdateElement(OwnerFile, delElement, oOldPart);
+                                        bSaved = oEditorProvider.DoUpdateElement(OwnerFile, delElement, oOldPart, null);
                                     }
                                     else
                                     {
-                                        bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement);
+                                        bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement, null);
                                     }
                                     if (bSaved)
                                     {
@@ -410,7 +410,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                         else
                                         {
                                             //  Delete the repeated polygons, keeping the first one
-                                            bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement);
+                                            bSaved = oEditorProvider.DoDeleteElement(OwnerFile, delElement, null);
                                         }
                                     }
                                     else
@@ -421,9 +421,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                             // attributes to a new element that carries only the
                                             // shared segment. Then the segment is removed from
                                             // every owner, this one included.
-                                            cElement oRecreatedElem = delElement.Clone(eAssignDataModes.AssignWithoutGeometry, eAssignDataModes.AssignWithoutData);
+                                            cElement oRecreatedElem = delElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
                                             oRecreatedElem.Geometry = originalElement.Geometry;
-                                            bSaved = oEditorProvider.DoAppendElement(OwnerFile, oRecreatedElem);
+                                            bSaved = oEditorProvider.DoAppendElement(OwnerFile, oRecreatedElem, null);
                                             if (bSaved) iRes++;
                                         }
                                         // The geometry is snapshotted once, before any segment is
@@ -431,7 +431,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                         // element's state before this run.
                                         if (!hResumeElements.ContainsKey(delElement))
                                         {
-                                            hResumeElements.Add(delElement, delElement.Geometry.Clone(eAssignDataModes.AssignWithoutData));
+                                            hResumeElements.Add(delElement, delElement.Geometry.Clone(eAssignDataModes.Clone));
                                         }
                                         Int32 inumpts = originalElement.Geometry.NumPoints;
                                         Int32 l, k;
@@ -458,14 +458,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // before deletion, so the deleted record holds its pre-repair shape.
                         // Otherwise it is updated against the snapshot.
                         iLen = oElem2.Geometry.NumPoints;
-                        if (((iLen > 0) && (oElem2.Type == eGeometryTypes.Point)) || ((iLen > 1) && (oElem2.Type == eGeometryTypes.LineString)) || ((iLen > 2) && (oElem2.Type == eGeometryTypes.Polygon)))
+                        if (((iLen > 0) && (oElem2.Type == eGeometryTypes.Point)) || ((iLen > 1) && (oElem2.Type == eGeometryTypes.Line)) || ((iLen > 2) && (oElem2.Type == eGeometryTypes.Polygon)))
                         {
-                            bSaved = oEditorProvider.DoUpdateElement(OwnerFile, oElem2, hResumeElements[oElem2]);
+                            bSaved = oEditorProvider.DoUpdateElement(OwnerFile, oElem2, hResumeElements[oElem2], null);
                         }
                         else
                         {
                             oElem2.Geometry = hResumeElements[oElem2];
-                            bSaved = oEditorProvider.DoDeleteElement(OwnerFile, oElem2);
+                            bSaved = oEditorProvider.DoDeleteElement(OwnerFile, oElem2, null);
                         }
                     }
                 }
@@ -498,7 +498,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 }
                 if (!bAlreadyAdded)
                 {
-                    cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.AssignWithoutGeometry, eAssignDataModes.AssignWithoutGeometry);
+                    cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
                     oRecreatedElem.Geometry = oGeometry;//  Assign the geometry error
                     hErrorsBuffer.Add(oRecreatedElem, new cElements(oOwnerElement));
                     return;
@@ -508,7 +508,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 ErrorsBuffer.Add(eValidateType, new Dictionary<cElement, cElements>());
 
-                cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.AssignWithoutGeometry, eAssignDataModes.AssignWithoutGeometry);
+                cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
                 oRecreatedElem.Geometry = oGeometry;//  Assign the geometry error
                 Dictionary<cElement, cElements> hErrorsBuffer = ErrorsBuffer[eValidateType];
                 hErrorsBuffer.Add(oRecreatedElem, new cElements(oOwnerElement));
@@ -546,7 +546,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 }
             }
 
-            cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.AssignWithoutGeometry, eAssignDataModes.AssignWithoutGeometry);
+            cElement oRecreatedElem = oOwnerElement.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
             oRecreatedElem.Geometry = oGeometry;//  Assign the geometry error
             hErrorsBuffer.Add(oRecreatedElem, new cElements(oOwnerElement));
         }
