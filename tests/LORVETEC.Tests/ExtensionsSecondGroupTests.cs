@@ -2,6 +2,8 @@ extern alias Extensions;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.MapEngine;
 using LORVETEC.Graphics.GeomEngine;
@@ -23,6 +25,9 @@ namespace LORVETEC.Tests
             IMapExtension oErrors = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cErrorsManager"];
             Assert.NotNull(oErrors);
             Assert.Equal("Manager de Errores.", oErrors.GetExtensionName());
+            IMapExtension oDigitizer = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cDigitalizer"];
+            Assert.NotNull(oDigitizer);
+            Assert.Equal("Digitalizador", oDigitizer.GetExtensionName());
             oExtensions.Dispose();
         }
 
@@ -74,6 +79,60 @@ namespace LORVETEC.Tests
             oMapWnd.OnModifiedElements += delegate (IMemRecordset r, eGeometryStates e) { n++; };
             oUndo[1].ExecuteUndo(oMapWnd);
             Assert.Equal(2, n);
+        }
+    
+        class TestApplication : IMapApplication
+        {
+            readonly StatusBarPanel m_oPanel = new StatusBarPanel();
+            public override StatusBarPanel StatusMessagePanel { get { return m_oPanel; } }
+            public override StatusBarPanel StatusCrPointPanel { get { return m_oPanel; } }
+            public override StatusBarPanel StatusCrScalePanel { get { return m_oPanel; } }
+            public override ProgressBar ProgressPanel { get { return null; } }
+            public override c3dWorkspace[] Workspaces { get { return new c3dWorkspace[0]; } }
+            public override cMapAliases Aliases { get { return null; } }
+        }
+
+        /// <summary>Attached to a map window the digitizer is its editor provider: each edit through
+        /// IEditorProvider goes on the undo menu (newest first); clicking an older entry undoes every
+        /// newer one too and moves them to the redo menu, and a new edit empties the redo menu.</summary>
+        [Fact]
+        public void DigitizerIsTheEditorProviderWithUndoAndRedo()
+        {
+            using (Form oForm = new Form())
+            using (cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI"))
+            {
+                oMapWnd.Workspace = new c3dWorkspace("Prueba", null);
+                oForm.Controls.Add(oMapWnd);
+                oForm.Show();
+                EM.cDigitalizer oDigitizer = new EM.cDigitalizer();
+                oDigitizer.Initialize(new TestApplication());
+                oDigitizer.AttachWindow(oMapWnd);
+                IEditorProvider oEditor = oMapWnd.EditorProvider;
+                Assert.Same(oDigitizer, oEditor);
+
+                Func<IMemRecordset> Empty = () => new IMemRecordset(new cElements(), false, null);
+                cGisFile oFile = new cGisFile(new cElements(), false, new cFieldsDef(), false);
+                Assert.True(oEditor.DoAppendRecordset(oFile, Empty(), "Alta"));
+                Assert.True(oEditor.DoDeleteRecordset(oFile, Empty(), "Baja"));
+                Assert.False(oEditor.DoUpdateRecordset(new cGisFile(), Empty(), null, "Cerrado"));
+                Func<string, Menu> Menu = sName => (Menu)typeof(EM.cDigitalizer).GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oDigitizer);
+                Menu oUndo = Menu("oUndoPrevMenu"), oRedo = Menu("oUndoNextMenu");
+                Assert.Equal(2, oUndo.MenuItems.Count);
+                Assert.Contains("Baja", oUndo.MenuItems[0].Text);
+
+                oUndo.MenuItems[1].PerformClick();
+                Assert.Equal(0, oUndo.MenuItems.Count);
+                Assert.Equal(2, oRedo.MenuItems.Count);
+                oRedo.MenuItems[0].PerformClick();
+                Assert.Equal(1, oUndo.MenuItems.Count);
+                Assert.Contains("Alta", oUndo.MenuItems[0].Text);
+                Assert.True(oEditor.DoAppendRecordset(oFile, Empty(), "Alta 2"));
+                Assert.Equal(0, oRedo.MenuItems.Count);
+                Assert.True(oEditor.ClearUndoRedoBufferOperations());
+                Assert.Equal(0, oUndo.MenuItems.Count);
+                oDigitizer.DetachWindow();
+                Assert.Null(oMapWnd.EditorProvider);
+            }
         }
     }
 }
