@@ -28,10 +28,16 @@ if [ -f native/TcMgrInteropHelper/build.sh ]; then
 fi
 
 trx="$root/tests/LORVETEC.Tests/TestResults/results.trx"
-rm -f "$trx"
-xvfb-run -a dotnet test tests/LORVETEC.Tests/LORVETEC.Tests.csproj --no-build -nologo \
-  --logger "trx;LogFileName=$trx" --logger "console;verbosity=normal"
-rc=$?
+for try in 1 2 3; do
+  rm -f "$trx"
+  xvfb-run -a dotnet test tests/LORVETEC.Tests/LORVETEC.Tests.csproj --no-build -nologo \
+    --logger "trx;LogFileName=$trx" --logger "console;verbosity=normal" 2>&1 | tee /tmp/lorvetec-test.log
+  rc=${PIPESTATUS[0]}
+  # Mono's Windows Forms and libgdiplus now and then crash the test host natively (seen: a
+  # SIGSEGV inside calloc); such a run is run again, up to three times. A test that fails is not.
+  grep -q "Test host process crashed\|Native Crash Reporting" /tmp/lorvetec-test.log || break
+  echo "the test host crashed; running the tests again"
+done
 if [ -f "$trx" ]; then
   passed=$(grep -o 'passed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
   failed=$(grep -o 'failed="[0-9]*"' "$trx" | head -1 | grep -o '[0-9]*')
