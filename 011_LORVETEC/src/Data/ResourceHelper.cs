@@ -16,6 +16,7 @@ namespace LORVETEC.Data
         private static ResourceManager m_resourceManager;
         private static string m_prefixResourceName;
         private static System.Collections.Generic.Dictionary<string, ResourceManager> m_mManagers = new System.Collections.Generic.Dictionary<string, ResourceManager>();
+        private static System.Collections.Generic.Dictionary<string, Assembly> m_mAssemblies = new System.Collections.Generic.Dictionary<string, Assembly>();
 
         // Methods
         static ResourceHelper()
@@ -106,7 +107,7 @@ namespace LORVETEC.Data
             if (m_resourceManager == null)
                 m_prefixResourceName = sPrefixResourceName;
             if (!m_mManagers.ContainsKey(assembly.FullName + "/" + sTable))
-                m_mManagers[assembly.FullName + "/" + sTable] = m_resourceManager = new ResourceManager(sTable, assembly);
+                m_mManagers[assembly.FullName + "/" + sTable] = m_resourceManager = new ResourceManager(sTable, (m_mAssemblies[assembly.FullName + "/" + sTable] = assembly));
         }
 
         public static void InitResourceHelper()
@@ -144,13 +145,13 @@ namespace LORVETEC.Data
         public static Stream GetFile(string sResourceFile)
         {
             // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>",
-            // the first prefix first and then each registered part's; a name that does not
-            // exist gives a null stream.
+            // the first prefix first and then each registered part's, in the assembly that holds
+            // that part's table; a name that does not exist gives a null stream.
             Assembly assembly = typeof(ResourceHelper).Assembly;
             Stream oStream = assembly.GetManifestResourceStream(m_prefixResourceName + ".Resources." + sResourceFile);
             foreach (string sKey in m_mManagers.Keys)
                 if (oStream == null)
-                    oStream = assembly.GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
+                    oStream = m_mAssemblies[sKey].GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
             return oStream;
         }
 
@@ -192,13 +193,19 @@ namespace LORVETEC.Data
         }
 
         /// <summary>
-        /// The first registered table that holds the name answers; null when none does. A part
-        /// whose table is not embedded is passed over.
+        /// The calling assembly's own tables first, then the first registered table that holds
+        /// the name answers; null when none does. A part whose table is not embedded is passed over.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetString(string sStringName)
         {
-            foreach (ResourceManager oManager in m_mManagers.Values)
+            string sCaller = Assembly.GetCallingAssembly().FullName + "/";
+            foreach (bool bOwn in new bool[] { true, false })
+            foreach (string sKey in m_mManagers.Keys)
             {
+                ResourceManager oManager = m_mManagers[sKey];
+                if (sKey.StartsWith(sCaller) != bOwn)
+                    continue;
                 try
                 {
                     string sValue = oManager.GetString(sStringName);

@@ -247,6 +247,12 @@ namespace LORVETEC.Controls.MapEngine
 			ApplyTransform(iSRS, oElement);
 		}
 
+		/// <summary>Pasa coordenadas del workspace oFrom a las de este.</summary>
+		public IGorgObject ApplyTransform(IGorgObject oObject, c3dWorkspace oFrom)
+		{
+			return ApplyTransform(oFrom.SRS, oFrom.ResetTransform(oObject));
+		}
+
 		#endregion
 
 		#region Objects
@@ -398,6 +404,37 @@ namespace LORVETEC.Controls.MapEngine
 
 			if (OnAfterRenderWorkspace != null)
 				OnAfterRenderWorkspace(oCamera);
+		}
+
+		/// <summary>Dibuja los elementos dados con el símbolo dado, con el renderer y la cámara del repintado en curso.</summary>
+		public void Render(IMemRecordset oRecordset, cMapSymbol oSymbol)
+		{
+			for (int i = 0, n = (oRecordset != null) ? oRecordset.GetRecordCount() : 0; i < n; i++)
+				Render(oRecordset[i], oSymbol);
+		}
+
+		public void Render(cElement oElement, cMapSymbol oSymbol)
+		{
+			if (m_oRenderer == null || oElement == null || oSymbol == null)
+				return;
+			m_oRenderer.MyPushDrawingState(oSymbol, oElement);
+			m_oRenderer.MyRender(oElement, oSymbol, false);
+			m_oRenderer.MyPopsDrawingState(oSymbol);
+		}
+
+		/// <summary>Una marca cuadrada del ancho (píxeles) y color del símbolo en el punto dado.</summary>
+		public void Render(tPoint3D oPoint, cMapSymbol oSymbol)
+		{
+			System.Drawing.Graphics g = (m_oRenderer != null) ? m_oRenderer.Device as System.Drawing.Graphics : null;
+			System.Drawing.Point winPT;
+			if (g == null || oSymbol == null || !m_oRenderer.Project(oPoint.x, oPoint.y, oPoint.z, out winPT))
+				return;
+			System.Drawing.Drawing2D.GraphicsState oState = g.Save();
+			g.ResetTransform();
+			float fSize = Math.Max((int)oSymbol.Width, 1);
+			using (System.Drawing.SolidBrush oBrush = new System.Drawing.SolidBrush(ClassHelper.RgbToArgb(oSymbol.Color)))
+				g.FillRectangle(oBrush, winPT.X - fSize / 2, winPT.Y - fSize / 2, fSize, fSize);
+			g.Restore(oState);
 		}
 
 		/// <summary>Lo que la ventana dibuja encima del mapa, sobre otra superficie (imágenes).</summary>

@@ -112,14 +112,14 @@ namespace LORVETEC.Controls.MapEngine
 					return;
 				c3dWorkspace oPrev = m_oWorkspace;
 				if (oPrev != null)
-					oPrev.OnNotifiedState -= new c3dWorkspace.NotifyStateEventHandler(Workspace_OnNotifiedState);
+					oPrev.OnNotifiedState -= new c3dWorkspace.NotifyStateEventHandler(OnNotifiedState);
 				m_oWorkspace = value;
 				m_oActiveObject = null;
 				m_oActiveFeature = null;
 				m_oPrevExtents.Clear();
 				m_iCrrExtent = -1;
 				if (value != null)
-					value.OnNotifiedState += new c3dWorkspace.NotifyStateEventHandler(Workspace_OnNotifiedState);
+					value.OnNotifiedState += new c3dWorkspace.NotifyStateEventHandler(OnNotifiedState);
 				if (OnChangeCurrentWorkspace != null)
 					OnChangeCurrentWorkspace(oPrev, value);
 				Invalidate();
@@ -570,7 +570,7 @@ namespace LORVETEC.Controls.MapEngine
 				OnDragDropFiles(pFiles);
 		}
 
-		private bool Workspace_OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
+		public bool OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 		{
 			switch (eNotifyCode)
 			{
