@@ -285,8 +285,8 @@ namespace LORVETEC.Catalog.GeoModel
 			while(oEnumerator.MoveNext())
 			{
 				// Keys and values are stored as strings, so the copy never shares value objects
-				// with the source.
-				base.Add(oEnumerator.Key.ToString(), oEnumerator.Value.ToString());
+				// with the source. A value that is not set (WIN_PATH off Windows) is copied empty.
+				base.Add(oEnumerator.Key.ToString(), Convert.ToString(oEnumerator.Value));
 			}
 		}
 

@@ -24,6 +24,13 @@ namespace LORVETEC.Tests
             return sFile;
         }
 
+        private static bool SplashShown()
+        {
+            foreach (Form oOpen in Application.OpenForms)
+                if (oOpen is cSplashForm && oOpen.Visible) return true;
+            return false;
+        }
+
         [Fact]
         public void MainWindowOpensTheWldArgumentAsItsDocument()
         {
@@ -31,13 +38,24 @@ namespace LORVETEC.Tests
             using (cMainForm oForm = new cMainForm(sFile, cMainForm.eExecutionModes.Normal))
             {
                 oForm.Show();
-                Application.DoEvents();
+                // Once loaded, a background thread hides the splash.
+                for (int i = 0; i < 250 && SplashShown(); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.False(SplashShown());
                 Assert.Equal(1, oForm.mi_Application.Documents.Count);
                 cDocument oDocument = oForm.mi_Application.Documents[0];
                 Assert.Equal(sFile, oDocument.FileName);
                 Assert.True(oDocument.HasViews());
                 Assert.Equal(1, oDocument.Workspace.Objects.Count);
+                // Its map window's legend lists the object.
+                Assert.Equal("pic", oDocument.m_oDocViews[0].MapWindow.Legend.TreeView.Nodes[0].Text);
             }
+            // The hidden splash stays open: close it, so later tests find no form of ours.
+            foreach (Form oLeft in new System.Collections.ArrayList(Application.OpenForms))
+                oLeft.Close();
         }
 
         [Fact]

@@ -24,9 +24,8 @@ namespace System
 		{
 			get
 			{
-				// This reads the process main module, which is the host executable when the
-				// process is hosted rather than the entry assembly.
-				return Process.GetCurrentProcess().MainModule.FileName;
+				// The program's own file: under Mono the process main module is mono itself.
+				return Application.ExecutablePath;
 			}
 		}
 

@@ -374,16 +374,13 @@ namespace LORVETEC.Controls.MapEngine
 		public static void UpdateObjectNode(TreeNode oTreeNode, bool bEnable, Color oDisableColor)
 		{
 			if (oTreeNode == null) return;
-			if (bEnable)
-			{
-				oTreeNode.ForeColor = System.Windows.Forms.Control.DefaultForeColor;
-				oTreeNode.NodeFont = System.Windows.Forms.Control.DefaultFont;
-			}
-			else
-			{
-				oTreeNode.ForeColor = oDisableColor;
-				oTreeNode.NodeFont = cMapLegendCtrl.DefaultDisabledFont;
-			}
+			// Only a change is set: the legend calls this while painting, and each set repaints.
+			Color oColor = bEnable ? System.Windows.Forms.Control.DefaultForeColor : oDisableColor;
+			Font oFont = bEnable ? System.Windows.Forms.Control.DefaultFont : cMapLegendCtrl.DefaultDisabledFont;
+			if (oTreeNode.ForeColor != oColor)
+				oTreeNode.ForeColor = oColor;
+			if (!Equals(oTreeNode.NodeFont, oFont))
+				oTreeNode.NodeFont = oFont;
 		}
 
 		public static void UpdateObjectNode(TreeNode oTreeNode, bool bEnable)

@@ -120,6 +120,12 @@ namespace LORVETEC.Controls.MapEngine
 				m_iCrrExtent = -1;
 				if (value != null)
 					value.OnNotifiedState += new c3dWorkspace.NotifyStateEventHandler(OnNotifiedState);
+				if (Legend != null)
+				{
+					Legend.Clear();
+					if (value != null)
+						Legend.Insert(value);
+				}
 				if (OnChangeCurrentWorkspace != null)
 					OnChangeCurrentWorkspace(oPrev, value);
 				Invalidate();
@@ -584,6 +590,12 @@ namespace LORVETEC.Controls.MapEngine
 					break;
 				case eNotifyCodes.ObjectAdded:
 				case eNotifyCodes.ObjectRemoved:
+					// La leyenda sigue los objetos del workspace (el aviso puede llegar dos veces).
+					if (Legend != null && eNotifyCode == eNotifyCodes.ObjectRemoved)
+						Legend.Remove(theObject);
+					else if (Legend != null && theObject is c3dObject && Legend.GetObjectNode(theObject) == null)
+						Legend.Insert(0, (c3dObject)theObject);
+					goto case eNotifyCodes.NeedInvalidate;
 				case eNotifyCodes.ObjectOnOff:
 				case eNotifyCodes.NeedInvalidate:
 				case eNotifyCodes.CameraStateChanged:
