@@ -17,6 +17,7 @@ namespace LORVETEC.Data
         private static string m_prefixResourceName;
         private static System.Collections.Generic.Dictionary<string, ResourceManager> m_mManagers = new System.Collections.Generic.Dictionary<string, ResourceManager>();
         private static System.Collections.Generic.Dictionary<Assembly, ResourceManager[]> m_mCallers = new System.Collections.Generic.Dictionary<Assembly, ResourceManager[]>();
+        private static System.Collections.Generic.Dictionary<string, Assembly> m_mAssemblies = new System.Collections.Generic.Dictionary<string, Assembly>();
 
         // Methods
         static ResourceHelper()
@@ -107,7 +108,7 @@ namespace LORVETEC.Data
             if (m_resourceManager == null)
                 m_prefixResourceName = sPrefixResourceName;
             if (!m_mManagers.ContainsKey(assembly.FullName + "/" + sTable))
-                m_mManagers[assembly.FullName + "/" + sTable] = m_resourceManager = new ResourceManager(sTable, assembly);
+                m_mManagers[assembly.FullName + "/" + sTable] = m_resourceManager = new ResourceManager(sTable, (m_mAssemblies[assembly.FullName + "/" + sTable] = assembly));
         }
 
         public static void InitResourceHelper()
@@ -172,13 +173,13 @@ namespace LORVETEC.Data
                     return oOwn;
             }
             // Bitmaps, cursors, icons and files are looked up under "<prefix>.Resources.<name>",
-            // the first prefix first and then each registered part's; a name that does not
-            // exist gives a null stream.
+            // the first prefix first and then each registered part's, in the assembly that holds
+            // that part's table; a name that does not exist gives a null stream.
             Assembly assembly = typeof(ResourceHelper).Assembly;
             Stream oStream = assembly.GetManifestResourceStream(m_prefixResourceName + ".Resources." + sResourceFile);
             foreach (string sKey in m_mManagers.Keys)
                 if (oStream == null)
-                    oStream = assembly.GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
+                    oStream = m_mAssemblies[sKey].GetManifestResourceStream(sKey.Substring(sKey.IndexOf('/') + 1).Replace(".Resources.Strings", ".Resources.") + sResourceFile);
             return oStream;
         }
 

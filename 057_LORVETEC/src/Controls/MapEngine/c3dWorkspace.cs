@@ -252,6 +252,12 @@ namespace LORVETEC.Controls.MapEngine
 			ApplyTransform(iSRS, oElement);
 		}
 
+		/// <summary>Pasa coordenadas del workspace oFrom a las de este.</summary>
+		public IGorgObject ApplyTransform(IGorgObject oObject, c3dWorkspace oFrom)
+		{
+			return ApplyTransform(oFrom.SRS, oFrom.ResetTransform(oObject));
+		}
+
 		#endregion
 
 		#region Objects
@@ -414,6 +420,13 @@ namespace LORVETEC.Controls.MapEngine
 			c3dCamera oCamera = m_oRenderer.m_oCamera;
 			if (oObject.MyPrepareRenderer(m_oRenderer, oCamera, m_oObjects.Count, ref bSkipAll))
 				oObject.MyRender(m_oRenderer, oCamera, CalculateObjectsExtent(), m_oObjects.Count, ref bSkipAll);
+		}
+
+		/// <summary>Dibuja los elementos dados con el símbolo dado, con el renderer y la cámara del repintado en curso.</summary>
+		public void Render(IMemRecordset oRecordset, cMapSymbol oSymbol)
+		{
+			for (int i = 0, n = (oRecordset != null) ? oRecordset.GetRecordCount() : 0; i < n; i++)
+				Render(oRecordset[i], oSymbol);
 		}
 
 		/// <summary>Dibuja un elemento suelto con un símbolo, con el renderizador del último pintado

@@ -112,14 +112,20 @@ namespace LORVETEC.Controls.MapEngine
 					return;
 				c3dWorkspace oPrev = m_oWorkspace;
 				if (oPrev != null)
-					oPrev.OnNotifiedState -= new c3dWorkspace.NotifyStateEventHandler(Workspace_OnNotifiedState);
+					oPrev.OnNotifiedState -= new c3dWorkspace.NotifyStateEventHandler(OnNotifiedState);
 				m_oWorkspace = value;
 				m_oActiveObject = null;
 				m_oActiveFeature = null;
 				m_oPrevExtents.Clear();
 				m_iCrrExtent = -1;
 				if (value != null)
-					value.OnNotifiedState += new c3dWorkspace.NotifyStateEventHandler(Workspace_OnNotifiedState);
+					value.OnNotifiedState += new c3dWorkspace.NotifyStateEventHandler(OnNotifiedState);
+				if (Legend != null)
+				{
+					Legend.Clear();
+					if (value != null)
+						Legend.Insert(value);
+				}
 				if (OnChangeCurrentWorkspace != null)
 					OnChangeCurrentWorkspace(oPrev, value);
 				Invalidate();
@@ -673,7 +679,7 @@ namespace LORVETEC.Controls.MapEngine
 				OnDragDropFiles(pFiles);
 		}
 
-		private bool Workspace_OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
+		public bool OnNotifiedState(eNotifyCodes eNotifyCode, object theOwner, object theObject, ref object theOutput)
 		{
 			switch (eNotifyCode)
 			{
@@ -687,6 +693,12 @@ namespace LORVETEC.Controls.MapEngine
 					break;
 				case eNotifyCodes.ObjectAdded:
 				case eNotifyCodes.ObjectRemoved:
+					// La leyenda sigue los objetos del workspace (el aviso puede llegar dos veces).
+					if (Legend != null && eNotifyCode == eNotifyCodes.ObjectRemoved)
+						Legend.Remove(theObject);
+					else if (Legend != null && theObject is c3dObject && Legend.GetObjectNode(theObject) == null)
+						Legend.Insert(0, (c3dObject)theObject);
+					goto case eNotifyCodes.NeedInvalidate;
 				case eNotifyCodes.ObjectOnOff:
 				case eNotifyCodes.NeedInvalidate:
 				case eNotifyCodes.CameraStateChanged:
