@@ -115,5 +115,16 @@ namespace LORVETEC.Tests
 			Assert.True(oBack.Floors[1].Underground);
 			Assert.Equal(17.5, oBack.Floors[1].Elevation);
 		}
+
+		/// <summary>014 validation errors: a message stops the check (thrown, not recorded); an empty
+		/// element list records nothing, so neither the catalogue nor the floor controller is asked.</summary>
+		[Fact]
+		public void ManagerErrorThrowsMessagesAndSkipsEmptyLists()
+		{
+			Exception e = Assert.Throws<Exception>(() => Altavan.Alphanumeric.Validation.cManagerError.SaveError("Errores de topología"));
+			Assert.Equal("Errores de topología", e.Message);
+			Altavan.Alphanumeric.Validation.cManagerError.SaveError(null, null, new LORVETEC.Graphics.GeomEngine.cElements(),
+				Altavan.Alphanumeric.Validation.enumError.ErrorTextDuplicate, LORVETEC.Catalog.GeoModel.cEcfConfiguration.cErrorsHandler.eErrorStates.Normal);
+		}
 	}
 }

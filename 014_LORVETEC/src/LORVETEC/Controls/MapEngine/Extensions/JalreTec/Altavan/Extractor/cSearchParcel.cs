@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms.Layout;
 using LORVETEC.Controls.WinFormsUI;
-using LORVETEC.Croquis.Extension.Altavan;
 using LORVETEC.Utils.GUI.CommonControls;
 
 namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Extractor

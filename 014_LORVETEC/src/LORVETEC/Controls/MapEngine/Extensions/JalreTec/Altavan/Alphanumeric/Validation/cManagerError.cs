@@ -16,13 +16,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
         }
 
         /// <summary>
-        /// Appends one catalog error per element, all with the same code and state. An empty
-        /// collection appends nothing.
+        /// Appends one catalog error per element, all with the same code and state; each element's
+        /// owner file is the sketch file of its feature. An empty collection appends nothing.
         /// </summary>
-        internal static void SaveError(cEcfConfiguration catalog, cElements cElements, enumError penumError, cEcfConfiguration.cErrorsHandler.eErrorStates peErrorStates)
+        internal static void SaveError(cEcfConfiguration catalog, iFloorController oFloorController, cElements cElements, enumError penumError, cEcfConfiguration.cErrorsHandler.eErrorStates peErrorStates)
         {
             for (int i = 0; i < cElements.Count; i++)
-                catalog.ErrorsHandler.AppendError(cElements[i], (int)penumError, peErrorStates);
+                catalog.ErrorsHandler.AppendError(oFloorController.GetSketchGisFile(cElements[i].idFeature), cElements[i], (int)penumError, peErrorStates, null);
         }
     }
 }

@@ -419,11 +419,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
            
                 //Validar topologia.
                 if (m_oTopology.ErrorPolygonNoCentroid.Count > 0)
-                    cManagerError.SaveError(oCatalog, m_oTopology.ErrorPolygonNoCentroid, enumError.ErrorPolygonNoCentroid, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
+                    cManagerError.SaveError(oCatalog, this.FloorController, m_oTopology.ErrorPolygonNoCentroid, enumError.ErrorPolygonNoCentroid, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
                 if (m_oTopology.ErrorTextDuplicate.Count > 0)
-                    cManagerError.SaveError(oCatalog, m_oTopology.ErrorTextDuplicate, enumError.ErrorTextDuplicate, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
+                    cManagerError.SaveError(oCatalog, this.FloorController, m_oTopology.ErrorTextDuplicate, enumError.ErrorTextDuplicate, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
                 if (m_oTopology.ErrorTextNoPolygon.Count > 0)
-                    cManagerError.SaveError(oCatalog, m_oTopology.ErrorTextNoPolygon, enumError.ErrorTextNoPolygon, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
+                    cManagerError.SaveError(oCatalog, this.FloorController, m_oTopology.ErrorTextNoPolygon, enumError.ErrorTextNoPolygon, cEcfConfiguration.cErrorsHandler.eErrorStates.mxeSolucionado_Pendiente_320K);
                 // All three error kinds are recorded in the catalog before the throw, so the user
                 // sees every topology error of this IDCR, not only the first.
                 if (m_oTopology.ErrorPolygonNoCentroid.Count > 0 || m_oTopology.ErrorTextDuplicate.Count > 0 || m_oTopology.ErrorTextNoPolygon.Count > 0)
