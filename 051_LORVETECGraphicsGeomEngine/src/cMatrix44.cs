@@ -173,21 +173,25 @@ namespace LORVETEC.Graphics.GeomEngine {
         }
 
         /// <summary>
-        /// Right-handed view matrix: the eye at the origin looking down -Z, up along +Y.
+        /// Right-handed view matrix: the eye at the origin looking down -Z, up along +Y. Like the
+        /// projection below it is stored as OpenGL (and D3DX) keep it, the transpose of this class's
+        /// own layout, translation in 12..14: the camera hands these values to cFrustum.UpdateExtent
+        /// and, inverted, to glMultMatrixd.
         /// </summary>
         public void LookAtRH(tPoint3D oEye, tPoint3D oAt, tPoint3D oUp) {
             tPoint3D zAxis = (oEye - oAt).Normalized();
             tPoint3D xAxis = (oUp ^ zAxis).Normalized();
             tPoint3D yAxis = zAxis ^ xAxis;
             ppData = new double[] {
-                xAxis.x, xAxis.y, xAxis.z, -(xAxis.x * oEye.x + xAxis.y * oEye.y + xAxis.z * oEye.z),
-                yAxis.x, yAxis.y, yAxis.z, -(yAxis.x * oEye.x + yAxis.y * oEye.y + yAxis.z * oEye.z),
-                zAxis.x, zAxis.y, zAxis.z, -(zAxis.x * oEye.x + zAxis.y * oEye.y + zAxis.z * oEye.z),
-                0, 0, 0, 1 };
+                xAxis.x, yAxis.x, zAxis.x, 0,
+                xAxis.y, yAxis.y, zAxis.y, 0,
+                xAxis.z, yAxis.z, zAxis.z, 0,
+                -(xAxis % oEye), -(yAxis % oEye), -(zAxis % oEye), 1 };
         }
 
         /// <summary>
-        /// Right-handed perspective projection; dFovY in radians, depth mapped to 0..1.
+        /// Right-handed perspective projection; dFovY in radians, depth mapped to 0..1. Stored in
+        /// OpenGL order, as LookAtRH.
         /// </summary>
         public void PerspectiveFovRH(double dFovY, double dAspect, double dNear, double dFar) {
             double yScale = 1.0 / Math.Tan(dFovY / 2);
@@ -195,8 +199,8 @@ namespace LORVETEC.Graphics.GeomEngine {
             ppData = new double[] {
                 xScale, 0, 0, 0,
                 0, yScale, 0, 0,
-                0, 0, dFar / (dNear - dFar), dNear * dFar / (dNear - dFar),
-                0, 0, -1, 0 };
+                0, 0, dFar / (dNear - dFar), -1,
+                0, 0, dNear * dFar / (dNear - dFar), 0 };
         }
 
         public tPoint3D Transform(double x, double y, double z) {

@@ -114,5 +114,28 @@ namespace LORVETEC.Tests
 				Assert.Equal(Color.White.ToArgb(), oImage.GetPixel(100, 25).ToArgb());
 			}
 		}
+
+		[Fact]
+		public void MapWindowDrawsPictureWithWorldFile()
+		{
+			string sPath = Path.Combine(Path.GetTempPath(), "MapEngineTests.png");
+			using (Bitmap oPng = new Bitmap(8, 8))
+			{
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oPng)) g.Clear(Color.Blue);
+				oPng.Save(sPath, System.Drawing.Imaging.ImageFormat.Png);
+			}
+			cExtent oExtent = new cExtent(1000, 2000, 1400, 2400);
+			c3dImageFile.SaveGorgRsrFile(sPath, 8, 8, oExtent);
+			c3dWorkspace oWorkspace = new c3dWorkspace("Prueba", null);
+			c3dImageFile oPicture = new c3dImageFile();
+			Assert.True(oPicture.Open(sPath, true, oWorkspace));
+			oWorkspace.Objects.Add(oPicture);
+			using (cMapWndCtrl oMapWnd = NewMapWindow(oWorkspace))
+			{
+				oMapWnd.DoZoomToExtent(oExtent);
+				Bitmap oImage = (Bitmap)oMapWnd.ToImage(200, 150);
+				Assert.Equal(Color.Blue.ToArgb(), oImage.GetPixel(100, 75).ToArgb());
+			}
+		}
 	}
 }

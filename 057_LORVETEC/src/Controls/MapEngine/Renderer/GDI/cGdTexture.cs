@@ -79,7 +79,13 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
 				oRenderer.MyDevice.DrawPolygon(oRenderer.RenderState.Pencil, oRenderer.ToGdiPoint(x0, y0, x0 + width, y0 + height));
 				return;
 			}
+			// libgdiplus draws nothing for a parallelogram under a world transform: the corners go
+			// to device pixels first, and are drawn with no transform.
+			System.Drawing.Drawing2D.Matrix oTransform = oRenderer.MyDevice.Transform;
+			oTransform.TransformPoints(pDest);
+			oRenderer.MyDevice.ResetTransform();
 			oRenderer.MyDevice.DrawImage(m_oBitmap, pDest, oSource, GraphicsUnit.Pixel);
+			oRenderer.MyDevice.Transform = oTransform;
 		}
 
 		public override bool IsCompatible(IRenderer oRenderer)
