@@ -16,7 +16,6 @@ namespace LORVETEC.Controls.Editor.Extensions
 	using LORVETEC.Controls.MapEngine;
 	using LORVETEC.Controls.WinFormsUI;
 	using LORVETEC.Catalog.GeoModel;
-	using LORVETEC.Catalog.GeoModel.Geoservice;
 	using LORVETEC.Data;
 	using LORVETEC.Forms;
 
@@ -907,7 +906,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 		private void tbZoomWnd_Click(object sender, System.EventArgs e)
 		{
 			if(m_oMapWND != null)
-				m_oMapWND.UserTool = eUserToolTypes.uToolZoomWindow;
+				m_oMapWND.UserTool = eUserToolTypes.ZoomWnd;
 		}
 		/// <summary>
 		/// Evento disparado al pulsar el botón DoZoomIn
@@ -917,7 +916,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 		private void tbZoomInn_Click(object sender, System.EventArgs e)
 		{
 			if(m_oMapWND != null)
-				m_oMapWND.UserTool = eUserToolTypes.uToolZoomIn;
+				m_oMapWND.UserTool = eUserToolTypes.ZoomIn;
 		}
 		/// <summary>
 		/// Evento disparado al pulsar el botón DoZoomOut
@@ -927,7 +926,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 		private void tbZoomOut_Click(object sender, System.EventArgs e)
 		{
 			if(m_oMapWND != null)
-				m_oMapWND.UserTool = eUserToolTypes.uToolZoomOut;
+				m_oMapWND.UserTool = eUserToolTypes.ZoomOut;
 		}
 		/// <summary>
 		/// Evento disparado al pulsar el botón DoZoomPan
@@ -937,7 +936,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 		private void tbZoomPan_Click(object sender, System.EventArgs e)
 		{
 			if(m_oMapWND != null)
-				m_oMapWND.UserTool = eUserToolTypes.uToolZoomPan;
+				m_oMapWND.UserTool = eUserToolTypes.ZoomPan;
 		}
 		/// <summary>
 		/// Evento disparado al pulsar el botón DoZoomFly
@@ -947,7 +946,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 		private void tbZoomFly_Click(object sender, System.EventArgs e)
 		{
 			if (m_oMapWND != null)
-				m_oMapWND.UserTool = eUserToolTypes.uToolZoomFly;
+				m_oMapWND.UserTool = eUserToolTypes.Navigate;
 		}
 		/// <summary>
 		/// Evento disparado al pulsar el botón DoZoomPrevious
@@ -1028,7 +1027,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 
 				if(cPropertySheet.ShowDialog(oRaster, string.Empty))
 				{
-					m_oMapWND.Workspace.NotifyState(eNotifyCodes.ncPropertyChanged, m_oMapWND.Workspace, oRaster);
+					m_oMapWND.Workspace.NotifyState(eNotifyCodes.ObjectSymbChanged, m_oMapWND.Workspace, oRaster);
 				}
 			}
 		}
@@ -1166,7 +1165,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             this.tbIdentify.Tag = this.tbIdentifyPNT.Tag;
             this.tbIdentify.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbIdentify.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbIdentifyPNT;
-            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.uToolSelectELE;
+            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.IdentifyByPoint;
         }
         /// <summary>
         /// Evento disparado al pulsar el botón de identificación de elementos por rectangulo
@@ -1178,7 +1177,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             this.tbIdentify.Tag = this.tbIdentifyRCT.Tag;
             this.tbIdentify.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbIdentify.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbIdentifyRCT;
-            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.uToolSelectRCT;
+            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.IdentifyByRect;
         }
         /// <summary>
         /// Evento disparado al pulsar el botón de medicion de elementos
@@ -1206,7 +1205,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             this.tbMeasure.Tag = this.tbMeasurePNT.Tag;
             this.tbMeasure.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbMeasure.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbMeasurePNT;
-            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.uToolCoordPNT;
+            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.MeasureByPoint;
         }
         /// <summary>
         /// Evento disparado al pulsar el botón de medicion de distancias
@@ -1218,7 +1217,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             this.tbMeasure.Tag = this.tbMeasureLNS.Tag;
             this.tbMeasure.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbMeasure.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbMeasureLNS;
-            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.uToolCoordLNS;
+            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.MeasureByLine;
         }
         /// <summary>
         /// Evento disparado al pulsar el botón de medicion de areas
@@ -1230,7 +1229,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             this.tbMeasure.Tag = this.tbMeasurePOL.Tag;
             this.tbMeasure.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbMeasure.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbMeasurePOL;
-            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.uToolCoordPOL;
+            if (this.m_oMapWND != null) this.m_oMapWND.UserTool = eUserToolTypes.MeasureByPolygon;
         }
         /// <summary>
         /// Evento disparado al pulsar el botón de previsualización del mapa
@@ -1304,16 +1303,16 @@ namespace LORVETEC.Controls.Editor.Extensions
 		/// <param name="eUserTool">Nuevo tipo de herramienta</param>
 		private void OnChangeUserTool(eUserToolTypes eUserTool)
 		{
-			this.tbZoomWnd.Checked = (eUserTool == eUserToolTypes.uToolZoomWindow);
-			this.tbZoomInn.Checked = (eUserTool == eUserToolTypes.uToolZoomIn);
-			this.tbZoomOut.Checked = (eUserTool == eUserToolTypes.uToolZoomOut);
-			this.tbZoomPan.Checked = (eUserTool == eUserToolTypes.uToolZoomPan);
+			this.tbZoomWnd.Checked = (eUserTool == eUserToolTypes.ZoomWnd);
+			this.tbZoomInn.Checked = (eUserTool == eUserToolTypes.ZoomIn);
+			this.tbZoomOut.Checked = (eUserTool == eUserToolTypes.ZoomOut);
+			this.tbZoomPan.Checked = (eUserTool == eUserToolTypes.ZoomPan);
 
-            this.tbMeasurePNT.Checked = (eUserTool == eUserToolTypes.uToolCoordPNT);
-            this.tbMeasureLNS.Checked = (eUserTool == eUserToolTypes.uToolCoordLNS);
-            this.tbMeasurePOL.Checked = (eUserTool == eUserToolTypes.uToolCoordPOL);
-            this.tbIdentifyPNT.Checked = (eUserTool == eUserToolTypes.uToolSelectELE);
-            this.tbIdentifyRCT.Checked = (eUserTool == eUserToolTypes.uToolSelectRCT);
+            this.tbMeasurePNT.Checked = (eUserTool == eUserToolTypes.MeasureByPoint);
+            this.tbMeasureLNS.Checked = (eUserTool == eUserToolTypes.MeasureByLine);
+            this.tbMeasurePOL.Checked = (eUserTool == eUserToolTypes.MeasureByPolygon);
+            this.tbIdentifyPNT.Checked = (eUserTool == eUserToolTypes.IdentifyByPoint);
+            this.tbIdentifyRCT.Checked = (eUserTool == eUserToolTypes.IdentifyByRect);
 
             this.tbZoomFly.Visible = !this.m_oMapWND.Camera.Forced2D;
 
@@ -1378,7 +1377,7 @@ namespace LORVETEC.Controls.Editor.Extensions
             int i;
 
             if (this.m_oMapWND != null && this.m_oMapWND.Workspace != null &&
-                this.m_oMapWND.UserTool == this.m_eToolID_MySelectELE)
+                this.m_oMapWND.UserTool == m_eToolID_MySelectELE)
             {
                 cLkItemMenu oItemTool = (cLkItemMenu)this.tbIdentify.Tag;
                 IMemRecordset[] oRSets = null;
@@ -1605,13 +1604,13 @@ namespace LORVETEC.Controls.Editor.Extensions
                             //Identificar punto
                             case cLkItemMenu.eSelectionTypes.ByPoint: default:
                                 this.tbIdentify.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbIdentifyPNT;
-                                m_oMapWND.UserTool = this.m_eToolID_MySelectELE;
+                                m_oMapWND.UserTool = m_eToolID_MySelectELE;
                                 this.m_oMapWND.Cursor = Cursors.Hand;
                                 break;
                             //Identificar rectángulo
                             case cLkItemMenu.eSelectionTypes.ByRectangle:
                                 this.tbIdentify.Image = global::LORVETEC.Controls.Editor.Extensions.Properties.Resources.tbIdentifyRCT;
-                                m_oMapWND.UserTool = this.m_eToolID_MySelectELE;
+                                m_oMapWND.UserTool = m_eToolID_MySelectELE;
                                 this.m_oMapWND.Cursor = Cursors.Cross;
                                 break;
                         }
@@ -1923,7 +1922,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 
                 cGisRecordsetsCtrl oExplorer = m_oApplication.MainForm.RecordsetExplorer;
                 Form oWinForm = oExplorer.ParentForm;
-                if (oWinForm != null && oWinForm.IsDerivedOfType(typeof(DockContent)))
+                if (oWinForm != null && ClassHelper.IsDerivedOfType(oWinForm, typeof(DockContent)))
                 {
                     DockContent oDckForm = (DockContent)oWinForm;
                     oDckForm.CloseButton = false;
@@ -1955,7 +1954,7 @@ namespace LORVETEC.Controls.Editor.Extensions
 
                 cGisRecordsetsCtrl oExplorer = m_oApplication.MainForm.RecordsetExplorer;
                 Form oWinForm = oExplorer.ParentForm;
-                if (oWinForm != null && oWinForm.IsDerivedOfType(typeof(DockContent)))
+                if (oWinForm != null && ClassHelper.IsDerivedOfType(oWinForm, typeof(DockContent)))
                 {
                     DockContent oDckForm = (DockContent)oWinForm;
                     oDckForm.CloseButton = true;
@@ -2040,8 +2039,8 @@ namespace LORVETEC.Controls.Editor.Extensions
 
             HelpProvider oHelpProvider = oMainForm.HelpProvider;
             this.tbHelp.Visible = (oHelpProvider.HelpNamespace != null && oHelpProvider.HelpNamespace.Length > 0);
-            this.tbLocatorWND.Enabled = ((oMainForm.ExecutionMode & eExecutionMode.ExLocatorWnd) != 0);
-            this.tbSelectorWND.Enabled = ((oMainForm.ExecutionMode & eExecutionMode.ExSelectorWnd) != 0);
+            this.tbLocatorWND.Enabled = ((oMainForm.ExecutionMode & cMainForm.eExecutionModes.LocatorVisible) != 0);
+            this.tbSelectorWND.Enabled = ((oMainForm.ExecutionMode & cMainForm.eExecutionModes.SelectorVisible) != 0);
 
             base.AttachDocument(oDocument);
         }
