@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using LORVETEC.Graphics.GeomEngine;
+using LORVETEC.Controls.Editor;
 
 namespace LORVETEC.Controls.MapEngine.Extensions {
     /// <summary>
@@ -513,7 +514,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                             // 100.
                             extractAttribs.Add("Precision", 100);
                             ext_gisfile.Create(_ExtractCtrl.GetCurrentTargetDir() + "\\" + filename + ".bin",
-                                eShapeFileType.sftCADVector, true, new cFieldsDef(), extractAttribs);
+                                eShapeFileType.MultiPatch, true, new cFieldsDef(), extractAttribs);
                             //Extraer la parcela y exportar del resto de ficheros abiertos
                             cElements extracted = new cElements();
                             // A parcel without an mslink property keeps the value -1.

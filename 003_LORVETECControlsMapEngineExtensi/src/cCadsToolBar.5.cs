@@ -394,7 +394,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 {
                     // System features are always hidden. If allFloors is false, floor must not be
                     // null or IsFeatureInFloor throws.
-                    bool enabled = (allFloors || floor.IsFeatureInFloor(feature)) && feature.Type != cMapFeature.eFeatureTypes.ftSystem;
+                    bool enabled = (allFloors || floor.IsFeatureInFloor(feature)) && feature.Type != cMapFeature.eFeatureTypes.System;
 
                     foreach (cMapFeatureView view in feature.Views)
                     {

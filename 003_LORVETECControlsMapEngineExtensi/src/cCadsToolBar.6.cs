@@ -742,9 +742,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				tPoint3D snapPoint = snapLine.Geometry.pPoints[0];
 				
-				tPoint3D point = window.ToWndPoint(snapPoint);
+				System.Drawing.Point point = window.ToWndPoint(snapPoint);
 				c3dFeatureFile cadFile = window.ActiveObject as c3dFeatureFile;
-				IMemRecordset[] records = window.SelectElements(cadFile, Convert.ToInt32(point.x), Convert.ToInt32(point.y));
+				IMemRecordset[] records = window.SelectElements(cadFile, point.X, point.Y);
 
 				// Exactly one record is required. When several lines are at the point, the user is
 				// told and the tool stays at the picking step.

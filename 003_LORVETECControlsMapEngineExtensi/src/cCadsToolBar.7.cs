@@ -403,7 +403,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (tElement != null)
 					{
 						pMapToIntersect = tElement.Geometry.pPoints[0];
-						pWndToIntersect = window.ToWndPoint(pMapToIntersect);
+						Point oWnd = window.ToWndPoint(pMapToIntersect);
+						pWndToIntersect = new tPoint3D(oWnd.X, oWnd.Y);
 					}
 					else
 					{

@@ -43,7 +43,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         {
                             if (mouseBtn == MouseButtons.Left)
                             {
-                                window.DoSelectElements(textElement, true);
+                                window.DoSelectElements(new cElements(textElement), geomFile.GetGisFile());
 
                                 // The text is dragged by its first point, which acts as its
                                 // insertion point. A null result means the user cancelled the

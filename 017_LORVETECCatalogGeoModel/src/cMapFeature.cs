@@ -55,6 +55,7 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
   public enum eFeatureTypes
   {
    Any          = -9999,
+   System       =    -2, // rasgos del sistema, que no se muestran al usuario
    RasterImage  =    -1,
    Point        =     0,
    Line         =     1,

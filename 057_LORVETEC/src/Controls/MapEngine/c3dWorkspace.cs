@@ -258,6 +258,14 @@ namespace LORVETEC.Controls.MapEngine
 			return ApplyTransform(oFrom.SRS, oFrom.ResetTransform(oObject));
 		}
 
+		/// <summary>Toma las transformaciones (sistema de referencia y origen de mundo) de oFrom.</summary>
+		public void AssignTransformers(c3dWorkspace oFrom)
+		{
+			SRS = oFrom.SRS;
+			if (oFrom.IsGorgLoaded())
+				InitializeGorg(oFrom.GetOrgWorld());
+		}
+
 		#endregion
 
 		#region Objects
