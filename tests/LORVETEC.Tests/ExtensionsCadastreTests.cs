@@ -9,7 +9,7 @@ using Altavan = Extensions::LORVETEC.Controls.MapEngine.Extensions.JalreTec.Alta
 
 namespace LORVETEC.Tests
 {
-	/// <summary>Cadastre extensions (013 croquis editor), found and created by the host from bin/Extensions.</summary>
+	/// <summary>Cadastre extensions (013 croquis editor, 003 cadastre toolbar), found and created by the host from bin/Extensions.</summary>
 	public class ExtensionsCadastreTests
 	{
 		static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
@@ -75,6 +75,34 @@ namespace LORVETEC.Tests
 				oExtensions.Dispose();
 			}
 		}
+		/// <summary>003: the host creates the cadastre toolbar, which reads Extensions\IxdaRel\config.xml beside the
+		/// program: a floor per generic level (min..max), and the use options as main items, "Especiales" and
+		/// sub-menus by initial.</summary>
+		[Fact]
+		public void HostCreatesCadastreToolbarWithItsConfig()
+		{
+			string sConfigDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extensions", "IxdaRel");
+			Directory.CreateDirectory(sConfigDir);
+			foreach (string sFile in Directory.GetFiles(Path.Combine(Dir, "IxdaRel")))
+				File.Copy(sFile, Path.Combine(sConfigDir, Path.GetFileName(sFile)), true);
+			using (Host oHost = new Host())
+			{
+				cMapExtensions oExtensions = new cMapExtensions(oHost, Dir);
+				IMapExtension oBar = Find(oExtensions, "cCadsToolBar");
+				Assert.Equal("Barra de catastro", oBar.GetExtensionName());
+				Func<string, Menu.MenuItemCollection> Items = s => ((Menu)oBar.GetType().GetField(s, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oBar)).MenuItems;
+				Assert.Equal(9, Items("cmnSelFloor").Count);
+				Assert.Equal("Planta -2", Items("cmnSelFloor")[0].Text);
+				Menu.MenuItemCollection oUses = Items("cmnSelUse");
+				string[] aTexts = new string[oUses.Count];
+				for (int i = 0; i < aTexts.Length; i++) aTexts[i] = oUses[i].Text;
+				Assert.Equal(new string[] { "V  \t   Vivienda", "-", "Especiales", "-", "A..." }, aTexts);
+				Assert.Equal("PTO\t   Porche", oUses[2].MenuItems[0].Text);
+				Assert.Equal("AAL\t   Almacén", oUses[4].MenuItems[0].Text);
+				oExtensions.Dispose();
+			}
+		}
+
 			/// <summary>014 use-text tool: each child of its node is an option; an option without an
 		/// abbreviation takes its key, and the status text shows the abbreviation only when they are on.</summary>
 		[Fact]
