@@ -75,6 +75,20 @@ namespace LORVETEC.Tests
 				oExtensions.Dispose();
 			}
 		}
+		/// <summary>061: the Editor's compact toolbar (an IExtension of the Editor) is found and created by the host.</summary>
+		[Fact]
+		public void HostCreatesPocketGUI()
+		{
+			using (Host oHost = new Host())
+			{
+				cMapExtensions oExtensions = new cMapExtensions(oHost, Dir);
+				IMapExtension oPocket = Find(oExtensions, "cPocketGUI");
+				Assert.IsAssignableFrom<LORVETEC.Controls.Editor.IExtension>(oPocket);
+				Assert.Equal("PocketGUI", oPocket.GetExtensionName());
+				oExtensions.Dispose();
+			}
+		}
+
 		/// <summary>003: the host creates the cadastre toolbar, which reads Extensions\IxdaRel\config.xml beside the
 		/// program: a floor per generic level (min..max), and the use options as main items, "Especiales" and
 		/// sub-menus by initial.</summary>
