@@ -54,7 +54,7 @@ fi
 trx="$root/tests/LORVETEC.Tests/TestResults/results.trx"
 for try in 1 2 3; do
   rm -f "$trx"
-  xvfb-run -a dotnet test tests/LORVETEC.Tests/LORVETEC.Tests.csproj --no-build -nologo \
+  xvfb-run -a dotnet test tests/LORVETEC.Tests/LORVETEC.Tests.csproj --no-build -nologo --blame-hang-timeout 5m --blame-hang-dump-type none \
     --logger "trx;LogFileName=$trx" --logger "console;verbosity=normal" 2>&1 | tee /tmp/lorvetec-test.log
   rc=${PIPESTATUS[0]}
   # Mono's Windows Forms and libgdiplus now and then crash the test host natively (seen: a
