@@ -568,7 +568,15 @@ namespace LORVETEC.Data
 			}
 			else if(ClassHelper.IsDerivedOfType(oDbConnection, typeof(System.Data.Odbc.OdbcConnection)))
 			{
-				throw(new Exception("OdbcConnection::GetTableNames no implementado todavía!"));
+				// Tablas y vistas de usuario de la base de datos de la conexión, por la vista estándar
+				// INFORMATION_SCHEMA (el catálogo ODBC de GetSchema no está servido bajo Mono).
+				IDbCommand pCmd = oDbConnection.CreateCommand();
+				pCmd.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = ? AND TABLE_TYPE IN ('BASE TABLE', 'VIEW')";
+				pCmd.Parameters.Add(new OdbcParameter("TABLE_SCHEMA", oDbConnection.Database));
+				ArrayList pTableNames = new ArrayList();
+				using(IDataReader pReader = pCmd.ExecuteReader())
+					while(pReader.Read()) pTableNames.Add(pReader.GetString(0));
+				return (String[])pTableNames.ToArray(typeof(string));
 			}
 
 			return new String[0];
