@@ -18,6 +18,8 @@ command -v gcc >/dev/null || need+=(gcc)
 command -v mariadbd >/dev/null || need+=(mariadb-server)
 ls /usr/lib/*/libodbc.so.2 >/dev/null 2>&1 || need+=(unixodbc)
 odbcinst -q -d -n "MariaDB Unicode" >/dev/null 2>&1 || need+=(odbc-mariadb)
+command -v cupsd >/dev/null || need+=(cups)
+[ -e /usr/lib/cups/backend/cups-pdf ] || need+=(printer-driver-cups-pdf)
 if [ ${#need[@]} -gt 0 ]; then
   echo "installing: ${need[*]}"
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
@@ -43,6 +45,8 @@ mariadb --no-defaults --socket=$db/sock -uroot -e "CREATE DATABASE IF NOT EXISTS
   GRANT ALL ON lorvetec.* TO 'lorvetec'@'127.0.0.1';" || echo "the test database could not be prepared"
 printf '[lorvetec_test]\nDriver=MariaDB Unicode\nServer=127.0.0.1\nPort=%s\nDatabase=lorvetec\nUser=lorvetec\nPassword=lorvetec\n' $dbport >$db/odbc.ini
 export ODBCINI=$db/odbc.ini
+
+. scripts/printer.sh
 
 export MONO_IOMAP=all
 export LD_LIBRARY_PATH="$root/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"

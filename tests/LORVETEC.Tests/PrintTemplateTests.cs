@@ -79,6 +79,62 @@ namespace LORVETEC.Tests
             Assert.Equal(Rectangle.FromLTRB(39, 111, 433, 389), oItems.m_oDocument.GetPageSystemRectangle(oPinned));
         }
 
+        // A green filled rectangle (10,60)-(100,100) mm and a line, saved by the designer control.
+        private static string SavePrintableTemplate()
+        {
+            using (cTemplateDesignerCtrl oCtrl = new cTemplateDesignerCtrl())
+            {
+                oCtrl.m_oTemplateItems.CreateLine(10, 40, 200, 280);
+                cItemRectangle oRect = (cItemRectangle)oCtrl.m_oTemplateItems.Add(ITemplateItem.eTemplateItemTypes.Rectangle, 10, 60, 90, 40);
+                oRect.BackColor = 0x00FF00;
+                oRect.Transparent = false;
+                string sFile = Path.GetTempFileName();
+                Assert.True(oCtrl.SaveToFile(sFile));
+                return sFile;
+            }
+        }
+
+        // The preview's run (PreviewDocument without its dialog) under Mono needs the CUPS queue
+        // of scripts/printer.sh.
+        [Fact]
+        public void PreviewPageShowsTheTemplateItems()
+        {
+            string sFile = SavePrintableTemplate();
+            cPrinterEngine oEngine = new cPrinterEngine();
+            Assert.True(oEngine.PushPrintDocumentState(null, "t", sFile, false, false, 0));
+            PreviewPrintController oController = new PreviewPrintController();
+            oEngine.TemplateItems.m_oDocument.PrintController = oController;
+            oEngine.TemplateItems.m_oDocument.Print();
+            oEngine.PopsPrintDocumentState();
+            Bitmap oPage = (Bitmap)oController.GetPreviewPageInfo()[0].Image;
+            Assert.Equal(Color.Lime.ToArgb(), oPage.GetPixel(oPage.Width * 55 / 210, oPage.Height * 80 / 297).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), oPage.GetPixel(oPage.Width * 150 / 210, oPage.Height * 20 / 297).ToArgb());
+            File.Delete(sFile);
+        }
+
+        [Fact]
+        public void PrintToFileWritesThePage()
+        {
+            string sFile = SavePrintableTemplate(), sOutput = Path.GetTempFileName();
+            PrinterSettings oSettings = cPrinterEngine.ms_oPrinterSettings;
+            Assert.True(oSettings.IsValid);   // else PrintDocument would stop on a message box
+            oSettings.PrintToFile = true;
+            oSettings.PrintFileName = sOutput;
+            try
+            {
+                Assert.True(new cPrinterEngine().PrintDocument("t", sFile, false));
+            }
+            finally
+            {
+                oSettings.PrintToFile = false;
+            }
+            string sPostScript = File.ReadAllText(sOutput);
+            Assert.Contains("%%Pages: 1", sPostScript);
+            Assert.Contains("0 1 0 rg", sPostScript);
+            File.Delete(sFile);
+            File.Delete(sOutput);
+        }
+
         [Fact]
         public void DesignerOpensTemplateAndListsItsItems()
         {

@@ -233,6 +233,19 @@ namespace LORVETEC.Graphics.PrinterEngine
 				{
 					return false;
 				}
+				// Imprimir a archivo: en Windows la cola pide el nombre del archivo; Mono no lo
+				// pide y, sin nombre, cae dentro de libcups (cupsPrintFile).
+				if (cPrinterEngine.ms_oPrinterSettings.PrintToFile)
+				{
+					SaveFileDialog oSaveFileDialog = new SaveFileDialog();
+					oSaveFileDialog.Filter = "PostScript (*.ps)|*.ps";
+					oSaveFileDialog.FileName = cPrinterEngine.ms_oPrinterSettings.PrintFileName;
+					if (oSaveFileDialog.ShowDialog() != DialogResult.OK)
+					{
+						return false;
+					}
+					cPrinterEngine.ms_oPrinterSettings.PrintFileName = oSaveFileDialog.FileName;
+				}
 			}
 
 			try
