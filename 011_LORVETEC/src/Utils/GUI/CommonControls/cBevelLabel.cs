@@ -388,8 +388,10 @@ namespace LORVETEC.Utils.GUI.CommonControls
 			
 			// The border is added on both sides. With a FixedSingle border of width 1 and nHeight
 			// 18, m_height becomes 20. SetBoundsCore enforces this value while AutoHeight is on.
+			// Mono's SetBounds calls SetBoundsCore even when the height is unchanged (Windows
+			// skips it), so an equal height is not set again.
 			this.m_height = nHeight+2*this.EffectiveBorderwidth;
-			if(this.m_bAutoHeight)
+			if(this.m_bAutoHeight && this.Height != this.m_height)
 					this.Height = this.m_height;
 				
 			// Control Position setzen:
