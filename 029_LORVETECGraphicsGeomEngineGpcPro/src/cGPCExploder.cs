@@ -683,7 +683,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             // Any value not found in the distinct list ends here. The exception is caught in
             // ExplodeByAttributes, which stops the remaining files but still dispatches the
             // buffers filled so far.
-            throw(new Exception(ResourceHelper.GetString("Application.InvalidPropertyValue (" + field.Field + ")")));
+            throw(new Exception(ResourceHelper.GetString("Application.InvalidPropertyValue") + " (" + field.Field + ")"));
         }
 
         #endregion
