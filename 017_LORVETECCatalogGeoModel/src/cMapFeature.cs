@@ -431,6 +431,8 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
 
    oXwriter . WriteStartElement ( "MapFeature" ) ;
    oXwriter . WriteAttributeString ( "Type"        , ((int)Type).ToString()               ) ;
+   // "Id" for the catalogue reader, "IdFeature" for the alias-aware one.
+   oXwriter . WriteAttributeString ( "Id"          , Id          . ToString ( )           ) ;
    oXwriter . WriteAttributeString ( "IdFeature"   , Id          . ToString ( )           ) ;
    // Without a parent object, the temporary id read on import is written, so the link to the
    // object survives a round trip.
@@ -443,6 +445,8 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
 
    if ( TextLabelings != null && TextLabelings . Length > 0 )
      oXwriter . WriteAttributeString ( "TextLabelings" , TextLabelings ) ;
+   if ( m_bIgnoreParentInTreeView )
+     oXwriter . WriteAttributeString ( "IgnoreParentInTreeView" , "True" ) ;
 
    // The feature class gets the layer class of the grandparent as a prefix unless it already holds
    // a dot. For example, layer class "Roads" and feature class "Axis" are written as "Roads.Axis".

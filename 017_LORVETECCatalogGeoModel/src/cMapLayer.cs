@@ -910,8 +910,7 @@ namespace LORVETEC.Catalog.GeoModel
 		public void Serialize(XmlTextWriter oXwriter, bool bOnlyBasicDefinition)
 		{
 			oXwriter.WriteStartElement("MapLayer");
-			// The attribute written is "IdLayer", while the XML reader above reads "Id".
-			oXwriter.WriteAttributeString("IdLayer"   , this.Id.ToString());
+			oXwriter.WriteAttributeString("Id"        , this.Id.ToString());
 			oXwriter.WriteAttributeString("LayerClass", this.LayerClass);
 			oXwriter.WriteAttributeString("Description", this.Description);
 			if (this.pChilds != null)

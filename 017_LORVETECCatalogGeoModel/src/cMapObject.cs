@@ -200,8 +200,9 @@ namespace LORVETEC.Catalog.GeoModel
 		}
 		public void Serialize(XmlTextWriter oXwriter, bool bOnlyBasicDefinition)
 		{
-			// Id and ZOrder are not written, so they are not preserved by this output.
+			// ZOrder is not written, so it is not preserved by this output.
 			oXwriter.WriteStartElement("MapObject");
+			oXwriter.WriteAttributeString("Id", this.Id.ToString());
 			oXwriter.WriteAttributeString("Name", this.Name);
 			oXwriter.WriteAttributeString("Description", this.Description);			
 

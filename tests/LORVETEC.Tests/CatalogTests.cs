@@ -69,6 +69,22 @@ namespace LORVETEC.Tests
             return new XPathDocument(new StringReader(sXml)).CreateNavigator().SelectSingleNode(sName);
         }
 
+        // Layers, objects and features of a catalogue as text: ids, descriptions, states, and each
+        // feature as its own writer gives it (views and symbols included).
+        static string Tree(cMapLayer oLayer)
+        {
+            string s = "L" + oLayer.Id + ":" + oLayer.Description + ":" + oLayer.GetEnabled() + "(";
+            foreach (cMapObject oObject in oLayer.GetObjects())
+            {
+                s += "O" + oObject.Id + ":" + oObject.Description + ":" + oObject.GetEnabled() + "(";
+                foreach (cMapFeature oFeature in oObject.pFeatures)
+                    s += oFeature.IgnoreParentInTreeView() + Xml(xw => oFeature.Serialize(xw, false, null));
+                s += ")";
+            }
+            foreach (cMapLayer oChild in oLayer.GetLayers()) s += Tree(oChild);
+            return s + ")";
+        }
+
         [Fact]
         public void CatalogueFeatureReadWrittenAndReadAgain()
         {
@@ -77,19 +93,38 @@ namespace LORVETEC.Tests
                 "<MapObject Id='10' Description='Ríos'><MapFeature Id='100' Type='1' Description='Río' ToolTipAttributes='NOMBRE' TextLabelings='NOMBRE'>" +
                 "<MapFeatureViews><MapFeatureView IdFeature='100' Description='Río' MinScale='0' MaxScale='50000'>" +
                 "<MapSymbol Type='2' Enabled='True' Color='16711680' Width='2' Style='1' /></MapFeatureView></MapFeatureViews>" +
-                "</MapFeature></MapObject></MapLayer></MapLayer></Document></Documents>");
+                "</MapFeature></MapObject><MapObject Id='11' Description='Pozos' Enabled='False'><MapFeature Id='101' Type='0' IgnoreParentInTreeView='True' RelLkDatabase='pozos.dbf' RelTableName='POZOS' RelFieldName='ID'>" +
+                "<MapFeatureViews><MapFeatureView IdFeature='101'><MapSymbol Type='1' Color='255' Width='6' Style='2' /></MapFeatureView></MapFeatureViews>" +
+                "</MapFeature></MapObject></MapLayer><MapLayer Id='3' Description='Vacía' /></MapLayer></Document></Documents>");
             cMapConfiguration oCfg = new cMapConfiguration();
             Assert.True(oCfg.LoadInfo(sFile, cMapConfiguration.DefaultFactory, null));
-            File.Delete(sFile);
 
             cMapFeature oFeature = oCfg.GetFeatures()[100] as cMapFeature;
             Assert.Equal(10, oFeature.Parent.Id);
             Assert.Equal(16711680, oFeature.Views[0].Symbol.Color);
+            Assert.False(oCfg.GetObjects()[11].GetEnabled());
             string sOut = Xml(xw => oFeature.Serialize(xw, false, null));
             cMapFeature oRead = new cMapFeature();
             oRead.Serialize(Node(sOut, "MapFeature"), (cMapAliases)null);
             Assert.Equal(oFeature.Views, oRead.Views);
             Assert.Equal(sOut, Xml(xw => oRead.Serialize(xw, false, null)));
+
+            // The whole catalogue saved (its document has no title) and read again.
+            File.WriteAllText(sFile, "<Documents>" + Xml(xw => oCfg.Serialize(xw)) + "</Documents>");
+            cMapConfiguration oAgain = new cMapConfiguration();
+            Assert.True(oAgain.LoadInfo(sFile, cMapConfiguration.DefaultFactory, string.Empty));
+            File.Delete(sFile);
+            Assert.Equal(Tree(oCfg.GetRootLayer()), Tree(oAgain.GetRootLayer()));
+            Assert.Equal(new[] { 10, 11 }, SortedKeys(oAgain.GetObjects()));
+            Assert.Equal(new[] { 100, 101 }, SortedKeys(oAgain.GetFeatures()));
+        }
+
+        static int[] SortedKeys(System.Collections.Hashtable oTable)
+        {
+            int[] p = new int[oTable.Count];
+            oTable.Keys.CopyTo(p, 0);
+            Array.Sort(p);
+            return p;
         }
 
         static string EcfLine(string sDescription, int id, string sTypeGIS, int IDCR)
