@@ -1,4 +1,5 @@
 using System;
+using System.Data.Odbc;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -125,6 +126,80 @@ namespace LORVETEC.Tests
             oTable.Keys.CopyTo(p, 0);
             Array.Sort(p);
             return p;
+        }
+
+        static void Insert(OdbcConnection c, string sTable, params object[] pValues)
+        {
+            using (var cmd = new OdbcCommand("INSERT INTO " + sTable + " VALUES (" + string.Join(",", Array.ConvertAll(pValues, v => "?")) + ")", c))
+            {
+                foreach (object v in pValues) cmd.Parameters.AddWithValue("", v ?? DBNull.Value);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void CatalogueLoadsFromTheDatabase()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), "lorvetec-cat2");
+            Directory.CreateDirectory(sDir);
+            File.WriteAllText(Path.Combine(sDir, "rios.shp"), "");
+            using (var c = new OdbcConnection("DSN=lorvetec_test;"))
+            {
+                c.Open();
+                string sSchema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MapConfiguration.sql"));
+                foreach (string sCreate in sSchema.Split(';'))
+                {
+                    int i = sCreate.IndexOf("CREATE TABLE ");
+                    if (i < 0) continue;
+                    new OdbcCommand("DROP TABLE IF EXISTS " + sCreate.Substring(i + 13).Split(' ')[0], c).ExecuteNonQuery();
+                    new OdbcCommand(sCreate.Substring(i), c).ExecuteNonQuery();
+                }
+                Insert(c, "tblGralAlias", 1, "datos", sDir);
+                Insert(c, "tblGralStyles", 1, 3);
+                Insert(c, "tblGralLabels", 5, "Nombres", "Arial", "NOMBRE", null, null, null);
+                Insert(c, "tblLayers", 0, 0, 0, "", null, "Raíz", null, 0, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 1, 1, 0, "Base", null, "Base", null, 1, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 2, 2, 0, "Base\\Hidro_Grafia", null, "Hidrografía", "$DATOS$", 3, 0, 0, 100, 50, 0, 1);
+                Insert(c, "tblLayers", 3, 3, 0, "Base\\Pozos", null, "Pozos", "$DATOS$", 4, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblObjects", 10, "Rios", "Ríos", 1);
+                Insert(c, "tblObjects", 11, "Pozos", "Pozos", 1);
+                Insert(c, "tblLayersToObjects", 2, 10);
+                Insert(c, "tblLayersToObjects", 3, 11);
+                Insert(c, "tblFeatures", 100, 10, 1, "rios.shp", null, "--Río", 12, 1, null, null, null, null);
+                Insert(c, "tblFeatures", 101, 11, 0, "pozos.shp", null, "Pozo", 1, 1, null, null, null, null);
+                Insert(c, "tblGralThematicZDepths", 7, "Cota", "NULL", 3.5, 1.25);
+                Insert(c, "tblGralThematicValues", 9, 1, 0, "Usos", "USO", "R", "Rústica", 1, 111, 4, 0, 0, null, null, null);
+                Insert(c, "tblFeaturesToViews", 100, 0, 50000, 1, 255, 2, 1, null, null, null, null, null, 5, 2.5, null, null, 7, 9);
+            }
+            cMapConfiguration oCfg = new cMapConfiguration();
+            Assert.True(oCfg.LoadInfo("DSN=lorvetec_test;"));
+
+            // The layer path "Base\Hidro_Grafia" hangs it under "Base"; a layer whose only
+            // source file is missing (pozos.shp) is left out with its object and feature.
+            cMapLayer oLayer = oCfg.GetRootLayer().GetLayer(2);
+            Assert.Equal("Raíz", oCfg.GetRootLayer().Description);
+            Assert.Same(oCfg.GetRootLayer().GetLayer(1), oLayer.Parent);
+            Assert.Equal("Hidro_Grafia", oLayer.Name);
+            Assert.Equal("base.hidrografia", oLayer.LayerClass);
+            Assert.Null(oCfg.GetRootLayer().GetLayer(3));
+            Assert.Equal(new[] { 10 }, SortedKeys(oCfg.GetObjects()));
+            Assert.Equal(new[] { 100 }, SortedKeys(oCfg.GetFeatures()));
+
+            cMapFeature oFeature = Assert.Single(oLayer.GetObjects()).pFeatures[0];
+            Assert.Equal(Path.Combine(sDir, "rios.shp"), oFeature.SourceName.Replace('\\', '/'));
+            Assert.Equal(new object[] { "rios", 3012, "Río", true }, new object[] { oFeature.FeatureClass, oFeature.ZOrder, oFeature.Description, oFeature.IgnoreParentInTreeView() });
+            // The view's line symbol, wrapped with the label theme's text in the line colour, the
+            // depth theme's heights and the value theme's classes.
+            Assert.Equal(1, oFeature.Views.Count);
+            cMapSymbolCPX oSymbol = (cMapSymbolCPX)oFeature.Views[0].Symbol;
+            Assert.Equal(new object[] { 255, (byte)2, (byte)3 }, new object[] { oSymbol[0].Color, oSymbol[0].Width, oSymbol[0].Style });
+            cMapSymbolTXT oLabel = (cMapSymbolTXT)oSymbol[1];
+            Assert.Equal(new object[] { "NOMBRE", "Arial", 2.5, 255 }, new object[] { oLabel.TextField, oLabel.FontName, oLabel.HeightFixed, oLabel.Color });
+            Assert.Equal(50000, oFeature.Views[0].MaxScale);
+            Assert.Equal(new[] { 3.5, 1.25 }, new[] { ((cMapSymbolZPR)oSymbol[2]).ZprojectFixed, ((cMapSymbolZPR)oSymbol[2]).ZoffsetsFixed });
+            cMapSymbolTHM oTheme = (cMapSymbolTHM)oSymbol[3];
+            Assert.Equal("USO", oTheme.KeyField);
+            Assert.Equal(111, oTheme.GetSymbol("R").Color);
         }
 
         static string EcfLine(string sDescription, int id, string sTypeGIS, int IDCR)
