@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
 using LORVETEC.Catalog.GeoModel;
+using LORVETEC.Controls.MapEngine;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
 using Xunit;
@@ -174,8 +175,8 @@ namespace LORVETEC.Tests
             cMapConfiguration oCfg = new cMapConfiguration();
             Assert.True(oCfg.LoadInfo("DSN=lorvetec_test;"));
 
-            // The layer path "Base\Hidro_Grafia" hangs it under "Base"; a layer whose only
-            // source file is missing (pozos.shp) is left out with its object and feature.
+            // The layer path "Base\Hidro_Grafia" hangs it under "Base"; a layer whose one feature
+            // has no file (pozos.shp) is left out with its object and feature.
             cMapLayer oLayer = oCfg.GetRootLayer().GetLayer(2);
             Assert.Equal("Raíz", oCfg.GetRootLayer().Description);
             Assert.Same(oCfg.GetRootLayer().GetLayer(1), oLayer.Parent);
@@ -200,6 +201,16 @@ namespace LORVETEC.Tests
             cMapSymbolTHM oTheme = (cMapSymbolTHM)oSymbol[3];
             Assert.Equal("USO", oTheme.KeyField);
             Assert.Equal(111, oTheme.GetSymbol("R").Color);
+
+            // The Editor reaches it through a workspace holding a GIS document on that connection:
+            // the document opens the catalogue and makes an object for each enabled feature.
+            string sWld = Path.Combine(sDir, "catalogo.wld");
+            File.WriteAllText(sWld, "<Workspace Name='w'><Objects><c3dGisDocument SourceName='DSN=lorvetec_test;' ReadOnly='True' IdRtLayer='1' /></Objects></Workspace>");
+            c3dWorkspace oWorkspace = c3dWorkspace.CreateWorkspace(sWld, new cMapAliases());
+            c3dGisDocument oDocument = (c3dGisDocument)oWorkspace.Objects[0];
+            Assert.True(oDocument.IsOpen());
+            Assert.Equal(oFeature.SourceName, oDocument.Objects[0].SourceName);
+            oWorkspace.Close();
         }
 
         static string EcfLine(string sDescription, int id, string sTypeGIS, int IDCR)

@@ -90,7 +90,7 @@ namespace LORVETEC.Controls.MapEngine
 			else
 			{
 				sSource=sSourceName;
-				if(this.Name.Length<=0) this.Name=this.GetType().Name+" "+Convert.ToInt32(this.Guid).ToString();
+				if(this.Name.Length<=0) this.Name=this.GetType().Name+" "+this.Guid.GetHashCode().ToString();
 			}
 
 			m_oCfgInfo=new cMapConfiguration();
