@@ -1,10 +1,12 @@
 using System;
+using System.Data.Odbc;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
 using LORVETEC.Catalog.GeoModel;
+using LORVETEC.Controls.MapEngine;
 using LORVETEC.Data;
 using LORVETEC.Graphics.GeomEngine;
 using Xunit;
@@ -69,6 +71,22 @@ namespace LORVETEC.Tests
             return new XPathDocument(new StringReader(sXml)).CreateNavigator().SelectSingleNode(sName);
         }
 
+        // Layers, objects and features of a catalogue as text: ids, descriptions, states, and each
+        // feature as its own writer gives it (views and symbols included).
+        static string Tree(cMapLayer oLayer)
+        {
+            string s = "L" + oLayer.Id + ":" + oLayer.Description + ":" + oLayer.GetEnabled() + "(";
+            foreach (cMapObject oObject in oLayer.GetObjects())
+            {
+                s += "O" + oObject.Id + ":" + oObject.Description + ":" + oObject.GetEnabled() + "(";
+                foreach (cMapFeature oFeature in oObject.pFeatures)
+                    s += oFeature.IgnoreParentInTreeView() + Xml(xw => oFeature.Serialize(xw, false, null));
+                s += ")";
+            }
+            foreach (cMapLayer oChild in oLayer.GetLayers()) s += Tree(oChild);
+            return s + ")";
+        }
+
         [Fact]
         public void CatalogueFeatureReadWrittenAndReadAgain()
         {
@@ -77,19 +95,122 @@ namespace LORVETEC.Tests
                 "<MapObject Id='10' Description='Ríos'><MapFeature Id='100' Type='1' Description='Río' ToolTipAttributes='NOMBRE' TextLabelings='NOMBRE'>" +
                 "<MapFeatureViews><MapFeatureView IdFeature='100' Description='Río' MinScale='0' MaxScale='50000'>" +
                 "<MapSymbol Type='2' Enabled='True' Color='16711680' Width='2' Style='1' /></MapFeatureView></MapFeatureViews>" +
-                "</MapFeature></MapObject></MapLayer></MapLayer></Document></Documents>");
+                "</MapFeature></MapObject><MapObject Id='11' Description='Pozos' Enabled='False'><MapFeature Id='101' Type='0' IgnoreParentInTreeView='True' RelLkDatabase='pozos.dbf' RelTableName='POZOS' RelFieldName='ID'>" +
+                "<MapFeatureViews><MapFeatureView IdFeature='101'><MapSymbol Type='1' Color='255' Width='6' Style='2' /></MapFeatureView></MapFeatureViews>" +
+                "</MapFeature></MapObject></MapLayer><MapLayer Id='3' Description='Vacía' /></MapLayer></Document></Documents>");
             cMapConfiguration oCfg = new cMapConfiguration();
             Assert.True(oCfg.LoadInfo(sFile, cMapConfiguration.DefaultFactory, null));
-            File.Delete(sFile);
 
             cMapFeature oFeature = oCfg.GetFeatures()[100] as cMapFeature;
             Assert.Equal(10, oFeature.Parent.Id);
             Assert.Equal(16711680, oFeature.Views[0].Symbol.Color);
+            Assert.False(oCfg.GetObjects()[11].GetEnabled());
             string sOut = Xml(xw => oFeature.Serialize(xw, false, null));
             cMapFeature oRead = new cMapFeature();
             oRead.Serialize(Node(sOut, "MapFeature"), (cMapAliases)null);
             Assert.Equal(oFeature.Views, oRead.Views);
             Assert.Equal(sOut, Xml(xw => oRead.Serialize(xw, false, null)));
+
+            // The whole catalogue saved (its document has no title) and read again.
+            File.WriteAllText(sFile, "<Documents>" + Xml(xw => oCfg.Serialize(xw)) + "</Documents>");
+            cMapConfiguration oAgain = new cMapConfiguration();
+            Assert.True(oAgain.LoadInfo(sFile, cMapConfiguration.DefaultFactory, string.Empty));
+            File.Delete(sFile);
+            Assert.Equal(Tree(oCfg.GetRootLayer()), Tree(oAgain.GetRootLayer()));
+            Assert.Equal(new[] { 10, 11 }, SortedKeys(oAgain.GetObjects()));
+            Assert.Equal(new[] { 100, 101 }, SortedKeys(oAgain.GetFeatures()));
+        }
+
+        static int[] SortedKeys(System.Collections.Hashtable oTable)
+        {
+            int[] p = new int[oTable.Count];
+            oTable.Keys.CopyTo(p, 0);
+            Array.Sort(p);
+            return p;
+        }
+
+        static void Insert(OdbcConnection c, string sTable, params object[] pValues)
+        {
+            using (var cmd = new OdbcCommand("INSERT INTO " + sTable + " VALUES (" + string.Join(",", Array.ConvertAll(pValues, v => "?")) + ")", c))
+            {
+                foreach (object v in pValues) cmd.Parameters.AddWithValue("", v ?? DBNull.Value);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void CatalogueLoadsFromTheDatabase()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), "lorvetec-cat2");
+            Directory.CreateDirectory(sDir);
+            File.WriteAllText(Path.Combine(sDir, "rios.shp"), "");
+            using (var c = new OdbcConnection("DSN=lorvetec_test;"))
+            {
+                c.Open();
+                string sSchema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MapConfiguration.sql"));
+                foreach (string sCreate in sSchema.Split(';'))
+                {
+                    int i = sCreate.IndexOf("CREATE TABLE ");
+                    if (i < 0) continue;
+                    new OdbcCommand("DROP TABLE IF EXISTS " + sCreate.Substring(i + 13).Split(' ')[0], c).ExecuteNonQuery();
+                    new OdbcCommand(sCreate.Substring(i), c).ExecuteNonQuery();
+                }
+                Insert(c, "tblGralAlias", 1, "datos", sDir);
+                Insert(c, "tblGralStyles", 1, 3);
+                Insert(c, "tblGralLabels", 5, "Nombres", "Arial", "NOMBRE", null, null, null);
+                Insert(c, "tblLayers", 0, 0, 0, "", null, "Raíz", null, 0, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 1, 1, 0, "Base", null, "Base", null, 1, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 2, 2, 0, "Base\\Hidro_Grafia", null, "Hidrografía", "$DATOS$", 3, 0, 0, 100, 50, 0, 1);
+                Insert(c, "tblLayers", 3, 3, 0, "Base\\Pozos", null, "Pozos", "$DATOS$", 4, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblObjects", 10, "Rios", "Ríos", 1);
+                Insert(c, "tblObjects", 11, "Pozos", "Pozos", 1);
+                Insert(c, "tblLayersToObjects", 2, 10);
+                Insert(c, "tblLayersToObjects", 3, 11);
+                Insert(c, "tblFeatures", 100, 10, 1, "rios.shp", null, "--Río", 12, 1, null, null, null, null);
+                Insert(c, "tblFeatures", 101, 11, 0, "pozos.shp", null, "Pozo", 1, 1, null, null, null, null);
+                Insert(c, "tblGralThematicZDepths", 7, "Cota", "NULL", 3.5, 1.25);
+                Insert(c, "tblGralThematicValues", 9, 1, 0, "Usos", "USO", "R", "Rústica", 1, 111, 4, 0, 0, null, null, null);
+                Insert(c, "tblFeaturesToViews", 100, 0, 50000, 1, 255, 2, 1, null, null, null, null, null, 5, 2.5, null, null, 7, 9);
+            }
+            cMapConfiguration oCfg = new cMapConfiguration();
+            Assert.True(oCfg.LoadInfo("DSN=lorvetec_test;"));
+
+            // The layer path "Base\Hidro_Grafia" hangs it under "Base"; a layer whose one feature
+            // has no file (pozos.shp) is left out with its object and feature.
+            cMapLayer oLayer = oCfg.GetRootLayer().GetLayer(2);
+            Assert.Equal("Raíz", oCfg.GetRootLayer().Description);
+            Assert.Same(oCfg.GetRootLayer().GetLayer(1), oLayer.Parent);
+            Assert.Equal("Hidro_Grafia", oLayer.Name);
+            Assert.Equal("base.hidrografia", oLayer.LayerClass);
+            Assert.Null(oCfg.GetRootLayer().GetLayer(3));
+            Assert.Equal(new[] { 10 }, SortedKeys(oCfg.GetObjects()));
+            Assert.Equal(new[] { 100 }, SortedKeys(oCfg.GetFeatures()));
+
+            cMapFeature oFeature = Assert.Single(oLayer.GetObjects()).pFeatures[0];
+            Assert.Equal(Path.Combine(sDir, "rios.shp"), oFeature.SourceName.Replace('\\', '/'));
+            Assert.Equal(new object[] { "rios", 3012, "Río", true }, new object[] { oFeature.FeatureClass, oFeature.ZOrder, oFeature.Description, oFeature.IgnoreParentInTreeView() });
+            // The view's line symbol, wrapped with the label theme's text in the line colour, the
+            // depth theme's heights and the value theme's classes.
+            Assert.Equal(1, oFeature.Views.Count);
+            cMapSymbolCPX oSymbol = (cMapSymbolCPX)oFeature.Views[0].Symbol;
+            Assert.Equal(new object[] { 255, (byte)2, (byte)3 }, new object[] { oSymbol[0].Color, oSymbol[0].Width, oSymbol[0].Style });
+            cMapSymbolTXT oLabel = (cMapSymbolTXT)oSymbol[1];
+            Assert.Equal(new object[] { "NOMBRE", "Arial", 2.5, 255 }, new object[] { oLabel.TextField, oLabel.FontName, oLabel.HeightFixed, oLabel.Color });
+            Assert.Equal(50000, oFeature.Views[0].MaxScale);
+            Assert.Equal(new[] { 3.5, 1.25 }, new[] { ((cMapSymbolZPR)oSymbol[2]).ZprojectFixed, ((cMapSymbolZPR)oSymbol[2]).ZoffsetsFixed });
+            cMapSymbolTHM oTheme = (cMapSymbolTHM)oSymbol[3];
+            Assert.Equal("USO", oTheme.KeyField);
+            Assert.Equal(111, oTheme.GetSymbol("R").Color);
+
+            // The Editor reaches it through a workspace holding a GIS document on that connection:
+            // the document opens the catalogue and makes an object for each enabled feature.
+            string sWld = Path.Combine(sDir, "catalogo.wld");
+            File.WriteAllText(sWld, "<Workspace Name='w'><Objects><c3dGisDocument SourceName='DSN=lorvetec_test;' ReadOnly='True' IdRtLayer='1' /></Objects></Workspace>");
+            c3dWorkspace oWorkspace = c3dWorkspace.CreateWorkspace(sWld, new cMapAliases());
+            c3dGisDocument oDocument = (c3dGisDocument)oWorkspace.Objects[0];
+            Assert.True(oDocument.IsOpen());
+            Assert.Equal(oFeature.SourceName, oDocument.Objects[0].SourceName);
+            oWorkspace.Close();
         }
 
         static string EcfLine(string sDescription, int id, string sTypeGIS, int IDCR)
