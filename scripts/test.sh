@@ -49,6 +49,9 @@ export ODBCINI=$db/odbc.ini
 . scripts/printer.sh
 
 export MONO_IOMAP=all
+# Each run keeps the user files the programs write (bookmarks, recent files...) in its own folders:
+# a run that died while writing one, or another run beside it, must not leave this one a broken file.
+export XDG_CONFIG_HOME=$(mktemp -d) XDG_DATA_HOME=$(mktemp -d)
 export LD_LIBRARY_PATH="$root/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build LORVETEC.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 if [ -f native/TcMgrInteropHelper/build.sh ]; then
