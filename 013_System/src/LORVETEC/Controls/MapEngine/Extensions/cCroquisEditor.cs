@@ -10,10 +10,12 @@ using System.Reflection;
 using System.IO;
 using System.ComponentModel;
 using LORVETEC.Controls.WinFormsUI;
+using LORVETEC.Controls.MapEngine.Extensions.JalreTec;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Graphics.GeomEngine;
 
 using LORVETEC.Data;
+using LORVETEC.Persistency;
 using LORVETEC.Utils;
 
 namespace LORVETEC.Controls.MapEngine.Extensions
@@ -348,6 +350,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					Dictionary<int, cToolBase> mUnitTools = null;
 
 					//reads the information!!
+					List<cControllerBase> lControllers = ReadControllers(oMainNavigator);
 
 					//reading parcel provider
 					piParcelProvider = ReadParcelProvider(oMainNavigator);
@@ -390,6 +393,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							}
 						}
 					}
+
+					// A file that names controllers is accepted for them even without the
+					// provider chain; they read their own nodes of it.
+					if (lControllers.Count > 0)
+					{
+						m_configFileName = value;
+						m_bConfigLoaded = true;
+						SetControllers(lControllers, oMainNavigator);
+					}
 				}
 
 				// m_configFileName changes only on a full commit, so a differing name here means
@@ -405,6 +417,124 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 					RefreshDialog();
 				}
+			}
+		}
+		#endregion
+
+		#region controladores
+		iFloorController m_oFloorController = null;
+		cAlphanumericControllerBase m_oAlphanumericController = null;
+		iExtractionController m_oExtractionController = null;
+		List<cControllerBase> m_lControllers = new List<cControllerBase>();
+		Dictionary<cControllerBase, ToolStrip> m_mControllerBars = new Dictionary<cControllerBase, ToolStrip>();
+
+		public iFloorController FloorController { get { return m_oFloorController; } }
+		public cAlphanumericControllerBase AlphanumericController { get { return m_oAlphanumericController; } }
+		public iExtractionController ExtractionController { get { return m_oExtractionController; } }
+		internal IMapApplication MapApplication { get { return m_oApplication; } }
+
+		/// <summary>
+		/// Los controladores de las DLL de los nodos CONTROLADOR: cada clase de la DLL derivada de
+		/// cControllerBase (GetProvider).
+		/// </summary>
+		List<cControllerBase> ReadControllers(XPathNavigator oMainNavigator)
+		{
+			List<cControllerBase> lControllers = new List<cControllerBase>();
+			XPathNodeIterator oIterator = oMainNavigator.Select("./CONTROLADOR");
+			while (oIterator.MoveNext())
+			{
+				foreach (object oController in GetProvider(oIterator.Current.GetAttribute("Path", ""), typeof(cControllerBase)))
+					lControllers.Add((cControllerBase)oController);
+			}
+			return lControllers;
+		}
+
+		/// <summary>
+		/// Cada controlador lee su configuración; el primero de cada clase (extracción, plantas,
+		/// alfanumérico) es el del editor, y se registran en ese orden, los demás detrás.
+		/// </summary>
+		void SetControllers(List<cControllerBase> lControllers, XPathNavigator oMainNavigator)
+		{
+			foreach (cControllerBase oController in m_lControllers)
+			{
+				oController.Destroy();
+				if (m_mControllerBars.ContainsKey(oController))
+					m_mControllerBars[oController].Dispose();
+			}
+			m_lControllers.Clear();
+			m_mControllerBars.Clear();
+			m_oFloorController = null;
+			m_oAlphanumericController = null;
+			m_oExtractionController = null;
+
+			foreach (cControllerBase oController in lControllers)
+			{
+				oController.m_oCroquisEditor = this;
+				oController.LoadFromXML(ePersistencyContext.Global, oMainNavigator);
+				if (m_oExtractionController == null && oController is iExtractionController)
+					m_oExtractionController = (iExtractionController)oController;
+				else if (m_oFloorController == null && oController is iFloorController)
+					m_oFloorController = (iFloorController)oController;
+				else if (m_oAlphanumericController == null && oController is cAlphanumericControllerBase)
+					m_oAlphanumericController = (cAlphanumericControllerBase)oController;
+			}
+			foreach (object oController in new object[] { m_oExtractionController, m_oFloorController, m_oAlphanumericController })
+			{
+				if (oController != null)
+					RegisterCustomController((cControllerBase)oController);
+			}
+			foreach (cControllerBase oController in lControllers)
+			{
+				if (!m_lControllers.Contains(oController))
+					RegisterCustomController(oController);
+			}
+		}
+
+		/// <summary>
+		/// Da de alta un controlador; con una ventana de mapa adjunta se inicia ya, si no al
+		/// adjuntarla.
+		/// </summary>
+		public void RegisterCustomController(cControllerBase oController)
+		{
+			m_lControllers.Add(oController);
+			if (m_oMapWND != null)
+				InitController(oController);
+		}
+
+		void InitController(cControllerBase oController)
+		{
+			ToolStrip oBar = new ToolStrip();
+			oBar.Dock = DockStyle.Top;
+			m_mControllerBars[oController] = oBar;
+			Controls.Add(oBar);
+			oController.Init(m_oApplication as LORVETEC.Controls.Editor.IApplication, this);
+			RefreshControllerBar(oController);
+		}
+
+		/// <summary>Una barra por controlador con sus órdenes.</summary>
+		internal void RefreshControllerBar(cControllerBase oController)
+		{
+			ToolStrip oBar;
+			if (!m_mControllerBars.TryGetValue(oController, out oBar))
+				return;
+			oBar.Items.Clear();
+			foreach (cCommand oCommand in oController.Commands)
+				oBar.Items.Add(oCommand.GetItem());
+			oBar.Visible = oBar.Items.Count > 0;
+		}
+
+		/// <summary>Los controladores siguen a la ventana adjunta; los nuevos se inician.</summary>
+		void SetControllersWindow()
+		{
+			foreach (cControllerBase oController in m_lControllers.ToArray())
+			{
+				if (!m_mControllerBars.ContainsKey(oController))
+				{
+					if (m_oMapWND != null)
+						InitController(oController);
+				}
+				else
+					oController.MapWindow = m_oMapWND;
 			}
 		}
 		#endregion
@@ -676,6 +806,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 
 			base.AttachWindow(oMapWnd);
+			SetControllersWindow();
 
 			RefreshDialog();
 		}
@@ -702,6 +833,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			// The manager stays in m_mWorkspaceManagers, so reattaching the same workspace
 			// restores it.
 			m_oWorkspaceManager			= null;
+			SetControllersWindow();
 			base.DetachWindow();
 			RefreshDialog();
 		}

@@ -1060,7 +1060,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
             #region Propiedades
 
-            [NonSerializableProperty]
+            [LORVETEC.Persistency.NonSerializableProperty]
             public cAlphanumericInfo Info
             {
                 get                
@@ -1073,7 +1073,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 }
             }
 
-            [NonSerializableProperty]
+            [LORVETEC.Persistency.NonSerializableProperty]
             public iPropertyPages InspectedObject
             {
                 get

@@ -20,7 +20,6 @@ using LORVETEC.Controls.MapEngine.Extensions;
 using LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.FloorController;
 using LORVETEC.Utils.GisEngine;
 using LORVETEC.Utils.GUI.CommonDialogs;
-using LORVETEC.Utils.GUI.Widgets;
 
 namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 {
