@@ -98,7 +98,8 @@ namespace LORVETEC.Graphics.GeomEngine
 		RuleElement				= 0x0000008000000000,	// Point kinds told apart by the exploder (029): rule,
 		PolyRuleElement			= 0x0000010000000000,	// poly-rule
 		PadElement				= 0x0000020000000000,	// and pad points
-		Highlighted				= 0x0000040000000000	// Item shown highlighted (digitizer rotation keeps text angles of selected or highlighted items)
+		Highlighted				= 0x0000040000000000,	// Item shown highlighted (digitizer rotation keeps text angles of selected or highlighted items)
+		InvokedSketch			= 0x0000080000000000	// Element put in the sketch by its controllers, not drawn by the user
 		};
 
 	[ Serializable ] 

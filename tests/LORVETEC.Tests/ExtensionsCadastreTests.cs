@@ -168,5 +168,110 @@ namespace LORVETEC.Tests
 			Altavan.Alphanumeric.Validation.cManagerError.SaveError(null, null, new LORVETEC.Graphics.GeomEngine.cElements(),
 				Altavan.Alphanumeric.Validation.enumError.ErrorTextDuplicate, LORVETEC.Catalog.GeoModel.cEcfConfiguration.cErrorsHandler.eErrorStates.Normal);
 		}
+
+		/// <summary>The croquis editor (of the JalreTec the Altavan DLL binds to) with a CROQUISCONFIG naming
+		/// bin/LORVETEC's Altavan DLL.</summary>
+		static IMapExtension CroquisEditorWithAltavan(IMapApplication oHost, string sExtra)
+		{
+			IMapExtension oEditor = (IMapExtension)Activator.CreateInstance(typeof(Altavan.cAltavanFloorController).BaseType.Assembly.GetType("LORVETEC.Controls.MapEngine.Extensions.cCroquisEditor"));
+			oEditor.Initialize(oHost);
+			string sFile = Path.GetTempFileName();
+			File.WriteAllText(sFile, "<CROQUISCONFIG><CONTROLADOR Path=\"" + Path.Combine(Dir, "..", "LORVETEC", "JalreTecControllerAltavan.dll") + "\"/>" + sExtra + "</CROQUISCONFIG>");
+			oEditor.GetType().GetProperty("ConfigFile").SetValue(oEditor, sFile, null);
+			return oEditor;
+		}
+
+		static object Get(object o, string sName)
+		{
+			return o.GetType().GetProperty(sName).GetValue(o, null);
+		}
+
+		/// <summary>013+014: the editor creates the Altavan controllers from their DLL and starts them on an
+		/// attached map window, one toolbar each; the floor controller's "new height" takes the place of the
+		/// base "new floor". The temporary sketch file the editor makes on attach is refused by the licence check.</summary>
+		[Fact]
+		public void CroquisEditorCreatesAltavanControllersAndStartsThemOnAWindow()
+		{
+			using (Host oHost = new Host())
+			using (cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI"))
+			{
+				IMapExtension oEditor = CroquisEditorWithAltavan(oHost, "");
+				object oFloors = Get(oEditor, "FloorController");
+				Assert.Equal("cAltavanFloorController", oFloors.GetType().Name);
+				Assert.Equal("cAltavanAlphanumericController", Get(oEditor, "AlphanumericController").GetType().Name);
+				Assert.Equal("cAltavanExtractionController", Get(oEditor, "ExtractionController").GetType().Name);
+
+				oMapWnd.Legend = new cMapLegendCtrl();
+				oMapWnd.Workspace = new c3dWorkspace("Prueba", null);
+				Exception e = Assert.Throws<InvalidOperationException>(() => oEditor.AttachWindow(oMapWnd));
+				Assert.Contains("dongle", e.Message);
+				System.Collections.IList lCommands = (System.Collections.IList)Get(oFloors, "Commands");
+				Assert.Equal(3, lCommands.Count);
+				Assert.Equal("Nueva altura", Get(lCommands[1], "Text"));
+				Assert.Equal("Gestor de plantas", Get(lCommands[2], "Text"));
+				Assert.Same(oMapWnd, Get(oFloors, "MapWindow"));
+				oEditor.Dispose();
+			}
+		}
+
+		/// <summary>014 extraction: the polygons of a municipality and the drawing of a polygon come from the
+		/// ALTAVAN table with the given SQL, here through ODBC (the setting is a DSN= string).</summary>
+		[Fact]
+		public void ExtractionReadsPolygonsTableThroughOdbc()
+		{
+			using (var c = new System.Data.Odbc.OdbcConnection("DSN=lorvetec_test;"))
+			{
+				c.Open();
+				foreach (string sql in new[] { "DROP TABLE IF EXISTS poligonos", "CREATE TABLE poligonos (codmun INT, pol INT, nomdib VARCHAR(20))",
+					"INSERT INTO poligonos VALUES (5, 7, 'D005P07.DGN'), (5, 9, 'D005P09.DGN'), (6, 1, 'D006P01.DGN')" })
+					using (var cmd = new System.Data.Odbc.OdbcCommand(sql, c)) cmd.ExecuteNonQuery();
+			}
+			using (Host oHost = new Host())
+			{
+				IMapExtension oEditor = CroquisEditorWithAltavan(oHost, "<ControladorExtracción><BbbddDgnsPol><BBDD>DSN=lorvetec_test;</BBDD>"
+					+ "<Table>poligonos</Table></BbbddDgnsPol></ControladorExtracción>");
+				object oExtraction = Get(oEditor, "ExtractionController");
+				BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+				System.Collections.Generic.List<string> lPolygons = (System.Collections.Generic.List<string>)oExtraction.GetType().GetMethod("Loadpolygons", f).Invoke(oExtraction, new object[] { 5 });
+				Assert.Equal(new[] { "7", "9" }, lPolygons.ToArray());
+				Assert.Equal("D005P09.DGN", oExtraction.GetType().GetMethod("GetDGNName", f).Invoke(oExtraction, new object[] { 5, 9 }));
+				oEditor.Dispose();
+			}
+		}
+
+		/// <summary>014 floors: each floor owns a block of features from its base, the general floor is 0; the
+		/// context's floor list keeps its order, drops stale ids and appends missing ones; the general floor can't
+		/// be removed, and removing the current floor tells the listeners and falls back to the general one.</summary>
+		[Fact]
+		public void AltavanFloorsFeatureBlocksAndRemoval()
+		{
+			Altavan.cAltavanFloorController oFloors = new Altavan.cAltavanFloorController();
+			Altavan.cAltavanFloorController.cAltavanFloorControllerContext oContext = new Altavan.cAltavanFloorController.cAltavanFloorControllerContext();
+			oFloors.CurrentContext = oContext;
+			for (int i = 0; i < 3; i++)
+			{
+				Altavan.cAltavanFloorController.cAltavanFloorInfo oFloor = new Altavan.cAltavanFloorController.cAltavanFloorInfo();
+				oFloor.Id = i; oFloor.Name = "P" + i; oFloor.BaseFeature = i * 10000; oFloor.FeatureCount = 10000;
+				oContext.AvailableFloors[i] = oFloor;
+			}
+			Assert.Equal(12506, oFloors.GetFloorFeature(22506, oFloors.GetFloor(1)));
+			Assert.Equal(2506, oFloors.GetGeneralFloorFeature(22506));
+
+			oContext.Floors.AddRange(new[] { 2, 7, 0 });
+			BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+			typeof(Altavan.cAltavanFloorController).GetMethod("UpdateCurrentContextFloors", f).Invoke(oFloors, null);
+			Assert.Equal(new[] { 2, 0, 1 }, oContext.Floors.ToArray());
+
+			string sRemoved = "";
+			oFloors.FloorRemoved += (c, oFloor) => sRemoved += oFloor.Name;
+			MethodInfo oRemove = typeof(Altavan.cAltavanFloorController).GetMethod("RemoveFloor", f);
+			oRemove.Invoke(oFloors, new object[] { oFloors.GetFloor(0) });
+			oContext.CurrentFloor = 2;
+			oRemove.Invoke(oFloors, new object[] { oFloors.GetFloor(2) });
+			Assert.Equal("P2", sRemoved);
+			Assert.Equal(new[] { 0, 1 }, oContext.Floors.ToArray());
+			Assert.Null(oFloors.GetFloor(2));
+			Assert.Equal("P0", oFloors.CurrentFloor.Name);
+		}
 	}
 }

@@ -139,6 +139,7 @@ namespace LORVETEC.Controls.MapEngine
 		public Guid Guid
 		{
 			get { return m_oGuid; }
+			set { m_oGuid = value; }
 		}
 
 		public c3dObjects Objects

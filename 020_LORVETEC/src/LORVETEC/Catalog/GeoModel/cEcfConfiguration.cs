@@ -2804,7 +2804,8 @@ namespace LORVETEC.Catalog.GeoModel
                 Normal = 0,
                 Fictitious = 1,
                 Resolved = 2,
-                Warning = 4
+                Warning = 4,
+                mxeSolucionado_Pendiente_320K = 8
             }
 
             public enum eFigureTypes

@@ -327,8 +327,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			get { return m_configFileName; }
 			// The configuration is read all-or-nothing into locals and committed only when every
 			// step succeeds. Any step that returns null leaves the previous provider, floors and
-			// tools in place, and the mismatch check below then throws. Assigning the current name
-			// again returns early without rereading the file.
+			// tools in place, and the mismatch check below then throws, unless the file names
+			// controllers, which are then taken alone. Assigning the current name again returns
+			// early without rereading the file.
 			set 
 			{ 
 				if (m_configFileName == value)
@@ -612,7 +613,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			try
 			{
 				// A load failure is swallowed and gives an empty list, so the caller returns null.
-				Assembly oAssembly = System.Reflection.Assembly.LoadFile(assemblyName);                        
+				Assembly oAssembly = System.Reflection.Assembly.LoadFile(Path.GetFullPath(assemblyName));                        
 				Type[] oTypes = oAssembly.GetTypes();    
                     
 				 foreach(Type oAssObject in oTypes) 
@@ -778,6 +779,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			m_oMapWND.MouseDown +=new MouseEventHandler(m_oMapWND_MouseDown);
 			m_oMapWND.OnChangeCurrentFeature +=new cMapWndCtrl.ChangeCurrentFeatureEventHandler(m_oMapWND_OnChangeCurrentFeature);
 			m_oMapWND.Legend.OnSelectedObject +=new cMapLegendCtrl.SelectedObjectEventHandler(Legend_OnSelectedObject);
+			SetControllersWindow();
 			// One manager is kept per workspace Guid and reused when the same workspace is
 			// attached again. The dictionary must already exist, which means Initialize must have
 			// run.
@@ -806,7 +808,6 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 
 			base.AttachWindow(oMapWnd);
-			SetControllersWindow();
 
 			RefreshDialog();
 		}

@@ -78,7 +78,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec
 			m_oItem.Text = m_sText;
 			m_oItem.ToolTipText = m_sText;
 			m_oItem.Image = m_oImage;
-			m_oItem.DisplayStyle = m_oImage != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text;
+			m_oItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
 			m_oItem.Enabled = m_bEnabled;
 			m_oItem.Visible = m_bVisible;
 			ToolStripButton oButton = m_oItem as ToolStripButton;

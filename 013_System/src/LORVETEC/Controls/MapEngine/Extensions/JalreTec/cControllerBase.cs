@@ -153,6 +153,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec
 		string m_sName = "";
 		int m_nBaseFeature;
 		int m_nFeatureCount;
+		bool m_bIsUnderground;
 
 		public cFloorInfo()
 		{
@@ -196,8 +197,6 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec
 		{
 			get { return m_nId == 0; }
 		}
-
-		bool m_bIsUnderground;
 
 		public bool IsUnderground
 		{

@@ -59,10 +59,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             base.LoadFromXML(oContext, oNavigator);
 
             XPathNavigator oAlphanumeric = oNavigator.SelectSingleNode(".//ControladorAlfanumérico");
-            // The validator is only built in the Execution context; in any other context, and when
+            // The validator is only built in the configuration (Global) context; in any other context, and when
             // there is no Validación node, m_oValidator stays null and the floor and sketch checks
             // do nothing.
-            if (oAlphanumeric != null && oContext == ePersistencyContext.Execution)
+            if (oAlphanumeric != null && oContext == ePersistencyContext.Global)
             {
                 XPathNavigator oValidation = null;
 

@@ -130,7 +130,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             m_oSelectedMunicipalitySymbolPol.ForceSolid = false;
             m_oSelectedMunicipalitySymbolPol.Outline = true;
             m_oSelectedMunicipalitySymbolPol.Width = 6;
-            m_oSelectedMunicipalitySymbolPol.OutlineColor = Color.Orange.ToRGB();
+            m_oSelectedMunicipalitySymbolPol.OutlineColor = ClassHelper.ToRGB(Color.Orange);
             m_oSelectedMunicipalitySymbolPol.Color = m_oSelectedMunicipalitySymbolPol.OutlineColor;
             m_oSelectedMunicipalitySymbolPol.Style = 1;
 
@@ -138,7 +138,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             m_oSelectedParcelSymbolPol.ForceSolid = false;
             m_oSelectedParcelSymbolPol.Outline = true;
             m_oSelectedParcelSymbolPol.Width = 6;
-            m_oSelectedParcelSymbolPol.OutlineColor = Color.Green.ToRGB();
+            m_oSelectedParcelSymbolPol.OutlineColor = ClassHelper.ToRGB(Color.Green);
             m_oSelectedParcelSymbolPol.Color = m_oSelectedParcelSymbolPol.OutlineColor;
             m_oSelectedParcelSymbolPol.Style = 1;
 
@@ -157,7 +157,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             {
                 XPathNavigator oSubNode = null;
 
-                if (oContext == ePersistencyContext.ePCInternal)
+                if (oContext == ePersistencyContext.Global)
                 {
 
                     // internal and common values of controller
@@ -221,7 +221,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     oSubNode = oControllerNode.SelectSingleNode("./Extracción/ParcelaMixta");
                     if (oSubNode != null) m_nMixtParcelFeature = Convert.ToInt32(oSubNode.Value);
                 }
-                else if (oContext == ePersistencyContext.ePCExternal)
+                else if (oContext == ePersistencyContext.Local)
                 {
                     string sMunicipalityName = "";
                     oSubNode = oControllerNode.SelectSingleNode("./MunicipioSeleccionado");
@@ -236,7 +236,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     {
 
                         List<cAltavanSketchInfo> lInfo = new List<cAltavanSketchInfo>();
-                        Serializer.DeSerializeObject(oSubNode, ref lInfo);
+                        lInfo = XmlSerializer.DeSerialize(oSubNode) as List<cAltavanSketchInfo> ?? lInfo;
                         foreach (cAltavanSketchInfo oInfo in lInfo)
                         {
                         }
@@ -252,7 +252,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         public override string SaveToXML(ePersistencyContext oContext)
         {
             string sXML= base.SaveToXML(oContext);
-            if (oContext == ePersistencyContext.ePCExternal )
+            if (oContext == ePersistencyContext.Local )
             {
                 // cargamos el xml completo para incrustar los croquis correctamente
                 XmlDocument oXml = new XmlDocument();
@@ -265,7 +265,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 catch { }
 
                 XmlNode oNode = oXml.FirstChild;
-                if (oNode == null) oNode = oXml.AddNode("ControladorExtracción");
+                if (oNode == null) oNode = XmlUtils.AddNode(oXml, "ControladorExtracción");
 
 
                 // añadimos el municipio seleccionado
@@ -273,7 +273,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 {
                     string sMunicipalityName = "";
                     sMunicipalityName = GetMunicipalityName(m_oSelectedMunicipality);
-                    oNode.AddNode("MunicipioSeleccionado", sMunicipalityName);
+                    XmlUtils.AddNode(oNode, "MunicipioSeleccionado", sMunicipalityName);
                 }
 
 
@@ -291,7 +291,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                         if (oInfo != null) lInfo.Add(oInfo);
                     }
                 }
-                string sInfo = Serializer.SerializeObjectEx(lInfo, "Croquis", false);
+                string sInfo = XmlSerializer.Serialize(lInfo, "Croquis");
                 XmlUtils.AddBranch(oNode, sInfo);
 
                sXML = oXml.OuterXml;
@@ -703,7 +703,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             for (int i = 0; i < oFile.FeatureCursor.NumElements; i++)
             {
                 cElement oElement = oFile.FeatureCursor.GetElement(i);
-                if (oElement != null && oElement.Geometry != null && !oElement.HasFlagState(eGeometryStates.eGSDeleted))
+                if (oElement != null && oElement.Geometry != null && !oElement.HasFlagState(eGeometryStates.Deleted))
                 {
                     if (IsMunicipalityDataAvailable(oElement))
                     {   
@@ -808,7 +808,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     string sMunName = (string)oMunElement.GetProperty(m_sMunicipalitiesNameField).Value;
                     string sInputDataPath = GetMunicipalityInputDataPath(oMunElement);
                   
-                    List<string> list = FileUtils.GetFileNames(sInputDataPath, "*.dgn");
+                    List<string> list = FileUtils.GetFileNames(sInputDataPath, "*.dgn", false);
 
                     SetProgressBarSteps(list.Count + 1);
                     m_oPolygonsCommand.Clear();
@@ -890,13 +890,21 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             
         }
 
+        // La BBDD de polígonos (BbbddDgnsPol/BBDD): una cadena con DSN= va por ODBC; si no, OLE DB.
+        private DbConnection GetPolygonsConnection()
+        {
+            if (m_sBbddPolygons.ToUpper().IndexOf("DSN=") != -1)
+                return new OdbcConnection(m_sBbddPolygons);
+            return DataBaseUtils.OleDb.GetConnection(m_sBbddPolygons);
+        }
+
         private List<String> Loadpolygons(int idMun)
         {
             List<String> result = new List<String>();
             if (this.m_sBbddPolygons != "")
             {
 
-                DbConnection conObj = DataBaseUtils.OleDb.GetConnection(this.m_sBbddPolygons);
+                DbConnection conObj = GetPolygonsConnection();
                 DbCommand cmd = conObj.CreateCommand();
                 conObj.Open();
                 string strSQL = "SELECT pol FROM " +this.m_sTablePolygons + " WHERE codmun=?";
@@ -927,7 +935,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         {
             string result = "";
 
-            DbConnection conObj = DataBaseUtils.OleDb.GetConnection(m_sBbddPolygons);
+            DbConnection conObj = GetPolygonsConnection();
             DbCommand cmd = conObj.CreateCommand();
             conObj.Open();
 
@@ -976,7 +984,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
             foreach (cElement oElement in oDGN.FeatureCursor)
             {
-                if (oElement != null && oElement.Geometry != null && !oElement.HasFlagState(eGeometryStates.eGSDeleted))
+                if (oElement != null && oElement.Geometry != null && !oElement.HasFlagState(eGeometryStates.Deleted))
                 {
                     int nFeature = oElement.idFeature;
                     if (m_oCadastryCatalog != null)
@@ -997,7 +1005,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
                     if (bIsParcel || m_oExtractionInfo.ContainsFeature(nFeature))
                     {
-                        cElement oNewElement = oElement.Clone(eAssignDataModes.eADMExtendProperties, eAssignDataModes.eADMExtendProperties);
+                        cElement oNewElement = oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                         oNewElement.idFeature = nFeature;
                         oNewElement.GetProperty("feature").Value = nFeature;
                         // Ids are renumbered from 0 in load order, so they are unique only within
@@ -1118,7 +1126,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             int nCount = 0;
             try
             {
-                nCount = FileUtils.GetFileCount(sOuput, "*.dgn");
+                nCount = FileUtils.GetFileCount(sOuput, "*.dgn", false);
             }
             catch
             {
@@ -1136,7 +1144,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             {
                 cGisFile oGisFile=m_oMunicipalitiesLayer.GetGisFile();
 
-                cElements oElements = oGisFile.Search(oMapPoint, eSearchingModes.eSMInsideOnly);
+                cElements oElements = oGisFile.Search(oMapPoint, eSearchingModes.Within);
                 if (oElements != null && oElements.Count > 0)
                 {
                     // Among overlapping shapes containing the point, the ordered list's first
@@ -1217,7 +1225,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
             if(m_oParcels!=null )
             {
-                cElements oElements =m_oParcels.CheckSpatial(oMapPoint, eSearchingModes.eSMInsideOnly);
+                cElements oElements =m_oParcels.CheckSpatial(oMapPoint, eSearchingModes.Within);
                 if (oElements != null && oElements.Count > 0)
                 {
                     oElements = oElements.SortByArea(true);
@@ -1291,7 +1299,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             // Elements not yet moved into map space are still in cadastre coordinates, so the
             // centroid is converted to the map SRS and the workspace transform applied before
             // testing it against the municipality polygons.
-            if (!oParElement.HasFlagState(eGeometryStates.eGSTransformed))
+            if (!oParElement.HasFlagState(eGeometryStates.Transformed))
             {
                 SystemConverter.TransformSRS(m_nCadastrySRS, m_nSRS, ref oPoint.x, ref oPoint.y, ref oPoint.z);
                 oPoint = (tPoint3D)MapWindow.Workspace.ApplyTransform(oPoint);
@@ -1477,7 +1485,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     try
                     {
                         if (oGisFile.Create(sOutputPath + "\\" + sOutput,
-                                            eShapeFileType.eSFTite,
+                                            eShapeFileType.Unknow,
                                             new cFieldsDef(),
                                             oCreationOptions))
                         {
@@ -1490,7 +1498,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                                 // converted from the map SRS; untransformed ones are still in
                                 // cadastre coordinates and are converted from the cadastre SRS
                                 // only when it differs from the output SRS.
-                                if (oElement.HasFlagState(eGeometryStates.eGSTransformed))
+                                if (oElement.HasFlagState(eGeometryStates.Transformed))
                                 {
                                     oElement = (cElement)MapWindow.Workspace.ResetTransform(oElement);
                                     for (int j = 0; j < oElement.Geometry.NumPoints; j++)
@@ -1528,12 +1536,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                                                                         oTextPoint,
                                                                         0, 1, 2);
 
-                            oText.pProperties = oGisFile.Recordset.GetTableDef().ToProperties(oText);
+                            oText.pProperties = oGisFile.Recordset.GetTableDef().ToProperties(oText.pProperties);
                             GeomEngine.SetFeature(oText, 2506);
                             // Marking the text as transformed keeps later coordinate handling from
                             // converting it again, since it was placed in output coordinates
                             // already.
-                            oText.State |= eGeometryStates.eGSTransformed;
+                            oText.State |= eGeometryStates.Transformed;
 
                             oExtracted.Add(oText);
                            
@@ -1554,7 +1562,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                             cElements oOtherSketches = new cElements();
                             foreach (cElement oSketchElement in oExtracted)
                             {
-                                if (oSketchElement.Type == eGeometryTypes.eLine)
+                                if (oSketchElement.Type == eGeometryTypes.Line)
                                 {
                                     oLinesToRemove.Add(oSketchElement);
                                 }
@@ -1699,7 +1707,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 {
                     cEcfConfiguration.cFeature oOutputFeature = OutputCatalog.GetFeature(oFeatureInfo.OutFeature);
                     // separamos las líneas de las cadenas
-                    if (oOutputFeature != null && oCandidate.Type == eGeometryTypes.eChain && oOutputFeature.IsLineType())
+                    if (oOutputFeature != null && oCandidate.Type == eGeometryTypes.MultiElement && oOutputFeature.IsLineType())
                     {
                         oExtractedElements.Clear();
                         // A chain whose output feature is a line type is split into one line
@@ -1708,8 +1716,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                         for (int i = 0, nParts = oCandidate.Geometry.GetSafeNumParts(); i < nParts; i++)
                         {
                             cPart oPart = oCandidate.Geometry[i];
-                            cElement oSketch = oCandidate.Clone(eAssignDataModes.eADMNothing, eAssignDataModes.eADMExtendProperties);
-                            oSketch.Type = eGeometryTypes.eLine;
+                            cElement oSketch = oCandidate.Clone(eAssignDataModes.None, eAssignDataModes.Clone);
+                            oSketch.Type = eGeometryTypes.Line;
                             oSketch.Geometry = new cParts();
                             oSketch.Geometry.Add(oPart, true);
                             oExtractedElements.Add(oSketch);

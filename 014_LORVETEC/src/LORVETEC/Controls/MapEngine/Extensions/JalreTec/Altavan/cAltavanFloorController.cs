@@ -80,7 +80,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             base.LoadFromXML(oContext, oNavigator);
             XPathNavigator oNoFloorsNavigator = oNavigator.SelectSingleNode(".//ControladorPlantas");
             XPathNavigator oFloorIntervalNavigator = null;
-            if (oNoFloorsNavigator != null && oContext == ePersistencyContext.Config)
+            if (oNoFloorsNavigator != null && oContext == ePersistencyContext.Global)
             {
                 oFloorIntervalNavigator = oNoFloorsNavigator.SelectSingleNode("./Plantas/Intervalo");
                 if (oFloorIntervalNavigator != null)
@@ -294,7 +294,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     oElement.SetProperty("Level", oFloorInfo.Level);
                     // Marking the element dirty makes the level change persist even when nothing
                     // else about the element changed.
-                    oElement.State |= eGeometryStates.Dirty;
+                    oElement.State |= eGeometryStates.Edited;
                 }
             }
 
@@ -327,7 +327,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             // operation; every exit path has to turn them off again.
             MapWindow.EditorProvider.EnableGroupOperations = true;
             //get a new floor name
-            string strFloorName = InputBox.Show(null, ResourceHelper.GetString("EnterNewHeightName"));
+            string strFloorName = LORVETEC.Forms.InputTextDlg.InputText(ResourceHelper.GetString("EnterNewHeightName"), ResourceHelper.GetString("NewHeight"), "");
             if (strFloorName == null)
             {
                 MapWindow.EditorProvider.EnableGroupOperations = false;
@@ -366,7 +366,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             cGisFile oGisFile;
             foreach (cElement oElement in oFloorElements)
             {
-                if (oElement.idFeature != (int)eFeatureID.edificio2009)
+                if (oElement.idFeature != (int)Utils.eStandardFeatures.FloorCentroid)
                     continue;
                 o = oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                 nFloorFeature = GetFloorFeature(oElement.idFeature, oFloorInfo);

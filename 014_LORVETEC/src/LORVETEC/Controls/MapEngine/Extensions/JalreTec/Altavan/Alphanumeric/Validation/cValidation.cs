@@ -142,7 +142,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
             {
                 // The copy receives the user data, so the element returned by the topology is left
                 // as it was.
-                cElement pElement = new cElement(oElementPoly, eAssignDataModes.eCopyData, eAssignDataModes.eCopyData);
+                cElement pElement = new cElement(oElementPoly, eAssignDataModes.Clone, eAssignDataModes.Clone);
 
                 cElements oTextElements = poTopology.getCentroidFromPolygon(oElementPoly);
                 for(int i = 0; i < oTextElements.Count; i++)
@@ -179,7 +179,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
             if (m_oMemFile == null)
                 m_oMemFile = new cGisFile(m_oElementsPolygon, true, (cFieldsDef)null, true);
 
-            cElements oFoundEl = m_oMemFile.Search(oStudyPoint, eSearchingModes.eOnlySearchingInGeometry, "");
+            cElements oFoundEl = m_oMemFile.Search(oStudyPoint, eSearchingModes.Within, "");
             if (oFoundEl.Count == 0)
             {
                 serror = "No se ha encontrado ningún recinto";
@@ -376,14 +376,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                 {
                     //Validar cardinalidades de los elementos de entrada
                     if (oFloor.IsGeneral)
-                        bOk = ValidateCardinality(m_ConfigValidateGeneral, oFloorElements,oFloor.m_sName);
+                        bOk = ValidateCardinality(m_ConfigValidateGeneral, oFloorElements,oFloor.Name);
                     else
-                        bOk = ValidateCardinality(m_ConfigValidateFloor, oFloorElements,oFloor.m_sName);
+                        bOk = ValidateCardinality(m_ConfigValidateFloor, oFloorElements,oFloor.Name);
                      //Validar los poligonos con sus respectivos IDCR.
                     if (oFloor.IsGeneral)
-                        bOk = ValidatePolygons(m_ConfigValidateGeneral, oFloorElements, oPrecincts,oErrors,oFloor.m_sName,nFloorId);
+                        bOk = ValidatePolygons(m_ConfigValidateGeneral, oFloorElements, oPrecincts,oErrors,oFloor.Name,nFloorId);
                     else
-                        bOk = ValidatePolygons(m_ConfigValidateFloor, oFloorElements, oPrecincts, oErrors, oFloor.m_sName,nFloorId);
+                        bOk = ValidatePolygons(m_ConfigValidateFloor, oFloorElements, oPrecincts, oErrors, oFloor.Name,nFloorId);
 
                 }
                 catch (Exception ex)
@@ -550,9 +550,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                     //Buscar literal (solo Text y Solved)
                     foreach(cElement oElement in oElements)
                     {
-                        // Only solved text elements are compared with the literal. The comparison
+                        // Only text elements are compared with the literal. The comparison
                         // ignores case, so "Planta" matches "PLANTA".
-                        if (oElement.Type == eGeometryTypes.mxeGText && oElement.HasFlagState(eGeometryStates.mxeSolved))
+                        if (oElement.HasFlagState(eGeometryStates.Text))
                         {
                             cProperty oTextProperty;
                             if ((oTextProperty = oElement.GetProperty("text")) != null)
