@@ -451,8 +451,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		}
 
 		/// <summary>
-		/// Cada controlador lee su configuración; el primero de cada clase (extracción, plantas,
-		/// alfanumérico) es el del editor, y se registran en ese orden, los demás detrás.
+		/// El primero de cada clase (extracción, plantas, alfanumérico) es el del editor; luego cada
+		/// controlador lee su configuración y se registran en ese orden, los demás detrás.
 		/// </summary>
 		void SetControllers(List<cControllerBase> lControllers, XPathNavigator oMainNavigator)
 		{
@@ -471,7 +471,6 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			foreach (cControllerBase oController in lControllers)
 			{
 				oController.m_oCroquisEditor = this;
-				oController.LoadFromXML(ePersistencyContext.Global, oMainNavigator);
 				if (m_oExtractionController == null && oController is iExtractionController)
 					m_oExtractionController = (iExtractionController)oController;
 				else if (m_oFloorController == null && oController is iFloorController)
@@ -479,6 +478,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				else if (m_oAlphanumericController == null && oController is cAlphanumericControllerBase)
 					m_oAlphanumericController = (cAlphanumericControllerBase)oController;
 			}
+			foreach (cControllerBase oController in lControllers)
+				oController.LoadFromXML(ePersistencyContext.Global, oMainNavigator);
 			foreach (object oController in new object[] { m_oExtractionController, m_oFloorController, m_oAlphanumericController })
 			{
 				if (oController != null)
