@@ -95,10 +95,6 @@ namespace LORVETEC.Tests
 		[Fact]
 		public void HostCreatesCadastreToolbarWithItsConfig()
 		{
-			string sConfigDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extensions", "IxdaRel");
-			Directory.CreateDirectory(sConfigDir);
-			foreach (string sFile in Directory.GetFiles(Path.Combine(Dir, "IxdaRel")))
-				File.Copy(sFile, Path.Combine(sConfigDir, Path.GetFileName(sFile)), true);
 			using (Host oHost = new Host())
 			{
 				cMapExtensions oExtensions = new cMapExtensions(oHost, Dir);
