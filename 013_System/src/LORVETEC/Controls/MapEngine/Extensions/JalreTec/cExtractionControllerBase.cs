@@ -190,13 +190,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec
 		protected cElements ExtractPrecinct(cElement oParcel, cElements oCandidates, double dTolerance)
 		{
 			cElements oPrecinct = new cElements();
-			cExtent oParcelExtent = oParcel.GetExtent();
+			cExtent oParcelExtent = oParcel.GetExtent().GetOffsetedRectangle(dTolerance, dTolerance, 0);
 			foreach (cElement oCandidate in oCandidates)
 			{
 				cFeatureExtractionInfo oInfo = m_oExtractionInfo.GetFeature(oCandidate.idFeature);
-				cExtent oExtent = oCandidate.GetExtent();
-				if (oInfo == null || oExtent.xLow < oParcelExtent.xLow - dTolerance || oExtent.yLow < oParcelExtent.yLow - dTolerance
-					|| oExtent.xHigh > oParcelExtent.xHigh + dTolerance || oExtent.yHigh > oParcelExtent.yHigh + dTolerance)
+				if (oInfo == null || !oParcelExtent.Contains2D(oCandidate.GetExtent()))
 					continue;
 				cElements oExtracted = new cElements();
 				oExtracted.Add(oCandidate.Clone());
