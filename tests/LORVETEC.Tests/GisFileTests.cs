@@ -1,8 +1,14 @@
+extern alias GpcPrograms;
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using LORVETEC.Catalog.GeoModel;
+using LORVETEC.Controls.Editor;
 using LORVETEC.Graphics.GeomEngine;
+using LORVETEC.Graphics.GeomEngine.GpcPrograms.GUI;
 using Xunit;
+using Composer = GpcPrograms::LORVETEC.Graphics.GeomEngine.GpcPrograms.cGPCFieldComposer;
 
 namespace LORVETEC.Tests
 {
@@ -158,6 +164,71 @@ namespace LORVETEC.Tests
             File.WriteAllBytes(tl3x, new byte[] { 0, 0, 0, 0 }.Concat(new byte[24]).Concat(new byte[] { 9, 0, 0, 0 }).ToArray());
             using (var fs = File.OpenRead(tl3x))                                       // 9 children: corrupt
                 Assert.Throws<InvalidDataException>(() => new cQuadRoot(null, fs, new BinaryReader(fs), 3));
+        }
+
+        // Un shapefile de recintos vacío con los campos NOMBRE y AREA.
+        string WriteShapefile()
+        {
+            string shp = Path.Combine(dir, "r.shp");
+            WriteShpHeader(shp, 5, 0, 0, 10, 10);
+            WriteShpHeader(Path.ChangeExtension(shp, ".shx"), 5, 0, 0, 10, 10);
+            var dbf = new cDbfFileIO();
+            Assert.True(dbf.Create(Path.ChangeExtension(shp, ".dbf")));
+            dbf.AddField("NOMBRE", ePropertyTypes.String, 20, 0);
+            dbf.AddField("AREA", ePropertyTypes.Double, 12, 3);
+            dbf.Close();
+            return shp;
+        }
+
+        [Fact]
+        public void FileFactoryDialogOpensWithShapeChosenAndTellsTheDgnV8Entry()
+        {
+            // Archivo > Crear fichero GIS la primera vez: sin semilla.
+            using (var dlg = new cGisFileFactoryDlg(string.Empty, null, null, false))
+            {
+                dlg.Show();
+                var formats = (ListView)dlg.Controls.Find("lstFormats", true)[0];
+                Assert.Equal(eSourceTypes.ShapeFile, formats.SelectedItems[0].Tag);
+                Assert.Null(dlg.OutputUserParameters);
+                formats.Items[2].Selected = true;               // el segundo "Archivo DGN Microstation"
+                Assert.Equal(1, dlg.OutputUserParameters["dgnv8"]);
+            }
+        }
+
+        [Fact]
+        public void RecordsetsPaneOpensARecordsetWithTheFieldsOfAGisFile()
+        {
+            var io = new cShpFileIO();
+            Assert.True(io.Open(WriteShapefile(), true, null));
+            var doc = new cDocument("w", new cMapAliases());
+            doc.m_oRecordsets.Add(new IMemRecordset(new cElements(), true, io.GetTableDef()));
+            io.Close();
+            using (var pane = new cGisRecordsetsCtrl())
+            {
+                pane.Initialize(doc);
+                var ctrl = (cGisRecordsetCtrl)((TabControl)pane.Controls.Find("tabFrame", true)[0]).TabPages[0].Controls[0];
+                Assert.Equal("0 / 0", ctrl.Controls.Find("lblRecordState", false)[0].Text);
+            }
+        }
+
+        [Fact]
+        public void SpatialFieldEditorChoosesItsGisFileAndListsItsFields()
+        {
+            string shp = WriteShapefile();
+            var program = new Composer();
+            var field = new Composer.cSpatialField("SUP", ePropertyTypes.Double, 12, 3, shp, "AREA", Composer.cSpatialField.eSearchingModesEx.Contains);
+            using (var canvas = new LORVETEC.Graphics.GeomEngine.GeoProcessor.cGeoProcessorCtrl())   // el flujo que lo contiene
+            {
+                program.InitObject(canvas, null);
+                using (Control editor = field.GetEditor(program))
+                {
+                    var chooser = (cGPCSourceChooser)editor.Controls.Find("m_gfcInput", true)[0];
+                    Assert.Equal(cGPCSourceChooser.eSourceType.File, chooser.SourceType);
+                    Assert.Equal(shp, chooser.Source);
+                    var fields = (ComboBox)editor.Controls.Find("m_cbField", true)[0];
+                    Assert.Equal(new[] { "AREA", "NOMBRE", "shape" }, fields.Items.Cast<object>().Select(f => fields.GetItemText(f)).ToArray());
+                }
+            }
         }
     }
 }
