@@ -17,7 +17,7 @@ namespace LORVETEC.Controls.Editor
 					sDocumentFile = sArg;
 					break;
 				}
-			Application.Run(new cMainForm(sDocumentFile, cMainForm.eExecutionModes.Normal));
+			Application.Run(new cMainForm(sDocumentFile, cMainForm.eExecutionModes.LocatorVisible | cMainForm.eExecutionModes.SelectorVisible | cMainForm.eExecutionModes.EditorEnabled));
 		}
 	}
 }

@@ -1598,7 +1598,7 @@ namespace LORVETEC.Controls.Editor
         }
         private bool AppendObject(string sSourceName, bool bCanWritemode, ref c3dObject pNewObject)
         {
-            c3dObject[] oNewObjects = new c3dObject[1] { null };
+            c3dObject[] oNewObjects = new c3dObject[1] { pNewObject };
             if (!AppendObject(new string[1] { sSourceName }, bCanWritemode, ref oNewObjects)) return false;
             pNewObject = oNewObjects[0];
             return true;
@@ -2068,7 +2068,7 @@ namespace LORVETEC.Controls.Editor
         }
         private void mnuOpenQDRC_Click(object sender, System.EventArgs e)
         {
-            c3dObject oNewObject = null;
+            c3dObject oNewObject = new c3dQuadric();
             // The sphere is built from this connection string and then opened in its property
             // pages for editing.
             if (AppendObject("QuadricType=Sphere;", false, ref oNewObject))

@@ -1,15 +1,23 @@
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LORVETEC.Catalog.GeoModel;
 using LORVETEC.Controls.Editor;
+using LORVETEC.Controls.MapEngine;
+using LORVETEC.Graphics.GeomEngine;
 using Xunit;
 
 namespace LORVETEC.Tests
 {
     public class EditorTests
     {
+        // The mode cEditorMain starts the main window with.
+        const cMainForm.eExecutionModes Modes = cMainForm.eExecutionModes.LocatorVisible | cMainForm.eExecutionModes.SelectorVisible | cMainForm.eExecutionModes.EditorEnabled;
+
         // A .wld with one picture object, written by the editor's own document.
         private static string WriteWorld()
         {
@@ -31,20 +39,102 @@ namespace LORVETEC.Tests
             return false;
         }
 
+        private static cMainForm StartForm(string sFile)
+        {
+            cMainForm oForm = new cMainForm(sFile, Modes);
+            oForm.Show();
+            // Once loaded, a background thread hides the splash.
+            for (int i = 0; i < 250 && SplashShown(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.False(SplashShown());
+            return oForm;
+        }
+
+        // The hidden splash stays open: close it, so later tests find no form of ours.
+        private static void CloseLeftForms()
+        {
+            foreach (Form oLeft in new ArrayList(Application.OpenForms))
+                oLeft.Close();
+        }
+
+        [Fact]
+        public void ProgramStartShowsTheGeoprocessorAndNoSinglePaneItems()
+        {
+            string[] sTools = null;
+            Timer oTimer = new Timer { Interval = 200 };
+            oTimer.Tick += delegate
+            {
+                foreach (Form oOpen in Application.OpenForms)
+                    if (oOpen is cMainForm && !SplashShown())
+                    {
+                        oTimer.Stop();
+                        sTools = oOpen.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().Where(m => m.Visible).Select(m => m.Text).ToArray();
+                        oOpen.Dispose();
+                        break;
+                    }
+            };
+            oTimer.Start();
+            try { typeof(cMainForm).Assembly.EntryPoint.Invoke(null, new object[] { new[] { WriteWorld() } }); }
+            finally { oTimer.Stop(); CloseLeftForms(); }
+            Assert.Equal(new[] { "&Geoprocesador" }, sTools.Intersect(new[] { "&Geoprocesador", "&Leyenda", "&Selector", "L&ocalizador" }));
+        }
+
+        [Fact]
+        public void AddSphereAddsItToTheDocumentAndOpensItsPages()
+        {
+            using (cMainForm oForm = StartForm(WriteWorld()))
+            {
+                Form oSheet = null;
+                Timer oTimer = new Timer { Interval = 200 };
+                oTimer.Tick += delegate
+                {
+                    // The document chosen is accepted; the pages (or a message box) are closed.
+                    foreach (Form oOpen in new ArrayList(Application.OpenForms))
+                        if (oOpen.Modal)
+                        {
+                            if (oOpen is cPropertySheet) oSheet = oOpen;
+                            oOpen.DialogResult = oOpen is LORVETEC.Forms.ListDocumentsDlg ? DialogResult.OK : DialogResult.Cancel;
+                        }
+                };
+                oTimer.Start();
+                try { typeof(cMainForm).GetMethod("mnuOpenQDRC_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oForm, new object[] { null, null }); }
+                finally { oTimer.Stop(); }
+                Assert.NotNull(oSheet);
+                cDocument oDocument = oForm.mi_Application.Documents[0];
+                c3dQuadric oSphere = Assert.IsType<c3dQuadric>(oDocument.Workspace.Objects[1]);
+                Assert.Equal(oSphere.Name, oDocument.m_oDocViews[0].MapWindow.Legend.TreeView.Nodes[0].Text);
+            }
+            CloseLeftForms();
+        }
+
+        [Fact]
+        public void MainToolbarButtonsStandInOneRowWhereAClickReachesThem()
+        {
+            using (cMainForm oForm = StartForm(null))
+            {
+                ToolBar oBar = oForm.MainToolBar;
+                ToolBarButton[] oButtons = oBar.Buttons.Cast<ToolBarButton>().Where(b => b.Style != ToolBarButtonStyle.Separator).ToArray();
+                Assert.Equal(16, oButtons.Length);
+                Assert.Single(oButtons.Select(b => b.Rectangle.Top).Distinct());
+                foreach (ToolBarButton oButton in oButtons)
+                {
+                    Assert.NotEqual("", oButton.ToolTipText);
+                    Rectangle r = oButton.Rectangle;
+                    Assert.Same(oBar, oForm.GetChildAtPoint(new Point(oBar.Left + (r.Left + r.Right) / 2, oBar.Top + (r.Top + r.Bottom) / 2), GetChildAtPointSkip.Invisible));
+                }
+            }
+            CloseLeftForms();
+        }
+
         [Fact]
         public void MainWindowOpensTheWldArgumentAsItsDocument()
         {
             string sFile = WriteWorld();
-            using (cMainForm oForm = new cMainForm(sFile, cMainForm.eExecutionModes.Normal))
+            using (cMainForm oForm = StartForm(sFile))
             {
-                oForm.Show();
-                // Once loaded, a background thread hides the splash.
-                for (int i = 0; i < 250 && SplashShown(); i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
-                Assert.False(SplashShown());
                 Assert.Equal(1, oForm.mi_Application.Documents.Count);
                 cDocument oDocument = oForm.mi_Application.Documents[0];
                 Assert.Equal(sFile, oDocument.FileName);
@@ -53,9 +143,7 @@ namespace LORVETEC.Tests
                 // Its map window's legend lists the object.
                 Assert.Equal("pic", oDocument.m_oDocViews[0].MapWindow.Legend.TreeView.Nodes[0].Text);
             }
-            // The hidden splash stays open: close it, so later tests find no form of ours.
-            foreach (Form oLeft in new System.Collections.ArrayList(Application.OpenForms))
-                oLeft.Close();
+            CloseLeftForms();
         }
 
         [Fact]

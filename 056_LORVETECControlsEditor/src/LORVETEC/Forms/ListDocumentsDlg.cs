@@ -68,6 +68,7 @@ namespace LORVETEC.Forms
 						}
 						case eSourceTypes.Unknown:
 						case eSourceTypes.ImageFile:
+						case eSourceTypes.Quadric:
 						{
 							bCanWritemode = m_bCanSupportsSRS = false;
 							break;
