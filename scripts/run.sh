@@ -4,6 +4,7 @@ set -u
 cd "$(dirname "$0")/.."
 name=${1:?usage: scripts/run.sh NAME [args...]}
 shift
+. scripts/database.sh
 . scripts/printer.sh
 export MONO_IOMAP=all
 export LD_LIBRARY_PATH="$(pwd)/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"

@@ -78,7 +78,8 @@ namespace Stubs.DtmServer
 
         byte[] CapasDisponibles()
         {
-            StringBuilder sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><Configuración><Capas><Capa nombre=\"DTM\">");
+            // A group with no name: the universe selector then gives each universe's own name.
+            StringBuilder sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><Configuración><Capas><Capa>");
             foreach (string nombre in m_mCapas.Keys)
                 sb.AppendFormat("<Universo nombre=\"{0}\" />", System.Security.SecurityElement.Escape(nombre));
             sb.Append("</Capa></Capas></Configuración>");

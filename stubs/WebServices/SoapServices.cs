@@ -1,9 +1,9 @@
 // Stands in for the two outside SOAP web services the raster and terrain providers call: the
 // raster map service (WebMapService: universes, bounding boxes, images) and the terrain service
 // (cWebTerrainService: universes, universe info, images). Each universe held here is an extent
-// with a colour (and, for terrain, a height range); images draw that extent over a white ground
-// for the asked window, as PNG. Document/literal SOAP 1.1 over HTTP on 127.0.0.1 only; only the
-// operations the providers call are answered.
+// with a colour or a picture (and, for terrain, a height range); images draw it over a white
+// ground for the asked window, as PNG. Document/literal SOAP 1.1 over HTTP on 127.0.0.1 only;
+// only the operations the providers call are answered.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -19,7 +19,7 @@ namespace Stubs.WebServices
 {
     public abstract class SoapServer : IDisposable
     {
-        protected class Universe { public string Name; public RectangleF Extent; public Color Color; public double zLow, zHigh; }
+        protected class Universe { public string Name; public RectangleF Extent; public Color Color; public Bitmap Picture; public double zLow, zHigh; }
 
         protected readonly ArrayList m_aUniverses = new ArrayList();
         readonly HttpListener m_oListener = new HttpListener();
@@ -42,6 +42,13 @@ namespace Stubs.WebServices
             Universe u = new Universe(); u.Name = name; u.Color = color; u.zLow = zLow; u.zHigh = zHigh;
             u.Extent = RectangleF.FromLTRB((float)xmin, (float)ymin, (float)xmax, (float)ymax);
             lock (m_aUniverses) m_aUniverses.Add(u);
+        }
+
+        /// <summary>A universe drawn from a picture that covers the given box.</summary>
+        public void AddUniverse(string name, Bitmap picture, double xmin, double ymin, double xmax, double ymax, double zLow, double zHigh)
+        {
+            AddUniverse(name, xmin, ymin, xmax, ymax, Color.Empty, zLow, zHigh);
+            Find(name).Picture = picture;
         }
 
         protected Universe Find(string name)
@@ -75,10 +82,15 @@ namespace Stubs.WebServices
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.Clear(Color.White);
-                float px0 = (float)((u.Extent.Left - x0) / (x1 - x0) * w), px1 = (float)((u.Extent.Right - x0) / (x1 - x0) * w);
-                float py0 = (float)((y1 - u.Extent.Bottom) / (y1 - y0) * h), py1 = (float)((y1 - u.Extent.Top) / (y1 - y0) * h);
-                using (Brush br = new SolidBrush(u.Color))
-                    g.FillRectangle(br, px0, py0, px1 - px0, py1 - py0);
+                if (u.Picture != null)
+                    Stubs.Wms.WmsServer.DrawPicture(g, u.Picture, u.Extent, x0, y0, x1, y1, w, h);
+                else
+                {
+                    float px0 = (float)((u.Extent.Left - x0) / (x1 - x0) * w), px1 = (float)((u.Extent.Right - x0) / (x1 - x0) * w);
+                    float py0 = (float)((y1 - u.Extent.Bottom) / (y1 - y0) * h), py1 = (float)((y1 - u.Extent.Top) / (y1 - y0) * h);
+                    using (Brush br = new SolidBrush(u.Color))
+                        g.FillRectangle(br, px0, py0, px1 - px0, py1 - py0);
+                }
                 MemoryStream ms = new MemoryStream();
                 bmp.Save(ms, ImageFormat.Png);
                 return Convert.ToBase64String(ms.ToArray());
@@ -175,7 +187,8 @@ namespace Stubs.WebServices
             switch (sOperation)
             {
                 case "AvailableUniverses":
-                    StringBuilder sb = new StringBuilder("<Configuración><Capas><Capa nombre=\"MDT\">");
+                    // A group with no name: the universe selector then gives each universe's own name.
+                    StringBuilder sb = new StringBuilder("<Configuración><Capas><Capa>");
                     lock (m_aUniverses)
                         foreach (Universe u in m_aUniverses)
                             sb.Append("<Universo nombre=\"" + System.Security.SecurityElement.Escape(u.Name) + "\" />");
@@ -183,7 +196,8 @@ namespace Stubs.WebServices
                     return "<AvailableUniversesResult>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(sb.ToString())) + "</AvailableUniversesResult>";
                 case "GetUniverseInfo":
                     Universe ui = Find(Arg(a, "UniverseName"));
-                    return string.Format("<GetUniverseInfoResult>true</GetUniverseInfoResult><xLow>{0}</xLow><yLow>{1}</yLow><xHigh>{2}</xHigh><yHigh>{3}</yHigh><zLow>{4}</zLow><zHigh>{5}</zHigh><dPixelSize>{6}</dPixelSize><iNumScales>1</iNumScales>",
+                    // No scales: a universe is drawn as one image, never asked for tiles.
+                    return string.Format("<GetUniverseInfoResult>true</GetUniverseInfoResult><xLow>{0}</xLow><yLow>{1}</yLow><xHigh>{2}</xHigh><yHigh>{3}</yHigh><zLow>{4}</zLow><zHigh>{5}</zHigh><dPixelSize>{6}</dPixelSize><iNumScales>0</iNumScales>",
                         F(ui.Extent.Left), F(ui.Extent.Top), F(ui.Extent.Right), F(ui.Extent.Bottom), F(ui.zLow), F(ui.zHigh), F(ui.Extent.Width / 1024.0));
                 case "GetImage":
                     return "<GetImageResult>" + Image(Find(Arg(a, "UniverseName")), Num(a, "xLow"), Num(a, "yLow"), Num(a, "xHigh"), Num(a, "yHigh"),

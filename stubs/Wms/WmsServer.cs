@@ -1,6 +1,6 @@
 // Stands in for an outside WMS 1.1.1 map server: GetCapabilities lists the layers held here and
-// GetMap draws the asked window of a layer (its coloured rectangles, EPSG:4326 coordinates) at
-// the asked size, as PNG or JPEG. Listens on 127.0.0.1 only.
+// GetMap draws the asked window of a layer (its coloured rectangles or pictures, EPSG:4326
+// coordinates) at the asked size, as PNG or JPEG. Listens on 127.0.0.1 only.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -17,7 +17,7 @@ namespace Stubs.Wms
     public class WmsServer : IDisposable
     {
         class Layer { public string Name, Title; public RectangleF Extent; public ArrayList Features = new ArrayList(); }
-        class Feature { public RectangleF Box; public Color Color; }
+        class Feature { public RectangleF Box; public Color Color; public Bitmap Picture; }
 
         readonly ArrayList m_aLayers = new ArrayList();
         readonly HttpListener m_oListener = new HttpListener();
@@ -26,7 +26,7 @@ namespace Stubs.Wms
         public WmsServer(int port)
         {
             Url = "http://127.0.0.1:" + port + "/wms";
-            m_oListener.Prefixes.Add(Url + "/");
+            m_oListener.Prefixes.Add("http://127.0.0.1:" + port + "/");   // also the bare host the raster dialog gives
             m_oListener.Start();
             Thread t = new Thread(Serve);
             t.IsBackground = true;
@@ -45,6 +45,28 @@ namespace Stubs.Wms
             Feature f = new Feature(); f.Color = color;
             f.Box = RectangleF.FromLTRB((float)xmin, (float)ymin, (float)xmax, (float)ymax);
             FindLayer(layer).Features.Add(f);
+        }
+
+        /// <summary>Adds a picture (a map image) covering the given box of the layer.</summary>
+        public void AddPicture(string layer, Bitmap picture, double xmin, double ymin, double xmax, double ymax)
+        {
+            Feature f = new Feature(); f.Picture = picture;
+            f.Box = RectangleF.FromLTRB((float)xmin, (float)ymin, (float)xmax, (float)ymax);
+            FindLayer(layer).Features.Add(f);
+        }
+
+        /// <summary>Draws the part of a picture covering box that falls in the window x0..x1, y0..y1 shown on w x h pixels.</summary>
+        public static void DrawPicture(Graphics g, Bitmap picture, RectangleF box, double x0, double y0, double x1, double y1, int w, int h)
+        {
+            double l = Math.Max(x0, box.Left), r = Math.Min(x1, box.Right), b = Math.Max(y0, box.Top), t = Math.Min(y1, box.Bottom);
+            if (l >= r || b >= t) return;
+            double sx = picture.Width / (double)box.Width, sy = picture.Height / (double)box.Height;
+            // map y grows upwards, image rows grow downwards
+            RectangleF src = RectangleF.FromLTRB((float)((l - box.Left) * sx), (float)((box.Bottom - t) * sy), (float)((r - box.Left) * sx), (float)((box.Bottom - b) * sy));
+            RectangleF dst = RectangleF.FromLTRB((float)((l - x0) / (x1 - x0) * w), (float)((y1 - t) / (y1 - y0) * h), (float)((r - x0) / (x1 - x0) * w), (float)((y1 - b) / (y1 - y0) * h));
+            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
+            g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.Half;
+            lock (picture) g.DrawImage(picture, dst, src, GraphicsUnit.Pixel);
         }
 
         Layer FindLayer(string name)
@@ -128,6 +150,7 @@ namespace Stubs.Wms
                     if (l == null) throw new ArgumentException("Unknown layer " + name);
                     foreach (Feature f in l.Features)
                     {
+                        if (f.Picture != null) { DrawPicture(g, f.Picture, f.Box, x0, y0, x1, y1, w, h); continue; }
                         // map y grows upwards, image rows grow downwards
                         float px0 = (float)((f.Box.Left - x0) / (x1 - x0) * w), px1 = (float)((f.Box.Right - x0) / (x1 - x0) * w);
                         float py0 = (float)((y1 - f.Box.Bottom) / (y1 - y0) * h), py1 = (float)((y1 - f.Box.Top) / (y1 - y0) * h);

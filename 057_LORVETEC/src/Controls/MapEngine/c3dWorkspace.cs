@@ -88,12 +88,16 @@ namespace LORVETEC.Controls.MapEngine
 			return oWorkspace;
 		}
 
-		/// <summary>El objeto que abre un origen de datos, según su extensión.</summary>
+		/// <summary>El objeto que abre un origen de datos, según su extensión; una conexión a un
+		/// servidor ráster o de terreno (RasterServerType=...; o TerrainServerType=...;, como la lee
+		/// cRasterServerFactory) abre un terreno.</summary>
 		public static c3dObject CreateObject(string sSourceName, c3dWorkspace oWorkspace)
 		{
 			string sExt = Path.GetExtension(sSourceName == null ? string.Empty : sSourceName).ToLower();
 			c3dObject oObject;
-			switch (sExt)
+			if (sSourceName != null && (sSourceName.ToLower().IndexOf("rasterservertype=") >= 0 || sSourceName.ToLower().IndexOf("terrainservertype=") >= 0))
+				oObject = new c3dTerrain();
+			else switch (sExt)
 			{
 				case ".bmp": case ".jpg": case ".jpeg": case ".png": case ".gif": case ".tif": case ".tiff": case ".ecw": case ".sid":
 					oObject = new c3dImageFile();
