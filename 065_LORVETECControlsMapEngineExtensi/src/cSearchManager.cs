@@ -216,10 +216,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
                     if ((this.Parent != null) && (this.Parent.Parent != null))
                     {
-                        // The host is narrowed by this control's width. For example, host 400 and
-                        // this 300 gives 100.
+                        // The host keeps its own chrome plus the toolbar's width. For example,
+                        // host 400, this 300 and a 30-wide toolbar gives 100 + 30 = 130.
                         int nWidth = this.Parent.Parent.Width - this.Width; 
-                        this.Parent.Parent.Width = nWidth;
+                        this.Parent.Parent.Width = nWidth + m_oMainBar.Width;
                     }
                 }
                 else
@@ -264,7 +264,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 if ((this.Parent != null) && (this.Parent.Parent != null))
                 {
                     int nWidth = this.Parent.Parent.Width - this.Width; 
-                    this.Parent.Parent.Width = nWidth;
+                    this.Parent.Parent.Width = nWidth + m_oMainBar.Width;
                 }
             }
         }

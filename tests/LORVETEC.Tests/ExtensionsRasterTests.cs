@@ -50,6 +50,18 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void EditorAttachesTheGlobeLocatorWithTheMapsAliases()
+        {
+            ExtensionsSearchTests.TickInEditor("LORVETEC.Controls.MapEngine.Extensions.cGlobeLocatorForm", (oForm, oGlobe, oMapWnd) =>
+            {
+                Assert.Same(oMapWnd, oGlobe.GetType().GetField("m_oMapWND", Any).GetValue(oGlobe));
+                // Its own globe window's workspace takes the map's aliases.
+                cMapWndCtrl oGlobeWnd = (cMapWndCtrl)oGlobe.GetType().GetField("m_oMainWND", Any).GetValue(oGlobe);
+                Assert.Equal(oMapWnd.Workspace.Aliases["DATA_PATH"], oGlobeWnd.Workspace.Aliases["DATA_PATH"]);
+            });
+        }
+
+        [Fact]
         public void CadGridSheetNamesFollowThePattern()
         {
             Type t = TypeOf("TcCADGrid", "cCADGrid");

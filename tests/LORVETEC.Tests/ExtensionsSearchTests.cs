@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using LORVETEC.Controls.Editor;
 using LORVETEC.Controls.MapEngine;
 using Xunit;
 
@@ -52,6 +53,43 @@ namespace LORVETEC.Tests
             IMapExtension oSearch = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cSearchManager"];
             Assert.NotNull(oSearch);
             Assert.Equal("Gestor de búsquedas", oSearch.GetExtensionName());
+        }
+
+        /// <summary>The Editor on its default world ticks one extension as Herramientas > Extensiones does and its own
+        /// host (IApplication) attaches it; the document is brought back to the front, and its map window handed on.</summary>
+        internal static void TickInEditor(string sType, Action<cMainForm, IMapExtension, cMapWndCtrl> oCheck)
+        {
+            using (cMainForm oForm = new cMainForm(Path.Combine(Dir, "..", "Data", "defaultWorld.wld"), cMainForm.eExecutionModes.Normal))
+            {
+                oForm.Show();
+                // Once loaded, a background thread hides the splash.
+                for (int i = 0; i < 250 && Array.Exists(new ArrayList(Application.OpenForms).ToArray(), o => o is cSplashForm && ((Form)o).Visible); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                IApplication oApp = oForm.mi_Application;
+                oApp.m_oExtensions = new cMapExtensions(oApp, Dir);
+                IMapExtension oExtension = oApp.Extensions[sType];
+                oExtension.MakeExtensionSelected(true);
+                oApp.UpdateExtensionsState();
+                oApp.ActiveDocument = oApp.Documents[0];
+                oCheck(oForm, oExtension, oApp.Documents[0].GetFirstMapWindow());
+            }
+            foreach (Form oLeft in new ArrayList(Application.OpenForms))
+                oLeft.Close();
+        }
+
+        [Fact]
+        public void EditorShowsTheSearchManagerAndAttachesItToTheMapWindow()
+        {
+            TickInEditor("LORVETEC.Controls.MapEngine.Extensions.cSearchManager", (oForm, oSearch, oMapWnd) =>
+            {
+                // Laid out as a document, it keeps the dock panel whole (it once cut it to nothing and Mono died).
+                Assert.True(oSearch.IsDockStateVisible());
+                Assert.Equal(oForm.DockPanel.Parent.ClientSize.Width, oForm.DockPanel.Width);
+                Assert.Same(oMapWnd, oSearch.GetType().GetField("m_oMapWND", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oSearch));
+            });
         }
     }
 }

@@ -52,7 +52,8 @@ namespace LORVETEC.Controls.MapEngine
 		public c3dWorkspace(string sName, cMapAliases oAliases)
 		{
 			m_sName = sName;
-			m_oAliases = oAliases;
+			// Sin alias dados, el workspace tiene su propia lista, vacía (el globo copia en ella los del mapa).
+			m_oAliases = oAliases != null ? oAliases : new cMapAliases(false);
 			m_oObjects = new c3dObjects(this);
 			m_OnBeforeRenderObject = new RenderObjectHandler(DoNothingOnObject);
 			m_OnAfterRenderObject = new RenderObjectHandler(DoNothingOnObject);
