@@ -71,7 +71,7 @@ namespace LORVETEC.Controls.MapEngine
 		public cMapToolBarCtrl	ToolBar;
 		public IEditorProvider	EditorProvider;
 		public ISnapProvider	SnapProvider;
-		public LORVETEC.Graphics.PrinterEngine.cPrinterEngine PrinterEngine;
+		public LORVETEC.Graphics.PrinterEngine.cPrinterEngine PrinterEngine = new LORVETEC.Graphics.PrinterEngine.cPrinterEngine();
 		public bool EnableKeys = true;
 
 		#endregion

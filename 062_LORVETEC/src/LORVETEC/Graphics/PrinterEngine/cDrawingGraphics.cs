@@ -12,6 +12,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 	{
 		#region Memeber
 		private readonly System.Drawing.Graphics m_g;
+		private bool m_bToPrinter;
 		#endregion
 
 		#region Ctor
@@ -47,16 +48,29 @@ namespace LORVETEC.Graphics.PrinterEngine
 			m_g.DrawString(text, font, brush, layoutRectangle, format);
 		}
 
+		/// <summary>
+		/// En la impresora la unidad Display es 1/100": libgdiplus (Mono) no la aplica al destino
+		/// de DrawImage en PostScript, como sí a las demás figuras. En puntos a escala 0,72 la
+		/// medida es la misma, y así también la de la imagen.
+		/// </summary>
 		public override void DrawImage(Image image, Rectangle destRect, int srcX, int srcY, int srcWidth, int srcHeight, GraphicsUnit srcUnit)
 		{
+			System.Drawing.Drawing2D.GraphicsState oState = m_g.Save();
+			if (m_bToPrinter)
+			{
+				m_g.PageUnit = GraphicsUnit.Point;
+				m_g.ScaleTransform(0.72f, 0.72f);
+			}
 			m_g.DrawImage(image, destRect, srcX, srcY, srcWidth, srcHeight, srcUnit);
+			m_g.Restore(oState);
 		}
 
 		/// <summary>
-		/// Needs no per-document setup because it draws straight onto the supplied Graphics.
+		/// Draws straight onto the supplied Graphics; it only notes whether that is the printer's.
 		/// </summary>
 		public override void BeginPrint(cPrintDocument oDocument, PrintPageEventArgs e)
 		{
+			m_bToPrinter = !oDocument.m_bDesignMode && !oDocument.PrintController.IsPreview;
 		}
 		#endregion
 	}

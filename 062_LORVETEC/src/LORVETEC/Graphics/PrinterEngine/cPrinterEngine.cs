@@ -352,11 +352,14 @@ namespace LORVETEC.Graphics.PrinterEngine
 					m_oTemplateItems[i].PrepareResources(m_oTemplateItems.m_oDocument);
 				}
 
-				// Previsualizar
+				// Previsualizar. Mono deja en el documento el controlador de la vista previa: se
+				// repone el anterior, o una impresión posterior no llegaría a la impresora.
+				PrintController oPrintController		= m_oTemplateItems.m_oDocument.PrintController;
 				PrintPreviewDialog oPrintPreviewDialog	= new PrintPreviewDialog();
 				oPrintPreviewDialog.Document			= m_oTemplateItems.m_oDocument;
 				oPrintPreviewDialog.WindowState			= FormWindowState.Maximized;
 				bool bSuccess							= (oPrintPreviewDialog.ShowDialog() == DialogResult.OK);
+				m_oTemplateItems.m_oDocument.PrintController = oPrintController;
 				
 				PopsPrintDocumentState();
 
