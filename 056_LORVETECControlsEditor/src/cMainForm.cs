@@ -1484,15 +1484,15 @@ namespace LORVETEC.Controls.Editor
         }
         internal cMapWndCtrl GetCurrentWindow()
         {
-            if (dockManager.ActiveDocument == null) return null;
-            // This assumes every dock document is a cDocumentForm and that the document has at
-            // least one view. With no views it returns null.
+            // An extension docked among the documents is no map document. A document with no
+            // views gives null.
+            if (!(dockManager.ActiveDocument is cDocumentForm)) return null;
             cDocument oDocument = ((cDocumentForm)dockManager.ActiveDocument).DocumentView.Document;
             return oDocument.Views.Count <= 0 ? null : oDocument.Views[0].MapWindow;
         }
         internal cDocument GetCurrentDocument()
         {
-            return (dockManager.ActiveDocument == null) ? null : ((cDocumentForm)dockManager.ActiveDocument).DocumentView.Document;
+            return !(dockManager.ActiveDocument is cDocumentForm) ? null : ((cDocumentForm)dockManager.ActiveDocument).DocumentView.Document;
         }
 
         //* ********** selecion de objetos ************

@@ -29,7 +29,7 @@ namespace LORVETEC.Tests
             Assert.True(oWorld.Save(sFile));
             try
             {
-                using (cMainForm oForm = new cMainForm(sFile, cMainForm.eExecutionModes.Normal))
+                using (cMainForm oForm = new cMainForm(sFile, EditorTests.Modes))
                 {
                     oForm.Show();
                     // Once loaded, a background thread hides the splash (shown by the first window only).

@@ -16,7 +16,7 @@ namespace LORVETEC.Tests
     public class EditorTests
     {
         // The mode cEditorMain starts the main window with.
-        const cMainForm.eExecutionModes Modes = cMainForm.eExecutionModes.LocatorVisible | cMainForm.eExecutionModes.SelectorVisible | cMainForm.eExecutionModes.EditorEnabled;
+        internal const cMainForm.eExecutionModes Modes = cMainForm.eExecutionModes.LocatorVisible | cMainForm.eExecutionModes.SelectorVisible | cMainForm.eExecutionModes.EditorEnabled;
 
         // A .wld with one picture object, written by the editor's own document.
         private static string WriteWorld()
@@ -106,6 +106,27 @@ namespace LORVETEC.Tests
                 cDocument oDocument = oForm.mi_Application.Documents[0];
                 c3dQuadric oSphere = Assert.IsType<c3dQuadric>(oDocument.Workspace.Objects[1]);
                 Assert.Equal(oSphere.Name, oDocument.m_oDocViews[0].MapWindow.Legend.TreeView.Nodes[0].Text);
+            }
+            CloseLeftForms();
+        }
+
+        [Fact]
+        public void AliasDialogCopiesTheAliasesIntoTheOpenDocuments()
+        {
+            using (cMainForm oForm = StartForm(WriteWorld()))
+            {
+                Timer oTimer = new Timer { Interval = 200 };
+                oTimer.Tick += delegate
+                {
+                    foreach (Form oOpen in new ArrayList(Application.OpenForms))
+                        if (oOpen is cMapAliasesDlg && oOpen.Modal) oOpen.DialogResult = DialogResult.OK;
+                };
+                oTimer.Start();
+                try { typeof(cMainForm).GetMethod("mnuAliasSettings_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oForm, new object[] { null, null }); }
+                finally { oTimer.Stop(); }
+                cMapAliases oAliases = oForm.mi_Application.Documents[0].Workspace.Aliases;
+                Assert.NotEmpty(oAliases.Keys);
+                Assert.Equal(oForm.mi_Application.Aliases.Count, oAliases.Count);
             }
             CloseLeftForms();
         }

@@ -59,7 +59,7 @@ namespace LORVETEC.Tests
         /// host (IApplication) attaches it; the document is brought back to the front, and its map window handed on.</summary>
         internal static void TickInEditor(string sType, Action<cMainForm, IMapExtension, cMapWndCtrl> oCheck)
         {
-            using (cMainForm oForm = new cMainForm(Path.Combine(Dir, "..", "Data", "defaultWorld.wld"), cMainForm.eExecutionModes.Normal))
+            using (cMainForm oForm = new cMainForm(Path.Combine(Dir, "..", "Data", "defaultWorld.wld"), EditorTests.Modes))
             {
                 oForm.Show();
                 // Once loaded, a background thread hides the splash.
@@ -89,6 +89,10 @@ namespace LORVETEC.Tests
                 Assert.True(oSearch.IsDockStateVisible());
                 Assert.Equal(oForm.DockPanel.Parent.ClientSize.Width, oForm.DockPanel.Width);
                 Assert.Same(oMapWnd, oSearch.GetType().GetField("m_oMapWND", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oSearch));
+                // In front among the documents it is no map document: the menus refresh without one.
+                oSearch.Activate();
+                Assert.Same(oSearch, oForm.DockPanel.ActiveDocument);
+                Assert.Null(oForm.GetCurrentDocument());
             });
         }
     }

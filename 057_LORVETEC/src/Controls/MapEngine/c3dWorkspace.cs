@@ -52,8 +52,9 @@ namespace LORVETEC.Controls.MapEngine
 		public c3dWorkspace(string sName, cMapAliases oAliases)
 		{
 			m_sName = sName;
-			// Sin alias dados, el workspace tiene su propia lista, vacía (el globo copia en ella los del mapa).
-			m_oAliases = oAliases != null ? oAliases : new cMapAliases(false);
+			// El workspace tiene su propia lista de alias: copia de los dados, o vacía (el globo copia
+			// en ella los del mapa; el diálogo de alias del editor copia los globales en cada una).
+			m_oAliases = oAliases != null ? new cMapAliases(oAliases) : new cMapAliases(false);
 			m_oObjects = new c3dObjects(this);
 			m_OnBeforeRenderObject = new RenderObjectHandler(DoNothingOnObject);
 			m_OnAfterRenderObject = new RenderObjectHandler(DoNothingOnObject);
