@@ -541,7 +541,9 @@ namespace General
 
 		private void textBoxMax_Leave(object sender, System.EventArgs e)
 		{
-			this.mPaleta.Max = Convert.ToDouble(textBoxMax.Text);
+			double valor;
+			if (!Double.TryParse(textBoxMax.Text, out valor)) { textBoxMax.Text = this.mPaleta.Max.ToString(); return; }
+			this.mPaleta.Max = valor;
 			this.pictureBoxColors.Invalidate();
 		}
 
@@ -549,13 +551,17 @@ namespace General
 		{
 			// This only stores the value. The new interval is built from these fields later, not
 			// from the text box.
-			this.mPaleta.Principio = Convert.ToDouble(textBoxPrincipio.Text);
+			double valor;
+			if (!Double.TryParse(textBoxPrincipio.Text, out valor)) { textBoxPrincipio.Text = this.mPaleta.Principio.ToString(); return; }
+			this.mPaleta.Principio = valor;
 		
 		}
 
 		private void textBoxFin_Leave(object sender, System.EventArgs e)
 		{
-			this.mPaleta.Fin = Convert.ToDouble(textBoxFin.Text);
+			double valor;
+			if (!Double.TryParse(textBoxFin.Text, out valor)) { textBoxFin.Text = this.mPaleta.Fin.ToString(); return; }
+			this.mPaleta.Fin = valor;
 
 		}
 
@@ -639,7 +645,8 @@ namespace General
 				this.textBoxFin.Text = mPaleta.Fin.ToString();
 				this.pictureBoxPrincipio.BackColor = mPaleta.ColorPrincipio;
 				this.pictureBoxFin.BackColor = mPaleta.ColorFin;
-				this.nUDIntervalo.Maximum = this.nUDIntervalo.Minimum = this.nUDIntervalo.Value = 0;
+				this.nUDIntervalo.Maximum = this.nUDIntervalo.Minimum = 0;
+				this.nUDIntervalo.Value = 0;
 				this.checkBoxVerInt.Enabled = false;
 			}
 			else // Sí hay intervalos
