@@ -377,9 +377,11 @@ namespace General
 				FileStream File = new System.IO.FileStream(openFileDialog1.FileName,FileMode.Open,FileAccess.Read,FileShare.None);
 				BinaryFormatter br  = new BinaryFormatter();
 				
+				DataTable loadedDT = (DataTable)br.Deserialize(File);
+				int[] loadedColors = (int[])br.Deserialize(File);
 				mDT.RowChanged -= new DataRowChangeEventHandler(OnRowChanged);
-				mDT = (DataTable)br.Deserialize(File);
-				mCustomColors = (int[])br.Deserialize(File);
+				mDT = loadedDT;
+				mCustomColors = loadedColors;
 				mDT.RowChanged += new DataRowChangeEventHandler(OnRowChanged);
 				
 				File.Close();
