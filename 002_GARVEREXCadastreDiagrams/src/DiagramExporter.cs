@@ -587,7 +587,7 @@ namespace GARVEREX.Cadastre.Diagrams
                             // The first five characters of the use value (an empty string when it
                             // is shorter) are compared with "COMUN", ignoring case. A missing
                             // charge text is reported only when there is no use text or that
-                            // comparison returns -1.
+                            // comparison finds them different.
                             string sTemp = useText != null ? useText.Value : "";
                             string sSubTemp = "";
 
@@ -598,7 +598,7 @@ namespace GARVEREX.Cadastre.Diagrams
 
                             int nCompare = String.Compare(sSubTemp, "COMUN", true);
 
-                            if ((useText == null || nCompare == -1) && chargeText == null)
+                            if ((useText == null || nCompare != 0) && chargeText == null)
                             {
                                 checkOut.Add("Recinto sin texto de cargo en planta "
                                              + realFloor.Name + ".");
