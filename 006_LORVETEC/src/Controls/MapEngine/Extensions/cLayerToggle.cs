@@ -311,13 +311,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// Parsear XML
 				try 
 				{
-					XmlTextReader oTextReader = new XmlTextReader(sXmlFilePath);
-					// A null resolver stops the reader from fetching external DTDs or entities
-					// named in the file.
-					oTextReader.XmlResolver = null;
-						
 					XmlDocument oXmlDoc = new XmlDocument();
-					oXmlDoc.Load(oTextReader);
+					using (XmlTextReader oTextReader = new XmlTextReader(sXmlFilePath))
+					{
+						// A null resolver stops the reader from fetching external DTDs or entities
+						// named in the file.
+						oTextReader.XmlResolver = null;
+						
+						oXmlDoc.Load(oTextReader);
+					}
 
 					// Layers lacking a name or description are ignored; buttons and separators are
 					// added in document order.
@@ -481,10 +483,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			// The legend is refreshed before the branches are walked, so expansion follows the new
 			// enabled state of the views.
-			_MapWindow.Legend.Refresh();
-
 			if (_MapWindow != null && _MapWindow.Legend != null)
 			{
+				_MapWindow.Legend.Refresh();
+
 				foreach (TreeNode ind in  _MapWindow.Legend.TreeView.Nodes)
 				{
 					// Refresco de las ramas de la leyenda, controlando la activación y desactivación de nodos.
