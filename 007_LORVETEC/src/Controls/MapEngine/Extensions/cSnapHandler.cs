@@ -288,7 +288,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 						if(records != null)
 							foreach(IMemRecordset oRS in records)
-								oCtxElements.AddRange(oRS.GetElements());
+								if(oRS != null) oCtxElements.AddRange(oRS.GetElements());
 
 						if((eSnapMethod & eSnapMethodTypes.PerpendicularFrom) == eSnapMethodTypes.PerpendicularFrom)
 						{
