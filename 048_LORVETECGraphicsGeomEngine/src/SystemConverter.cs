@@ -570,9 +570,13 @@ namespace LORVETEC.Graphics.GeomEngine
             double dMIN = Fix(dTmp);
             double dSeg = (dTmp - dMIN) * 60;
             degrees = Convert.ToInt32(dDGD);
-            // For an angle between -1 and 0 degrees becomes 0 and the sign is lost.
             minutes = (int)dMIN;
             seconds = dSeg;
+            // Below one degree the sign moves to the first non-zero field after degrees.
+            if (angle < 0 && degrees == 0) {
+                if (minutes != 0) minutes = -minutes;
+                else seconds = -seconds;
+            }
         }
 
 

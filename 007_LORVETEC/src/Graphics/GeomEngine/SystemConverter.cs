@@ -406,6 +406,11 @@ namespace LORVETEC.Graphics.GeomEngine {
          degrees = Convert.ToInt32 (degrees);
          minutes = Fix (minutes_c);
          seconds = seconds_c;
+         // Below one degree the sign moves to the first non-zero field after degrees.
+         if ((angle < 0) && (degrees == 0)) {
+            if (minutes != 0) minutes = -minutes;
+            else seconds = -seconds;
+         }
       }
       /// <summary>
       /// Función observadora que devuelve la parte entera de un numero.

@@ -465,6 +465,12 @@ namespace LORVETEC.Graphics.GeomEngine
 			degrees = Convert.ToInt32(aux);
 			minutes = Fix(dblMinute);
 			seconds = dblSec;
+			// Below one degree the sign moves to the first non-zero field after degrees.
+			if(angle < 0 && degrees == 0)
+			{
+				if(minutes != 0) minutes = -minutes;
+				else seconds = -seconds;
+			}
 		}
 
 		// Works as fix in vb6

@@ -322,6 +322,12 @@ namespace LORVETEC.Graphics.GeomEngine {
       degrees = Convert.ToInt32(parteentera);
       minutes = Fix(minutes_auxd);
       seconds = seconds_div;
+      // Below one degree the sign moves to the first non-zero field after degrees.
+      if (angle < 0 && degrees == 0)
+      {
+        if (minutes != 0) minutes = -minutes;
+        else seconds = -seconds;
+      }
     }
     //Function equivalent to Matlab's one
     //Fix takes the truncate (round towards zero) of each element.

@@ -216,7 +216,7 @@ namespace LORVETEC.Graphics.GeomEngine
         {
             double fDegrees, fMinutes;
             fDegrees = Fix(angle);
-            // Minutes and seconds are always non-negative; the sign stays on degrees, e.g. -10.5
+            // Minutes and seconds are non-negative; the sign stays on degrees, e.g. -10.5
             // gives -10, 30, 0.
             fMinutes = System.Math.Abs(angle) - System.Math.Abs(fDegrees);
             fMinutes = fMinutes * 60;
@@ -225,6 +225,12 @@ namespace LORVETEC.Graphics.GeomEngine
             degrees = Convert.ToInt32(fDegrees);
             minutes = Fix(fMinutes);
             seconds = fSeconds;   
+            // Below one degree the sign moves to the first non-zero field after degrees.
+            if (angle < 0 && degrees == 0)
+            {
+                if (minutes != 0) minutes = -minutes;
+                else seconds = -seconds;
+            }
         }
 
 

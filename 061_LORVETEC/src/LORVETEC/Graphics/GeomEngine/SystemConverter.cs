@@ -321,6 +321,12 @@ namespace LORVETEC.Graphics.GeomEngine
       degrees=System.Convert.ToInt32(tmp);
       minutes=decimals;
       seconds=aux2;
+      // Below one degree the sign moves to the first non-zero field after degrees.
+      if((angle<0)&&(degrees==0))
+      {
+        if(minutes!=0) minutes=-minutes;
+        else seconds=-seconds;
+      }
     }
     
     public static pInt Fix(pReal number)
