@@ -320,11 +320,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 Guid id = (Guid)em.Key;
 
                 // A Documents wrapper is written for every stored entry, but only entries whose
-                // workspace is open get a Document inside it. Bookmarks of closed documents are
-                // therefore dropped on save. The reader selects Documents/Document, so the empty
-                // wrappers are skipped.
+                // workspace is open or that hold bookmarks get a Document inside it. The reader
+                // selects Documents/Document, so the empty wrappers are skipped.
                 sw.WriteLine("  <Documents>");
-                if (DocExists(id))
+                if (DocExists(id) || bookmarks.m_pBookmarks.Length > 0)
                 {
                     sw.WriteLine("    <Document>");
 
@@ -962,7 +961,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
         /// <summary>
         /// Returns false when no application is set, which includes after Terminate. A save made
-        /// then writes no bookmarks at all.
+        /// then writes only documents that hold bookmarks.
         /// </summary>
         private bool DocExists(Guid docId)
         {
