@@ -441,8 +441,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		#region IMapExtension Members
 
 		/// <summary>
-		/// Paths are collapsed to aliases in place, so the elements keep the collapsed form after
-		/// saving. ParseAttributeString expands them back on load.
+		/// Paths are collapsed to aliases in place for writing and expanded again afterwards.
+		/// ParseAttributeString expands them back on load.
 		/// </summary>
 		public override void WriteAttributeString(System.Xml.XmlTextWriter oXwriter)
 		{
@@ -458,6 +458,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			oXwriter.WriteRaw(sValue);
 			sValue = XmlUtils.FormatXml(XmlSerializer.Serialize(m_nSelectedGridIndex, "SelectedGridIndex"));
 			oXwriter.WriteRaw(sValue);
+
+			for (int i = 0; i < m_pCadGridElements.Length; i++)
+			{
+				m_pCadGridElements[i].CadFolder = m_oApplication.Aliases.Expand(m_pCadGridElements[i].CadFolder);
+				m_pCadGridElements[i].GridFileName = m_oApplication.Aliases.Expand(m_pCadGridElements[i].GridFileName);
+			}
 		}
 
 		public override void ParseAttributeString(System.Xml.XPath.XPathNavigator oXreader)
@@ -872,6 +878,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		/// </summary>
 		private void AddDocumentLeafsInRange()
 		{
+			if (m_oMapWND == null || m_nSelectedGridIndex == (-1) || !m_oGridFile.IsOpen() || m_oCurrentDocumentSheets == null)
+				return;
+
 			cExtent oExtent = m_oMapWND.GetExtent(true);
 			oExtent = (cExtent)m_oMapWND.Workspace.ResetTransform(oExtent);
 
@@ -997,6 +1006,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				m_chAdd.Enabled = false;
 				m_chRemove.Enabled = false;
 				m_btRemoveAll.Enabled = false;
+				m_btAddSheetsInRange.Enabled = false;
+				m_btRemoveSheetsInRange.Enabled = false;
+				m_chShowDynamic.Enabled = false;
 				m_oApplication.StatusMessagePanel.Text = ResourceHelper.GetString("CADGrid.NoGrid");
 			}
 			else
