@@ -61,7 +61,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     gridSheets = new cCADGridSheets(m_oWorkspace);
                     m_mGridLeafs.Add(grid.Id, gridSheets);
                 }
-                gridSheets.AddLeaf(leafName, fileName, grid.FileExtension, grid.CadSRS, tblFileName);
+                bRetVal = gridSheets.AddLeaf(leafName, fileName, grid.FileExtension, grid.CadSRS, tblFileName);
             }
 			return bRetVal;
 		}
@@ -182,7 +182,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
                 catch
                 {
-					gridSheet.Remove();
+					if (gridSheet != null)
+						gridSheet.Remove();
 				}
 			}
 			return true;
@@ -451,7 +452,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				// Entries not covered by the file stay 0.
 				m_pColorTable = new int[256];
-				FileStream stream = new FileStream(sTblFileName, FileMode.Open);
+				FileStream stream = new FileStream(sTblFileName, FileMode.Open, FileAccess.Read);
 				byte[] buffer = new byte[stream.Length];
 				stream.Read(buffer, 0, (int)stream.Length);
 				stream.Close();
@@ -496,7 +497,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 {
 					int nColor = System.Convert.ToInt32(p1.Value);
 					if (nColor >= 0 && nColor < m_pColorTable.Length)
-						p2.Value = 0;
+						p2.Value = m_pColorTable[nColor];
 				}
 			}
 		}
