@@ -103,7 +103,7 @@ namespace LORVETEC.Controls
         {
             if ((this.DesignMode) ||
                 (!this.Visible) ||
-                (m_bForceMouseEnter))
+                (m_bForceMouseEnter && m_oDefWindowPos != Rectangle.Empty))
             {
                 base.OnMouseEnter(e);
                 return;
@@ -243,8 +243,8 @@ namespace LORVETEC.Controls
             // The flag is cleared before the forced leave, otherwise OnMouseLeave would return
             // early.
             this.m_bForceMouseEnter = false;
-            this.Visible = false;
             this.OnMouseLeave(new EventArgs(), true);
+            this.Visible = false;
         }
 
         private void control_MouseEnter(object sender, EventArgs e)
