@@ -121,6 +121,7 @@ namespace System.Windows.Forms {
         m_bIgnoreNextClick = true;
         this.ShowDropDown();
       }
+      base.OnMouseDown(e);
     }
 
     /// <summary>
