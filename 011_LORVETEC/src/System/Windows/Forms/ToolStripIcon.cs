@@ -32,8 +32,15 @@ namespace System.Windows.Forms
 
         protected override void Dispose(bool disposing)
         {
-            // Disposal stops the item through Enabled only; the timer is not touched here.
+            // Disposal stops the item through Enabled and stops and releases the animation timer.
             Enabled = false;
+            if (disposing && m_oAnimationTimer != null)
+            {
+                Timer oTimer = m_oAnimationTimer;
+                Animate = false;
+                oTimer.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         public ToolStripIcon()
