@@ -363,6 +363,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 this.m_availableItemNames.Sort();
             }
             this.m_lvList.Items.Clear();
+            this.RefreshDialog();
         }
 
         public string GetItemText(int index)
@@ -618,9 +619,10 @@ namespace LORVETEC.Utils.GUI.CommonControls
                         iNewPos = this.m_lvList.Items.Count;
 
                     string strText = this.m_availableItemNames[0];
-                    // The single remaining name is consumed here whether or not
+                    // The single remaining name is consumed here only when
                     // DynamicAvailableItemNames is set.
-                    this.m_availableItemNames.Clear();
+                    if (this.m_bDynamicAvailableItemNames)
+                        this.m_availableItemNames.Clear();
                     this.AddNewItem(iNewPos, strText, null);
                 }
             }
