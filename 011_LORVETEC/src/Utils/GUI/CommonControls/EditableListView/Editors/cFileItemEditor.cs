@@ -179,8 +179,8 @@ namespace LORVETEC.Utils.GUI.CommonControls.EditableListView.Editors
 					if (FileMustExist && !File.Exists(sFilePath))
 						throw new Exception("File must exist (" + sFilePath + ")");
 
-					// For "C:\a\b.txt" with FileName only, the cell shows "b.txt". Note that no
-					// separator is added between the directory and the title.
+					// For "C:\a\b.txt" with FileName only, the cell shows "b.txt". A separator is
+					// placed between the directory and the title when needed.
 					if (SystemUtils.HasFlag<eFileParts>(m_oDisplayStyle, eFileParts.Directory))
 					{
 						sValue += Path.GetDirectoryName(sFilePath);
@@ -191,7 +191,7 @@ namespace LORVETEC.Utils.GUI.CommonControls.EditableListView.Editors
 					}
 
 					if (SystemUtils.HasFlag<eFileParts>(m_oDisplayStyle, eFileParts.FileTitle))
-						sValue += Path.GetFileNameWithoutExtension(sFilePath);
+						sValue = Path.Combine(sValue, Path.GetFileNameWithoutExtension(sFilePath));
 
 					if (SystemUtils.HasFlag<eFileParts>(m_oDisplayStyle, eFileParts.Extension))
 						sValue += Path.GetExtension(sFilePath);
