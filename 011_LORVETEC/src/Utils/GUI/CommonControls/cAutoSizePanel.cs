@@ -91,6 +91,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 Panel padding = new Panel();
                 padding.Height = m_nVerticalPadding;
                 padding.Dock = DockStyle.Top;
+                padding.Tag = e.Control;
                 m_lPaddings.Add(padding);
                 padding.Parent = this;
 
@@ -119,11 +120,10 @@ namespace LORVETEC.Utils.GUI.CommonControls
         {
             if (!(e.Control is Panel && m_lPaddings.Contains((Panel)e.Control)))
             {
-                int index = Controls.IndexOf(e.Control);
-                if (index >= 0)
+                Panel padding = m_lPaddings.Find(delegate(Panel p) { return p.Tag == e.Control; });
+                if (padding != null)
                 {
-                    Panel padding = m_lPaddings[index];
-                    base.OnControlRemoved(new ControlEventArgs(padding));
+                    Controls.Remove(padding);
                     m_lPaddings.Remove(padding);
                 }
             }
