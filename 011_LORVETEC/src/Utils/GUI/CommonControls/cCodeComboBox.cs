@@ -98,7 +98,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
             // updates the stored index and raises the event.
             set
             {
-                m_cbText.SelectedIndex = value;
+                m_cbText.SelectedIndex = (value >= 0) ? m_cbText.Items.IndexOf(m_lItems[value]) : value;
             }
         }
 
@@ -275,6 +275,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 
             m_cbCode.Items.Clear();
             m_cbText.Items.Clear();
+            m_nSelectedIndex = -1;
+            m_nTempSelectedIndex = -1;
 
             m_cbText.EndUpdate();
             m_cbCode.EndUpdate();
@@ -783,7 +785,9 @@ namespace LORVETEC.Utils.GUI.CommonControls
                         return;
                     }
 
+                    Object oOldItem = m_lList[index];
                     m_lList[index] = value;
+                    this.OnRemovedItem(oOldItem);
                     this.OnAddedItem(value);
                 }
             }
