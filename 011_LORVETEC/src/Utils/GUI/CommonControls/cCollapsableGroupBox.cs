@@ -306,7 +306,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 m_nMinHeight = value;
                 // Negative values become 0, which means no minimum.
                 if (m_nMinHeight < 0) m_nMinHeight = 0;
-                Collapsed = Collapsed;
+                if (CollapsedInternal) { Collapsed = false; Collapsed = true; }
                 Refresh();
             }
         }
@@ -363,8 +363,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 }
                 else
                 {
-                    m_btCollapse.Visible = true;
-                    m_oCurrentLabel.Left = m_btCollapse.Right + 2;
+                    m_btCollapse.Visible = m_bEnableCollapse;
+                    m_oCurrentLabel.Left = m_bEnableCollapse ? m_btCollapse.Right + 2 : m_btCollapse.Left;
                     if (m_oButtonStyle == eButtonStyle.PlusMinus)
                     {
                         m_oCollapsedImage = LORVETEC.Utils.GUI.Properties.Resources.PlusSimple;
@@ -376,7 +376,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                         m_oExpandedImage = LORVETEC.Utils.GUI.Properties.Resources.DoubleUpSimple;
                     }
                 }
-                Collapsed = Collapsed;
+                m_btCollapse.Image = m_bCollapsed ? m_oCollapsedImage : m_oExpandedImage;
                 Refresh();
             }
         }
