@@ -465,13 +465,13 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.m_nSeconds.DecimalPlaces = this.DecimalPlaces;
                     if (this.Signed)
                     {
-                        this.m_nSeconds.Minimum = (decimal)-181;
+                        this.m_nSeconds.Minimum = (decimal)(-181 * 3600);
                     }
                     else
                     {
                         this.m_nSeconds.Minimum = (decimal)-1;
                     }
-                    this.m_nSeconds.Maximum = (decimal)181;
+                    this.m_nSeconds.Maximum = (decimal)(181 * 3600);
 
                     this.m_stDegrees.Visible = false;
                     this.m_stMinutes.Visible = false;
