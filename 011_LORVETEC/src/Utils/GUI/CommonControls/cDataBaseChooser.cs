@@ -158,12 +158,19 @@ namespace LORVETEC.Utils.GUI.CommonControls
 		{
 			get
 			{
-				return m_cbType.SelectedItem.ToString();
+				cTagInfo oInfo = m_cbType.SelectedItem as cTagInfo;
+				return oInfo != null ? oInfo.Alias : "";
 			}
 			set
 			{
-				if (m_cbType.Items.Contains(value))
-					m_cbType.SelectedItem = value;
+				foreach (cTagInfo oInfo in m_cbType.Items)
+				{
+					if (oInfo.Alias == value || oInfo.Tag.Tag == value)
+					{
+						m_cbType.SelectedItem = oInfo;
+						break;
+					}
+				}
 			}
 		}
 
