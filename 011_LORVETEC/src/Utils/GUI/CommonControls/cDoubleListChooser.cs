@@ -62,7 +62,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 				FieldInfo pFI	= m_object.GetType().GetField(displayMember);
 				if (pFI != null)
 				{
-					return pFI.GetValue(m_object).ToString();
+					object pValue	= pFI.GetValue(m_object);
+					return pValue != null ? pValue.ToString() : string.Empty;
 				}
 				
 				return m_object.ToString();
