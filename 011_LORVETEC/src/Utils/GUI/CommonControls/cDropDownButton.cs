@@ -375,8 +375,6 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 {
                     item = m_oDropDown.Items[m_nDefaultItemIndex];
                 }
-                else
-                    m_nDefaultItemIndex = 0;
                 return item;
             }
         }
