@@ -1065,6 +1065,13 @@ namespace LORVETEC.Utils.GUI.CommonControls
         private iSubItemMouseEvents m_piCursorOverEditor = null;
         private void m_lvList_MouseMove(object sender, MouseEventArgs e)
         {
+            // The capture is released once the pointer is outside the list.
+            if (m_lvList.Capture && e.Button == MouseButtons.None && !m_lvList.ClientRectangle.Contains(e.Location))
+            {
+                m_lvList_MouseLeave(sender, EventArgs.Empty);
+                return;
+            }
+
             iItemEditor oHitEditor = null;
 
             ListViewHitTestInfo oCellHitTest = m_lvList.HitTest(e.X, e.Y);
@@ -1658,8 +1665,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                         }
                         else
                         {
-                            oValue = m_oValue;
-                            m_oValue.Value = value;
+                            oValue = new cValue(m_oValue.Image, value);
                         }
                     }
                     m_oValue = oValue;
@@ -2365,7 +2371,6 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 // The size is passed by reference, so CreateControl may change the size it was
                 // offered.
                 m_oCurrentControl = CreateControl(ref oEditorSize);
-                Win32.SetSafeWindowsStyles(m_oCurrentControl.Handle);
 
                 oEditorBounds.Size = oEditorSize;
                 oEditorBounds.X = oEditorBounds.X + SystemInformation.Border3DSize.Width;
@@ -2379,6 +2384,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.ReadOnly = true;
                     return;
                 }
+                Win32.SetSafeWindowsStyles(m_oCurrentControl.Handle);
 
                 m_oCurrentControl.Parent = m_oCurrentControlHost;
                 m_oCurrentControl.Location = System.Drawing.Point.Empty;
