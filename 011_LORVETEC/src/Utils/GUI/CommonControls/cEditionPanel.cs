@@ -49,6 +49,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 
         private bool m_bEditing;
 
+        private bool m_bAllowEdit = true;
+
         private bool m_bAutoHideButtons;
         private Control m_oContentControl;
 
@@ -290,9 +292,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
             if (this.m_bAutoHideButtons && this.m_oContentControl == null)
                 bShowButtons = false;
 
-            // AllowEdit reads and writes this same Enabled flag, so every refresh resets AllowEdit
-            // to whether a content control exists.
-            this.m_btEdit.Enabled = !(this.m_oContentControl == null);
+            // Editing is enabled only when AllowEdit permits it and a content control exists.
+            this.m_btEdit.Enabled = this.m_bAllowEdit && !(this.m_oContentControl == null);
 
             this.m_stButtons.Visible = bShowButtons;
             // Exactly one of the content panel and the empty label is visible.
@@ -470,9 +471,9 @@ namespace LORVETEC.Utils.GUI.CommonControls
         /// </summary>
         public bool AllowEdit
         {
-            // Shares state with RefreshGUI, which overwrites this value whenever it runs.
+            // RefreshGUI combines the stored value with whether a content control exists.
             get { return this.m_btEdit.Enabled; }
-            set { this.m_btEdit.Enabled = value; }
+            set { this.m_bAllowEdit = value; this.m_btEdit.Enabled = value; }
         }
 
         /// <summary>
