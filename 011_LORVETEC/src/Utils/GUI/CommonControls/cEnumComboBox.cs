@@ -321,10 +321,13 @@ namespace LORVETEC.Utils.GUI.CommonControls
         }
         private void SetItemsTexts()
         {
-            foreach (cComboItem oItem in m_cbItems.Items)
+            for (int i = 0; i < m_cbItems.Items.Count; i++)
             {
+                cComboItem oItem = (cComboItem)m_cbItems.Items[i];
                 int iIndex = m_mOriginalIndexes[Convert.ToInt64(oItem.FieldInfo.GetValue(0))];
                 if (m_pTexts != null && m_pTexts.Length > iIndex) oItem.Name = m_pTexts[iIndex];
+                // Reassigning the item makes the combo refresh its displayed text.
+                m_cbItems.Items[i] = oItem;
             }
         }
         /// <summary>
