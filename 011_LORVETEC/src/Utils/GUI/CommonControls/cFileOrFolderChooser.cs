@@ -135,8 +135,9 @@ namespace LORVETEC.Utils.GUI.CommonControls
 				// The filter string alternates description and pattern ("Text|*.txt|All|*.*"), so
 				// only the odd indexes hold patterns.
 				for (int i=1; i < accepted.Length; i+=2)
+				foreach (string part in accepted[i].Split(';'))
 				{
-					string accept = accepted[i];
+					string accept = part.Trim();
 					// "*.*" becomes "^.*$", so names without an extension also match. A literal
 					// "*.*" would require a dot.
 					if (accept == "*.*")
