@@ -648,9 +648,9 @@ namespace LORVETEC.Utils.GUI.CommonControls {
       }
 
       protected override void OnItemCheck(ItemCheckEventArgs e) {
-         // With several rows selected the native toggle is cancelled, because WndProc already set
-         // every selected row's check.
-         if(!IgnoreEvents && SelectedItems.Count > 1) {
+         // With several rows selected the native toggle from a mouse click is cancelled when auto
+         // change is on, because WndProc already set every selected row's check.
+         if(!IgnoreEvents && m_bAutoChangeSelectionCheck && (Control.MouseButtons & MouseButtons.Left) != 0 && SelectedItems.Count > 1) {
             e.NewValue = e.CurrentValue;
          }
 
@@ -808,7 +808,8 @@ namespace LORVETEC.Utils.GUI.CommonControls {
                   m.Result = IntPtr.Zero;
                   return;
                }
-            } else if(this.CheckBoxes && m_bAutoChangeSelectionCheck && this.SelectedItems.Count > 1) {
+            }
+            if(this.CheckBoxes && m_bAutoChangeSelectionCheck && this.SelectedItems.Count > 1) {
                ListViewHitTestInfo oHit = this.HitTest(oPoint);
                // Only a click on a check box outside the label toggles all selected rows to the
                // inverse of the clicked row; the message is then swallowed so the selection is not
