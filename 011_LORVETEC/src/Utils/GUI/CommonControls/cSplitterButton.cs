@@ -411,6 +411,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
       get { return m_bPanelCollapsed; }
       set
       {
+        if (m_bPanelCollapsed == value)
+          return;
         m_bPanelCollapsed = value;
 
         if (m_bPanelCollapsed)
