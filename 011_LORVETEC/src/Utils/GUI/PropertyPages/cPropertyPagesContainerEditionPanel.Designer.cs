@@ -23,7 +23,7 @@ namespace LORVETEC.Utils.GUI.PropertyPages
         /// <summary>
         /// Mostrar los botones
         /// </summary>
-        private bool m_bShowButtons;
+        private bool m_bShowButtons = true;
 
         /// <summary>
         /// Contenedor de solo lectura
