@@ -32,7 +32,14 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
         /// <param name="oRef">refrencia</param>
         public cCpAttributesField(cCpAttributesField oRef)
         {
-            //No hay nada que copiar
+            Name = oRef.Name;
+            Type = oRef.Type;
+            Width = oRef.Width;
+            Precission = oRef.Precission;
+            //Copia de la selección
+            m_sVersion = oRef.m_sVersion;
+            m_sAssignationType = oRef.m_sAssignationType;
+            m_sField = oRef.m_sField;
         }
 
         /// <summary>
