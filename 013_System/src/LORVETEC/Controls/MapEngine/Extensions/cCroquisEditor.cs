@@ -829,6 +829,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			{
 				m_oMapWND.OnChangeUserTool -= new cMapWndCtrl.ChangeUserToolEventHandler(m_oMapWND_OnChangeUserTool);
 				m_oMapWND.Workspace.OnAfterRenderWorkspace -= new c3dWorkspace.AfterRenderWorkspace(Workspace_OnAfterRenderWorkspace);
+				m_oMapWND.MouseDown -= new MouseEventHandler(m_oMapWND_MouseDown);
+				m_oMapWND.OnChangeCurrentFeature -= new cMapWndCtrl.ChangeCurrentFeatureEventHandler(m_oMapWND_OnChangeCurrentFeature);
+				m_oMapWND.Legend.OnSelectedObject -= new cMapLegendCtrl.SelectedObjectEventHandler(Legend_OnSelectedObject);
 				m_oMapWND = null;
 			}
 
@@ -1253,11 +1256,17 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (m_oWorkspaceManager == value)
 						return;
 
+					if (m_oWorkspaceManager != null && m_o3dFeatureFile != null)
+					{
+						m_oWorkspaceManager.Workspace.Objects.Remove(m_o3dFeatureFile);
+						m_o3dFeatureFile = null;
+					}
+
 					m_oWorkspaceManager = value;
 
 					// Each attach opens a new feature file, which is added to the workspace only
-					// if Open succeeds. Clearing the manager only drops the reference, and the
-					// file stays in the workspace.
+					// if Open succeeds. Clearing the manager takes the previous file out of the
+					// workspace; the parcel's GIS file stays open for a later attach.
 					if (m_oWorkspaceManager != null)
 					{
 						m_o3dFeatureFile = new c3dFeatureFile();
