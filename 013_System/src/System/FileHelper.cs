@@ -214,7 +214,8 @@ namespace System
 		private static void GetFiles(string sPathPattern, FileAttributes oFileAttributes, bool bRecursive, ref ArrayList pFileInfos)
 		{
 			//First get the folder normalize
-			string sRootFolder = FileHelper.NormalizeDirectory(Path.GetDirectoryName(sPathPattern));
+			string sDirName = Path.GetDirectoryName(sPathPattern);
+			string sRootFolder = FileHelper.NormalizeDirectory(sDirName.Length > 0 ? sDirName : Environment.CurrentDirectory);
 			//Get the file-name pattern
 			string sFileSearchPattern = Path.GetFileName(sPathPattern);
 
