@@ -32,7 +32,7 @@ namespace System.Xml
             string sXml = string.Empty;
             if (oObject == null)
             {
-                sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" TypeName=\"null\">";
+                sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" FieldType=\"null\">";
             }
             else
             {
@@ -44,14 +44,14 @@ namespace System.Xml
                     sAssembly = null;  //Ęste es el caso teórico de todos los tipos primitivos, evitamos poner el largo de nombre del assembly
                 }
                 if (sAssembly == null)
-                    sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" TypeName=\"" + sTypeName + "\">";
+                    sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" FieldType=\"" + sTypeName + "\">";
                 else
-                    sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" TypeName=\"" + sTypeName + "\" Assembly=\"" + sAssembly + "\">";
+                    sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" FieldType=\"" + sTypeName + "\" Assembly=\"" + sAssembly + "\">";
 
                 if (oType.IsPrimitive || oType == typeof(string))  
                 {
                     sXml += Environment.NewLine + "<Value>\"";
-                    sXml += oObject.ToString();
+                    sXml += System.Security.SecurityElement.Escape(oObject.ToString());
                     sXml += "\"</Value>";
                 }
                 else if (oType.IsEnum)
@@ -142,7 +142,7 @@ namespace System.Xml
                     xmlNavigator.MoveToParent();
                 }
 
-                if (xmlNavigator.MoveToAttribute("TypeName", ""))
+                if (xmlNavigator.MoveToAttribute("FieldType", ""))
                 {
                     string sFieldType = xmlNavigator.Value;
                     xmlNavigator.MoveToParent();
@@ -181,6 +181,14 @@ namespace System.Xml
                                 else if (oFieldType == typeof(byte))
                                 {
                                     oObject = Convert.ToByte(sValue);
+                                }
+                                else if (oFieldType == typeof(sbyte))
+                                {
+                                    oObject = Convert.ToSByte(sValue);
+                                }
+                                else if (oFieldType == typeof(char))
+                                {
+                                    oObject = Convert.ToChar(sValue);
                                 }
                                 else if (oFieldType == typeof(short))
                                 {
