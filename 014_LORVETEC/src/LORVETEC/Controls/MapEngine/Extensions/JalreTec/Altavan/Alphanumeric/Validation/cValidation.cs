@@ -135,11 +135,12 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                 m_oMemFile.Close();
                 m_oMemFile = null;
             }
-            // Declared outside the loop. A polygon with no matching label keeps the key found for
-            // the previous polygon.
+            // Declared outside the loop and reset for each polygon, so a polygon with no matching
+            // label gets a null key.
             string sCodSubArea = null;
             foreach (cElement oElementPoly in pElements)
             {
+                sCodSubArea = null;
                 // The copy receives the user data, so the element returned by the topology is left
                 // as it was.
                 cElement pElement = new cElement(oElementPoly, eAssignDataModes.Clone, eAssignDataModes.Clone);
@@ -455,7 +456,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                         case 242:
                             cGraphUrbanUnitGraph oGraphUrbanUnit = null;
                             if (!m_lElementsUrbanUnits.ContainsKey(iIdPolyWork))
-                                oGraphUrbanUnit = new cGraphUrbanUnitGraph(iIdPolyWork);
+                                m_lElementsUrbanUnits.Add(iIdPolyWork, oGraphUrbanUnit = new cGraphUrbanUnitGraph(iIdPolyWork));
                             else
                                 oGraphUrbanUnit = m_lElementsUrbanUnits[iIdPolyWork];
                             oGraphUrbanUnit.GrahpInfoPolygonBase.Add(oIdGrahpInfoPolygonBase);
@@ -463,15 +464,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                         case 243:
                             cGraphDiscoveredElement oGraphDiscoveredElement = null;
                             if (!m_lElementsDiscovered.ContainsKey(iIdPolyWork))
-                                oGraphDiscoveredElement = new cGraphDiscoveredElement(iIdPolyWork);
+                                m_lElementsDiscovered.Add(iIdPolyWork, oGraphDiscoveredElement = new cGraphDiscoveredElement(iIdPolyWork));
                             else
                                 oGraphDiscoveredElement = m_lElementsDiscovered[iIdPolyWork];
                             oGraphDiscoveredElement.GrahpInfoPolygonBase.Add(oIdGrahpInfoPolygonBase);
                             break;
                         case 244:
                             cGraphCommonSpace oGraphCommonSpace = null;
-                            if (!m_lElementsUrbanUnits.ContainsKey(iIdPolyWork))
-                                oGraphCommonSpace = new cGraphCommonSpace(iIdPolyWork);
+                            if (!m_lElementsCommonSpace.ContainsKey(iIdPolyWork))
+                                m_lElementsCommonSpace.Add(iIdPolyWork, oGraphCommonSpace = new cGraphCommonSpace(iIdPolyWork));
                             else
                                 oGraphCommonSpace = m_lElementsCommonSpace[iIdPolyWork];
                             oGraphCommonSpace.GrahpInfoPolygonBase.Add(oIdGrahpInfoPolygonBase);
