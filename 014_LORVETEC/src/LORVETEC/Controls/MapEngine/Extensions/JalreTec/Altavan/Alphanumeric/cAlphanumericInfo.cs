@@ -815,6 +815,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric
 				// NullReferenceException. The value written is the floor's Order, not FloorId, and
 				// it is what LoadFromXML reads back into FloorId.
 				oXmlTw.WriteElementString("Planta", m_oFloor.Order.ToString());
+				oXmlTw.WriteElementString("Subarea", SubareaId.ToString());
 				oXmlTw.WriteElementString("Superficie", TextUtils.ConvertToString(Surface, true));
 				oXmlTw.WriteElementString("SuperficieCerrada", TextUtils.ConvertToString(ClosedSurface, true));
 				oXmlTw.WriteElementString("Clase", Class);
