@@ -109,6 +109,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                         AltavanFloorController.FloorsDataChanged -= new FloorEventHandler(FloorController_FloorsDataChanged);
                     }
 
+                    MapWindow.OnLoadedRecordsetExplorer -= new GeomEngine.cGisRecordsetCtrl.LoadedRecordsetExplorerEventHandler(MapWindow_OnLoadedRecordsetExplorer);
+                    MapWindow.OnSearchedElements -= new cMapWndCtrl.SearchedElementsEventHandler(MapWindow_OnSearchedElements);
+                    MapWindow.OnSelectedElements -= new cMapWndCtrl.SelectedElementsEventHandler(MapWindow_OnSelectedElements);
+
                     // Clearing the context here also clears and hides the property pages container
                     // and refreshes the commands, so the old window leaves no inspected object on
                     // screen before the new window is attached.
@@ -380,6 +384,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             }
             else if (nFeature == 2511) // Centroide de unidad urbana
             {
+                string strText = (string)oElement.GetProperty("text").Value;
+                if (!TextUtils.IsNumeric(strText))
+                {
+                    MessageBox.Show("El centroide de unidad urbana debe ser un número");
+                    bCancel = true;
+                    return;
+                }
+
                 cAlphanumericInfo.cUrbanUnit oUrbanUnit = GetUrbanUnit(oElement);
                 // Subareas accept any number of centroids with the same number, but an urban unit
                 // number already known is refused, so each new urban unit starts with one
@@ -512,7 +524,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 else if (nFeature == 2511) // Centroide de unidad urbana
                 {
                     int? oId = GetCentroidId(oElement);
-                    int nId = oId.Value;
+                    int nId = oId.GetValueOrDefault();
 
                     cAlphanumericInfo.cUrbanUnit oUrbanUnit = GetUrbanUnit(oElement);
 
