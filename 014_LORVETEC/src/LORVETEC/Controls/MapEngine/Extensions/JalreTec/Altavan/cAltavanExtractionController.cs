@@ -800,6 +800,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     MapWindow.Workspace.Objects.Remove(m_oCurrentMunicipalityLayer);
                     m_oCurrentMunicipalityLayer.Close();
                     m_oCurrentMunicipalityLayer = null;
+                    m_lastDGN = "";
                     m_oPolygonsCommand.Clear();
 
                 }
