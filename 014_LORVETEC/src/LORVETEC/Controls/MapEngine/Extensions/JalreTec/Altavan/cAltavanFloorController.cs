@@ -336,8 +336,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
             int nMaxFeature = 0;
             int nMaxLevel = 0;
+            int nMaxId = 0;
             foreach (cAltavanFloorInfo oAltavanFloorInfo in m_mAvailableFloors.Values)
             {
+                nMaxId = Math.Max(nMaxId, oAltavanFloorInfo.Id + 1);
                 // The new floor starts one past the highest feature any floor uses, so its range
                 // never overlaps an existing one even after floors were removed and Ids reused.
                 nMaxFeature = Math.Max(nMaxFeature, oAltavanFloorInfo.MaxFeature + 1);
@@ -351,9 +353,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             oFloorInfo.Name = strFloorName;
             oFloorInfo.BaseFeature = nMaxFeature;
             oFloorInfo.FeatureCount = m_nFloorInterval;
-            // Using Count as the Id can match an Id that is already present once a floor with a
-            // lower Id has been removed, and the indexer would then replace that entry.
-            oFloorInfo.Id = m_mAvailableFloors.Count;
+            // The new Id is one past the highest Id present, so it never matches an existing
+            // entry even after floors with lower Ids have been removed.
+            oFloorInfo.Id = nMaxId;
             m_mAvailableFloors[oFloorInfo.Id] = oFloorInfo;
 
             //copy the building elements of the first floor to the new one
