@@ -265,6 +265,7 @@ namespace System.Threading
         private bool m_bStarted = false;
         private List<cOperation> m_lOperations = new List<cOperation>();
         private ManualResetEvent m_hQueueNotEmpty = new ManualResetEvent(false);
+        private readonly object m_oExecuteLock = new object();
 
         public cOperationsThread() 
         {           
@@ -416,31 +417,47 @@ namespace System.Threading
 
         private void WorkingThread()
         {
-            // The loop condition is read without the lock, so after Enabled is set false the
-            // worker leaves only once WaitOne returns; the Set in the Enabled setter is what
-            // releases it.
-            while (m_bStarted)
+            // The flag and the current worker are checked under the lock once WaitOne returns, so
+            // after Enabled is set false the worker leaves only once WaitOne returns; the Set in the
+            // Enabled setter is what releases it. A worker replaced by a newer one also leaves.
+            Thread hSelf = Thread.CurrentThread;
+
+            while (true)
             {
                 m_hQueueNotEmpty.WaitOne();
 
-                // The event can be signalled while another caller empties the queue, so an empty
-                // dequeue returns null and the loop simply waits again.
-                cOperation oOperation = RemoveOperation(0);
-
-                if (oOperation == null)
+                // Only one worker dequeues and executes at a time.
+                lock (m_oExecuteLock)
                 {
-                    continue;
-                }
+                    cOperation oOperation;
 
-                // Execution holds the operation's own lock rather than the queue lock, so callers
-                // can add, find or cancel other operations while this one runs.
-                lock (oOperation)
-                {
-                    // CancelOperation on an operation already dequeued finds no index and only
-                    // sets the flag; if that happens before this check, Execute is skipped.
-                    if (!oOperation.Cancelled)
+                    lock (this)
                     {
-                        oOperation.Execute();
+                        if (!m_bStarted || m_hThread != hSelf)
+                        {
+                            return;
+                        }
+
+                        // The event can be signalled while another caller empties the queue, so an empty
+                        // dequeue returns null and the loop simply waits again.
+                        oOperation = RemoveOperation(0);
+                    }
+
+                    if (oOperation == null)
+                    {
+                        continue;
+                    }
+
+                    // Execution holds the operation's own lock rather than the queue lock, so callers
+                    // can add, find or cancel other operations while this one runs.
+                    lock (oOperation)
+                    {
+                        // CancelOperation on an operation already dequeued finds no index and only
+                        // sets the flag; if that happens before this check, Execute is skipped.
+                        if (!oOperation.Cancelled)
+                        {
+                            oOperation.Execute();
+                        }
                     }
                 }
             }
