@@ -245,6 +245,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				try
 				{
 					DTMColorDialog oDialog	= new DTMColorDialog();
+					if (m_oSlColorPalette == null)
+						PaletteFile	= m_sPaletteFile;
 					m_oSlColorPalette.SalvarEnDisco(sSaveFilename);
 					if (oDialog.ShowDialog() == DialogResult.OK)
 					{
