@@ -33,7 +33,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
         /// <summary>
         /// Snapshot of each error's state, keyed by the error item. AddError fills it once per
         /// error, UpdateUnSavedErrors refreshes it after a save, and the undo button reads it back.
-        /// Entries leave it only through RemoveErrors.
+        /// Entries leave it through RemoveErrors and the clear-all button.
         /// </summary>
         Hashtable m_mErrorsUnSaved = new Hashtable();
 
@@ -852,6 +852,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                 
                 m_lErrorList.Clear();
                 m_lShowErrorList.Clear();
+                m_mErrorsUnSaved.Clear();
                 m_bNoErrors = true;
 
                 RefreshDialog();
@@ -1162,8 +1163,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
 
             // Filter values, value items and m_bFirstStateClick are kept. Checking a filter again
             // therefore reuses its last value without opening its dialog. ShowErrors runs once,
-            // after every filter is off.
-            m_oCodeFilter.Enabled = m_oElementFilter.Enabled = m_oGisFileFilter.Enabled = m_oStateFilter.Enabled = m_oVisibilityFileFilter.Enabled = false;
+            // after every filter is back to its unchecked state.
+            m_oCodeFilter.Enabled = m_oElementFilter.Enabled = m_oGisFileFilter.Enabled = m_oStateFilter.Enabled = false;
+            m_oVisibilityFileFilter.Enabled = true;
 
             // The handlers must stay detached until after this assignment; attached, each uncheck
             // would run its own ShowErrors.
@@ -1688,6 +1690,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                 m_oElementFilter.Element = null;
                 m_bFirstStateClick = true;
                 m_oGisFileFilter.GisFile = null;
+                m_oCodeFilter.Enabled = m_oElementFilter.Enabled = m_oGisFileFilter.Enabled = m_oStateFilter.Enabled = false;
+                m_oVisibilityFileFilter.Enabled = true;
 
                 m_tsmiCode.Checked = m_tsmiElement.Checked = m_tsmiGisFile.Checked = m_tsmiState.Checked = m_tsmiVisibility.Checked = false;
                 m_tstxtCode.Checked = m_tstxtElement.Checked = m_tstxtGisFile.Checked = m_tstxtState.Checked = false;
