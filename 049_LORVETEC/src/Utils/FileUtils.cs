@@ -267,8 +267,10 @@ namespace LORVETEC.Utils
 			{
 				directory = Environment.CurrentDirectory;
 			}
-			// Trailing backslashes are removed so the folder joins with a single "\\" later.
-			directory = directory.TrimEnd(new char[] { '\\'});
+			// Trailing backslashes are removed so the folder joins with a single "\\" later; a drive
+			// root such as C:\ is kept whole, since trimmed it would be drive-relative.
+			if (directory != Path.GetPathRoot(directory))
+				directory = directory.TrimEnd(new char[] { '\\'});
 
 			// The last dot splits the extension, e.g. "a.b.txt" gives title "a.b" and extension
 			// ".txt"; the extension keeps its dot.

@@ -262,7 +262,13 @@ using System.Diagnostics;
             int fileCount = 0;
 
             // Obtenemos los directorios
-            string[] directoryNames = Directory.GetDirectories(path, "*.*");
+            string[] directoryNames = new string[0];
+            try
+            {
+                directoryNames = Directory.GetDirectories(path, "*.*");
+            }
+            catch
+            { }
 
             // Y sumamos los ficheros que haya en este diirectorio
             for (int i = 0; i < fileFilters.Length; i++)
@@ -333,9 +339,10 @@ using System.Diagnostics;
                 directory = Environment.CurrentDirectory;
             }
 
-            // The directory never ends in a backslash, despite what the summary says; a drive root
-            // such as C:\ becomes C:.
-            directory = directory.TrimEnd(new char[] { '\\' });
+            // The directory never ends in a backslash, despite what the summary says, except a drive
+            // root such as C:\, which is kept whole.
+            if (directory != Path.GetPathRoot(directory))
+                directory = directory.TrimEnd(new char[] { '\\' });
 
             // The last dot splits the extension, e.g. a.b.txt gives title a.b and extension .txt;
             // a name without a dot gets an empty extension.
@@ -502,7 +509,13 @@ using System.Diagnostics;
             string[] names;
 
             // Obtenemos los directorios
-            string[] directoryNames = Directory.GetDirectories(path, "*.*");
+            string[] directoryNames = new string[0];
+            try
+            {
+                directoryNames = Directory.GetDirectories(path, "*.*");
+            }
+            catch
+            { }
 
             // Y añadimos los ficheros que haya en este directorio que cumplan los filtros
             for (int i = 0; i < fileFilters.Length; i++)

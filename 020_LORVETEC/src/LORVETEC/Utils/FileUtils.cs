@@ -90,7 +90,9 @@ namespace LORVETEC.Utils
 			else 
 				directory = Environment.CurrentDirectory;
 			
-			directory = directory.TrimEnd('\\');
+			// A drive root such as C:\ is kept whole; trimmed, it would be drive-relative.
+			if (directory != Path.GetPathRoot(directory))
+				directory = directory.TrimEnd('\\');
 
 			int lastDot = fileName.LastIndexOf(".");
 			if (lastDot == -1)

@@ -73,8 +73,9 @@ namespace LORVETEC.Utils
         {
             string theSourceDirectory = "";
             string fileTitle          = "";
-            // The directory comes back as a full path with no trailing backslash and the name
-            // keeps its extension, so the name can serve as a wildcard for GetFiles.
+            // The directory comes back as a full path with no trailing backslash (a drive root
+            // keeps its own) and the name keeps its extension, so the name can serve as a
+            // wildcard for GetFiles.
             FileUtils.SplitPath( fileToDelete, out theSourceDirectory, out fileTitle );
 
 
@@ -267,7 +268,9 @@ namespace LORVETEC.Utils
             }
 
             //Fix directory so that there is no "\ called the directory.
-            directory = directory.TrimEnd(new char[] {'\\'} );
+            // A drive root such as C:\ is kept whole; trimmed, it would be drive-relative.
+            if ( directory != Path.GetPathRoot( directory ) )
+                directory = directory.TrimEnd(new char[] {'\\'} );
 
             // The split is at the last dot, so "a.tar.gz" gives title "a.tar" and extension ".gz".
             // The extension keeps its leading dot.
