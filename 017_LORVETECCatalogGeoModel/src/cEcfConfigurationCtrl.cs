@@ -457,11 +457,11 @@ namespace LORVETEC.Catalog.GeoModel{
       // under DisableAll, is silently refused and the previous selection stays.
       set{if (this.m_oActiveFeature != value){
             if     (   (this.m_eVisibilityMode & eVisibilityModes.DisableAll    ) == eVisibilityModes.DisableAll
-                   || ((this.m_eVisibilityMode & eVisibilityModes.DisableTexts  ) != 0 && value.IsTextType  ())
+                   || (value != null && (((this.m_eVisibilityMode & eVisibilityModes.DisableTexts  ) != 0 && value.IsTextType  ())
                    || ((this.m_eVisibilityMode & eVisibilityModes.DisableBlocks ) != 0 && value.IsCellType  ())
                    || ((this.m_eVisibilityMode & eVisibilityModes.DisablePolygons) != 0 && value.IsPolygonType())
                    || ((this.m_eVisibilityMode & eVisibilityModes.DisableLines  ) != 0 && value.IsLineType   ())
-                   || ((this.m_eVisibilityMode & eVisibilityModes.DisablePoints ) != 0 && value.IsPointType  ()) ) return;
+                   || ((this.m_eVisibilityMode & eVisibilityModes.DisablePoints ) != 0 && value.IsPointType  ()))) ) return;
 
             // The change handler runs before the repaint, and only for values that were accepted.
             this.m_oActiveFeature = value;
