@@ -31,10 +31,9 @@ namespace LORVETEC.Catalog.GeoModel
 				// refers to.
 				objXmlDoc.XmlResolver = null;
 				objXmlDoc.Load(sGeoXmlFile);
-				System.Xml.XmlNode objXmlNode = objXmlDoc.FirstChild;
-				// Skips the document's first child, so the root is taken as the second child; a
-				// file without a declaration or leading comment would skip the root itself.
-				objXmlNode = objXmlNode.NextSibling;
+				System.Xml.XmlNode objXmlNode = objXmlDoc.DocumentElement;
+				// Takes the root element directly, whether or not a declaration or leading comment
+				// precedes it.
 				IEnumerator ieSub1 = objXmlNode.GetEnumerator();
 				while(ieSub1.MoveNext())
 				{
