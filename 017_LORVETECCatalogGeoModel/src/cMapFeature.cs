@@ -474,6 +474,15 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
        RelGeoDBInfo . IxDatabase = oAliases . Collapse ( RelGeoDBInfo . IxDatabase ) ;
      }
      RelGeoDBInfo . Serialize ( oXwriter ) ;
+
+     if ( oAliases != null )
+     {
+      if ( RelGeoDBInfo . LkDatabase != null )
+       RelGeoDBInfo . LkDatabase = oAliases . Expand ( RelGeoDBInfo . LkDatabase ) ;
+
+      if ( RelGeoDBInfo . IxDatabase != null )
+       RelGeoDBInfo . IxDatabase = oAliases . Expand ( RelGeoDBInfo . IxDatabase ) ;
+     }
     }
 
     if ( Views != null && Views . Count > 0 )
@@ -499,6 +508,7 @@ public class cMapFeature : cMapGralObject, IGisObjectNode, IPropertyPageFactory
    m_iIdTmpObject   = Convert . ToInt32 ( oXreader . GetAttribute ( "IdObject"  , string.Empty ) ) ;
    SourceName       = oXreader . GetAttribute ( "SourceName"  , string.Empty ) ;  
    Description      = oXreader . GetAttribute ( "Description" , string.Empty ) ;
+   FeatureClass     = oXreader . GetAttribute ( "FeatureClass" , string.Empty ) ;
    ToolTipAttributes = oXreader . GetAttribute ( "ToolTipAttributes", string.Empty ) ;
    Hiperlink         = oXreader . GetAttribute ( "Hiperlink", string.Empty ) ;
 
