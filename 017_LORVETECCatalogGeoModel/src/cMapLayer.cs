@@ -282,6 +282,8 @@ namespace LORVETEC.Catalog.GeoModel
 			// otherwise the path walk below cannot find it yet and the layer lands under the root.
 			IDataReader oRstLyr = AdoHelper.OpenRecordset(oAdoConnection, "SELECT * FROM tblLayers ORDER BY ID");
 			if (oRstLyr == null) return false;
+			try
+			{
 			// A second connection is opened because the object query runs while the layer reader
 			// is still open on the first.
 			IDbConnection oAdoChild = AdoHelper.OpenConnection(oAdoConnection.ConnectionString);
@@ -359,7 +361,7 @@ namespace LORVETEC.Catalog.GeoModel
 						if (oParent != null) 
 							oLayers = null;
 						else 
-							oLayers = oChild.pChilds;
+							oLayers = (oLayers.Count > 0 ? oChild.pChilds : null);
 					}
 					// Example: "A\B\C" walks "A", then "B", leaving "C".
 					sName = sName.Substring(iCurLen+1);
@@ -419,6 +421,8 @@ namespace LORVETEC.Catalog.GeoModel
 			    PurgeEmptyObjects();
 
 			return true;
+			}
+			finally {oRstLyr.Close();}
 		}
 
 		/// <summary>
