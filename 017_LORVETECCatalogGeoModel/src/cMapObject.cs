@@ -67,7 +67,7 @@ namespace LORVETEC.Catalog.GeoModel
 			// Recuperamos los atributos que afectan al objeto
 			//
 			Id = ClassHelper.ToInt32(oXreader.GetAttribute("Id", string.Empty));
-			Name = string.Empty;
+			Name = oXreader.GetAttribute("Name", string.Empty);
 			Description = oXreader.GetAttribute("Description", string.Empty);
 			sInitVisEnabled = oXreader.GetAttribute("Enabled", string.Empty);
 
