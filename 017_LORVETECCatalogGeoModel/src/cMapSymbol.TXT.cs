@@ -345,7 +345,7 @@ namespace LORVETEC.Catalog.GeoModel
 
 			sValue = oXreader.GetAttribute("AlignmentField", string.Empty);
 			// Kept when the attribute is missing, so older files keep the default "Justification".
-			if(sValue != null)
+			if(sValue != null && (sValue.Length > 0 || oXreader.Clone().MoveToAttribute("AlignmentField", string.Empty)))
 				this.AlignmentField = sValue;
 			this.Offset.x = ClassHelper.ToDouble(oXreader.GetAttribute("OffsetX", string.Empty));
 			this.Offset.y = ClassHelper.ToDouble(oXreader.GetAttribute("OffsetY", string.Empty));
