@@ -486,7 +486,8 @@ namespace LORVETEC.Catalog.GeoModel
         this.ThematicType = (eThematicTypes)Convert.ToInt32(oXreader.GetAttribute("ThematicType", String.Empty));
         this.UseDefault = Convert.ToBoolean(oXreader.GetAttribute("UseDefault", String.Empty));
         this.KeyField = oXreader.GetAttribute("KeyField", String.Empty);
-        ePropertyTypes ePropertyType = (ePropertyTypes)Convert.ToInt32(oXreader.GetAttribute("KeyType", String.Empty));
+        string sKeyType = oXreader.GetAttribute("KeyType", String.Empty);
+        ePropertyTypes ePropertyType = (ePropertyTypes)((sKeyType != null && sKeyType.Length > 0) ? Convert.ToInt32(sKeyType) : 0);
         this.ThUserDatabase = oXreader.GetAttribute("UserDatabase", String.Empty);
         this.ThUserTableName = oXreader.GetAttribute("UserTableName", String.Empty);
         this.ThUserFieldName = oXreader.GetAttribute("UserFieldName", String.Empty);
