@@ -313,6 +313,7 @@ namespace LORVETEC.Catalog.GeoModel
             if (m_iCurrentChild == oCpxSymbol.ChildSymbols.Count)
             {
                 m_iCurrentChild--;
+                LoadSymbol(oCpxSymbol, false);
                 scbScrollChBar.Value = m_iCurrentChild;
             }
             else LoadSymbol(oCpxSymbol, false);
@@ -369,6 +370,7 @@ namespace LORVETEC.Catalog.GeoModel
         private void pctPicture_Click(object sender, EventArgs e)
         {
             cMapSymbol oCurrSymbol = GetCurrentSymbol();
+            if (oCurrSymbol == null) return;
             if (oCurrSymbol.Type == eSymbolTypes.TextSymbol)
                 txtFont_DoubleClick(sender, e);
             else
@@ -439,6 +441,7 @@ namespace LORVETEC.Catalog.GeoModel
                 pctPicture.Invalidate(true);
             }
 
+            if (oCurrSymbol == null) return;
             int iStyle = lstSymbStyle.SelectedIndex;
             chkForceSolid.Enabled = 
                 oCurrSymbol.BaseType == eSymbolTypes.PolygonSymbol && 
