@@ -195,6 +195,7 @@ namespace LORVETEC.Catalog.GeoModel
 				chkRenderArrow.Checked = oSymbolTXT.RenderArrow;
 				lblCaption18.Visible = (lblOffset.Visible = (cmdSelectOffset.Visible = (chkRenderArrow.Visible = true)));
 				txtTextFixed.Text = oSymbolTXT.TextFixed;
+				txtExpression.Text = string.Empty;
 				chkRotationDynamic.Checked = oSymbolTXT.RotationFixed == -9999.0;
 				if (this.m_oFtFields != null)
 				{
@@ -727,7 +728,7 @@ namespace LORVETEC.Catalog.GeoModel
 					cMapSymbolPOL oSymbolPOL = (cMapSymbolPOL)oSymbol;
 					// The outline style is stored by looking up the selected index in the
 					// line-style value table, so the list order must match that table.
-					chkForceSolid.Checked = oSymbolPOL.ForceSolid;
+					oSymbolPOL.ForceSolid = chkForceSolid.Checked;
 					oSymbolPOL.TextureFile = txtTexPatternFile.Text;
 					oSymbolPOL.TextureFactor = ClassHelper.ToSingle(textBox1.Text);
 					// A texture factor of zero or less, including text that converts to 0, is
