@@ -319,8 +319,8 @@ namespace LORVETEC.Catalog.GeoModel
 				}
 
 				// Each list item is compared, ignoring case, with every non-empty piece split at
-				// these characters. For example, "A;B;" checks A and B.
-				arSubStr = value.Split( new char[] { '.', ':', ';', '+', '-', '_', '/', '\\', ' ', '\n' } );
+				// ';'. For example, "A;B;" checks A and B.
+				arSubStr = value.Split( new char[] { ';' } );
 				iiCount  = arSubStr.GetLength(0);
 
 				for ( i = 0; i < iCount; i++ )
