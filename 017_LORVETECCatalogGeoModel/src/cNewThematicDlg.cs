@@ -60,7 +60,8 @@ namespace LORVETEC.Catalog.GeoModel
 			}
             // The list is sorted, so index 0 is the alphabetically first usable field, not the
             // first defined one.
-            lstThField.SelectedIndex = 0;
+            if (lstThField.Items.Count > 0)
+                lstThField.SelectedIndex = 0;
             lstThTypes.SelectedIndex = 0;
 		}
 
@@ -638,7 +639,7 @@ namespace LORVETEC.Catalog.GeoModel
 					pRangeCount = 0;
 					break;
 			}
-			return pKeyField.Length > 0;
+			return !string.IsNullOrEmpty(pKeyField);
 		}
 		/// <summary>
 		/// Returns the user selection (ok includes the validity of the selection)
