@@ -712,10 +712,13 @@ namespace LORVETEC.Catalog.GeoModel
 			}
 			else
 			{
-                // A preset is returned as the shared element of ms_oDefaultRampColors, not a copy,
-                // so any state a caller changes on it is seen by every panel. When nothing is
-                // selected, SelectedItem is null and so is the result.
+                // Without inversion, a preset is returned as the shared element of
+                // ms_oDefaultRampColors, not a copy, so any state a caller changes on it is seen by
+                // every panel. When inverted, a new object with the same id and Name is returned.
+                // When nothing is selected, SelectedItem is null and so is the result.
                 oRampColors = (cRampColor)this.lstThSchemas.SelectedItem;
+                if (oRampColors != null && this.chkInvertColors.Checked)
+                    oRampColors = new cRampColor(oRampColors.id, oRampColors.Name, oRampColors.GetRampColors(true));
 			}
             return oRampColors;
 		}
