@@ -2899,11 +2899,11 @@ inputState.guessing--;
 			if ( 0==inputState.guessing )
 			{
 				
-				  point.x = System.Convert.ToDouble(x.getText());
-				  point.y = System.Convert.ToDouble(y.getText());
+				  point.x = System.Convert.ToDouble(x.getText(), System.Globalization.CultureInfo.InvariantCulture);
+				  point.y = System.Convert.ToDouble(y.getText(), System.Globalization.CultureInfo.InvariantCulture);
 				  // The z value is optional and defaults to 0.0, so "(1.5 2.5)" becomes (1.5, 2.5,
 				  // 0).
-				  point.z = (null != z_AST) ? System.Convert.ToDouble(z.getText()) : 0.0;
+				  point.z = (null != z_AST) ? System.Convert.ToDouble(z.getText(), System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 				
 			}
 			point_expr_AST = (AST)currentAST.root;
@@ -2956,11 +2956,11 @@ inputState.guessing--;
 			if ( 0==inputState.guessing )
 			{
 				
-				   circle.Center.x = System.Convert.ToDouble(x.getText());
-				   circle.Center.y = System.Convert.ToDouble(y.getText());
+				   circle.Center.x = System.Convert.ToDouble(x.getText(), System.Globalization.CultureInfo.InvariantCulture);
+				   circle.Center.y = System.Convert.ToDouble(y.getText(), System.Globalization.CultureInfo.InvariantCulture);
 				   // A circle literal takes exactly three numbers: centre x, centre y and radius.
 				   // There is no z value.
-				   circle.Rad = System.Convert.ToDouble(r.getText());
+				   circle.Rad = System.Convert.ToDouble(r.getText(), System.Globalization.CultureInfo.InvariantCulture);
 				
 			}
 			circle_expr_AST = (AST)currentAST.root;
