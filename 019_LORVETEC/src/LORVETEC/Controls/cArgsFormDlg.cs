@@ -983,6 +983,8 @@ namespace LORVETEC.Controls
 						// ReadString leaves the reader on each SourceName end tag. The next Read
 						// then reaches either the next SourceName or the end of Source, which
 						// stops the loop.
+						// An empty Source element holds no names and has no end tag to stop at.
+						if(!oXmlReader.IsEmptyElement)
 						while(oXmlReader.Read())
 						{
 							if(oXmlReader.NodeType == XmlNodeType.EndElement)
