@@ -138,6 +138,7 @@ internal class cGisConverter
 				}
 				catch (Exception e) {
 					string sMsg = e.Message;
+					throw;
 				}
 			}
 
