@@ -358,9 +358,10 @@ internal sealed class BitmapHelper
 					IntPtr ptr = oBdata.Scan0;
 
 					int i = 0, total = tgaHeader.bpp / 8;
+					int nRowSize = total * tgaHeader.width;
+					byte[] vImage = ReadTgaRleImageRow(total, tgaHeader.width * tgaHeader.height, oFreader);
 					for (; i < tgaHeader.height; i++) {
-						byte[] vRow = ReadTgaRleImageRow(total, tgaHeader.width, oFreader);
-						Marshal.Copy(vRow, 0, ptr, Math.Min(vRow.GetLength(0), Math.Abs(oBdata.Stride)));
+						Marshal.Copy(vImage, i * nRowSize, ptr, Math.Min(nRowSize, Math.Abs(oBdata.Stride)));
 						ptr = IntPtr.Add(ptr, oBdata.Stride);
 					}
 				}
