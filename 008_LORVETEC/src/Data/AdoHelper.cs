@@ -167,14 +167,29 @@ namespace LORVETEC.Data
 			}
 			catch (InvalidOperationException e)
 			{
-				// On InvalidOperationException the query is retried on a new connection built from
-				// the same string; that connection is not handed back to the caller.
+				// On InvalidOperationException the query is retried once on a new connection built
+				// from the same string; the reader closes that connection when it is closed.
 				string er = e.Message;
 				// volver a intentar!!
-                return OpenRecordset(oDbConnection.ConnectionString, sSQLQuery, out oDbConnection);
+                return OpenOwnedRecordset(OpenConnection(oDbConnection.ConnectionString), sSQLQuery);
 			}
             
 		}
+
+        private static IDataReader OpenOwnedRecordset(IDbConnection oDbConnection, string sSQLQuery)
+        {
+            try
+            {
+                IDbCommand oDbCommand = oDbConnection.CreateCommand();
+                oDbCommand.CommandText = sSQLQuery;
+                return oDbCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                oDbConnection.Dispose();
+                throw;
+            }
+        }
 
         public static IDataReader OpenRecordset(string sConnection, string sSQLQuery, out IDbConnection pDbConnection)
         {
@@ -280,8 +295,8 @@ namespace LORVETEC.Data
 				string another = string.Empty;
 
                 i = 0;
-                // Keywords are searched in the fixed order FROM, WHERE, ORDER BY, GROUP BY,
-                // HAVING, and each found position closes the clause started before it. For "SELECT
+                // Keywords are searched in the fixed order FROM, WHERE, GROUP BY, HAVING,
+                // ORDER BY, and each found position closes the clause started before it. For "SELECT
                 // a FROM t WHERE x=1" the select clause is "SELECT a" and the where clause is "
                 // WHERE x=1". The FROM part is dropped and rebuilt below.
                 for (n = upSQLQuery.Length; n >= i0; i++)
@@ -295,13 +310,13 @@ namespace LORVETEC.Data
                             i1 = upSQLQuery.IndexOf(" WHERE ");
                             break;
                         case 2:
-                            i1 = upSQLQuery.IndexOf(" ORDER BY ");
-                            break;
-                        case 3:
                             i1 = upSQLQuery.IndexOf(" GROUP BY ");
                             break;
-                        case 4:
+                        case 3:
                             i1 = upSQLQuery.IndexOf(" HAVING ");
+                            break;
+                        case 4:
+                            i1 = upSQLQuery.IndexOf(" ORDER BY ");
                             break;
                         default:
                             i1 = upSQLQuery.Length;
@@ -366,6 +381,8 @@ namespace LORVETEC.Data
 				}
 				
 				// 4. abrir el recordset remoto
+				if (pRemoteConnection != oDbConnection)
+					return OpenOwnedRecordset(pRemoteConnection, sSQLQuery);
 				return OpenRecordset(pRemoteConnection, sSQLQuery);
 			}
 			return OpenRecordset(oDbConnection, sSQLQuery);
@@ -513,10 +530,11 @@ namespace LORVETEC.Data
         // parsea el IDataReader convirtiendolo en DataTable
         public static DataTable ConvertToDataTable(IDataReader oFreader)
         {
-            // The new table copies the columns of the schema table, so it has one column per
-            // schema property and not per data column.
-            DataTable oTable = oFreader.GetSchemaTable().Clone();
-            object[] oRowValues = null;
+            // The new table has one column per data column of the reader.
+            DataTable oTable = new DataTable();
+            for (int i = 0; i < oFreader.FieldCount; i++)
+                oTable.Columns.Add(oFreader.GetName(i), oFreader.GetFieldType(i));
+            object[] oRowValues = new object[oFreader.FieldCount];
             while (oFreader.Read())
             {
                 oFreader.GetValues(oRowValues);

@@ -203,7 +203,22 @@ namespace LORVETEC.Data
 			catch(System.InvalidOperationException eInvalidOperationException)
 			{
 				string s = eInvalidOperationException.Message;
-				return OpenRecordset(oDbConnection.ConnectionString, sSQLQuery, out oDbConnection);
+				return OpenOwnedRecordset(OpenConnection(oDbConnection.ConnectionString), sSQLQuery);
+			}
+		}
+
+		private static IDataReader OpenOwnedRecordset(IDbConnection pDbConnection, String sSQLQuery)
+		{
+			try
+			{
+				IDbCommand	pCmd = pDbConnection.CreateCommand();
+				pCmd.CommandText = sSQLQuery;
+				return pCmd.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch
+			{
+				pDbConnection.Dispose();
+				throw;
 			}
 		}
 
@@ -324,8 +339,8 @@ namespace LORVETEC.Data
 				String 	sSect3 = string.Empty;
 				String 	sSect4 = string.Empty;
 
-				// Splits the trimmed query at the first " FROM ", " WHERE ", " ORDER BY ", " GROUP
-				// BY " and " HAVING ", in that fixed order, searched on the upper-cased copy.
+				// Splits the trimmed query at the first " FROM ", " WHERE ", " GROUP BY ", " HAVING
+				// " and " ORDER BY ", in that fixed order, searched on the upper-cased copy.
 				// Substrings are cut from the original so the case of names is kept.
 				for(i=0,iLast=sNormSQL.Length; iLast>=begIndex; )
 				{
@@ -333,18 +348,17 @@ namespace LORVETEC.Data
 					{
 						case 0: index = sNormSQL.IndexOf(" FROM "); break;
 						case 1: index = sNormSQL.IndexOf(" WHERE "); break;
-						case 2: index = sNormSQL.IndexOf(" ORDER BY "); break;
-						case 3: index = sNormSQL.IndexOf(" GROUP BY "); break;
-						case 4: index = sNormSQL.IndexOf(" HAVING "); break;			
+						case 2: index = sNormSQL.IndexOf(" GROUP BY "); break;
+						case 3: index = sNormSQL.IndexOf(" HAVING "); break;
+						case 4: index = sNormSQL.IndexOf(" ORDER BY "); break;			
 						default: index = sNormSQL.Length; break;
 					}
 
 					if(index != -1)
 					{
 						// sSect1 holds the select list, sSect2 the FROM part, sSect3 the WHERE
-						// part and sSect4 everything from ORDER BY on. Keywords are matched in
-						// this order, so a query with GROUP BY or HAVING but no ORDER BY puts them
-						// into an earlier section.
+						// part and sSect4 everything from the first of GROUP BY, HAVING or ORDER
+						// BY on.
 						switch(sect)
 						{
 							case 0: sSect1 = sSQLQuery.Substring(begIndex, index-begIndex); break;
@@ -396,6 +410,7 @@ namespace LORVETEC.Data
 					sSQLQuery += (sSect3.Length > 0  ? string.Format("{0} AND [{1}].{2}=TMP_1.{3} ", sSect3, sSourceTableName, sSourceFieldName, sLinkFieldName) : string.Format("  WHERE [{0}].{1}=TMP_1.{2} ", sSourceTableName, sSourceFieldName, sLinkFieldName));
 					sSQLQuery += sSect4;
 				}
+				if(pDbConnection != oDbConnection) return OpenOwnedRecordset(pDbConnection, sSQLQuery);
 				return AdoHelper.OpenRecordset(pDbConnection, sSQLQuery);
 			}
 
@@ -650,9 +665,13 @@ namespace LORVETEC.Data
 
 		public static System.Data.DataTable ConvertToDataTable(IDataReader oFreader)
 		{
-			System.Data.DataTable	pClonedTable = oFreader.GetSchemaTable().Clone();
+			System.Data.DataTable	pClonedTable = new System.Data.DataTable();
+			for(int i=0, iLast=oFreader.FieldCount; i<iLast; ++i)
+			{
+				pClonedTable.Columns.Add(oFreader.GetName(i), oFreader.GetFieldType(i));
+			}
 
-			object[]	pRowItems = null;
+			object[]	pRowItems = new object[oFreader.FieldCount];
 			while(oFreader.Read())
 			{
 				oFreader.GetValues(pRowItems);
