@@ -71,9 +71,8 @@ namespace LORVETEC.Graphics.GeomEngine.Digi
             // place holder byte
             oFreader.ReadByte();
 
-            // ReadChar decodes with the reader's encoding. For a byte below 128 this uses one
-            // byte, which keeps the 12-byte layout.
-            atr = (short)oFreader.ReadChar();
+            // ReadByte reads exactly one byte for any value, which keeps the 12-byte layout.
+            atr = (short)oFreader.ReadByte();
             npuntos = oFreader.ReadInt16();
         }
 
