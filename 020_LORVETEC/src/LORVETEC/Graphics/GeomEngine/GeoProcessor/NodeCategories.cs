@@ -260,9 +260,9 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
             {
                 pErrMessage = pErrMessage + ResourceHelper.GetString("GeoProcessor.PromptNullRightLK") + Environment.NewLine;
             }
-            // Filters and right links are paired by position, so their counts must match. Unlike
-            // IsValid, this check does not make an exception for cloner mode.
-            if (this.RightLinks.Count != this.Filters.Count)
+            // Filters and right links are paired by position, so their counts must match. As in
+            // IsValid, cloner mode is exempt from this check.
+            if (this.RightLinks.Count != this.Filters.Count && !this.FilterClonerMode)
             {
                 pErrMessage = pErrMessage + ResourceHelper.GetString("GeoProcessor.PromptNullFilter") + Environment.NewLine;
             }
