@@ -164,6 +164,8 @@ namespace LORVETEC.Graphics.GeomEngine
 
             if (iLen < 4)
                 return eSourceTypes.Unknown;
+            tmpName = tmpName.PadLeft(9);
+            iLen = tmpName.Length;
 
             if (tmpName.IndexOf(".shp", iLen - 4) != -1 ||
                 tmpName.IndexOf(".shx", iLen - 4) != -1 ||
@@ -1947,16 +1949,16 @@ namespace LORVETEC.Graphics.GeomEngine
                     pMaxValue = Math.Max((double)pMaxValue, ClassHelper.ToDouble(oTestValue));
                     break;
                 case ePropertyTypes.IntegerP:
-                    pMinValue = Math.Min((int)pMinValue, CalculateMinValue_INT((int[])oTestValue));
-                    pMaxValue = Math.Max((int)pMaxValue, CalculateMaxValue_INT((int[])oTestValue));
+                    pMinValue = Math.Min(pMinValue is int[] ? CalculateMinValue_INT((int[])pMinValue) : (int)pMinValue, CalculateMinValue_INT((int[])oTestValue));
+                    pMaxValue = Math.Max(pMaxValue is int[] ? CalculateMaxValue_INT((int[])pMaxValue) : (int)pMaxValue, CalculateMaxValue_INT((int[])oTestValue));
                     break;
                 case ePropertyTypes.DoubleP:
-                    pMinValue = Math.Min((double)pMinValue, CalculateMinValue_DBL((double[])oTestValue));
-                    pMaxValue = Math.Max((double)pMaxValue, CalculateMaxValue_DBL((double[])oTestValue));
+                    pMinValue = Math.Min(pMinValue is double[] ? CalculateMinValue_DBL((double[])pMinValue) : (double)pMinValue, CalculateMinValue_DBL((double[])oTestValue));
+                    pMaxValue = Math.Max(pMaxValue is double[] ? CalculateMaxValue_DBL((double[])pMaxValue) : (double)pMaxValue, CalculateMaxValue_DBL((double[])oTestValue));
                     break;
                 case ePropertyTypes.StringP:
-                    pMinValue = CalculateMinValue_STR((string)pMinValue, (string[])oTestValue);
-                    pMaxValue = CalculateMaxValue_STR((string)pMaxValue, (string[])oTestValue);
+                    pMinValue = CalculateMinValue_STR(pMinValue is string[] ? CalculateMinValue_STR((string[])pMinValue) : (string)pMinValue, (string[])oTestValue);
+                    pMaxValue = CalculateMaxValue_STR(pMaxValue is string[] ? CalculateMaxValue_STR((string[])pMaxValue) : (string)pMaxValue, (string[])oTestValue);
                     break;
                 default:
                     pMinValue = CalculateMinValue_STR((string)pMinValue, oTestValue.ToString());
@@ -2641,7 +2643,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 for (iPp = 0; iPp < iPpLen; iPp++)
                 {
                     oProperty = pProperties[iPp];
-                    if (oProperty.Value != null)
+                    if (oProperty.Value != null &&
+                        (oProperty.Type == ePropertyTypes.Integer || oProperty.Type == ePropertyTypes.Double ||
+                         oProperty.Type == ePropertyTypes.Geometry || oProperty.Type == ePropertyTypes.String))
                         sDbQuery += string.Format("[{0}], ", oProperty.Name);
                 }
                 sDbQuery = sDbQuery.Substring(0, sDbQuery.Length - 2) + ") VALUES (";
