@@ -725,7 +725,7 @@ namespace LORVETEC.Graphics.GeomEngine
             cFieldDef oMyField = null;
             
             int i = 0;
-            int iCount = oMyFields.Count;
+            int iCount = oMyFields != null ? oMyFields.Count : 0;
 
             // Calcular estructura de campos
             for (; i < iCount; i++)
