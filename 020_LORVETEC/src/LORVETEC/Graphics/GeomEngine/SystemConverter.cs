@@ -402,13 +402,21 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			double atemp, d;
 			// Degrees keep the sign, while minutes and seconds are non-negative. For example,
-			// -10.5 gives -10°, 30', 0".
+			// -10.5 gives -10°, 30', 0". When degrees are zero, the first non-zero of minutes
+			// or seconds carries the sign instead, so -0.5 gives 0°, -30', 0".
 			d = Fix(angle);
 			atemp = (Math.Abs(angle) - Math.Abs(d)) * 60.0;
 			double sec = (atemp - Fix(atemp)) * 60.0;
 			degrees = Convert.ToInt32(d);
 			minutes = Fix(atemp);
 			seconds = sec;
+			if((d == 0) && (angle < 0))
+			{
+				if(minutes != 0)
+					minutes = -minutes;
+				else
+					seconds = -seconds;
+			}
 		}
 
 		/// <summary>
