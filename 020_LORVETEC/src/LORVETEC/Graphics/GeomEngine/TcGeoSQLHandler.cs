@@ -119,14 +119,6 @@ namespace LORVETEC.Graphics.GeomEngine
         public void Translate(double dx, double dy, double dz)
         {
             if (m_oFirstExtent != null) m_oFirstExtent.Translate(dx, dy, dz);
-
-            foreach (_cExtentF oExtentF in m_oItems)
-            {
-                oExtentF.xLow += ((float)dx);
-                oExtentF.yLow += ((float)dy);
-                oExtentF.xHigh += ((float)dx);
-                oExtentF.yHigh += ((float)dy);
-            }
         }
 
         public bool Is3D()
@@ -266,7 +258,7 @@ namespace LORVETEC.Graphics.GeomEngine
         protected void Copy(cQuad oSrcQuad)
         {
             Indent = oSrcQuad.Indent;
-            State = oSrcQuad.State;
+            State = oSrcQuad.State & ~eQuadItemStates.Deserialize;
             m_oExtent = oSrcQuad.m_oExtent.Clone();
 
             //m_RefsElements reference must be cloned. Cloned ArrayList use same reference from Quads sharing it.
@@ -504,7 +496,7 @@ namespace LORVETEC.Graphics.GeomEngine
                         this.Serialize(oFeatureCursor, tmp_oExtent, tmp_oExtent, 0, 10, bAppendChildsIfNeeded);
                         // When a temporary tree exists, it refills elements before this index from
                         // its stored offsets instead of reading them from the cursor.
-                        oFeatureCursor.TempTree.FillQuadTree(this, 0, index-1);
+                        oFeatureCursor.TempTree.FillQuadTree(this, 0, index);
                     }
                     else
                     {
