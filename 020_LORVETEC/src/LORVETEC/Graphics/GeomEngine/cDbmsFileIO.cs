@@ -123,7 +123,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			InitSdeLayersInfo(sConnection);
 
-			if (GetSdeLayers(sDbName)[sFeature] == null)
+			if (GetSdeLayers(sConnection)[sFeature.ToLower()] == null)
 			{
 				IDbConnection oDbConnection = AdoHelper.OpenConnection(sConnection);
 				PrepareFeatureDef(oDbConnection, sSourceName, sFeature, oSeedRecordset);
@@ -277,9 +277,9 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				InitSdeLayersInfo(sConnection);
 
-				if (GetSdeLayers(sConnection).ContainsKey(sDbmsFeature))
+				if (GetSdeLayers(sConnection).ContainsKey(sDbmsFeature.ToLower()))
 				{
-					cSdeLayer oSdeLayer = (cSdeLayer)GetSdeLayers(sConnection)[sDbmsFeature];
+					cSdeLayer oSdeLayer = (cSdeLayer)GetSdeLayers(sConnection)[sDbmsFeature.ToLower()];
 					if (oSdeLayer.sr != null)
 						iSRS = oSdeLayer.sr.SystemSRS;
 				}
@@ -597,6 +597,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			// If no row comes back, the in-memory count plus one is used instead.
 			if (iElemFpos == -1)
 			{
+				ReleaseCurrentFpos();
 				IDbCommand oCommand = m_oDbConnection.CreateCommand();
 				oCommand.CommandType = CommandType.Text;
 				oCommand.CommandText = "SELECT MAX(fid) AS max_id FROM ["+ "f" + m_oSdeLayer.id_layer + "];";
@@ -633,7 +634,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			// Aunque la posición FEATURE se puede expresar como iElemFpos-1
 			int iPointsInPart;
 			byte[] oBytes = WriteGeometryToBytes(oElement, m_oSdeLayer, out iPointsInPart);
-			oProps.Add(new cProperty("points", ePropertyTypes.Binary, oBytes));
+			oProps.Add(new cProperty("points", ePropertyTypes.Geometry, oBytes));
 
 			oProps.Add(new cProperty("fid", ePropertyTypes.Double, iElemFpos));
 			oProps.Add(new cProperty("numofpts", ePropertyTypes.Double, iPointsInPart));
@@ -682,7 +683,25 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					// The layer extent is updated inside the same transaction, so it is rolled
 					// back with the row if a later step fails.
+					bool bSeedSr = m_iRecordCount == 0 && m_oSdeLayer.sr != null && tPoint4D_IsEmpty(m_oSdeLayer.sr.OrgOffset);
 					WriteElementHeader(m_oDbConnection, oTransaction, oExt);
+					// A spatial reference seeded by the first record has a new origin and scale,
+					// so the geometry is encoded again with them.
+					if (bSeedSr && !tPoint4D_IsEmpty(m_oSdeLayer.sr.OrgOffset))
+					{
+						cProperty.GetProperty("points", oProps).Value = WriteGeometryToBytes(oElement, m_oSdeLayer, out iPointsInPart);
+						if (!(bExitCode = IGisRecordset.UpdateDbProperties(oProps, oExt,
+							m_oDbConnection, oTransaction,
+							false,
+							"f" + m_oSdeLayer.id_layer,
+							"fid",
+							pFid,
+							out sErrMsg)))
+						{
+							NotifyErrorElement(oElement, sErrMsg);
+							return -1;
+						}
+					}
 				}
 				else
 				{
@@ -980,9 +999,9 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				if (m_oSdeLayer.DeleteFeatureDef(m_oDbConnection))
 				{
-					// The cache entry is removed under database.table, while InitSdeLayersInfo
-					// keys entries by table name only.
-					string sFullTableName = m_oSdeLayer.DatabaseName + "." + m_oSdeLayer.TableName;
+					// The cache entry is removed under the table name, which is how
+					// InitSdeLayersInfo keys entries.
+					string sFullTableName = m_oSdeLayer.TableName;
 					GetSdeLayers().Remove(sFullTableName.ToLower());
 					GetSdeSystemReferences().Remove(m_oSdeLayer.id_sr);
 				}
