@@ -488,6 +488,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 {
                     int i = 0;
                     int n = mPathParts.GetLength(0);
+                    m_sCellFile = string.Empty;
                     while (i < n)
                     {
                         if (mPathParts[i].Length > 0)
@@ -518,7 +519,6 @@ namespace LORVETEC.Graphics.GeomEngine
                 string sTextsForUsview = oUserParameters["TextsForUsview"].ToString().ToLower();
                 m_bRedefineJTXTs = (File.Exists(m_sUstationFile) && (sTextsForUsview == "true" || sTextsForUsview == "1"));
             }
-            m_bRedefineJTXTs = true;
 
             // "IgnoreUSATTR" accepts "true" or "1", in any letter case.
             m_bIgnoreSaveATTRs = false;
@@ -571,6 +571,10 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oOrgToUOR = new tPoint3D(oUserParameters["Origin"]);
                     m_dDivToUOR = ClassHelper.ToDouble(oUserParameters["Precision"]);
                     m_oFstream = DGNCreate(sSourceName, sSeedFile, DGNCF_COPY_WHOLE_SEED_FILE, m_oOrgToUOR.x, m_oOrgToUOR.y, m_oOrgToUOR.z, (int)m_dDivToUOR, 1, "MU", "SU");
+                    if (oSeedRecordset is cDgnFileIO && !oUserParameters.ContainsKey("SeedFile"))
+                    {
+                        sSeedFile = string.Empty;
+                    }
                 }
                 else if (oSeedRecordset is cDgnFileIO)
                 {
@@ -742,10 +746,14 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_iRecordCount = 0;
                     m_oExtent.Dummy();
                 }
-                // The existing position list is kept and appended to, not rebuilt.
+                // The position list is rebuilt from the file.
                 if (m_mElmsIpos == null)
                 {
                     m_mElmsIpos = new ArrayList();
+                }
+                else
+                {
+                    m_mElmsIpos.Clear();
                 }
                 int iDimension = DGNGetDimension(m_oFstream);
 
@@ -1346,7 +1354,7 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 int _val = (int)oAlinkData[fpos];
                 mAlinkData[iPos] = (byte)(_val % 256);
-                mAlinkData[iPos + 1] = (byte)(_val / 256);
+                mAlinkData[iPos + 1] = (byte)((_val >> 8) & 0xFF);
             }
 
             // Nivel del elemento.
