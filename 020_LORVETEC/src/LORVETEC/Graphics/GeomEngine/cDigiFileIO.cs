@@ -670,6 +670,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						cPart oPart = new cPart(oElement.Geometry, 0);
 						if (oPart.IsCCW()) oPart.SwapPoints();
 					}
+					bSuccess = true;
 				}
 				catch (Exception)
 				{}
@@ -759,9 +760,9 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				// Recrear texto
 				byte[] pText = null;
-				if (bDefaultText && oPropText != null)
+				if (bDefaultText)
 				{
-					string sTxt = oPropText.Value.ToString();
+					string sTxt = oPropText != null ? oPropText.Value.ToString() : null;
 					if (sTxt == null) sTxt = "texto";
 					int iLng = (int)sTxt.Length;
 					// Text is stored in the point area after the insertion point, padded to whole
@@ -952,17 +953,25 @@ namespace LORVETEC.Graphics.GeomEngine
 				TextReader txtRead	= new StreamReader(sFile);
 				string line;
 				string[] items;
-				while ((line = txtRead.ReadLine()) != null && j < 256)
+				try
 				{
-					// Each line holds red, green and blue separated by single spaces. At most 256
-					// entries are read, and any entries not read keep their previous values.
-					items = line.Split(' ');
-					r = Convert.ToByte(items[0]);
-					g = Convert.ToByte(items[1]);
-					b = Convert.ToByte(items[2]);
-					mc_iRdrColors[j++] = ClassHelper.ToRGB(r, g, b);
+					while ((line = txtRead.ReadLine()) != null && j < 256)
+					{
+						// Each line holds red, green and blue separated by single spaces. At most 256
+						// entries are read, and any entries not read keep their previous values.
+						items = line.Split(' ');
+						r = Convert.ToByte(items[0]);
+						g = Convert.ToByte(items[1]);
+						b = Convert.ToByte(items[2]);
+						mc_iRdrColors[j++] = ClassHelper.ToRGB(r, g, b);
+					}
 				}
-				txtRead.Close();
+				catch(Exception)
+				{}
+				finally
+				{
+					txtRead.Close();
+				}
 				txtRead = null;
 				return true;
 			}
@@ -1043,7 +1052,8 @@ namespace LORVETEC.Graphics.GeomEngine
 			// origin 0, 3.5e9 exceeds Int32.MaxValue; one step of 3e6 leaves 5e8, so 3000000 is
 			// returned.
 			double dMaxINT32 = Convert.ToDouble(System.Int32.MaxValue);
-			while (dDivToUOR * (value - dOrgToUOR) > dMaxINT32)
+			value -= dOrgToUOR;
+			while (dDivToUOR * value > dMaxINT32)
 			{
 				double d;
 				if (value >= 5e6) d = 5e6;
