@@ -173,7 +173,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				m_sFileName	= sSourceName;
 				//Rev 02032501.	Se lee de nuevo el número de elementos.
 				int iRecords = this.GetRecordCount();
-				if(iRecords>0) SetCurrentFpos(0);
+				if(iRecords>0) { m_iRecordIndex = -1; if(!SetCurrentFpos(0)) m_iRecordIndex = 0; }
 			}
 			catch(Exception e)
 			{
@@ -373,6 +373,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_bReadOnly			= true;
 			m_sFileName			= string.Empty;
 			m_iRecordCount = m_iRecordIndex = 0;
+			if(m_mElmsFpos != null) m_mElmsFpos.Clear();
 			m_oExtent.Dummy();
 		}
 
@@ -461,7 +462,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			case 1:		return AttDwg.id< Int32.MaxValue? System.Convert.ToInt32(AttDwg.id) : System.Convert.ToDouble(AttDwg.id);
 			case 2:		return AttDwg.feature;
 			case 3:		return AttDwg.mslink;
-			case 4:		return new int[]{1, 9999};
+			case 4:		return AttDwg.mstable;
 			case 18:	return AttDwg.layer;
 			case 5:		return AttDwg.level;
 			case 6:		return AttDwg.color;
@@ -594,6 +595,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					catch(Exception e)
 					{
 						string s = e.Message;
+						bOk = false;
 					}
 				}
 			}
@@ -735,11 +737,11 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
 				if(((int)oElement.State & (int)eGeometryStates.Circle) != 0)		//ELLIPSE
 				{	if((iIndex = oElement.IndexOfProperty("xscale"))!=-1)
-						if(ClassHelper.ToInt32(oProps[iIndex].Value) <= 0) oProps[iIndex].Value = (double)1;
+						if(ClassHelper.ToDouble(oProps[iIndex].Value) <= 0d) oProps[iIndex].Value = (double)1;
 				}
 				if(((int)oElement.State & (int)eGeometryStates.Circle) != 0)		//ELLIPSE
 				{	if((iIndex = oElement.IndexOfProperty("yscale"))!=-1)
-						if(ClassHelper.ToInt32(oProps[iIndex].Value) <= 0) oProps[iIndex].Value = (double)1;
+						if(ClassHelper.ToDouble(oProps[iIndex].Value) <= 0d) oProps[iIndex].Value = (double)1;
 				}
 				if(((int)oElement.State & (int)eGeometryStates.Cell) != 0)			//CELL
 				{	if((iIndex = oElement.IndexOfProperty("xscale"))!=-1)
