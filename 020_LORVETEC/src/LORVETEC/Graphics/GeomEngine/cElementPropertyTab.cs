@@ -543,7 +543,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			private cProperty GetProperty()
 			{
 				//Evita accesos fuera de rango:
-				if(m_index >= m_owner.Element.pProperties.GetLength(0))
+				if(m_owner.Element.pProperties == null || m_index >= m_owner.Element.pProperties.GetLength(0))
 					return null;
 
 				return m_owner.Element.pProperties[m_index];
