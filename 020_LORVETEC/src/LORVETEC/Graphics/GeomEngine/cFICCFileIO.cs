@@ -293,7 +293,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				IEntity entity = GetEntity( fpos, out manager );
 
 				// Create a new entity
-				entity = manager.UpdateEntity( fpos, oElement, null );
+				entity = manager.UpdateEntity( fpos, oElement, m_oAttributes );
 				if( entity != null )
 				{
 					// The update re-creates the entity, which can give it a new id. The stored id
@@ -1634,9 +1634,14 @@ namespace LORVETEC.Graphics.GeomEngine
 				stringOut            += l.ToString( "000000000" );
 				l                     = ( long ) ( Location.z * 100 );
 				stringOut            += l.ToString( "0000000" );
-				// The symbol field is always written as constant text, so the symbol, height and
-				// rotation that were read are not written back.
-				stringOut            += " 000100000";
+				// The symbol field holds the symbol, height and rotation from north, clockwise.
+				double rotation       = 90 - m_symbolRotation;
+				if( rotation < 0 )
+					rotation         += 360;
+				stringOut            += " ";
+				stringOut            += m_symbol.ToString( "00" );
+				stringOut            += m_symbolHeight.ToString( "000" );
+				stringOut            += rotation.ToString( "0000" );
 
 				return stringOut;
 			}
@@ -1894,7 +1899,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				lineEntity.Properties = element.pProperties;
 				lineEntity.Points = element.Geometry.pPoints;
 
-				string attribute = (string)element.pProperties[(int)eFICCFields.attribute].Value;
+				string attribute = Convert.ToString( element.pProperties[(int)eFICCFields.attribute].Value );
 				// Try to get a coincidence
 				
 				if( attribute != "" )
@@ -1934,13 +1939,13 @@ namespace LORVETEC.Graphics.GeomEngine
 								key = Convert.ToInt64( aux[0] );
 
 							if( aux.Length > 1 )
-								val = Convert.ToInt64( aux[0] );
+								val = Convert.ToInt64( aux[1] );
 
 							if( aux.Length > 2 )
 							{
 								// Put it on the attribute hash table
 								string strValue = aux[1];
-								attributesManager.AddAttribute( strCoinc );
+								attributesManager.AddAttribute( strCoinc.Substring( strCoinc.IndexOf( ';' ) + 1 ) );
 							}
 
 							// Finally, add the line coincidence.
@@ -2127,11 +2132,11 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				// Get the coincidences
 				long val;
-				// The attribute variable is not reset in this loop. A zero value therefore reuses
-				// the attribute from the previous pair or from the link above.
+				// The attribute variable is reset for each pair, so a zero value has no attribute.
 				foreach( DictionaryEntry pair in m_mCoincidences )
 				{
 					val = (long)pair.Value;
+					attribute = null;
 					if( val != 0 )
 					{
 						attribute = (cAttributesEntity)attribsManager.GetEntity( val );
@@ -2187,7 +2192,10 @@ namespace LORVETEC.Graphics.GeomEngine
 
 					stringOut            = "*" + key.ToString( "000000" );
 					if( val != 0 )
+					{
+						stringOut        = stringOut.PadRight( 64 );
 						stringOut       += val.ToString( "0000000000000000" );
+					}
 					writer.WriteLine( stringOut.PadRight( 80 ).Substring( 0, 80 ) );
 				}
 
@@ -2526,6 +2534,11 @@ namespace LORVETEC.Graphics.GeomEngine
 
 					m_attribute				= (string) dbProperties[(int)cFICCFileIO.eFICCFields.attribute].Value;
 					m_cadastrialReference	= (string) dbProperties[(int)cFICCFileIO.eFICCFields.surfaceReference].Value;
+					m_muni					= Convert.ToInt32( dbProperties[(int)cFICCFileIO.eFICCFields.surfaceMuni].Value );
+					m_zone					= Convert.ToInt32( dbProperties[(int)cFICCFileIO.eFICCFields.surfaceZone].Value );
+					m_pol					= Convert.ToInt32( dbProperties[(int)cFICCFileIO.eFICCFields.surfacePol].Value );
+					m_parcel				= Convert.ToInt32( dbProperties[(int)cFICCFileIO.eFICCFields.surfacePar].Value );
+					m_subparcel				= Convert.ToString( dbProperties[(int)cFICCFileIO.eFICCFields.surfaceSubPar].Value );
 					string data				= (string) dbProperties[(int)cFICCFileIO.eFICCFields.surfaceData].Value;
 					// The surface data is "street;police number;police character", the same form
 					// the getter builds.
@@ -2596,6 +2609,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					stringOut        += m_pol.ToString( "000" );
 					stringOut        += m_parcel.ToString( "00000" );
 					stringOut        += m_subparcel.PadRight( 4 ).Substring( 0, 4 );
+					stringOut        += m_cadastrialReference.PadRight( 14 ).Substring( 0, 14 );
 				}
 				
 				// A street code of zero leaves its columns blank. The padding to 75 and 79 keeps
