@@ -240,7 +240,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			cQuadRoot qRoot = new cQuadRoot(this, oFullExtent, iTreeDepth, true);
 
 			cElement pElem;
-			// Ids are only written for elements loaded here; slots skipped by the loop keep 0.
+			// Ids are written for every element whose extent is available; other slots keep 0.
 			int[] m_oIFtElements = (bBuildIdFeaturesArray) ? new int[m_oElements.Count] : null;
 
 			try
@@ -270,9 +270,8 @@ namespace LORVETEC.Graphics.GeomEngine
 						if (bBuildIdFeaturesArray && pElem.idFeature == -9999 && !IsMemSession())
 						{
 							m_oGisFile.LoadElement(pElem, i, true);
-							
-							m_oIFtElements[i] = pElem.idFeature;
 						}
+						if (m_oIFtElements != null) m_oIFtElements[i] = pElem.idFeature;
 
 						// Compruebo que el elemento es válido...
 						if (!pElem.GetExtent().IsDummy() &&
@@ -311,9 +310,10 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 			catch (Exception e)
 			{
-				// Any failure stops the loop but the partly built tree is still purged and
-				// installed, and true is returned.
+				// Any failure stops the loop; the partly built tree is discarded and false is
+				// returned.
 				string err = e.Message;
+				qRoot = null;
 			}
 
 			// Destroy the progress dialog...
@@ -399,9 +399,8 @@ namespace LORVETEC.Graphics.GeomEngine
                         if (bBuildIdFeaturesArray && pElem.idFeature == -9999 && !IsMemSession())
                         {
                             m_oGisFile.LoadElement(pElem, i, true);
-
-                            m_oIFtElements[i] = pElem.idFeature;
                         }
+                        if (m_oIFtElements != null) m_oIFtElements[i] = pElem.idFeature;
 
                         // Compruebo que el elemento es válido...
                         if (!pElem.GetExtent().IsDummy() && (pElem.State & eGeometryStates.Deleted) == 0)
@@ -454,7 +453,7 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 string err = e.Message;
 
-                // Unlike the dialog version, a failure here discards the tree and returns false.
+                // As in the dialog version, a failure discards the tree and returns false.
                 qRoot = null;
             }
 
