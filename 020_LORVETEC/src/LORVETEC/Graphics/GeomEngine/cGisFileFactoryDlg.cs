@@ -1334,6 +1334,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				// A missing or empty seed name falls back to ShapeFile.
 				eSourceTypes eSource = (sSeedSourceName == null || sSeedSourceName.Length <= 0) ? eSourceTypes.Unknown : IGisRecordset.TypeOfSource(sSeedSourceName);
+				m_oTableDef          = (oSeedRecordsetDef != null ? new cFieldsDef(oSeedRecordsetDef.GetTableDef()) : null);
 				this.SourceType      = (eSource != eSourceTypes.Unknown ? eSource : eSourceTypes.ShapeFile);
 				// The list starts at "Puntos". A seed recordset may then move it through the
 				// GeometryType setter.
@@ -1343,12 +1344,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					// retrieve information from the seed ...
 					//
-					m_oTableDef = new cFieldsDef(oSeedRecordsetDef.GetTableDef());
 					this.GeometryType = oSeedRecordsetDef.GetShapeType();
-				}
-				else
-				{
-					m_oTableDef = null;
 				}
 
 				this.oToolTip.SetToolTip(lblCaption1, this.oToolTip.GetToolTip(oDataParameters));
@@ -1618,7 +1614,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						// string.
 						if (oSelected[0].ImageIndex == 8)
 						{
-							oReturn.Add("dgnv8", 1);
+							oReturn["dgnv8"] = 1;
 						}
 					}
 				}
