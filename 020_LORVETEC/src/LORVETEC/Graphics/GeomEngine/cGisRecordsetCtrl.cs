@@ -914,9 +914,10 @@ namespace LORVETEC.Graphics.GeomEngine
 								oProperty = oElement.pProperties[j];
 								// Geometric fields are skipped, matching the header, which lists
 								// only non-geometric fields.
-								if (!cFieldDef.IsGeometricType(oProperty.Type) && oProperty.Value != null)
+								if (!cFieldDef.IsGeometricType(oProperty.Type))
 								{
-									oWorksheet.SetValue(iRow, jCol, cFieldDef.ToStringValue(oProperty.Value, "|"));
+									if (oProperty.Value != null)
+										oWorksheet.SetValue(iRow, jCol, cFieldDef.ToStringValue(oProperty.Value, "|"));
 									jCol++;
 								}
 							}
@@ -997,6 +998,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 			else
             {
+				tlbMainToolbar.Enabled = tlbAppsToolbar.Enabled = true;
 				m_oRecordset.MoveTo(index);
 				if (Extended)
 				{ SetPropertyTble(m_oRecordset, index); }
