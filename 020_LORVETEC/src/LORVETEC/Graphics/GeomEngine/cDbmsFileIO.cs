@@ -1092,7 +1092,9 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				((IDataParameter)m_oDbCommand.Parameters[0]).Value = iFeature;
 				m_oFreader = m_oDbCommand.ExecuteReader();
-				return m_oFreader.Read();
+				if (m_oFreader.Read()) return true;
+				m_iRecordIndex = -1;
+				return false;
 			}
 			return false;
 		}

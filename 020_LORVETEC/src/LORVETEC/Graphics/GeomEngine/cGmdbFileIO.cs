@@ -1115,7 +1115,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 }
                 ((IDataParameter)this.m_oDbCommand.Parameters[0]).Value = iElmFpos;
                 this.m_oFreader = this.m_oDbCommand.ExecuteReader();
-                return this.m_oFreader.Read();
+                if (this.m_oFreader.Read()) return true;
+                this.m_iRecordIndex = -1;
+                return false;
             }
             return false;
         }
