@@ -44,6 +44,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 			catch(Exception ex)
 			{
+				Close();
 				throw new Exception(string.Format("No ha sido posible abrir la conexión BDMS ({0})\nError={1}",sSourceName,ex.Message));
 			}
 			return true;
@@ -62,6 +63,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
 				foreach (cGmdbFileIO oGmdbFileIO in m_pGisFiles)
 				{
+					if (oGmdbFileIO == null) continue;
 					oGmdbFileIO.Close();
 					oGmdbFileIO.Dispose();
 				}
@@ -201,21 +203,26 @@ namespace LORVETEC.Graphics.GeomEngine
 			{
 				sSQLdefAux = FixTableNameSQL(sSQLdef,sTn,m_pGisFiles[i].GetTableName()); // Change from complete table name to one
 				oIDR       = m_pGisFiles[i].ResolveQuerySQL(sSQLdefAux,oLkTableDef,ref bNeedFixPageCode,out pDbConnection);
-				if (oDT == null)
-				{
-					oDT = oIDR.GetSchemaTable().Clone(); // Suggested for DataReaders not created from a View
-				}
 				// Without an object id column the first column is used as the identifier. Without
 				// a state column every row counts as not deleted.
 				try { iObjIDIndex = oIDR.GetOrdinal(m_pGisFiles[i].OBJECT_FDID); } catch { iObjIDIndex = -1; }
 				try { iStateIndex = oIDR.GetOrdinal(  Versioning.STATE_FDID); } catch { iStateIndex = -1; }
+				if (oDT == null)
+				{
+					oDT = new DataTable();
+					for (int k=0; k<oIDR.FieldCount; k++)
+					{
+						if (k == iStateIndex) continue; // remove version column
+						oDT.Columns.Add(oIDR.GetName(k), oIDR.GetFieldType(k));
+					}
+				}
 				int iVueltas = (iStateIndex!=-1)?oIDR.FieldCount-1:oIDR.FieldCount;
 				while (oIDR.Read())
 				{
 					oIdent      = (iObjIDIndex!=-1)?oIDR.GetValue(iObjIDIndex):oIDR.GetValue(0);
 					oVState     = (Versioning.eVersionStates)((iStateIndex!=-1)?Convert.ToInt32(oIDR.GetValue(iStateIndex)):0);
 					aRecordValues = new object[iVueltas];
-					for (int j=0,jj=0; j<iVueltas; j++)
+					for (int j=0,jj=0; j<oIDR.FieldCount; j++)
 					{
 						// The version state column is left out of the returned values.
 						if (j == iStateIndex) continue; // remove version column
@@ -337,7 +344,8 @@ namespace LORVETEC.Graphics.GeomEngine
 			iObjectID = oGisFile.MyAppendElement(oElement,aProps,iObjectID);
 			if (iObjectID != -1)
 			{
-				m_mElmsIpos.Add(new Versioning.cContainer(m_iRecordCount++,iObjectID,oGisFile));
+				m_mElmsIpos.Add(new Versioning.cContainer(oGisFile.GetRecordCount()-1,iObjectID,oGisFile));
+				m_iRecordCount++;
 			}
 			return iObjectID;
 		}
@@ -359,7 +367,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			else
 			{
 				iObjectID = oGisFile.MyAppendElement(oElement,aProps,iObjectID);
-				if (iObjectID != -1) m_mElmsIpos[index] = new Versioning.cContainer(oGisFile.GetRecordCount(), iObjectID, oGisFile);
+				if (iObjectID != -1) m_mElmsIpos[index] = new Versioning.cContainer(oGisFile.GetRecordCount()-1, iObjectID, oGisFile);
 			}
 			return iObjectID;
 		}
@@ -383,7 +391,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			else
 			{
 				iObjectID = oGisFile.MyAppendElement(oElement,aProps,iObjectID);
-				if (iObjectID != -1) m_mElmsIpos[index] = new Versioning.cContainer(oGisFile.GetRecordCount(), -iObjectID, oGisFile);
+				if (iObjectID != -1) m_mElmsIpos[index] = new Versioning.cContainer(oGisFile.GetRecordCount()-1, -iObjectID, oGisFile);
 			}
 			return (iObjectID != -1);
 		}
@@ -406,7 +414,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		private Versioning.cContainer SetCurrentFpos(int index)
 		{
 			Versioning.cContainer oContainer = m_mElmsIpos[index];
-			if (oContainer != null) { oContainer.OwnerFile.MoveTo(oContainer.index); return oContainer;}
+			if (oContainer != null) { m_iRecordIndex = index; oContainer.OwnerFile.MoveTo(oContainer.index); return oContainer;}
 			return null;
 		}
 		#endregion
