@@ -129,6 +129,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_pZCoords = null;
 			m_oExtent.Dummy();
 			FileName = String.Empty;
+			m_fVMeters = 1.0f;
 		}
 
 		public virtual bool SaveAs(string sSourceName)
@@ -173,7 +174,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					x = x0 + k * dx;
 					y = y0 + l * dy;
 					if (SearchMdtZ(x, y, out z))
-						pVals[k*iNumRows+l] = (float)z;
+						pVals[k*iNumRows+l] = (float)(z / m_fVMeters);
 					else bError = true;
 				}
 			}
@@ -211,8 +212,8 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			double dx = m_oExtent.GetWidth() / (m_iNumCols-1);
 			double dy = m_oExtent.GetHeight() / (m_iNumRows-1);
-			// Row 0 maps to yHigh and each later row steps down by dy.
-			return new tPoint3D(m_oExtent.xLow+i*dx, m_oExtent.yHigh-j*dy, GetMdtZ(i,j));
+			// Row 0 maps to yLow and each later row steps up by dy.
+			return new tPoint3D(m_oExtent.xLow+i*dx, m_oExtent.yLow+j*dy, GetMdtZ(i,j));
 		}
 
 		public bool GetClosestMdtZ(double x, double y, out double z)
@@ -561,7 +562,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					szLine = ScanfString();
 				    
-					if (m_iMemIpos >= SizeOfFile || szLine.Length <= 0)
+					if (m_iMemIpos > SizeOfFile || szLine.Length <= 0)
 						break;
 				    
 					// Text rows run from the top edge down. The first row (coord1 = 0) lands at j
@@ -751,7 +752,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				double minXcoord = 0;
 				if (!bIsGeogr)
 				{
-					minXcoord = m_oExtent.yLow;
+					minXcoord = m_oExtent.yLow * 3600;
 				}
 				else
 				{
@@ -978,7 +979,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				oWriter.Write((short)4);
 				// The second short is the field the reader tests for 1, so the file is read back
-				// as float cells. Heights are written unscaled, and m_fVMeters is not stored.
+				// as float cells. Heights are written with m_fVMeters applied, and m_fVMeters is not stored.
 				oWriter.Write((short)1);
 				oWriter.Write((short)1);
 				oWriter.Write((short)10);
@@ -996,7 +997,10 @@ namespace LORVETEC.Graphics.GeomEngine
 				
 				for (int k=0; k<m_iNumCols; k++)
 				{
-					byte[] floatvalArray = ClassHelper.ToBytes(m_pZCoords, k * m_iNumRows, m_iNumRows * 4);
+					float[] pCol = new float[m_iNumRows];
+					for (int l=0; l<m_iNumRows; l++)
+						pCol[l] = (float)GetMdtZ(k, l);
+					byte[] floatvalArray = ClassHelper.ToBytes(pCol, 0, m_iNumRows * 4);
 					oWriter.Write(floatvalArray);
 				}
 
@@ -1050,7 +1054,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			int length = 0;
 			int iInitPos = m_iMemIpos;
 
-			while(m_iMemIpos < m_pMemBuffer.GetLength(0) - 1)
+			while(m_iMemIpos < m_pMemBuffer.GetLength(0))
 			{
 				int iChar = m_pMemBuffer[m_iMemIpos++];
 
