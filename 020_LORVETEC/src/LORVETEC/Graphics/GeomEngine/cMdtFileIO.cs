@@ -262,7 +262,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			cMesh oMesh=new cMesh(eGeometryTypes.Polygon);
 
-			int iRecordCount=this.GetRecordCount(), iVtxCount=this.m_oVtxPoints.Count;
+			int iRecordCount=this.GetRecordCount(), iVtxCount=this.m_oVtxPoints!=null ? this.m_oVtxPoints.Count : 0;
 
 			if(iRecordCount<=0 || iVtxCount<=0)return oMesh;
 
@@ -314,11 +314,26 @@ namespace LORVETEC.Graphics.GeomEngine
 				this.m_oFstream.Seek(lOriginalPos,SeekOrigin.Begin);
 				return oMesh;
 			}
-			// Triangle indexes already sit in m_oVtxIndexes, so the block is skipped to reach the
-			// boundary. Each record is 6 ints, or 24 bytes.
-			this.m_oFstream.Position+=(long)iRecordCount*6*Marshal.SizeOf(typeof(int));
+			// Triangle indexes already sit in m_oVtxIndexes, so only the breakline indexes are read
+			// from the block, which is otherwise skipped to reach the boundary. Each record is 6
+			// ints, or 24 bytes.
+			if(iNumBreaklines>0)
+			{
+				_cMdtTriangle oTriangle=new _cMdtTriangle();
+				for(i=0;i<iRecordCount ;i++)
+				{
+					oTriangle.Serialize(this.m_oFreader);
+					oMesh.Breaklines.Indexes[3*i]=oTriangle.i1;
+					oMesh.Breaklines.Indexes[3*i+1]=oTriangle.i2;
+					oMesh.Breaklines.Indexes[3*i+2]=oTriangle.i3;
+				}
+			}
+			else
+				this.m_oFstream.Position+=(long)iRecordCount*6*Marshal.SizeOf(typeof(int));
 
 			indexes=(int[])this.m_oVtxIndexes.ToArray(typeof(int));
+			// Stored vertex numbers are 1-based, while the mesh uses 0-based indexes.
+			for(i=0;i<indexes.Length ;i++)indexes[i]--;
 
 			double dR=1.0/this.m_dDivToUOR;
 			for(i=0;i<iVtxCount ;i++)
@@ -536,6 +551,8 @@ namespace LORVETEC.Graphics.GeomEngine
 					oStreamWriter.WriteLine(Convert.ToString(dDivToUOR, ClassHelper.EngCultureInfo));
 				}
 			}
+			else if(File.Exists(sOutputSourceName+"org"))
+				File.Delete(sOutputSourceName+"org");
 
 			return true;
 		}
@@ -611,12 +628,13 @@ namespace LORVETEC.Graphics.GeomEngine
 			this.m_oFwriter.Write("TRIANG".ToCharArray());
 			this.m_oFwriter.Write('\0');
 			this.m_oFwriter.Write(this.m_oVtxPoints.Count);
+			double dScale=dDivToUOR/this.m_dDivToUOR;
 			for(int i=0, iMax=this.m_oVtxPoints.Count ;i<iMax ;i++)
 			{
 				_cMdtVertex vtx=(_cMdtVertex)this.m_oVtxPoints[i];
-				this.m_oFwriter.Write(vtx.ix);
-				this.m_oFwriter.Write(vtx.iy);
-				this.m_oFwriter.Write(vtx.iz);
+				this.m_oFwriter.Write(Convert.ToInt32(vtx.ix*dScale));
+				this.m_oFwriter.Write(Convert.ToInt32(vtx.iy*dScale));
+				this.m_oFwriter.Write(Convert.ToInt32(vtx.iz*dScale));
 			}
 			if(oViewFields!=null && iFieldsCount>0)
 			{
@@ -1054,6 +1072,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			if(!this.SetCurrentFpos(index))
 				return false;
+			if((int)this.m_oVtxIndexes[3*index]==-1)return false;
 
 			oElement.Type=eGeometryTypes.Polygon;
 
@@ -1081,6 +1100,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			if(!this.SetCurrentFpos(index))
 				return false;
 
+			if((int)this.m_oVtxIndexes[3*index]==-1)return false;
 			this.ReadVtxTriangle(index, oElement.Geometry.pPoints);
 			// Closing the ring requires pPoints to hold at least 4 entries.
 			oElement.Geometry.pPoints[3]=oElement.Geometry.pPoints[0];
