@@ -88,7 +88,18 @@ namespace LORVETEC.Graphics.GeomEngine
                     using (StreamReader oReader = new StreamReader(sSourceName))
                     {
                     	string sLine = oReader.ReadLine();
-                        bolIsText = (sLine != null) && (sLine.Length > 5) && (sLine.Substring(0, 5).ToLower() == "solid");
+                        bolIsText = (sLine != null) && (sLine.Length >= 5) && (sLine.Substring(0, 5).ToLower() == "solid");
+                    }
+                    if (bolIsText)
+                    {
+                        using (BinaryReader oBin = new BinaryReader(File.OpenRead(sSourceName)))
+                        {
+                            if (oBin.BaseStream.Length >= 84)
+                            {
+                                oBin.BaseStream.Seek(80, SeekOrigin.Begin);
+                                bolIsText = (84L + 50L * oBin.ReadUInt32()) != oBin.BaseStream.Length;
+                            }
+                        }
                     }
                     
                     bolValue = bolIsText ? this.ReadFromASTL(sSourceName) : this.ReadFromBSTL(sSourceName);
@@ -451,7 +462,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			}
 			
             this.m_oMesh = new cMesh((aTriangles != null) && (aTriangles.Count > 0) ? eGeometryTypes.Polygon : eGeometryTypes.Point);
-			this.m_oMesh.AddVertex(vertices, (int[])aTriangles.ToArray(typeof(int)));
+			this.m_oMesh.AddVertex(vertices, (aTriangles != null) ? (int[])aTriangles.ToArray(typeof(int)) : null);
 			return true;
 		}
 		
@@ -492,6 +503,12 @@ namespace LORVETEC.Graphics.GeomEngine
             		p0 = verts[faces[j]];
             		p1 = verts[faces[j + 1]];
             		p2 = verts[faces[j + 2]];
+                    if(OnResetTransform != null)
+                    {
+                        p0 = (tPoint3D)OnResetTransform(p0);
+                        p1 = (tPoint3D)OnResetTransform(p1);
+                        p2 = (tPoint3D)OnResetTransform(p2);
+                    }
 					bnorm = (p1 - p0) ^ (p2 - p0);
                     bnorm.Normalize();
 
