@@ -496,7 +496,10 @@ namespace LORVETEC.Graphics.GeomEngine
 				IDataReader oIdataReader = null;
         if(m_oLkDbTable != null)
         {
-          DataRow[] oRows = m_oLkDbTable.Select(FieldName + " = " + ((object)oPropAttrb.Value).ToString());
+          string sLkKey = ((object)oPropAttrb.Value).ToString();
+          if(m_oLkDbTable.Columns[FieldName].DataType == typeof(string))
+            sLkKey = "'" + sLkKey.Replace("'", "''") + "'";
+          DataRow[] oRows = m_oLkDbTable.Select(FieldName + " = " + sLkKey);
           oIdataReader = oRows != null && oRows.GetLength(0) > 0 ? new cDataReader(oRows) : null;
         }
         else
