@@ -893,7 +893,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 oElement.pExtent.xHigh = m_oFreader_SHP.ReadDouble();
                 oElement.pExtent.yHigh = m_oFreader_SHP.ReadDouble();
                 if (IGisRecordset.Is3D(eRecType)) {
-                    m_oFstream_SHP.Position = FileRegPos + 44 + 4 * oElement.Geometry.NumParts + 16 * oElement.Geometry.NumPoints;
+                    m_oFstream_SHP.Position = FileRegPos + (oElement.Type == eGeometryTypes.Point ? 40 : 44) + 4 * oElement.Geometry.NumParts + 16 * oElement.Geometry.NumPoints;
                     oElement.pExtent.zLow = m_oFreader_SHP.ReadDouble();
                     oElement.pExtent.zHigh = m_oFreader_SHP.ReadDouble();
                 }
@@ -1018,6 +1018,10 @@ namespace LORVETEC.Graphics.GeomEngine
                         m_oDbfFile.SetFieldValue(oProperty.Name, oProperty.Value);
                     }
                 }
+                m_oDbfFile.SaveRecord();
+            }
+            else {
+                m_oDbfFile.CreateRecord();
                 m_oDbfFile.SaveRecord();
             }
             if (HasGeometryState) {
@@ -1162,7 +1166,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     bool bIsMD = IGisRecordset.IsMD(nShapeType);
                     bool bIs3D = IGisRecordset.Is3D(nShapeType);
                     int iSizeZsection = 0;
-                    int iSectionNumIntg = iNumPoints * 16 + 44;
+                    int iSectionNumIntg = iNumPoints * 16 + 40;
                     if (bIsMD) {
                         iSizeZsection += 16 + iNumPoints * 8;
                     }
@@ -1265,14 +1269,16 @@ namespace LORVETEC.Graphics.GeomEngine
                     m_oFwriter_SHP.Write(iNumParts);
                     m_oFwriter_SHP.Write(iNumPoints);
                     m_oFwriter_SHP.Write(0);//El array empieza siempre a 0
+                    int iAddedPoints = 0;
                     for (s = 1; s < iNumParts; s++) {
-                        //El número de la parte tiene que contarse en virtud de si está cerrada o no
+                        //El número de la parte tiene que contarse en virtud de si las anteriores están cerradas o no
                         //Esto hay que tenerlo en cuenta para que no se escriban índices desordenados
-                        if (pPartInfo[s].IsClosed) {
-                            m_oFwriter_SHP.Write(oElement.Geometry.pIxParts[s - 1]);
+                        if (pPartInfo[s - 1].IsClosed) {
+                            m_oFwriter_SHP.Write(oElement.Geometry.pIxParts[s - 1] + iAddedPoints);
                         }
                         else {
-                            m_oFwriter_SHP.Write(oElement.Geometry.pIxParts[s - 1] + 1);//En virtud cerrado o abierto
+                            iAddedPoints++;
+                            m_oFwriter_SHP.Write(oElement.Geometry.pIxParts[s - 1] + iAddedPoints);//En virtud cerrado o abierto
                         }
                     }
                     //Escribimos los puntos de la geometría (cerrados forzosamente)
@@ -1506,14 +1512,16 @@ namespace LORVETEC.Graphics.GeomEngine
                         oMwriter.Write(iNumParts);
                         oMwriter.Write(iNumPoints);
                         oMwriter.Write(0);//El array empieza siempre a 0
+                        int iAddedPoints = 0;
                         for (s = 1; s < iNumParts; s++) {
-                            //El número de la parte tiene que contarse en virtud de si está cerrada o no
+                            //El número de la parte tiene que contarse en virtud de si las anteriores están cerradas o no
                             //Esto hay que tenerlo en cuenta para que no se escriban índices desordenados						
-                            if (pPartInfo[s].IsClosed) {
-                                oMwriter.Write(oElement.Geometry.pIxParts[s - 1]);
+                            if (pPartInfo[s - 1].IsClosed) {
+                                oMwriter.Write(oElement.Geometry.pIxParts[s - 1] + iAddedPoints);
                             }
                             else {
-                                oMwriter.Write(oElement.Geometry.pIxParts[s - 1] + 1);//En virtud cerrado o abierto
+                                iAddedPoints++;
+                                oMwriter.Write(oElement.Geometry.pIxParts[s - 1] + iAddedPoints);//En virtud cerrado o abierto
                             }
                         }
                         int j;
