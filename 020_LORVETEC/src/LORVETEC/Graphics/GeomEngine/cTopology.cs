@@ -166,8 +166,15 @@ namespace LORVETEC.Graphics.GeomEngine
         /// </summary>
         public cElements CreateTopology(cElements oElements, xTP.cEcfConfiguration oEcfContext, IgnoreElementHandler pfMustbeIgnoredHandler)
         {
-            oElements = CreateTopology(oElements, pfMustbeIgnoredHandler);
-            return CreateTopology(oElements, oEcfContext);
+            cElements oFiltered = new cElements(oElements.Count);
+            for (int i = 0; i < oElements.Count; i++)
+            {
+                if (!pfMustbeIgnoredHandler(oElements[i]))
+                {
+                    oFiltered.Add(oElements[i]);
+                }
+            }
+            return CreateTopology(oFiltered, oEcfContext);
         }
 
         /// <summary>
