@@ -34,6 +34,7 @@ namespace LORVETEC.Graphics.Utilities
 		private cFieldsDef[]   m_pTableDefs = new cFieldsDef[4];
 		private bool		   m_bNeedSuffixed;
 		private bool		   m_bTransformSRID_Linked;
+		private ArrayList	   m_pTransformLinkedFiles = new ArrayList();
 
 		private cFamilyFile()
 		{
@@ -215,8 +216,9 @@ namespace LORVETEC.Graphics.Utilities
 					m_bNeedSuffixed = true;
 				}
 				// This writes to the shared container, so every family file in the group sees the
-				// shape picked for the latest element.
-				Container.OutputShape = eOutputShape;
+				// shape picked for the latest point, line or polygon element.
+				if (indexFile != 3)
+					Container.OutputShape = eOutputShape;
 			}
 
 			cGisFile oFile = m_pDstFiles[indexFile];
@@ -249,7 +251,7 @@ namespace LORVETEC.Graphics.Utilities
 				else
 				{
 					pTableDef = m_pTableDefs;
-					cFamilyGroupFile.PopulateTableDef(Container.Formatter, oOwnerFile, oElement.pProperties, Container.OutputShape, Container.IgnoreCmpxFields, pTableDef);
+					cFamilyGroupFile.PopulateTableDef(Container.Formatter, oOwnerFile, oElement.pProperties, eOutputShape, Container.IgnoreCmpxFields, pTableDef);
 				}
 
 				oTableDef = pTableDef[indexFile];		// porque es el que usa en CreateFile
@@ -357,11 +359,12 @@ namespace LORVETEC.Graphics.Utilities
 				// Full clone so the transform in the handler cannot alter geometry shared with the
 				// source element.
 				oElement = oElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
-				// The handler is attached once per family file, and its captured SRIDs come from
-				// the first element that needed reprojection. Later elements are converted with
+				// The handler is attached once per destination file, and its captured SRIDs come from
+				// the first element in that file that needed reprojection. Later elements are converted with
 				// those same values.
-				if (! m_bTransformSRID_Linked)
+				if (! m_pTransformLinkedFiles.Contains(oDstFile))
 				{
+					m_pTransformLinkedFiles.Add(oDstFile);
 					oDstFile.OnResetTransform += new LORVETEC.Graphics.GeomEngine.tPoint3D.ApplyTransformEventHandler
 						(delegate(IGorgObject oObject)
 						 {
