@@ -48,9 +48,11 @@ namespace LORVETEC.Utils
             string sValue = "";
             GCHandle pinnedBuffer = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             
-            // Reading stops at the first zero byte, so the buffer must contain a terminating zero
-            // or the read continues past its end.
-            sValue = Marshal.PtrToStringAnsi(pinnedBuffer.AddrOfPinnedObject());
+            // Reading stops at the first zero byte, or at the end of the buffer if it holds none.
+            int iLen = Array.IndexOf(buffer, (byte)0);
+            if (iLen < 0)
+                iLen = buffer.Length;
+            sValue = Marshal.PtrToStringAnsi(pinnedBuffer.AddrOfPinnedObject(), iLen);
             
             pinnedBuffer.Free();
             return sValue;

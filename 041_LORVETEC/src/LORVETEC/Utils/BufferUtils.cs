@@ -55,8 +55,11 @@ namespace LORVETEC.Utils
         {
             string msg = "";
             GCHandle h = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            // Reads up to the first zero byte. A buffer with no zero byte is read past its end.
-            msg = Marshal.PtrToStringAnsi(h.AddrOfPinnedObject());
+            // Reads up to the first zero byte, or to the end of the buffer if it holds none.
+            int iLen = Array.IndexOf(buffer, (byte)0);
+            if (iLen < 0)
+                iLen = buffer.Length;
+            msg = Marshal.PtrToStringAnsi(h.AddrOfPinnedObject(), iLen);
             h.Free();
             return msg;
         }
