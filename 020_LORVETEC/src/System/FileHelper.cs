@@ -374,9 +374,9 @@ namespace System
 					{
 						// Every root handled here is normalized with a trailing separator, so
 						// files directly in the first root get "" and files in a subdirectory get
-						// "sub\". This assumes sRootPath starts with sFirstRootPath in the same
+						// "sub\". Both paths are compared as full paths so they share the same
 						// form.
-						pOutRelativePaths.Add(sRootPath.Substring(sFirstRootPath.Length));
+						pOutRelativePaths.Add(Path.GetFullPath(sRootPath).Substring(Path.GetFullPath(sFirstRootPath).Length));
 					}
 
 				}
