@@ -69,7 +69,7 @@ namespace System
       int[] result = new int[iNewCount];
       if (oSrcArray != null)
       {
-        Array.Copy(oSrcArray, 0, result, 0, iOldCount);
+        Array.Copy(oSrcArray, 0, result, 0, Math.Min(iNewCount, iOldCount));
       }
 
       return result;
@@ -102,11 +102,11 @@ namespace System
       // with zeros in front.
       if ((oSrcArray != null) && (bToEnd != false))
       {
-        Array.Copy(oSrcArray, 0, result, iNewCount - iOldCount, iOldCount);
+        Array.Copy(oSrcArray, Math.Max(iOldCount - iNewCount, 0), result, Math.Max(iNewCount - iOldCount, 0), Math.Min(iNewCount, iOldCount));
       }
       else if (oSrcArray != null)
       {
-        Array.Copy(oSrcArray, 0, result, 0, iOldCount);
+        Array.Copy(oSrcArray, 0, result, 0, Math.Min(iNewCount, iOldCount));
       }
 
       return result;
@@ -223,9 +223,11 @@ namespace System
     {
       if ((oSrcArray != null) && (oSrcArray.GetLength(0) > 0))
       {
-        // The size is the whole array length times the marshalled size of the first element's
-        // type, so an int[4] gives 16 bytes.
-        int iMemSize = oSrcArray.GetLength(0) * Marshal.SizeOf(((System.Array)oSrcArray).GetValue(0).GetType());
+        // The size is the element count from the start index to the end times the in-memory size
+        // of the first element's type, so an int[4] from index 0 gives 16 bytes.
+        Type oElemType = ((System.Array)oSrcArray).GetValue(0).GetType();
+        int iElemSize = (oElemType == typeof(Char)) ? sizeof(char) : ((oElemType == typeof(Boolean)) ? sizeof(bool) : Marshal.SizeOf(oElemType));
+        int iMemSize = (oSrcArray.GetLength(0) - iSrcStartIndex) * iElemSize;
 
         return ToBytes(oSrcArray, iSrcStartIndex, iMemSize);
       }
