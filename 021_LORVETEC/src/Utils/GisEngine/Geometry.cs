@@ -29,9 +29,9 @@ namespace LORVETEC.Utils.GisEngine
 				{
 					dAngle = dAngle + Math.PI;
 				}
-				else if ((dAngle < 0) && (dDeltaX < 0))
+				else if ((dAngle <= 0) && (dDeltaX < 0))
 				{
-					// Negative X with positive Y is moved into the second quadrant.
+					// Negative X with positive or zero Y is moved into the second quadrant or onto π.
 					dAngle = dAngle + Math.PI;
 				}
 
