@@ -231,6 +231,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         //
         public void Serialize(XmlTextReader oXreader)
         {
+            // A list saved while empty has no end tag and no zones to read.
+            if (oXreader.IsEmptyElement)
+                return;
             // Zone elements have no end tags, so the first EndElement reached is the list's own
             // closing tag, and the loop stops there.
             while (oXreader.Read() && oXreader.NodeType != XmlNodeType.EndElement)
