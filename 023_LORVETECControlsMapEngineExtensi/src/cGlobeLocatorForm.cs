@@ -591,11 +591,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             double DMSM = 60000;
             double RAD = 206264806.24709636; //180 / PI * 3600 * 1000
             double dMil = Math.Floor(angle * RAD + 0.5);
-            double dMin = Math.Floor(dMil / DMSM);
+            double dMin = Math.Truncate(dMil / DMSM);
             int iMin = (int)(dMin % 60);
             int iDeg = (int)(dMin / 60);
-            // The minutes are divided by 10 raised to their digit count, so 38 becomes .38.
-            double value = (double)iDeg + ((double)iMin) / Math.Pow(10, (double)iMin.ToString().Length);
+            // The minutes are divided by 100, so 38 becomes .38 and 5 becomes .05.
+            double value = (double)iDeg + ((double)iMin) / 100d;
 
             return value; 
         }
@@ -603,8 +603,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
         private static string ToStringDMS(double angle, char pos, char neg)
         {
             double degrees = ToRadianDMS(angle);
-            int iDeg = (int)Math.Floor(degrees);
-            int iMin = (int)(100 * (degrees - iDeg));
+            int iDeg = (int)degrees;
+            int iMin = (int)Math.Round(100 * (degrees - iDeg));
 
             string strCoord = string.Format("{0:00}º{1:00}'{2}", Math.Abs(iDeg), Math.Abs(iMin), (angle < 0) ? neg : pos);
             return strCoord;
