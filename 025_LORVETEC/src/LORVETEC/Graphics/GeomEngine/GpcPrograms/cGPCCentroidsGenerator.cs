@@ -203,8 +203,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 										
 										double	dHipothenuse	= oPoint.Length2D();
 										// A line whose end equals its start gives a zero length
-										// here, so the cosine and the angle are not numbers.
-										double	dArcosXangle	= oPoint.x / dHipothenuse;
+										// here, so its angle is taken as 0.
+										double	dArcosXangle	= dHipothenuse > 0 ? oPoint.x / dHipothenuse : 1;
 										
 										// Acos gives 0..180 degrees; the sign of y below turns
 										// this into -180..180, then into 0..360.
