@@ -96,9 +96,10 @@ namespace System
 							bm					= null;
 						}
 				
-						// The new bitmap is read from the memory stream, which is closed right
-						// after.
-						oOutput					= new Bitmap(oMemoryStream);
+						// The new bitmap is copied from an image read from the memory stream,
+						// which is closed right after.
+						using(Bitmap	oStreamBitmap	= new Bitmap(oMemoryStream))
+							oOutput				= new Bitmap(oStreamBitmap);
 				
 						oMemoryStream.Close();
 					}

@@ -114,9 +114,9 @@ namespace System
 							bm.Dispose();
 							bm = null;
 						}
-						bm24bpp = new Bitmap(tempStream);
-						// Closing the stream while the bitmap still uses it follows the original
-						// code and is left as it is.
+						// Copied, so the bitmap does not use the stream closed below.
+						using (Bitmap tempBitmap = new Bitmap(tempStream))
+							bm24bpp = new Bitmap(tempBitmap);
 						tempStream.Close();
 					}
 				}

@@ -91,7 +91,8 @@ namespace System
 							bm.Dispose(); bm = null;
 						}
 
-						bmTarget = new Bitmap( msbmp);
+						using( Bitmap bmStream = new Bitmap( msbmp))
+							bmTarget = new Bitmap( bmStream);
 						msbmp.Close();
 					}				
 				}

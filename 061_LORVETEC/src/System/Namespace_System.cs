@@ -117,9 +117,10 @@ namespace System
 							bm.Dispose();
 							bm = null;
 						}
-						// The new bitmap is decoded from the memory stream, and that stream is
-						// closed just after.
-						bmcopy = new Bitmap(mstream);
+						// The new bitmap is copied from one decoded from the memory stream, and
+						// that stream is closed just after.
+						using(Bitmap bmStream = new Bitmap(mstream))
+							bmcopy = new Bitmap(bmStream);
 						mstream.Close();
 					}
 				}
