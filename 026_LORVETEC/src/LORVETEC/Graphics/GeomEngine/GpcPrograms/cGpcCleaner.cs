@@ -212,10 +212,17 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         // will be able to look at others ...
         foreach (string sFileName in aFileNames)
         {
-          // A file that fails to load or to list its types goes to the outer catch and ends the
-          // whole scan, so files after it in the folder are not registered.
-          assembly = Assembly.LoadFile(sFileName);
-          classes = assembly.GetTypes();
+          // A file that fails to load or to list its types is skipped, so files after it in the
+          // folder are still registered.
+          try
+          {
+            assembly = Assembly.LoadFile(sFileName);
+            classes = assembly.GetTypes();
+          }
+          catch
+          {
+            continue;
+          }
 
           foreach (Type oType in classes)
           {
@@ -331,8 +338,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         modules = new IGpcCleanerModule[]{};
       try
       {
-        // Any exception below is only shown in the progress dialog and not rethrown, so the buffer
-        // is still dispatched with what was produced up to that point.
+        // Any exception below is shown in the progress dialog and then rethrown to the caller.
         int i = 0, n = pGisFiles.GetLength(0);
         int j = 0, m = 0;
 
@@ -427,6 +433,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         {
           progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + E.Message;
         }
+        throw;
       }
       finally
       {
