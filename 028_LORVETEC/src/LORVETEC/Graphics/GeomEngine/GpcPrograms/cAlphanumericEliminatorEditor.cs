@@ -159,6 +159,15 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 {
                     components.Dispose();
                 }
+                if (m_oGisFile != null)
+                {
+                    if (m_oGisFile.IsOpen())
+                    {
+                        m_oGisFile.Close();
+                    }
+                    m_oGisFile.Dispose();
+                    m_oGisFile = null;
+                }
             }
             base.Dispose( disposing );
         }
