@@ -169,10 +169,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
 
             //Tratamiento del caso de inicio/final.
-            if (lCoordenates.Count > 3 && lCoordenates[0] == 0 && lCoordenates[lCoordenates.Count - 1] == nPoints - 1)
+            if (lCoordenates.Count > 3 && lCoordenates[0] == oOuterPart.StartIndex && lCoordenates[lCoordenates.Count - 1] == oOuterPart.StartIndex + nPoints - 1)
             {
                 lCoordenates[0] = lCoordenates[lCoordenates.Count - 2];
-                lCoordenates[1] = lCoordenates[2];
                 lCoordenates.RemoveRange(lCoordenates.Count - 2, 2);
             }
             return lCoordenates;
@@ -190,9 +189,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 double dStretchLenght = 0.0;
                 int nStartIndex = lStretches[i];
                 int nEndIndex = lStretches[i + 1];
-                for (int j = nStartIndex; j < nEndIndex; j++)
+                int nPartEnd = oPart1.StartIndex + oPart1.NumPoints - 1;
+                for (int j = nStartIndex; j != nEndIndex; j = (j < nPartEnd) ? j + 1 : oPart1.StartIndex)
                 {
-                    dStretchLenght += (oPart1.pElmPoints[j] - oPart1.pElmPoints[j + 1]).Length();
+                    int nNext = (j < nPartEnd) ? j + 1 : oPart1.StartIndex;
+                    dStretchLenght += (oPart1.pElmPoints[j] - oPart1.pElmPoints[nNext]).Length();
                 }
                 lLenghts.Add(dStretchLenght);
             }
@@ -237,6 +238,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 for (int j = nStartIndex; j < nEndIndex; j++)
                 {
                     dStretchLenght += (oElement.Geometry.pPoints[j] - oElement.Geometry.pPoints[j + 1]).Length();
+                }
+                // A stretch that wraps past the end of its part is measured within that part.
+                for (int p = 0; nEndIndex < nStartIndex && p < oElement.Geometry.GetSafeNumParts(); p++)
+                {
+                    cPart oPart = oElement.Geometry[p];
+                    if (nStartIndex >= oPart.StartIndex && nStartIndex < oPart.StartIndex + oPart.NumPoints)
+                        dStretchLenght = GetStretchLenghts(oPart, lStretches.GetRange(i, 2))[0];
                 }
                 lLenghts.Add(dStretchLenght);
             }
