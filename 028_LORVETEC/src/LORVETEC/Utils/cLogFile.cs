@@ -103,9 +103,10 @@ namespace LORVETEC.Utils
 		{
 			Close();
 
-			if( !System.IO.Directory.Exists( System.IO.Path.GetDirectoryName( m_fileName ) ) )
+			string sDirName = string.IsNullOrEmpty( m_fileName ) ? null : System.IO.Path.GetDirectoryName( m_fileName );
+			if( !string.IsNullOrEmpty( sDirName ) && !System.IO.Directory.Exists( sDirName ) )
 			{
-				System.IO.Directory.CreateDirectory( System.IO.Path.GetDirectoryName( m_fileName ) );
+				System.IO.Directory.CreateDirectory( sDirName );
 			}
 			
 			//si el archivo existe lo eliminamos!
