@@ -238,7 +238,9 @@ namespace System.Xml
                             xpathIt = xmlNavigator.Select("./Value");
                             if (xpathIt.MoveNext())
                             {
-                                string sValue = xpathIt.Current.Value.Trim('"');
+                                string sValue = xpathIt.Current.Value;
+                                if (sValue.Length >= 2 && sValue[0] == '"' && sValue[sValue.Length - 1] == '"')
+                                    sValue = sValue.Substring(1, sValue.Length - 2);
 
                                 if (oType == typeof(string))
                                     oObject = sValue;
@@ -262,6 +264,10 @@ namespace System.Xml
                                     oObject = Convert.ToInt64(sValue);
                                 else if (oType == typeof(ulong))
                                     oObject = Convert.ToUInt64(sValue);
+                                else if (oType == typeof(char))
+                                    oObject = Convert.ToChar(sValue);
+                                else if (oType == typeof(sbyte))
+                                    oObject = Convert.ToSByte(sValue, m_engCultureInfo);
                                 else if (oType == typeof(float))
                                     oObject = (float)Convert.ToDouble(sValue, m_engCultureInfo);
                                 else if (oType == typeof(double))
