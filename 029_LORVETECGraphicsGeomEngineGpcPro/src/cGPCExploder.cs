@@ -201,14 +201,22 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     }
 
                     // prepare field formats
+                    bool missingField = false;
                     for (int j = 0; j < pFields.Length ; j++)
                     {
-                        // Fields that are missing from this file's table are skipped and keep
-                        // whatever values they held from the previous file.
+                        // A field that is missing from this file's table causes the file to be
+                        // skipped.
                         cFieldDef fieldDef = tableDef[pFields[j].Field];
                         if (fieldDef != null)
                             pFields[j].m_differentValues = 
                                 oGisFile.Recordset.GetDistinctFieldValues(fieldDef.Name);
+                        else
+                            missingField = true;
+                    }
+                    if (missingField)
+                    {
+                        Tracer.WriteLine("Error on file " + inputFile.OriginalSourceName + ". Field not found in TableDef !!!");
+                        continue;
                     }
 
                     // --> create the x buffers
@@ -543,8 +551,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             if (fieldIndex < pFields.Length)
             {
                 // This needs m_differentValues to be set for every field. ExplodeByAttributes
-                // fills it only when the field exists in the table, so an unknown field name
-                // leaves it null and this throws.
+                // skips a file whose table lacks any of the fields, so it is always set here.
                 for (int j = 0; j < pFields[fieldIndex].m_differentValues.Count; j++)
                 {
                     // This writes into the shared property array, so each level overwrites the
