@@ -168,7 +168,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 						m_lvFields.SelectedIndex = 0;
 					}
 				}
-				catch {}
+				catch( Exception ex )
+				{
+					MessageBox.Show( ex.Message, GetTitle(), MessageBoxButtons.OK, MessageBoxIcon.Warning );
+				}
 
 				// Modo de nomenclatura
 				m_namingMode = m_refObject.NamingMode;
