@@ -669,8 +669,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
     public override void Initialize()
     {
       if (m_oRefObject == null) return;
+      cGisFile oContext = null;
       try {
-        cGisFile oContext = null;
         // Get the fields definition from the first recognized context source
         foreach (string sName in m_oRefObject.ContextSourceNames) {
           // Sources whose type is not recognized are skipped, so the fields come from the first
@@ -698,6 +698,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
       catch (System.Exception expn) {  // Error on reading data source
         // A read error is only shown to the user. The fallback fields below are then used.
         MessageBox.Show(expn.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+      }
+      finally {
+        if (oContext != null) {
+          if (oContext.IsOpen()) oContext.Close();
+          oContext.Dispose();
+        }
       }
       // Possible values if no context source
       if (m_oTableDef == null) {
