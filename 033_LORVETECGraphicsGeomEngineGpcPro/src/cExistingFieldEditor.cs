@@ -93,7 +93,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					cFieldDefWrapper oSelectedItem = null;
 					// Matched by name, not index. The list is sorted, so positions differ from the
 					// source table.
-					for (int i=0; i < m_cbField.Items.Count; i++)
+					for (int i=0; m_currentField != null && i < m_cbField.Items.Count; i++)
 					{
 						cFieldDefWrapper oWrapper = (cFieldDefWrapper) m_cbField.Items[i];
 						if (oWrapper.FieldName == m_currentField.ExistingFieldName)
@@ -106,7 +106,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					{
 						m_cbField.SelectedItem = oSelectedItem;
 					}
-					else
+					else if (m_currentField != null)
 					{
 						// A name missing from the source list is still shown as text, with no item
 						// selected.
