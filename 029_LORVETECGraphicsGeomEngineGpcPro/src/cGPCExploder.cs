@@ -259,6 +259,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 if (progressDlg != null)
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + err.Message;
+                throw;
             }
             finally
             {
@@ -266,8 +267,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     progressDlg.PercentDone = 100;
             }
 
-            // Errors are only shown in the dialog and are not thrown again. Whatever was buffered
-            // before the failure is still dispatched.
+            // Errors are shown in the dialog and thrown again to the caller.
             return OutputBuffer.Dispatch();
         }
 
@@ -359,6 +359,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 if (progressDlg != null)
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + err.Message;
+                throw;
             }
             finally
             {
@@ -467,6 +468,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 if (progressDlg != null)
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + err.Message;
+                throw;
             }
             finally
             {

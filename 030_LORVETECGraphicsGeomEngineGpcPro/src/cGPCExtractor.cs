@@ -217,12 +217,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
             catch (Exception ex)
             {
-                // Errors are shown in the progress dialog and not rethrown, so any output already
-                // buffered is still dispatched.
+                // Errors are shown in the progress dialog and then passed on to the caller.
                 if (oProgressDlg != null)
                 {
                     oProgressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + ex.Message;
                 }
+                throw;
             }
             finally
             {

@@ -90,10 +90,20 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     foreach (string dllFileName in dllFilesNames)
                     {
                         // Every file in the folder is loaded. One that is not a valid assembly, or
-                        // whose types cannot all be loaded, ends the whole scan through the outer
-                        // catch, and files after it are not examined.
-                        Assembly pAssembly = Assembly.LoadFile(dllFileName);
-                        Type[] pTypes = pAssembly.GetTypes();
+                        // whose types cannot all be loaded, is skipped and the scan goes on with
+                        // the next file.
+                        Assembly pAssembly = null;
+                        Type[] pTypes = null;
+                        try
+                        {
+                            pAssembly = Assembly.LoadFile(dllFileName);
+                            pTypes = pAssembly.GetTypes();
+                        }
+                        catch
+                        {
+                            // no es un ensamblado cargable ... lo ignoro
+                            continue;
+                        }
                         foreach (Type type in pTypes)
                         {
                             try
@@ -279,6 +289,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 {
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + ex.Message;
                 }
+                throw;
             }
             finally
             {
@@ -1849,9 +1860,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             private object ResolveStrLen(string sFunctionName, object[] pParams)
             {
                 object oResult = 0;
-                // The string helpers below return only their defaults (0 or "") when no catalog
-                // context is loaded, even though they do not use the catalog.
-                if (m_oGPCProgram.EcfContext != null)
+                // The string helpers below do not use the catalog, so they work whether or not a
+                // catalog context is loaded.
+                if (m_oGPCProgram != null)
                 {
                     try
                     {
@@ -1868,7 +1879,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             private object ResolveStrTrim(string sFunctionName, object[] pParams)
             {
                 object oResult = "";
-                if (m_oGPCProgram.EcfContext != null)
+                if (m_oGPCProgram != null)
                 {
                     try
                     {
@@ -1885,7 +1896,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             private object ResolveStrReplace(string sFunctionName, object[] pParams)
             {
                 object oResult = "";
-                if (m_oGPCProgram.EcfContext != null)
+                if (m_oGPCProgram != null)
                 {
                     try
                     {
@@ -1904,7 +1915,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             private object ResolveStrFilterChars(string sFunctionName, object[] pParams)
             {
                 object oResult = "";
-                if (m_oGPCProgram.EcfContext != null)
+                if (m_oGPCProgram != null)
                 {
                     try
                     {

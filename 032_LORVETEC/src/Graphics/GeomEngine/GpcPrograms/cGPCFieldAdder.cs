@@ -91,9 +91,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             if (pNewFields == null || pNewFields.Length == 0)
                 throw new Exception(ResourceHelper.GetString("Application.InvalidConfig"));
 
-            // Failures inside the loop are only reported on the progress dialog and are not
-            // rethrown. Dispatch below still runs, so files finished before the failure are still
-            // returned.
+            // Failures inside the loop are reported on the progress dialog and then rethrown.
             try
             {
                 int nFile = 0;
@@ -221,6 +219,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
                 if (progressDlg != null)
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + ex.Message;
+                throw;
             }
             finally
             {

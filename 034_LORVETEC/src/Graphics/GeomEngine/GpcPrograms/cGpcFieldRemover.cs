@@ -187,12 +187,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			}
 			catch(Exception e)
 			{
-				// A failure stops the remaining layers, but buffers already filled are still
-				// dispatched below.
+				// A failure stops the remaining layers and is passed on to the caller.
 				if (progressDlg != null)
 				{
 					progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + e.Message;			
 				}
+				throw;
 			}
 			finally
 			{
@@ -202,8 +202,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				}
 			}
 
-			// Returns every output buffer created in this run, including partial ones after an
-			// error.
+			// Returns every output buffer created in this run.
 			return OutputBuffer.Dispatch();
 		}
 

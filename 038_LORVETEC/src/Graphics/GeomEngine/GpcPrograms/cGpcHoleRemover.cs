@@ -181,10 +181,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
             catch (Exception err)
             {
-                // Errors are shown in the dialog only, not rethrown, so output built before the
-                // failure is still dispatched.
+                // Errors are shown in the dialog, then passed on to the caller.
                 if (progressDlg != null)
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + err.Message;
+                throw;
             }
             finally
             {
@@ -192,7 +192,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     progressDlg.PercentDone = 100;
             }
 
-			// Dispatched after the finally, so partial results are returned even on error.
+			// Dispatched after the finally, only when no error was thrown.
 			return this.OutputBuffer.Dispatch();
 		}
 

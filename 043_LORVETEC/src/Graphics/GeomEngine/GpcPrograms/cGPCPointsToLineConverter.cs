@@ -233,6 +233,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				{
 					progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + exc.Message;
 				}
+				throw;
 			}
 			finally
 			{	

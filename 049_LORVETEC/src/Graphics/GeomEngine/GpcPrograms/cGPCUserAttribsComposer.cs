@@ -455,12 +455,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			} 
 			catch( Exception e )
 			{
-				// Any exception, including a module cancel, ends the remaining files; results
-				// already buffered are still dispatched.
+				// Any exception, including a module cancel, ends the remaining files and is passed
+				// on to the caller.
 				if( progressDlg != null )
 				{
 					progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + e.Message;
 				}
+				throw;
 			}
 			finally
 			{

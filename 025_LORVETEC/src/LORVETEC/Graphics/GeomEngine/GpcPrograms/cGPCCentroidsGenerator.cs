@@ -279,10 +279,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			}
 			catch(Exception oError)
 			{
-				// Errors are reported only through the dialog and not rethrown; with no dialog
-				// they are silent and the buffers filled so far are still dispatched.
+				// Errors are reported through the dialog and then passed on to the caller.
 				if(progressDlg != null)
 					progressDlg.Message	= ResourceHelper.GetString("Application.Error") + Environment.NewLine + oError.Message;
+				throw;
 			}
 			finally
 			{
@@ -292,8 +292,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				//////////////////////////////////
 			}
 			
-			// Results are dispatched even after an error, so a failed run may return output for
-			// the files handled before the failure.
+			// Results are dispatched only when no error was thrown.
 			return OutputBuffer.Dispatch();
 		}
 		

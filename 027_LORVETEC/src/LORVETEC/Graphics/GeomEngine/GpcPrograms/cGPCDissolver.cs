@@ -209,13 +209,13 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
             catch (Exception exp)
             {
-                // Errors are logged and shown but not rethrown, so whatever was buffered before
-                // the failure is still dispatched.
+                // Errors are logged and shown, then passed on to the caller.
                 Tracer.WriteError(exp);
                 if (progressDlg != null)
                 {
                     progressDlg.Message = ResourceHelper.GetString("Application.Error") + Environment.NewLine + exp.Message;
                 }
+                throw;
             }
             finally
             {

@@ -567,6 +567,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				if(progressDlg != null)
 					progressDlg.Message = LORVETEC.Data.ResourceHelper.GetString("Application.Error") +
 						System.Environment.NewLine + err.Message;
+				throw;
 			}
 			finally
 			{

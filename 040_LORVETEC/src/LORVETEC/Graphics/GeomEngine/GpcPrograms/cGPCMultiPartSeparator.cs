@@ -144,6 +144,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			{
 				if (progressDlg != null)
 					progressDlg.Message = ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + ex.Message;
+				throw;
 			}
 			finally
 			{
