@@ -84,6 +84,16 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		/// </summary>
 		private bool m_bSettingObject;
 
+		/// <summary>
+		/// Nombre de la feature resultado del filtro actual al cargar o aplicar la página.
+		/// </summary>
+		private string m_sOriginalOutputFeature;
+
+		/// <summary>
+		/// Modo de nomenclatura del filtro actual al cargar o aplicar la página.
+		/// </summary>
+		private cGPCFieldComposer.cFeatureFilter.eNamingMode m_eOriginalOutputFeatureMode;
+
 		#endregion
 
 		#region Métodos de dispose y autogenerados de VS.NET forms
@@ -382,6 +392,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				// Replaces the whole array with a single element. Filters after the first, which
 				// are ignored on load, are not kept.
 				NewFields = new cGPCFieldComposer.cFeatureFilter[]{ m_oCurrentFilter };
+				if (m_oCurrentFilter != null)
+				{
+					m_sOriginalOutputFeature = m_oCurrentFilter.OutputFeature;
+					m_eOriginalOutputFeatureMode = m_oCurrentFilter.OutputFeatureMode;
+				}
 			}
 		}
 
@@ -390,6 +405,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		/// </summary>
 		public override void CancelData()
 		{
+			if (m_oCurrentFilter != null)
+			{
+				m_oCurrentFilter.OutputFeature = m_sOriginalOutputFeature;
+				m_oCurrentFilter.OutputFeatureMode = m_eOriginalOutputFeatureMode;
+			}
 		}
 
 		/// <summary>
@@ -458,6 +478,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				// does not write them back into the filter.
 				m_cbNamingMode.Value = (long)m_oCurrentFilter.OutputFeatureMode;
 				m_edFileName.Text = m_oCurrentFilter.OutputFeature;
+				m_sOriginalOutputFeature = m_oCurrentFilter.OutputFeature;
+				m_eOriginalOutputFeatureMode = m_oCurrentFilter.OutputFeatureMode;
 				m_bSettingObject = false;
 
 				// Inicializamos el editor
