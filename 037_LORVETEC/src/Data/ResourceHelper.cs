@@ -151,7 +151,8 @@ namespace LORVETEC.Data
 
 				// Quotes are stripped so that a quoted path from a command line can be used as is.
 				sFileName= sFileName.Replace( "\"", "");
-				Directory.CreateDirectory( Path.GetDirectoryName( sFileName));
+				if( !string.IsNullOrEmpty( Path.GetDirectoryName( sFileName)))
+					Directory.CreateDirectory( Path.GetDirectoryName( sFileName));
 				// CreateNew throws if the file already exists. The catch then turns that into a
 				// return value of false.
 				System.IO.BinaryWriter output= new BinaryWriter( new FileStream( sFileName, FileMode.CreateNew, FileAccess.ReadWrite));

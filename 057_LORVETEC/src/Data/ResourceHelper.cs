@@ -189,7 +189,8 @@ namespace LORVETEC.Data
                 sFileName = sFileName.Replace("\"", "");
 
                 // Create the directory if he doesn't exists ...
-                Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+                if (!string.IsNullOrEmpty(Path.GetDirectoryName(sFileName)))
+                    Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 
                 // Open FileStream and save it ...
                 BinaryWriter oLocalFileStream = new BinaryWriter(new FileStream(sFileName, FileMode.CreateNew, FileAccess.ReadWrite));

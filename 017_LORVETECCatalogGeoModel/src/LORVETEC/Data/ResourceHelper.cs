@@ -150,7 +150,8 @@ namespace LORVETEC.Data
 				Stream file = GetFile(sResourceFile);
 				Byte[] data = new byte[file.Length];
 				sFileName = sFileName.Replace("\"","");
-				Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+				if (!string.IsNullOrEmpty(Path.GetDirectoryName(sFileName)))
+					Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 				// CreateNew makes this throw if the target file already exists, so an existing
 				// file is never overwritten and false is returned.
 				BinaryWriter bw = new BinaryWriter(new FileStream(sFileName,FileMode.CreateNew,FileAccess.ReadWrite));

@@ -132,7 +132,8 @@ namespace LORVETEC.Data
 
 				// Quotes are stripped so a quoted path still resolves to a directory.
 				sFileName = sFileName.Replace("\"", "");
-				Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+				if (!string.IsNullOrEmpty(Path.GetDirectoryName(sFileName)))
+					Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 
                 using (BinaryWriter writer = new BinaryWriter(new FileStream(sFileName, FileMode.Create, FileAccess.Write)))
                 {

@@ -175,7 +175,8 @@ namespace LORVETEC.Data
 				byte[] arrResourceData = new byte[stmResourceData.Length];
 
 				sFileName = sFileName.Replace("\"", "");
-        Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+        if (!string.IsNullOrEmpty(Path.GetDirectoryName(sFileName)))
+            Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 				// CreateNew makes this fail, and the method return false, when the target file
 				// already exists.
 				BinaryWriter bw  = new BinaryWriter(new FileStream(sFileName, FileMode.CreateNew, FileAccess.ReadWrite));
