@@ -345,10 +345,13 @@ namespace System
 					if (tga_hd.imageType >= 9) // compressed file
 					{
 						IntPtr pScanLine = bitmapData.Scan0;
+						int  rowsize   = (tga_hd.bpp/8) * tga_hd.width;
+						byte[] image = ReadTgaRleImageRow( tga_hd.bpp/8, tga_hd.width * tga_hd.height, oFreader);
 
 						for (int i=0; i < tga_hd.height; ++i)
 						{
-							byte[] row = ReadTgaRleImageRow( tga_hd.bpp/8, tga_hd.width, oFreader);					
+							byte[] row = new byte[rowsize];
+							Array.Copy( image, i * rowsize, row, 0, rowsize);
 							
 							Marshal.Copy( row, 0, pScanLine, Math.Min( row.GetLength(0), Math.Abs( bitmapData.Stride)));
 

@@ -406,12 +406,13 @@ namespace System
 					// Image types 9 and above are RLE-compressed.
 					if (tgaInfo.imageType >= 9)
 					{
-						for (int row = 0, height = tgaInfo.height, dataSize = tgaInfo.bpp / 8; row < height; ++row)
+						// Packets may span rows, so the whole image is decoded at once.
+						byte[] tmpArray = BitmapHelper.ReadTgaRleImageRow(tgaInfo.bpp / 8, tgaInfo.width * tgaInfo.height, oFreader);
+						for (int row = 0, height = tgaInfo.height, rowSize = tgaInfo.bpp / 8 * tgaInfo.width; row < height; ++row)
 						{
-							byte[] tmpArray = BitmapHelper.ReadTgaRleImageRow(dataSize, tgaInfo.width, oFreader);
 							// Each row is copied no further than the stride, so a source row
 							// longer than the bitmap row cannot overrun it.
-							Marshal.Copy(tmpArray, 0, scan0, Math.Min(tmpArray.GetLength(0), Math.Abs(bitmapData.Stride)));
+							Marshal.Copy(tmpArray, row * rowSize, scan0, Math.Min(rowSize, Math.Abs(bitmapData.Stride)));
 							scan0 = scan0 + bitmapData.Stride;
 						}
 					}

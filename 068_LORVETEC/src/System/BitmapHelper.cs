@@ -495,10 +495,13 @@ namespace System
 					{
 						int bytesperpixel = oHeader.bpp / 8;
 
+						// Packets may span rows, so the whole image is decoded at once
+						byte[] lpImage = ReadTgaRleImageRow(bytesperpixel, oHeader.width * oHeader.height, oFreader);
+						int cbRow = bytesperpixel * oHeader.width;
+
 						for (int y = 0; y < oHeader.height; y++)
 						{
-							byte[] lpRow = ReadTgaRleImageRow(bytesperpixel, oHeader.width, oFreader);
-							Marshal.Copy(lpRow, 0, dst, Math.Min(lpRow.GetLength(0), Math.Abs(data.Stride)));
+							Marshal.Copy(lpImage, y * cbRow, dst, Math.Min(cbRow, Math.Abs(data.Stride)));
 
 							// Move to the next row in the image (accounting for source padding)
 							long aux = dst.ToInt64() + data.Stride;
