@@ -174,6 +174,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				{
 					progressDlg.Message = LORVETEC.Data.ResourceHelper.GetString("Application.Error") + System.Environment.NewLine + e.Message;
                 }
+				throw;
 			}//~catch
 			finally {
 
