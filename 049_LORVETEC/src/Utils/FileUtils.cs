@@ -39,6 +39,10 @@ namespace LORVETEC.Utils
 				// A rooted path overrides the working directory as the source folder.
 				sourceDir = Path.GetDirectoryName(fileToCopy);
 			}
+			else if (!string.IsNullOrEmpty(Path.GetDirectoryName(fileToCopy)))
+			{
+				sourceDir = Path.Combine(sourceDir, Path.GetDirectoryName(fileToCopy));
+			}
 
 			//if fileToCopy == directory
 			if (Path.HasExtension(destDirectory))

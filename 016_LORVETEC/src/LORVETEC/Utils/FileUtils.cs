@@ -35,8 +35,8 @@ using System.Diagnostics;
             // True means every copy succeeded; a file that fails to copy sets it false but the
             // others are still tried.
             bool ok = true;
-            // A relative fileToCopy is searched in the current directory using only its file name;
-            // any relative folder part is ignored.
+            // A relative fileToCopy is searched in the current directory, under its relative
+            // folder part if it has one.
             string path = Directory.GetCurrentDirectory();
             string fileName = System.IO.Path.GetFileName(fileToCopy);
 
@@ -45,6 +45,10 @@ using System.Diagnostics;
             if (System.IO.Path.IsPathRooted(fileToCopy))
             {
                 path = System.IO.Path.GetDirectoryName(fileToCopy);
+            }
+            else if (!string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(fileToCopy)))
+            {
+                path = System.IO.Path.Combine(path, System.IO.Path.GetDirectoryName(fileToCopy));
             }
 
             // A destination that looks like a file name, e.g. C:\out\a.txt, is not treated as a

@@ -17,10 +17,12 @@ namespace LORVETEC.Utils
 			string soureDirectory = Directory.GetCurrentDirectory();
 			
 			searchPattern = Path.GetFileName(fileToCopy);
-			// Only a rooted path contributes its directory. A relative path is searched for by
-			// file name in the current directory. The name may contain wildcards.
+			// A relative path is searched for under the current directory. The name may contain
+			// wildcards.
 			if(Path.IsPathRooted(fileToCopy))
 				soureDirectory = Path.GetDirectoryName(fileToCopy);
+			else if(!string.IsNullOrEmpty(Path.GetDirectoryName(fileToCopy)))
+				soureDirectory = Path.Combine(soureDirectory, Path.GetDirectoryName(fileToCopy));
 
 			// A destination with an extension counts as a file name, so nothing is copied and true
 			// is returned.

@@ -35,6 +35,10 @@ namespace LORVETEC.Utils
                 theSourceDirectory = Path.GetDirectoryName( fileToCopy
                                                           );
             }
+            else if ( !string.IsNullOrEmpty( Path.GetDirectoryName( fileToCopy ) ) )
+            {
+                theSourceDirectory = Path.Combine( theSourceDirectory, Path.GetDirectoryName( fileToCopy ) );
+            }
 
             // A destination that has an extension is taken to be a file name, not a folder, so
             // nothing is copied and the result is still true.
@@ -201,7 +205,14 @@ namespace LORVETEC.Utils
                 fileFilters = new string[] { "*.*" };
             }
 
-            string[] directories = System.IO.Directory.GetDirectories(path, "*.*");
+            string[] directories = new string[0];
+            try
+            {
+                directories = System.IO.Directory.GetDirectories(path, "*.*");
+            }
+            catch
+            {
+            }
 
             // count files in this folder
             for ( int k = 0;  k < fileFilters.Length;  ++k )
@@ -412,7 +423,14 @@ namespace LORVETEC.Utils
 
 
             var fileList = new List<string>(51);
-            string[] directories = System.IO.Directory.GetDirectories(path, "*.*");
+            string[] directories = new string[0];
+            try
+            {
+                directories = System.IO.Directory.GetDirectories(path, "*.*");
+            }
+            catch
+            {
+            }
 
             // count files in this folder
             for ( int k = 0;  k < fileFilters.Length;  ++k )
