@@ -347,7 +347,7 @@ namespace LORVETEC.Utils
                 // Only a comma after the last ']' separates the outer assembly. Example:
                 // "List`1[[Int32, mscorlib]], mscorlib" splits at the comma after "]]".
                 int nIndexOfLastSpecialChar = sFullQualifiedTypeName.LastIndexOf(']');
-                int nIndexOfSplitter = sFullQualifiedTypeName.IndexOf(',');
+                int nIndexOfSplitter = sFullQualifiedTypeName.IndexOf(',', nIndexOfLastSpecialChar + 1);
                 if (nIndexOfSplitter > nIndexOfLastSpecialChar)
                 {
                     // The assembly part keeps any leading space after the comma; Assembly.Load
@@ -521,7 +521,7 @@ namespace LORVETEC.Utils
             if (oObj == null)
             {
                 Type oType = GetType(sAssemblyName, sTypeName);
-                oObj = CreateInstance(oType);
+                oObj = oType != null ? CreateInstance(oType) : null;
             }
             return oObj;
         }
