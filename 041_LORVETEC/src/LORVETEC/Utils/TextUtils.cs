@@ -273,7 +273,8 @@ namespace LORVETEC.Utils
             if (!m_bSeparatorSet)
             {
                 string value = "0.5";
-                double convertedDbl = Convert.ToDouble(value);
+                double convertedDbl;
+                Double.TryParse(value, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out convertedDbl);
                 if (convertedDbl != 0.5)
                 {
                     m_decimalSeparator = ",";
@@ -945,15 +946,15 @@ namespace LORVETEC.Utils
         public static string GetNextSequenceText(string baseText, List<string> lItems)
         {
             int nMaxValue = 0;
-            // Only the base text is upper-cased, so items match only if they are stored in upper
-            // case. The bare base name counts as taken and gives at least " (1)". Each number n
+            // Items and base text are compared upper-cased, so case does not matter.
+            // The bare base name counts as taken and gives at least " (1)". Each number n
             // found raises the result to n+1, so with "A", "A (1)" and "A (3)" the result is "A
             // (4)".
             string upperBaseText = baseText.ToUpper();
             char[] gruper = new char[2]{'(', ')'};
             foreach (string item in lItems)
             {
-                if(item.IndexOf(upperBaseText) == 0)
+                if(item.ToUpper().IndexOf(upperBaseText) == 0)
                 {
                     string number = item.Substring(upperBaseText.Length);
                     number = number.Trim();
