@@ -81,7 +81,7 @@ namespace LORVETEC.Utils
 		{
 			this.Close();
 			// Creates the missing folder first, because StreamWriter does not create directories.
-			if ( !System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(m_fileName)))
+			if ( !string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(m_fileName)) && !System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(m_fileName)))
 				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(m_fileName));
 				
 			if ( createNew && System.IO.File.Exists(m_fileName))
