@@ -223,9 +223,9 @@ namespace System
 		{
 			if (oSrcArray != null && (oSrcArray.GetLength(0) > 0))
 			{
-				// The size comes from the whole array length times the marshalled size of element
-				// 0, even when iSrcStartIndex is not 0. For example, 4 ints give 4 * 4 = 16 bytes.
-				int iMeasureMemSize = oSrcArray.GetLength(0) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType());
+				// The size comes from the number of elements from iSrcStartIndex to the end times the
+				// marshalled size of element 0. For example, 4 ints from index 0 give 4 * 4 = 16 bytes.
+				int iMeasureMemSize = (oSrcArray.GetLength(0) - iSrcStartIndex) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType());
 
 				return ToBytes(oSrcArray, iSrcStartIndex, iMeasureMemSize);
 			}

@@ -122,7 +122,7 @@ namespace System
 		}
 
 		/// <summary>
-		/// The size covers the whole array, so any iSrcStartIndex above zero reads past its end.
+		/// The size covers the array from iSrcStartIndex to its end.
 		/// The element size comes from the first element, e.g. 10 ints give 40 bytes. Null or empty
 		/// input returns an empty array.
 		/// </summary>
@@ -130,7 +130,7 @@ namespace System
 		{
 			if (oSrcArray != null && oSrcArray.GetLength (0) > 0)
 			{
-				int iMemSize = oSrcArray.GetLength (0) * Marshal.SizeOf (oSrcArray.GetValue (0).GetType ());
+				int iMemSize = (oSrcArray.GetLength (0) - iSrcStartIndex) * Marshal.SizeOf (oSrcArray.GetValue (0).GetType ());
 				return ToBytes (oSrcArray, iSrcStartIndex, iMemSize);
 			}
 			else

@@ -243,10 +243,9 @@ namespace System
 		{
 			if (oSrcArray != null && oSrcArray.GetLength(0) > 0)
 			{
-				// The size is the total length times the size of the first element, and it ignores
-				// iSrcStartIndex. A start index above 0 therefore reads past the end of the array.
-				// Example: 4 ints at start 0 give 16 bytes.
-				int iMemSize = oSrcArray.GetLength(0) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType());
+				// The size is the length from iSrcStartIndex to the end times the size of the first
+				// element. Example: 4 ints at start 0 give 16 bytes.
+				int iMemSize = (oSrcArray.GetLength(0) - iSrcStartIndex) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType());
 
 				return ToBytes(oSrcArray, iSrcStartIndex, iMemSize);
 			}
