@@ -184,6 +184,10 @@ namespace System.Collections.Generic
         void ICollection<KeyValuePair<TKey, TValue>>.CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex)
         {
             ((ICollection<KeyValuePair<TKey, TValue>>)m_mItems).CopyTo(array, arrayIndex);
+            foreach (TKey oKey in m_lKeys)
+            {
+                array[arrayIndex++] = new KeyValuePair<TKey, TValue>(oKey, m_mItems[oKey]);
+            }
         }
 
         /// <summary>
@@ -217,8 +221,7 @@ namespace System.Collections.Generic
 
         IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator()
         {
-            // Enumerates in insertion order, unlike CopyTo, which follows the dictionary's own
-            // order.
+            // Enumerates in insertion order, the same order CopyTo uses.
             foreach (TKey oKey in m_lKeys)
             {
                 yield return new KeyValuePair<TKey, TValue>(oKey, m_mItems[oKey]);
