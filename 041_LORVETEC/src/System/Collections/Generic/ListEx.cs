@@ -467,17 +467,23 @@ namespace System.Collections.Generic
 		/// <param name="index">Index of element to be removed.</param>
 		public void RemoveAt(int index)
 		{
-			// An out-of-range index, or any exception thrown by a handler, is swallowed with no
-			// effect.
+			// An out-of-range index, or any exception thrown by a handler, is passed on to the
+			// caller.
 			try
 			{
 				T tValue = this.m_lList[index];
-				// Removes by value, so when the list holds duplicates an earlier equal item may be
-				// removed instead of the one at this index.
-				this.Remove(tValue);
+				// Removes the item at this index, even when an equal item appears earlier.
+				if (this.OnRemovingItem(tValue))
+				{
+					return;
+				}
+
+				this.m_lList.RemoveAt(index);
+				this.OnRemovedItem(tValue);
 			}
 			catch
 			{
+				throw;
 			}
 		}
 
