@@ -12,7 +12,7 @@ namespace System.Threading
   internal class cOperationsThread : IDisposable
   {
     /// <summary>
-    /// This is replaced on every start. The worker loop checks only m_bStarted, not this field.
+    /// This is replaced on every start. A worker leaves its loop once this field no longer refers to its own thread.
     /// </summary>
     private Thread m_hThread = null;
 
@@ -23,6 +23,11 @@ namespace System.Threading
     /// </summary>
     private ManualResetEvent m_hQueueNotEmpty = new ManualResetEvent(false);
     private bool m_bStarted = false;
+    /// <summary>
+    /// Held while an operation is taken and run, so a worker replaced by a restart finishes its
+    /// operation before the new one runs any.
+    /// </summary>
+    private readonly object m_oExecuteLock = new object();
 
     #region Construction/Destruction
 
@@ -235,8 +240,17 @@ namespace System.Threading
       {
         m_hQueueNotEmpty.WaitOne();
 
-        // Index 0 is always the oldest entry, so operations run in the order they were added.
-        cOperationsThread.cOperation oOperation = this.RemoveOperation(0);
+        lock (m_oExecuteLock)
+        {
+        cOperationsThread.cOperation oOperation;
+        lock (this)
+        {
+          if (m_hThread != Thread.CurrentThread)
+            break;
+
+          // Index 0 is always the oldest entry, so operations run in the order they were added.
+          oOperation = this.RemoveOperation(0);
+        }
 
         // The result is null when the queue was emptied between the wake-up and the removal, for
         // example by a flush or a cancel.
@@ -249,6 +263,7 @@ namespace System.Threading
         {
           if (!oOperation.Cancelled)
             oOperation.Execute();
+        }
         }
       }
     }
