@@ -278,7 +278,7 @@ namespace System
 		{
 			// "C:\\data\\*.shp" gives the root "C:\\data\\" and the pattern "*.shp"; a pattern
 			// with no folder falls back to ".\\".
-			string sRootPath = NormalizeDirectory(Path.GetDirectoryName(sPathPattern));
+			string sRootPath = NormalizeDirectory(Path.GetFullPath(NormalizeDirectory(Path.GetDirectoryName(sPathPattern))));
 			string sFilePattern = Path.GetFileName(sPathPattern);
 
 			GetFiles(sRootPath, sRootPath, sFilePattern, oFileAttributes, bRecursive, ref pFileInfos, ref pOutRelativePaths);
