@@ -167,7 +167,9 @@ internal sealed class BitmapHelper
 						bm.Dispose();
 						bm = null;
 					}
-					bRslt = new Bitmap(mstream);
+					mstream.Position = 0;
+					using (Bitmap bmDecoded = new Bitmap(mstream))
+						bRslt = new Bitmap(bmDecoded); // copied, so it does not depend on the stream closed below
 					mstream.Close();
 				}
 			}

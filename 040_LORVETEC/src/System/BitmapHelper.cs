@@ -78,7 +78,9 @@ namespace System
 							bm.Dispose();
 							bm = null;
 						}
-						bmOut = new Bitmap(ms);
+						ms.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(ms))
+							bmOut = new Bitmap(bmDecoded); // copied, so it does not depend on the stream closed below
 						ms.Close();
 					}
 				}

@@ -108,8 +108,12 @@ namespace System
 						if (bReleaseInputIfNeeded && bm != null) { bm.Dispose(); bm = null; }
 
 						// Bitmap built from a stream needs that stream to stay alive for the
-						// bitmap's lifetime, so closing it here can break later use of bmNew.
-						bmNew = new Bitmap(memoryStream); // Create new Bitmap without dependency to original file
+						// bitmap's lifetime, so bmNew is copied from it before the stream is closed.
+						memoryStream.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(memoryStream))
+						{
+							bmNew = new Bitmap(bmDecoded); // Create new Bitmap without dependency to original file
+						}
 						memoryStream.Close(); // memoryStream is redundant for this purpose and must be
 						//closed else it is just consuming memory
 					}

@@ -214,7 +214,9 @@ namespace System
 							}
 						}
 						
-						bmNew = new Bitmap(oMstream);
+						oMstream.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(oMstream))
+							bmNew = new Bitmap(bmDecoded); // copied, so it does not depend on the stream closed below
 						oMstream.Close();
 					}
 				}

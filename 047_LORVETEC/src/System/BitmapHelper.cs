@@ -115,8 +115,10 @@ namespace System
 							}
 						}
 
-						// The bitmap is built from the stream, and the stream is then closed.
-						bmRet 							= new Bitmap(ms);
+						// The bitmap is copied from one read from the stream, and the stream is then closed.
+						ms.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(ms))
+							bmRet 							= new Bitmap(bmDecoded);
 						ms.Close();
 					}
 				}

@@ -175,7 +175,9 @@ namespace System
 							bm.Dispose();
 							bm = null;
 						}
-						newBitmap = new Bitmap(oMstream);
+						oMstream.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(oMstream))
+							newBitmap = new Bitmap(bmDecoded); // copied, so it does not depend on the stream closed below
 						oMstream.Close();
 					}
 				}

@@ -225,7 +225,9 @@ namespace System
 							bm = null;
 						}
 
-						tmp = new Bitmap(msTmp);
+						msTmp.Position = 0;
+						using (Bitmap bmDecoded = new Bitmap(msTmp))
+							tmp = new Bitmap(bmDecoded); // copied, so it does not depend on the stream closed below
 						msTmp.Close();
 					}
 				}
