@@ -439,11 +439,14 @@ namespace System
 						int nHeight = oTgaHeader.height;
 						int nElemSize = oTgaHeader.bpp / 8;
                     
+						// Packets may span rows, so the whole image is decoded at once
+						byte[] imageData = ReadTgaRleImageRow(nElemSize, oTgaHeader.width * nHeight, oFreader);
+						int nRowPixelSize = nElemSize * oTgaHeader.width;
+
 						for(int row = 0; row < nHeight; row++)
 						{
-							// Has to be done a row at a time because of the packet sizes
-							byte[] rowData = ReadTgaRleImageRow(nElemSize, oTgaHeader.width, oFreader);
-							System.Runtime.InteropServices.Marshal.Copy(rowData, 0, pixels, Math.Min(rowData.GetLength(0), Math.Abs(btmData.Stride)));
+							// Copied a row at a time because of the stride
+							System.Runtime.InteropServices.Marshal.Copy(imageData, row * nRowPixelSize, pixels, Math.Min(nRowPixelSize, Math.Abs(btmData.Stride)));
 
 							pixels = new IntPtr(pixels.ToInt64() + btmData.Stride);
 						}
