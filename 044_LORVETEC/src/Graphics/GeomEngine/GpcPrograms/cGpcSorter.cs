@@ -271,8 +271,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		#region static functions
 
 		/// <summary>
-		/// Returns null when the element cannot be loaded; the sort's comparers would then fail on
-		/// the cast.
+		/// Returns an entry of area 0 when the element cannot be loaded, so every index keeps a
+		/// slot.
 		/// </summary>
 		private static _cElementArea		GetElementArea(cGisFile oGisFile, int index)
 		{
@@ -285,7 +285,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				oElement.Dispose();
 				return oElementArea;
 			}
-			return null;
+			return new _cElementArea(index, 0.0);
 		}
 
 		#endregion
