@@ -113,14 +113,14 @@ namespace System
             if (iOldCount == iNewCount)
                 return oSrcArray;
 
-            // Unlike the overload above, both copies move iOldCount elements. They therefore need
-            // iNewCount >= iOldCount, or Array.Copy throws. With bToEnd the data is right-aligned:
+            // With bToEnd the copy moves iOldCount elements, so it needs iNewCount >= iOldCount,
+            // or Array.Copy throws. With bToEnd the data is right-aligned:
             // 3 bytes into 8 land at indices 5..7.
             byte[] arreglo = new byte[iNewCount];
             if ((oSrcArray != null) && bToEnd != false)
                 Array.Copy(oSrcArray, 0, arreglo, iNewCount - iOldCount, iOldCount);
             else if (oSrcArray != null)
-                Array.Copy(oSrcArray, 0, arreglo, 0, iOldCount);
+                Array.Copy(oSrcArray, 0, arreglo, 0, (iNewCount < iOldCount) ? iNewCount : iOldCount);
 
             return arreglo;
         }

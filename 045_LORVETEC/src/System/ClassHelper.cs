@@ -109,7 +109,7 @@ namespace System
 			}
 			else if (oSrcArray != null)
 			{
-				Array.Copy(oSrcArray, 0, oDstArray, 0, iSrcCount);
+				Array.Copy(oSrcArray, 0, oDstArray, 0, (iNewCount<iSrcCount? iNewCount: iSrcCount));
 			}
 			return oDstArray;
 		}
@@ -231,9 +231,8 @@ namespace System
 			if (oSrcArray != null && oSrcArray.GetLength(0) > 0)
 			{
 				// The byte size is the element count times the marshalled size of the first
-				// element's type. It counts from index 0, so a non-zero start index reads past the
-				// end.
-				int iMemSize = (oSrcArray.GetLength(0) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType()));
+				// element's type. It counts from the start index to the end of the array.
+				int iMemSize = ((oSrcArray.GetLength(0) - iSrcStartIndex) * Marshal.SizeOf(oSrcArray.GetValue(0).GetType()));
 				return ToBytes(oSrcArray, iSrcStartIndex, iMemSize);
 			}
 			// Null or empty input gives an empty array, never null.

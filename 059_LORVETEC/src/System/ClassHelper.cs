@@ -56,7 +56,7 @@ namespace System
 		}
 		/// <summary>
 		/// With bToEnd the old bytes are right-aligned: growing 3 bytes to 5 puts them at indices
-		/// 2..4. Both copies assume iNewCount is at least the old length; shrinking throws.
+		/// 2..4. That copy assumes iNewCount is at least the old length; shrinking throws.
 		/// </summary>
 		public static object Realloc (byte[] oSrcArray, int iNewCount, bool bToEnd)
 		{
@@ -68,7 +68,7 @@ namespace System
 			if (oSrcArray != null && bToEnd)
 				Array.Copy (oSrcArray, 0, oDstArray, iNewCount - iOldCount, iOldCount);
 			else if (oSrcArray != null)
-				Array.Copy (oSrcArray, 0, oDstArray, 0, iOldCount);
+				Array.Copy (oSrcArray, 0, oDstArray, 0, iNewCount < iOldCount ? iNewCount : iOldCount);
 			return oDstArray;
 		}
 

@@ -112,8 +112,8 @@ namespace System
 		}
 
 		/// <summary>
-		/// With bToEnd the old bytes are right-aligned: growing {1,2} to 4 gives {0,0,1,2}. Either
-		/// way the whole source is copied, so iNewCount must be at least the source length or
+		/// With bToEnd the old bytes are right-aligned: growing {1,2} to 4 gives {0,0,1,2}. Then
+		/// the whole source is copied, so iNewCount must be at least the source length or
 		/// Array.Copy throws.
 		/// </summary>
 		public static object Realloc (byte[] oSrcArray, int iNewCount, bool bToEnd)
@@ -129,7 +129,7 @@ namespace System
 			if (oSrcArray != null && bToEnd)
 				Array.Copy (oSrcArray, 0, arrayData, iNewCount - iSrcCount, iSrcCount);
 			else if (oSrcArray != null)
-				Array.Copy (oSrcArray, 0, arrayData, 0, iSrcCount);
+				Array.Copy (oSrcArray, 0, arrayData, 0, iNewCount < iSrcCount?iNewCount:iSrcCount);
 
 			return arrayData;
 		}
