@@ -242,6 +242,11 @@ namespace LORVETEC.Graphics.GeomEngine
         int nPriorityX = Array.IndexOf( m_oPriortyFeature, oPartX.m_oElement.idFeature );
         int nPriorityY = Array.IndexOf( m_oPriortyFeature, oPartY.m_oElement.idFeature );
 
+        if( nPriorityX < 0 )
+          nPriorityX = int.MaxValue;
+        if( nPriorityY < 0 )
+          nPriorityY = int.MaxValue;
+
         if( nPriorityX == nPriorityY )
           return 0;
 
@@ -2061,8 +2066,8 @@ namespace LORVETEC.Graphics.GeomEngine
           oPartElement.State |= eGeometryStates.Edited;
 
         cExtent NewExtent = new cExtent();
-        // The extent is rebuilt from vertex 1 onwards; vertex 0 is not added.
-        for( int i = 1, nmPts = oPartElement.Geometry.NumPoints; i < nmPts; i++ )
+        // The extent is rebuilt from every vertex.
+        for( int i = 0, nmPts = oPartElement.Geometry.NumPoints; i < nmPts; i++ )
           NewExtent.Add( oPartElement.Geometry.pPoints[i] );
 
         oPartElement.Extent = NewExtent;
