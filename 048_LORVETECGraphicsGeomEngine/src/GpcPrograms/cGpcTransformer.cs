@@ -51,7 +51,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			double xScale, double yScale, double zScale, bool bMakeTo2D) {
 
 			//-- Check valid input parameters
-			if( (xOffset + yOffset + zOffset) == 0 && (xScale + yScale + zScale) == 3 && !bMakeTo2D){
+			if( xOffset == 0 && yOffset == 0 && zOffset == 0 && xScale == 1 && yScale == 1 && zScale == 1 && !bMakeTo2D){
 				return false;
 			}
 			
