@@ -108,7 +108,7 @@ namespace LORVETEC.Controls
 		/// <param name="e">Argumento de evento</param>
 		protected override void OnMouseEnter(EventArgs e)
 		{
-			if(DesignMode || !Visible || m_bForceMouseEnter)
+			if(DesignMode || !Visible)
 			{
 				base.OnMouseEnter(e);
 				return;
@@ -272,11 +272,11 @@ namespace LORVETEC.Controls
 			// Impedir el estado de topmost
 			m_bForceMouseEnter = false;
 
-			// Ocultar
-			Visible = false;
-
 			// Forzar mouseLeave
 			OnMouseLeave(new EventArgs(), true);
+
+			// Ocultar
+			Visible = false;
 		}
 		#endregion
 
