@@ -210,10 +210,20 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		            string []files = Directory.GetFiles(path);		            
                     foreach (String sFile in files)
                     {
-                        // A file that is not a loadable assembly throws here and the outer catch
-                        // stops scanning the remaining files.
-                        Assembly assemblyFile = Assembly.LoadFile(sFile);
-                        Type[] oClasses = assemblyFile.GetTypes();
+                        // A file that is not a loadable assembly throws here and is skipped;
+                        // scanning continues with the remaining files.
+                        Assembly assemblyFile = null;
+                        Type[] oClasses = null;
+                        try
+                        {
+                            assemblyFile = Assembly.LoadFile(sFile);
+                            oClasses = assemblyFile.GetTypes();
+                        }
+                        catch (Exception e)
+                        {
+                            String sErrorMsg = e.Message;
+                            continue;
+                        }
                         foreach (Type aType in oClasses)
                         {
                             try
@@ -402,6 +412,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 								}
 								if( aData != null )
 								{
+									while( tmpAttrs.Count < oModule.StartIndex )
+									{
+										tmpAttrs.Add( 0 );
+									}
 									tmpAttrs.AddRange( aData );
 								}
 							}

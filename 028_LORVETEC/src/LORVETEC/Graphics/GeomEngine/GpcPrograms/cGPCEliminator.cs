@@ -140,16 +140,22 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		private static void RegisterDirectoryModules(ref System.Collections.Generic.Dictionary<string, System.Type> mTypes,string path,
 																						System.Type oType)
 		{
-			// A missing directory registers nothing. A file that fails LoadFile or GetTypes throws
-			// outside the per-type try and is not caught here.
+			// A missing directory registers nothing. A file that fails LoadFile or GetTypes is
+			// skipped and the scan goes on with the next file.
 			if (System.IO.Directory.Exists(path))
 			{
 				string[] pFiles = System.IO.Directory.GetFiles(path);
 				for(int i = 0; i < pFiles.Length; i++)
 				{
-					System.Reflection.Assembly oAssembly =
-							System.Reflection.Assembly.LoadFile(pFiles[i]);
-					System.Type[] pTypes = oAssembly.GetTypes();
+					System.Type[] pTypes;
+					try
+					{
+						pTypes = System.Reflection.Assembly.LoadFile(pFiles[i]).GetTypes();
+					}
+					catch(System.Exception)
+					{
+						continue;
+					}
 					for(int t = 0; t < pTypes.Length; t++)
 					{
 						try 
