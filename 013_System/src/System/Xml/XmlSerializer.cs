@@ -79,7 +79,7 @@ namespace System.Xml
                     System.Reflection.PropertyInfo[] oProperties = oType.GetProperties();
                     foreach (System.Reflection.PropertyInfo oPropertyInfo in oProperties)
                     {
-                        if (oPropertyInfo.CanRead && oPropertyInfo.CanWrite)
+                        if (oPropertyInfo.CanRead && oPropertyInfo.CanWrite && oPropertyInfo.GetIndexParameters().Length == 0)
                         {
                             object pObject = oPropertyInfo.GetValue(oObject, null);
                             string s1 = Serialize(pObject, oPropertyInfo.Name);
@@ -156,7 +156,8 @@ namespace System.Xml
                             if (xmlIterator.MoveNext())
                             {
                                 string sValue = xmlIterator.Current.Value;
-                                sValue = sValue.Trim('\"');
+                                if (sValue.Length >= 2 && sValue[0] == '\"' && sValue[sValue.Length - 1] == '\"')
+                                    sValue = sValue.Substring(1, sValue.Length - 2);
                                 //Creamos una cadena vacķa que representa la instancia de un tipo por defecto, i.e. la cadena vacķa
                                 if (bIsString)
                                     oObject = string.Empty;

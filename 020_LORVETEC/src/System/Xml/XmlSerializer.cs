@@ -63,10 +63,10 @@ namespace System.Xml
             }
 
 
-            if (oType.IsPrimitive || oType == typeof(Guid))
+            if (oType.IsPrimitive || oType == typeof(Guid) || oType == typeof(decimal) || oType == typeof(DateTime))
             {
                sXml = sXml + Environment.NewLine + "<Value>\"";
-               sXml += Convert.ToString(oObject, m_engCultureInfo);
+               sXml += (oObject is DateTime) ? ((DateTime)oObject).ToString("o", m_engCultureInfo) : Convert.ToString(oObject, m_engCultureInfo);
                sXml += "\"</Value>";
             }
             else if (oType == typeof(string))
@@ -135,7 +135,7 @@ namespace System.Xml
                            bSerializeProperty = Attribute.IsDefined(oInfo, typeof(SerializablePropertyAttribute));
                         }
                      }
-                     if (bSerializeProperty)
+                     if (bSerializeProperty && oInfo.GetIndexParameters().Length == 0)
                      {
                         object oValue = oInfo.GetValue(oObject, null);
                         string sElement = Serialize(oValue, oInfo.Name);
@@ -277,7 +277,7 @@ namespace System.Xml
                   bool isStringType = (oType == typeof(string));
                   bool isGuidType = (oType == typeof(Guid));
 
-                  if (oType.IsPrimitive || isStringType || isGuidType || oType.IsEnum)
+                  if (oType.IsPrimitive || isStringType || isGuidType || oType.IsEnum || oType == typeof(decimal) || oType == typeof(DateTime))
                   {
                      valueIt = xmlNavigator.Select("./Value");
                      if (valueIt.MoveNext())
@@ -339,6 +339,22 @@ namespace System.Xml
                         else if (oType == typeof(double))
                         {
                            oObject = (double)Convert.ToDouble(sValue, m_engCultureInfo);
+                        }
+                        else if (oType == typeof(char))
+                        {
+                           oObject = Convert.ToChar(sValue);
+                        }
+                        else if (oType == typeof(sbyte))
+                        {
+                           oObject = Convert.ToSByte(sValue);
+                        }
+                        else if (oType == typeof(decimal))
+                        {
+                           oObject = Convert.ToDecimal(sValue, m_engCultureInfo);
+                        }
+                        else if (oType == typeof(DateTime))
+                        {
+                           oObject = DateTime.Parse(sValue, m_engCultureInfo, DateTimeStyles.RoundtripKind);
                         }
                         else
                         {

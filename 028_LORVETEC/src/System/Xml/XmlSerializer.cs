@@ -43,10 +43,10 @@ namespace System.Xml
                     sXMLText = "<ObjectPersistency Name=\"" + sObjectName + "\" TypeName=\"" + sAssemblyName + "\" Assembly=\"" + sAssemblyFullName + "\">";
 
 
-                if (oObjectType.IsPrimitive || oObjectType == typeof(Guid))
+                if (oObjectType.IsPrimitive || oObjectType == typeof(Guid) || oObjectType == typeof(decimal) || oObjectType == typeof(DateTime))
                 {
                     sXMLText += System.Environment.NewLine + "<Value>\"";
-                    sXMLText += Convert.ToString(oObject, m_engCultureInfo);
+                    sXMLText += (oObject is DateTime) ? ((DateTime)oObject).ToString("o", m_engCultureInfo) : Convert.ToString(oObject, m_engCultureInfo);
                     sXMLText += "\"</Value>";
                 }
                 else if (oObjectType == typeof(string))
@@ -120,7 +120,7 @@ namespace System.Xml
                                 bSerializable = Attribute.IsDefined(pi, typeof(SerializablePropertyAttribute));
                             }
                         }
-                        if (bSerializable)
+                        if (bSerializable && pi.GetIndexParameters().Length == 0)
                         {
                             object oPropertyValue = pi.GetValue(oObject, null);
                             string sSerializedProperty = Serialize(oPropertyValue, pi.Name);
@@ -231,6 +231,7 @@ namespace System.Xml
                         bPrimitive = oType.IsPrimitive;
                         bPrimitive = bPrimitive || (oType == typeof(string));
                         bPrimitive = bPrimitive || (oType == typeof(Guid));
+                        bPrimitive = bPrimitive || (oType == typeof(decimal)) || (oType == typeof(DateTime));
                         bIsEnum = oType.IsEnum;
 
                         if (bPrimitive || bIsEnum)
@@ -272,6 +273,10 @@ namespace System.Xml
                                     oObject = (float)Convert.ToDouble(sValue, m_engCultureInfo);
                                 else if (oType == typeof(double))
                                     oObject = Convert.ToDouble(sValue, m_engCultureInfo);
+                                else if (oType == typeof(decimal))
+                                    oObject = Convert.ToDecimal(sValue, m_engCultureInfo);
+                                else if (oType == typeof(DateTime))
+                                    oObject = DateTime.Parse(sValue, m_engCultureInfo, System.Globalization.DateTimeStyles.RoundtripKind);
                                 else
                                 {
                                     oObject = null;

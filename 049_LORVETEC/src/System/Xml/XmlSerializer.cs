@@ -132,12 +132,12 @@ namespace System.Xml
 				}
 				#endregion
 			
-				#region Serializar los tipos de datos primitivos (y Guid)
-				if(olType.IsPrimitive || olType == typeof(Guid))
+				#region Serializar los tipos de datos primitivos (y Guid, decimal y DateTime)
+				if(olType.IsPrimitive || olType == typeof(Guid) || olType == typeof(decimal) || olType == typeof(DateTime))
 				{
 					// Coger el texto del objeto como está
 					sSerial += Environment.NewLine + @"<Value>""";
-					sSerial += Convert.ToString(oObject, m_engCultureInfo);
+					sSerial += (oObject is DateTime) ? ((DateTime)oObject).ToString("o", m_engCultureInfo) : Convert.ToString(oObject, m_engCultureInfo);
 					sSerial += @"""</Value>";
 				}
 				#endregion
@@ -223,7 +223,7 @@ namespace System.Xml
 						}
 					
 						// Si la propiedad puede serailizarse, conseguir los datos del objeto aggregado
-						if(bSerializablePropertyAttribute)
+						if(bSerializablePropertyAttribute && olProperty.GetIndexParameters().Length == 0)
 						{
 							object oPropertyObject = olProperty.GetValue(oObject, null);
 							string sProperty = Serialize(oPropertyObject, olProperty.Name);
@@ -377,14 +377,16 @@ namespace System.Xml
 						bool bGuid = olType == typeof(Guid);
 					
 						#region (De)serializar datos primitivos, cadenas de texto y enumeraciones
-						if(olType.IsPrimitive || bString || bGuid || olType.IsEnum)
+						if(olType.IsPrimitive || bString || bGuid || olType.IsEnum || olType == typeof(decimal) || olType == typeof(DateTime))
 						{
 							// Coger el texto del objeto
 							olObjectIterator = xmlNavigator.Select(@"./Value");
 							if(olObjectIterator.MoveNext())
 							{
 								// Coger el texto con los datos del objeto
-								string sObjectValue = olObjectIterator.Current.Value.Trim(new char[]{'"'});
+								string sObjectValue = olObjectIterator.Current.Value;
+								if(sObjectValue.Length >= 2 && sObjectValue[0] == '"' && sObjectValue[sObjectValue.Length - 1] == '"')
+									sObjectValue = sObjectValue.Substring(1, sObjectValue.Length - 2);
 
 								// Convertir los datos en objeto
 								if(bString)
@@ -413,6 +415,14 @@ namespace System.Xml
 									oInstance = (float)Convert.ToDouble(sObjectValue, m_engCultureInfo);
 								else if(olType == typeof(double))
 									oInstance = Convert.ToDouble(sObjectValue, m_engCultureInfo);
+								else if(olType == typeof(char))
+									oInstance = Convert.ToChar(sObjectValue);
+								else if(olType == typeof(sbyte))
+									oInstance = Convert.ToSByte(sObjectValue);
+								else if(olType == typeof(decimal))
+									oInstance = Convert.ToDecimal(sObjectValue, m_engCultureInfo);
+								else if(olType == typeof(DateTime))
+									oInstance = DateTime.Parse(sObjectValue, m_engCultureInfo, DateTimeStyles.RoundtripKind);
 								else oInstance = null;
 							}//if sObjectValue
 						}

@@ -41,10 +41,10 @@ namespace System.Xml
                     sValue = "<ObjectPersistency Name=\"" + sObjectName
                         + "\" TypeName=\"" + sTypeName + "\" Assembly=\""
                         + sTypeAssemblyFullName + "\">";
-                if(type.IsPrimitive || (type == typeof(Guid)))
+                if(type.IsPrimitive || (type == typeof(Guid)) || (type == typeof(decimal)) || (type == typeof(DateTime)))
                 {
                     sValue += System.Environment.NewLine + "<Value>\"";
-                    sValue += Convert.ToString(oObject, m_engCultureInfo);
+                    sValue += (oObject is DateTime) ? ((DateTime)oObject).ToString("o", m_engCultureInfo) : Convert.ToString(oObject, m_engCultureInfo);
                     sValue += "\"</Value>";
                 }
                 else if(type == typeof(string))
@@ -108,7 +108,7 @@ namespace System.Xml
                         {
                             bSerializeProperty = Attribute.IsDefined(piProperty,typeof(SerializablePropertyAttribute));
                         }
-                        if(bSerializeProperty)
+                        if(bSerializeProperty && piProperty.GetIndexParameters().Length == 0)
                         {
                             object oValue = piProperty.GetValue(oObject,null);
                             // Recursive call
@@ -190,12 +190,14 @@ namespace System.Xml
                         }
                         bool bIsString = oNewType == typeof(string);
                         bool bIsGuid = oNewType == typeof(Guid);
-                        if(oNewType.IsPrimitive || bIsString || bIsGuid || oNewType.IsEnum)
+                        if(oNewType.IsPrimitive || bIsString || bIsGuid || oNewType.IsEnum || oNewType == typeof(decimal) || oNewType == typeof(DateTime))
                         {
                             oChildNavigator = xmlNavigator.Select("./Value");
                             if(oChildNavigator.MoveNext())
                             {
-                                string sValue = oChildNavigator.Current.Value.Trim('\"');
+                                string sValue = oChildNavigator.Current.Value;
+                                if(sValue.Length >= 2 && sValue[0] == '"' && sValue[sValue.Length - 1] == '"')
+                                    sValue = sValue.Substring(1, sValue.Length - 2);
                                 if(bIsString) oObjectDeserialized = sValue;
                                 else if(bIsGuid) oObjectDeserialized = new Guid(sValue);
                                 else if(oNewType.IsEnum) oObjectDeserialized = Enum.Parse(oNewType,sValue);
@@ -209,6 +211,10 @@ namespace System.Xml
                                 else if(oNewType == typeof(ulong)) oObjectDeserialized = Convert.ToUInt64(sValue);
                                 else if(oNewType == typeof(float)) oObjectDeserialized = (float)Convert.ToDouble(sValue,m_engCultureInfo);
                                 else if(oNewType == typeof(double)) oObjectDeserialized = Convert.ToDouble(sValue, m_engCultureInfo);
+                                else if(oNewType == typeof(char)) oObjectDeserialized = Convert.ToChar(sValue);
+                                else if(oNewType == typeof(sbyte)) oObjectDeserialized = Convert.ToSByte(sValue);
+                                else if(oNewType == typeof(decimal)) oObjectDeserialized = Convert.ToDecimal(sValue, m_engCultureInfo);
+                                else if(oNewType == typeof(DateTime)) oObjectDeserialized = DateTime.Parse(sValue, m_engCultureInfo, System.Globalization.DateTimeStyles.RoundtripKind);
                                 else oObjectDeserialized = null;
                             }
                         }
