@@ -213,7 +213,12 @@ namespace LORVETEC.Utils
 			int iCount = 0;
 
 			//obtener subdirectorios de ese path
-			string[] subdirs = Directory.GetDirectories(path, "*.*");
+			string[] subdirs = new string[0];
+			try
+			{
+				subdirs = Directory.GetDirectories(path, "*.*");
+			}
+			catch { }
 
 			//obtener ficheros del path, para cada filtro
 			for (int i = 0; i < (int)fileFilters.Length; i++)
@@ -407,7 +412,12 @@ namespace LORVETEC.Utils
 			List<string> fileNames = new List<string>(51); 
 
 			//obtener subdirectorios de ese path
-			string[] subdirs = Directory.GetDirectories(path, "*.*");
+			string[] subdirs = new string[0];
+			try
+			{
+				subdirs = Directory.GetDirectories(path, "*.*");
+			}
+			catch { }
 
 			//obtener ficheros del path, para cada filtro
 			for (int i = 0; i < (int)fileFilters.Length; i++)
@@ -565,11 +575,13 @@ namespace LORVETEC.Utils
 		{
 			int iCount = 0;
 
-			System.IO.StreamReader stReader = new System.IO.StreamReader(fileName);
-			// Counts lines as ReadLine sees them, so a trailing newline adds no extra empty line.
-			while (stReader.ReadLine() != null)
+			using (System.IO.StreamReader stReader = new System.IO.StreamReader(fileName))
 			{
-				iCount++;
+				// Counts lines as ReadLine sees them, so a trailing newline adds no extra empty line.
+				while (stReader.ReadLine() != null)
+				{
+					iCount++;
+				}
 			}
 
 			return iCount;
