@@ -81,7 +81,7 @@ namespace LORVETEC.Utils
 		{
 			Close();
 
-			if (!Directory.Exists(Path.GetDirectoryName(m_fileName)))
+			if (!string.IsNullOrEmpty(Path.GetDirectoryName(m_fileName)) && !Directory.Exists(Path.GetDirectoryName(m_fileName)))
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
 			}

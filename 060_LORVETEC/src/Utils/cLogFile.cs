@@ -79,7 +79,7 @@ namespace LORVETEC.Utils
          Close();
 
          // Creates missing directories so the StreamWriter below does not fail on a new path.
-         if (!Directory.Exists(Path.GetDirectoryName(m_fileName)))
+         if (!string.IsNullOrEmpty(Path.GetDirectoryName(m_fileName)) && !Directory.Exists(Path.GetDirectoryName(m_fileName)))
          {
             Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
          }

@@ -60,9 +60,9 @@ using System.IO;
         {
             Close();
 
-            // Path.GetDirectoryName returns null for a root or bare path, which these Directory
-            // calls reject.
-            if (!Directory.Exists(Path.GetDirectoryName(m_fileName)))
+            // Path.GetDirectoryName returns null for a root path and an empty string for a bare
+            // file name; both are skipped so the file lands in the working directory.
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(m_fileName)) && !Directory.Exists(Path.GetDirectoryName(m_fileName)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
             }
