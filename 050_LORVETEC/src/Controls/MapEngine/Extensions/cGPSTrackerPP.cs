@@ -164,9 +164,15 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				{
 					m_cbSerialPorts.SelectedIndex = 0;
 				}
+				if(m_cbBaudRates.SelectedIndex == -1 && m_refObject.BaudRate > 0)
+				{
+					// A stored rate that is not in the list is added so it is kept.
+					m_cbBaudRates.Items.Add(m_refObject.BaudRate);
+					m_cbBaudRates.SelectedItem = m_refObject.BaudRate;
+				}
 				if(m_cbBaudRates.SelectedIndex == -1)
 				{
-					// Fallback when the stored rate is not in the list.
+					// Fallback when there is no usable stored rate.
 					m_cbBaudRates.SelectedItem = 9600;
 				}				
 			}
