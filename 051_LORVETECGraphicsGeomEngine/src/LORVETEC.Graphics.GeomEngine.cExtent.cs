@@ -760,31 +760,31 @@ namespace LORVETEC.Graphics.GeomEngine
             pClossestPt = new tPoint3D(true);
             int iPointInside = 0;
 
-            if (oPoint.x > this.xLow)
+            if (oPoint.x > this.xHigh)
                 pClossestPt.x = this.xLow;
-            else if (oPoint.x < this.xHigh)
+            else if (oPoint.x < this.xLow)
                 pClossestPt.x = this.xHigh;
             else
             {
-                pClossestPt.x = oPoint.x;
+                pClossestPt.x = (oPoint.x - this.xLow > this.xHigh - oPoint.x) ? this.xLow : this.xHigh;
                 iPointInside++;
             }
-            if (oPoint.y > this.yLow)
+            if (oPoint.y > this.yHigh)
                 pClossestPt.y = this.yLow;
-            else if (oPoint.y < this.yHigh)
+            else if (oPoint.y < this.yLow)
                 pClossestPt.y = this.yHigh;
             else
             {
-                pClossestPt.y = oPoint.y;
+                pClossestPt.y = (oPoint.y - this.yLow > this.yHigh - oPoint.y) ? this.yLow : this.yHigh;
                 iPointInside++;
             }
-            if (oPoint.z > this.zLow)
+            if (oPoint.z > this.zHigh)
                 pClossestPt.z = this.zLow;
-            else if (oPoint.z < this.zHigh)
+            else if (oPoint.z < this.zLow)
                 pClossestPt.z = this.zHigh;
             else
             {
-                pClossestPt.z = oPoint.z;
+                pClossestPt.z = (oPoint.z - this.zLow > this.zHigh - oPoint.z) ? this.zLow : this.zHigh;
                 iPointInside++;
             }
             return (iPointInside == 3);
