@@ -172,12 +172,12 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 				if (__oTempElmI.Type == eGeometryTypes.Point)
 				{
 					__pt1 = __oTempElmI.Geometry.pPoints[0];
-					// The key is rounded but the node keeps the exact position, which differs from
-					// nodes made by CreateEdge.
+					// The key and the node both use the rounded position, like nodes made by
+					// CreateEdge.
 					__pt2 = __pt1.Round(__dblPrecision);
 
 					if (!__pHashNodes.ContainsKey(__pt2))
-						__pHashNodes.Add(__pt2, new cNodeNetwork.cNode(__pt1));
+						__pHashNodes.Add(__pt2, new cNodeNetwork.cNode(__pt2));
 				}
 				else
 				{
@@ -388,7 +388,13 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 						__oFinalNode = __oEdgeJ.StartNode.Position != __oTempNodeI.Position ? __oEdgeJ.StartNode : __oEdgeJ.FinalNode;
 
 						// The merged edge keeps the first edge's owner element and its attributes.
-						__pPoints = cPart.ConcatPoints(__oEdgeI.Geometry.ToPoints(), __oEdgeJ.Geometry.ToPoints());
+						tPoint3D[] __pPointsI = (tPoint3D[])__oEdgeI.Geometry.ToPoints().Clone();
+						tPoint3D[] __pPointsJ = (tPoint3D[])__oEdgeJ.Geometry.ToPoints().Clone();
+						if (__oStartNode != __oEdgeI.StartNode)
+							Array.Reverse(__pPointsI);
+						if (__oFinalNode != __oEdgeJ.FinalNode)
+							Array.Reverse(__pPointsJ);
+						__pPoints = cPart.ConcatPoints(__pPointsI, __pPointsJ);
 						__oStartNode.Edges.Remove(__oEdgeI);
 						__oFinalNode.Edges.Remove(__oEdgeJ);
 
@@ -459,7 +465,7 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 							__pPropertyI.Type == ePropertyTypes.String)
 						{
 							__pPropertyJ = __oElemJ.GetProperty(__pPropertyI.Name);
-							if (__pPropertyJ == null || !__pPropertyJ.Value.Equals(__pPropertyI.Value))
+							if (__pPropertyJ == null || !object.Equals(__pPropertyJ.Value, __pPropertyI.Value))
 								return false;							
 						}
 					}

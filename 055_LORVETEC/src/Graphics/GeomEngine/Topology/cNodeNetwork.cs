@@ -511,7 +511,7 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 						if (prpOne.Type == ePropertyTypes.Text || prpOne.Type == ePropertyTypes.Int32 ||
 							prpOne.Type == ePropertyTypes.Double)
 						{
-							if ((prpTwo = elementTwo.GetProperty(prpOne.Name)) == null || !prpTwo.Value.Equals(prpOne.Value))
+							if ((prpTwo = elementTwo.GetProperty(prpOne.Name)) == null || !object.Equals(prpTwo.Value, prpOne.Value))
 							{
 								return false;
 							}
