@@ -2108,6 +2108,8 @@ namespace LORVETEC.Graphics.GeomEngine
 							}
 							else if (oOperator.Type == eGeometryTypes.Line)
 							{
+								if (!CheckSpatial(eSearchingModes.Touches, oOperator))
+									return null;
 								return Geometry;
 							}
 							if (!oOperator.IsPointIn2(Geometry.pPoints[0]))
@@ -2126,9 +2128,33 @@ namespace LORVETEC.Graphics.GeomEngine
 							else if (oOperator.Type == eGeometryTypes.Line)
 							{
 								eResultType = eGeometryTypes.Point;
-								// Line against line returns this line's geometry unchanged as the
-								// result, flagged as Point.
-								return Geometry;
+								// Line against line returns the crossing points of both lines,
+								// flagged as Point.
+								System.Collections.ArrayList oCross = new System.Collections.ArrayList();
+								for (int i = 0, j = Geometry.GetSafeNumParts(); i < j; i++)
+								{
+									cPart oP1 = new cPart(Geometry, i);
+									for (int k = 0, l = oOperator.Geometry.GetSafeNumParts(); k < l; k++)
+									{
+										cPart oP2 = new cPart(oOperator.Geometry, k);
+										for (int n = 0, m = oP1.NumPoints - 1; n < m; n++)
+										{
+											for (int a = 0, b = oP2.NumPoints - 1; a < b; a++)
+											{
+												if (cLine.Crossings(
+													oP1.pElmPoints[oP1.StartIndex + n], oP1.pElmPoints[oP1.StartIndex + n + 1],
+													oP2.pElmPoints[oP2.StartIndex + a], oP2.pElmPoints[oP2.StartIndex + a + 1],
+													out tPoint3D ptX) == 1 && !oCross.Contains(ptX))
+													oCross.Add(ptX);
+											}
+										}
+									}
+								}
+								if (oCross.Count == 0)
+									return null;
+								oRetVal = new cParts();
+								oRetVal.Add((tPoint3D[])oCross.ToArray(typeof(tPoint3D)));
+								return oRetVal;
 							}
 							eResultType = eGeometryTypes.Line;
 							return LineClip(oOperator);
