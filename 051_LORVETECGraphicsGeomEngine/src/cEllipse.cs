@@ -578,18 +578,17 @@ namespace LORVETEC.Graphics.GeomEngine
 			double		dEndAngle		= tPoint3D.GetAngle(tPoint3D.AxisX, oEndPtAdjusted);
 			// In case we are going CCW, then we need to have a starting angle of
 			// ZERO and ending angle of 0 <= end <= 360
-			if(dEndAngle - dStartAngle < 0)
+			if(bArcByCCW && dEndAngle - dStartAngle < 0)
 			{
-				dStartAngle		+= 2*Math.PI;
 				dEndAngle		+= 2*Math.PI;
 			}
 
-			// Normalize the angles so they are between [0,2PI]
+			// Normalize the angles so the start is within [0,2PI] and the end within one turn of it
 			while(dStartAngle > 2*Math.PI)
 			{
 				dStartAngle		-= 2*Math.PI;
 			}
-			while(dEndAngle > 2*Math.PI)
+			while(dEndAngle - dStartAngle > 2*Math.PI)
 			{
 				dEndAngle		-= 2*Math.PI;
 			}
