@@ -481,7 +481,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		}
 		public int ProjectPointInSegment(tPoint3D pt)
 		{
-			return cLine.PointInSegment(this.pt1,this.pt2,pt);
+			return cLine.ProjectPointInSegment(this.pt1,this.pt2,pt);
 		}
 		/// <summary>
 		/// Returns 1 when p1-&gt;p2 and p3-&gt;p4 are parallel and point the same way, -1 when they
