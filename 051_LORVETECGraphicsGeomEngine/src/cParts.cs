@@ -338,6 +338,10 @@ namespace LORVETEC.Graphics.GeomEngine
                     this.pIxParts[1] = this.NumPoints + numPoints;
                 }
             }
+            if (!newPart && (this.pIxParts != null))
+            {
+                this.pIxParts[this.NumParts - 1] += numPoints;
+            }
             if (this.pPoints != null)
             {
                 tPoint3D[] destinationArray = this.pPoints;
@@ -372,6 +376,10 @@ namespace LORVETEC.Graphics.GeomEngine
                     this.pIxParts[0] = this.NumPoints;
                     this.pIxParts[1] = this.NumPoints + 1;
                 }
+            }
+            if (!newPart && (this.pIxParts != null))
+            {
+                this.pIxParts[this.NumParts - 1]++;
             }
             if (this.pPoints != null)
             {
@@ -627,7 +635,10 @@ namespace LORVETEC.Graphics.GeomEngine
             int numPoints = this.NumPoints;
             while (num != -1)
             {
-                this.RemoveAt(num, eCheckGeometry);
+                if (!this.RemoveAt(num, eCheckGeometry))
+                {
+                    break;
+                }
                 num = tPoint3D.IndexOf(pt, this.pPoints);
             }
             return (numPoints != this.NumPoints);
