@@ -53,7 +53,8 @@ namespace LORVETEC.Graphics.GeomEngine
 					dir=Normal;
 				else
 					dir.Normalize();
-				if(Intersection(new cLine(pt,pt+dir),ref ptret)>0)
+				int res=Intersection(new cLine(pt,pt+dir),ref ptret);
+				if(res==1 || (res==2 && DistanceToPlane(pt)*(Normal%dir)<0))
 				{
 					return ptret;
 				}
