@@ -717,10 +717,10 @@ namespace LORVETEC.Graphics.GeomEngine
 			double B = x1 * (1.0 * z3 - 1.0 * z2) - 1.0 * (x2 * z3 - x3 * z2) + z1 * (x2*1.0 - x3*1.0);
 			double C = x1 * (y2 * z3 - y3 * z2) - y1 * (x2 * z3 - x3 * z2) + z1 * (x2 * y3 - x3 * y2);
 
-			// The returned height always has 0.1 added. Example: vertices (0,0,0), (1,0,0),
-			// (0,1,1) and pt (0.25,0.25) give sur=1, A=0, B=-1, C=0, so the result is 0.25 + 0.1 =
-			// 0.35.
-			return ((C - A * x - B * y)/ sur + 0.1);
+			// Example: vertices (0,0,0), (1,0,0),
+			// (0,1,1) and pt (0.25,0.25) give sur=1, A=0, B=-1, C=0, so the result is
+			// 0.25.
+			return ((C - A * x - B * y)/ sur);
 		}
 
 		/// <summary>
