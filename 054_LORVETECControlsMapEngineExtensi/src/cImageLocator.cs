@@ -1717,7 +1717,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					// ones.
 					foreach(_cTransformInfo.cTransformVTX vtx in oTransformInfo.Items)
 					{
-						if ((len = tPoint3D.LengthSquared(vtx.Source, origen)) < minLen) 
+						if ((len = tPoint3D.LengthSquared(oTransformInfo.Matrix.Transform(vtx.Source), origen)) < minLen) 
 						{
 							boolIsP1 = true;
 							minLen = len;
@@ -1735,7 +1735,19 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					if (nearest != (_cTransformInfo.cTransformVTX)null)
 					{
 						if (boolIsP1)
+						{
+							nearest.Innput = destino;
+							// Se tiene en cuenta el Transform resultante anterior (inverso)
+							//
+							if (!oTransformInfo.Matrix.IsIdentity())
+							{
+								cMatrix44	oInverse = new cMatrix44(oTransformInfo.Matrix);
+								oInverse.Inverse();
+
+								destino = oInverse.Transform(destino);
+							}
 							nearest.Source = destino;
+						}
 						else
 							nearest.Output = destino;
 
