@@ -121,16 +121,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			this.MyExecuteUndo(oMapWND, ref iOperationN);
 		}
 		/// <summary>
-		/// Redo walks the chain in the same order as undo, deepest child first, with the same
-		/// descending indexes.
+		/// Redo walks the chain in recorded order, head first, with descending indexes so the last
+		/// child gets 0.
 		/// </summary>
 		private void MyExecuteRedo(cMapWndCtrl oMapWND, ref int iOperationN)
 		{
+			this.DoRedo(oMapWND, --iOperationN);
 			if(this.ChildOperation != null)
 			{
 				this.ChildOperation.MyExecuteRedo(oMapWND, ref iOperationN);
 			}
-			this.DoRedo(oMapWND, --iOperationN);
 		}
 		public void ExecuteRedo(cMapWndCtrl oMapWND)
 		{
@@ -169,7 +169,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			cGisFile oTemp = m_oRecordset.OwnerFile;
 			// A step whose recordset has no owner file never counts as affecting a file.
-			return oTemp != null ? oTemp == oGisFile : false;
+			bool bAffects = oTemp != null ? oTemp == oGisFile : false;
+			return bAffects || (this.ChildOperation != null && this.ChildOperation.AffectsFile(oGisFile));
 		}
 
 		/// <summary>
