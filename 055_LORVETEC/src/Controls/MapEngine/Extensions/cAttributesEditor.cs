@@ -244,7 +244,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								// is set to null so it shows no common value. Once null it stays
 								// null for the rest of the loop, and only the first element's copy
 								// of each name is ever added.
-								if(oProperty != null && oProperty.Value != null && oProperty.Value != pProp.Value)
+								if(oProperty != null && oProperty.Value != null && !object.Equals(oProperty.Value, pProp.Value))
 								{
 									oProperty.Value = null;
 								}
