@@ -112,7 +112,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				
 				m_pEntries=null;
+				Control[] oldControls = new Control[m_stPanel.Controls.Count];
+				m_stPanel.Controls.CopyTo(oldControls, 0);
 				m_stPanel.Controls.Clear();
+				foreach(Control oldControl in oldControls)
+				{
+					oldControl.Dispose();
+				}
 
 				if(value != null && value.Length>0)
 				{
