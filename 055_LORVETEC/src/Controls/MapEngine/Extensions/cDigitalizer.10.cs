@@ -537,7 +537,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // second element of recordset, so modify is preselect all else
             _oSelElements = new cElements(_oSelElements[0]);
           }
-          IMemRecordset _oRset = ToMemRecordset(_oSelElements, _oFileObject.GetGisFile());
+          IMemRecordset _oRset = ToMemRecordset(_oSelElements, _oFileObject != null ? _oFileObject.GetGisFile() : _pRsets[0].OwnerFile);
           return m_fnPreselectionTool(_oRset, m_ppPreselectionData, e);
         }
         // A left click with a preselection tool set counts as handled even when nothing was hit.
