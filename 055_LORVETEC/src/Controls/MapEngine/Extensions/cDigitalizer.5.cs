@@ -160,11 +160,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             }
             // This must run after all Enabled flags are set, because FixOptimalUserTool reads them
             // to decide on a fallback tool.
-            m_oMapWND.UserTool = FixOptimalUserTool(m_oMapWND.UserTool, eShapeType);
+            if (m_oMapWND != null) m_oMapWND.UserTool = FixOptimalUserTool(m_oMapWND.UserTool, eShapeType);
 
             // The snap-to-vertex buttons depend on the tool that results from the fix above, so
             // they have to be computed after it.
-            tbVrtxSHF.Enabled = IsVrtxToolID((int)m_oMapWND.UserTool) || IsHoleToolID((int)m_oMapWND.UserTool) || (int)m_oMapWND.UserTool == m_iToolID_MyCutsPOL;
+            tbVrtxSHF.Enabled = m_oMapWND != null && (IsVrtxToolID((int)m_oMapWND.UserTool) || IsHoleToolID((int)m_oMapWND.UserTool) || (int)m_oMapWND.UserTool == m_iToolID_MyCutsPOL);
             tbVrtxSHA.Enabled = tbVrtxSHF.Enabled && m_oMapWND.SnapProvider != null;
 
             bool bEnabled = true;
