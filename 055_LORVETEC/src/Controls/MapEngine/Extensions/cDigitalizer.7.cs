@@ -727,7 +727,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 								{
 									pElementReferenceToCutB = pElem.Clone( LORVETEC.Graphics.GeomEngine.eAssignDataModes.Clone , LORVETEC.Graphics.GeomEngine.eAssignDataModes.Reference );
 									pElementReferenceToCutB.Geometry.SwapPoints();
-									iPointIndexReferenceToCutB = iPointIndex;
+									iPointIndexReferenceToCutB = pActivePart.StartIndex;
 									bElementToCutIsBStartPoint = true;
 								}
 							}
@@ -769,11 +769,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							if ( bElementToCutIsAStartPoint )
 							{
 								pNewGeometryA.SwapPoints();
-								pNewGeometryA.SwapPoints();
 							}
 							if ( bElementToCutIsBStartPoint )
 							{
-								pNewGeometryB.SwapPoints();
 								pNewGeometryB.SwapPoints();
 							}
 							// Both lines are updated in one group, so a single undo restores the
