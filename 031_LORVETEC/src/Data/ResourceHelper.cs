@@ -169,7 +169,8 @@ namespace LORVETEC.Data
 				
 				sFileName = sFileName.Replace("\"", "");
 
-				Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+				if (Path.GetDirectoryName(sFileName).Length > 0)
+					Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 				
 				// CreateNew fails on an existing file, and that failure is returned as false.
 				BinaryWriter fileWriter = new BinaryWriter(new FileStream(sFileName, FileMode.CreateNew, FileAccess.ReadWrite));

@@ -159,7 +159,8 @@ namespace LORVETEC.Data
 				byte[] b = new byte[resourceStream.Length];
 				//Patch to manage parameters in case they include double quotes as in: "C:\Program Files\MyFolder\myfile.txt"
 				sFileName = sFileName.Replace("\"","");
-				Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFileName));
+				if (System.IO.Path.GetDirectoryName(sFileName).Length > 0)
+					Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFileName));
 				// CreateNew fails if the file already exists; the exception is caught and false is
 				// returned, so existing files are never overwritten.
 				BinaryWriter w = new BinaryWriter(new FileStream(sFileName,FileMode.CreateNew,FileAccess.ReadWrite));               

@@ -189,7 +189,8 @@ namespace LORVETEC.Data
 				// Quotes are stripped from the path before use.
 				sFileName = sFileName.Replace("\"", "");
 
-				Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+				string	sDirName = Path.GetDirectoryName(sFileName);
+				if (sDirName != null && sDirName.Length > 0) Directory.CreateDirectory(sDirName);
 				BinaryWriter bw = new BinaryWriter(new FileStream(sFileName, 
 					FileMode.CreateNew, FileAccess.ReadWrite));
 				fileStrm.Read(bytes, 0, (int) fileStrm.Length);

@@ -182,7 +182,8 @@ namespace LORVETEC.Data
 				byte[]	buffer = new byte[stream.Length];
 
 				sFileName = sFileName.Replace("\"","");
-				Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
+				if (Path.GetDirectoryName(sFileName).Length > 0)
+					Directory.CreateDirectory(Path.GetDirectoryName(sFileName));
 				
 				// CreateNew fails if the file already exists; the catch turns that failure, and
 				// any other, into a false return.
