@@ -610,8 +610,8 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 				outEdges = null;
 				outNode = null;
 
-				cExtent __oExtent = this.GetExtent();
-				// This pads the cached extent itself, so each call makes it 0.01 larger.
+				// A fresh extent is padded, so the cached one keeps its size.
+				cExtent __oExtent = this.Geometry.GetExtent();
 				__oExtent.OffsetRectangle(0.01, 0.01);
 
 				if (!__oExtent.Overlaps2D(pt))

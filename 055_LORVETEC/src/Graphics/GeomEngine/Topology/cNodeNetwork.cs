@@ -60,7 +60,9 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 			{
 				outEdges = null;
 				outNode  = null;
-				cExtent	extEdge = GetExtent();
+				cExtent	extEdge = new cExtent();
+				extEdge.Dummy();
+				foreach (tPoint3D p in Geometry.ToPoints()) extEdge.Add(p);
 				// The extent is widened by 0.01 on each axis so a point lying on a horizontal or
 				// vertical edge, whose extent has zero width, still passes the overlap test.
 				extEdge.OffsetRectangle(0.01, 0.01);
@@ -237,9 +239,9 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 					tPoint3D pt = element.Geometry.pPoints[0];
 					// Points are rounded to 10 / CNS_MIN_TOLERANCE before lookup so nearly
 					// coincident positions map to the same key; the node itself keeps the
-					// unrounded point.
+					// rounded point, matching its key.
 					rQ = pt.Round(10 / tPoint3D.CNS_MIN_TOLERANCE);
-					if (!hEdgeNodes.ContainsKey(rQ)) hEdgeNodes.Add(rQ, new cNode(pt));
+					if (!hEdgeNodes.ContainsKey(rQ)) hEdgeNodes.Add(rQ, new cNode(rQ));
 				}
 				else
 				{
@@ -397,7 +399,11 @@ namespace LORVETEC.Graphics.GeomEngine.Topology
 						// The far end of each edge is whichever end is not at node0's position.
 						cNode	node1 = edge1.StartNode.Position != node0.Position ? edge1.StartNode : edge1.FinalNode;
 						cNode	node2 = edge2.StartNode.Position != node0.Position ? edge2.StartNode : edge2.FinalNode;
-						tPoint3D[] pts3D = cPart.ConcatPoints(edge1.Geometry.ToPoints(), edge2.Geometry.ToPoints());
+						tPoint3D[] pts1 = (tPoint3D[]) edge1.Geometry.ToPoints().Clone();
+						tPoint3D[] pts2 = (tPoint3D[]) edge2.Geometry.ToPoints().Clone();
+						if (node1 != edge1.StartNode) Array.Reverse(pts1);
+						if (node2 == edge2.StartNode) Array.Reverse(pts2);
+						tPoint3D[] pts3D = cPart.ConcatPoints(pts1, pts2);
 						node1.Edges.Remove(edge1);
 						node2.Edges.Remove(edge2);
 						cEdge	edge0 = new cEdge(node1, node2, pts3D, edge1.OwnerElement);
