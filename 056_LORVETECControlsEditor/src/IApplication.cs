@@ -257,7 +257,7 @@ namespace LORVETEC.Controls.Editor
             {
                 oDocument = m_oDocuments[i];
                 // Workspaces are matched by Guid. Only the first matching document is invalidated.
-                if (oDocument.m_oWorkspace.Guid == oOnlyThisWorkspace.Guid)
+                if (oDocument.m_oWorkspace != null && oDocument.m_oWorkspace.Guid == oOnlyThisWorkspace.Guid)
                 {
                     oDocument.Invalidate();
                     return;
@@ -282,7 +282,7 @@ namespace LORVETEC.Controls.Editor
 				oDocument = m_oDocuments[i];
 				// This lookup compares workspaces with Equals, whereas the Invalidate overload
 				// compares them by Guid.
-				if (oDocument.m_oWorkspace.Equals(oWorkspace ))
+				if (oDocument.m_oWorkspace != null && oDocument.m_oWorkspace.Equals(oWorkspace ))
 				{
 					return oDocument;
 				}
