@@ -78,11 +78,11 @@ namespace LORVETEC.Forms
 							// Whatever it can be, no modification
 							bCanWritemode = false;
 							string strSRS = ClassHelper.SplitComplexItems (pSourceNames [i], "SystemReference");
-							// The SRS code is read as five characters from offset 5 of the
-							// SystemReference item. A missing or empty item falls back to the
-							// fixed code below.
-							if (strSRS != null && strSRS.Length > 0)
-								m_eInputObjSRS = ClassHelper.ToInt32 (strSRS.Substring (5, 5));
+							// The SRS code is read as up to five characters from offset 5 of the
+							// SystemReference item ("EPSG:4326" gives 4326). A missing or too short
+							// item falls back to the fixed code below.
+							if (strSRS != null && strSRS.Length > 5)
+								m_eInputObjSRS = ClassHelper.ToInt32 (strSRS.Substring (5, Math.Min (5, strSRS.Length - 5)));
 							else
 								m_eInputObjSRS = 23030;
 							// Writing mode is disabled on any SRSs
