@@ -208,7 +208,7 @@ namespace LORVETEC.Controls.Editor
 				return false;
 			string sCurrentDir = System.IO.Directory.GetCurrentDirectory();
 			// Set relative paths to the right directory...
-			if (sSourceName != null && System.IO.File.Exists(sSourceName))
+			if (sSourceName != null && System.IO.File.Exists(sSourceName) && !string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(sSourceName)))
 				System.IO.Directory.SetCurrentDirectory(System.IO.Path.GetDirectoryName(sSourceName));
 			try
 			{
@@ -245,7 +245,7 @@ namespace LORVETEC.Controls.Editor
 				// Set relative paths to the right directory...
 				string sSourceName = m_oWorkspace.SourceName;
 				string sCurrentDir = System.IO.Directory.GetCurrentDirectory();
-				if (sSourceName != null && System.IO.File.Exists(sSourceName))
+				if (sSourceName != null && System.IO.File.Exists(sSourceName) && !string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(sSourceName)))
 					System.IO.Directory.SetCurrentDirectory(System.IO.Path.GetDirectoryName(sSourceName));
 				try
 				{
