@@ -322,7 +322,7 @@ namespace LORVETEC.Controls.Editor
 		
 		internal void ActivateRenderer()
 		{
-			// Subscribes to the workspace render event once per form, so highlights are not drawn
+			// Subscribes to the workspace render event once per workspace, so highlights are not drawn
 			// twice. It waits until a document view is attached.
 			if (m_bNeedCreateEVENTS && (m_oDocumentView != null))
 			{
@@ -415,7 +415,12 @@ namespace LORVETEC.Controls.Editor
 						catch { }
 					}
 					oDocument.RemoveFileOnDestroy = false;
+					if (!m_bNeedCreateEVENTS && oDocument.m_oWorkspace != null)
+						oDocument.m_oWorkspace.OnAfterRenderWorkspace -= new c3dWorkspace.AfterRenderWorkspace(cDocumentForm_OnAfterRenderWorkspace);
+					m_bNeedCreateEVENTS = true;
 					oDocument.m_oWorkspace = oWorkspace;
+					if (oWorkspace != null)
+						ActivateRenderer();
 					oDocument.FileName = (oWorkspace != null ? oWorkspace.SourceName : string.Empty);
 				}
 			}
