@@ -35,7 +35,12 @@ namespace LORVETEC.Controls.Editor
 			// Each view's form is disposed, then the list is cleared, so a second call finds
 			// nothing left.
 			for (int i = 0, iC = this.Count; i < iC; ++i)
-				((cDocumentView)(this[i])).Form.Dispose();
+			{
+				// Off the form's own thread (the finalizer) the form is left to its view's
+				// finalizer, which posts the disposal to that thread.
+				cDocumentForm oForm = ((cDocumentView)(this[i])).Form;
+				if (!oForm.InvokeRequired) oForm.Dispose();
+			}
 
 			this.Clear();
 		}

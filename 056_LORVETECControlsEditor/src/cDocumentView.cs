@@ -25,12 +25,21 @@ namespace LORVETEC.Controls.Editor
         }
 
         /// <summary>
-        /// Runs on the finalizer thread, so the form is disposed outside the UI thread.
+        /// Runs on the finalizer thread, so the form's disposal is posted to the UI thread.
         /// </summary>
         ~cDocumentView()
         {
             m_oDocument = null;
-            m_oMapForm.Dispose();
+            if (m_oMapForm != null && m_oMapForm.IsHandleCreated && !m_oMapForm.IsDisposed)
+            {
+                try
+                {
+                    m_oMapForm.BeginInvoke(new System.Windows.Forms.MethodInvoker(m_oMapForm.Dispose));
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
 
         public cDocument Document
