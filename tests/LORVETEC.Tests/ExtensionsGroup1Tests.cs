@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -122,18 +123,19 @@ namespace LORVETEC.Tests
 		}
 
 		[Fact]
-		public void BookmarksRoundTripThroughTcBookmarksXmlForOpenDocumentsOnly()
+		public void BookmarksRoundTripThroughTcBookmarksXmlKeepingClosedDocuments()
 		{
 			string sPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\LORVETEC\GPCPrograms";
 			Directory.CreateDirectory(sPath);
 			sPath += @"\TcBookmarks.xml";
 			TestApp oApp = new TestApp();
 			c3dWorkspace oOpen = new c3dWorkspace("", null);
+			Guid oClosed = Guid.NewGuid();
 			oApp.pWorkspaces = new c3dWorkspace[] { oOpen };
 			string sBookmark = "<Bookmark><Name>Plaza &amp; torre</Name><EyePosX>10</EyePosX><EyePosY>20</EyePosY><EyePosZ>100</EyePosZ>" +
 				"<LookAtPosX>10</LookAtPosX><LookAtPosY>20</LookAtPosY><LookAtPosZ>0</LookAtPosZ><UpvectorX>0</UpvectorX><UpvectorY>1</UpvectorY><UpvectorZ>0</UpvectorZ></Bookmark>";
 			File.WriteAllText(sPath, "<TcBookmarks><Documents><Document><ID>{" + oOpen.Guid + "}</ID><Bookmarks>" + sBookmark + "</Bookmarks></Document></Documents>" +
-				"<Documents><Document><ID>{" + Guid.NewGuid() + "}</ID><Bookmarks>" + sBookmark + "</Bookmarks></Document></Documents></TcBookmarks>");
+				"<Documents><Document><ID>{" + oClosed + "}</ID><Bookmarks>" + sBookmark + "</Bookmarks></Document></Documents></TcBookmarks>");
 
 			IMapExtension oManager = Create("TcBookmarkManager", "LORVETEC.Controls.MapEngine.Extensions.cBookmarkManager", oApp);
 			oManager.ParseAttributeString(Element("<Extension Loaded='True'/>"));
@@ -143,11 +145,15 @@ namespace LORVETEC.Tests
 			XmlDocument oDoc = new XmlDocument();
 			oDoc.Load(sPath);
 			XmlNodeList oDocs = oDoc.SelectNodes("/TcBookmarks/Documents/Document");
-			Assert.Equal(1, oDocs.Count);
-			Assert.Equal(oOpen.Guid, new Guid(oDocs[0].SelectSingleNode("ID").InnerText));
-			Assert.Equal("Plaza & torre", oDocs[0].SelectSingleNode("Bookmarks/Bookmark/Name").InnerText);
-			Assert.Equal(100.0, double.Parse(oDocs[0].SelectSingleNode("Bookmarks/Bookmark/EyePosZ").InnerText));
-			Assert.Equal(1.0, double.Parse(oDocs[0].SelectSingleNode("Bookmarks/Bookmark/UpvectorY").InnerText));
+			// A document that is not open keeps its bookmarks in the file.
+			Assert.Equal(2, oDocs.Count);
+			Assert.Equal(new Guid[] { oOpen.Guid, oClosed }.OrderBy(g => g), oDocs.Cast<XmlNode>().Select(n => new Guid(n.SelectSingleNode("ID").InnerText)).OrderBy(g => g));
+			foreach (XmlNode oNode in oDocs)
+			{
+				Assert.Equal("Plaza & torre", oNode.SelectSingleNode("Bookmarks/Bookmark/Name").InnerText);
+				Assert.Equal(100.0, double.Parse(oNode.SelectSingleNode("Bookmarks/Bookmark/EyePosZ").InnerText));
+				Assert.Equal(1.0, double.Parse(oNode.SelectSingleNode("Bookmarks/Bookmark/UpvectorY").InnerText));
+			}
 			oManager.Dispose();
 		}
 	}
