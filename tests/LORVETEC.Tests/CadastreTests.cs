@@ -56,6 +56,21 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ExporterReportsMissingChargeForAnyUseNotStartingWithComun()
+        {
+            // "V.1.A" sorts after "COMUN", "A.1.A" before it; both need a charge text.
+            foreach (string sUse in new[] { "V.1.A", "A.1.A" })
+            {
+                DiagramParcel oParcel = Parcel(false);
+                DiagramPrecinct oRoom = new DiagramPrecinct(0, 6, 6);
+                oRoom.AddText(new DiagramText(3, sUse, 6, 6));
+                oRoom.AddText(new DiagramText(6, "2", 6, 6));
+                oParcel.Floors.Last().AddPrecinct(oRoom);
+                Assert.Equal(new[] { "Recinto sin texto de cargo en planta 1." }, Exporter().Check(oParcel));
+            }
+        }
+
+        [Fact]
         public void ParcelWithFloorsAndUnitsExportedAsXml()
         {
             string sFile = Path.GetTempFileName();
