@@ -80,6 +80,39 @@ namespace LORVETEC.Tests
             oUndo[1].ExecuteUndo(oMapWnd);
             Assert.Equal(2, n);
         }
+
+        /// <summary>A group is undone newest step first and redone in recorded order; a group purged for
+        /// a file goes when any of its steps, not only the head, belongs to that file.</summary>
+        [Fact]
+        public void DigitizerRedoesAGroupInOrderAndPurgesItByAnyStep()
+        {
+            IMemRecordset oFirst = new IMemRecordset(), oSecond = new IMemRecordset();
+            EM.IOperations oUndo = new EM.IOperations();
+            oUndo.EnableGroupOperations = true;
+            oUndo.Add(new EM.cUpdateOperation(eUserToolTypes.None, "Mover", oFirst, new cParts[0]));
+            oUndo.Add(new EM.cUpdateOperation(eUserToolTypes.None, "Mover", oSecond, new cParts[0]));
+            oUndo.EnableGroupOperations = false;
+
+            List<IMemRecordset> lOrder = new List<IMemRecordset>();
+            cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI");
+            oMapWnd.OnModifiedElements += delegate (IMemRecordset r, eGeometryStates e) { lOrder.Add(r); };
+            oUndo[0].ExecuteUndo(oMapWnd);
+            Assert.Equal(new[] { oSecond, oFirst }, lOrder);
+            lOrder.Clear();
+            oUndo[0].ExecuteRedo(oMapWnd);
+            Assert.Equal(new[] { oFirst, oSecond }, lOrder);
+
+            cGisFile oFile = new cGisFile(new cElements(), false, new cFieldsDef(), false);
+            IMemRecordset oOfFile = new IMemRecordset();
+            oOfFile.OwnerFile = oFile;
+            oUndo.EnableGroupOperations = true;
+            oUndo.Add(new EM.cUpdateOperation(eUserToolTypes.None, "Mover", new IMemRecordset(), new cParts[0]));
+            oUndo.Add(new EM.cUpdateOperation(eUserToolTypes.None, "Mover", oOfFile, new cParts[0]));
+            oUndo.EnableGroupOperations = false;
+            Assert.True(oUndo.AffectsFile(oFile));
+            oUndo.PurgeOperations(oFile);
+            Assert.Equal(1, oUndo.Count);
+        }
     
         class TestApplication : IMapApplication
         {
