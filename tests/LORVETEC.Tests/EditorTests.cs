@@ -180,5 +180,34 @@ namespace LORVETEC.Tests
             Assert.Equal(1, oReopened.Workspace.Objects.Count);
             Assert.Equal(oDocument.Workspace.Objects[0].SourceName, oReopened.Workspace.Objects[0].SourceName);
         }
+
+        [Fact]
+        public void OpenTakesAWldNamedWithoutADirectory()
+        {
+            string sFile = WriteWorld();
+            string sCurrentDir = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(sFile));
+            try
+            {
+                cDocument oDocument = new cDocument("world", new cMapAliases());
+                Assert.True(oDocument.Open("world.wld"));
+                Assert.Equal(1, oDocument.Workspace.Objects.Count);
+                // Opening again first closes the document opened by that name.
+                Assert.True(oDocument.Open("world.wld"));
+            }
+            finally { Directory.SetCurrentDirectory(sCurrentDir); }
+        }
+
+        [Fact]
+        public void DocumentListTakesTheShortEpsgCodeOfATerrainServer()
+        {
+            using (cMainForm oForm = StartForm(WriteWorld()))
+            using (LORVETEC.Forms.ListDocumentsDlg oDlg = new LORVETEC.Forms.ListDocumentsDlg(oForm,
+                new[] { "RasterServerType=WmsService;RmtHost=http://127.0.0.1:18181/wms;SystemReference=EPSG:4326" }, true))
+            {
+                Assert.Equal(4326, typeof(LORVETEC.Forms.ListDocumentsDlg).GetField("m_eInputObjSRS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oDlg));
+            }
+            CloseLeftForms();
+        }
     }
 }
