@@ -121,6 +121,23 @@ namespace LORVETEC.Tests
             Assert.Equal(new[] { 100, 101 }, SortedKeys(oAgain.GetFeatures()));
         }
 
+        /// <summary>017 save and reload: a map object keeps its name, a feature its class, and a
+        /// theme with no classes yet (so no key type is written) reads back.</summary>
+        [Fact]
+        public void NameClassAndEmptyThemeSurviveSaveAndReload()
+        {
+            cMapObject oObject = new cMapObject { Id = 7, Name = "Ríos", Description = "Cauces" };
+            Assert.Equal("Ríos", new cMapObject(Node(Xml(xw => oObject.Serialize(xw)), "MapObject"), null).Name);
+
+            cMapFeature oFeature = new cMapFeature { FeatureClass = "hidrografia.rios" }, oRead = new cMapFeature();
+            oRead.Serialize(Node(Xml(xw => oFeature.Serialize(xw, false, null)), "MapFeature"), (cMapAliases)null);
+            Assert.Equal("hidrografia.rios", oRead.FeatureClass);
+
+            cMapFeatureView oView = new cMapFeatureView(5, new cMapSymbolTHM(eSymbolTypes.PolygonSymbol) { KeyField = "USO" }), oBack = new cMapFeatureView();
+            oBack.Serialize(Node(Xml(xw => oView.Serialize(xw)), "MapFeatureView"));
+            Assert.Equal("USO", ((cMapSymbolTHM)oBack.Symbol).KeyField);
+        }
+
         static int[] SortedKeys(System.Collections.Hashtable oTable)
         {
             int[] p = new int[oTable.Count];
