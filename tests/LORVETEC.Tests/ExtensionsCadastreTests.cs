@@ -154,6 +154,20 @@ namespace LORVETEC.Tests
 			Assert.Equal(17.5, oBack.Floors[1].Elevation);
 		}
 
+		/// <summary>014 alphanumeric data: an urban unit keeps its subarea through a save and load.</summary>
+		[Fact]
+		public void UrbanUnitKeepsItsSubareaOnSave()
+		{
+			Altavan.Alphanumeric.cAlphanumericInfo oInfo = new Altavan.Alphanumeric.cAlphanumericInfo();
+			oInfo.Floors[0] = new Altavan.Alphanumeric.cAlphanumericInfo.cFloor();
+			Altavan.Alphanumeric.cAlphanumericInfo.cUrbanUnit oUnit = new Altavan.Alphanumeric.cAlphanumericInfo.cUrbanUnit();
+			oUnit.Id = 4; oUnit.SubareaId = 12; oUnit.Floor = oInfo.Floors[0];
+			oInfo.UrbanUnits[4] = oUnit;
+			Altavan.Alphanumeric.cAlphanumericInfo oBack = new Altavan.Alphanumeric.cAlphanumericInfo();
+			oBack.LoadFromXML(oInfo.SaveToXML());
+			Assert.Equal(12, oBack.UrbanUnits[4].SubareaId);
+		}
+
 		/// <summary>014 validation errors: a message stops the check (thrown, not recorded); an empty
 		/// element list records nothing, so neither the catalogue nor the floor controller is asked.</summary>
 		[Fact]
