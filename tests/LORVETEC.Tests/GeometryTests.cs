@@ -66,6 +66,25 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void TriangleHeightAndFarthestExtentPoint()
+        {
+            Assert.Equal(0.25, tPoint3D.GetZproject(new tPoint3D(0, 0, 0), new tPoint3D(1, 0, 0), new tPoint3D(0, 1, 1), new tPoint3D(0.25, 0.25)), 9);
+            tPoint3D far;
+            Assert.True(new cExtent(0, 0, 10, 10, 0, 0).GetMaxDistancePoint(new tPoint3D(2, 3, 0), out far));
+            Assert.Equal(10, far.x); Assert.Equal(10, far.y);
+        }
+
+        [Fact]
+        public void PointAddedToTheLastOfSeveralParts()
+        {
+            cParts g = Square(0, 0, 10);
+            g.Add(Square(20, 0, 5).pPoints, true);
+            g.Add(30, 30);
+            Assert.Equal(6, new cPart(g, 1).NumPoints);
+            Assert.Equal(30, new cPart(g, 1).ToPoints()[5].y);
+        }
+
+        [Fact]
         public void FieldsDefFindsFieldsByNameOneBased()
         {
             var def = new cFieldsDef(new[] { new cFieldDef("shape", ePropertyTypes.Geometry), new cFieldDef("Feature", ePropertyTypes.Integer, 11) });
