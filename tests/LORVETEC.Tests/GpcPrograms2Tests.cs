@@ -84,6 +84,17 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ComposerStringFunctionsWorkWithoutACatalog()
+        {
+            var field = new Composer.cExpressionField("TXT", ePropertyTypes.String, 10, "");
+            field.StartProcessing((Composer)Program(typeof(Composer)), null);
+            MethodInfo resolve = typeof(Composer.cExpressionField).GetMethod("OnExpressionResolve", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal(2, resolve.Invoke(field, new object[] { "Str_Len", new object[] { "ab" } }));
+            Assert.Equal("ab", resolve.Invoke(field, new object[] { "Str_Trim", new object[] { " ab " } }));
+            Assert.Equal("a-b", resolve.Invoke(field, new object[] { "Str_Replace", new object[] { "a b", " ", "-" } }));
+        }
+
+        [Fact]
         public void GeneralizerToleranceMergesTheVerticesItCovers()
         {
             var line = new tPoint3D[9];
