@@ -62,6 +62,23 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void PointAndCircleLiteralsReadTheSameInACommaDecimalCulture()
+        {
+            System.Globalization.CultureInfo oOld = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                LORVETEC.Graphics.GeomEngine.tPoint3D pt = new GeoSQLParser(new GeoSQLLexer(new StringReader("1.5 2.25)"))).point_expr();
+                Assert.Equal(1.5, pt.x);
+                Assert.Equal(2.25, pt.y);
+                LORVETEC.Graphics.GeomEngine.cEllipse c = new GeoSQLParser(new GeoSQLLexer(new StringReader("1.5 2.25 0.5)"))).circle_expr();
+                Assert.Equal(1.5, c.Center.x);
+                Assert.Equal(0.5, c.Rad);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = oOld; }
+        }
+
+        [Fact]
         public void SpatialPredicatesMeetTheLicenceCheckAndBadStatementsAreReported()
         {
             // A geometry literal builds an element, which the dongle check refuses.
