@@ -49,6 +49,16 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ConverterSetupSavedWithNoSourcesKeepsItsOutput()
+        {
+            CvDlg oDlg = new CvDlg(Setup("none.cvgis", "<Source Recursive=\"True\" />" +
+                "<Output Force3D=\"False\" EcfSourceName=\"\" GisFormatter=\"\" OutputType=\"1\" Offset=\"0,0,0\"><OutputName>/o/todo.shp</OutputName></Output>"));
+            Assert.Equal(0, ((ListBox)Field(oDlg, "lstSourceNames")).Items.Count);
+            Assert.Equal("/o/todo.shp", ((TextBox)Field(oDlg, "txtOutputName")).Text);
+            Assert.Equal(1, ((ComboBox)Field(oDlg, "lstOutputTypes")).SelectedIndex);
+        }
+
+        [Fact]
         public void ConverterDialogArgumentRules()
         {
             Assert.False(new CvDlg().CanProcess());          // no source: nothing to convert
