@@ -62,6 +62,15 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void GlobeLocatorLabelsWholeMinutesOnBothHemispheres()
+        {
+            MethodInfo oDms = TypeOf("TcGlobeLocatorForm", "cGlobeLocatorForm").GetMethod("ToStringDMS", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal("28\u00BA38'N", oDms.Invoke(null, new object[] { 0.5, 'N', 'S' }));    // 28 deg 38.87 min
+            Assert.Equal("28\u00BA38'S", oDms.Invoke(null, new object[] { -0.5, 'N', 'S' }));
+            Assert.Equal("10\u00BA05'E", oDms.Invoke(null, new object[] { (10 + 5.5 / 60) * Math.PI / 180, 'E', 'W' }));
+        }
+
+        [Fact]
         public void CadGridSheetNamesFollowThePattern()
         {
             Type t = TypeOf("TcCADGrid", "cCADGrid");
