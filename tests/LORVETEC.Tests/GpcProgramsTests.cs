@@ -111,6 +111,22 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void BorderEliminatorJoinsACommonBorderThatWrapsPastTheRingStart()
+        {
+            // A 1x2 ring starting halfway up its left side, which it shares whole with a neighbour.
+            tPoint3D[] pA = { new tPoint3D(0, 1), new tPoint3D(0, 2), new tPoint3D(1, 2), new tPoint3D(1, 0), new tPoint3D(0, 0), new tPoint3D(0, 1) };
+            tPoint3D[] pB = { new tPoint3D(-1, 0), new tPoint3D(-1, 2), new tPoint3D(0, 2), new tPoint3D(0, 0), new tPoint3D(-1, 0) };
+            Type t = Assembly.LoadFile(Path.Combine(Dir, "TcGpcEliminator.dll")).GetType("LORVETEC.Graphics.GeomEngine.GpcPrograms.cBorderEliminator", true);
+            cPart oA = new cPart(pA, 0, pA.Length);
+            object lBorders = t.GetMethod("GetCommonBorders", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(cPart), typeof(cPart) }, null)
+                .Invoke(null, new object[] { oA, new cPart(pB, 0, pB.Length) });
+            Assert.Equal(new[] { 4, 1 }, (System.Collections.Generic.List<int>)lBorders);
+            object lLengths = t.GetMethod("GetStretchLenghts", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(cPart), lBorders.GetType() }, null)
+                .Invoke(null, new object[] { oA, lBorders });
+            Assert.Equal(new[] { 2.0 }, (System.Collections.Generic.List<double>)lLengths);
+        }
+
+        [Fact]
         public void FieldAdderNewFieldGivesItsDefinitionWithoutTheDefaultValue()
         {
             IGpcProgram p = Load("TcGpcFieldAdder");
