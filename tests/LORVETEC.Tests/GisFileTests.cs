@@ -120,6 +120,27 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void StlWithBareSolidLineOrSolidHeaderLoadsEitherWay()
+        {
+            string ascii = Path.Combine(dir, "a.stl");
+            File.WriteAllText(ascii, "solid\nfacet normal 0 0 1\nouter loop\nvertex 0 0 0\nvertex 1 0 0\nvertex 0 1 0\nendloop\nendfacet\nendsolid\n");
+            string binary = Path.Combine(dir, "b.stl");
+            using (var w = new BinaryWriter(File.Create(binary)))
+            {
+                w.Write("solid exported".PadRight(80).ToCharArray());
+                w.Write(1);
+                foreach (float f in new float[] { 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0 }) w.Write(f);
+                w.Write((short)0);
+            }
+            foreach (string stl in new[] { ascii, binary })
+            {
+                var mesh = new cMeshFile();
+                Assert.True(mesh.Open(stl));
+                Assert.Equal(3, mesh.ObjectMesh.NumVertices);
+            }
+        }
+
+        [Fact]
         public void KmzIsWrittenAsZipAndItsSchemaReadBack()
         {
             string kmz = Path.Combine(dir, "k.kmz");
@@ -191,6 +212,19 @@ namespace LORVETEC.Tests
                 Assert.Equal(eSourceTypes.ShapeFile, formats.SelectedItems[0].Tag);
                 Assert.Null(dlg.OutputUserParameters);
                 formats.Items[2].Selected = true;               // el segundo "Archivo DGN Microstation"
+                Assert.Equal(1, dlg.OutputUserParameters["dgnv8"]);
+            }
+        }
+
+        [Fact]
+        public void FileFactoryDialogTellsTheDgnV8EntryOverAGivenDgnV8Parameter()
+        {
+            var oParams = new System.Collections.Hashtable { { "dgnv8", "1" } };
+            using (var dlg = new cGisFileFactoryDlg(string.Empty, null, oParams, false))
+            {
+                dlg.Show();
+                var formats = (ListView)dlg.Controls.Find("lstFormats", true)[0];
+                formats.Items[2].Selected = true;
                 Assert.Equal(1, dlg.OutputUserParameters["dgnv8"]);
             }
         }
