@@ -242,28 +242,28 @@ namespace System.Threading
 
         lock (m_oExecuteLock)
         {
-        cOperationsThread.cOperation oOperation;
-        lock (this)
-        {
-          if (m_hThread != Thread.CurrentThread)
-            break;
+          cOperationsThread.cOperation oOperation;
+          lock (this)
+          {
+            if (m_hThread != Thread.CurrentThread)
+              break;
 
-          // Index 0 is always the oldest entry, so operations run in the order they were added.
-          oOperation = this.RemoveOperation(0);
-        }
+            // Index 0 is always the oldest entry, so operations run in the order they were added.
+            oOperation = this.RemoveOperation(0);
+          }
 
-        // The result is null when the queue was emptied between the wake-up and the removal, for
-        // example by a flush or a cancel.
-        if (oOperation == null)
-          continue;
+          // The result is null when the queue was emptied between the wake-up and the removal, for
+          // example by a flush or a cancel.
+          if (oOperation == null)
+            continue;
 
-        // Locking the operation serializes Execute with the Synchronized event accessors of the
-        // delegate operations.
-        lock (oOperation)
-        {
-          if (!oOperation.Cancelled)
-            oOperation.Execute();
-        }
+          // Locking the operation serializes Execute with the Synchronized event accessors of the
+          // delegate operations.
+          lock (oOperation)
+          {
+            if (!oOperation.Cancelled)
+              oOperation.Execute();
+          }
         }
       }
     }
