@@ -106,7 +106,14 @@ namespace LORVETEC.Controls.Editor
                 return;
             }
 
-            AppEditor.Documents.Remove(this.m_oDocumentView.Document);
+            cDocuments oDocuments = AppEditor.Documents;
+            oDocuments.Remove(this.m_oDocumentView.Document);
+            // A failed save keeps the document listed, so its form stays open too.
+            if (oDocuments.Contains(this.m_oDocumentView.Document))
+            {
+                e.Cancel = true;
+                return;
+            }
 
             this.m_oDocumentView = null;
 		}

@@ -191,15 +191,25 @@ namespace LORVETEC.Controls.Editor
       {
         return;
       }
-      // Taken out of the list before the prompt, so a failed save does not leave it listed.
+      // Taken out of the list before the prompt; a failed save puts it back at its place and keeps it open.
+      int iIndex = base.IndexOf(oDocument);
       base.Remove(oDocument);
       if (oDocument.IsDirty && MessageBox.Show(String.Format(ResourceHelper.GetString("Document.PromptSaveModified"), oDocument.Name), ResourceHelper.GetString("Application.Title"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
       {
+        bool bSaved = false;
         try
         {
-          oDocument.QuerySave();
+          bSaved = oDocument.QuerySave();
         }
-        catch {}
+        catch (Exception ex)
+        {
+          MessageBox.Show(ex.Message, ResourceHelper.GetString("Application.Title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        if (!bSaved)
+        {
+          base.Insert(iIndex, oDocument);
+          return;
+        }
       }
       if (mi_Application !=  null)
       {
