@@ -269,6 +269,7 @@ namespace LORVETEC.Controls.Editor
 				m_oDocument = null;
 				tabFrame.SelectedIndex = nSelectedIndex == 0 ? nSelectedIndex : nSelectedIndex - 1;
 				m_oDocument = oBackupDoc;
+				tabFrame_SelectedIndexChanged(this, EventArgs.Empty);
 			}
 			cmdRemoveItem.Visible = tabFrame.Visible =
 				txtDescription.Visible = lblMsgDescription.Visible = 
@@ -574,6 +575,8 @@ namespace LORVETEC.Controls.Editor
 						// filename has expressions
 						strFileToExecute = cGisFile.ResolveExpr(strFileToExecute, oElement);
 					}
+					else
+						strFileToExecute = oFeature.Hiperlink;
 
 					Cursor.Current = Cursors.WaitCursor;
 					Process oProc = new Process();
