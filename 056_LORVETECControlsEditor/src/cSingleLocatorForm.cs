@@ -57,6 +57,8 @@ namespace LORVETEC.Controls.Editor
 		{
 			if( disposing )
 			{
+				FinalizeWorkspace();
+
 				if(components != null)
 				{
 					components.Dispose();
@@ -374,7 +376,8 @@ namespace LORVETEC.Controls.Editor
 
 		private void cApplication_OnDocumentRemoved(cDocument oDocument)
 		{
-			cMapWndCtrl oMainWND=GetDocumentWND();
+			cMapWndCtrl oMainWND=(oDocument!=null && oDocument.Views.Count>0) ?
+				oDocument.Views[0].MapWindow : null;
 			if(oMainWND!=null)
 				oMainWND.OnChangeCurrentExtent-=new cMapWndCtrl.ChangeCurrentExtentEventHandler(cDocumentForm_OnChangeCurrentExtent);
 		}

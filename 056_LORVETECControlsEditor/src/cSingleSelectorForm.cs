@@ -291,7 +291,8 @@ namespace LORVETEC.Controls.Editor
 		
 		private void cApplication_OnDocumentRemoved(cDocument oDocument)
 		{
-			cMapWndCtrl pWND = this.GetDocumentWND();
+			cMapWndCtrl pWND = (oDocument != null && oDocument.Views.Count > 0) ?
+				oDocument.Views[0].MapWindow : null;
 			if(pWND != null)
 				pWND.OnChangeCurrentExtent -= new cMapWndCtrl.ChangeCurrentExtentEventHandler(this.cDocumentForm_OnChangeCurrentExtent);
 
