@@ -137,11 +137,13 @@ namespace LORVETEC.Controls.MapEngine
 				for (int i = 0; i < iNumTimes; i++)
 				{
 					oMsgPanel.Icon = oWarningIcon;
+					oMsgPanel.Parent.Refresh();
 					// Sleep blocks the calling thread, so when called on the UI thread no other
 					// messages are handled until the loop ends.
 					Thread.Sleep(100);
 
 					oMsgPanel.Icon = null;
+					oMsgPanel.Parent.Refresh();
 					Thread.Sleep(100);
 				}
 
