@@ -100,9 +100,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.GDI
                 case ePrimitiveTypes.Points:
                     m_oRenderer.RenderState.EnablePolygonStipple = false;
                     Brush oBrush1 = m_oRenderer.RenderState.Brush;
-                    // Only the first half of the sent vertices become points; for 6 vertices, 3
-                    // dots are drawn.
-                    psCount = m_ixv / 2;
+                    // Every sent vertex becomes a point; for 6 vertices, 6 dots are drawn.
+                    psCount = m_ixv;
                     for (nmrVtx = 0; nmrVtx < psCount; nmrVtx++)
                     {
                         // Each point is a 2-pixel dot centred on the vertex.
