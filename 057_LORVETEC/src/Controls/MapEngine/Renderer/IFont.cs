@@ -34,8 +34,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 	abstract class cMyFont : IFont
 	{
 		/// <summary>
-		/// Caps the lines one string may hold; the per-line width and height arrays are sized by
-		/// it, so more line breaks than this overrun them.
+		/// Initial line capacity; the per-line width and height arrays start at this size and
+		/// grow when a string holds more lines.
 		/// </summary>
 		protected const int ms_nMaxLines = 10;
 
@@ -176,6 +176,11 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 					fLineHeight = 0.0f;
 					fLineWidth = 0.0f;
 					m_nNumLines++;
+					if (m_nNumLines >= m_fLineWidth.Length)
+					{
+						Array.Resize(ref m_fLineWidth, m_fLineWidth.Length * 2);
+						Array.Resize(ref m_fLineHeight, m_fLineHeight.Length * 2);
+					}
 				}
 				else
 				{
