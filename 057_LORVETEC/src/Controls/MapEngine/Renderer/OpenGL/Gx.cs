@@ -498,6 +498,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 			pfd.DamageMask = 0;
 
 			int iPixelFormat = 0;
+			bool bPixelFormatSet = false;
 
 			// wglChoosePixelFormatARB can only be loaded with a context current, so a throwaway
 			// context is made on hDC first. The pixel format it sets on hDC stays set.
@@ -505,7 +506,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 				if(bAppendToBuffer)
 				{
 					iPixelFormat = Gdi.ChoosePixelFormat(hDC, ref pfd);
-					Gdi.SetPixelFormat(hDC, iPixelFormat, ref pfd);
+					bPixelFormatSet = Gdi.SetPixelFormat(hDC, iPixelFormat, ref pfd);
 
 					IntPtr hTTRC = Wgl.wglCreateContext(hDC);
 						Wgl.wglMakeCurrent(hDC, hTTRC);
@@ -585,7 +586,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
 						iRes = glChoosePixelFormatARB(hDC, (int[])attributes.ToArray(typeof(int)), fAttributesF, 1, PixelFormats, out iTotalFormats);
 					}
-					if(iRes!=0 && iTotalFormats>0)
+					if(iRes!=0 && iTotalFormats>0 && !bPixelFormatSet)
 						iPixelFormat = PixelFormats[0];
 				}
 			// GDI's chooser is the fallback when the ARB path found nothing or was not used.
@@ -594,7 +595,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 			if(iPixelFormat==0)
 				return IntPtr.Zero;
 
-			if (!Gdi.SetPixelFormat(hDC, iPixelFormat, ref pfd))
+			if (!bPixelFormatSet && !Gdi.SetPixelFormat(hDC, iPixelFormat, ref pfd))
 				return IntPtr.Zero;
 			
 			int iTestAux = Gdi.DescribePixelFormat(hDC, iPixelFormat, Marshal.SizeOf(typeof(Gdi.PIXELFORMATDESCRIPTOR)), ref pfd);
@@ -1181,7 +1182,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 			f = 1f / (float) Math.Sqrt(x0*x0*x1*x1 + x0*x0*y0*y0);
 			x1 *= f;
 			y0 *= f;
-			Gl.glNormal3d(x0*y0, x0*x1, 0);
+			Gl.glNormal3d(x0*y0, -x0*x1, 0);
 		}
 
 		public static void glRenderZedges(cElement oElement, bool bGeneralized, double zProjectVal)
@@ -1370,8 +1371,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 		
 		/// <summary>
 		/// Same as the overload above, but the lower edge of each wall follows pZCoords[i] -
-		/// zOffset instead of a fixed height. pZCoords is indexed from the start of the ring, not
-		/// by iStartIndex.
+		/// zOffset instead of a fixed height. pZCoords is indexed like pPoints, from
+		/// iStartIndex.
 		/// </summary>
 		private static void glRenderZfaces(tPoint3D [] pPoints, int iStartIndex, int iNumPoints, bool bIsCCW, double [] pZCoords, double zOffset, bool bLighting)
 		{
@@ -1388,16 +1389,16 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 				for(int i=0; i<iNumPoints; i++)
 				{
 					pt = pPoints[iStartIndex + i];
-					Gl.glVertex3d(pt.x, pt.y, pZCoords[i] - zOffset);
+					Gl.glVertex3d(pt.x, pt.y, pZCoords[iStartIndex + i] - zOffset);
 					Gl.glVertex3d(pt.x, pt.y, pt.z);
 					if (bLighting && i<iNumPoints-1)
-						Gx.glRenderNormal(pt, pZCoords[i]+zOffset, pPoints[iStartIndex + i+1]);
+						Gx.glRenderNormal(pt, pZCoords[iStartIndex + i]+zOffset, pPoints[iStartIndex + i+1]);
 				}
 
 				if(pPoints[iStartIndex]!=pPoints[iStartIndex+iNumPoints-1])
 				{
 					pt = pPoints[iStartIndex];
-					Gl.glVertex3d(pt.x, pt.y, pZCoords[0] - zOffset);
+					Gl.glVertex3d(pt.x, pt.y, pZCoords[iStartIndex] - zOffset);
 					Gl.glVertex3d(pt.x, pt.y, pt.z);
 				}
 			}
@@ -1407,16 +1408,16 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 				{
 					pt = pPoints[iStartIndex + i];
 					Gl.glVertex3d(pt.x, pt.y, pt.z);
-					Gl.glVertex3d(pt.x, pt.y, pZCoords[i] - zOffset);
+					Gl.glVertex3d(pt.x, pt.y, pZCoords[iStartIndex + i] - zOffset);
 					if (bLighting && i>0)
-						Gx.glRenderNormal(pt, pZCoords[i]-zOffset, pPoints[iStartIndex + i-1]);
+						Gx.glRenderNormal(pt, pZCoords[iStartIndex + i]-zOffset, pPoints[iStartIndex + i-1]);
 				}
 
 				if(pPoints[iStartIndex]!=pPoints[iStartIndex+iNumPoints-1])
 				{
 					pt = pPoints[iStartIndex];
 					Gl.glVertex3d(pt.x, pt.y, pt.z);
-					Gl.glVertex3d(pt.x, pt.y, pZCoords[0] - zOffset);
+					Gl.glVertex3d(pt.x, pt.y, pZCoords[iStartIndex] - zOffset);
 				}
 			}
 			Gl.glEnd();
@@ -1896,7 +1897,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 				// Bitmap rows run top down, so the image is drawn flipped downward from a raster
 				// position given in y-up coordinates.
 				Gl.glPixelZoom(1f, -1f);
-				Gl.glRasterPos2i(oDstRectangle.Left, oDstRectangle.Height - oDstRectangle.Top);
+				Gl.glRasterPos2i(oDstRectangle.Left, oViewport.Height - oDstRectangle.Top);
 				BitmapData bmData = bm.LockBits(new Rectangle(0, 0, bm.Width, bm.Height), ImageLockMode.ReadWrite, bm.PixelFormat);
 				// Pixels are read as BGRA bytes, so the bitmap is taken to be 32 bits per pixel.
 				Gl.glDrawPixels(bm.Width, bm.Height, Constants.GL_BGRA, Constants.GL_UNSIGNED_BYTE, bmData.Scan0);
