@@ -133,7 +133,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                                 else
                                 {
                                     Gl.glEnable(Gl.GL_CULL_FACE);
-                                    Gl.glPolygonMode(Gl.GL_FRONT_AND_BACK, Gl.GL_LINE);
+                                    Gl.glPolygonMode(Gl.GL_FRONT_AND_BACK, Gl.GL_FILL);
                                 }
 
                                 Gl.glBegin(bWireframe ? Gl.GL_LINE_STRIP : Gl.GL_TRIANGLES);
