@@ -45,6 +45,7 @@ namespace Bindings.Graphics.OpenGL
 		public const int GL_NEAREST = 0x2600;
 		public const int GL_NORMALIZE = 0x0BA1;
 		public const int GL_NORMAL_ARRAY = 0x8075;
+		public const int GL_OBJECT_LINEAR = 0x2401;
 		public const int GL_OBJECT_PLANE = 0x2501;
 		public const int GL_POINTS = 0x0000;
 		public const int GL_POINT_SMOOTH = 0x0B10;

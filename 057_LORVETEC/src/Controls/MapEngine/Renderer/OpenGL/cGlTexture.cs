@@ -445,7 +445,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
         /// <summary>
         /// The texture is refreshed only when it is bound to this same transparency object. The
         /// current pixels are read back, transparency is applied again, and the result is uploaded.
-        /// The readback assumes the texture fits inside the OPT_TEXTURE_SIZE context bitmap.
+        /// A texture larger than the OPT_TEXTURE_SIZE context bitmap is read back into its own bitmap.
         /// </summary>
         private void OnTransparencyChanged(object oInitContext, cTransparency oTransparency)
         {
@@ -458,9 +458,24 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                 else
                     Gl.glBindTexture(Gl.GL_TEXTURE_2D, m_iTextureID);
 
-                Gl.glGetTexImage(Gl.GL_TEXTURE_2D, 0, Gl.GL_BGRA_EXT, Gl.GL_UNSIGNED_BYTE, oCtx.bmData.Scan0);
-                oTransparency.UpdateTransparency(oCtx.bmData);
-                Gl.glTexSubImage2D(Gl.GL_TEXTURE_2D, 0, 0, 0, m_iXsize, m_iYsize, Gl.GL_BGRA_EXT, Gl.GL_UNSIGNED_BYTE, oCtx.bmData.Scan0);
+                Bitmap bmTmp = null;
+                BitmapData bmData = oCtx.bmData;
+
+                if (m_iXsize > OPT_TEXTURE_SIZE || m_iYsize > OPT_TEXTURE_SIZE)
+                {
+                    bmTmp = new Bitmap(m_iXsize, m_iYsize, PixelFormat.Format32bppArgb);
+                    bmData = bmTmp.LockBits(new Rectangle(0, 0, m_iXsize, m_iYsize), ImageLockMode.ReadWrite, bmTmp.PixelFormat);
+                }
+
+                Gl.glGetTexImage(Gl.GL_TEXTURE_2D, 0, Gl.GL_BGRA_EXT, Gl.GL_UNSIGNED_BYTE, bmData.Scan0);
+                oTransparency.UpdateTransparency(bmData);
+                Gl.glTexSubImage2D(Gl.GL_TEXTURE_2D, 0, 0, 0, m_iXsize, m_iYsize, Gl.GL_BGRA_EXT, Gl.GL_UNSIGNED_BYTE, bmData.Scan0);
+
+                if (bmTmp != null)
+                {
+                    bmTmp.UnlockBits(bmData);
+                    bmTmp.Dispose();
+                }
 
                 Gl.glFlush();
             }
@@ -488,9 +503,9 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             float[] sPlaneS = { fPlaneFactorXY, 0, 0, 0 };
             float[] sPlaneT = { 0, fPlaneFactorXY, 0, 0 };
 
-            // Eye-linear mode is selected here, but the planes are supplied as object planes.
-            Gl.glTexGeni(Gl.GL_S, Gl.GL_TEXTURE_GEN_MODE, Gl.GL_EYE_LINEAR);
-            Gl.glTexGeni(Gl.GL_T, Gl.GL_TEXTURE_GEN_MODE, Gl.GL_EYE_LINEAR);
+            // Object-linear mode is selected here, and the planes are supplied as object planes.
+            Gl.glTexGeni(Gl.GL_S, Gl.GL_TEXTURE_GEN_MODE, Gl.GL_OBJECT_LINEAR);
+            Gl.glTexGeni(Gl.GL_T, Gl.GL_TEXTURE_GEN_MODE, Gl.GL_OBJECT_LINEAR);
 
             Gl.glTexGenfv(Gl.GL_S, Gl.GL_OBJECT_PLANE, sPlaneS);
             Gl.glTexGenfv(Gl.GL_T, Gl.GL_OBJECT_PLANE, sPlaneT);
