@@ -566,9 +566,10 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                     }
                     catch (Exception e)
                     {
-                        // An exception thrown before OUT is set leaves the caller in
-                        // CompileTextureTile waiting until a later request completes.
+                        // A failed request still signals completion and leaves its texture null.
                         IRenderer.TraceErrorFile("cTerrainLoader::UpdateNewerTiles(); " + e.ToString());
+                        m_oThEvent_INN.Reset();
+                        m_oThEvent_OUT.Set();
                     }
                 };
             }
