@@ -76,6 +76,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
         {
             if ( m_bVtxBuffered )
             {
+                m_pVtxCoords = GrowBuffer( m_pVtxCoords, m_ixv + 3 );
                 m_pVtxCoords[ m_ixv++ ] = x;
                 m_pVtxCoords[ m_ixv++ ] = y;
                 m_pVtxCoords[ m_ixv++ ] = z;
@@ -95,6 +96,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
         {
             if ( m_bVtxBuffered )
             {
+                m_pTexCoords = GrowBuffer( m_pTexCoords, m_ixt + 2 );
                 m_pTexCoords[ m_ixt++ ] = tx;
                 m_pTexCoords[ m_ixt++ ] = ty;
             }
@@ -118,6 +120,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
         {
             if ( m_bVtxBuffered )
             {
+                m_pTexCoords = GrowBuffer( m_pTexCoords, m_ixt + 3 );
                 m_pTexCoords[ m_ixt++ ] = nx;
                 m_pTexCoords[ m_ixt++ ] = ny;
                 m_pTexCoords[ m_ixt++ ] = nz;
@@ -126,6 +129,16 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             {
                 Gl.glNormal3f( nx, ny, nz );
             }
+        }
+
+        private static float[] GrowBuffer( float[] pBuffer, int iNeeded )
+        {
+            if ( pBuffer != null && pBuffer.Length >= iNeeded )
+                return pBuffer;
+            float[] pNew = new float[Math.Max( iNeeded, pBuffer == null ? 0 : pBuffer.Length * 2 )];
+            if ( pBuffer != null )
+                Array.Copy( pBuffer, pNew, pBuffer.Length );
+            return pNew;
         }
 
         /// <summary>
