@@ -126,12 +126,20 @@ namespace LORVETEC.Controls.MapEngine {
             oXwriter.WriteAttributeString("Streaming", ((int)m_eStreaming).ToString ());
 
             if (m_oGisFile != null && m_oGisFile.RelGeoDBInfo != null) {
-                if (m_oGisFile.RelGeoDBInfo.LkDatabase != null)
-                    m_oGisFile.RelGeoDBInfo.LkDatabase = oCurrAliases.Collapse(m_oGisFile.RelGeoDBInfo.LkDatabase);
-                if (m_oGisFile.RelGeoDBInfo.IxDatabase != null)
-                    m_oGisFile.RelGeoDBInfo.IxDatabase = oCurrAliases.Collapse(m_oGisFile.RelGeoDBInfo.IxDatabase);
+                string sLkDatabase = m_oGisFile.RelGeoDBInfo.LkDatabase;
+                string sIxDatabase = m_oGisFile.RelGeoDBInfo.IxDatabase;
 
-                m_oGisFile.RelGeoDBInfo.Serialize(oXwriter);
+                try {
+                    if (m_oGisFile.RelGeoDBInfo.LkDatabase != null)
+                        m_oGisFile.RelGeoDBInfo.LkDatabase = oCurrAliases.Collapse(m_oGisFile.RelGeoDBInfo.LkDatabase);
+                    if (m_oGisFile.RelGeoDBInfo.IxDatabase != null)
+                        m_oGisFile.RelGeoDBInfo.IxDatabase = oCurrAliases.Collapse(m_oGisFile.RelGeoDBInfo.IxDatabase);
+
+                    m_oGisFile.RelGeoDBInfo.Serialize(oXwriter);
+                } finally {
+                    m_oGisFile.RelGeoDBInfo.LkDatabase = sLkDatabase;
+                    m_oGisFile.RelGeoDBInfo.IxDatabase = sIxDatabase;
+                }
             }
             
             if (m_oFeatures != null && m_oFeatures.Count > 0 && ForceSavingSymbology) {
@@ -311,7 +319,7 @@ namespace LORVETEC.Controls.MapEngine {
                 
                 if (!ReferenceEquals(oSymbol, oElemSymbol)) {
                     iRenderMode = GetKyPipeline(oRenderer, oCamera, oElemSymbol);
-                    SetCurrentSymbol(oRenderer, oElemSymbol);
+                    SetCurrentSymbol(oRenderer, null);
 
                     oSymbol = oElemSymbol;
                     bFirstRendering = true;
