@@ -246,6 +246,7 @@ namespace LORVETEC.Controls.MapEngine
 					{
 						oFeature=oMapObject.pFeatures[j];
 						oObject=m_oObjects.GetObject(oFeature);
+						if(oObject==null) continue;
 						oSubTreeNode=oObject.GetLegendNode(oTreeView);
 						// Only the first child of the object's own legend node is cloned, so the
 						// object's node stays in its own tree.
@@ -257,6 +258,7 @@ namespace LORVETEC.Controls.MapEngine
 				{
 					oFeature=oMapObject.pFeatures[0];
 					oObject=m_oObjects.GetObject(oFeature);
+					if(oObject==null) continue;
 					oSubTreeNode=oObject.GetLegendNode(oTreeView);
 					oSubTreeNode=(TreeNode)oSubTreeNode.Nodes[0].Clone();	// el nodo representativo del objeto.
 					oLegendNode.Nodes.Add(oSubTreeNode);
