@@ -224,7 +224,7 @@ namespace LORVETEC.Controls.MapEngine
                 ((c3dObject)value).Workspace = m_oWorkspace;
                 // The first object added before the workspace is initialised sets up the workspace
                 // from a copy of its own extent, unless its flags opt out.
-                if ((m_oWorkspace.IsGorgLoaded() == false) && ((((c3dObject)value).m_eInitFlags & eObjectFlags.InitGorgExtent) == 0))
+                if ((m_oWorkspace != null) && (m_oWorkspace.IsGorgLoaded() == false) && ((((c3dObject)value).m_eInitFlags & eObjectFlags.InitGorgExtent) == 0))
                 {
                     cExtent oGorgExtent = (cExtent)m_oWorkspace.ResetTransform((IGorgObject)((c3dObject)value).GetExtent().Clone());
                     m_oWorkspace.InitializeGorg(oGorgExtent);
