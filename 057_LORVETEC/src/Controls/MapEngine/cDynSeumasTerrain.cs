@@ -301,7 +301,7 @@ namespace LORVETEC.Controls.MapEngine
 		    {
 		        return ((nLefts+32) << (nRights - 1));
 		    }
-		    return nLefts;
+		    return nVal;
 		}
 		private BinTri AllocateBinTri()
 		{
