@@ -172,7 +172,8 @@ namespace LORVETEC.Data
 				byte[] binReader = new byte[fOut.Length];	// Buffer completo del fichero
 				// Double quotes are stripped so a quoted path can be passed.
 				sFileName = sFileName.Replace("\"", "");
-				Directory.CreateDirectory ( Path.GetDirectoryName ( sFileName ) );
+				if ( !String.IsNullOrEmpty ( Path.GetDirectoryName ( sFileName ) ) )
+					Directory.CreateDirectory ( Path.GetDirectoryName ( sFileName ) );
 				// CreateNew makes the copy fail, returning false, when the target file already
 				// exists.
 				BinaryWriter stmWriter = new BinaryWriter( new FileStream( sFileName, FileMode.CreateNew, FileAccess.ReadWrite ) );
