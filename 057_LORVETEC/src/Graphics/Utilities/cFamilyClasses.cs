@@ -316,6 +316,7 @@ namespace LORVETEC.Graphics.Utilities
 		cFieldsDef[]				m_pTableDefs = new cFieldsDef[4];
 		string						m_sKeyFile;
 		bool						m_bNeedSuffixed;
+		int[]						m_pRolloverCounts = new int[4];
 		public cFamilyGroupFile		Container = null;
 
 		public static int   CNS_MAX_DGN_FILESIZE  = 30000000;
@@ -387,6 +388,11 @@ namespace LORVETEC.Graphics.Utilities
 		{
 			string			sOutputName = m_sOutputName;
 
+			if( indexFile != 3 )
+				for( int i = 0; i < 3; i++ )
+					if( i != indexFile && m_pDstFiles[i] != null )
+						m_bNeedSuffixed = true;
+
 			// Once suffixing is switched on, only files created after that point get the suffix; a
 			// file already open in its slot keeps its name.
 			if( indexFile != 3 && m_bNeedSuffixed )
@@ -410,6 +416,11 @@ namespace LORVETEC.Graphics.Utilities
 						break;
 				}
 			}
+
+			if( m_pRolloverCounts[indexFile] > 0 )
+				sOutputName = IGisRecordset.ReplaceTableName( 
+									sOutputName,
+									IGisRecordset.ExtractTableName( sOutputName ) + "_" + m_pRolloverCounts[indexFile] );
 
 			// Writing over the file being read would destroy the input, so the user is warned and
 			// "_dup" is added to the table name. The comparison ignores case, as Windows file
@@ -532,6 +543,7 @@ namespace LORVETEC.Graphics.Utilities
                     oFile.Dispose();
 
                     m_pDstFiles[indexFile] = null;
+                    m_pRolloverCounts[indexFile]++;
                     oFile = null;
                 }
             }
