@@ -428,13 +428,13 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		private void MyReadTreeNodeSwipeState(TreeNode oTreeNode, object[] pUserParameters)
 		{
 			Hashtable hSwipeState=(Hashtable)pUserParameters[0];
-			if(hSwipeState.ContainsKey(oTreeNode.Tag))
+			if(oTreeNode.Tag!=null && hSwipeState.ContainsKey(oTreeNode.Tag))
 			{
 				oTreeNode.Checked=(bool)hSwipeState[oTreeNode.Tag];
 			}
 			else
 			{
-				if(ClassHelper.IsInterfaceOfType(oTreeNode.Tag, typeof(LORVETEC.Graphics.GeomEngine.IGisObjectNode) ))
+				if(oTreeNode.Tag!=null && ClassHelper.IsInterfaceOfType(oTreeNode.Tag, typeof(LORVETEC.Graphics.GeomEngine.IGisObjectNode) ))
 				{
 					oTreeNode.Checked=((IGisObjectNode)oTreeNode.Tag).GetEnabled();
 				}
