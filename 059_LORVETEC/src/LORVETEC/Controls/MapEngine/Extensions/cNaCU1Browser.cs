@@ -1325,7 +1325,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Stays enabled while a filter is on, so the filter can be removed after the legend
             // selection changes.
             m_btShowFloor.Enabled = (m_oSelectedFeature != null || m_btShowFloor.Checked);
-            m_btUtilFilter.Enabled = (m_btShowFloor.Enabled || HasUtilThematic(m_oSelectedFeature));
+            m_btUtilFilter.Enabled = (m_oSelectedFeature != null || HasUtilThematic(m_oSelectedFeature));
             m_btUtilFilter.Checked = HasUtilThematic(m_oSelectedFeature);
         }
 
@@ -2024,6 +2024,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         {
                             oManagerOperation = m_lShowQueue[0];
                             RemoveOperation(0);
+                            m_bHideAllIssued = false;
                         }
                     }
 
@@ -2191,6 +2192,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 {
                     m_bHideAllIssued = true;
                     m_lShowQueue.Clear();
+                    m_hQueueEmpty.Reset();
                     foreach (cBuilding oBuilding in m_mVisibleBuildings.Values)
                     {
                         HideBuilding(oBuilding);
