@@ -16,9 +16,9 @@ namespace LORVETEC.Utils
             string sCurrPath = Directory.GetCurrentDirectory();
             string sFilePattern = Path.GetFileName(fileToDelete);
 
-            if (Path.IsPathRooted(fileToDelete))
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(fileToDelete)))
             {
-                sCurrPath = Path.GetDirectoryName(fileToDelete);
+                sCurrPath = Path.GetFullPath(Path.GetDirectoryName(fileToDelete));
             }
 
             string[] files = Directory.GetFiles(sCurrPath, sFilePattern);
@@ -203,7 +203,7 @@ public static Regex[] FiltersToRegex(string[] filters)
 {
 	List<Regex> regex = new List<Regex>(51);
 	Regex regexTmp = null;
-	for (int i = 1; i < filters.Length; i++)
+	for (int i = 0; i < filters.Length; i++)
 	{
 		string filter = filters[i];
 		// '?' becomes ".?", so it also matches no character; ';'-separated lists in one entry are
