@@ -13,6 +13,7 @@ namespace LORVETEC.Utils
 		//-------------------------------------------------------------------
 		public static bool m_bTraceEnabled = true;
 		private static cLogFile m_oLog = null;
+		private static readonly object m_oLogLock = new object();
 
 		//-------------------------------------------------------------------
 		public static void EnableFileLog()
@@ -63,8 +64,11 @@ namespace LORVETEC.Utils
 		{
 			if (m_oLog != null)
 			{
-				m_oLog.Close();
-				m_oLog = null;
+				lock (m_oLogLock)
+				{
+					m_oLog.Close();
+					m_oLog = null;
+				}
 				// Removing a new delegate instance works because delegates with the same static
 				// target compare equal.
 				Application.ApplicationExit -= new EventHandler(Application_ApplicationExit);
@@ -113,9 +117,12 @@ namespace LORVETEC.Utils
 			Trace.WriteLine(sTrace);
 
 			//------- Log to file
-			if (m_oLog != null)
+			lock (m_oLogLock)
 			{
-				m_oLog.LogLine(sTrace);
+				if (m_oLog != null)
+				{
+					m_oLog.LogLine(sTrace);
+				}
 			}
 		}
 
@@ -140,9 +147,12 @@ namespace LORVETEC.Utils
 			Trace.WriteLine(sTrace);
 
 			//------- Log to file
-			if (m_oLog != null)
+			lock (m_oLogLock)
 			{
-				m_oLog.LogLine(sTrace);
+				if (m_oLog != null)
+				{
+					m_oLog.LogLine(sTrace);
+				}
 			}
 		}
 
@@ -218,10 +228,13 @@ namespace LORVETEC.Utils
             }
 
 			//------- Log to file
-			if (m_oLog != null)
+			lock (m_oLogLock)
 			{
-				// Errors are flushed to the file straight away even when autoflush is off.
-				m_oLog.Flush();
+				if (m_oLog != null)
+				{
+					// Errors are flushed to the file straight away even when autoflush is off.
+					m_oLog.Flush();
+				}
 			}
 		}
 	}

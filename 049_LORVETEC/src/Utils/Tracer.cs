@@ -16,6 +16,7 @@ namespace LORVETEC.Utils
 		static public bool m_bTraceEnabled = true;
 		
 		static private cLogFile	m_oLog = null;
+		static private readonly object m_oLogLock = new object();
 
 
 		static public void EnableFileLog()
@@ -63,7 +64,10 @@ namespace LORVETEC.Utils
 		{
 			if (m_oLog != null)
 			{
-				m_oLog.Close();
+				lock (m_oLogLock)
+				{
+					m_oLog.Close();
+				}
 
 				// A new delegate over the same static method compares equal, so this removes the
 				// handler added on enable.
@@ -103,9 +107,12 @@ namespace LORVETEC.Utils
 				sTextOut += " -> " + txt;
 
 				Trace.WriteLine(sTextOut);
-				if (m_oLog != null)
+				lock (m_oLogLock)
 				{
-					m_oLog.LogLine(sTextOut);
+					if (m_oLog != null)
+					{
+						m_oLog.LogLine(sTextOut);
+					}
 				}
 			}
 		}
@@ -124,9 +131,12 @@ namespace LORVETEC.Utils
 				sTextOut += " -> " + txt;
 
 				Trace.WriteLine(sTextOut);
-				if (m_oLog != null)
+				lock (m_oLogLock)
 				{
-					m_oLog.LogLine(sTextOut);
+					if (m_oLog != null)
+					{
+						m_oLog.LogLine(sTextOut);
+					}
 				}
 			}
 		}
@@ -186,9 +196,12 @@ namespace LORVETEC.Utils
 			}
 
 			//asegurar el flush
-			if (m_oLog != null)
+			lock (m_oLogLock)
 			{
-				m_oLog.Flush();
+				if (m_oLog != null)
+				{
+					m_oLog.Flush();
+				}
 			}
 		}
 	}

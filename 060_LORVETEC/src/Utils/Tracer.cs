@@ -15,6 +15,8 @@ namespace LORVETEC.Utils
 
       private static cLogFile m_oLog = null;
 
+      private static readonly object m_oLogLock = new object();
+
 
       public static void EnableFileLog()
       {
@@ -66,7 +68,10 @@ namespace LORVETEC.Utils
          // m_oLog is kept after closing, so calling EnableFileLog again will not reopen it.
          if (m_oLog != null)
          {
-            m_oLog.Close();
+            lock (m_oLogLock)
+            {
+               m_oLog.Close();
+            }
 
             // Nos desenganchamos del evento de cerrar la aplicación
             Application.ApplicationExit -= new EventHandler (Application_ApplicationExit);
@@ -105,8 +110,11 @@ namespace LORVETEC.Utils
             txt2 += mb.DeclaringType.Name + "::" + mb.Name;
             txt2 += " -> " + txt;
             Trace.WriteLine (txt2);
-            if (m_oLog != null)
-               m_oLog.LogLine (txt2);
+            lock (m_oLogLock)
+            {
+               if (m_oLog != null)
+                  m_oLog.LogLine (txt2);
+            }
          }
       }
 
@@ -120,8 +128,11 @@ namespace LORVETEC.Utils
             txt2 += mb.DeclaringType.Name + "::" + mb.Name;
             txt2 += " -> " + txt;
             Trace.WriteLine (txt2);
-            if (m_oLog != null)
-               m_oLog.LogLine (txt2);
+            lock (m_oLogLock)
+            {
+               if (m_oLog != null)
+                  m_oLog.LogLine (txt2);
+            }
          }
       }
 
@@ -182,8 +193,11 @@ namespace LORVETEC.Utils
          }
 
          // Errors are flushed at once so they survive a crash even without AutoFlush.
-         if (m_oLog != null)
-            m_oLog.Flush();
+         lock (m_oLogLock)
+         {
+            if (m_oLog != null)
+               m_oLog.Flush();
+         }
      }
    }
 }

@@ -66,7 +66,10 @@ using System.Diagnostics;
             {
                 if (m_oLog != null)
                 {
-                    m_oLog.Close();
+                    lock (m_oLogLock)
+                    {
+                        m_oLog.Close();
+                    }
                     System.Windows.Forms.Application.ApplicationExit -= new EventHandler(Application_ApplicationExit);
                 }
             }
@@ -100,9 +103,12 @@ using System.Diagnostics;
                     traza += " -> " + txt;
 
                     System.Diagnostics.Trace.WriteLine(traza);
-                    if (m_oLog != null)
+                    lock (m_oLogLock)
                     {
-                        m_oLog.LogLine(traza);
+                        if (m_oLog != null)
+                        {
+                            m_oLog.LogLine(traza);
+                        }
                     }
                 }
             }
@@ -123,9 +129,12 @@ using System.Diagnostics;
                     traza += " -> " + txt;
 
                     System.Diagnostics.Trace.WriteLine(traza);
-                    if (m_oLog != null)
+                    lock (m_oLogLock)
                     {
-                        m_oLog.LogLine(traza);
+                        if (m_oLog != null)
+                        {
+                            m_oLog.LogLine(traza);
+                        }
                     }
                 }
             }
@@ -191,13 +200,17 @@ using System.Diagnostics;
 
                 // Errors are always flushed, even without AutoFlush, so they survive a crash that
                 // follows.
-                if (m_oLog != null)
+                lock (m_oLogLock)
                 {
-                    m_oLog.Flush();
+                    if (m_oLog != null)
+                    {
+                        m_oLog.Flush();
+                    }
                 }
             }
 
             static cLogFile m_oLog = null;
+            static readonly object m_oLogLock = new object();
         }
       
 }

@@ -15,6 +15,7 @@ namespace LORVETEC.Utils
 
         #region File log
         private static cLogFile m_oLog = null;
+        private static readonly object m_oLogLock = new object();
 
         public static void EnableFileLog()
         {
@@ -56,7 +57,10 @@ namespace LORVETEC.Utils
         {
             if (m_oLog != null)
             {
-                m_oLog.Close();
+                lock (m_oLogLock)
+                {
+                    m_oLog.Close();
+                }
                 Application.ApplicationExit -= new EventHandler(Application_ApplicationExit);
             }
         }
@@ -104,9 +108,12 @@ namespace LORVETEC.Utils
 
                 // Write
                 Trace.WriteLine(cadena);
-                if (m_oLog != null)
+                lock (m_oLogLock)
                 {
-                    m_oLog.LogLine(cadena);
+                    if (m_oLog != null)
+                    {
+                        m_oLog.LogLine(cadena);
+                    }
                 }
             }
         }
@@ -126,9 +133,12 @@ namespace LORVETEC.Utils
 
                 // Write
                 Trace.WriteLine(cadena);
-                if (m_oLog != null)
+                lock (m_oLogLock)
                 {
-                    m_oLog.LogLine(cadena);
+                    if (m_oLog != null)
+                    {
+                        m_oLog.LogLine(cadena);
+                    }
                 }
             }
         }
@@ -181,9 +191,12 @@ namespace LORVETEC.Utils
                 }                
             }
 
-            if (m_oLog != null)
+            lock (m_oLogLock)
             {
-                m_oLog.Flush();
+                if (m_oLog != null)
+                {
+                    m_oLog.Flush();
+                }
             }
         }
 

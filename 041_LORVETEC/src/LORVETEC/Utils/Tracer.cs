@@ -55,7 +55,10 @@ namespace LORVETEC.Utils
 		{
 			if ( m_oLog != null )
 			{
-				m_oLog.Close();
+				lock (m_oLogLock)
+				{
+					m_oLog.Close();
+				}
 				System.Windows.Forms.Application.ApplicationExit -= new System.EventHandler(Application_ApplicationExit);
 			}
 		}
@@ -83,6 +86,7 @@ namespace LORVETEC.Utils
 
 		#region Member attributes
 		private static cLogFile m_oLog = null;
+		private static readonly object m_oLogLock = new object();
 		#endregion
 		#region public (static) members
 		public static void WriteLine(string txt)
@@ -103,9 +107,12 @@ namespace LORVETEC.Utils
 				lineToLog += " -> " + txt;
 				
 				System.Diagnostics.Trace.WriteLine(lineToLog);
-				if ( m_oLog != null )
+				lock (m_oLogLock)
 				{
-					m_oLog.LogLine(lineToLog);
+					if ( m_oLog != null )
+					{
+						m_oLog.LogLine(lineToLog);
+					}
 				}
 			}
 		}
@@ -126,9 +133,12 @@ namespace LORVETEC.Utils
 				lineToLog += " -> " + txt;
 				
 				System.Diagnostics.Trace.WriteLine(lineToLog);
-				if ( m_oLog != null )
+				lock (m_oLogLock)
 				{
-					m_oLog.LogLine(lineToLog);
+					if ( m_oLog != null )
+					{
+						m_oLog.LogLine(lineToLog);
+					}
 				}
 			}
 		}
@@ -190,8 +200,11 @@ namespace LORVETEC.Utils
 				
 
 			// Errors are always flushed, even when AutoFlush is off, so they survive a crash.
-			if ( m_oLog != null)
-				m_oLog.Flush();
+			lock (m_oLogLock)
+			{
+				if ( m_oLog != null)
+					m_oLog.Flush();
+			}
 		}
 
 		#endregion
