@@ -51,10 +51,13 @@ namespace LORVETEC.Controls.Editor.Extensions
                 FeatureName = oXreader.GetAttribute("featurename");
             }
             // Each child node up to the first end tag becomes a field. An empty or self-closing
-            // element gets no fields, because the loop then reads past it.
-            while (oXreader.Read() && oXreader.NodeType != XmlNodeType.EndElement)
+            // element gets no fields; a self-closing one is not read past, as it has no end tag.
+            if (!oXreader.IsEmptyElement)
             {
-                Fields.Add(new cLkLocField(oXreader));
+                while (oXreader.Read() && oXreader.NodeType != XmlNodeType.EndElement)
+                {
+                    Fields.Add(new cLkLocField(oXreader));
+                }
             }
         }
     }
