@@ -2051,7 +2051,7 @@ namespace LORVETEC.Controls.Editor.Extensions
         {
             m_oDocument = null;
 
-            base.DetachWindow();
+            base.DetachDocument();
         }
 
         /// <summary>
