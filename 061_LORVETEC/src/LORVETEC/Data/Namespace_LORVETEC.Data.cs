@@ -181,7 +181,9 @@ namespace LORVETEC.Data
 				byte[] datosimagen	= new byte[oFileStream.Length];
 				// Quotes are stripped so that a quoted path given on a command line can be used.
 				sFileName = sFileName.Replace("\"","");
-				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFileName));
+				string sDirectoryName = System.IO.Path.GetDirectoryName(sFileName);
+				if(sDirectoryName!=null && sDirectoryName.Length>0)
+					System.IO.Directory.CreateDirectory(sDirectoryName);
 				// CreateNew fails if the file already exists. That exception is caught and
 				// reported as false, so an existing file is never overwritten.
 				System.IO.BinaryWriter writer =  new System.IO.BinaryWriter( new System.IO.FileStream(sFileName, System.IO.FileMode.CreateNew,System.IO.FileAccess.ReadWrite)); 
