@@ -218,6 +218,7 @@ namespace System
 			if (IO.Directory.Exists(sRootPath) == false) return;			
 						
 			IO.DirectoryInfo oDirectoryInfo = null;
+			bool bFirstLevel = (sRootPath == sFirstRootPath);
       
       try
 			{ oDirectoryInfo = new IO.DirectoryInfo(sRootPath); }
@@ -228,6 +229,8 @@ namespace System
 				sRootPath = Environment.CurrentDirectory + "\\" + sRootPath;
 				oDirectoryInfo = new IO.DirectoryInfo(sRootPath);
 			}
+			if (bFirstLevel == true)
+				sRootPath = sFirstRootPath = NormalizeDirectory(oDirectoryInfo.FullName);
 			Debug.WriteLine("GetFileNames(), Dir=>\n\t" + sRootPath + " Pattern=" + sFilePattern);
 			
 			// Obtencion de ficheros para el directorio actual
