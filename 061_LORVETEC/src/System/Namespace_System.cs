@@ -362,9 +362,9 @@ namespace System
 							// Copying is capped at the stride so a row can never spill into the
 							// next one. A short read leaves the rest of the row unwritten.
 							System.Runtime.InteropServices.Marshal.Copy(bsource, 0, ipt, Math.Min(bsource.GetLength(0), oBitmapData.Stride));
-							// ToInt32 limits this pointer arithmetic to addresses that fit in 32
+							// ToInt64 keeps this pointer arithmetic valid for addresses above 32
 							// bits.
-							ipt			   = new IntPtr(ipt.ToInt32()+oBitmapData.Stride);			// Fila inferior del mapa de Bits...
+							ipt			   = new IntPtr(ipt.ToInt64()+oBitmapData.Stride);			// Fila inferior del mapa de Bits...
 							index++;
 						}
 					}
@@ -378,7 +378,7 @@ namespace System
 						{
 							byte[] bsource = oFreader.ReadBytes(tbytes);
 							System.Runtime.InteropServices.Marshal.Copy(bsource, 0, ipt, Math.Min(bsource.GetLength(0), oBitmapData.Stride));
-							ipt			   = new IntPtr(ipt.ToInt32()+oBitmapData.Stride);			// Fila inferior del mapa de Bits...
+							ipt			   = new IntPtr(ipt.ToInt64()+oBitmapData.Stride);			// Fila inferior del mapa de Bits...
 							index++;
 						}
 					}
