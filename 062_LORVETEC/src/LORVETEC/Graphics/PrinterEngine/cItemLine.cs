@@ -222,14 +222,18 @@ namespace LORVETEC.Graphics.PrinterEngine
         {
             base.Copy(oItem);
 
-            // Colour, width and dash style are copied only from another line. The end points are
-            // never copied here.
+            // Colour, width, dash style and end points are copied only from another line.
             if (ClassHelper.IsDerivedOfType(oItem, typeof(cItemLine)))
             {
                 cItemLine oItemL = (cItemLine)oItem;
                 this.ForeColor = oItemL.ForeColor;
                 this.BorderWidth = oItemL.BorderWidth;
                 this.DashStyle = oItemL.DashStyle;
+                this.m_x1 = oItemL.m_x1;
+                this.m_y1 = oItemL.m_y1;
+                this.m_x2 = oItemL.m_x2;
+                this.m_y2 = oItemL.m_y2;
+                UpdateClientRectangle();
             }
         }
 
