@@ -106,7 +106,12 @@ namespace LORVETEC.Graphics.PrinterEngine
 			}
 			set
 				{
-				// Unlike ImageFile, this setter keeps the cached image and accepts null.
+				// Unlike ImageFile, this setter accepts null.
+				if(m_oImage != null && String.Compare(m_sImageFile,value, true) != 0)
+				{
+					m_oImage.Dispose();
+					m_oImage = null;
+				}
 				m_sImageFile = value;
 			}
 		}
@@ -136,11 +141,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 				g.DrawImage(m_oImage, rc);
 			}else if(m_oImage != null)
 					{
-				if(rc.Width < rc.Height)
+				if((float)rc.Width * m_oImage.Height <= (float)rc.Height * m_oImage.Width)
 							{
-					// Keeps the aspect ratio by fitting the image to the shorter side of the slot;
-					// e.g. a 200x300 slot with a 400x200 image gives height 200*200/400 = 100. The
-					// other side may still overflow the slot.
+					// Keeps the aspect ratio by fitting the whole image inside the slot;
+					// e.g. a 200x300 slot with a 400x200 image gives height 200*200/400 = 100.
 					rc.Height = (int)((float)(rc.Width * m_oImage.Height)/(float)m_oImage.Width);
 				}else
 							{
