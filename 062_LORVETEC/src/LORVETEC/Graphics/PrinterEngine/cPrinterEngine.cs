@@ -248,20 +248,24 @@ namespace LORVETEC.Graphics.PrinterEngine
 				}
 			}
 
+			bool bStatePushed = false;
 			try
 			{
 				// The state is pushed as printing. A cancel in the edit dialog or an exception
-				// returns early and skips PopsPrintDocumentState.
+				// still restores it through PopsPrintDocumentState.
 				if (!PushPrintDocumentState(oPrpelreNorics, sDocumentName, sTemplateFile, true, bEnableScale, dCurrentScale))
 				{
 					return false;
 				}
+				bStatePushed = true;
 
 				if (m_oTemplateItems.HasEditableItems())
 				{
 					cTemplateEditorDlg oEditorDlg = new cTemplateEditorDlg(string.Empty, m_oTemplateItems.m_oDocument);
 					if (oEditorDlg.ShowDialog() != DialogResult.OK)
 					{
+						bStatePushed = false;
+						PopsPrintDocumentState();
 						return false;
 					}
 
@@ -276,6 +280,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 
 				m_oTemplateItems.m_oDocument.Print();
 
+				bStatePushed = false;
 				PopsPrintDocumentState();
 
 				// Reads the cancel flag set during printing and resets it for the next run.
@@ -288,6 +293,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 			{
 				MessageBox.Show(ex.Message, "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				m_bWorkCanceled = false;
+				if (bStatePushed)
+				{
+					PopsPrintDocumentState();
+				}
 
 				return false;
 			}
@@ -325,6 +334,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// <returns>Devuelve verdadero si todo ha ido correctamente. Falso en caso contrario (aborto del trabajo...)</returns>
 		public bool PreviewDocument(string sDocumentName, string sTemplateFile, bool bEnableScale, double dCurrentScale)
 		{
+			bool bStatePushed = false;
 			try
 			{
 				// Preview pushes the state with no custom graphics and with printing set to false,
@@ -334,12 +344,15 @@ namespace LORVETEC.Graphics.PrinterEngine
 				{
 					return false;
 				}
+				bStatePushed = true;
 
 				if (m_oTemplateItems.HasEditableItems())
 				{
 					cTemplateEditorDlg oEditorDlg = new cTemplateEditorDlg(string.Empty, m_oTemplateItems.m_oDocument);
 					if (oEditorDlg.ShowDialog() != DialogResult.OK)
 					{
+						bStatePushed = false;
+						PopsPrintDocumentState();
 						return false;
 					}
 					Thread.Sleep(0);
@@ -359,6 +372,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 				oPrintPreviewDialog.Document			= m_oTemplateItems.m_oDocument;
 				oPrintPreviewDialog.WindowState			= FormWindowState.Maximized;
 				bool bSuccess							= (oPrintPreviewDialog.ShowDialog() == DialogResult.OK);
+				bStatePushed = false;
 				m_oTemplateItems.m_oDocument.PrintController = oPrintController;
 				
 				PopsPrintDocumentState();
@@ -368,6 +382,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				if (bStatePushed)
+				{
+					PopsPrintDocumentState();
+				}
 				return false;
 			}
 		}
