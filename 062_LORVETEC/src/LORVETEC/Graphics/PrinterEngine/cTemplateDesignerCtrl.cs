@@ -840,10 +840,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 		public bool ClearItems(bool bOnlySelected)
 		{
 			Modified = true;
-			// The selector list is rebuilt before the model changes, so it still shows the deleted
-			// or copied state until the next rebuild.
-			UpdateSelectorList();
+			// The selector list is rebuilt after the model changes, so it shows the deleted
+			// or copied state at once.
 			bool bResult = m_oTemplateItems.ClearItems(bOnlySelected);
+			UpdateSelectorList();
 			if (bResult) Invalidate(true);
 			return bResult;
 		}
@@ -855,8 +855,8 @@ namespace LORVETEC.Graphics.PrinterEngine
 		public bool CopyItems(bool bOnlySelected)
 		{
 			Modified = true;
-			UpdateSelectorList();
 			bool bResult = m_oTemplateItems.CopyItems(bOnlySelected);
+			UpdateSelectorList();
 			if (bResult) Invalidate(true);
 			return bResult;
 		}
@@ -1594,6 +1594,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 						m_oParentCtrl.lstTemplateItems.Items.Add(Items[Items.Count - 1].Name);
 						Invalidate(false);
 					}
+				}
+				else if (m_bEnableDragging)
+				{
+					EndModeEditing();
 				}
 				else if (m_bSelecting)
 				{
