@@ -317,9 +317,12 @@ namespace LORVETEC.Graphics.PrinterEngine
 		public override bool IsDirty()
 		{
 			// Check the UI against its object..
+			if(this.m_oRefObject == null)
+				return false;
+
 			if( this.m_oRefObject.SourceText != this.txtSourceText.Text ||
 				this.m_oRefObject.Color != ClassHelper.ToRGB(this.txtFontStyle.ForeColor) ||
-				this.m_oRefObject.Font != this.txtFontStyle.Font ||
+				!object.Equals(this.m_oRefObject.Font, this.txtFontStyle.Font) ||
 				this.m_oRefObject.Alignment != this.oJustificationUI.Alignment ||
 				this.m_oRefObject.Editable != this.chkEditable.Checked)
 			{
