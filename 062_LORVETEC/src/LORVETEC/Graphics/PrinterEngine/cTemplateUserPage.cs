@@ -195,9 +195,9 @@ namespace LORVETEC.Graphics.PrinterEngine
 		public override bool IsDirty()
 		{
 			// Either box differing from the item counts as an unsaved change.
-			return 
+			return m_oRefObject != null && (
 				m_oRefObject.KeyName != txtKeyName.Text ||
-				m_oRefObject.KeyItem != txtKeyItem.Text;
+				m_oRefObject.KeyItem != txtKeyItem.Text);
 		}
 
 		public override void Initialize()
