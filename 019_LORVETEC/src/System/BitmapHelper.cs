@@ -325,7 +325,7 @@ internal sealed class BitmapHelper
 					int cmapTotal = tgaHeader.colorMapIndex + tgaHeader.colorMapLength;
 					ColorPalette pal = bRslt.Palette;
 					if (colors == 4) {
-						for (int i = 0; i < cmapTotal; i++) {
+						for (int i = tgaHeader.colorMapIndex; i < cmapTotal; i++) {
 							byte b = oFreader.ReadByte();
 							byte g = oFreader.ReadByte();
 							byte r = oFreader.ReadByte();
@@ -334,7 +334,7 @@ internal sealed class BitmapHelper
 						}
 					}
 					else if (colors == 3) {
-						for (int i = 0; i < cmapTotal; i++) {
+						for (int i = tgaHeader.colorMapIndex; i < cmapTotal; i++) {
 							byte b = oFreader.ReadByte();
 							byte g = oFreader.ReadByte();
 							byte r = oFreader.ReadByte();
@@ -385,7 +385,7 @@ internal sealed class BitmapHelper
 				bool bVFlip = ((tgaHeader.descriptor & 0x10) != 0x00);
 				bool bHFlip = !((tgaHeader.descriptor & 0x20) != 0x00);
 				if (bVFlip && bHFlip) {
-					bRslt.RotateFlip(RotateFlipType.RotateNoneFlipNone);
+					bRslt.RotateFlip(RotateFlipType.RotateNoneFlipXY);
 				}
 				else if (bVFlip) {
 					bRslt.RotateFlip(RotateFlipType.RotateNoneFlipX);

@@ -299,7 +299,7 @@ namespace System
 						
 						if (pal_entrysize == 4)
 						{
-							for (int i=0; i < numentries; i++)
+							for (int i=tga_hd.colorMapIndex; i < numentries; i++)
 							{
 								byte b = oFreader.ReadByte();								
 								byte g = oFreader.ReadByte();
@@ -311,7 +311,7 @@ namespace System
 						}
 						else if (pal_entrysize == 3)
 						{
-							for (int i=0; i < numentries; i++)
+							for (int i=tga_hd.colorMapIndex; i < numentries; i++)
 							{
 								byte b = oFreader.ReadByte();								
 								byte g = oFreader.ReadByte();
@@ -390,7 +390,7 @@ namespace System
 
 					if (flipV && flipH)
 					{
-						bmp.RotateFlip( RotateFlipType.RotateNoneFlipNone);
+						bmp.RotateFlip( RotateFlipType.RotateNoneFlipXY);
 					}
 					else if (flipV) 
 					{

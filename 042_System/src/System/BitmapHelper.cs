@@ -392,7 +392,7 @@ namespace System
 
 						if (nElemSize == 4)
 						{
-							for(int i = 0; i < nColorLength; i++)
+							for(int i = oTgaHeader.colorMapIndex; i < nColorLength; i++)
 							{
 								byte bytBlue = oFreader.ReadByte();
 								byte bytGreen = oFreader.ReadByte();
@@ -403,7 +403,7 @@ namespace System
 						}
 						else if (nElemSize == 3)
 						{
-							for(int i = 0; i < nColorLength; i++)
+							for(int i = oTgaHeader.colorMapIndex; i < nColorLength; i++)
 							{
 								byte bytBlue = oFreader.ReadByte();
 								byte bytGreen = oFreader.ReadByte();
@@ -479,7 +479,7 @@ namespace System
                     
 					if (bFlippedY && bFlippedX)
 					{
-						btmImage.RotateFlip(RotateFlipType.RotateNoneFlipNone);
+						btmImage.RotateFlip(RotateFlipType.RotateNoneFlipXY);
 					}
 					else if (bFlippedY == true)
 					{

@@ -298,14 +298,14 @@ namespace System
 					if(oTgaHeader.colorMapType==1 && return_value.Palette!=null) 
 					{	// Existe paleta con colores asignados
 						int nBytes = oTgaHeader.colorMapSize / 8;
-						// Número de entradas de la paleta a leer
+						// Fin de las entradas de la paleta (se leen desde colorMapIndex)
 						int index  = oTgaHeader.colorMapIndex+oTgaHeader.colorMapLength;
 						System.Drawing.Imaging.ColorPalette rpalette = return_value.Palette;
 						// A palette entry size other than 24 or 32 bits is not read. In that case
 						// the pixel data would start at the wrong offset.
 						if(nBytes==4)
 						{	//targa de 32 bits
-							for(int i=0; i<index; i++)
+							for(int i=oTgaHeader.colorMapIndex; i<index; i++)
 							{
 								byte b  = oFreader.ReadByte();
 								byte g  = oFreader.ReadByte();
@@ -317,7 +317,7 @@ namespace System
 						}
 						else if(nBytes==3)
 						{	//targa de 24 bits
-							for(int i=0; i<index; i++)
+							for(int i=oTgaHeader.colorMapIndex; i<index; i++)
 							{
 								byte b  = oFreader.ReadByte();
 								byte g  = oFreader.ReadByte();
@@ -390,7 +390,7 @@ namespace System
 					// clear, the rows loaded top-down must be flipped vertically.
 					bool bFlipVertical   = ((oTgaHeader.descriptor & 0x20) == 0x00);
 					if(bFlipHorizontal==true && bFlipVertical==true)
-						return_value.RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipNone);
+						return_value.RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipXY);
 					else
 					{
 						if(bFlipHorizontal==true)

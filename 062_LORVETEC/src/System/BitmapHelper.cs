@@ -355,7 +355,7 @@ namespace System
 							// Entries are read up to colorMapIndex+colorMapLength so the stream
 							// moves past the whole map. Only entries that fit in the palette are
 							// stored.
-							for (int i = 0; i < colorMapEnd; i++)
+							for (int i = tgaInfo.colorMapIndex; i < colorMapEnd; i++)
 							{
 								byte r, g, b, a;
 								b = oFreader.ReadByte();
@@ -371,7 +371,7 @@ namespace System
 						}
 						else if (colorMapEntrySize == 3)
 						{
-							for (int i = 0; i < colorMapEnd; i++)
+							for (int i = tgaInfo.colorMapIndex; i < colorMapEnd; i++)
 							{
 								byte r, g, b;
 								b = oFreader.ReadByte();
@@ -435,7 +435,7 @@ namespace System
 					bool flipVert = (tgaInfo.descriptor & 0x20) == 0;
 					if (flipHorz && flipVert)
 					{
-						newBitmap.RotateFlip(RotateFlipType.RotateNoneFlipNone);
+						newBitmap.RotateFlip(RotateFlipType.RotateNoneFlipXY);
 					}
 					else if (flipHorz)
 					{

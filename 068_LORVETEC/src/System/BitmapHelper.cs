@@ -66,8 +66,8 @@ namespace System
 				xOrigin = xOriginHigh << 8 | xOriginLow;
 				yOrigin = yOriginHigh << 8 | yOriginLow;
 
-				colorMapIndex = bCntHigh << 8 | bCntLow;
-				colorMapLength = bColorHigh << 8 | bColorLow;
+				colorMapIndex = bColorHigh << 8 | bColorLow;
+				colorMapLength = bCntHigh << 8 | bCntLow;
 
 				if (idLength > 0)
 				{
@@ -442,7 +442,7 @@ namespace System
 						// Create a palette for the image.
 						if (n == 4)
 						{
-							for (int i = 0; i < cnt; i++)
+							for (int i = oHeader.colorMapIndex; i < cnt; i++)
 							{
 								int blue = oFreader.ReadByte();
 								int green = oFreader.ReadByte();
@@ -454,7 +454,7 @@ namespace System
 						}
 						else if (n == 3)
 						{
-							for (int i = 0; i < cnt; i++)
+							for (int i = oHeader.colorMapIndex; i < cnt; i++)
 							{
 								int blue = oFreader.ReadByte();
 								int green = oFreader.ReadByte();
@@ -539,7 +539,7 @@ namespace System
 
 					if (bFlipV && bFlipH == true)
 					{
-						oBitmap.RotateFlip(RotateFlipType.RotateNoneFlipNone);
+						oBitmap.RotateFlip(RotateFlipType.RotateNoneFlipXY);
 					}
 					else if (bFlipV)
 					{
