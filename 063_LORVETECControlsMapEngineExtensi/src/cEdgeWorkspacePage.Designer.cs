@@ -416,7 +416,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							break;
 						}
 					// Si el campo no está dentro de la lista, selecciono el primero.
-					if (this.lstExprFields.SelectedIndex == -1)
+					if (this.lstExprFields.SelectedIndex == -1 && this.lstExprFields.Items.Count > 0)
 						this.lstExprFields.SelectedIndex = 0;
 					
 					// Activo opción de peso por campo de atributo unitario.
@@ -436,7 +436,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							break;
 						}
 					// Si el campo no está dentro de la lista, selecciono el primero.
-					if (this.lstExprFields.SelectedIndex == -1)
+					if (this.lstExprFields.SelectedIndex == -1 && this.lstExprFields.Items.Count > 0)
 						this.lstExprFields.SelectedIndex = 0;
 					
 					// Activo opción de peso por campo de atributo.
