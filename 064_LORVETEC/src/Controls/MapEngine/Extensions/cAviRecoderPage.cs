@@ -307,6 +307,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		{
 			// Frame rate uses the same floor of 20 as UpdateData, so a typed value below 20 is not
 			// a change when 20 is stored. File names compare without case.
+			if (m_oRefObject == null)
+				return false;
 			return (string.Compare(m_oRefObject.SourceName, txtAviFileName.Text, true) != 0) ||
 				(m_oRefObject.FrameRate != Math.Max(20, ClassHelper.ToInt32(txtAviFPS.Text))) ||
 				((m_oRefObject.ExtractFromMainForm == true) != (lstSourceWNDs.SelectedIndex == 0));
