@@ -571,7 +571,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 				
 				// Falls back to the first route when the saved value is not in the list.
-				if(lstRoutes.SelectedIndex == -1)
+				if(lstRoutes.SelectedIndex == -1 && lstRoutes.Items.Count > 0)
 					lstRoutes.SelectedIndex = 0;
 			}
 
