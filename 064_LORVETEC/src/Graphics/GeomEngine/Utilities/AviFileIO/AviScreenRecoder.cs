@@ -182,6 +182,9 @@ namespace LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO
 					}
 					else
 						SaveBitmapToFile(null, sTargetFileName, iFrameIndex);
+
+					if (!System.IO.File.Exists(sTargetFileName))
+						iFrameIndex--;
 				}
 				// The delay is the frame period, for example 1000 / 30 = 33 ms, and a frame rate
 				// of zero would throw here.
@@ -195,6 +198,7 @@ namespace LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO
 			VideoStream pi = null;
 			int iFrameIndex = 0;
 			string sFrameName = m_sFrameNameHeader;
+			string sAviFileName = m_sAviFileName;
 			string[] asFileNames2;
 
 			do
@@ -224,7 +228,7 @@ namespace LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO
 
 							// The first frame creates the file and stream and also fixes the frame
 							// size for every later frame.
-							po = new AviManager(m_sAviFileName, false);
+							po = new AviManager(sAviFileName, false);
 							pi = po.AddVideoStream(
 								option,
 								(double)m_iFrameRate / 4.0,
@@ -243,7 +247,7 @@ namespace LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO
 				if( this.SavingAVI == false )
 					Thread.CurrentThread.Priority = ThreadPriority.Normal;
 
-				asFileNames2 = FileHelper.GetFileNames(m_sFrameNameHeader + "*.*",
+				asFileNames2 = FileHelper.GetFileNames(sFrameName + "*.*",
 					true);
 			}
 			while (this.SavingAVI || (asFileNames2 != null && asFileNames2.GetLength(0) > 0));
@@ -258,11 +262,12 @@ namespace LORVETEC.Graphics.GeomEngine.Utilities.AviFileIO
 				GC.WaitForPendingFinalizers();
 			}
 
-			foreach( string sDeletedFrameName in FileHelper.GetFileNames(m_sFrameNameHeader + "*.*",
+			foreach( string sDeletedFrameName in FileHelper.GetFileNames(sFrameName + "*.*",
 				true) )
 					System.IO.File.Delete(sDeletedFrameName);
-			System.IO.Directory.Delete(m_sFrameNameHeader);
-			m_sFrameNameHeader = string.Empty;
+			System.IO.Directory.Delete(sFrameName);
+			if (m_sFrameNameHeader == sFrameName)
+				m_sFrameNameHeader = string.Empty;
 			
 			if (m_fnOnStopped != null)
 			{
