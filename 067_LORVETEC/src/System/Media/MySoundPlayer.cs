@@ -27,7 +27,7 @@ namespace System.Media
 
         public void Dispose()
         {
-            if (this.IsMciSoundFile)
+            if (this.IsMciSoundFile || (this.m_eMciState & 0x1) != 0)
             {
                 // Close only when an alias is open. Sending "close" for an unopened alias would
                 // return an error, and that error would be thrown.
