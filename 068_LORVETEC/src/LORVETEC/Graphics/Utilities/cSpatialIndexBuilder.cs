@@ -121,14 +121,14 @@ namespace LORVETEC.Graphics.Utilities
 			if(ApplicationHelper.GetCommandLineArgument(args, "TreeDepth",		out sFindLike))
 				iTreeDepth	= Math.Abs(ClassHelper.ToInt32(sFindLike));
 			if(ApplicationHelper.GetCommandLineArgument(args, "DoRecursive",	out sFindLike))
-				bDoRecursive= (Convert.ToInt32(sFindLike) != 0);
+				bDoRecursive= (string.Compare(sFindLike, "true", true) == 0 || (string.Compare(sFindLike, "false", true) != 0 && Convert.ToInt32(sFindLike) != 0));
 			if(ApplicationHelper.GetCommandLineArgument(args, "DeleteINDEX",	out sFindLike))
 				bDeleteOLD	= (Convert.ToInt32(sFindLike) != 0);
 			if(ApplicationHelper.GetCommandLineArgument(args, "CreateIXDBF",	out sFindLike))
 				bCreateVFP	= (Convert.ToInt32(sFindLike) != 0);
 			if(ApplicationHelper.GetCommandLineArgument(args, "CreateIXFTE",	out sFindLike))
 				bCreateFTE	= (Convert.ToInt32(sFindLike) != 0);
-			if(ApplicationHelper.GetCommandLineArgument(args, "CreateINDEX",	out sFindLike))
+			if(ApplicationHelper.GetCommandLineArgument(args, "CreateINDEX",	out sFindLike) && sFindLike != "0")
 				sIrecord    = "irecord";
 			if(ApplicationHelper.GetCommandLineArgument(args, "CreateIXREC",	out sFindLike))
 				sIrecord	= sFindLike;
@@ -592,8 +592,8 @@ namespace LORVETEC.Graphics.Utilities
 				string	sTableName	= GisFile.Recordset.GetTableName();
 				// The output goes next to the source, with "_out" appended to the table name. For
 				// example, "D:/d/Casas.shp" becomes "D:/d/Casas_out.shp". Every occurrence of the
-				// table name in the path is replaced.
-				sSourceName			= sSourceName.Replace(sTableName, sTableName + "_out");
+				// table name in the file name is replaced.
+				sSourceName			= Path.Combine(Path.GetDirectoryName(sSourceName), Path.GetFileName(sSourceName).Replace(sTableName, sTableName + "_out"));
 				GisFile.SaveAs(sSourceName, (Hashtable)null, false);
 				bResult				= true;
 			}
@@ -649,7 +649,7 @@ namespace LORVETEC.Graphics.Utilities
 			//   +II+BC -> II  09.00+AL. ALERO DE CUBIERTA INCL. BAACENA+1.80+C/F. CUMBRERA DE CUBIERTA+2.70
 
 			int numplant	= 0 ;
-			// pi moves forward by each non-empty token's length plus one separator. For every
+			// pi moves forward by each token's length, empty ones included, plus one separator. For every
 			// token after the first, sPlantDescription[pi-1] is then read as the separator in
 			// front of it. For the first token, lk is its own first character, so the first token
 			// is never skipped as a '-' alternative.
@@ -661,7 +661,7 @@ namespace LORVETEC.Graphics.Utilities
 			string [] sp	= sPlantDescription.Split('+', '-', '.', '/');
 			for (int i = 0, ni = sp.GetLength(0) ; i < ni ; i++)
 			{
-				if(sp[i].Length <= 0) continue;
+				if(sp[i].Length <= 0) { pi += 1; continue; }
 				sw	= sp[i];
 
 				if(pi == 0) lk = sw[0];
