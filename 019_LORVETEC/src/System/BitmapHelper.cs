@@ -241,18 +241,18 @@ internal sealed class BitmapHelper
 
 		while(imagePos < imageSize) {
 
-			packetHeader = oFreader.ReadByte();
+			packetHeader = oFreader.BaseStream.Position < oFreader.BaseStream.Length ? oFreader.ReadByte() : -1;
 			if (packetHeader == -1) {
 				return row;
 			}
 
-			packetSize = ((packetHeader & 0x7f) + 1) * datasize;
+			packetSize = Math.Min(((packetHeader & 0x7f) + 1) * datasize, imageSize - imagePos);
 			if ((packetHeader & 0x80) != 0) {
 				byte[] packetData = oFreader.ReadBytes(datasize);	
 
 				// Ce este un paquet RLE, copiez packetData in imagine
 				// de packetSize ori
-				Array.Copy(packetData, 0, row, imagePos, datasize);
+				Array.Copy(packetData, 0, row, imagePos, packetData.Length);
 
 				// Copiez packetData in restul de imagine de 
 				// packetSize/datasize-1 ori
@@ -273,7 +273,7 @@ internal sealed class BitmapHelper
 			}
 			else {
 				byte[] pixel = oFreader.ReadBytes(packetSize); 
-				Array.Copy(pixel, 0, row, imagePos, packetSize);
+				Array.Copy(pixel, 0, row, imagePos, pixel.Length);
 			}
 			imagePos += packetSize;
 		}

@@ -158,14 +158,14 @@ namespace System
 
 			while (cnt < size)
 			{
-				redundant = oFreader.ReadByte();
-				if ( redundant == -1)
+				if ( oFreader.BaseStream.Position >= oFreader.BaseStream.Length)
 				{
 					return data;
 				}
+				redundant = oFreader.ReadByte();
 
 				// RLE  packet 
-				i = ((redundant & 0x7f) + 1) * datasize;
+				i = Math.Min(((redundant & 0x7f) + 1) * datasize, size - cnt);
 
 				if ( (redundant & 0x80) != 0)
 				{
@@ -173,7 +173,7 @@ namespace System
 					// grab the pixel values
 					byte[] temp = oFreader.ReadBytes(datasize);
 					
-					Array.Copy( temp, 0, data, cnt, datasize);
+					Array.Copy( temp, 0, data, cnt, temp.Length);
 					
 					if (datasize == 1) // 8bit - monochrome
 					{
@@ -193,7 +193,7 @@ namespace System
 				else // No RLE
 				{
 					byte[] temp = oFreader.ReadBytes( i);
-					Array.Copy( temp, 0, data, cnt, i);
+					Array.Copy( temp, 0, data, cnt, temp.Length);
 				}
 				cnt = cnt + i;
 			}

@@ -290,14 +290,15 @@ namespace System
               
 			while (elemnum < rleelems)
 			{
+				if (oFreader.BaseStream.Position >= oFreader.BaseStream.Length) break;
 				packet = oFreader.ReadByte();
 
-				bytecount = ((packet & ~0x80) + 1) * datasize;
+				bytecount = Math.Min(((packet & ~0x80) + 1) * datasize, rleelems - elemnum);
 
 				if ((packet & 0x80) >> 7 == 1) // runlength packet
 				{
 					byte[] rle = oFreader.ReadBytes(datasize);
-					System.Array.Copy(rle, 0, elems, elemnum, datasize);
+					System.Array.Copy(rle, 0, elems, elemnum, rle.Length);
 
 					if (datasize == 1)
 					{
@@ -323,7 +324,7 @@ namespace System
 				else // RAW packet
 				{
 					byte[] raw = oFreader.ReadBytes(bytecount);
-					System.Array.Copy(raw, 0, elems, elemnum, bytecount);
+					System.Array.Copy(raw, 0, elems, elemnum, raw.Length);
 				}
 				
 				elemnum += bytecount;

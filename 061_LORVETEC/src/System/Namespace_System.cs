@@ -205,8 +205,8 @@ namespace System
 			{
 				// Se ha de leer un Byte, el primer BIT de valor "1" indica que los
 				// N de empaquetamiento se han de repetir
-				int b=oFreader.ReadByte();
-				// BinaryReader.ReadByte throws at end of stream rather than returning -1.
+				int b=oFreader.BaseStream.Position<oFreader.BaseStream.Length ? oFreader.ReadByte() : -1;
+				// Al final del fichero se toma -1 y se devuelve la fila tal como está.
 				if(b==-1) return return_value;
 
 				// obtener el número de bytes del paquete (número de pixels por bytes por pixel)
@@ -223,7 +223,7 @@ namespace System
 					//La "copia" no es un modo de "copiar" es un modo de rellenar
 					//Array's...no se si me explico...pero vamos copiar lo que 
 					//ha leido readbytes...
-					Array.Copy(pixel, 0, return_value, count_bytes, datasize);
+					Array.Copy(pixel, 0, return_value, count_bytes, pixel.Length);
 
 					// Repetir el pixel leído hasta completar el paquete
 					if(datasize == 1) for(index = 0;index < nbytes-1;index++) return_value[count_bytes+1 + index] = return_value[count_bytes];
@@ -238,7 +238,7 @@ namespace System
 				{
 					// Paquete sin comprimir: leer directamente los bytes indicados
 					byte[] pixel=oFreader.ReadBytes(nbytes);
-					Array.Copy(pixel,0,return_value,count_bytes,nbytes);
+					Array.Copy(pixel,0,return_value,count_bytes,pixel.Length);
 				}
 
 				// Incrementamos los bytes leidos

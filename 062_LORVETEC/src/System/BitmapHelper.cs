@@ -241,7 +241,7 @@ namespace System
 
 			while (pos < length)
 			{
-				byte temp = oFreader.ReadByte();
+				int temp = oFreader.BaseStream.Position < oFreader.BaseStream.Length ? oFreader.ReadByte() : -1;
 				if (temp < 0)
 				{
 					return row;

@@ -318,7 +318,7 @@ namespace System
 			while (bytes_readed < bytes2read)
 			{
 				// El primer byte es un contador del número de pixeles...
-				int tag = oFreader.ReadByte();
+				int tag = oFreader.BaseStream.Position < oFreader.BaseStream.Length ? oFreader.ReadByte() : -1;
 
 				// hit end of file
 				if (tag == -1)
@@ -328,6 +328,7 @@ namespace System
 
 				// según si el bit alto es 1 o 0
 				cnt = ((tag & ~128) + 1) * datasize;
+				int fit = Math.Min(cnt, bytes2read - bytes_readed);
 
 				if ((tag & 128) != 0)
 				{
@@ -339,17 +340,17 @@ namespace System
 					byte[] oRleCount = oFreader.ReadBytes(datasize);
 
 					// Fill output buffer with pixel n times according to header tag
-					Array.Copy(oRleCount, 0, row, bytes_readed, datasize);
+					Array.Copy(oRleCount, 0, row, bytes_readed, Math.Min(oRleCount.Length, fit));
 					if (datasize == 1)
 					{
-						for (i = 0; i < (cnt - 1); i++)
+						for (i = 0; i < (fit - 1); i++)
 						{
 							row[bytes_readed + 1 + i] = (row[bytes_readed]);
 						}
 					}
 					else
 					{
-						for (i = datasize; i < cnt; i += datasize)
+						for (i = datasize; i < fit; i += datasize)
 						{
 							Array.Copy(row, bytes_readed, row, (bytes_readed + i), datasize);
 						}
@@ -364,7 +365,7 @@ namespace System
 					// Retrieve the number of pixels in this packet and not repeated
 					byte[] oPixelCount = oFreader.ReadBytes(cnt);
 
-					Array.Copy(oPixelCount, 0, row, bytes_readed, cnt);
+					Array.Copy(oPixelCount, 0, row, bytes_readed, Math.Min(oPixelCount.Length, fit));
 				} // end if
 
 				bytes_readed += cnt;
