@@ -279,11 +279,11 @@ namespace LORVETEC.Controls
 			if(oLink != null)
 			{
 				txtDescription.Text = oLink.Description;
-				// Fires only for a selection matching a stored link, and carries the description
+				// Fires only for a selection matching a stored link, and carries the link
 				// text.
 				if(OnSelectedLink != null)
 				{
-					OnSelectedLink(this, txtDescription.Text);
+					OnSelectedLink(this, oLink.Link);
 					return;
 				}
 			}
