@@ -141,8 +141,8 @@ namespace LORVETEC.Services.RasterServer
             try
             {
                 m_pUniDisponibles = new MemoryStream();
-                // The stream is left open and unrewound after writing; readers take its buffer
-                // directly.
+                // The stream is left open and unrewound after writing; readers take a copy of its
+                // contents.
                 XmlTextWriter textWriter = new XmlTextWriter(m_pUniDisponibles, System.Text.Encoding.UTF8);
                 textWriter.Formatting = Formatting.Indented;
                 pUniDisponiblesDoc.WriteContentTo(textWriter);
@@ -392,8 +392,8 @@ namespace LORVETEC.Services.RasterServer
             {
                 lock (m_pUniDisponibles)
                 {
-                    // Returns the stream's own buffer rather than a copy.
-                    return m_pUniDisponibles.GetBuffer();
+                    // Returns a copy of the written bytes only.
+                    return m_pUniDisponibles.ToArray();
                 }
             }
             return null;
