@@ -103,7 +103,11 @@ namespace LORVETEC.Services.RasterServer
             {
                 if (this.m_oImgReader == null)
                 {
-                    this.OpenLibraryImage(sLibFile);
+                    if (!this.OpenLibraryImage(sLibFile))
+                    {
+                        this.Dispose();
+                        throw new RasterException("Error al abrir " + sLibFile + ".");
+                    }
                 }
 
                 return;
