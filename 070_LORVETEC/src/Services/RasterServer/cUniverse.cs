@@ -153,8 +153,8 @@ namespace LORVETEC.Services.RasterServer {
       double yLowUni1000k, yLowPeticion1000k;
 
       //Needed for CNIG case (only fix with this univers for this datasource)
-      yLowUni1000k = Math.Floor(ylow/1000000) * 1000000;
-      yLowPeticion1000k = Math.Floor(yLow/1000000) * 1000000;
+      yLowUni1000k = Math.Floor(yLow/1000000) * 1000000;
+      yLowPeticion1000k = Math.Floor(ylow/1000000) * 1000000;
       //Fix for next indexes in the 4 common cases
       if (yLowUni1000k - yLowPeticion1000k >= 4000000) {
         dOffset = 4000000; 
