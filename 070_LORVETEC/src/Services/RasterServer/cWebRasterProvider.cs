@@ -222,10 +222,9 @@ namespace LORVETEC.Services.RasterServer
                 // Locks on the stream object itself so concurrent callers read it one at a time.
                 lock (m_pAvailableUniverses)
                 {
-                    // GetBuffer returns the whole internal buffer, which can be longer than the
-                    // written XML, so trailing bytes past the stream length may follow the
-                    // document.
-                    return m_pAvailableUniverses.GetBuffer();
+                    // ToArray copies only the bytes up to the stream length, so the result holds
+                    // just the written XML document.
+                    return m_pAvailableUniverses.ToArray();
                 }
             }
             else
