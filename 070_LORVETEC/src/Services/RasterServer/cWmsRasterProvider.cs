@@ -464,6 +464,8 @@ namespace LORVETEC.Services.RasterServer
         char cQueryPrefix = m_sWmsHost.IndexOf('?') == -1 ? '?' : '&';
         HttpWebRequest webReq = (HttpWebRequest)WebRequest.Create(m_sWmsHost + cQueryPrefix + url);
 
+        webReq.Credentials = webReq.Proxy.Credentials = CredentialCache.DefaultCredentials;
+        webReq.PreAuthenticate = true;
         webReq.UserAgent = "LORVETEC TcMapEngine; GetImage()";
 
         using (Stream pSourceStream = webReq.GetResponse().GetResponseStream())
@@ -501,10 +503,8 @@ namespace LORVETEC.Services.RasterServer
           {
             double tx = x, ty = y;
 
-            // The point arrives in the document SRS and is moved into each layer's SRS, because
-            // the stored bounds are compared in that SRS.
-            SystemConverter.TransformSRS(this.m_eDocSRS, oUniverse.SRS,
-                                                 ref tx, ref ty);
+            // The point arrives in the document SRS, which is also the SRS of the stored bounds,
+            // so it is compared as given.
 
             if (tx >= oUniverse.xLow && tx <= oUniverse.xHigh &&
                 ty >= oUniverse.yLow && ty <= oUniverse.yHigh)
@@ -528,9 +528,8 @@ namespace LORVETEC.Services.RasterServer
       {
         lock (m_pAvailableUniverses)
         {
-          // This is the full internal buffer of the stream, so bytes past the written XML may
-          // follow it.
-          return m_pAvailableUniverses.GetBuffer();
+          // Only the bytes of the written XML are returned.
+          return m_pAvailableUniverses.ToArray();
         }
       }
       else
