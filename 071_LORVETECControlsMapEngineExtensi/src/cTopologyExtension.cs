@@ -545,6 +545,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
         m_oMapWND.OnAfterPaint                      -= m_oMapWND_OnAfterPaint;
         m_oMapWND.MouseClick                        -= m_oMapWND_MouseClick;
+        m_oMapWND.OnChangeUserTool                  -= m_oMapWND_OnChangeUserTool;
 
         if (m_oMapWND.Legend != null)
         {
@@ -803,6 +804,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
         // The first parcel in result order whose pExtent contains the clicked map point is
         // reported, and the loop stops there.
+        if (m_oContext.ElementsRslt != null)
         foreach (cElement oElement in m_oContext.ElementsRslt)
         {
           if (oElement.pExtent.Contains(oCenter))
@@ -950,9 +952,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
       if (m_cbComboIDCRs.Items.Count > 0)
       {
-        // The stored index comes from an earlier list. It must be below the new item count, or
+        // The stored index comes from an earlier list. It is capped below the new item count, or
         // ComboBox throws ArgumentOutOfRangeException.
-        m_cbComboIDCRs.SelectedIndex    = m_oContext.SelectedIdcrIndex;
+        m_cbComboIDCRs.SelectedIndex    = Math.Min(m_oContext.SelectedIdcrIndex, m_cbComboIDCRs.Items.Count - 1);
       }
 
       m_cbComboIDCRs.EndUpdate();
@@ -1268,7 +1270,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
       foreach(cElement oElement in oElements)
       {
         tPoint3D[]  lRangePoints  = new tPoint3D[5];
-        double      nHalfBox      = 0.5 * (oElement.Extent.yLow - oElement.Extent.xLow);
+        double      nHalfBox      = 0.5 * (oElement.Extent.yHigh - oElement.Extent.yLow);
 
         if (oElement.Type == eGeometryTypes.Point)
         {
@@ -1369,11 +1371,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // run for this IDCR.
                         oRslt.Tag   = oIdcr;
       // eDisplayStyle values are cast one-to-one onto ToolStripItemDisplayStyle, where 0 is None.
-      // Default with no image would show nothing, so it falls back to Text.
+      // Default would show nothing, so it falls back to Text with no image, else to ImageAndText.
       ToolStripItemDisplayStyle
                         oStyle      = (ToolStripItemDisplayStyle) oIdcr.DisplayStyle;
-      if ((oIdcr.DisplayStyle == eDisplayStyle.Default) && (oIdcr.Image == null))
-        oStyle                      = ToolStripItemDisplayStyle.Text;
+      if (oIdcr.DisplayStyle == eDisplayStyle.Default)
+        oStyle                      = (oIdcr.Image == null) ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;
 
                         oRslt.DisplayStyle
                                     = oStyle;
