@@ -48,10 +48,10 @@ namespace System.Xml
                 else
                     sXml = "<ObjectPersistency TypeName=\"" + sObjectName + "\" FieldType=\"" + sTypeName + "\" Assembly=\"" + sAssembly + "\">";
 
-                if (oType.IsPrimitive || oType == typeof(string))  
+                if (oType.IsPrimitive || oType == typeof(string) || oType == typeof(decimal) || oType == typeof(DateTime))  
                 {
                     sXml += Environment.NewLine + "<Value>\"";
-                    sXml += System.Security.SecurityElement.Escape(oObject.ToString());
+                    sXml += System.Security.SecurityElement.Escape(oObject is DateTime ? ((DateTime)oObject).ToString("o") : oObject.ToString());
                     sXml += "\"</Value>";
                 }
                 else if (oType.IsEnum)
@@ -150,7 +150,7 @@ namespace System.Xml
                     {
                         Type oFieldType = GetType(sAssemblyName, sFieldType);
                         bool bIsString = oFieldType == typeof(string);
-                        if (oFieldType.IsPrimitive || bIsString || oFieldType.IsEnum)
+                        if (oFieldType.IsPrimitive || bIsString || oFieldType.IsEnum || oFieldType == typeof(decimal) || oFieldType == typeof(DateTime))
                         {
                             xmlIterator = xmlNavigator.Select("Value");
                             if (xmlIterator.MoveNext())
@@ -223,6 +223,14 @@ namespace System.Xml
                                 {
                                     oObject = Convert.ToDouble(sValue);
                                 }	
+                                else if (oFieldType == typeof(decimal))
+                                {
+                                    oObject = Convert.ToDecimal(sValue);
+                                }
+                                else if (oFieldType == typeof(DateTime))
+                                {
+                                    oObject = DateTime.Parse(sValue, null, System.Globalization.DateTimeStyles.RoundtripKind);
+                                }
                                 else
                                 {
                                     oObject = null;
