@@ -90,6 +90,21 @@ namespace LORVETEC.Tests
 		}
 
 		[Fact]
+		public void SavingLayerKeepsItsLiveDatabasePath()
+		{
+			string sDatabase = Path.Combine(Path.GetTempPath(), "pozos.dbf");
+			c3dFeatureFile oLayer = new c3dFeatureFile();
+			oLayer.m_oGisFile.RelGeoDBInfo = new cRelGeoDBInfo();
+			oLayer.m_oGisFile.RelGeoDBInfo.LkDatabase = sDatabase;
+			StringWriter oText = new StringWriter();
+			using (XmlTextWriter oWriter = new XmlTextWriter(oText))
+				oLayer.Serialize(oWriter, true);
+			// The file gets the alias; the open layer keeps the real path.
+			Assert.Contains("TEMP_PATH", oText.ToString());
+			Assert.Equal(sDatabase, oLayer.m_oGisFile.RelGeoDBInfo.LkDatabase);
+		}
+
+		[Fact]
 		public void HeightBitmapPaintsOceanAndRamp()
 		{
 			cHeightFile oHgt = new cHeightFile(new cExtent(0, 0, 10, 10), new float[] { -5, 0, 50, 100 }, 2, 2);
