@@ -664,6 +664,8 @@ namespace System
         StringBuilder sb = new StringBuilder(sVal.Length);
         for (int i = 0, iLen = sVal.Length; i < iLen; i++)
         {
+          if (sVal[i] == '.')
+            break;
           if (((sVal[i] >= '0') && (sVal[i] <= '9')) || (sVal[i] == '-'))
           {
             sb.Append(sVal[i]);

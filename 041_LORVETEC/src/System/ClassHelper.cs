@@ -602,13 +602,15 @@ namespace System
 			}
 			catch (Exception)
 			{
-				// Fallback: keep only digits and '-' and try again. For example, "12 kg" gives
-				// "12" and 12. Every '-' found is kept, so "1-2" fails TryParse and gives 0.
-				// Overflow also gives 0.
+				// Fallback: keep only digits and '-' before any '.' and try again. For example,
+				// "12 kg" gives "12" and 12. Every '-' found is kept, so "1-2" fails TryParse and
+				// gives 0. Overflow also gives 0.
 				System.Text.StringBuilder oStrBuf = new System.Text.StringBuilder(sVal.Length);
 
 				for (int i = 0, iCount = sVal.Length; i < iCount; i++)
 				{
+					if (sVal[i] == '.')
+						break;
 					if ((sVal[i] >= '0' && sVal[i] <= '9') || sVal[i] == '-')
 					{
 						oStrBuf.Append(sVal[i]);

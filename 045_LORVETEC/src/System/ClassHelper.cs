@@ -498,11 +498,13 @@ namespace System
 			}
 			catch
 			{
-				// After a failed conversion, only digits and '-' are kept, so "12 px" gives 12.
-				// Any leftover that is still not a valid int, including overflow, gives 0.
+				// After a failed conversion, only digits and '-' before any '.' are kept, so "12 px"
+				// gives 12. Any leftover that is still not a valid int, including overflow, gives 0.
 				StringBuilder sbBuilder = new StringBuilder(sVal.Length);
 				for (int i=0, iMax=sVal.Length; i<iMax; i++)
 				{
+					if ('.' == sVal[i])
+						break;
 					if ((sVal[i]>='0'&& sVal[i]<='9') ||
 						('-' == sVal[i]))
 					{

@@ -371,6 +371,8 @@ namespace System
 			System.Text.StringBuilder oBuilder = new System.Text.StringBuilder (sVal.Length);
 			int cnt = sVal.Length;
 			for (int i = 0; i < cnt; i++) {
+				if (sVal[i] == '.')
+					break;
 				if ((sVal[i] >= '0' && sVal[i] <= '9') ||
 					(sVal[i] == '-'))
 					oBuilder.Append (sVal[i]);

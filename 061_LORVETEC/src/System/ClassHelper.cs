@@ -580,8 +580,8 @@ namespace System
 
 		/// <summary>
 		/// Never throws on bad text. Null, empty or a lone "-" gives 0. Otherwise the string is
-		/// parsed normally, and on failure only digits and '-' are kept and parsed again. Example:
-		/// "12a3" becomes "123". Text that still does not parse gives 0.
+		/// parsed normally, and on failure only digits and '-' before any '.' are kept and parsed
+		/// again. Example: "12a3" becomes "123". Text that still does not parse gives 0.
 		/// </summary>
 		public static int ToInt32(string sVal)
 		{
@@ -597,6 +597,8 @@ namespace System
 
 				for (int i=0; i<sVal.Length; i++)
 				{
+					if (sVal[i]=='.')
+						break;
 					if (((sVal[i]>='0' && sVal[i]<='9') || sVal[i]=='-'))
 					{
 						sbFilter.Append (sVal[i]);
