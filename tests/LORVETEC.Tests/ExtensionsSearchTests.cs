@@ -46,6 +46,29 @@ namespace LORVETEC.Tests
             Assert.Equal("Buscar parcela", aButtons[1].Text);
         }
 
+        /// <summary>A target written self-closing takes no fields and leaves the next tool alone.</summary>
+        [Fact]
+        public void SelfClosingSearchToolKeepsTheToolsAfterIt()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), "searchtools_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(sFile, "<searchtools>"
+                + "<searchtool id=\"1\" type=\"itemmenu\" name=\"Consulta SQL\" idfeature=\"-1\"/>"
+                + "<searchtool id=\"2\" type=\"itemmenu\" name=\"Buscar parcela\" idfeature=\"1\"><field name=\"REFCAT\" title=\"Referencia catastral\"/></searchtool>"
+                + "</searchtools>");
+            try
+            {
+                Type t = Assembly.LoadFile(Path.Combine(Dir, "TcPocketGUI.dll")).GetType("LORVETEC.Controls.Editor.Extensions.cLkLocHandler");
+                IList aItems = (IList)Get(Activator.CreateInstance(t, new object[] { sFile }), "Items");
+                Assert.Equal(2, aItems.Count);
+                Assert.Empty((IList)Get(((IList)Get(aItems[0], "FeatureInfo"))[0], "Fields"));
+                Assert.Equal("Buscar parcela", Get(aItems[1], "Name"));
+            }
+            finally
+            {
+                File.Delete(sFile);
+            }
+        }
+
         [Fact]
         public void HostFindsAndCreatesTheSearchManager()
         {
