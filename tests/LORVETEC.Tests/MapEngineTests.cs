@@ -2,6 +2,8 @@ using System.Drawing;
 using System.IO;
 using System.Xml;
 using LORVETEC.Controls.MapEngine;
+using LORVETEC.Controls.MapEngine.Renderer;
+using LORVETEC.Controls.MapEngine.Renderer.GDI;
 using LORVETEC.Graphics.GeomEngine;
 using Xunit;
 
@@ -151,6 +153,59 @@ namespace LORVETEC.Tests
 				Bitmap oImage = (Bitmap)oMapWnd.ToImage(200, 150);
 				Assert.Equal(Color.Blue.ToArgb(), oImage.GetPixel(100, 75).ToArgb());
 			}
+		}
+
+		class cBitmapGdRenderer : cGdRenderer
+		{
+			public cBitmapGdRenderer(System.Drawing.Graphics g) { m_hRC = g; }
+		}
+
+		class cUnitFont : cMyFont
+		{
+			public cUnitFont()
+			{
+				m_pgmfs = new LORVETEC.Graphics.Win32.Win32.GLYPHMETRICSFLOAT[256];
+				for (int i = 0; i < m_pgmfs.Length; i++) { m_pgmfs[i].CellIncX = 1; m_pgmfs[i].BlackBoxY = 1; }
+			}
+			protected override void RenderChar(IRenderer oRenderer, byte iAsciiCode) { }
+			public override void Render(IRenderer oRenderer, cElement oElement, string sText, LORVETEC.Catalog.GeoModel.cMapSymbolTXT oSymbol, tPoint3D oOrigin, tPoint3D oOffset, eAlignmentTypes eUseAlignment, double dRotation, double dHeight) { }
+			public short Measure(string sText) { CalculateStringExt(sText); return m_nNumLines; }
+			public float MaxWidth { get { return m_fMaxStringWidth; } }
+		}
+
+		[Fact]
+		public void GdiPointsDrawEverySentVertex()
+		{
+			using (Bitmap oBitmap = new Bitmap(70, 10))
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oBitmap))
+			{
+				g.Clear(Color.White);
+				cBitmapGdRenderer oRenderer = new cBitmapGdRenderer(g);
+				oRenderer.RenderState.Brush = new SolidBrush(Color.Black);
+				IVertexRenderer oVtx = oRenderer.VertexRenderer;
+				oVtx.Begin(IVertexRenderer.ePrimitiveTypes.Points, 6);
+				for (int i = 0; i < 6; i++) oVtx.SendVertex(5f + 10 * i, 5f, 0f);
+				oVtx.End();
+				for (int i = 0; i < 6; i++)
+				{
+					bool bDrawn = false;
+					for (int x = 3 + 10 * i; x <= 6 + 10 * i; x++)
+						for (int y = 3; y <= 6; y++)
+							bDrawn |= oBitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb();
+					Assert.True(bDrawn, "point " + i);
+				}
+			}
+		}
+
+		[Fact]
+		public void FontMeasuresTextOfManyLines()
+		{
+			cUnitFont oFont = new cUnitFont();
+			// Twelve lines of one to twelve characters, split by carriage returns.
+			string sText = "";
+			for (int i = 1; i <= 12; i++) sText += (i > 1 ? "\r" : "") + new string('a', i);
+			Assert.Equal(11, oFont.Measure(sText));
+			Assert.Equal(12, oFont.MaxWidth);
 		}
 	}
 }
