@@ -59,6 +59,49 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void WmsCatalogueEndsWithItsXmlAndLayersAreFoundInTheDocumentSrs()
+        {
+            using (Stubs.Wms.WmsServer oWms = new Stubs.Wms.WmsServer(18184))
+            {
+                oWms.AddLayer("streets", "Streets", -4, 40, -3, 41);
+                int iSRS;
+                ITerrainServer oSrv = cRasterServerFactory.CreateObject("TerrainServerType=WmsService;RmtHost=http://127.0.0.1:18184/wms;SystemReference=EPSG:23030", out iSRS);
+                Assert.EndsWith("</Configuración>", System.Text.Encoding.UTF8.GetString(oSrv.AvailableUniverses()), StringComparison.Ordinal);
+                // UTM 30N (ED50) of 3.5 W, 40.5 N: inside the layer, whose own SRS is EPSG:4326.
+                Assert.Equal(new[] { "streets" }, oSrv.AvailableUniversesAt(457600, 4483400));
+            }
+        }
+
+        [Fact]
+        public void LibraryCatalogueEndsWithItsXmlAndRequestsMillionsBelowAreMovedOntoTheUniverse()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sDir);
+            try
+            {
+                // A new-format binary library over x 400000..500000, y 4400000..4500000.
+                using (BinaryWriter oBw = new BinaryWriter(File.Create(Path.Combine(sDir, "lib.lib"))))
+                {
+                    oBw.Write((short)5); oBw.Write(new byte[6]); oBw.Write(1.0); oBw.Write((short)1); oBw.Write(new byte[2]);
+                    oBw.Write(1024); oBw.Write(1024); oBw.Write((short)1); oBw.Write(new byte[2]);
+                    oBw.Write(400000.0); oBw.Write(4400000.0); oBw.Write(500000.0); oBw.Write(4500000.0);
+                    oBw.Write(new byte[1000000 + 12500 - 1]); oBw.Write((byte)2);
+                }
+                string sXml = Path.Combine(sDir, "config.xml");
+                File.WriteAllText(sXml, "<Configuración><Capas><Capa nombre=\"c\"><Universo nombre=\"u\"><librería>lib.lib</librería></Universo></Capa></Capas></Configuración>");
+                int iSRS;
+                ITerrainServer oSrv = cRasterServerFactory.CreateObject("XmlConfigFile=" + sXml, out iSRS);
+                Assert.EndsWith("</Universos>", System.Text.Encoding.UTF8.GetString(oSrv.AvailableUniverses()), StringComparison.Ordinal);
+                Assert.Equal(new[] { "c/u" }, oSrv.AvailableUniversesAt(450000, 4450000));
+                Assert.Equal(new[] { "c/u" }, oSrv.AvailableUniversesAt(450000, 2450000));
+            }
+            finally
+            {
+                Directory.Delete(sDir, true);
+            }
+        }
+
+        [Fact]
         public void PaletteSavedAndLoadedBack()
         {
             PaletaColor oPal = new PaletaColor(1000, 0, 0, Color.White, Color.Black, Color.Black);
