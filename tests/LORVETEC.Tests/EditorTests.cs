@@ -168,6 +168,43 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ClosingAModifiedDocumentWhoseSaveFailsKeepsItAndItsWindowOpen()
+        {
+            string sFile = WriteWorld();
+            using (cMainForm oForm = StartForm(sFile))
+            {
+                cDocument oDocument = oForm.mi_Application.Documents[0];
+                oDocument.IsDirty = true;
+                oDocument.RemoveFileOnDestroy = false;
+                // Its folder would be inside a file, so the save cannot write it.
+                oDocument.FileName = Path.Combine(sFile, "world.wld");
+                cDocumentForm oDocForm = oDocument.m_oDocViews[0].Form;
+                Timer oTimer = new Timer { Interval = 200 };
+                oTimer.Tick += delegate
+                {
+                    // Yes to closing and to saving, OK to any error.
+                    foreach (Form oOpen in new ArrayList(Application.OpenForms))
+                        if (oOpen.Modal) oOpen.DialogResult = DialogResult.Yes;
+                };
+                oTimer.Start();
+                try { oDocForm.Close(); }
+                finally { oTimer.Stop(); }
+                Assert.True(oForm.mi_Application.Documents.Contains(oDocument));
+                Assert.NotNull(oDocument.Workspace);
+                Assert.False(oDocForm.IsDisposed);
+                Assert.NotNull(oDocForm.DocumentView);
+                oDocument.IsDirty = false;
+                // Without changes the same close takes the document and its window away.
+                oTimer.Start();
+                try { oDocForm.Close(); }
+                finally { oTimer.Stop(); }
+                Assert.False(oForm.mi_Application.Documents.Contains(oDocument));
+                Assert.Null(oDocForm.DocumentView);
+            }
+            CloseLeftForms();
+        }
+
+        [Fact]
         public void SaveAsWritesAWldThatOpensWithTheSameObjects()
         {
             cDocument oDocument = new cDocument("world", new cMapAliases());
