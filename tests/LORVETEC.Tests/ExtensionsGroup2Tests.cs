@@ -75,5 +75,45 @@ namespace LORVETEC.Tests
                 Assert.Equal("A", oBar.Items[oBar.Items.IndexOf(oCombo) + 1].Text);
             }
         }
+
+        [Fact]
+        public void RebuiltIdcrListKeepsAValidSelectionAndADefaultButtonShowsItsImage()
+        {
+            using (cTopologyExtension oTopology = new cTopologyExtension())
+            using (System.Drawing.Bitmap oImage = new System.Drawing.Bitmap(16, 16))
+            {
+                List<cTopologyExtension.cIdcr> lIdcrs = new List<cTopologyExtension.cIdcr>();
+                lIdcrs.Add(new cTopologyExtension.cIdcr(5, "A") { ButtonStyle = true, Image = oImage });
+                for (int i = 0; i < 4; i++)
+                    lIdcrs.Add(new cTopologyExtension.cIdcr(10 + i, "B" + i));
+                oTopology.SetIdcrs(lIdcrs, false);
+
+                ToolStrip oBar = (ToolStrip)typeof(cTopologyExtension).GetField("m_tlbToolBar", Any).GetValue(oTopology);
+                ToolStripComboBox oCombo = (ToolStripComboBox)typeof(cTopologyExtension).GetField("m_cbComboIDCRs", Any).GetValue(oTopology);
+                Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, oBar.Items[oBar.Items.IndexOf(oCombo) + 1].DisplayStyle);
+
+                // The user picks the last entry; the catalog then changes to one with a single IDCR.
+                oCombo.SelectedIndex = 3;
+                typeof(cTopologyExtension).GetMethod("m_cbComboIDCRs_Click", Any).Invoke(oTopology, new object[] { oCombo, EventArgs.Empty });
+                oTopology.SetIdcrs(new List<cTopologyExtension.cIdcr> { new cTopologyExtension.cIdcr(20, "C") }, false);
+                Assert.Equal(0, oCombo.SelectedIndex);
+            }
+        }
+
+        [Fact]
+        public void ChangingTheToolAfterTheExtensionIsDetachedLeavesItAlone()
+        {
+            using (Form oForm = new Form())
+            using (cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI"))
+            using (cTopologyExtension oTopology = new cTopologyExtension())
+            {
+                oMapWnd.Workspace = new c3dWorkspace("Prueba", null);
+                oForm.Controls.Add(oMapWnd);
+                oForm.Show();
+                oTopology.AttachWindow(oMapWnd);
+                oTopology.DetachWindow();
+                oMapWnd.UserTool = eUserToolTypes.None;
+            }
+        }
     }
 }
