@@ -246,6 +246,34 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void RemovingARecordsetTabShowsTheDescriptionOfTheTabThatTakesItsPlace()
+        {
+            var io = new cShpFileIO();
+            Assert.True(io.Open(WriteShapefile(), true, null));
+            var doc = new cDocument("w", new cMapAliases());
+            for (int i = 0; i < 2; i++)
+                doc.m_oRecordsets.Add(new IMemRecordset(new cElements(), true, io.GetTableDef()));
+            io.Close();
+            using (var form = new Form())
+            using (var pane = new cGisRecordsetsCtrl())
+            {
+                form.Controls.Add(pane);
+                form.Show();
+                pane.Initialize(doc);
+                var tabs = (TabControl)pane.Controls.Find("tabFrame", true)[0];
+                var text = (TextBox)pane.Controls.Find("txtDescription", true)[0];
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                // The second recordset gets a description; the first one is then removed.
+                tabs.SelectedIndex = 1;
+                text.Text = "segunda";
+                typeof(cGisRecordsetsCtrl).GetMethod("txtDescription_MouseLeave", flags).Invoke(pane, new object[] { text, EventArgs.Empty });
+                tabs.SelectedIndex = 0;
+                typeof(cGisRecordsetsCtrl).GetMethod("cmdRemoveItem_Click", flags).Invoke(pane, new object[] { null, EventArgs.Empty });
+                Assert.Equal("segunda", text.Text);
+            }
+        }
+
+        [Fact]
         public void SpatialFieldEditorChoosesItsGisFileAndListsItsFields()
         {
             string shp = WriteShapefile();
