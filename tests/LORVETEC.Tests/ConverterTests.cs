@@ -115,6 +115,14 @@ namespace LORVETEC.Tests
             Assert.Equal(0, oCalc.Invoke(null, new object[] { "BJ" }));
         }
 
+        [Fact]
+        public void IndexBuilderZplantaSkipsDashAlternatives()
+        {
+            // "II" or "III" in an old description: only the first storey count is taken.
+            MethodInfo oCalc = typeof(Sib).GetMethod("CalculateZplant", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(7, oCalc.Invoke(null, new object[] { "+II-III.A" }));
+        }
+
         [Theory]
         [InlineData(typeof(GisConverter::LORVETEC.Graphics.Utilities.cGisConverter))]
         [InlineData(typeof(Sib))]
