@@ -136,6 +136,67 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void DesignerCopyAndClearKeepTheListAndTheLinePlace()
+        {
+            using (cTemplateDesignerCtrl oCtrl = new cTemplateDesignerCtrl())
+            {
+                oCtrl.m_oTemplateItems.CreateLine(100, 10, 20, 50);
+                ComboBox oList = (ComboBox)oCtrl.Controls["lstTemplateItems"];
+                Assert.True(oCtrl.CopyItems(false));
+                Assert.Equal(2, oList.Items.Count);
+                int iOffset = 2 * oCtrl.m_oTemplateItems.m_oContext.GridSize;
+                cItemLine oCopy = (cItemLine)oCtrl.m_oTemplateItems[1];
+                Assert.Equal(100 + iOffset, oCopy.x1);
+                Assert.Equal(50 + iOffset, oCopy.y2);
+                oCtrl.ClearItems(false);
+                Assert.Empty(oList.Items);
+            }
+        }
+
+        // A picture whose file changes is drawn from the new file, and one not stretched stays
+        // inside its slot.
+        [Fact]
+        public void PictureRedrawsANewFileAndFitsItsSlot()
+        {
+            string sRed = Path.GetTempFileName() + ".png", sBlue = Path.GetTempFileName() + ".png";
+            using (Bitmap oImg = new Bitmap(40, 10)) { using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oImg)) g.Clear(Color.Red); oImg.Save(sRed); }
+            using (Bitmap oImg = new Bitmap(40, 10)) { using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oImg)) g.Clear(Color.Blue); oImg.Save(sBlue); }
+            cTemplateItems oItems = new cTemplateItems(null);
+            cItemPicture oPicture = (cItemPicture)oItems.Add(ITemplateItem.eTemplateItemTypes.Picture, 0, 0, 20, 10);
+            oPicture.ImageFile = sRed;
+            oPicture.Stretch = false;
+            Rectangle oSheet = new Rectangle(0, 0, 100, 100);
+            using (Bitmap oPage = new Bitmap(100, 100))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oPage))
+            {
+                foreach (string sFile in new[] { sRed, sBlue })
+                {
+                    oPicture.ContextValue = sFile;
+                    g.Clear(Color.White);
+                    oItems.Render(IPrpelreNorics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
+                                  new SizeF(1f, 1f), new SizeF(1f, 1f));
+                }
+                Rectangle rc = oItems.m_oDocument.GetPageSystemRectangle(oPicture);
+                Assert.Equal(Color.Blue.ToArgb(), oPage.GetPixel(rc.Left + 2, rc.Top + 1).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), oPage.GetPixel(rc.Right + 2, rc.Top + 1).ToArgb());
+            }
+            oPicture.Dispose();
+            File.Delete(sRed);
+            File.Delete(sBlue);
+        }
+
+        [Fact]
+        public void TextPageIsCleanRightAfterInitialize()
+        {
+            cTemplateItems oItems = new cTemplateItems(null);
+            cItemText oText = (cItemText)oItems.Add(ITemplateItem.eTemplateItemTypes.Text, 10, 110, 90, 20);
+            oText.SourceText = "Título";
+            cTemplateTextPage oPage = new cTemplateTextPage(oText);
+            oPage.Initialize();
+            Assert.False(oPage.IsDirty());
+        }
+
+        [Fact]
         public void DesignerOpensTemplateAndListsItsItems()
         {
             string sFile;
