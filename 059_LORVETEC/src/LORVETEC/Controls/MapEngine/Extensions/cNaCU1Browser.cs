@@ -1325,7 +1325,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Stays enabled while a filter is on, so the filter can be removed after the legend
             // selection changes.
             m_btShowFloor.Enabled = (m_oSelectedFeature != null || m_btShowFloor.Checked);
-            m_btUtilFilter.Enabled = (m_oSelectedFeature != null || HasUtilThematic(m_oSelectedFeature));
+            m_btUtilFilter.Enabled = (m_oSelectedFeature != null);
             m_btUtilFilter.Checked = HasUtilThematic(m_oSelectedFeature);
         }
 
