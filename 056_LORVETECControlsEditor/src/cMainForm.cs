@@ -1348,7 +1348,7 @@ namespace LORVETEC.Controls.Editor
                 // Printer extensions from the PrinterExtensions folder are added as items under
                 // the print menu. Each item carries its printer in Tag, which
                 // OnItemPrinterMenuClick and ActiveDocumentChanged rely on.
-                LORVETEC.Graphics.PrinterEngine.IPrpelreNorics.LoadExtensions(Path.GetDirectoryName(Application.ExecutablePath) + "\\PrinterExtensions", mnuPrintDocument, new EventHandler(mnuPrintDocument_OnItemPrinterMenuClick));
+                LORVETEC.Graphics.PrinterEngine.IPrinterGraphics.LoadExtensions(Path.GetDirectoryName(Application.ExecutablePath) + "\\PrinterExtensions", mnuPrintDocument, new EventHandler(mnuPrintDocument_OnItemPrinterMenuClick));
 
                 //si es SingleDocument mostramos la leyenda
                 if ((m_eExecutionMode & eExecutionModes.SingleDocument) != 0 && m_oSngLegendForm != null && !m_oSngLegendForm.IsDockStateVisible())
@@ -2101,9 +2101,9 @@ namespace LORVETEC.Controls.Editor
                 MenuItem oMenuItem = (MenuItem)sender;
                 // Each printer-extension menu item carries its printer in Tag, which was set when
                 // LoadExtensions built the menu.
-                if (oMenuItem.Tag != null && System.ClassHelper.IsDerivedOfType(oMenuItem.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrpelreNorics)))
+                if (oMenuItem.Tag != null && System.ClassHelper.IsDerivedOfType(oMenuItem.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrinterGraphics)))
                 {
-                    LORVETEC.Graphics.PrinterEngine.IPrpelreNorics oPrinter = (LORVETEC.Graphics.PrinterEngine.IPrpelreNorics)oMenuItem.Tag;
+                    LORVETEC.Graphics.PrinterEngine.IPrinterGraphics oPrinter = (LORVETEC.Graphics.PrinterEngine.IPrinterGraphics)oMenuItem.Tag;
                     oDocument.Views[0].MapWindow.PrinterEngine.PrintDocument(oPrinter, oDocument.Name, m_sXmlPrinterTemplateFile, true);
                 }
             }
@@ -2516,7 +2516,7 @@ namespace LORVETEC.Controls.Editor
                 mi_Application.ActiveDocument = ((cDocumentForm)dockManager.ActiveDocument).DocumentView.Document;
                 foreach (MenuItem oMenu in mnuConfig.MenuItems)
                 {
-                    if (oMenu.Tag != null && System.ClassHelper.IsInterfaceOfType(oMenu.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrpelreNorics)))
+                    if (oMenu.Tag != null && System.ClassHelper.IsInterfaceOfType(oMenu.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrinterGraphics)))
                         oMenu.Enabled = true;
                 }
             }
@@ -2525,7 +2525,7 @@ namespace LORVETEC.Controls.Editor
                 mi_Application.ActiveDocument = null;
                 foreach (MenuItem oMenu in mnuConfig.MenuItems)
                 {
-                    if (oMenu.Tag != null && System.ClassHelper.IsInterfaceOfType(oMenu.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrpelreNorics)))
+                    if (oMenu.Tag != null && System.ClassHelper.IsInterfaceOfType(oMenu.Tag, typeof(LORVETEC.Graphics.PrinterEngine.IPrinterGraphics)))
                         oMenu.Enabled = false;
                 }
             }

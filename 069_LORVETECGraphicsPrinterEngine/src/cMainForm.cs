@@ -656,9 +656,9 @@ namespace LORVETEC.Graphics.PrinterEngine
 
 		private void template_LoadPrinterExtensions()
 		{
-			IPrpelreNorics[] oPrpelreNoricsArray = IPrpelreNorics.LoadExtensions(Path.GetDirectoryName(Application.ExecutablePath) + @"\PrinterExtensions", mnuSeparatorA2, new System.EventHandler(this.template_OnItemPrinterMenuClick));
+			IPrinterGraphics[] oPrinterGraphicsArray = IPrinterGraphics.LoadExtensions(Path.GetDirectoryName(Application.ExecutablePath) + @"\PrinterExtensions", mnuSeparatorA2, new System.EventHandler(this.template_OnItemPrinterMenuClick));
 			// The separator is shown only when at least one printer extension was loaded.
-			mnuSeparatorA2.Visible = (oPrpelreNoricsArray != null && oPrpelreNoricsArray.GetLength(0) > 0);
+			mnuSeparatorA2.Visible = (oPrinterGraphicsArray != null && oPrinterGraphicsArray.GetLength(0) > 0);
 		}
 
 		private void template_OnItemPrinterMenuClick(object sender, System.EventArgs e)
@@ -666,11 +666,11 @@ namespace LORVETEC.Graphics.PrinterEngine
 			if(sender != null && sender is MenuItem)
 			{
 				MenuItem oMnuItem = (MenuItem)sender;
-				// Only menu items whose Tag holds an IPrpelreNorics start printing; other clicks
+				// Only menu items whose Tag holds an IPrinterGraphics start printing; other clicks
 				// do nothing.
-				if(oMnuItem.Tag != null && System.ClassHelper.IsDerivedOfType(oMnuItem.Tag, typeof(IPrpelreNorics)))
+				if(oMnuItem.Tag != null && System.ClassHelper.IsDerivedOfType(oMnuItem.Tag, typeof(IPrinterGraphics)))
 				{
-					oTemplateCtrl.DoPrintDocument((IPrpelreNorics)oMnuItem.Tag);
+					oTemplateCtrl.DoPrintDocument((IPrinterGraphics)oMnuItem.Tag);
 				}
 			}
 		}

@@ -73,7 +73,7 @@ namespace LORVETEC.Tests
             Rectangle oSheet = new Rectangle(0, 0, 1169, 1654);
             using (Bitmap oBitmap = new Bitmap(100, 100))
             using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(oBitmap))
-                oItems.Render(IPrpelreNorics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
+                oItems.Render(IPrinterGraphics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
                               new SizeF(3.937f, 3.937f), new SizeF(oSheet.Width / 210f, oSheet.Height / 297f));
             Assert.Equal(Rectangle.FromLTRB(55, 111, 612, 389), oItems.m_oDocument.GetPageSystemRectangle(oFree));
             Assert.Equal(Rectangle.FromLTRB(39, 111, 433, 389), oItems.m_oDocument.GetPageSystemRectangle(oPinned));
@@ -173,7 +173,7 @@ namespace LORVETEC.Tests
                 {
                     oPicture.ContextValue = sFile;
                     g.Clear(Color.White);
-                    oItems.Render(IPrpelreNorics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
+                    oItems.Render(IPrinterGraphics.CreateGraphics(g), new PrintPageEventArgs(g, oSheet, oSheet, null), true, false,
                                   new SizeF(1f, 1f), new SizeF(1f, 1f));
                 }
                 Rectangle rc = oItems.m_oDocument.GetPageSystemRectangle(oPicture);

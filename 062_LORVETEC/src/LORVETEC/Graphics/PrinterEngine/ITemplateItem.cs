@@ -180,7 +180,7 @@ namespace  LORVETEC.Graphics.PrinterEngine
       return false;
     }
 
-    internal virtual void Render(cPrintDocument oDocument, IPrpelreNorics g, 
+    internal virtual void Render(cPrintDocument oDocument, IPrinterGraphics g, 
                                  PrintPageEventArgs e )
     {
       Rectangle rcRect = oDocument.GetPageSystemRectangle(this);

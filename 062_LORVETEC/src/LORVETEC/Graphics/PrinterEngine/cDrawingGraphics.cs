@@ -8,7 +8,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 	/// Default implementation that forwards every call unchanged to the wrapped
 	/// System.Drawing.Graphics, which the caller still owns.
 	/// </summary>
-	internal class cDrawingGraphics : IPrpelreNorics
+	internal class cDrawingGraphics : IPrinterGraphics
 	{
 		#region Memeber
 		private readonly System.Drawing.Graphics m_g;
@@ -25,7 +25,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		#region Override Methods
 		public override string GetDescriptionMenu()
 		{
-			return (ResourceHelper.GetString("PrpelreNorics.PromptDescrMenu"));
+			return (ResourceHelper.GetString("PrinterGraphics.PromptDescrMenu"));
 		}
 
 		public override void FillRectangle(Brush brush, Rectangle rect)

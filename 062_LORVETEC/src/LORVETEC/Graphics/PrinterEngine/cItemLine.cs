@@ -193,7 +193,7 @@ namespace LORVETEC.Graphics.PrinterEngine
                 Math.Abs(m_x2 - m_x1), Math.Abs(m_y2 - m_y1));
         }
 
-        internal override void Render(cPrintDocument oDocument, IPrpelreNorics g, PrintPageEventArgs e)
+        internal override void Render(cPrintDocument oDocument, IPrinterGraphics g, PrintPageEventArgs e)
         {
             //Convert the ruler coordinates to destination graphics context coordinates
             Rectangle rc = oDocument.GetPageSystemRectangle(this, this.m_x1, this.m_y1, this.m_x2, this.m_y2);

@@ -117,7 +117,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		}
 		
 		
-		internal override void Render(cPrintDocument oDocument, IPrpelreNorics g, PrintPageEventArgs e)
+		internal override void Render(cPrintDocument oDocument, IPrinterGraphics g, PrintPageEventArgs e)
 				{
 			Rectangle rc = oDocument.GetPageSystemRectangle(this);
 			if(m_oImage == null && m_sImageFile != null)

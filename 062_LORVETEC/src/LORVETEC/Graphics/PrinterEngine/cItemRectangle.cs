@@ -45,7 +45,7 @@ namespace LORVETEC.Graphics.PrinterEngine
             else
                 return CrossesHollow(pt);
         }
-        internal override void Render(cPrintDocument oDocument, IPrpelreNorics g, System.Drawing.Printing.PrintPageEventArgs e)
+        internal override void Render(cPrintDocument oDocument, IPrinterGraphics g, System.Drawing.Printing.PrintPageEventArgs e)
         {
             System.Drawing.Rectangle rectPage = oDocument.GetPageSystemRectangle(this);
             if (!Transparent)

@@ -27,7 +27,7 @@ namespace LORVETEC.Graphics.PrinterEngine
     {
     }
 
-    internal override void Render(cPrintDocument oDocument, IPrpelreNorics g,
+    internal override void Render(cPrintDocument oDocument, IPrinterGraphics g,
                                   System.Drawing.Printing.PrintPageEventArgs e)
     {
       // In design mode the raw token is shown so the placeholder stays visible.

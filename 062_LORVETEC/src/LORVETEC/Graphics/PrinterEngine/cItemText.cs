@@ -61,7 +61,7 @@ namespace  LORVETEC.Graphics.PrinterEngine
     /// in red and shows "&lt;---&gt;" for empty text so the item stays visible. When printing, null
     /// text would throw at the length check.
     /// </summary>
-    protected void Render(cPrintDocument oDocument, IPrpelreNorics g, PrintPageEventArgs e, string sText)
+    protected void Render(cPrintDocument oDocument, IPrinterGraphics g, PrintPageEventArgs e, string sText)
     {
       Rectangle rect = oDocument.GetPageSystemRectangle(this);
       if (oDocument.DesignMode)
@@ -84,7 +84,7 @@ namespace  LORVETEC.Graphics.PrinterEngine
       base.Render(oDocument, g, e);
     }
 
-    internal override void Render(cPrintDocument oDocument, IPrpelreNorics g, 
+    internal override void Render(cPrintDocument oDocument, IPrinterGraphics g, 
                                   PrintPageEventArgs e)
     {
       Render(oDocument, g, e, SourceText);

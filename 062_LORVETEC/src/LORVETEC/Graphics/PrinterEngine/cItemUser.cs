@@ -57,7 +57,7 @@ namespace LORVETEC.Graphics.PrinterEngine
         {
             return CrossesHollow(pt);
         }
-        internal override void Render(cPrintDocument oDocument, IPrpelreNorics g, System.Drawing.Printing.PrintPageEventArgs e)
+        internal override void Render(cPrintDocument oDocument, IPrinterGraphics g, System.Drawing.Printing.PrintPageEventArgs e)
         {
             System.Drawing.Rectangle rectPage = oDocument.GetPageSystemRectangle(this);
             System.Drawing.Rectangle rectUser = SafeRectangle;

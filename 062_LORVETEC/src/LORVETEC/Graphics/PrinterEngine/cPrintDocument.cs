@@ -16,7 +16,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		internal string					m_sTemplateFile		= string.Empty;
 		internal bool					m_bPrinting;
 		internal bool					m_bDesignMode;
-		internal IPrpelreNorics			m_oGraphics;
+		internal IPrinterGraphics			m_oGraphics;
 		/// <summary>
 		/// Unidades de página por mm para los bordes fijos (tamaño real en el papel).
 		/// </summary>

@@ -54,14 +54,14 @@ namespace LORVETEC.Graphics.PrinterEngine
 
 			#endregion
 
-			IPrpelreNorics oPrpelreNorics = m_oTemplateItems.m_oDocument.m_oGraphics;
+			IPrinterGraphics oPrinterGraphics = m_oTemplateItems.m_oDocument.m_oGraphics;
 			// Falls back to a wrapper around the page's own Graphics when the caller did not
 			// supply one.
-			if (oPrpelreNorics == null)
+			if (oPrinterGraphics == null)
 			{
-				oPrpelreNorics = IPrpelreNorics.CreateGraphics(e.Graphics);
+				oPrinterGraphics = IPrinterGraphics.CreateGraphics(e.Graphics);
 			}
-			m_oTemplateItems.Render(oPrpelreNorics, e, m_oTemplateItems.m_oDocument.m_bPrinting, false, new SizeF(cw, ch), new SizeF(cwApp, chMed));
+			m_oTemplateItems.Render(oPrinterGraphics, e, m_oTemplateItems.m_oDocument.m_bPrinting, false, new SizeF(cw, ch), new SizeF(cwApp, chMed));
 
 			// Always exactly one page. A cancel raised during rendering is carried over into the
 			// result of PrintDocument.
@@ -123,7 +123,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// file only shows a message and goes on with the current items. The handlers added here
 		/// must be removed again by PopsPrintDocumentState, or later runs would fire them twice.
 		/// </summary>
-		internal bool PushPrintDocumentState(IPrpelreNorics oPrpelreNorics, string sDocumentName, string sTemplateFile, bool bPrinting, bool bEnableScale, double dCurrentScale)
+		internal bool PushPrintDocumentState(IPrinterGraphics oPrinterGraphics, string sDocumentName, string sTemplateFile, bool bPrinting, bool bEnableScale, double dCurrentScale)
 		{
 			#region Abrir la plantilla
 			bool bTemplateFileExits = File.Exists(sTemplateFile);
@@ -146,7 +146,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			oDocument.m_sTemplateFile	= sTemplateFile;
 			oDocument.m_bPrinting		= bPrinting;
 			oDocument.m_bDesignMode		= false;
-			oDocument.m_oGraphics		= oPrpelreNorics;
+			oDocument.m_oGraphics		= oPrinterGraphics;
 			oDocument.PrinterSettings	= cPrinterEngine.ms_oPrinterSettings;
 			oDocument.DefaultPageSettings= cPrinterEngine.ms_oPageSettings;
 			oDocument.BeginPrint		+= new PrintEventHandler(document_BeginPrint);
@@ -223,7 +223,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// </summary>
 		/// <param name="sTemplateFile">Fichero de plantilla</param>
 		/// <returns>Devuelve verdadero si todo ha ido correctamente. Falso en caso contrario (aborto del trabajo...)</returns>
-		public bool PrintDocument(IPrpelreNorics oPrpelreNorics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog, bool bEnableScale, double dCurrentScale)
+		public bool PrintDocument(IPrinterGraphics oPrinterGraphics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog, bool bEnableScale, double dCurrentScale)
 		{
 			if (bShowPrintDialog)
 			{
@@ -253,7 +253,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			{
 				// The state is pushed as printing. A cancel in the edit dialog or an exception
 				// still restores it through PopsPrintDocumentState.
-				if (!PushPrintDocumentState(oPrpelreNorics, sDocumentName, sTemplateFile, true, bEnableScale, dCurrentScale))
+				if (!PushPrintDocumentState(oPrinterGraphics, sDocumentName, sTemplateFile, true, bEnableScale, dCurrentScale))
 				{
 					return false;
 				}
@@ -302,15 +302,15 @@ namespace LORVETEC.Graphics.PrinterEngine
 			}
 		}
 
-		public bool PrintDocument(IPrpelreNorics oPrpelreNorics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog, double dCurrentScale)
+		public bool PrintDocument(IPrinterGraphics oPrinterGraphics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog, double dCurrentScale)
 		{
 			// A scale of zero or less turns scaling off.
-			return PrintDocument(oPrpelreNorics, sDocumentName, sTemplateFile, bShowPrintDialog, dCurrentScale > 0, dCurrentScale);
+			return PrintDocument(oPrinterGraphics, sDocumentName, sTemplateFile, bShowPrintDialog, dCurrentScale > 0, dCurrentScale);
 		}
 
-		public bool PrintDocument(IPrpelreNorics oPrpelreNorics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog)
+		public bool PrintDocument(IPrinterGraphics oPrinterGraphics, string sDocumentName, string sTemplateFile, bool bShowPrintDialog)
 		{
-			return PrintDocument(oPrpelreNorics, sDocumentName, sTemplateFile, bShowPrintDialog, false, 0);
+			return PrintDocument(oPrinterGraphics, sDocumentName, sTemplateFile, bShowPrintDialog, false, 0);
 		}
 
 		public bool PrintDocument(string sDocumentName, string sTemplateFile, bool bShowPrintDialog, bool bEnableScale, double dCurrentScale)

@@ -1012,7 +1012,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			return oPrinterEngine.PreviewDocument(System.IO.Path.GetFileNameWithoutExtension (sXmlFileName), sXmlFileName);
 		}
 
-		public bool DoPrintDocument(IPrpelreNorics oPrpelreNorics)
+		public bool DoPrintDocument(IPrinterGraphics oPrinterGraphics)
 		{
 			// Grabar antes plantilla si no tiene nombre
 			string sXmlFileName = m_oTemplateItems.m_oDocument.m_sTemplateFile;
@@ -1038,7 +1038,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 			// Enviar datos a imprimir
 			cPrinterEngine oPrinterEngine = new cPrinterEngine();
 			// A null printer graphics is passed when printing from the toolbar.
-			return oPrinterEngine.PrintDocument(oPrpelreNorics, System.IO.Path.GetFileNameWithoutExtension (sXmlFileName), sXmlFileName, true, false, 0d);
+			return oPrinterEngine.PrintDocument(oPrinterGraphics, System.IO.Path.GetFileNameWithoutExtension (sXmlFileName), sXmlFileName, true, false, 0d);
 		}
 
 		public bool DoPrintDocument()
@@ -1651,7 +1651,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 				SizeF sizefDPI = new SizeF (m_fPageCoordToDisplayCoordFactor, m_fPageCoordToDisplayCoordFactor);
 				// The same renderer is used as for printing, scaled by the page-to-display factor.
 				// The clip rectangle is passed as both the bounds and the margins.
-				m_oParentCtrl.m_oTemplateItems.Render(IPrpelreNorics.CreateGraphics (oGraphics),
+				m_oParentCtrl.m_oTemplateItems.Render(IPrinterGraphics.CreateGraphics (oGraphics),
 					new System.Drawing.Printing.PrintPageEventArgs(oGraphics, 
 						e.ClipRectangle, e.ClipRectangle, cPrinterEngine.ms_oPageSettings),
 					false, true, sizefDPI, sizefDPI);

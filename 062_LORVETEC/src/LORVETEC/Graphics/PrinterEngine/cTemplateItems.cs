@@ -342,7 +342,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// Stores the flags and scales on the shared document before BeginPrint, because items read
 		/// them from there while rendering.
 		/// </summary>
-		internal virtual void Render(IPrpelreNorics g, PrintPageEventArgs e, bool bPrinting, bool bDesignMode, SizeF oFixedScale, SizeF oPaperScale)
+		internal virtual void Render(IPrinterGraphics g, PrintPageEventArgs e, bool bPrinting, bool bDesignMode, SizeF oFixedScale, SizeF oPaperScale)
 		{
 			m_oDocument.m_bPrinting		= bPrinting;
 			m_oDocument.m_bDesignMode	= bDesignMode;

@@ -14,7 +14,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 	/// non-abstract overloads below all route through them, so a subclass only implements the
 	/// abstract set.
 	/// </summary>
-	public abstract class IPrpelreNorics
+	public abstract class IPrinterGraphics
 	{
 		#region Abstract Methods
 		public abstract string GetDescriptionMenu();
@@ -29,7 +29,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		#endregion
 
 		#region Static Methods
-		public static IPrpelreNorics CreateGraphics(System.Drawing.Graphics g)
+		public static IPrinterGraphics CreateGraphics(System.Drawing.Graphics g)
 		{
 			return new cDrawingGraphics(g);
 		}
@@ -38,10 +38,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// Returns an empty array, never null, when the directory is null, empty or missing. A
 		/// failure loading one DLL is reported and skipped, so the other DLLs still load.
 		/// </summary>
-		public static IPrpelreNorics[] AvailableExtensions(string sExtensionDirectory)
+		public static IPrinterGraphics[] AvailableExtensions(string sExtensionDirectory)
 		{
 			if (null == sExtensionDirectory || 0 == sExtensionDirectory.Length || !Directory.Exists(sExtensionDirectory))
-				return new IPrpelreNorics[0];
+				return new IPrinterGraphics[0];
 
 			// make sure we've got a directory name, not a full wildcard spec
 			ArrayList alExtensions = new ArrayList();
@@ -72,12 +72,12 @@ namespace LORVETEC.Graphics.PrinterEngine
 
 							foreach (Type plugInType in arrPlugIns)
 							{
-								if (ClassHelper.IsDerivedOfType(plugInType, typeof(IPrpelreNorics)))
+								if (ClassHelper.IsDerivedOfType(plugInType, typeof(IPrinterGraphics)))
 								{
-									// Each exported type derived from IPrpelreNorics needs a
+									// Each exported type derived from IPrinterGraphics needs a
 									// public parameterless constructor, otherwise CreateInstance
 									// throws and the rest of that DLL is skipped.
-									IPrpelreNorics g = (IPrpelreNorics)Activator.CreateInstance(plugInType);
+									IPrinterGraphics g = (IPrinterGraphics)Activator.CreateInstance(plugInType);
 									alExtensions.Add(g);
 									++nExtension;
 								}
@@ -95,7 +95,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 				MessageBox.Show(toPPException.ToString(), "Info", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 
-			return ((IPrpelreNorics[])alExtensions.ToArray(typeof(IPrpelreNorics)));
+			return ((IPrinterGraphics[])alExtensions.ToArray(typeof(IPrinterGraphics)));
 		}
 
 		/// <summary>
@@ -103,15 +103,15 @@ namespace LORVETEC.Graphics.PrinterEngine
 		/// order. Each item's Tag holds its extension. Nothing is inserted when the item has no
 		/// parent.
 		/// </summary>
-		public static IPrpelreNorics[] LoadExtensions(string sExtensionDirectory, MenuItem itemFirstMenu, EventHandler fnOnItemMenuClick)
+		public static IPrinterGraphics[] LoadExtensions(string sExtensionDirectory, MenuItem itemFirstMenu, EventHandler fnOnItemMenuClick)
 		{
-			IPrpelreNorics[] arrMetafileFilters = AvailableExtensions(sExtensionDirectory);
+			IPrinterGraphics[] arrMetafileFilters = AvailableExtensions(sExtensionDirectory);
 
 			if (null != arrMetafileFilters && null != itemFirstMenu && null != itemFirstMenu.Parent)
 			{
 				Menu parent = itemFirstMenu.Parent;
 				int indexOf = parent.MenuItems.IndexOf(itemFirstMenu);
-				foreach (IPrpelreNorics imf in arrMetafileFilters)
+				foreach (IPrinterGraphics imf in arrMetafileFilters)
 				{
 					MenuItem newitem = new MenuItem(imf.GetDescriptionMenu(), new EventHandler(fnOnItemMenuClick.Invoke));
 					newitem.Tag = imf;
