@@ -225,7 +225,7 @@ namespace System
       {
         // The size is the element count from the start index to the end times the in-memory size
         // of the first element's type, so an int[4] from index 0 gives 16 bytes.
-        Type oElemType = ((System.Array)oSrcArray).GetValue(0).GetType();
+        Type oElemType = oSrcArray.GetValue(0).GetType();
         int iElemSize = (oElemType == typeof(Char)) ? sizeof(char) : ((oElemType == typeof(Boolean)) ? sizeof(bool) : Marshal.SizeOf(oElemType));
         int iMemSize = (oSrcArray.GetLength(0) - iSrcStartIndex) * iElemSize;
 
@@ -240,7 +240,7 @@ namespace System
     {
       if ((oSrcArray != null) && (oSrcArray.GetLength(0) > 0))
       {
-        Type oType = ((System.Array)oSrcArray).GetValue(0).GetType();
+        Type oType = oSrcArray.GetValue(0).GetType();
         if ((oType == typeof(Boolean)) ||
           (oType == typeof(Byte)) ||
           (oType == typeof(Char)) ||
@@ -295,7 +295,7 @@ namespace System
         // Characters not listed in the switch are left unchanged as well.
         for (i = 0; i < iStrLength; i++)
         {
-          switch ((char)chrString[i])
+          switch (chrString[i])
           {
             //不需要处理的符号。
             case 'Ê':
@@ -448,103 +448,103 @@ namespace System
           // 'é' and this direction is not a strict inverse of the other.
           switch ((int)chrString[i])
           {
-            case (int)223:
+            case 223:
               chrString[i] = 'á';
               continue;
-            case (int)218:
+            case 218:
               chrString[i] = 'é';
               continue;
-            case (int)920:
+            case 920:
               chrString[i] = 'é';    // dbcs - v
               continue;
-            case (int)221:
+            case 221:
               chrString[i] = 'í';
               continue;
-            case (int)966:
+            case 966:
               chrString[i] = 'í';    // dbcs - variant o
               continue;
-            case (int)190:
+            case 190:
               chrString[i] = 'ó';
               continue;
-            case (int)8804:
+            case 8804:
               chrString[i] = 'ó';    // dbcs - gt or el
               continue;
-            case (int)183:
+            case 183:
               chrString[i] = 'ú';
               continue;
-            case (int)211:
+            case 211:
               chrString[i] = 'à';
               continue;
-            case (int)222:
+            case 222:
               chrString[i] = 'è';
               continue;
-            case (int)253:
+            case 253:
               chrString[i] = 'ì';
               continue;
-            case (int)8215:
+            case 8215:
               chrString[i] = 'ò';
               continue;
-            case (int)168:
+            case 168:
               chrString[i] = 'ù';
               continue;
-            case (int)247:
+            case 247:
               chrString[i] = 'ö';
               continue;
-            case (int)179:
+            case 179:
               chrString[i] = 'ü';
               continue;
-            case (int)8319:
+            case 8319:
               chrString[i] = 'ü';    // dbcs - n super
               continue;
-            case (int)182:
+            case 182:
               chrString[i] = 'ô';
               continue;
-            case (int)185:
+            case 185:
               chrString[i] = 'û';
               continue;
-            case (int)9524:
+            case 9524:
               chrString[i] = 'Á';
               continue;
-            case (int)9556:
+            case 9556:
               chrString[i] = 'É';
               continue;
-            case (int)9552:
+            case 9552:
               chrString[i] = 'Í';
               continue;
-            case (int)203:
+            case 203:
               chrString[i] = 'Ó';
               continue;
-            case (int)9484:
+            case 9484:
               chrString[i] = 'Ú';
               continue;
-            case (int)9492:
+            case 9492:
               chrString[i] = 'À';
               continue;
-            case (int)9562:
+            case 9562:
               chrString[i] = 'È';
               continue;
-            case (int)9568:
+            case 9568:
               chrString[i] = 'Ì';
               continue;
-            case (int)202:
+            case 202:
               chrString[i] = 'Ò';
               continue;
-            case (int)9496:
+            case 9496:
               chrString[i] = 'Ù';
               continue;
-            case (int)205:
+            case 205:
               chrString[i] = 'Ö';
               continue;
-            case (int)9604:
+            case 9604:
               chrString[i] = 'Ü';
               continue;
-            case (int)200:
+            case 200:
               chrString[i] = 'Ô';
               continue;
-            case (int)177:
+            case 177:
               chrString[i] = 'ñ';
               continue;
-            case (int)208:
+            case 208:
               chrString[i] = 'Ñ';
               continue;
           }
@@ -714,7 +714,7 @@ namespace System
     {
       if ((sVal == null) || (sVal.Length == 0) || ((sVal.Length == 1) && (sVal[0] == '-')))
       {
-        return (double)0;
+        return 0;
       }
 
       //不同的表示方式
@@ -779,11 +779,11 @@ namespace System
             sResult = sResult.Replace('.', ',');
           }
           double fValue;
-          return double.TryParse(sResult, out fValue) ? fValue : (double)0;
+          return double.TryParse(sResult, out fValue) ? fValue : 0;
         }
         else
         {
-          return (double)0;
+          return 0;
         }
       }
     }
@@ -793,7 +793,7 @@ namespace System
     {
       if (oVal == null || (oVal.GetType() == typeof(DBNull)))
       {
-        return (double)0;
+        return 0;
       }
 
       if (oVal.GetType() == typeof(decimal))
@@ -814,7 +814,7 @@ namespace System
     {
       if ((sVal == null) || (sVal.Length == 0) || ((sVal.Length == 1) && (sVal[0] == '-')))
       {
-        return (float)0;
+        return 0;
       }
 
       //不同的表示方式
@@ -877,11 +877,11 @@ namespace System
             sResult = sResult.Replace('.', ',');
           }
           float fValue;
-          return float.TryParse(sResult, out fValue) ? fValue : (float)0;
+          return float.TryParse(sResult, out fValue) ? fValue : 0;
         }
         else
         {
-          return (float)0;
+          return 0;
         }
       }
     }
@@ -891,7 +891,7 @@ namespace System
     {
       if (oVal == null || (oVal.GetType() == typeof(DBNull)))
       {
-        return (float)0;
+        return 0;
       }
 
       if (oVal.GetType() == typeof(decimal))

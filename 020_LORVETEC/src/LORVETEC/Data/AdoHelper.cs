@@ -251,7 +251,7 @@ namespace LORVETEC.Data
 				// wins. Pairs whose value itself contains '=' are skipped because they split into
 				// more than two parts.
 				string[] sParams = oDbConnection.ConnectionString.Split(';');
-				for(i=0,iLast=(int)sParams.GetLength(0); i<iLast; ++i)
+				for(i=0,iLast=sParams.GetLength(0); i<iLast; ++i)
 				{
 					string[] sPair = sParams[i].Split('=');
 					if(sPair.GetLength(0) == 2)
@@ -287,7 +287,7 @@ namespace LORVETEC.Data
 				// Same parsing for the link provider string stored on the linked table definition.
 				// It throws if that extended property is missing.
 				sParams = sLinkProvider.Split(';');
-				for(i=0,iLast=(int)sParams.GetLength(0); i<iLast; ++i)
+				for(i=0,iLast=sParams.GetLength(0); i<iLast; ++i)
 				{
 					string[] sPair = sParams[i].Split('=');
 					if(sPair.GetLength(0) == 2)
@@ -698,7 +698,7 @@ namespace LORVETEC.Data
 		public static bool IsAccessSchemaTable(string sConnection)
 		{
 			string[] sParams = sConnection.Split(';');
-			for(int i=0,iLast=(int)sParams.GetLength(0); i<iLast; ++i)
+			for(int i=0,iLast=sParams.GetLength(0); i<iLast; ++i)
 			{
 				string[] sPair = sParams[i].Split('=');
 				if(sPair.GetLength(0) == 2 && string.Compare(sPair[0], "Data Source", true) == 0)

@@ -338,7 +338,7 @@ namespace System.Xml
                         }
                         else if (oType == typeof(double))
                         {
-                           oObject = (double)Convert.ToDouble(sValue, m_engCultureInfo);
+                           oObject = Convert.ToDouble(sValue, m_engCultureInfo);
                         }
                         else if (oType == typeof(char))
                         {

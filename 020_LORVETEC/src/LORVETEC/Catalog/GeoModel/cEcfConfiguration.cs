@@ -3543,7 +3543,7 @@ namespace LORVETEC.Catalog.GeoModel
                         {
                             cErrorItem oItem = oList[i];
 
-                            if (((object)oItem) == ((object)oErrorItem))
+                            if (oItem == oErrorItem)
                             {
                                 this.m_iTotalErrorsCount--;
                                 this.m_iTotalRemoveCount++;

@@ -483,7 +483,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 // First element into an empty dummy root: the root takes the element's extent.
                 if (oFeatureCursor.NumElements <= 1 && this.m_oExtent.IsDummy())
                 {
-                    cExtent oNewExtent = (cExtent)oExtent;
+                    cExtent oNewExtent = oExtent;
                     this.Serialize(oFeatureCursor, oNewExtent, oNewExtent, 0, 10, bAppendChildsIfNeeded);
                 }
                 else if (!oQuadTmpExtent.Contains2D(oExtent))

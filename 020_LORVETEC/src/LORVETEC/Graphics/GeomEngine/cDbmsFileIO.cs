@@ -1341,7 +1341,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.Reference);
 			cPart[] pParts = oElement.Type == eGeometryTypes.Polygon ?
-				oParts.GetOrderedParts() : (cPart[])oParts.ToArray();
+				oParts.GetOrderedParts() : oParts.ToArray();
 
 			int iHeaderLen = 8;
 			//
@@ -1549,7 +1549,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			cParts oParts = new cParts(oElement.Geometry,eAssignDataModes.Reference);
 			cPart[] pParts = oElement.Type == eGeometryTypes.Polygon ?
-				oParts.GetOrderedParts() : (cPart[])oParts.ToArray();
+				oParts.GetOrderedParts() : oParts.ToArray();
 
 			int iHeaderLen = 8;
 			//

@@ -1859,7 +1859,7 @@ namespace LORVETEC.Graphics.GeomEngine
             int fpos = (index >= 0 && index < m_iRecordCount ? (int)m_mElmsIpos[index] : -1);
             if (fpos != -1 && m_oFstream != IntPtr.Zero)
             {
-                if (DGNGotoElement(m_oFstream, (int)fpos) == 0)
+                if (DGNGotoElement(m_oFstream, fpos) == 0)
                 {
                     return false;
                 }

@@ -56,7 +56,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_dDivToUOR	= 1000.0;
 			m_oHdrElement	= new TIPO_DAT();	m_oHdrElement.Initialize();
 			m_oHdrExtent	= new TIPO_MAX();	m_oHdrExtent.Initialize();
-			mc_iRdrColors[0] = (int)-1;
+			mc_iRdrColors[0] = -1;
 		}
 		/// <summary>
 		/// Descarga esta instancia de la clase <see cref="cDigiFileIO" />.
@@ -191,7 +191,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_oHdrElement.Initialize();
 			m_oHdrExtent.Initialize();
 			// This marks the palette as not loaded, so it is read again for the next file.
-			mc_iRdrColors[0] = (int)-1;
+			mc_iRdrColors[0] = -1;
 			if (m_oFwriter != null)
 			{
 				// Appending "org" to the file name gives, for a .bin file, the .binorg file that
@@ -459,7 +459,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					res = 1;
 					break;
 				case 6:		// color
-					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Color : (int)0;
+					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Color : 0;
 					break;
 				case 14:	// rgbcolor
 					oRdrSymbol = m_mRdrSymbols[iRow];
@@ -468,13 +468,13 @@ namespace LORVETEC.Graphics.GeomEngine
 					int iBkColor = oRdrSymbol != null ? mc_iRdrColors[((_T_RdrSymbol)oRdrSymbol).Color] : 0x919191;
 					// Packed values at or above the packed colour for RGB 251,251,251 are reported
 					// as 0.
-					res = iBkColor < ms_iFalseBkColor ? iBkColor : (int)0;
+					res = iBkColor < ms_iFalseBkColor ? iBkColor : 0;
 					break;
 				case 7:		// style
-					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Style : (int)0;
+					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Style : 0;
 					break;
 				case 8:		// weight
-					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Width : (int)0;
+					res = m_mRdrSymbols[iRow] != null ? ((_T_RdrSymbol)m_mRdrSymbols[iRow]).Width : 0;
 					break;
 				case 11:	// font
 					res = m_oHdrElement.tipo[0] == 'T' ? "Arial" : string.Empty;
@@ -764,7 +764,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					string sTxt = oPropText != null ? oPropText.Value.ToString() : null;
 					if (sTxt == null) sTxt = "texto";
-					int iLng = (int)sTxt.Length;
+					int iLng = sTxt.Length;
 					// Text is stored in the point area after the insertion point, padded to whole
 					// point slots with at least one spare byte. With 12-byte slots, a 12-character
 					// text takes 2 slots (24 bytes) and adds 2 to the point count.
@@ -776,7 +776,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				// Preparar elemento DIGI (Header)
 				m_oFwriter.Write(bDefaultText ? 'T' : 'C');
 				m_oFwriter.Write('=');
-				TIPO_DAT.WriteBinInt32(m_oFwriter, (int)oElement.idFeature, 6);
+				TIPO_DAT.WriteBinInt32(m_oFwriter, oElement.idFeature, 6);
 				m_oFwriter.Write((byte)0);
 				// This single byte is read back as the header's attribute count.
 				m_oFwriter.Write((char)iListCount);
@@ -792,15 +792,15 @@ namespace LORVETEC.Graphics.GeomEngine
 				// back as xlib, ylib and zlib. Non-text records write zeros.
 				if (bDefaultText)
 				{
-					m_oFwriter.Write((oProperty != null) ? Convert.ToInt32((double)oProperty.Value * m_dDivToUOR) : (int)0);
-					m_oFwriter.Write((oPropJust != null) ? (int)ConvertAlignmentToDigijust(Convert.ToInt32(oPropJust.Value)) : (int)0);
-					m_oFwriter.Write((oPropRot != null) ? Convert.ToInt32(Convert.ToDouble(oPropRot.Value) * 100.0) : (int)0);
+					m_oFwriter.Write((oProperty != null) ? Convert.ToInt32((double)oProperty.Value * m_dDivToUOR) : 0);
+					m_oFwriter.Write((oPropJust != null) ? ConvertAlignmentToDigijust(Convert.ToInt32(oPropJust.Value)) : 0);
+					m_oFwriter.Write((oPropRot != null) ? Convert.ToInt32(Convert.ToDouble(oPropRot.Value) * 100.0) : 0);
 				}
 				else
 				{
-					m_oFwriter.Write((int)0);
-					m_oFwriter.Write((int)0);
-					m_oFwriter.Write((int)0);
+					m_oFwriter.Write(0);
+					m_oFwriter.Write(0);
+					m_oFwriter.Write(0);
 				}
 				// Preparar punto
 				if (bDefaultText)
@@ -828,7 +828,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					// Feature rows have type 1, value 0 and the code in the 6-byte field, which is
 					// where GetFieldValue reads type-1 values.
-					m_oFwriter.Write((Int16)1);		m_oFwriter.Write((int)0);
+					m_oFwriter.Write((Int16)1);		m_oFwriter.Write(0);
 					TIPO_DAT.WriteBinInt32(m_oFwriter, (int)mListTypeValue[iAtr], 6);
 				}
 				if (bLink)

@@ -133,12 +133,12 @@ namespace LORVETEC.Graphics.GeomEngine
 									// The palette picker for "color" is used only when the file
 									// has a colour palette. Otherwise the field may still fall
 									// through to the value-list picker below.
-									oEditorCtrl = pGisFile.Recordset.HasColorPalette()? (UITypeEditor) new _cPaletteEditorUI(true).ToEditor(pGisFile, pOwner.Element, oFieldDef): null;
+									oEditorCtrl = pGisFile.Recordset.HasColorPalette()? new _cPaletteEditorUI(true).ToEditor(pGisFile, pOwner.Element, oFieldDef): null;
 									break;
 								case "rgbcolor":
 									// For "rgbcolor" without a palette, the standard colour dialog
 									// is used, wrapped so that integer RGB values round-trip.
-									oEditorCtrl = pGisFile.Recordset.HasColorPalette()? (UITypeEditor) new _cPaletteEditorUI(false).ToEditor(pGisFile, pOwner.Element, oFieldDef): new _cColorEditorUI();
+									oEditorCtrl = pGisFile.Recordset.HasColorPalette()? new _cPaletteEditorUI(false).ToEditor(pGisFile, pOwner.Element, oFieldDef): new _cColorEditorUI();
 									break;
 							}
 							// The fixed value-list picker is the fallback for any field that has

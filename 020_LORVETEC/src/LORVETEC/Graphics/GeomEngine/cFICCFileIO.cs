@@ -898,7 +898,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				set
 				{
-					cProperty[] dbProperties = (cProperty[])value;
+					cProperty[] dbProperties = value;
 					m_piManager.HeaderProperty = (string)dbProperties[(int)cFICCFileIO.eFICCFields.header].Value;
 					long theme = Convert.ToInt64(dbProperties[(int)cFICCFileIO.eFICCFields.theme].Value);
 					long group = Convert.ToInt64(dbProperties[(int)cFICCFileIO.eFICCFields.group].Value);
@@ -1577,7 +1577,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				set
 				{
-					cProperty[] dbProperties = (cProperty[])value;
+					cProperty[] dbProperties = value;
 					m_symbolRotation		= (double) dbProperties[(int)cFICCFileIO.eFICCFields.rotation].Value;
 					m_symbolHeight			= Convert.ToInt16( dbProperties[(int)cFICCFileIO.eFICCFields.height].Value );
 					base.Properties = value;
@@ -1754,7 +1754,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 				set
 				{
-					cProperty[] dbProperties = (cProperty[])value;
+					cProperty[] dbProperties = value;
 					m_text = (string)dbProperties[(int)cFICCFileIO.eFICCFields.attribute].SafeValue;
 					
 					// Call base implementation
@@ -2530,7 +2530,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					m_policeNumber			= 0;
 					m_policeCharacter		= ' ';
 
-					cProperty[] dbProperties = (cProperty[])value;
+					cProperty[] dbProperties = value;
 
 					m_attribute				= (string) dbProperties[(int)cFICCFileIO.eFICCFields.attribute].Value;
 					m_cadastrialReference	= (string) dbProperties[(int)cFICCFileIO.eFICCFields.surfaceReference].Value;

@@ -128,7 +128,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 			for (int i=0, iLen=m_oElements.Count; i<iLen; i++)
 			{
-				elem = (cElement) (m_oElements[i]);
+				elem = m_oElements[i];
 
 				if (elem != null &&
 					elem.pProperties != null &&

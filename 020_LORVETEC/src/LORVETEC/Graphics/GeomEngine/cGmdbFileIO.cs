@@ -504,7 +504,7 @@ namespace LORVETEC.Graphics.GeomEngine
             if (pShapeData.GetLength(0) >= 4) {
                 // FixTopologyType normalises the type code at offset 0. For codes 9, 10 and 19 the
                 // Z variant follows the layer type, not the blob.
-                eShapeFileType _eShapeType = (eShapeFileType)this.FixTopologyType(Marshal.ReadInt32(pShapeData, 0));
+                eShapeFileType _eShapeType = this.FixTopologyType(Marshal.ReadInt32(pShapeData, 0));
                 // Puntual
                 switch (_eShapeType) {
                     case eShapeFileType.Point:              // PUNTUAL
@@ -624,7 +624,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 if (iNumPoints < 0 || iNumParts < 0) return false;
                 if (iNumParts > 1 && oElement.Geometry.pIxParts == null) oElement.Geometry.pIxParts = new int[iNumParts];
                 if (iNumPoints > 0 && oElement.Geometry.pPoints == null) oElement.Geometry.pPoints = new tPoint3D[iNumPoints];
-                eShapeFileType _eShapeType = (eShapeFileType)this.FixTopologyType(Marshal.ReadInt32(pShapeData, 0));
+                eShapeFileType _eShapeType = this.FixTopologyType(Marshal.ReadInt32(pShapeData, 0));
                 switch (_eShapeType) {
                     case eShapeFileType.Point:              // PUNTUAL
                     case eShapeFileType.PointM:             // PUNTUAL CON CANAL M

@@ -131,7 +131,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				int bb=0,ebs=0,i0s=0;
 				for(int j=0, jc=ppUpfOfObjectIDArray!=null?ppUpfOfObjectIDArray.GetLength(0):0; j<jc; j++)
 				{
-					ebs = (int)ppUpfOfObjectIDArray[j];
+					ebs = ppUpfOfObjectIDArray[j];
 					if (ebs<0)
 					{
 						i0s = System.Math.Abs(ebs);

@@ -482,7 +482,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						int index = k * m_iNumRows;
 						for (int l = 0; l < m_iNumRows; l++)
 						{
-							m_pZCoords[index+l] = (float)shortValArray[l];
+							m_pZCoords[index+l] = shortValArray[l];
 						}
 					}
 				}
@@ -848,7 +848,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					for (j = RowNum; j < RowNum + GeorefXsize[0]; j++)
 					{
 						ZVal = ScanfInt32();
-						m_pZCoords[i*m_iNumRows+j] = (float)ZVal;
+						m_pZCoords[i*m_iNumRows+j] = ZVal;
 					}
 				}
 					
@@ -985,10 +985,10 @@ namespace LORVETEC.Graphics.GeomEngine
 				oWriter.Write((short)10);
 				oWriter.Write((short)-2);
 
-				oWriter.Write((double)m_oExtent.xLow);
-				oWriter.Write((double)m_oExtent.xHigh);
-				oWriter.Write((double)m_oExtent.yLow);
-				oWriter.Write((double)m_oExtent.yHigh);
+				oWriter.Write(m_oExtent.xLow);
+				oWriter.Write(m_oExtent.xHigh);
+				oWriter.Write(m_oExtent.yLow);
+				oWriter.Write(m_oExtent.yHigh);
 
 				oWriter.Write((short)0);
 				// The header is padded to 256 bytes, where the reader seeks for data. The fields

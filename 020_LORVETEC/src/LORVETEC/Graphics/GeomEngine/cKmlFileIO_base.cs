@@ -596,7 +596,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				else if (oElement.Type == eGeometryTypes.Line)
 				{
 					var oDoc = XmlUtils.GetDocument(oAnnotationNode);
-					var oParent = oAnnotationNode as XmlNode;
+					var oParent = oAnnotationNode;
 
 					var maxpart = oElement.Geometry.GetSafeNumParts();
 
@@ -629,7 +629,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				else if (oElement.Type == eGeometryTypes.Polygon)
 				{
 					var oDoc = XmlUtils.GetDocument(oAnnotationNode);
-					var oParent = oAnnotationNode as XmlNode;
+					var oParent = oAnnotationNode;
 
 					var maxpart = oElement.Geometry.GetSafeNumParts();
 					

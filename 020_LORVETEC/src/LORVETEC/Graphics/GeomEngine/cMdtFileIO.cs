@@ -393,7 +393,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					int i, iMax, j, iCount;
 					cExtent oOriginalExtent=oMesh.NumVertices>0 ? oMesh.GetExtent() : cExtent.Empty;
 					if(OnResetTransform!=null)
-						oOriginalExtent=(cExtent)OnResetTransform((IGorgObject)oOriginalExtent.Clone());
+						oOriginalExtent=(cExtent)OnResetTransform(oOriginalExtent.Clone());
 
 					// Convert.ToInt32 throws OverflowException when a value does not fit an Int32,
 					// so the scale is divided by 10 until the whole extent fits. Example:
@@ -507,7 +507,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 						oOriginalExtent=oMesh.Boundary.GetExtent();
 						if(OnResetTransform!=null)
-							oOriginalExtent=(cExtent)OnResetTransform((IGorgObject)oOriginalExtent.Clone());
+							oOriginalExtent=(cExtent)OnResetTransform(oOriginalExtent.Clone());
 						oFwriter.Write(Convert.ToInt32(dDivToUOR*oOriginalExtent.xLow));
 						oFwriter.Write(Convert.ToInt32(dDivToUOR*oOriginalExtent.yLow));
 						oFwriter.Write(Convert.ToInt32(dDivToUOR*oOriginalExtent.zLow));
@@ -942,9 +942,9 @@ namespace LORVETEC.Graphics.GeomEngine
 			// Example: record 2 occupies triangles[12..17], and 12, 13 and 14 go to indexes[6..8].
 			for(j=0 ;j<this.m_iRecordCount ;j++)
 			{
-				indexes[iPos++]=(int)triangles[iTriangle++];
-				indexes[iPos++]=(int)triangles[iTriangle++];
-				indexes[iPos++]=(int)triangles[iTriangle++];
+				indexes[iPos++]=triangles[iTriangle++];
+				indexes[iPos++]=triangles[iTriangle++];
+				indexes[iPos++]=triangles[iTriangle++];
 				iTriangle+=3;
 			}
 			for(j=0 ;j<indexes.Length ;j++)

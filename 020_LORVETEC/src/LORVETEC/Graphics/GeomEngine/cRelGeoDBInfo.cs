@@ -496,7 +496,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				IDataReader oIdataReader = null;
         if(m_oLkDbTable != null)
         {
-          string sLkKey = ((object)oPropAttrb.Value).ToString();
+          string sLkKey = oPropAttrb.Value.ToString();
           if(m_oLkDbTable.Columns[FieldName].DataType == typeof(string))
             sLkKey = "'" + sLkKey.Replace("'", "''") + "'";
           DataRow[] oRows = m_oLkDbTable.Select(FieldName + " = " + sLkKey);
@@ -541,7 +541,7 @@ namespace LORVETEC.Graphics.GeomEngine
                     oPropListC.Add(oProp);
                   }
                 }
-                oProp = new cProperty("group_" + iGroup.ToString(), ePropertyTypes.PropertyP, (object)(cProperty[])oPropListC.ToArray(typeof(cProperty))); 
+                oProp = new cProperty("group_" + iGroup.ToString(), ePropertyTypes.PropertyP, (cProperty[])oPropListC.ToArray(typeof(cProperty))); 
                 oPropListE.Add(oProp);
               }			
               oElement.pProperties = (cProperty[])oPropListE.ToArray(typeof(cProperty));
@@ -629,7 +629,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				DataTable oLkDataTableDef = new DataTable("__RelQuery");
 				oLkDataTableDef.ExtendedProperties.Add("Jet OLEDB:Link Provider String", LkDatabase);
 				oLkDataTableDef.ExtendedProperties.Add("Jet OLEDB:Remote Table Name", TableName);
-				oLkDataTableDef.ExtendedProperties.Add("Jet OLEDB:Create Link", (System.Boolean)(true));
+				oLkDataTableDef.ExtendedProperties.Add("Jet OLEDB:Create Link", true);
 				oLkDataTableDef.ExtendedProperties.Add("User:Source Table Name", sLclTableName);
 				oLkDataTableDef.ExtendedProperties.Add("User:Source Field Name", AttrbName);
 				oLkDataTableDef.ExtendedProperties.Add("User:Remote Field Name", FieldName);
@@ -766,7 +766,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				}
 
 				//2) Search the extent through the result from search of mslinks
-                IDataReader oIdaIxReader = AdoHelper.OpenRecordset(m_oIxConnection, string.Format("SELECT xlow, ylow, xhigh, yhigh, {2} FROM [{0}] WHERE {1}", (string)TableName, oSqlWhereIx, FieldName));
+                IDataReader oIdaIxReader = AdoHelper.OpenRecordset(m_oIxConnection, string.Format("SELECT xlow, ylow, xhigh, yhigh, {2} FROM [{0}] WHERE {1}", TableName, oSqlWhereIx, FieldName));
 
                 while (oIdaIxReader.Read())
 				{

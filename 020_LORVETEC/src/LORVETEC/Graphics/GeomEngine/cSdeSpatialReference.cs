@@ -82,11 +82,11 @@ namespace LORVETEC.Graphics.GeomEngine
 		{
 			get
 			{
-				return (cSdeSpatialReference)(base[(object)srid]);
+				return (cSdeSpatialReference)(base[srid]);
 			}
 			set 
 			{
-				base[(object)srid] = value;
+				base[srid] = value;
 			}
 		}
 

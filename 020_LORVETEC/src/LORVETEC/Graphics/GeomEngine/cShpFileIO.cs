@@ -224,13 +224,13 @@ namespace LORVETEC.Graphics.GeomEngine
                 throw new Exception("Ya existe un fichero SHP abierto. Ciérrelo antes de abrir otro.");
 
             try {
-                m_oFstream_SHP = new FileStream(sSourceName, FileMode.Open, (FileAccess) (bReadOnly ? FileAccess.Read : FileAccess.ReadWrite));
+                m_oFstream_SHP = new FileStream(sSourceName, FileMode.Open, bReadOnly ? FileAccess.Read : FileAccess.ReadWrite);
                 m_oFreader_SHP = new BinaryReader(m_oFstream_SHP);
                 if (!bReadOnly) {
                     m_oFwriter_SHP = new BinaryWriter(m_oFstream_SHP);
                 }
 
-                m_oFstream_SHX = new FileStream(sSourceNameSHX, FileMode.Open, (FileAccess)(bReadOnly ? FileAccess.Read : FileAccess.ReadWrite));
+                m_oFstream_SHX = new FileStream(sSourceNameSHX, FileMode.Open, bReadOnly ? FileAccess.Read : FileAccess.ReadWrite);
                 m_oFreader_SHX = new BinaryReader(m_oFstream_SHX);
                 if (!bReadOnly) {
                     m_oFwriter_SHX = new BinaryWriter(m_oFstream_SHX);
@@ -738,7 +738,7 @@ namespace LORVETEC.Graphics.GeomEngine
             try {
                 int recordCount = GetRecordCount();
                 if (bAssignMemory) {
-                    ppFposArray = (int[])GetFposArrayList();
+                    ppFposArray = GetFposArrayList();
                 }
                 else {
                     Array.Copy(GetFposArrayList(), ppFposArray, recordCount);

@@ -256,7 +256,7 @@ namespace LORVETEC.Graphics.Utilities
 
 				oTableDef = pTableDef[indexFile];		// porque es el que usa en CreateFile
 
-				m_pDstFiles[indexFile] = oFile = CreateFile(oOwnerFile, indexFile, (eShapeFileType)eOutputShape, oTableDef, pTableDef);
+				m_pDstFiles[indexFile] = oFile = CreateFile(oOwnerFile, indexFile, eOutputShape, oTableDef, pTableDef);
 			}
 
 			return oFile;

@@ -72,7 +72,7 @@ namespace LORVETEC.Graphics.GeomEngine.Digi
             oFreader.ReadByte();
 
             // ReadByte reads exactly one byte for any value, which keeps the 12-byte layout.
-            atr = (short)oFreader.ReadByte();
+            atr = oFreader.ReadByte();
             npuntos = oFreader.ReadInt16();
         }
 

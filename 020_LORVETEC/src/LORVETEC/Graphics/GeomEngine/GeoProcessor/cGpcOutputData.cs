@@ -130,8 +130,8 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
 			Point oHotPt = m_oGpcContext.FixToGrid(rcNode.Left, rcNode.Top + rcNode.Height / 2);
 			// Red hot point means no left link, green means linked; the 6x6 circle is centred on
 			// the snapped point by the -3 offsets.
-			g.FillEllipse(this.LeftLink == null ? Brushes.Red : Brushes.Green, (int)oHotPt.X-3, (int) oHotPt.Y-3, 6, 6);
-			g.DrawEllipse(Pens.Black, (int)oHotPt.X-3, (int) oHotPt.Y-3, 6, 6);
+			g.FillEllipse(this.LeftLink == null ? Brushes.Red : Brushes.Green, oHotPt.X-3, oHotPt.Y-3, 6, 6);
+			g.DrawEllipse(Pens.Black, oHotPt.X-3, oHotPt.Y-3, 6, 6);
 
 			// Label order: title in angle brackets, then the description on a new line. Only when
 			// both are empty is the table name taken from OutputName, and "---" is the last
