@@ -69,14 +69,14 @@ namespace LORVETEC.Graphics.GeomEngine
 		public delegate void SearchedElementsEventHandler(IMemRecordset oRecordset, bool bZoomToRecordset);
 		public delegate void ZoomElementEventHandler(cExtent oExtent);
 
-        private FlashElementEventHandler ab = null;
-        private HiperlinkElementEventHandler ac = null;
+        private FlashElementEventHandler m_fnFlashElement = null;
+        private HiperlinkElementEventHandler m_fnHiperlinkElement = null;
 		//cGisRecordsetCtrl eventos del control
-        private ChangeCurrentElementEventHandler ad = null;
-		private ZoomElementEventHandler ae = null;
-        private SearchedElementsEventHandler af = null;
-        private LoadedRecordsetExplorerEventHandler ag = null;
-        private LoadedRecordsetExplorerEventHandler ah = null;
+        private ChangeCurrentElementEventHandler m_fnChangeCurrentElement = null;
+		private ZoomElementEventHandler m_fnZoomElement = null;
+        private SearchedElementsEventHandler m_fnSearchedElements = null;
+        private LoadedRecordsetExplorerEventHandler m_fnCreated = null;
+        private LoadedRecordsetExplorerEventHandler m_fnDisposed = null;
         #region Constructores y Destructor
 
 		public cGisRecordsetCtrl()
@@ -103,9 +103,9 @@ namespace LORVETEC.Graphics.GeomEngine
             // nulled right after, the event fires at most once per instance.
             if (m_oPropertyTab != null)
             {
-                if (ah != null)
+                if (m_fnDisposed != null)
                 {
-                    ah(this);
+                    m_fnDisposed(this);
                 }
                 m_oPropertyTab.Dispose();
                 m_oPropertyTab = null;
@@ -549,8 +549,8 @@ namespace LORVETEC.Graphics.GeomEngine
 					ExportToExcel(m_oRecordset.GetRecordCount() > 50);				
 				}
 			}
-			else if (e.Button.Equals(tbZoomTo))			{ if (ae != null) { ae(m_oRecordset.GetElement(m_oRecordset.GetCurrentIpos()).GetExtent()); } }
-			else if (e.Button.Equals(tbZoomAll))		{ if (ae != null) { ae(m_oRecordset.GetExtent()); } }
+			else if (e.Button.Equals(tbZoomTo))			{ if (m_fnZoomElement != null) { m_fnZoomElement(m_oRecordset.GetElement(m_oRecordset.GetCurrentIpos()).GetExtent()); } }
+			else if (e.Button.Equals(tbZoomAll))		{ if (m_fnZoomElement != null) { m_fnZoomElement(m_oRecordset.GetExtent()); } }
 			else if (e.Button.Equals(tbSelectCurrent))	
 			{
 				// Select current raises OnSearchedElements with a one-element recordset. It shares
@@ -560,7 +560,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				IMemRecordset oRecordset = new IMemRecordset(oSetOfElements, m_oRecordset.ReadOnly, m_oRecordset.GetTableDef());
 				oRecordset.OwnerFile = m_oRecordset.OwnerFile;
 
-				af(oRecordset, false);
+				m_fnSearchedElements(oRecordset, false);
 			}
 			else if (e.Button.Equals(tbUnselectCurrent))
 			{
@@ -571,7 +571,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				IMemRecordset oRecordset = new IMemRecordset(oSetOfElements, m_oRecordset.ReadOnly, m_oRecordset.GetTableDef());
 				oRecordset.OwnerFile = m_oRecordset.OwnerFile;
 
-				af(oRecordset, false);
+				m_fnSearchedElements(oRecordset, false);
 			}
 		}
 		private void txtGoToRecord_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -620,57 +620,57 @@ namespace LORVETEC.Graphics.GeomEngine
 			// Synchronized add and remove lock the instance, so subscribers added or removed from
 			// other threads do not lose updates to the delegate.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { ab= (FlashElementEventHandler)System.Delegate.Combine(ab, value); }
+			add { m_fnFlashElement= (FlashElementEventHandler)System.Delegate.Combine(m_fnFlashElement, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ ab= (FlashElementEventHandler)System.Delegate.Remove(ab, value); }
+			remove{ m_fnFlashElement= (FlashElementEventHandler)System.Delegate.Remove(m_fnFlashElement, value); }
 		}
 		//AddOnHiperlinkElement
         public event HiperlinkElementEventHandler OnHiperlinkElement
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { ac= (HiperlinkElementEventHandler)System.Delegate.Combine(ac, value); }
+			add { m_fnHiperlinkElement= (HiperlinkElementEventHandler)System.Delegate.Combine(m_fnHiperlinkElement, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ ac= (HiperlinkElementEventHandler)System.Delegate.Remove(ac, value); }
+			remove{ m_fnHiperlinkElement= (HiperlinkElementEventHandler)System.Delegate.Remove(m_fnHiperlinkElement, value); }
 		}
 		//ChangeCurrentElement ... AddOnChangeCurrentElement
         public event ChangeCurrentElementEventHandler OnChangeCurrentElement
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-            add { ad = (ChangeCurrentElementEventHandler)System.Delegate.Combine(ad, value); }
+            add { m_fnChangeCurrentElement = (ChangeCurrentElementEventHandler)System.Delegate.Combine(m_fnChangeCurrentElement, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-            remove { ad = (ChangeCurrentElementEventHandler)System.Delegate.Remove(ad, value); }
+            remove { m_fnChangeCurrentElement = (ChangeCurrentElementEventHandler)System.Delegate.Remove(m_fnChangeCurrentElement, value); }
 		}
 		//ZoomElement ... AddOnZoomElement
         public event ZoomElementEventHandler OnZoomElement
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { ae= (ZoomElementEventHandler)System.Delegate.Combine(ae, value); }
+			add { m_fnZoomElement= (ZoomElementEventHandler)System.Delegate.Combine(m_fnZoomElement, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ ae= (ZoomElementEventHandler)System.Delegate.Remove(ae, value); }
+			remove{ m_fnZoomElement= (ZoomElementEventHandler)System.Delegate.Remove(m_fnZoomElement, value); }
 		}
 		//SearchedElements ... AddOnSearchedElements
         public event SearchedElementsEventHandler OnSearchedElements
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { af= (SearchedElementsEventHandler)System.Delegate.Combine(af, value); }
+			add { m_fnSearchedElements= (SearchedElementsEventHandler)System.Delegate.Combine(m_fnSearchedElements, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ af= (SearchedElementsEventHandler)System.Delegate.Remove(af, value); }
+			remove{ m_fnSearchedElements= (SearchedElementsEventHandler)System.Delegate.Remove(m_fnSearchedElements, value); }
 		}
 		//LoadedRecordsRecordset
         public event LoadedRecordsetExplorerEventHandler OnCreated
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { ag= (LoadedRecordsetExplorerEventHandler)System.Delegate.Combine(ag, value); }
+			add { m_fnCreated= (LoadedRecordsetExplorerEventHandler)System.Delegate.Combine(m_fnCreated, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ ag= (LoadedRecordsetExplorerEventHandler)System.Delegate.Remove(ag, value); }
+			remove{ m_fnCreated= (LoadedRecordsetExplorerEventHandler)System.Delegate.Remove(m_fnCreated, value); }
 		}
 		//ClosedRecordsRecordset
         public event LoadedRecordsetExplorerEventHandler OnDisposed
         {
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { ah= (LoadedRecordsetExplorerEventHandler)System.Delegate.Combine(ah, value); }
+			add { m_fnDisposed= (LoadedRecordsetExplorerEventHandler)System.Delegate.Combine(m_fnDisposed, value); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ ah= (LoadedRecordsetExplorerEventHandler)System.Delegate.Remove(ah, value); }
+			remove{ m_fnDisposed= (LoadedRecordsetExplorerEventHandler)System.Delegate.Remove(m_fnDisposed, value); }
 		}
 		private bool m_bExtended = false;
 		[Browsable(false)]
@@ -713,16 +713,16 @@ namespace LORVETEC.Graphics.GeomEngine
 			pgrPropertyTble.DataSource = null;
 			// OnCreated fires before the button states are computed and before the first record is
 			// shown.
-			if (ag != null) { ag(this); }
+			if (m_fnCreated != null) { m_fnCreated(this); }
 			
 			// Go-to and zoom-all need more than one record. Select and unselect follow zoom-all
 			// and also need an OnSearchedElements subscriber.
 			txtGoToRecord.Enabled	= tbZoomAll.Visible	= oRecordset != null && oRecordset.GetRecordCount() > 1;
 			// Save-as, query and hyperlink all require at least one record and an open owner file.
 			tbSaveAs.Enabled		= oRecordset != null && oRecordset.GetRecordCount() > 0 && oRecordset.OwnerFile != null && oRecordset.OwnerFile.IsOpen();
-            tbQuerySQL.Enabled = tbSaveAs.Enabled && af != null;
-			tbHiperlink.Enabled		= tbSaveAs.Enabled && ac != null;
-			tbSelectCurrent.Enabled	= tbUnselectCurrent.Enabled = tbZoomAll.Visible && af != null;
+            tbQuerySQL.Enabled = tbSaveAs.Enabled && m_fnSearchedElements != null;
+			tbHiperlink.Enabled		= tbSaveAs.Enabled && m_fnHiperlinkElement != null;
+			tbSelectCurrent.Enabled	= tbUnselectCurrent.Enabled = tbZoomAll.Visible && m_fnSearchedElements != null;
 			MoveToRegister(0);
 		}
 		public void Initialize(IMemRecordset oRecordset, bool bExtended, tPoint3D.ApplyTransformEventHandler fnApplyTransform, tPoint3D.ApplyTransformEventHandler fnResetTransform)
@@ -738,7 +738,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		private void ExportToGisFile()
 		{
             cGpcProgressDlg progressDlg = null;
-            Cursor oCursousorBckp = Cursor.Current;
+            Cursor oCursorBckp = Cursor.Current;
             try
             {
                 cGisFile oOwnerFile = m_oRecordset.OwnerFile;
@@ -792,14 +792,14 @@ namespace LORVETEC.Graphics.GeomEngine
                 oFamilyGroupFile.SaveAndClose(); oFamilyGroupFile = null;
 
                 if (progressDlg != null) { progressDlg.Dispose(); progressDlg = null; }
-                Cursor.Current = oCursousorBckp;
+                Cursor.Current = oCursorBckp;
 
                 MessageBox.Show("Ok!", ResourceHelper.GetString("Application.Title"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception Ex)
             {
                 if (progressDlg != null) { progressDlg.Dispose(); progressDlg = null; }
-                Cursor.Current = oCursousorBckp;
+                Cursor.Current = oCursorBckp;
 
                 MessageBox.Show(Ex.Message, ResourceHelper.GetString("Application.Title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -808,7 +808,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 // finally repeats the cleanup from the try and catch paths. Disposing twice is
                 // avoided because each path nulls progressDlg after disposing it.
                 if (progressDlg != null) { progressDlg.Dispose(); progressDlg = null; }
-                Cursor.Current = oCursousorBckp;
+                Cursor.Current = oCursorBckp;
                 GC.Collect(); GC.WaitForPendingFinalizers();
             }
         }
@@ -960,16 +960,16 @@ namespace LORVETEC.Graphics.GeomEngine
 		}
         private void HiperlinkElement(int index)
         {
-			if (ac != null)
+			if (m_fnHiperlinkElement != null)
             {
-				ac(m_oRecordset.GetElement(index));
+				m_fnHiperlinkElement(m_oRecordset.GetElement(index));
 			}
 		}
 		private void FlashElement(int index, bool bRebuildSpatialStatistic)
         {
-			if (ab != null)
+			if (m_fnFlashElement != null)
             {
-				ab (m_oRecordset.GetElement(index));
+				m_fnFlashElement (m_oRecordset.GetElement(index));
 			}
 		}
 		private void QueryElements()
@@ -977,7 +977,7 @@ namespace LORVETEC.Graphics.GeomEngine
             cGeoSQLFilterDlg oFilter = new cGeoSQLFilterDlg("", m_oRecordset, -9999, null);
 			// A query result is raised with zoom true. The dialog is disposed whether or not it
 			// was accepted.
-			if (oFilter.ShowDialog() == DialogResult.OK) { af(oFilter.SearchElements(), true); }
+			if (oFilter.ShowDialog() == DialogResult.OK) { m_fnSearchedElements(oFilter.SearchElements(), true); }
 			oFilter.Dispose(); oFilter = null;
 		}
         /// <summary>
@@ -1018,8 +1018,8 @@ namespace LORVETEC.Graphics.GeomEngine
 				lblRecordState.Text = string.Format("{0} / {1}", index + 1, nRegister);
 				txtGoToRecord.Text = (index + 1).ToString();
 				txtGoToRecord.SelectAll();
-				if (ad != null)
-				{ ad(m_oRecordset.GetElement(index), index); }
+				if (m_fnChangeCurrentElement != null)
+				{ m_fnChangeCurrentElement(m_oRecordset.GetElement(index), index); }
 
 				FlashElement(index, false);
 			}
@@ -1048,35 +1048,35 @@ namespace LORVETEC.Graphics.GeomEngine
 				get { return typeof(cElementPropertyTab); }
 			}
 		}
-        private PreparingPropertiesEventHandler ai = null;
+        private PreparingPropertiesEventHandler m_fnPreparingProperties = null;
         public event PreparingPropertiesEventHandler OnPreparingProperties
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { ai = (PreparingPropertiesEventHandler)System.Delegate.Combine(ai, value); }
+            add { m_fnPreparingProperties = (PreparingPropertiesEventHandler)System.Delegate.Combine(m_fnPreparingProperties, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { ai = (PreparingPropertiesEventHandler)System.Delegate.Remove(ai, value); }
+            remove { m_fnPreparingProperties = (PreparingPropertiesEventHandler)System.Delegate.Remove(m_fnPreparingProperties, value); }
         }
         internal cFieldsDef PreparingProperties(cGisFile oOwnerFile, cElement oElement)
         {
             // Returns null when no one subscribes. Callers must treat null as "no custom field
             // list".
-            if (ai == null) { return null; }
-            return ai(oOwnerFile, oElement);
+            if (m_fnPreparingProperties == null) { return null; }
+            return m_fnPreparingProperties(oOwnerFile, oElement);
         }
 
-        private PreparingPropertyEditorEventHandler aj = null;
+        private PreparingPropertyEditorEventHandler m_fnPreparingPropertyEditor = null;
         public event PreparingPropertyEditorEventHandler OnPreparingPropertyEditor
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { aj = (PreparingPropertyEditorEventHandler)System.Delegate.Combine(aj, value); }
+            add { m_fnPreparingPropertyEditor = (PreparingPropertyEditorEventHandler)System.Delegate.Combine(m_fnPreparingPropertyEditor, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { aj = (PreparingPropertyEditorEventHandler)System.Delegate.Remove(aj, value); }
+            remove { m_fnPreparingPropertyEditor = (PreparingPropertyEditorEventHandler)System.Delegate.Remove(m_fnPreparingPropertyEditor, value); }
         }
 		internal System.Drawing.Design.UITypeEditor PreparingPropertyEditor(cGisFile oOwnerFile, cElement oElement, cFieldDef oFieldDef)
 		{
 			// Returns null when no one subscribes, meaning no custom editor for the field.
-			if (aj == null) { return null; }
-			return aj(oOwnerFile, oElement, oFieldDef);
+			if (m_fnPreparingPropertyEditor == null) { return null; }
+			return m_fnPreparingPropertyEditor(oOwnerFile, oElement, oFieldDef);
 		}
 
         public abstract class cPropertyEditorControl : System.Windows.Forms.UserControl
