@@ -76,7 +76,7 @@ namespace System
 		public static int GetFilterIndex(string sFileName, string sFilterExtensions)
 		{
 			// FilterString of the form: "Ficheros fuentes|*.cs;*.h|Todos los ficheros|*.*"
-			string[] array=sFilterExtensions.Split('|');
+			string[] filterParts=sFilterExtensions.Split('|');
 			int i,j;
 
 			// With a null or empty file name no extension is compared and the fallback rule below
@@ -90,11 +90,11 @@ namespace System
 				// Odd positions of the split filter hold the pattern lists and even positions hold
 				// the descriptions, so the step is 2. Position i maps to one-based index (i+1)/2;
 				// for "A|*.a|B|*.b", i=3 gives 2.
-				for(i=1, j=array.Length; i<j; i+=2)
+				for(i=1, j=filterParts.Length; i<j; i+=2)
 				{
 					// A pattern list may be separated by ';' or ','. Each entry must match
 					// exactly, so "*.*" never matches a specific extension.
-					string[] extensions=array[i].Split(';',',');
+					string[] extensions=filterParts[i].Split(';',',');
 					foreach(string s in extensions)
 						if(s.ToLower()==extension)
 							return (i+1)/2;
@@ -104,9 +104,9 @@ namespace System
 			// With no match, an even number of parts (well-formed pairs) selects the last filter,
 			// often "*.*". An odd count, meaning a malformed filter, selects the first filter. For
 			// example, 4 parts give index 2.
-			if(array==null || (array.GetLength(0))%2!=0)
+			if(filterParts==null || (filterParts.GetLength(0))%2!=0)
 				return 1;
-			return array.GetLength(0)/2;
+			return filterParts.GetLength(0)/2;
 		}
 
 

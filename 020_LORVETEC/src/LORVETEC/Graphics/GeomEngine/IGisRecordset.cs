@@ -2651,7 +2651,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 sDbQuery = sDbQuery.Substring(0, sDbQuery.Length - 2) + ") VALUES (";
                 for (iPp = 0; iPp < iPpLen; iPp++)
                 {
-                    oProperty = pProperties[iPp]; string sNewValShit;
+                    oProperty = pProperties[iPp]; string sEscapedValue;
                     if (oProperty.Value != null)
                         switch (oProperty.Type)
                         {
@@ -2671,12 +2671,12 @@ namespace LORVETEC.Graphics.GeomEngine
                                 bHasValue = true;
                                 break;
                             case ePropertyTypes.String:
-                                sNewValShit = oProperty.Value.ToString();
-                                if (sNewValShit.IndexOf('"') != -1)
-                                    sNewValShit = sNewValShit.Replace('"', '\'');
-                                if (sNewValShit.IndexOf('\'') != -1)
-                                    sNewValShit = sNewValShit.Replace("'", "''");
-                                sDbQuery += "'" + sNewValShit + "', ";
+                                sEscapedValue = oProperty.Value.ToString();
+                                if (sEscapedValue.IndexOf('"') != -1)
+                                    sEscapedValue = sEscapedValue.Replace('"', '\'');
+                                if (sEscapedValue.IndexOf('\'') != -1)
+                                    sEscapedValue = sEscapedValue.Replace("'", "''");
+                                sDbQuery += "'" + sEscapedValue + "', ";
                                 bHasValue = true;
                                 break;
                         }
@@ -2689,7 +2689,7 @@ namespace LORVETEC.Graphics.GeomEngine
                 sDbQuery = string.Format("UPDATE [{0}] SET ", sTableName);
                 for (iPp = 0; iPp < iPpLen; iPp++)
                 {
-                    oProperty = pProperties[iPp]; string sNewValShit;
+                    oProperty = pProperties[iPp]; string sEscapedValue;
                     if (oProperty.Value != null)
                     {
                         bKeyField = (string.Compare(oProperty.Name, sKyFieldName, true) == 0);
@@ -2709,12 +2709,12 @@ namespace LORVETEC.Graphics.GeomEngine
                                 bHasValue = true;
                                 break;
                             case ePropertyTypes.String:
-                                sNewValShit = oProperty.Value.ToString();
-                                if (sNewValShit.IndexOf('"') != -1)
-                                    sNewValShit = sNewValShit.Replace('"', '\'');
-                                if (sNewValShit.IndexOf('\'') != -1)
-                                    sNewValShit = sNewValShit.Replace("'", "''");
-                                sDbParam = string.Format("[{0}]='{1}', ","" + oProperty.Name + "", "" + sNewValShit + "");
+                                sEscapedValue = oProperty.Value.ToString();
+                                if (sEscapedValue.IndexOf('"') != -1)
+                                    sEscapedValue = sEscapedValue.Replace('"', '\'');
+                                if (sEscapedValue.IndexOf('\'') != -1)
+                                    sEscapedValue = sEscapedValue.Replace("'", "''");
+                                sDbParam = string.Format("[{0}]='{1}', ","" + oProperty.Name + "", "" + sEscapedValue + "");
                                 break;
                             default:
                                 continue;

@@ -183,11 +183,11 @@ namespace LORVETEC.Graphics.GeomEngine
             reader.BaseStream.Position = 0;
 
             int lenArchivo = (int)reader.BaseStream.Length;
-            Byte[] asd = reader.ReadBytes(lenArchivo);
+            Byte[] fileBytes = reader.ReadBytes(lenArchivo);
             // The bytes are copied as row-major floats into [ny, nx]. A file longer than ny*nx*4
             // bytes (1,048,576 or 14,308) throws. A shorter file leaves the remaining nodes at
             // zero.
-            Buffer.BlockCopy(asd, 0, map, 0, lenArchivo);
+            Buffer.BlockCopy(fileBytes, 0, map, 0, lenArchivo);
 
             //Calculate ox-oy
             ox = (maxy1 - miny1) / (ny1 - 1);

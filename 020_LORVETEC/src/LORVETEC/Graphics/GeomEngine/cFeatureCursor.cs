@@ -255,9 +255,9 @@ namespace LORVETEC.Graphics.GeomEngine
 						if (i%1000 == 0)
 						{
 							// Percent of elements visited, e.g. i=2500 of 10000 gives 25.
-							int iTantoXMil = (int)((i*100.0)/m_oElements.Count);
-							pProgessDlg.PercentDone = iTantoXMil;
-							pProgessDlg.Message = LORVETEC.Data.ResourceHelper.GetString("GeoProcessor.PromptSpatialWorking") + sLg + iTantoXMil.ToString() + "%";
+							int iPercentDone = (int)((i*100.0)/m_oElements.Count);
+							pProgessDlg.PercentDone = iPercentDone;
+							pProgessDlg.Message = LORVETEC.Data.ResourceHelper.GetString("GeoProcessor.PromptSpatialWorking") + sLg + iPercentDone.ToString() + "%";
 						}
 					}
 

@@ -118,7 +118,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			cGmdbFileIO oGisFile = null;
 			SortedList  mElmsIpos = new SortedList();
 			object      oIpos = null;
-			bool        bContained = false;
+			bool        bWasDeleted = false;
 			int         iMaxOfLtrObjectID = -1;
 			int         iMinOfLtrObjectID = -1;
 			for (int i=0,ic=m_pGisFiles.GetLength(0); i<ic; i++)
@@ -128,32 +128,32 @@ namespace LORVETEC.Graphics.GeomEngine
 				int[]     ppUpfOfObjectIDArray = null;
 				oGisFile.LoadFposArray(ref ppUpfOfObjectIDArray,true);
 				oGisFile.ResetVersionState(); // Ojito al no dejar el fichero como estaba:   WrongVersionState
-				int bb=0,ebs=0,i0s=0;
+				int iObjectID=0,iSignedObjectID=0,iDeletedObjectID=0;
 				for(int j=0, jc=ppUpfOfObjectIDArray!=null?ppUpfOfObjectIDArray.GetLength(0):0; j<jc; j++)
 				{
-					ebs = ppUpfOfObjectIDArray[j];
-					if (ebs<0)
+					iSignedObjectID = ppUpfOfObjectIDArray[j];
+					if (iSignedObjectID<0)
 					{
-						i0s = System.Math.Abs(ebs);
-						if (iMinOfLtrObjectID < i0s) iMinOfLtrObjectID = i0s;
+						iDeletedObjectID = System.Math.Abs(iSignedObjectID);
+						if (iMinOfLtrObjectID < iDeletedObjectID) iMinOfLtrObjectID = iDeletedObjectID;
 					}
-					else if (iMaxOfLtrObjectID < ebs) iMaxOfLtrObjectID = ebs;
-					bb = System.Math.Abs(ebs);
-					if ( ! mElmsIpos.ContainsKey(bb) )
+					else if (iMaxOfLtrObjectID < iSignedObjectID) iMaxOfLtrObjectID = iSignedObjectID;
+					iObjectID = System.Math.Abs(iSignedObjectID);
+					if ( ! mElmsIpos.ContainsKey(iObjectID) )
 					{
 						// A deleted id is kept with a null value so a later file can still revive
 						// it or delete it again.
-						mElmsIpos.Add(bb,(ebs<0)?null:new Versioning.cContainer(j,bb,oGisFile));
-						if (ebs>=0) m_iRecordCount++;
+						mElmsIpos.Add(iObjectID,(iSignedObjectID<0)?null:new Versioning.cContainer(j,iObjectID,oGisFile));
+						if (iSignedObjectID>=0) m_iRecordCount++;
 					}
 					else
 					{
 						// The count only moves when an id flips between live and deleted.
 						// Replacing a live record with a newer live one leaves it unchanged.
-						bContained = mElmsIpos[bb] == null;
-						mElmsIpos[bb] = (ebs<0)?null:(new Versioning.cContainer(j,bb,oGisFile));
-						if (!bContained && ebs<0) m_iRecordCount--;
-						if ( bContained && ebs>=0) m_iRecordCount++;
+						bWasDeleted = mElmsIpos[iObjectID] == null;
+						mElmsIpos[iObjectID] = (iSignedObjectID<0)?null:(new Versioning.cContainer(j,iObjectID,oGisFile));
+						if (!bWasDeleted && iSignedObjectID<0) m_iRecordCount--;
+						if ( bWasDeleted && iSignedObjectID>=0) m_iRecordCount++;
 					}
 				}
 			}

@@ -521,22 +521,22 @@ namespace LORVETEC.Graphics.GeomEngine
 				int coord1=0;
 				double cellxsize, x0, y0;
 
-				TextReader YesReader = new StreamReader(sSourceName);
-				cellxsize = Convert.ToDouble(YesReader.ReadLine(), m_oEngCultureInfo);
-				YesReader.ReadLine();
-				YesReader.ReadLine();
-				YesReader.ReadLine();
-				x0 = Convert.ToDouble(YesReader.ReadLine(), m_oEngCultureInfo);
-				y0 = Convert.ToDouble(YesReader.ReadLine(), m_oEngCultureInfo);
-				YesReader.Close();
-				YesReader = null;
+				TextReader oTextReader = new StreamReader(sSourceName);
+				cellxsize = Convert.ToDouble(oTextReader.ReadLine(), m_oEngCultureInfo);
+				oTextReader.ReadLine();
+				oTextReader.ReadLine();
+				oTextReader.ReadLine();
+				x0 = Convert.ToDouble(oTextReader.ReadLine(), m_oEngCultureInfo);
+				y0 = Convert.ToDouble(oTextReader.ReadLine(), m_oEngCultureInfo);
+				oTextReader.Close();
+				oTextReader = null;
 
-				YesReader = new StreamReader(Path.GetDirectoryName(sSourceName) + @"\" + Path.GetFileNameWithoutExtension(sSourceName) + ".txt");
-				string[] rstring = YesReader.ReadLine().Split(' ');
+				oTextReader = new StreamReader(Path.GetDirectoryName(sSourceName) + @"\" + Path.GetFileNameWithoutExtension(sSourceName) + ".txt");
+				string[] rstring = oTextReader.ReadLine().Split(' ');
 				m_iNumCols = ClassHelper.ToInt32(rstring[0]);
 				m_iNumRows = ClassHelper.ToInt32(rstring[2]);
-				YesReader.Close();
-				YesReader = null;
+				oTextReader.Close();
+				oTextReader = null;
 
 				m_oExtent.xLow = x0;
 				m_oExtent.xHigh = x0 + (m_iNumCols-1)*cellxsize;

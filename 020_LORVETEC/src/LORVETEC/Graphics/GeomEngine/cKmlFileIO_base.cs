@@ -935,9 +935,9 @@ namespace LORVETEC.Graphics.GeomEngine
 					// retire all empty cells
 					{
 						var strs = new ArrayList();
-						foreach (var str0 in coordComponents)
-							if (!String.IsNullOrEmpty(str0.Trim()))
-								strs.Add(str0.Trim());
+						foreach (var component in coordComponents)
+							if (!String.IsNullOrEmpty(component.Trim()))
+								strs.Add(component.Trim());
 					
 						coordComponents = (string[])strs.ToArray(typeof(string));
 					}

@@ -92,8 +92,8 @@ namespace LORVETEC.Graphics.GeomEngine.Digi
                 {
                     // The decimal text includes any minus sign. For example, -12345 is 6
                     // characters, which still fits in a 6-byte field.
-                    char[] str = string.Format("{0}", value).ToCharArray();
-                    if (str.Length > iBitFieldLength)
+                    char[] digits = string.Format("{0}", value).ToCharArray();
+                    if (digits.Length > iBitFieldLength)
                     {
                         // BitConverter gives the bytes in machine order, which is little-endian on
                         // Windows, and ReadBinInt32 decodes them with the same call.
@@ -124,8 +124,8 @@ namespace LORVETEC.Graphics.GeomEngine.Digi
                     {
                         // Each digit is written as one byte, and the field is padded with zero
                         // bytes up to the full length.
-                        oFwriter.Write(str);
-                        for (int ii = str.GetLength(0); ii < iBitFieldLength; ii++)
+                        oFwriter.Write(digits);
+                        for (int ii = digits.GetLength(0); ii < iBitFieldLength; ii++)
                             oFwriter.Write((byte)'\0');
                     }
                 }

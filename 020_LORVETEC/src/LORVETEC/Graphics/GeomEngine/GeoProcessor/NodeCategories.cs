@@ -140,11 +140,11 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
             base.Copy(oGpcNode);
             if (ClassHelper.IsDerivedOfType(oGpcNode, typeof(cGpcJunction)))
             {
-                cGpcJunction __oGpcNode = (cGpcJunction)oGpcNode;
-                this.Filters = new ArrayList(__oGpcNode.Filters);
-                this.Description = __oGpcNode.Description;
-                this.LeftLink = __oGpcNode.LeftLink;
-                this.RightLinks = new ArrayList(__oGpcNode.RightLinks);
+                cGpcJunction oJunction = (cGpcJunction)oGpcNode;
+                this.Filters = new ArrayList(oJunction.Filters);
+                this.Description = oJunction.Description;
+                this.LeftLink = oJunction.LeftLink;
+                this.RightLinks = new ArrayList(oJunction.RightLinks);
             }
         }
 
@@ -676,10 +676,10 @@ namespace LORVETEC.Graphics.GeomEngine.GeoProcessor
             base.Copy(oGpcNode);
             if (ClassHelper.IsDerivedOfType(oGpcNode, typeof(cGpcGroupper)))
             {
-                cGpcGroupper __oGpcNode = (cGpcGroupper)oGpcNode;
-                this.Description = __oGpcNode.Description;
-                this.LeftLinks = new ArrayList(__oGpcNode.LeftLinks);
-                this.RightLink = __oGpcNode.RightLink;
+                cGpcGroupper oGroupper = (cGpcGroupper)oGpcNode;
+                this.Description = oGroupper.Description;
+                this.LeftLinks = new ArrayList(oGroupper.LeftLinks);
+                this.RightLink = oGroupper.RightLink;
             }
         }
 
