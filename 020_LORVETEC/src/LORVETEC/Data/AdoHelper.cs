@@ -779,20 +779,17 @@ namespace LORVETEC.Data
 				}
 			}
 
-			SqlConnection	pSqlConnection = new SqlConnection(sSqlConnection);
-			return pSqlConnection;
+			return new SqlConnection(sSqlConnection);
 		}
 
 		 protected static IDbConnection CreateOleConnection(string sAdoConnection)
 		{
-			OleDbConnection pOleConnection = new OleDbConnection(sAdoConnection);
-			return pOleConnection;
+			return new OleDbConnection(sAdoConnection);
 		}
 
 		 protected static IDbConnection CreateOdbcConnection(string sAdoConnection)
 		 {
-			 OdbcConnection pOleConnection = new OdbcConnection(sAdoConnection);
-			 return pOleConnection;
+			 return new OdbcConnection(sAdoConnection);
 		 }
 
 

@@ -99,8 +99,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			// Unlike ToPlaneSystem, both angles stay in radians and are not scaled to [0;1].
 			double xAzimuth = tPoint3D.GetNormalizedAngle(Math.Atan2(y, x));
 			double yPolar = Math.Acos(z);
-			tPoint3D retVal = new tPoint3D(xAzimuth,yPolar, 0);
-			return retVal;
+			return new tPoint3D(xAzimuth,yPolar, 0);
 		}
 		/// <summary>
 		/// Converts a spheric system to its polar representation

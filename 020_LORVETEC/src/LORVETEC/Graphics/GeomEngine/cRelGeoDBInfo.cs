@@ -464,8 +464,7 @@ namespace LORVETEC.Graphics.GeomEngine
 			 if(oGeoSQLHandler.SQLDefs.Count > 0)
 			 {
 				 string[] oListFields = AdoHelper.GetFieldNames(m_oLkConnection, TableName);
-				 string oSqlWhere = oGeoSQLHandler[0].GetSinglestWhere(oListFields, null);
-				 return oSqlWhere;
+				 return oGeoSQLHandler[0].GetSinglestWhere(oListFields, null);
 			 }
 			 return string.Empty;
 		}
