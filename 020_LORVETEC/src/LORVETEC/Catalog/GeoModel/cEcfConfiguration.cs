@@ -4247,7 +4247,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                 // Shapefile output holds everything in its columns. Other formats store only the
                 // geometry, and the data comes from the XML report.
-                if ((int)this.SerializingType == 0)
+                if (this.SerializingType == eSerializingFormats.ShapeFile)
                 {
 
                     if (File.Exists(sLoadSourcename) == false)

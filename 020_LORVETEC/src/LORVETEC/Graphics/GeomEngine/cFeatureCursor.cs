@@ -141,7 +141,7 @@ namespace LORVETEC.Graphics.GeomEngine
 
 		public bool IsMemSession()
 		{
-			return (m_oGisFile != null && m_oGisFile.m_sSourceName == "__memory__");
+			return (m_oGisFile != null && m_oGisFile.m_sSourceName == cGisFile.MEMORY_SOURCE);
 		}
 
 		internal void InitInfo(cGisFile oGisFile, int iNumElements)
