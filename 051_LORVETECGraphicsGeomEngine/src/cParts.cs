@@ -145,9 +145,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 this.NumParts += (this.NumParts == 0) ? 2 : 1;
                 if (this.pIxParts != null)
                 {
-                    int[] numArray = this.pIxParts;
+                    int[] pOldIxParts = this.pIxParts;
                     this.pIxParts = new int[this.NumParts];
-                    numArray.CopyTo(this.pIxParts, 0);
+                    pOldIxParts.CopyTo(this.pIxParts, 0);
                     this.pIxParts[this.NumParts - 1] = this.NumPoints + length;
                 }
                 else
@@ -163,9 +163,9 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pPoints != null)
             {
-                tPoint3D[] destinationArray = this.pPoints;
+                tPoint3D[] pOldPoints = this.pPoints;
                 this.pPoints = new tPoint3D[this.NumPoints + length];
-                destinationArray.CopyTo(this.pPoints, 0);
+                pOldPoints.CopyTo(this.pPoints, 0);
                 oPoints.CopyTo(this.pPoints, this.NumPoints);
             }
             else
@@ -202,16 +202,16 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 if (this.pIxParts != null)
                 {
-                    int num = oIxParts.GetLength(0);
-                    int[] numArray = this.pIxParts;
-                    this.pIxParts = new int[this.NumParts + num];
-                    numArray.CopyTo(this.pIxParts, 0);
+                    int nNewParts = oIxParts.GetLength(0);
+                    int[] pOldIxParts = this.pIxParts;
+                    this.pIxParts = new int[this.NumParts + nNewParts];
+                    pOldIxParts.CopyTo(this.pIxParts, 0);
                     oIxParts.CopyTo(this.pIxParts, this.NumParts);
-                    for (int i = this.NumParts; i < (this.NumParts + num); i++)
+                    for (int i = this.NumParts; i < (this.NumParts + nNewParts); i++)
                     {
                         this.pIxParts[i] += this.NumPoints;
                     }
-                    this.NumParts += num;
+                    this.NumParts += nNewParts;
                 }
                 else if (this.pPoints != null)
                 {
@@ -237,9 +237,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 this.NumParts += (this.NumParts == 0) ? 2 : 1;
                 if (this.pIxParts != null)
                 {
-                    int[] numArray2 = this.pIxParts;
+                    int[] pOldIxParts = this.pIxParts;
                     this.pIxParts = new int[this.NumParts];
-                    numArray2.CopyTo(this.pIxParts, 0);
+                    pOldIxParts.CopyTo(this.pIxParts, 0);
                     this.pIxParts[this.NumParts - 1] = this.NumPoints + length;
                 }
                 else
@@ -251,9 +251,9 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pPoints != null)
             {
-                tPoint3D[] sourceArray = this.pPoints;
+                tPoint3D[] pOldPoints = this.pPoints;
                 this.pPoints = new tPoint3D[this.NumPoints + length];
-                sourceArray.CopyTo(this.pPoints, 0);
+                pOldPoints.CopyTo(this.pPoints, 0);
                 oPoints.CopyTo(this.pPoints, this.NumPoints);
             }
             else
@@ -300,8 +300,8 @@ namespace LORVETEC.Graphics.GeomEngine
         {
             if (oGeometry.pIxParts == null)
             {
-                int[] piArray1 = new int[] { oGeometry.NumPoints };
-                this.Add(oGeometry.pPoints, piArray1);
+                int[] pIxSinglePart = new int[] { oGeometry.NumPoints };
+                this.Add(oGeometry.pPoints, pIxSinglePart);
             }
             else
             {
@@ -326,9 +326,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 this.NumParts += (this.NumParts == 0) ? 2 : 1;
                 if (this.pIxParts != null)
                 {
-                    int[] numArray = this.pIxParts;
+                    int[] pOldIxParts = this.pIxParts;
                     this.pIxParts = new int[this.NumParts];
-                    numArray.CopyTo(this.pIxParts, 0);
+                    pOldIxParts.CopyTo(this.pIxParts, 0);
                     this.pIxParts[this.NumParts - 1] = this.NumPoints + numPoints;
                 }
                 else
@@ -344,9 +344,9 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pPoints != null)
             {
-                tPoint3D[] destinationArray = this.pPoints;
+                tPoint3D[] pOldPoints = this.pPoints;
                 this.pPoints = new tPoint3D[this.NumPoints + numPoints];
-                destinationArray.CopyTo(this.pPoints, 0);
+                pOldPoints.CopyTo(this.pPoints, 0);
                 ClassHelper.Copy(oGeometry.pElmPoints, oGeometry.StartIndex, this.pPoints, this.NumPoints, numPoints * 0x18);
             }
             else
@@ -365,9 +365,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 this.NumParts += (this.NumParts == 0) ? 2 : 1;
                 if (this.pIxParts != null)
                 {
-                    int[] numArray = this.pIxParts;
+                    int[] pOldIxParts = this.pIxParts;
                     this.pIxParts = new int[this.NumParts];
-                    numArray.CopyTo(this.pIxParts, 0);
+                    pOldIxParts.CopyTo(this.pIxParts, 0);
                     this.pIxParts[this.NumParts - 1] = this.NumPoints + 1;
                 }
                 else
@@ -383,9 +383,9 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pPoints != null)
             {
-                tPoint3D[] destinationArray = this.pPoints;
+                tPoint3D[] pOldPoints = this.pPoints;
                 this.pPoints = new tPoint3D[this.NumPoints + 1];
-                destinationArray.CopyTo(this.pPoints, 0);
+                pOldPoints.CopyTo(this.pPoints, 0);
                 this.pPoints[this.NumPoints].x = x;
                 this.pPoints[this.NumPoints].y = y;
                 this.pPoints[this.NumPoints].z = z;
@@ -554,8 +554,8 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             else
             {
-                tPoint3D pointd = this.pPoints[index];
-                int num2 = 0;
+                tPoint3D ptRemoved = this.pPoints[index];
+                int iPart = 0;
                 if (this.pIxParts != null)
                 {
                     for (int i = 0; i < this.NumParts; i++)
@@ -564,12 +564,12 @@ namespace LORVETEC.Graphics.GeomEngine
                         // point index.
                         if (this.pIxParts[i] > index)
                         {
-                            num2 = i;
+                            iPart = i;
                             break;
                         }
                     }
                 }
-                cPart part = new cPart(this, num2);
+                cPart part = new cPart(this, iPart);
                 if ((eCheckGeometry == eGeometryTypes.Line) && (part.NumPoints <= 2))
                 {
                     return false;
@@ -599,16 +599,16 @@ namespace LORVETEC.Graphics.GeomEngine
                 // first point equal to the new last point.
                 if (eCheckGeometry == eGeometryTypes.Polygon)
                 {
-                    int num4 = part.NumPoints;
+                    int nPartPoints = part.NumPoints;
                     int startIndex = part.StartIndex;
-                    int num6 = index - startIndex;
-                    if ((num6 == 0) && (tPoint3D.Length(pointd, this.pPoints[(startIndex + num4) - 1]) < tPoint3D.CNS_MIN_TOLERANCE))
+                    int iInPart = index - startIndex;
+                    if ((iInPart == 0) && (tPoint3D.Length(ptRemoved, this.pPoints[(startIndex + nPartPoints) - 1]) < tPoint3D.CNS_MIN_TOLERANCE))
                     {
-                        this.pPoints[(startIndex + num4) - 1] = this.pPoints[startIndex + 1];
+                        this.pPoints[(startIndex + nPartPoints) - 1] = this.pPoints[startIndex + 1];
                     }
-                    if ((num6 == (num4 - 1)) && (tPoint3D.Length(pointd, this.pPoints[startIndex]) < tPoint3D.CNS_MIN_TOLERANCE))
+                    if ((iInPart == (nPartPoints - 1)) && (tPoint3D.Length(ptRemoved, this.pPoints[startIndex]) < tPoint3D.CNS_MIN_TOLERANCE))
                     {
-                        this.pPoints[startIndex] = this.pPoints[(startIndex + num4) - 2];
+                        this.pPoints[startIndex] = this.pPoints[(startIndex + nPartPoints) - 2];
                     }
                 }
                 ArrayList list = new ArrayList(this.pPoints.GetLength(0));
@@ -631,17 +631,17 @@ namespace LORVETEC.Graphics.GeomEngine
         /// </summary>
         public bool RemovePt(tPoint3D pt, eGeometryTypes eCheckGeometry)
         {
-            int num = tPoint3D.IndexOf(pt, this.pPoints);
-            int numPoints = this.NumPoints;
-            while (num != -1)
+            int iFound = tPoint3D.IndexOf(pt, this.pPoints);
+            int nOldNumPoints = this.NumPoints;
+            while (iFound != -1)
             {
-                if (!this.RemoveAt(num, eCheckGeometry))
+                if (!this.RemoveAt(iFound, eCheckGeometry))
                 {
                     break;
                 }
-                num = tPoint3D.IndexOf(pt, this.pPoints);
+                iFound = tPoint3D.IndexOf(pt, this.pPoints);
             }
-            return (numPoints != this.NumPoints);
+            return (nOldNumPoints != this.NumPoints);
         }
 
         public bool RemovePt(tPoint3D pt)
@@ -656,8 +656,8 @@ namespace LORVETEC.Graphics.GeomEngine
         /// </summary>
         public bool RemoveSegment(tPoint3D pt1, tPoint3D pt2)
         {
-            bool flag = false;
-            tPoint3D pointd2 = tPoint3D.Empty;
+            bool bRemoved = false;
+            tPoint3D ptSegStart = tPoint3D.Empty;
             cPart[] partArray = this.ToArray();
             for (int i = partArray.GetLength(0) - 1; i >= 0; i--)
             {
@@ -666,64 +666,64 @@ namespace LORVETEC.Graphics.GeomEngine
                 int index = 0;
                 for (index = numPoints - 1; index >= 1; index--)
                 {
-                    int num3 = part.StartIndex + index;
-                    int num4 = (part.StartIndex + index) - 1;
-                    tPoint3D pointd3 = part.pElmPoints[num3];
-                    pointd2 = part.pElmPoints[num4];
-                    if ((tPoint3D.CmpDp3dTol(pointd2, pt1) && tPoint3D.CmpDp3dTol(pointd3, pt2)) || (tPoint3D.CmpDp3dTol(pointd2, pt2) && tPoint3D.CmpDp3dTol(pointd3, pt1)))
+                    int ixSegEnd = part.StartIndex + index;
+                    int ixSegStart = (part.StartIndex + index) - 1;
+                    tPoint3D ptSegEnd = part.pElmPoints[ixSegEnd];
+                    ptSegStart = part.pElmPoints[ixSegStart];
+                    if ((tPoint3D.CmpDp3dTol(ptSegStart, pt1) && tPoint3D.CmpDp3dTol(ptSegEnd, pt2)) || (tPoint3D.CmpDp3dTol(ptSegStart, pt2) && tPoint3D.CmpDp3dTol(ptSegEnd, pt1)))
                     {
                         // The first segment is removed by dropping its start point. When the part
-                        // has only two points, both points go. Removing num3 first keeps num4
+                        // has only two points, both points go. Removing ixSegEnd first keeps ixSegStart
                         // valid.
                         if (index == 1)
                         {
                             if (numPoints == 2)
                             {
-                                this.RemoveAt(num3);
+                                this.RemoveAt(ixSegEnd);
                                 numPoints--;
                             }
-                            this.RemoveAt(num4);
+                            this.RemoveAt(ixSegStart);
                             numPoints--;
                         }
                         else if (index == (numPoints - 1))
                         {
-                            this.RemoveAt(num3);
+                            this.RemoveAt(ixSegEnd);
                             if (numPoints == 2)
                             {
-                                this.RemoveAt(num4);
+                                this.RemoveAt(ixSegStart);
                                 numPoints--;
                             }
                             numPoints--;
                         }
                         else if (this.pIxParts != null)
                         {
-                            ArrayList list = new ArrayList(index);
+                            ArrayList oFirstPiece = new ArrayList(index);
                             for (int k = 0; k < index; k++)
                             {
-                                list.Add(part.pElmPoints[part.StartIndex + k]);
+                                oFirstPiece.Add(part.pElmPoints[part.StartIndex + k]);
                             }
-                            ArrayList list2 = new ArrayList(numPoints - index);
+                            ArrayList oSecondPiece = new ArrayList(numPoints - index);
                             for (int m = index; m < numPoints; m++)
                             {
-                                list2.Add(part.pElmPoints[part.StartIndex + m]);
+                                oSecondPiece.Add(part.pElmPoints[part.StartIndex + m]);
                             }
-                            int num8 = 0;
+                            int iPart = 0;
                             for (int j = 0; j < this.NumParts; j++)
                             {
-                                if (this.pIxParts[j] > num3)
+                                if (this.pIxParts[j] > ixSegEnd)
                                 {
-                                    num8 = j;
+                                    iPart = j;
                                     break;
                                 }
                             }
                             // numPoints is now the size of the second piece. Moving the part's end
-                            // index back by this amount ends the first piece at num3. The inserted
+                            // index back by this amount ends the first piece at ixSegEnd. The inserted
                             // index restores the original end for the second piece.
-                            numPoints = part.NumPoints - list.Count;
-                            this.pIxParts[num8] -= numPoints;
-                            ArrayList list3 = new ArrayList(this.pIxParts);
-                            list3.Insert(num8 + 1, this.pIxParts[num8] + list2.Count);
-                            this.pIxParts = (int[]) list3.ToArray(typeof(int));
+                            numPoints = part.NumPoints - oFirstPiece.Count;
+                            this.pIxParts[iPart] -= numPoints;
+                            ArrayList oIxParts = new ArrayList(this.pIxParts);
+                            oIxParts.Insert(iPart + 1, this.pIxParts[iPart] + oSecondPiece.Count);
+                            this.pIxParts = (int[]) oIxParts.ToArray(typeof(int));
                             this.NumParts++;
                         }
                         else
@@ -731,14 +731,14 @@ namespace LORVETEC.Graphics.GeomEngine
                             // For a single-part geometry the split needs only two end indices.
                             // Example: 5 points with the segment between 1 and 2 gives {2, 5},
                             // that is parts [0,1] and [2,3,4].
-                            this.pIxParts = new int[] { num3, numPoints };
+                            this.pIxParts = new int[] { ixSegEnd, numPoints };
                             this.NumParts = 2;
                         }
-                        flag = true;
+                        bRemoved = true;
                     }
                 }
             }
-            return flag;
+            return bRemoved;
         }
 
         public void Unload()
@@ -769,13 +769,13 @@ namespace LORVETEC.Graphics.GeomEngine
 
         public double GetPerimeter(bool bIsPolygon)
         {
-            double num = 0.0;
+            double dPerimeter = 0.0;
             for (int i = 0; i < this.GetSafeNumParts(); i++)
             {
                 cPart part = new cPart(this, i);
-                num += part.GetPerimeter(bIsPolygon);
+                dPerimeter += part.GetPerimeter(bIsPolygon);
             }
-            return num;
+            return dPerimeter;
         }
 
         /// <summary>
@@ -786,24 +786,24 @@ namespace LORVETEC.Graphics.GeomEngine
         {
             if ((this.NumParts > 1) && (this.pIxParts != null))
             {
-                double num = 0.0;
+                double dArea = 0.0;
                 for (int i = 0; i < this.NumParts; i++)
                 {
                     cPart part = new cPart(this, i);
-                    double num4 = part.GetArea();
+                    double dPartArea = part.GetArea();
                     if (part.IsCCW())
                     {
-                        num -= num4;
+                        dArea -= dPartArea;
                     }
                     else
                     {
-                        num += num4;
+                        dArea += dPartArea;
                     }
                 }
-                return num;
+                return dArea;
             }
-            cPart part2 = new cPart(this, 0);
-            return part2.GetArea();
+            cPart oSinglePart = new cPart(this, 0);
+            return oSinglePart.GetArea();
         }
 
         /// <summary>
@@ -812,14 +812,14 @@ namespace LORVETEC.Graphics.GeomEngine
         public int IndexOf(tPoint3D pt, out cPart pInPart)
         {
             pInPart = null;
-            int num2 = -1;
+            int indexVtx = -1;
             for (int i = 0; i < this.GetSafeNumParts(); i++)
             {
                 cPart part = new cPart(this, i);
-                if ((num2 = part.IndexOf(pt)) != -1)
+                if ((indexVtx = part.IndexOf(pt)) != -1)
                 {
                     pInPart = part;
-                    return num2;
+                    return indexVtx;
                 }
             }
             return -1;
@@ -849,42 +849,42 @@ namespace LORVETEC.Graphics.GeomEngine
             for (int i = 0; i < this.GetSafeNumParts(); i++)
             {
                 cPart part = new cPart(this, i);
-                tPoint3D pointd;
-                tPoint3D pointd2;
-                int num4;
-                int num5;
-                if (part.GetClosestStretch(pt, eClosestMode, out pointd, out num4, out pointd2, out num5))
+                tPoint3D ptVtx1;
+                tPoint3D ptVtx2;
+                int ixVtx1;
+                int ixVtx2;
+                if (part.GetClosestStretch(pt, eClosestMode, out ptVtx1, out ixVtx1, out ptVtx2, out ixVtx2))
                 {
-                    double num3;
-                    double num2;
+                    double dDistance;
+                    double dDistance2;
                     if (eClosestMode == eSearchingClosestModes.MinimunDistance)
                     {
-                        num3 = tPoint3D.Length(pointd, pt);
-                        num2 = tPoint3D.Length(pointd2, pt);
-                        if (num2 < num3)
+                        dDistance = tPoint3D.Length(ptVtx1, pt);
+                        dDistance2 = tPoint3D.Length(ptVtx2, pt);
+                        if (dDistance2 < dDistance)
                         {
-                            num3 = num2;
+                            dDistance = dDistance2;
                         }
                     }
                     else
                     {
-                        num3 = cLine.Project(pointd, pointd2, pt);
+                        dDistance = cLine.Project(ptVtx1, ptVtx2, pt);
                     }
                     // A result of -1 means the point does not project onto the stretch. In
                     // ProjectTo mode the part's end stretch is then used instead.
-                    if (((num3 == -1.0) && (eClosestMode == eSearchingClosestModes.ProjectTo)) && part.GetClosestEndStretch(pt, false, out num4, out num5, out num3))
+                    if (((dDistance == -1.0) && (eClosestMode == eSearchingClosestModes.ProjectTo)) && part.GetClosestEndStretch(pt, false, out ixVtx1, out ixVtx2, out dDistance))
                     {
-                        pointd = part.pElmPoints[num4];
-                        pointd2 = part.pElmPoints[num5];
+                        ptVtx1 = part.pElmPoints[ixVtx1];
+                        ptVtx2 = part.pElmPoints[ixVtx2];
                     }
-                    if ((num3 != -1.0) && (num3 < maxValue))
+                    if ((dDistance != -1.0) && (dDistance < maxValue))
                     {
-                        maxValue = num3;
+                        maxValue = dDistance;
                         pInPart = part;
-                        pVtx1 = pointd;
-                        indexVtx1 = num4;
-                        pVtx2 = pointd2;
-                        indexVtx2 = num5;
+                        pVtx1 = ptVtx1;
+                        indexVtx1 = ixVtx1;
+                        pVtx2 = ptVtx2;
+                        indexVtx2 = ixVtx2;
                     }
                 }
             }
@@ -894,9 +894,9 @@ namespace LORVETEC.Graphics.GeomEngine
         public bool GetClosestStretch(tPoint3D pt, eSearchingClosestModes eClosestMode, out tPoint3D pVtx1, out tPoint3D pVtx2)
         {
             cPart part;
-            int num;
-            int num2;
-            return this.GetClosestStretch(pt, eClosestMode, out part, out pVtx1, out num, out pVtx2, out num2);
+            int indexVtx1;
+            int indexVtx2;
+            return this.GetClosestStretch(pt, eClosestMode, out part, out pVtx1, out indexVtx1, out pVtx2, out indexVtx2);
         }
 
         public bool GetClosestStretch2D(tPoint3D pt, eSearchingClosestModes eClosestMode, out cPart pInPart, out tPoint3D pVtx1, out int indexVtx1, out tPoint3D pVtx2, out int indexVtx2)
@@ -913,40 +913,40 @@ namespace LORVETEC.Graphics.GeomEngine
             for (int i = 0; i < this.GetSafeNumParts(); i++)
             {
                 part = new cPart(this, i);
-                tPoint3D pointd;
-                tPoint3D pointd2;
-                int num4;
-                int num5;
-                if (part.GetClosestStretch2D(pt, eClosestMode, out pointd, out num4, out pointd2, out num5))
+                tPoint3D ptVtx1;
+                tPoint3D ptVtx2;
+                int ixVtx1;
+                int ixVtx2;
+                if (part.GetClosestStretch2D(pt, eClosestMode, out ptVtx1, out ixVtx1, out ptVtx2, out ixVtx2))
                 {
-                    double num3;
-                    double num2;
+                    double dDistance;
+                    double dDistance2;
                     if (eClosestMode == eSearchingClosestModes.MinimunDistance)
                     {
-                        num3 = tPoint3D.Length2D(pointd, pt);
-                        num2 = tPoint3D.Length2D(pointd2, pt);
-                        if (num2 < num3)
+                        dDistance = tPoint3D.Length2D(ptVtx1, pt);
+                        dDistance2 = tPoint3D.Length2D(ptVtx2, pt);
+                        if (dDistance2 < dDistance)
                         {
-                            num3 = num2;
+                            dDistance = dDistance2;
                         }
                     }
                     else
                     {
-                        num3 = cLine.Project2D(pointd, pointd2, pt);
+                        dDistance = cLine.Project2D(ptVtx1, ptVtx2, pt);
                     }
-                    if (((num3 == -1.0) && (eClosestMode == eSearchingClosestModes.ProjectTo)) && part.GetClosestEndStretch(pt, true, out num4, out num5, out num3))
+                    if (((dDistance == -1.0) && (eClosestMode == eSearchingClosestModes.ProjectTo)) && part.GetClosestEndStretch(pt, true, out ixVtx1, out ixVtx2, out dDistance))
                     {
-                        pointd = part.pElmPoints[num4];
-                        pointd2 = part.pElmPoints[num5];
+                        ptVtx1 = part.pElmPoints[ixVtx1];
+                        ptVtx2 = part.pElmPoints[ixVtx2];
                     }
-                    if ((num3 != -1.0) && (num3 < maxValue))
+                    if ((dDistance != -1.0) && (dDistance < maxValue))
                     {
-                        maxValue = num3;
+                        maxValue = dDistance;
                         pInPart = part;
-                        pVtx1 = pointd;
-                        indexVtx1 = num4;
-                        pVtx2 = pointd2;
-                        indexVtx2 = num5;
+                        pVtx1 = ptVtx1;
+                        indexVtx1 = ixVtx1;
+                        pVtx2 = ptVtx2;
+                        indexVtx2 = ixVtx2;
                     }
                 }
             }
@@ -956,9 +956,9 @@ namespace LORVETEC.Graphics.GeomEngine
         public bool GetClosestStretch2D(tPoint3D pt, eSearchingClosestModes eClosestMode, out tPoint3D pVtx1, out tPoint3D pVtx2)
         {
             cPart part;
-            int num;
-            int num2;
-            return this.GetClosestStretch2D(pt, eClosestMode, out part, out pVtx1, out num, out pVtx2, out num2);
+            int indexVtx1;
+            int indexVtx2;
+            return this.GetClosestStretch2D(pt, eClosestMode, out part, out pVtx1, out indexVtx1, out pVtx2, out indexVtx2);
         }
 
         public bool GetIndexOfPoint(tPoint3D pt, bool bIgnoreZ, out cPart pInPart, out int indexVtx)
@@ -989,17 +989,17 @@ namespace LORVETEC.Graphics.GeomEngine
         public tPoint3D[] GetCrossingPoints(cParts oGeometry)
         {
             cPart[] partArray = this.ToArray();
-            cPart[] partArray2 = oGeometry.ToArray();
+            cPart[] pOtherParts = oGeometry.ToArray();
             ArrayList list = new ArrayList();
             foreach (cPart part in partArray)
             {
-                foreach (cPart part2 in partArray2)
+                foreach (cPart oOtherPart in pOtherParts)
                 {
-                    foreach (tPoint3D pointd in part.GetCrossingPoints(part2))
+                    foreach (tPoint3D ptCrossing in part.GetCrossingPoints(oOtherPart))
                     {
-                        if (list.IndexOf(pointd) == -1)
+                        if (list.IndexOf(ptCrossing) == -1)
                         {
-                            list.Add(pointd);
+                            list.Add(ptCrossing);
                         }
                     }
                 }
@@ -1014,82 +1014,82 @@ namespace LORVETEC.Graphics.GeomEngine
         /// </summary>
         internal static bool DivideGeometry(cParts oGeometry, tPoint3D pt, bool bAdjustNodesToCuttingPoint, out cParts[] outGeometrys)
         {
-            tPoint3D pointd;
-            tPoint3D pointd2;
-            tPoint3D pointd4 = pt;
-            int num;
-            int num2;
+            tPoint3D ptVtx1;
+            tPoint3D ptVtx2;
+            tPoint3D ptRequested = pt;
+            int indexVtx1;
+            int indexVtx2;
             cPart part;
-            if (((oGeometry != null) && (oGeometry.NumPoints >= 2)) && oGeometry.GetClosestStretch2D(pt, eSearchingClosestModes.ProjectTo, out part, out pointd, out num, out pointd2, out num2))
+            if (((oGeometry != null) && (oGeometry.NumPoints >= 2)) && oGeometry.GetClosestStretch2D(pt, eSearchingClosestModes.ProjectTo, out part, out ptVtx1, out indexVtx1, out ptVtx2, out indexVtx2))
             {
-                tPoint3D pointd6;
-                tPoint3D pointd5 = oGeometry.pPoints[0];
-                tPoint3D pointd3 = oGeometry.pPoints[oGeometry.NumPoints - 1];
-                if ((cLine.PointInSegment2D(pointd, pointd2, pt, out pointd6) != -1) && ((pointd5 != pointd6) && (pointd3 != pointd6)))
+                tPoint3D ptCut;
+                tPoint3D ptFirst = oGeometry.pPoints[0];
+                tPoint3D ptLast = oGeometry.pPoints[oGeometry.NumPoints - 1];
+                if ((cLine.PointInSegment2D(ptVtx1, ptVtx2, pt, out ptCut) != -1) && ((ptFirst != ptCut) && (ptLast != ptCut)))
                 {
-                    cPart part2;
-                    int num3 = 0;
-                    ArrayList list = new ArrayList();
-                    cParts parts = new cParts();
+                    cPart oCurPart;
+                    int nPointsSoFar = 0;
+                    ArrayList oPieces = new ArrayList();
+                    cParts oPiece = new cParts();
                     for (int i = 0; i < oGeometry.GetSafeNumParts(); i++)
                     {
-                        part2 = new cPart(oGeometry, i);
-                        num3 += part2.NumPoints;
-                        if (num < num3)
+                        oCurPart = new cPart(oGeometry, i);
+                        nPointsSoFar += oCurPart.NumPoints;
+                        if (indexVtx1 < nPointsSoFar)
                         {
-                            int num6;
-                            ArrayList list2 = new ArrayList();
-                            // The first piece runs up to vertex num and ends at the cut point. The
-                            // second piece starts at the cut point and runs from vertex num2. The
+                            int iVtx;
+                            ArrayList oPiecePoints = new ArrayList();
+                            // The first piece runs up to vertex indexVtx1 and ends at the cut point. The
+                            // second piece starts at the cut point and runs from vertex indexVtx2. The
                             // cut point is not added again when it already equals the neighbouring
                             // vertex.
-                            for (num6 = 0; num6 < (num + 1); num6++)
+                            for (iVtx = 0; iVtx < (indexVtx1 + 1); iVtx++)
                             {
-                                list2.Add(part2.pElmPoints[part2.StartIndex + num6]);
+                                oPiecePoints.Add(oCurPart.pElmPoints[oCurPart.StartIndex + iVtx]);
                             }
-                            if (((tPoint3D) list2[list2.Count - 1]) != pointd6)
+                            if (((tPoint3D) oPiecePoints[oPiecePoints.Count - 1]) != ptCut)
                             {
-                                list2.Add(pointd6);
+                                oPiecePoints.Add(ptCut);
                             }
-                            parts.Add((tPoint3D[]) list2.ToArray(typeof(tPoint3D)), true);
-                            list2.Clear();
-                            list.Add(parts);
-                            parts = new cParts();
-                            if (part2.pElmPoints[part2.StartIndex + num2] != pointd6)
+                            oPiece.Add((tPoint3D[]) oPiecePoints.ToArray(typeof(tPoint3D)), true);
+                            oPiecePoints.Clear();
+                            oPieces.Add(oPiece);
+                            oPiece = new cParts();
+                            if (oCurPart.pElmPoints[oCurPart.StartIndex + indexVtx2] != ptCut)
                             {
-                                list2.Add(pointd6);
+                                oPiecePoints.Add(ptCut);
                             }
-                            for (num6 = num2; num6 < part2.NumPoints; num6++)
+                            for (iVtx = indexVtx2; iVtx < oCurPart.NumPoints; iVtx++)
                             {
-                                list2.Add(part2.pElmPoints[part2.StartIndex + num6]);
+                                oPiecePoints.Add(oCurPart.pElmPoints[oCurPart.StartIndex + iVtx]);
                             }
-                            parts.Add((tPoint3D[]) list2.ToArray(typeof(tPoint3D)), true);
-                            list2.Clear();
+                            oPiece.Add((tPoint3D[]) oPiecePoints.ToArray(typeof(tPoint3D)), true);
+                            oPiecePoints.Clear();
                         }
                         else
                         {
-                            parts.Add(part2, true);
+                            oPiece.Add(oCurPart, true);
                         }
                     }
-                    list.Add(parts);
-                    outGeometrys = (list.Count > 0) ? ((cParts[]) list.ToArray(typeof(cParts))) : null;
+                    oPieces.Add(oPiece);
+                    outGeometrys = (oPieces.Count > 0) ? ((cParts[]) oPieces.ToArray(typeof(cParts))) : null;
                     // Endpoints within tolerance of the requested pt, not the projected one, are
                     // set exactly to pt. This lets pieces meet on the caller's coordinates.
                     if (bAdjustNodesToCuttingPoint && (outGeometrys != null))
                     {
-                        foreach (cParts parts2 in outGeometrys)
+                        foreach (cParts oOutGeometry in outGeometrys)
                         {
-                            foreach (cPart part3 in parts2)
+                            foreach (cPart oOutPart in oOutGeometry)
                             {
-                                int startIndex = part3.StartIndex;
-                                int num8 = (part3.StartIndex + part3.NumPoints) - 1;
-                                if (tPoint3D.CmpDp3dTol(part3.pElmPoints[startIndex], pointd4))
+                                int startIndex = oOutPart.StartIndex;
+                                int ixLast = (oOutPart.StartIndex + oOutPart.NumPoints) - 1;
+                                if (tPoint3D.CmpDp3dTol(oOutPart.pElmPoints[startIndex], ptRequested))
                                 {
-                                    part3.pElmPoints[startIndex] = pointd4;
+                                    oOutPart.pElmPoints[startIndex] = ptRequested;
                                 }
-                                if (tPoint3D.CmpDp3dTol(part3.pElmPoints[num8], pointd4))
+                                if (tPoint3D.CmpDp3dTol(oOutPart.pElmPoints[ixLast], ptRequested))
                                 {
-                                    part3.pElmPoints[num8] = pointd4;
+                                    oOutPart.pElmPoints[ixLast] = ptRequested;
                                 }
                             }
                         }
@@ -1109,35 +1109,35 @@ namespace LORVETEC.Graphics.GeomEngine
         /// </summary>
         internal static bool DivideGeometry(cParts oGeometry, tPoint3D[] pts, bool bAdjustNodesToCuttingPoint, out cParts[] outGeometrys)
         {
-            bool flag = false;
+            bool bDivided = false;
             cParts[] inGeometrys = new cParts[] { oGeometry };
             for (int i = 0; i < pts.GetLength(0); i++)
             {
-                flag |= DivideGeometry(inGeometrys, pts[i], bAdjustNodesToCuttingPoint, out inGeometrys);
+                bDivided |= DivideGeometry(inGeometrys, pts[i], bAdjustNodesToCuttingPoint, out inGeometrys);
             }
             outGeometrys = inGeometrys;
-            return flag;
+            return bDivided;
         }
 
         private static bool DivideGeometry(cParts[] pGeometrys, tPoint3D pt, bool bAdjustNodesToCuttingPoint, out cParts[] outGeometrys)
         {
-            ArrayList list = new ArrayList();
-            bool flag = false;
-            foreach (cParts parts in pGeometrys)
+            ArrayList oPieces = new ArrayList();
+            bool bDivided = false;
+            foreach (cParts oGeometry in pGeometrys)
             {
-                flag |= DivideGeometry(parts, pt, bAdjustNodesToCuttingPoint, out outGeometrys);
-                foreach (cParts parts2 in outGeometrys)
+                bDivided |= DivideGeometry(oGeometry, pt, bAdjustNodesToCuttingPoint, out outGeometrys);
+                foreach (cParts oPiece in outGeometrys)
                 {
                     // Duplicate pieces are dropped using ArrayList.IndexOf, which compares with
                     // Equals.
-                    if (list.IndexOf(parts2) == -1)
+                    if (oPieces.IndexOf(oPiece) == -1)
                     {
-                        list.Add(parts2);
+                        oPieces.Add(oPiece);
                     }
                 }
             }
-            outGeometrys = (cParts[]) list.ToArray(typeof(cParts));
-            return flag;
+            outGeometrys = (cParts[]) oPieces.ToArray(typeof(cParts));
+            return bDivided;
         }
 
         /// <summary>
@@ -1168,11 +1168,11 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             else
             {
-                tPoint3D[] pointdArray = cPart.ConcatPoints(pts1, pts2);
-                int length = pts1.GetLength(0);
-                int num2 = pts2.GetLength(0);
-                int[] oIxParts = new int[] { length, length + num2 };
-                parts.Add(pointdArray, oIxParts);
+                tPoint3D[] pAllPoints = cPart.ConcatPoints(pts1, pts2);
+                int len1 = pts1.GetLength(0);
+                int len2 = pts2.GetLength(0);
+                int[] oIxParts = new int[] { len1, len1 + len2 };
+                parts.Add(pAllPoints, oIxParts);
             }
             return parts;
         }
@@ -1194,29 +1194,29 @@ namespace LORVETEC.Graphics.GeomEngine
         public static cParts ConcatGeometry(cParts oGeometry, tPoint3D[] pts)
         {
             cParts parts = new cParts();
-            bool flag = false;
-            int num = (oGeometry != null) ? oGeometry.GetSafeNumParts() : 0;
-            if (num == 1)
+            bool bJoined = false;
+            int nParts = (oGeometry != null) ? oGeometry.GetSafeNumParts() : 0;
+            if (nParts == 1)
             {
                 cPart part = new cPart(oGeometry, 0);
                 parts = ConcatGeometry(part, pts);
             }
-            else if (num > 1)
+            else if (nParts > 1)
             {
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < nParts; i++)
                 {
-                    cPart part2 = new cPart(oGeometry, i);
-                    if (!flag && cPart.ShareFinalPoints(part2, pts))
+                    cPart oCurPart = new cPart(oGeometry, i);
+                    if (!bJoined && cPart.ShareFinalPoints(oCurPart, pts))
                     {
-                        flag = true;
-                        parts.Add(ConcatGeometry(part2, pts));
+                        bJoined = true;
+                        parts.Add(ConcatGeometry(oCurPart, pts));
                     }
                     else
                     {
-                        parts.Add(part2, true);
+                        parts.Add(oCurPart, true);
                     }
                 }
-                if (!flag && (pts != null))
+                if (!bJoined && (pts != null))
                 {
                     parts.Add(pts, true);
                 }
@@ -1301,31 +1301,31 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 return true;
             }
-            int safeNumParts = oGeometry1.GetSafeNumParts();
-            int num2 = oGeometry2.GetSafeNumParts();
-            if (safeNumParts != num2)
+            int nParts1 = oGeometry1.GetSafeNumParts();
+            int nParts2 = oGeometry2.GetSafeNumParts();
+            if (nParts1 != nParts2)
             {
                 return false;
             }
-            cPart[] partArray = new cPart[num2];
-            for (int j = 0; j < num2; j++)
+            cPart[] pParts2 = new cPart[nParts2];
+            for (int j = 0; j < nParts2; j++)
             {
-                partArray[j] = new cPart(oGeometry2, j);
+                pParts2[j] = new cPart(oGeometry2, j);
             }
-            for (int i = 0; i < safeNumParts; i++)
+            for (int i = 0; i < nParts1; i++)
             {
-                bool flag = false;
+                bool bMatched = false;
                 cPart part = new cPart(oGeometry1, i);
-                for (int k = 0; k < num2; k++)
+                for (int k = 0; k < nParts2; k++)
                 {
-                    if ((partArray[k] != null) && cPart.AreEquals(part, partArray[k]))
+                    if ((pParts2[k] != null) && cPart.AreEquals(part, pParts2[k]))
                     {
-                        partArray[k] = null;
-                        flag = true;
+                        pParts2[k] = null;
+                        bMatched = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!bMatched)
                 {
                     return false;
                 }
@@ -1358,25 +1358,25 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (index != numPoints)
             {
-                tPoint3D[] pointdArray = new tPoint3D[index];
-                int[] destinationArray = (this.pIxParts != null) ? new int[this.NumParts] : null;
+                tPoint3D[] pNewPoints = new tPoint3D[index];
+                int[] pNewIxParts = (this.pIxParts != null) ? new int[this.NumParts] : null;
                 index = 0;
                 for (int j = 0; j < safeNumParts; j++)
                 {
-                    cPart part2 = new cPart(this, j);
-                    ClassHelper.Copy(this.pPoints, part2.StartIndex, pointdArray, index, 0x18 * part2.NumPoints);
-                    index += part2.NumPoints;
-                    if (!part2.IsClosed())
+                    cPart oCurPart = new cPart(this, j);
+                    ClassHelper.Copy(this.pPoints, oCurPart.StartIndex, pNewPoints, index, 0x18 * oCurPart.NumPoints);
+                    index += oCurPart.NumPoints;
+                    if (!oCurPart.IsClosed())
                     {
-                        pointdArray[index++] = part2.pElmPoints[part2.StartIndex];
+                        pNewPoints[index++] = oCurPart.pElmPoints[oCurPart.StartIndex];
                     }
-                    if (destinationArray != null)
+                    if (pNewIxParts != null)
                     {
-                        destinationArray[j] = index;
+                        pNewIxParts[j] = index;
                     }
                 }
-                this.pPoints = pointdArray;
-                this.pIxParts = destinationArray;
+                this.pPoints = pNewPoints;
+                this.pIxParts = pNewIxParts;
                 this.NumPoints = index;
                 return true;
             }
@@ -1434,27 +1434,27 @@ namespace LORVETEC.Graphics.GeomEngine
             int safeNumParts = this.GetSafeNumParts();
             int index = 0;
             cParts parts = new cParts();
-            tPoint3D[] pointdArray = null;
-            ArrayList list = new ArrayList(safeNumParts);
+            tPoint3D[] pPartPoints = null;
+            ArrayList oGeneralizedParts = new ArrayList(safeNumParts);
             for (int i = 0; i < safeNumParts; i++)
             {
                 cPart part = new cPart(this, i);
-                list.Add(part.Generalize(eGeneralizingMode, dTolerance));
+                oGeneralizedParts.Add(part.Generalize(eGeneralizingMode, dTolerance));
             }
             parts.NumPoints = 0;
-            parts.NumParts = (list.Count > 1) ? list.Count : 0;
+            parts.NumParts = (oGeneralizedParts.Count > 1) ? oGeneralizedParts.Count : 0;
             for (int j = 0; j < safeNumParts; j++)
             {
-                parts.NumPoints += ((tPoint3D[]) list[j]).GetLength(0);
+                parts.NumPoints += ((tPoint3D[]) oGeneralizedParts[j]).GetLength(0);
             }
             parts.pPoints = new tPoint3D[parts.NumPoints];
             parts.pIxParts = (parts.NumParts > 0) ? new int[parts.NumParts] : null;
             for (int k = 0; k < safeNumParts; k++)
             {
-                pointdArray = (tPoint3D[]) list[k];
-                for (int m = 0; m < pointdArray.GetLength(0); m++)
+                pPartPoints = (tPoint3D[]) oGeneralizedParts[k];
+                for (int m = 0; m < pPartPoints.GetLength(0); m++)
                 {
-                    parts.pPoints[index++] = pointdArray[m];
+                    parts.pPoints[index++] = pPartPoints[m];
                 }
                 if (parts.pIxParts != null)
                 {
@@ -1480,7 +1480,7 @@ namespace LORVETEC.Graphics.GeomEngine
             polygon.hole = new int[polygon.num_contours];
             int startIndex = 0;
             int numPoints = 0;
-            int num3 = 0x18;
+            int nPointSize = 0x18;
             for (int i = 0; i < polygon.num_contours; i++)
             {
                 cPart part = new cPart(this, i);
@@ -1494,14 +1494,14 @@ namespace LORVETEC.Graphics.GeomEngine
                     // The copy moves point data straight into _gpc_vertex. Both types must
                     // therefore keep the same x, y, z field order read back in FromToGpcElement.
                     // The last argument is a point count scaled by 0x18, not a plain point count.
-                    ClassHelper.Copy(this.pPoints, startIndex, polygon.contour[i].vertex, 0, (numPoints - 1) * num3);
+                    ClassHelper.Copy(this.pPoints, startIndex, polygon.contour[i].vertex, 0, (numPoints - 1) * nPointSize);
                     polygon.contour[i].vertex[numPoints - 1] = polygon.contour[i].vertex[0];
                 }
                 else
                 {
                     polygon.contour[i].num_vertices = numPoints;
                     polygon.contour[i].vertex = new _gpc_vertex[numPoints];
-                    ClassHelper.Copy(this.pPoints, startIndex, polygon.contour[i].vertex, 0, numPoints * num3);
+                    ClassHelper.Copy(this.pPoints, startIndex, polygon.contour[i].vertex, 0, numPoints * nPointSize);
                 }
                 // Hole flags: a closed line is 0. For a polygon, the first contour is never a
                 // hole, and later counter-clockwise contours are holes. Anything else gets -1 for
@@ -1530,31 +1530,31 @@ namespace LORVETEC.Graphics.GeomEngine
             this.Unload();
             if (polygon.num_contours > 1)
             {
-                int num = 0;
+                int nTotalPoints = 0;
                 for (int j = 0; j < polygon.num_contours; j++)
                 {
-                    num += polygon.contour[j].num_vertices;
+                    nTotalPoints += polygon.contour[j].num_vertices;
                 }
-                this.NumPoints = num;
+                this.NumPoints = nTotalPoints;
                 this.pPoints = new tPoint3D[this.NumPoints];
                 this.NumParts = polygon.num_contours;
                 this.pIxParts = new int[this.NumParts];
-                int num3 = 0;
-                int num4 = 0;
+                int nPointsSoFar = 0;
+                int iVtx = 0;
                 for (int i = 0; i < polygon.num_contours; i++)
                 {
                     _gpc_vertex[] vertexArray = polygon.contour[i].vertex;
-                    num4 = 0;
-                    int num5 = polygon.contour[i].num_vertices;
-                    while (num4 < num5)
+                    iVtx = 0;
+                    int nVertices = polygon.contour[i].num_vertices;
+                    while (iVtx < nVertices)
                     {
-                        this.pPoints[num4 + num3].x = vertexArray[num4].x;
-                        this.pPoints[num4 + num3].y = vertexArray[num4].y;
-                        this.pPoints[num4 + num3].z = vertexArray[num4].z;
-                        num4++;
+                        this.pPoints[iVtx + nPointsSoFar].x = vertexArray[iVtx].x;
+                        this.pPoints[iVtx + nPointsSoFar].y = vertexArray[iVtx].y;
+                        this.pPoints[iVtx + nPointsSoFar].z = vertexArray[iVtx].z;
+                        iVtx++;
                     }
-                    num3 += polygon.contour[i].num_vertices;
-                    this.pIxParts[i] = num3;
+                    nPointsSoFar += polygon.contour[i].num_vertices;
+                    this.pIxParts[i] = nPointsSoFar;
                 }
                 // Each ring is turned so that its counter-clockwise state equals its hole flag.
                 // Holes end up counter-clockwise and shells clockwise.
@@ -1572,20 +1572,20 @@ namespace LORVETEC.Graphics.GeomEngine
                 // A single contour is stored as one part, with no pIxParts.
                 this.NumPoints = polygon.contour[0].num_vertices;
                 this.pPoints = new tPoint3D[this.NumPoints];
-                _gpc_vertex[] vertexArray2 = polygon.contour[0].vertex;
-                int num6 = 0;
-                int num7 = polygon.contour[0].num_vertices;
-                while (num6 < num7)
+                _gpc_vertex[] vertexArray = polygon.contour[0].vertex;
+                int iVtx = 0;
+                int nVertices = polygon.contour[0].num_vertices;
+                while (iVtx < nVertices)
                 {
-                    this.pPoints[num6].x = vertexArray2[num6].x;
-                    this.pPoints[num6].y = vertexArray2[num6].y;
-                    this.pPoints[num6].z = vertexArray2[num6].z;
-                    num6++;
+                    this.pPoints[iVtx].x = vertexArray[iVtx].x;
+                    this.pPoints[iVtx].y = vertexArray[iVtx].y;
+                    this.pPoints[iVtx].z = vertexArray[iVtx].z;
+                    iVtx++;
                 }
-                cPart part2 = new cPart(this, 0);
-                if ((part2.IsCCW() ? 1 : 0) != polygon.hole[0])
+                cPart part = new cPart(this, 0);
+                if ((part.IsCCW() ? 1 : 0) != polygon.hole[0])
                 {
-                    part2.SwapPoints();
+                    part.SwapPoints();
                 }
             }
             return ((this.pPoints != null) && (polygon.num_contours > 0));
@@ -1625,16 +1625,16 @@ namespace LORVETEC.Graphics.GeomEngine
         {
             get
             {
-                int num = 0;
+                int nMainParts = 0;
                 for (int i = 0; i < this.GetSafeNumParts(); i++)
                 {
                     cPart part = new cPart(this, i);
                     if (!part.IsCCW())
                     {
-                        num++;
+                        nMainParts++;
                     }
                 }
-                return num;
+                return nMainParts;
             }
         }
 
@@ -1678,10 +1678,10 @@ namespace LORVETEC.Graphics.GeomEngine
                 if (!part.IsCCW())
                 {
                     list.Add(part);
-                    cPart[] numArray = GetHoleParts(part, partArray);
-                    if ((numArray != null) && (numArray.GetLength(0) > 0))
+                    cPart[] pHoles = GetHoleParts(part, partArray);
+                    if ((pHoles != null) && (pHoles.GetLength(0) > 0))
                     {
-                        list.AddRange(numArray);
+                        list.AddRange(pHoles);
                     }
                 }
             }
@@ -1698,16 +1698,16 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 if (!object.ReferenceEquals(mainPart, part) && part.IsCCW())
                 {
-                    bool flag = true;
+                    bool bAllInside = true;
                     for (int j = 0; j < part.NumPoints; j++)
                     {
                         if (!mainPart.IsPointIn2(part.pElmPoints[part.StartIndex + j]))
                         {
-                            flag = false;
+                            bAllInside = false;
                             break;
                         }
                     }
-                    if (flag)
+                    if (bAllInside)
                     {
                         list.Add(part);
                     }
@@ -1729,40 +1729,40 @@ namespace LORVETEC.Graphics.GeomEngine
                 return new cParts(this, eAssignDataModes.Reference);
             }
             cParts parts = new cParts();
-            int num2 = 0;
+            int iPart = 0;
             int safeNumParts = this.GetSafeNumParts();
-            int num4 = 0;
-            for (num2 = 0; num2 < safeNumParts; num2++)
+            int iMainPart = 0;
+            for (iPart = 0; iPart < safeNumParts; iPart++)
             {
-                cPart part = new cPart(this, num2);
+                cPart part = new cPart(this, iPart);
                 if (!part.IsCCW())
                 {
-                    if (num4 == index)
+                    if (iMainPart == index)
                     {
                         parts.Add(part, false);
                         break;
                     }
-                    num4++;
+                    iMainPart++;
                 }
             }
-            for (int i = num2 + 1; i < safeNumParts; i++)
+            for (int i = iPart + 1; i < safeNumParts; i++)
             {
-                cPart part2 = new cPart(this, i);
-                if (part2.IsCCW())
+                cPart oHole = new cPart(this, i);
+                if (oHole.IsCCW())
                 {
-                    cPart part3 = new cPart(parts, 0);
-                    bool flag = true;
-                    for (int j = 0; j < part2.NumPoints; j++)
+                    cPart oMainPart = new cPart(parts, 0);
+                    bool bAllInside = true;
+                    for (int j = 0; j < oHole.NumPoints; j++)
                     {
-                        if (!part3.IsPointIn2(part2.pElmPoints[part2.StartIndex + j]))
+                        if (!oMainPart.IsPointIn2(oHole.pElmPoints[oHole.StartIndex + j]))
                         {
-                            flag = false;
+                            bAllInside = false;
                             break;
                         }
                     }
-                    if (flag)
+                    if (bAllInside)
                     {
-                        parts.Add(part2, true);
+                        parts.Add(oHole, true);
                     }
                 }
             }
@@ -1785,48 +1785,48 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 part.SwapPoints();
             }
-            int index = this.GetSafeNumParts();
-            if (index <= 1)
+            int nParts = this.GetSafeNumParts();
+            if (nParts <= 1)
             {
                 return;
             }
-            cPart[] partArray = new cPart[index - 1];
-            for (int i = 1; i < index; i++)
+            cPart[] partArray = new cPart[nParts - 1];
+            for (int i = 1; i < nParts; i++)
             {
                 partArray[i - 1] = new cPart(this, i);
             }
             Array.Sort(partArray, new _cComparerGreaterPart());
-            ArrayList list = new ArrayList(index);
+            ArrayList list = new ArrayList(nParts);
             list.Add(part);
             list.AddRange(partArray);
             partArray = (cPart[]) list.ToArray(typeof(cPart));
-            for (int j = 1; j < index; j++)
+            for (int j = 1; j < nParts; j++)
             {
-                int num3;
-                cPart part2 = partArray[j];
-                bool flag = part2.IsCCW();
-                num3 = 0;
+                int nDepth;
+                cPart oRing = partArray[j];
+                bool bIsCCW = oRing.IsCCW();
+                nDepth = 0;
                 for (int k = 0; k < j; k++)
                 {
-                    cPart part3 = partArray[k];
-                    // A result of 2 or less from IsPointIn counts as being inside part3. Each
+                    cPart oContainer = partArray[k];
+                    // A result of 2 or less from IsPointIn counts as being inside oContainer. Each
                     // clockwise container adds one, and each counter-clockwise container subtracts
                     // one.
-                    if (part3.IsPointIn(part2) <= 2)
+                    if (oContainer.IsPointIn(oRing) <= 2)
                     {
-                        if (part3.IsCCW())
+                        if (oContainer.IsCCW())
                         {
-                            num3--;
+                            nDepth--;
                             continue;
                         }
-                        num3++;
+                        nDepth++;
                     }
                 }
                 // A net count of zero or less means the ring is outside every shell, so it must be
                 // clockwise. A positive count makes it a counter-clockwise hole.
-                if (((num3 <= 0) && flag) || ((num3 > 0) && !flag))
+                if (((nDepth <= 0) && bIsCCW) || ((nDepth > 0) && !bIsCCW))
                 {
-                    part2.SwapPoints();
+                    oRing.SwapPoints();
                 }
             }
         }
@@ -1843,92 +1843,92 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 return false;
             }
-            bool flag = false;
-            foreach (cParts parts in pGeometrys)
+            bool bHasZ = false;
+            foreach (cParts oReference in pGeometrys)
             {
-                for (int num = 0; num < parts.NumPoints; num++)
+                for (int iPt = 0; iPt < oReference.NumPoints; iPt++)
                 {
-                    if (Math.Abs(parts.pPoints[num].z) > tPoint3D.CNS_MIN_TOLERANCE)
+                    if (Math.Abs(oReference.pPoints[iPt].z) > tPoint3D.CNS_MIN_TOLERANCE)
                     {
-                        flag = true;
+                        bHasZ = true;
                         break;
                     }
                 }
-                if (flag)
+                if (bHasZ)
                 {
                     break;
                 }
             }
-            if (!flag)
+            if (!bHasZ)
             {
                 return false;
             }
             // The same struct variable is reused as a lookup key. This is fine because
             // Hashtable.Add boxes a copy of it. Keys match on exact x and y with z forced to 0, so
             // there is no tolerance here.
-            tPoint3D empty = tPoint3D.Empty;
-            double maxValue = double.MaxValue;
+            tPoint3D ptKey = tPoint3D.Empty;
+            double dLowestZ = double.MaxValue;
             Hashtable hashtable = new Hashtable();
-            ArrayList list = new ArrayList();
-            foreach (cParts parts2 in pGeometrys)
+            ArrayList oSegments = new ArrayList();
+            foreach (cParts oReference in pGeometrys)
             {
-                int index = 0;
-                int num5 = parts2.GetSafeNumParts();
-                while (index < num5)
+                int iPart = 0;
+                int nParts = oReference.GetSafeNumParts();
+                while (iPart < nParts)
                 {
-                    cPart part = new cPart(parts2, index);
+                    cPart part = new cPart(oReference, iPart);
                     for (int i = 0; i < part.NumPoints; i++)
                     {
-                        tPoint3D pointd2 = part.pElmPoints[part.StartIndex + i];
-                        empty.x = pointd2.x;
-                        empty.y = pointd2.y;
-                        empty.z = 0.0;
+                        tPoint3D ptRef = part.pElmPoints[part.StartIndex + i];
+                        ptKey.x = ptRef.x;
+                        ptKey.y = ptRef.y;
+                        ptKey.z = 0.0;
                         // When several references share an XY position, the first z seen wins.
-                        // maxValue tracks the lowest of those first heights. It becomes the
+                        // dLowestZ tracks the lowest of those first heights. It becomes the
                         // fallback height when no point of this geometry can be resolved at all.
-                        if (!hashtable.ContainsKey(empty))
+                        if (!hashtable.ContainsKey(ptKey))
                         {
-                            hashtable.Add(empty, pointd2.z);
-                            maxValue = Math.Min(maxValue, pointd2.z);
+                            hashtable.Add(ptKey, ptRef.z);
+                            dLowestZ = Math.Min(dLowestZ, ptRef.z);
                         }
                         // Only consecutive points within one part make a segment. No segment joins
                         // the end of one part to the start of the next.
                         if (i < (part.NumPoints - 1))
                         {
-                            list.Add(new _cDirectionVtx(pointd2, part.pElmPoints[(part.StartIndex + i) + 1]));
+                            oSegments.Add(new _cDirectionVtx(ptRef, part.pElmPoints[(part.StartIndex + i) + 1]));
                         }
                     }
-                    index++;
+                    iPart++;
                 }
             }
-            _cDirectionVtx[] vectorArray = (_cDirectionVtx[]) list.ToArray(typeof(_cDirectionVtx));
-            // num8 counts the points still without a height. Every resolved point decrements it.
-            int num8 = this.NumPoints;
+            _cDirectionVtx[] pSegments = (_cDirectionVtx[]) oSegments.ToArray(typeof(_cDirectionVtx));
+            // nUnresolved counts the points still without a height. Every resolved point decrements it.
+            int nUnresolved = this.NumPoints;
             for (int j = 0; j < this.NumPoints; j++)
             {
-                tPoint3D pointd3 = this.pPoints[j];
-                empty.x = pointd3.x;
-                empty.y = pointd3.y;
-                empty.z = 0.0;
-                if (hashtable.ContainsKey(empty))
+                tPoint3D ptOwn = this.pPoints[j];
+                ptKey.x = ptOwn.x;
+                ptKey.y = ptOwn.y;
+                ptKey.z = 0.0;
+                if (hashtable.ContainsKey(ptKey))
                 {
-                    this.pPoints[j].z = (double) hashtable[empty];
-                    num8--;
+                    this.pPoints[j].z = (double) hashtable[ptKey];
+                    nUnresolved--;
                 }
                 else
                 {
                     bool bOpositteDir;
-                    _cDirectionVtx vtx = _cDirectionVtx.LookupCollinear(vectorArray, pointd3, out bOpositteDir);
+                    _cDirectionVtx vtx = _cDirectionVtx.LookupCollinear(pSegments, ptOwn, out bOpositteDir);
                     if (vtx != null)
                     {
                         // The 2D distance from pt1 is stretched into a 3D distance along the
                         // segment's slope. Example: on a segment rising at 45°, a 2D distance of
                         // 10 gives 10 × 1.414 ≈ 14.14 along Direction3D, so z rises by 10.
-                        double num12 = tPoint3D.Length2D(pointd3, vtx.pt1);
-                        num12 *= vtx.InverseCosAngleXY;
-                        empty = vtx.pt1 + ((bOpositteDir ? vtx.Direction3D.Negative() : vtx.Direction3D) * num12);
-                        this.pPoints[j].z = empty.z;
-                        num8--;
+                        double dDistance = tPoint3D.Length2D(ptOwn, vtx.pt1);
+                        dDistance *= vtx.InverseCosAngleXY;
+                        ptKey = vtx.pt1 + ((bOpositteDir ? vtx.Direction3D.Negative() : vtx.Direction3D) * dDistance);
+                        this.pPoints[j].z = ptKey.z;
+                        nUnresolved--;
                     }
                     else
                     {
@@ -1938,20 +1938,20 @@ namespace LORVETEC.Graphics.GeomEngine
                     }
                 }
             }
-            if (num8 <= 0)
+            if (nUnresolved <= 0)
             {
-                return flag;
+                return bHasZ;
             }
             // If no point was resolved, the fill starts from the lowest reference height. The walk
-            // then begins at index 1, because num11 stays 0 and is incremented before use.
-            int num11 = 0;
-            double num10 = maxValue;
+            // then begins at index 1, because ixCur stays 0 and is incremented before use.
+            int ixCur = 0;
+            double dLastZ = dLowestZ;
             for (int k = 0; k < this.NumPoints; k++)
             {
                 if (this.pPoints[k].z != double.MaxValue)
                 {
-                    num11 = k;
-                    num10 = this.pPoints[k].z;
+                    ixCur = k;
+                    dLastZ = this.pPoints[k].z;
                     break;
                 }
             }
@@ -1960,21 +1960,21 @@ namespace LORVETEC.Graphics.GeomEngine
             // 8, ?] become [5, 5, 5, 8, 8].
             for (int m = 0; m < this.NumPoints; m++)
             {
-                if (++num11 == this.NumPoints)
+                if (++ixCur == this.NumPoints)
                 {
-                    num11 = 0;
+                    ixCur = 0;
                 }
-                if (this.pPoints[num11].z == double.MaxValue)
+                if (this.pPoints[ixCur].z == double.MaxValue)
                 {
-                    this.pPoints[num11].z = num10;
-                    num8--;
+                    this.pPoints[ixCur].z = dLastZ;
+                    nUnresolved--;
                 }
                 else
                 {
-                    num10 = this.pPoints[num11].z;
+                    dLastZ = this.pPoints[ixCur].z;
                 }
             }
-            return flag;
+            return bHasZ;
         }
 
         /// <summary>
@@ -2045,11 +2045,11 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             if (this.pIxParts != null)
             {
-                System.Xml.Serialization.XmlSerializer serializer2 = new System.Xml.Serialization.XmlSerializer(typeof(int));
+                System.Xml.Serialization.XmlSerializer intSerializer = new System.Xml.Serialization.XmlSerializer(typeof(int));
                 oXwriter.WriteStartElement("pIxParts");
                 for (int j = 0; j < this.pIxParts.GetLength(0); j++)
                 {
-                    serializer2.Serialize(oXwriter, this.pIxParts[j]);
+                    intSerializer.Serialize(oXwriter, this.pIxParts[j]);
                 }
                 oXwriter.WriteEndElement();
             }
@@ -2074,22 +2074,22 @@ namespace LORVETEC.Graphics.GeomEngine
                 else if (string.Compare(oXreader.LocalName, "pPoints", true) == 0)
                 {
                     System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(tPoint3D));
-                    System.Collections.Generic.List<tPoint3D> list = new System.Collections.Generic.List<tPoint3D>();
+                    System.Collections.Generic.List<tPoint3D> points = new System.Collections.Generic.List<tPoint3D>();
                     while (oXreader.Read() && (oXreader.NodeType != XmlNodeType.EndElement))
                     {
-                        list.Add((tPoint3D) serializer.Deserialize(oXreader));
+                        points.Add((tPoint3D) serializer.Deserialize(oXreader));
                     }
-                    this.pPoints = list.ToArray();
+                    this.pPoints = points.ToArray();
                 }
                 else if (string.Compare(oXreader.LocalName, "pIxParts", true) == 0)
                 {
-                    System.Xml.Serialization.XmlSerializer serializer2 = new System.Xml.Serialization.XmlSerializer(typeof(int));
-                    System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>();
+                    System.Xml.Serialization.XmlSerializer intSerializer = new System.Xml.Serialization.XmlSerializer(typeof(int));
+                    System.Collections.Generic.List<int> ixParts = new System.Collections.Generic.List<int>();
                     while (oXreader.Read() && (oXreader.NodeType != XmlNodeType.EndElement))
                     {
-                        list2.Add((int) serializer2.Deserialize(oXreader));
+                        ixParts.Add((int) intSerializer.Deserialize(oXreader));
                     }
-                    this.pIxParts = list2.ToArray();
+                    this.pIxParts = ixParts.ToArray();
                 }
             }
         }
@@ -2148,13 +2148,13 @@ namespace LORVETEC.Graphics.GeomEngine
             {
                 cPart part = (cPart) oPart_1;
                 cPart part2 = (cPart) oPart_2;
-                double num = part.GetArea();
-                double num2 = part2.GetArea();
-                if (num == num2)
+                double dArea1 = part.GetArea();
+                double dArea2 = part2.GetArea();
+                if (dArea1 == dArea2)
                 {
                     return 0;
                 }
-                if (num > num2)
+                if (dArea1 > dArea2)
                 {
                     return -1;
                 }
@@ -2191,16 +2191,16 @@ namespace LORVETEC.Graphics.GeomEngine
             private bool CalculateCollinear(tPoint3D pt, out bool bOpositteDir)
             {
                 bOpositteDir = false;
-                tPoint3D vectord = pt - this.pt1;
-                vectord.z = 0.0;
-                vectord.Normalize();
-                double num = tPoint3D.GetAngle(vectord, this.Direction2D, false);
-                double num2 = 0.017453293;
-                if (Math.Abs(num) <= num2)
+                tPoint3D vDirection = pt - this.pt1;
+                vDirection.z = 0.0;
+                vDirection.Normalize();
+                double dAngle = tPoint3D.GetAngle(vDirection, this.Direction2D, false);
+                double dTolerance = 0.017453293;
+                if (Math.Abs(dAngle) <= dTolerance)
                 {
                     return true;
                 }
-                if (Math.Abs((double) (3.1415926535897931 - num)) <= num2)
+                if (Math.Abs((double) (3.1415926535897931 - dAngle)) <= dTolerance)
                 {
                     bOpositteDir = true;
                     return true;
@@ -2223,9 +2223,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 for (index = 0; index < length; index++)
                 {
                     vtx = pDirections[index];
-                    double num3 = tPoint3D.Length2D(vtx.pt1, vtx.pt2);
-                    double num4 = tPoint3D.Length2D(pt, vtx.pt1) + tPoint3D.Length2D(pt, vtx.pt2);
-                    if ((Math.Abs((double) (num4 - num3)) <= 1E-05) && vtx.CalculateCollinear(pt, out bOpositteDir))
+                    double dSegLength = tPoint3D.Length2D(vtx.pt1, vtx.pt2);
+                    double dSumToEnds = tPoint3D.Length2D(pt, vtx.pt1) + tPoint3D.Length2D(pt, vtx.pt2);
+                    if ((Math.Abs((double) (dSumToEnds - dSegLength)) <= 1E-05) && vtx.CalculateCollinear(pt, out bOpositteDir))
                     {
                         return vtx;
                     }
@@ -2233,9 +2233,9 @@ namespace LORVETEC.Graphics.GeomEngine
                 for (index = 0; index < length; index++)
                 {
                     vtx = pDirections[index];
-                    tPoint3D pointd;
-                    double num2 = cLine.Project2D(vtx.pt1, vtx.pt2, pt, out pointd);
-                    if (((num2 >= 0.0) && (num2 <= (tPoint3D.CNS_MIN_TOLERANCE + 0.0001))) && vtx.CalculateCollinear(pt, out bOpositteDir))
+                    tPoint3D ptProjected;
+                    double dDistance = cLine.Project2D(vtx.pt1, vtx.pt2, pt, out ptProjected);
+                    if (((dDistance >= 0.0) && (dDistance <= (tPoint3D.CNS_MIN_TOLERANCE + 0.0001))) && vtx.CalculateCollinear(pt, out bOpositteDir))
                     {
                         return vtx;
                     }
