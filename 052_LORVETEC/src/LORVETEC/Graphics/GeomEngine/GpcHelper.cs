@@ -159,31 +159,31 @@ namespace LORVETEC.Graphics.GeomEngine {
 		}
 
 		/// <summary>
-		/// Forwards to Module1; steps is passed by reference so the callee can report back through
+		/// Forwards to SdeBinaryIntegers; steps is passed by reference so the callee can report back through
 		/// it.
 		/// </summary>
 		public static int ConvertBitsToInt32(System.Byte[] pBytes, int iSrcStartIndex, ref int steps) {
-			return Module1.pq(pBytes, iSrcStartIndex, ref steps);
+			return SdeBinaryIntegers.ReadInt32(pBytes, iSrcStartIndex, ref steps);
 		}
 
 		public static long ConvertBitsToInt64(System.Byte[] pBytes, int iSrcStartIndex, ref int steps) {
-			return Module1.pp(pBytes, iSrcStartIndex, ref steps);
+			return SdeBinaryIntegers.ReadInt64(pBytes, iSrcStartIndex, ref steps);
 		}
 
 		public static byte[] ConvertByteTo8Bits(byte oByte) {
-			return Module1.pr(oByte);
+			return SdeBinaryIntegers.ToBits(oByte);
 		}
 
 		/// <summary>
 		/// The buffer is supplied by the caller and written from iSrcStartIndex onward; the return
-		/// value is whatever Module1 reports.
+		/// value is whatever SdeBinaryIntegers reports.
 		/// </summary>
 		public static int ConvertInt32ToBits(int iValue, byte[] pBufferBytes, int iSrcStartIndex) {
-			return Module1.po(iValue, pBufferBytes, iSrcStartIndex);
+			return SdeBinaryIntegers.WriteInt32(iValue, pBufferBytes, iSrcStartIndex);
 		}
 
 		public static int ConvertInt64ToBits(long iValue, byte[] pBufferBytes, int iSrcStartIndex) {
-			return Module1.pn(iValue, pBufferBytes, iSrcStartIndex);
+			return SdeBinaryIntegers.WriteInt64(iValue, pBufferBytes, iSrcStartIndex);
 		}
 
 		/// <summary>

@@ -5,15 +5,15 @@ namespace LORVETEC.Graphics.GeomEngine {
 	/// (0x40) and the 6 lowest bits of the magnitude; each following byte a continuation bit and the
 	/// next 7 bits.
 	/// </summary>
-	internal static class Module1 {
+	internal static class SdeBinaryIntegers {
 
 		/// <summary>Reads an Int32 from iStart; steps gets the number of bytes read.</summary>
-		public static int pq(byte[] pBytes, int iStart, ref int steps) {
-			return (int)pp(pBytes, iStart, ref steps);
+		public static int ReadInt32(byte[] pBytes, int iStart, ref int steps) {
+			return (int)ReadInt64(pBytes, iStart, ref steps);
 		}
 
 		/// <summary>Reads an Int64 from iStart; steps gets the number of bytes read.</summary>
-		public static long pp(byte[] pBytes, int iStart, ref int steps) {
+		public static long ReadInt64(byte[] pBytes, int iStart, ref int steps) {
 			int i = iStart;
 			byte b = pBytes[i++];
 			bool bNegative = (b & 0x40) != 0;
@@ -29,7 +29,7 @@ namespace LORVETEC.Graphics.GeomEngine {
 		}
 
 		/// <summary>The 8 bits of a byte, most significant first.</summary>
-		public static byte[] pr(byte oByte) {
+		public static byte[] ToBits(byte oByte) {
 			byte[] pBits = new byte[8];
 			for (int i = 0; i < 8; i++)
 				pBits[i] = (byte)((oByte >> (7 - i)) & 1);
@@ -37,12 +37,12 @@ namespace LORVETEC.Graphics.GeomEngine {
 		}
 
 		/// <summary>Writes an Int32 at iStart; returns the number of bytes written.</summary>
-		public static int po(int iValue, byte[] pBuffer, int iStart) {
-			return pn(iValue, pBuffer, iStart);
+		public static int WriteInt32(int iValue, byte[] pBuffer, int iStart) {
+			return WriteInt64(iValue, pBuffer, iStart);
 		}
 
 		/// <summary>Writes an Int64 at iStart; returns the number of bytes written.</summary>
-		public static int pn(long iValue, byte[] pBuffer, int iStart) {
+		public static int WriteInt64(long iValue, byte[] pBuffer, int iStart) {
 			ulong magnitude = (ulong)(iValue < 0 ? -iValue : iValue);
 			int i = iStart;
 			byte b = (byte)(magnitude & 0x3F);
