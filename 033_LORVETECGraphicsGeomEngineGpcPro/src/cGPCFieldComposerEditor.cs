@@ -298,7 +298,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         {
             // The help label shows only when no editor fills the panel: with an empty list it says
             // no file will be generated, otherwise it asks for a selection.
-            bool st = true;
+            bool bShowHelp = true;
             if (m_sortedListBox.ItemCount == 0)
             {
                 m_stHelp.Text = ResourceHelper.GetString("NoFileWillBeGenerated");
@@ -309,9 +309,9 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
             else
             {
-                st = false;
+                bShowHelp = false;
             }
-            m_stHelp.Visible = st;
+            m_stHelp.Visible = bShowHelp;
         }
 
         private void SetCurrentEditor(cGPCFieldComposer.IFieldEditor oEditor)

@@ -341,16 +341,16 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
                     m_edValue.Visible = false;
                     m_nValue.Visible = false;
                     m_cbBoolValue.Visible = true;
-                    bool aux = false;
+                    bool bDefaultValue = false;
                     if ( m_currentField.DefaultValue != null)
                     {
                         // A string default only converts if it reads as "True" or "False". Any
                         // other text throws FormatException.
-                        aux = Convert.ToBoolean( m_currentField.DefaultValue);
+                        bDefaultValue = Convert.ToBoolean( m_currentField.DefaultValue);
                     }
                     // Setting SelectedIndex raises SelectedIndexChanged, which stores the default
                     // back as a bool.
-                    m_cbBoolValue.SelectedIndex = (aux)?0: 1;
+                    m_cbBoolValue.SelectedIndex = (bDefaultValue)?0: 1;
                 }
                 else
                 {

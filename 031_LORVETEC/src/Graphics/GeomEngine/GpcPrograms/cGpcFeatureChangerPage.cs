@@ -712,27 +712,27 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         m_oTableDef.Add(new cFieldDef("Fd1", ePropertyTypes.String, 100, 0));
         m_oTableDef.Add(new cFieldDef("Fd2", ePropertyTypes.Integer, 11, 0));
       }
-      int obj;
+      int nFeature;
       // Texts are filled before the boxes are checked. Checking a box runs its CheckedChanged
       // handler, which enables the matching text box.
-      if ((obj = (int)m_oRefObject.GetParameter("FeatureBLK").Value) != -9999) {      // Blocks
-        txtFeatureBLK.Text = obj.ToString();
+      if ((nFeature = (int)m_oRefObject.GetParameter("FeatureBLK").Value) != -9999) {      // Blocks
+        txtFeatureBLK.Text = nFeature.ToString();
         chkFeatureBLK.Checked = true;
       }
-      if ((obj = (int)m_oRefObject.GetParameter("FeatureTXT").Value) != -9999) {      // Texts
-        txtFeatureTXT.Text = obj.ToString();
+      if ((nFeature = (int)m_oRefObject.GetParameter("FeatureTXT").Value) != -9999) {      // Texts
+        txtFeatureTXT.Text = nFeature.ToString();
         chkFeatureTXT.Checked = true;
       }
-      if ((obj = (int)m_oRefObject.GetParameter("FeaturePNT").Value) != -9999) {      // Points
-        txtFeaturePNT.Text = obj.ToString();
+      if ((nFeature = (int)m_oRefObject.GetParameter("FeaturePNT").Value) != -9999) {      // Points
+        txtFeaturePNT.Text = nFeature.ToString();
         chkFeaturePNT.Checked = true;
       }
-      if ((obj = (int)m_oRefObject.GetParameter("FeatureLNS").Value) != -9999) {      // Lines
-        txtFeatureLNS.Text = obj.ToString();
+      if ((nFeature = (int)m_oRefObject.GetParameter("FeatureLNS").Value) != -9999) {      // Lines
+        txtFeatureLNS.Text = nFeature.ToString();
         chkFeatureLNS.Checked = true;
       }
-      if ((obj = (int)m_oRefObject.GetParameter("FeaturePOL").Value) != -9999) {      // Polygons
-        txtFeaturePOL.Text = obj.ToString();
+      if ((nFeature = (int)m_oRefObject.GetParameter("FeaturePOL").Value) != -9999) {      // Polygons
+        txtFeaturePOL.Text = nFeature.ToString();
         chkFeaturePOL.Checked = true;
       }
       // Setting these texts runs their TextChanged handlers, which switch the expression and

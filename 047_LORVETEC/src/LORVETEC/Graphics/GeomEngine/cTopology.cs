@@ -2198,20 +2198,20 @@ namespace LORVETEC.Graphics.GeomEngine
       GetNodes( new cPart( oDupliCopyElement1, 0 ), ref pNodesElement1[0], ref pNodesElement1[1] );
       GetNodes( new cPart( oDupliCopyElement2, 0 ), ref pNodesElement2[0], ref pNodesElement2[1] );
 
-      bool blinAOK = false;
+      bool bEndsMatched = false;
 
       // The second line is reversed when it starts where the first one ends. If neither endpoint
       // matches, ret stays true.
       if( tPoint3D.CmpDp2dTol( pNodesElement1[0], pNodesElement2[0] ) )
       {
-        blinAOK = true;
+        bEndsMatched = true;
       }
       else if( tPoint3D.CmpDp2dTol( pNodesElement1[0], pNodesElement2[1] ) )
       {
-        blinAOK = true;
+        bEndsMatched = true;
         oDupliCopyElement2.Geometry.SwapPoints();
       }
-      if( blinAOK )
+      if( bEndsMatched )
       {
         for( int i = 0; i < oDupliCopyElement1.Geometry.NumPoints; i++ )
         {

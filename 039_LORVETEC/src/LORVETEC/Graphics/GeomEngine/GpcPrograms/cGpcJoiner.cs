@@ -233,15 +233,15 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
 
 					cFeatureCursor oCursor = pIResult.GisFile.FeatureCursor;
 
-					int ii = 0;
-					int nn = oCursor.NumElements;
+					int iElement = 0;
+					int nElements = oCursor.NumElements;
 
-					while(ii < nn)
+					while(iElement < nElements)
 					{
 						// Elements that come back null are skipped but still counted in the
 						// progress, so the percentage follows position in the cursor, not elements
 						// written.
-						oElement = GetValidatedElement(oCursor, ii);
+						oElement = GetValidatedElement(oCursor, iElement);
 
 						if (oElement != null)
 						{
@@ -265,7 +265,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms {
 							}
 						}
 
-						ii++;
+						iElement++;
 						iProgress++;
 					}
 				}

@@ -242,21 +242,21 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			// Words 3 to 19 hold 34 characters. Longer text is cut off, and unused words stay 0.
 			for (int i=3; i<20; ++i)
 			{
-				int val1 = 0;
-				int val2 = 0;
+				int nWord = 0;
+				int nHighByte = 0;
 				if (dgnFileChar < nomDocumento.Length)
 				{
 					// Casting to byte keeps only the low 8 bits of each character.
-					val1 = (byte)nomDocumento[dgnFileChar];
+					nWord = (byte)nomDocumento[dgnFileChar];
 					dgnFileChar++;
 				}
 				if (dgnFileChar < nomDocumento.Length)
 				{
-					val2 = (byte)nomDocumento[dgnFileChar]*256;
-					val1 += val2;
+					nHighByte = (byte)nomDocumento[dgnFileChar]*256;
+					nWord += nHighByte;
 					dgnFileChar++;
 				}
-				attribs[i] = val1;
+				attribs[i] = nWord;
 			}
 			return attribs;
 		}
