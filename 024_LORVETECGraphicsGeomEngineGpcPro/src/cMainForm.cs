@@ -40,7 +40,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.Utilities
             oGeoProcessorCtrl.OnGeoProcessorNodeChanged += new LORVETEC.Graphics.GeomEngine.GeoProcessor.cGeoProcessorCtrl.GeoProcessorNodeChangedEventHandler( MyGeoProcessorCtrl_OnGeoProcessorNodeChanged );
             // The MRU list must be ready before a file is opened, because opening can raise
             // OnActiveDocumentChanged, which adds to it.
-            m_oMruManager.Initialize( (System.Windows.Forms.Form) this, this.mnuFileMRU );
+            m_oMruManager.Initialize( this, this.mnuFileMRU );
             if( sXmlFileName != null && File.Exists( sXmlFileName ) )
             {
                 oGeoProcessorCtrl.OpenFromFile( sXmlFileName );

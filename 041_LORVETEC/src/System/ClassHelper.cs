@@ -975,7 +975,7 @@ namespace System
 		public static System.Drawing.Color RgbToArgb(int rgb)
 		{
 			// Unpacks a COLORREF-style value into an opaque Color. Bits above 23 are ignored.
-			return System.Drawing.Color.FromArgb((int)(byte)(rgb), (int)(byte)(rgb >> 8), (int)(byte)(rgb >> 16));
+			return System.Drawing.Color.FromArgb((byte)(rgb), (byte)(rgb >> 8), (byte)(rgb >> 16));
 		}
 
 		/// <summary>
@@ -987,7 +987,7 @@ namespace System
 		public static System.Drawing.Color RgbToArgb(int rgb, int alpha)
 		{
 			// Alpha is truncated to a byte, so 256 becomes 0.
-			return System.Drawing.Color.FromArgb((int)(byte)(alpha), (int)(byte)(rgb), (int)(byte)(rgb >> 8), (int)(byte)(rgb >> 16));
+			return System.Drawing.Color.FromArgb((byte)(alpha), (byte)(rgb), (byte)(rgb >> 8), (byte)(rgb >> 16));
 		} 
 
 		#endregion
@@ -1054,17 +1054,17 @@ namespace System
         {
             // eMemberType must include a member kind such as InvokeMethod or GetProperty. Calls
             // made after Dispose fail because the type is null.
-            return m_oComType.InvokeMember(sMemberName, eMemberType, null, (object)this.m_oComObject, pParameters);
+            return m_oComType.InvokeMember(sMemberName, eMemberType, null, this.m_oComObject, pParameters);
         }
 
         public object InvokeMember(string sMemberName, System.Reflection.BindingFlags eMemberType, object oParameter)
         {
-            return m_oComType.InvokeMember(sMemberName, eMemberType, null, (object)this.m_oComObject, new object[] { oParameter });
+            return m_oComType.InvokeMember(sMemberName, eMemberType, null, this.m_oComObject, new object[] { oParameter });
         }
 
         public object InvokeMember(string sMemberName, System.Reflection.BindingFlags eMemberType)
         {
-            return m_oComType.InvokeMember(sMemberName, eMemberType, null, (object)this.m_oComObject, null);
+            return m_oComType.InvokeMember(sMemberName, eMemberType, null, this.m_oComObject, null);
         }
     }
 }

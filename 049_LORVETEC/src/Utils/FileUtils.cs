@@ -172,7 +172,7 @@ namespace LORVETEC.Utils
 			string[] subdirs = Directory.GetDirectories(path, "*.*");
 
 			//obtener ficheros del path, para cada filtro
-			for (int i = 0; i < (int)fileFilters.Length; i++)
+			for (int i = 0; i < fileFilters.Length; i++)
 			{
 				string[] files = Directory.GetFiles(path, fileFilters[i]);
 				iCount += files.Length;
@@ -221,7 +221,7 @@ namespace LORVETEC.Utils
 			catch { }
 
 			//obtener ficheros del path, para cada filtro
-			for (int i = 0; i < (int)fileFilters.Length; i++)
+			for (int i = 0; i < fileFilters.Length; i++)
 			{
 				try
 				{
@@ -368,7 +368,7 @@ namespace LORVETEC.Utils
 			string[] subdirs = Directory.GetDirectories(path, "*.*");
 
 			//obtener ficheros del path, para cada filtro
-			for (int i = 0; i < (int)fileFilters.Length; i++)
+			for (int i = 0; i < fileFilters.Length; i++)
 			{
 				string[] files = Directory.GetFiles(path, fileFilters[i]);
 				fileNames.AddRange(files);
@@ -420,7 +420,7 @@ namespace LORVETEC.Utils
 			catch { }
 
 			//obtener ficheros del path, para cada filtro
-			for (int i = 0; i < (int)fileFilters.Length; i++)
+			for (int i = 0; i < fileFilters.Length; i++)
 			{
 				try
 				{
@@ -467,7 +467,7 @@ namespace LORVETEC.Utils
 
 			int nPos = 1;
 			int nWinFilters = 0;
-			while (nPos < (int)filterValues.Length)
+			while (nPos < filterValues.Length)
 			{
 				// Odd entries of the split hold patterns and even ones descriptions, e.g.
 				// "Images|*.bmp;*.png|All|*.*" gives "*.bmp", "*.png", "*.*".
@@ -526,7 +526,7 @@ namespace LORVETEC.Utils
 		{
 			if (filters != null)
 			{
-				for (int i = 0; i < (int)filters.Length; i++)
+				for (int i = 0; i < filters.Length; i++)
 				{
 					Regex regfilter = filters[i];
 

@@ -534,12 +534,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 }
                 else if (m_currentField.Type == ePropertyTypes.Integer)
                 {
-                    m_currentField.DefaultValue = (int)0;
+                    m_currentField.DefaultValue = 0;
                     m_currentField.Width = 32;
                 }
                 else if (m_currentField.Type == ePropertyTypes.Double)
                 {
-                    m_currentField.DefaultValue = (double)0.0;
+                    m_currentField.DefaultValue = 0.0;
                     m_currentField.Width = 32;
                     m_currentField.Precission = 4;
                 }

@@ -285,12 +285,12 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				throw(new System.Exception(LORVETEC.Data.ResourceHelper.GetString("Application.InvalidInput")));
 			}
 			IGPCEliminatorCriteria oSelectionCriteria = 
-					(IGPCEliminatorCriteria)(object)GetParameter("SelectionCriteriaModule").Value;
-			bool bGuardedContour = (bool)(object)GetParameter("GuardContour").Value;
+					(IGPCEliminatorCriteria)GetParameter("SelectionCriteriaModule").Value;
+			bool bGuardedContour = (bool)GetParameter("GuardContour").Value;
 			IGPCEliminatorModule[] pEliminators = 
-					(IGPCEliminatorModule[])(object)GetParameter("EliminatorModules").Value;
-			bool bWriteErrors = (bool)(object)GetParameter("WriteErrors").Value;
-			bool bGenerateErrorCodes = (bool)(object)GetParameter("GenerateErrorCodes").Value;
+					(IGPCEliminatorModule[])GetParameter("EliminatorModules").Value;
+			bool bWriteErrors = (bool)GetParameter("WriteErrors").Value;
+			bool bGenerateErrorCodes = (bool)GetParameter("GenerateErrorCodes").Value;
 			// A null selection criterion or an empty eliminator list rejects the run before any
 			// file is touched.
 			if (oSelectionCriteria == null || pEliminators == null || pEliminators.Length == 0)
@@ -303,7 +303,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			{
 				// The cast throws before the try block if a configured module is a criterion
 				// rather than an eliminator.
-				pConcreteEliminators[n] = (cGPCEliminator.IGPCEliminator)(object)pEliminators[n];
+				pConcreteEliminators[n] = (cGPCEliminator.IGPCEliminator)pEliminators[n];
 			}
 			// Any failure inside the loop is only reported on the progress dialog; the results
 			// buffered so far are still dispatched.
@@ -762,7 +762,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			int nErrorCode = 0;
 			mErrors.TryGetValue(oElement.id, out nErrorCode);
 			oNewErroredElement.GetProperty(ERROR_CODE_FIELD).Value =
-				(object)(int)(nErrorCode);
+				nErrorCode;
 			oOutputBuffer.Add(oNewErroredElement);
 		}
 		#endregion
