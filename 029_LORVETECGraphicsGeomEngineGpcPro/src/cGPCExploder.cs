@@ -621,8 +621,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         private int GetCombinationIndex(cFieldFormat[] pFields, cElement element)
         {
 			int itemCount = 0;
-			int index = GetCombinationIndex(pFields, element, 0, ref itemCount);
-			return index;
+			return GetCombinationIndex(pFields, element, 0, ref itemCount);
         }
 
 		private int GetCombinationIndex(cFieldFormat[] pFields, cElement element, int level, ref int itemCount)

@@ -350,8 +350,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
         internal cFieldsDef GetParameterTableDef(int paramId)
         {
             IGeoProcessorNode currentNode = base.GpcContext.Nodes.GetNode(paramId);
-            cFieldsDef fieldsDef = GetRootNodeTableDef(currentNode);
-            return fieldsDef;
+            return GetRootNodeTableDef(currentNode);
         }
  
         // en GpcNode está el nodo que desea conocer los campos del origen de datos que contiene la propiedad UserData
@@ -1783,13 +1782,11 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             }
             private object ResolveFeatureName(string sFunctionName, object[] pParams)
             {
-                object oResult = m_oCurrentFile.OutputFeature;
-                return oResult;
+                return m_oCurrentFile.OutputFeature;
             }
             private object ResolveFeaturePath(string sFunctionName, object[] pParams)
             {
-                object oResult = m_oCurrentFile.OutputPath;
-                return oResult;
+                return m_oCurrentFile.OutputPath;
             }
             private object ResolveSourceFeatureName(string sFunctionName, object[] pParams)
             {

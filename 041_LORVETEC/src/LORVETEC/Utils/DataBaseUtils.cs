@@ -684,8 +684,7 @@ namespace LORVETEC.Utils {
             }
 
             protected override System.Data.Common.DbConnection CreateConnection_Internal(cConnectionStringProviderTag oTag, string sConnectionString) {
-                System.Data.Common.DbConnection oDbConnection = GetConnection(sConnectionString);
-                return oDbConnection;
+                return GetConnection(sConnectionString);
             }
             public static string GetConnectionString(string dataSource, string catalog) {
                 // The leading "Provider Name" lets GetProviderTag route the string to SqlDb. It is

@@ -162,8 +162,7 @@ namespace LORVETEC.Utils
 				return null;
 			}
 			// The stream wraps the resource bytes and can be read from the start.
-			System.IO.MemoryStream memStream = new MemoryStream(pBytes);
-			return memStream;
+			return new MemoryStream(pBytes);
 		}
 
 		/// <summary>

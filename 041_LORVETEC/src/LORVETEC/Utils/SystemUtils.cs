@@ -113,8 +113,7 @@ namespace LORVETEC.Utils
         /// <returns></returns>
         public static Attribute GetCustomAttribute(MemberInfo oMemberInfo, Type oAttributeType)
         {
-            Attribute oCustomAttribute = Attribute.GetCustomAttribute(oMemberInfo, oAttributeType);
-            return oCustomAttribute;
+            return Attribute.GetCustomAttribute(oMemberInfo, oAttributeType);
         }
 
         /// <summary>
@@ -125,8 +124,7 @@ namespace LORVETEC.Utils
         /// <returns></returns>
         public static Attribute GetCustomAttribute(Assembly oAssembly, Type oAttributeType)
         {
-            Attribute oCustomAttribute = Attribute.GetCustomAttribute(oAssembly, oAttributeType);
-            return oCustomAttribute;
+            return Attribute.GetCustomAttribute(oAssembly, oAttributeType);
         }
 
         /// <summary>
@@ -173,8 +171,7 @@ namespace LORVETEC.Utils
         /// <returns></returns>
         public static T GetCustomAttribute<T>(MemberInfo oMemberInfo) where T : Attribute
         {
-            T oCustomAttribute = Attribute.GetCustomAttribute(oMemberInfo, typeof(T)) as T;
-            return oCustomAttribute;
+            return Attribute.GetCustomAttribute(oMemberInfo, typeof(T)) as T;
         }
 
         /// <summary>
@@ -408,8 +405,7 @@ namespace LORVETEC.Utils
                 try
                 {
                     // Load failures of any kind are swallowed so the fallbacks below still run.
-                    Assembly oAssembly = Assembly.Load(aAssemblyName);
-                    return oAssembly;
+                    return Assembly.Load(aAssemblyName);
                 }
                 catch
                 {

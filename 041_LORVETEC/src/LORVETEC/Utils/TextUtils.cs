@@ -475,8 +475,7 @@ namespace LORVETEC.Utils
 
         public static string ConvertToHex(int nVal)
         {
-            string result = nVal.ToString("X");
-            return result;
+            return nVal.ToString("X");
         }
 
         public static string ConvertToHex(int nVal, int nDigitCount)
@@ -484,8 +483,7 @@ namespace LORVETEC.Utils
             // "X0" followed by the count gives for example "X08"; the leading zero is an extra
             // digit that the format accepts. Negative values print their full two's-complement
             // form whatever the digit count.
-            string result = nVal.ToString("X0" + nDigitCount.ToString());
-            return result;
+            return nVal.ToString("X0" + nDigitCount.ToString());
         }
 
         public static Color ConvertToColor(string sTxt)

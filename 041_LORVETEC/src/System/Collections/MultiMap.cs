@@ -97,8 +97,7 @@ namespace System.Collections
 		{
 			// The keys are copied into a new list; their order follows the hashtable and is not
 			// insertion order.
-			ArrayList lRH = new ArrayList(m_mMultimap.Keys);
-			return lRH;
+			return new ArrayList(m_mMultimap.Keys);
 		}
 	}
 }

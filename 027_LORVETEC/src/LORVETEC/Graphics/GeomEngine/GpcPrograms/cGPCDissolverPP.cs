@@ -121,8 +121,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 		{
 			// Compares the displayed text with the stored parameter, so a null parameter against a
 			// non-empty combo text always reports changes.
-			bool val = this.m_cbField.Text != this.DissolveField;
-			return val;
+			return this.m_cbField.Text != this.DissolveField;
 		}
 
 		/// <summary>
