@@ -850,8 +850,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 : this(m_typeName, ePropertyTypes.String, 10, 0, "")
             {
             }
-            public cNewField(cNewField newField)
-                : this(newField.Name, newField.Type, newField.Width, newField.Precission, newField.m_defaultValue)
+            public cNewField(cNewField sourceField)
+                : this(sourceField.Name, sourceField.Type, sourceField.Width, sourceField.Precission, sourceField.m_defaultValue)
             {
             }
             public cNewField(string name, ePropertyTypes type, int width, object defaultValue)
@@ -979,8 +979,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
             }
  
-            public cExistingField(cExistingField newField)
-                : this(newField.Name, newField.Type, newField.Width, newField.Precission, newField.ExistingFieldName)
+            public cExistingField(cExistingField sourceField)
+                : this(sourceField.Name, sourceField.Type, sourceField.Width, sourceField.Precission, sourceField.ExistingFieldName)
             {
             }
  
@@ -1219,8 +1219,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
             }
  
-            public cDataBaseField(cDataBaseField newField)
-                : this(newField.Name, newField.Type, newField.Width, newField.Precission, newField.DataSource, newField.DataTable, newField.DataLinkField, newField.LinkField, newField.DataField)
+            public cDataBaseField(cDataBaseField sourceField)
+                : this(sourceField.Name, sourceField.Type, sourceField.Width, sourceField.Precission, sourceField.DataSource, sourceField.DataTable, sourceField.DataLinkField, sourceField.LinkField, sourceField.DataField)
             {
             }
  
@@ -1590,8 +1590,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
             }
  
-            public cSpatialField(cSpatialField newField)
-                : this(newField.Name, newField.Type, newField.Width, newField.Precission, newField.GisFileName, newField.GisFileField, newField.SearchingMode)
+            public cSpatialField(cSpatialField sourceField)
+                : this(sourceField.Name, sourceField.Type, sourceField.Width, sourceField.Precission, sourceField.GisFileName, sourceField.GisFileField, sourceField.SearchingMode)
             {
             }
  
@@ -2095,8 +2095,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
             {
             }
  
-            public cExpressionField(cExpressionField newField)
-                : this(newField.Name, newField.Type, newField.Width, newField.Precission, newField.Expression)
+            public cExpressionField(cExpressionField sourceField)
+                : this(sourceField.Name, sourceField.Type, sourceField.Width, sourceField.Precission, sourceField.Expression)
             {
             }
  
