@@ -571,12 +571,12 @@ namespace LORVETEC.Catalog.GeoModel
 					lstOutlineStyle.Items.AddRange(oLineSymbol.GetStyleNames());
 					lstOutlineStyle.SelectedIndex = 1;
 				}
-				byte[] styleValues2 = oLineSymbol.GetStyleValues();
+				byte[] pOutlineStyleValues = oLineSymbol.GetStyleValues();
 				i = 0;
 				iCount = lstOutlineStyle.Items.Count;
 				while (i < iCount)
 				{
-					if (styleValues2[i] == (byte)oSymbolPOL.OutlineStyle)
+					if (pOutlineStyleValues[i] == (byte)oSymbolPOL.OutlineStyle)
 					{
 						lstOutlineStyle.SelectedIndex = i;
 						break;
@@ -589,12 +589,12 @@ namespace LORVETEC.Catalog.GeoModel
 				lstOutlineStyle.Visible = true;
 				lstSymbStyle.Items.Clear();
 				lstSymbStyle.Items.AddRange(oSymbol.GetStyleNames());
-				byte[] styleValues3 = oSymbol.GetStyleValues();
+				byte[] pStyleValues = oSymbol.GetStyleValues();
 				i = 0;
 				iCount = lstSymbStyle.Items.Count;
 				while (i < iCount)
 				{
-					if (styleValues3[i] == oSymbol.Style)
+					if (pStyleValues[i] == oSymbol.Style)
 					{
 						lstSymbStyle.SelectedIndex = i;
 						break;
@@ -627,21 +627,21 @@ namespace LORVETEC.Catalog.GeoModel
 			{
 				return true;
 			}
-			int num = 0;
-			int count = oComboBox.Items.Count;
-			while (num < count)
+			int iItem = 0;
+			int iCount = oComboBox.Items.Count;
+			while (iItem < iCount)
 			{
-				string candidate = oComboBox.Items[num].ToString();
+				string candidate = oComboBox.Items[iItem].ToString();
 								
 				foreach(string target in pFieldNames)
 				{
 					if (string.Compare(target, candidate, ignoreCase: true) == 0)
 					{
-						oComboBox.SelectedIndex = num;
+						oComboBox.SelectedIndex = iItem;
 						return true;
 					}
 				}
-				num++;
+				iItem++;
 			}
 			if (iSelectedIndexIfNotFound != -1 && iSelectedIndexIfNotFound < oComboBox.Items.Count)
 			{
@@ -743,35 +743,35 @@ namespace LORVETEC.Catalog.GeoModel
 				else if (oSymbol.Type == eSymbolTypes.TextSymbol)
 				{
 					cMapSymbolTXT oSymbolTXT = (cMapSymbolTXT)oSymbol;
-					int selectedIndex = lstTextField.SelectedIndex;
-					int selectedIndex2 = lstHeightField.SelectedIndex;
-					int selectedIndex3 = lstRotationField.SelectedIndex;
-					int selectedIndex4 = lstJustificField.SelectedIndex;
+					int iTextIndex = lstTextField.SelectedIndex;
+					int iHeightIndex = lstHeightField.SelectedIndex;
+					int iRotationIndex = lstRotationField.SelectedIndex;
+					int iJustificIndex = lstJustificField.SelectedIndex;
 					// An expression wins over a selected field. Fixed text is only kept when
 					// neither an expression nor a field is set.
-					oSymbolTXT.TextField = ((txtExpression.Text.Length > 0) ? ("§(" + txtExpression.Text + ")") : ((selectedIndex >= 1) ? lstTextField.Items[selectedIndex].ToString() : string.Empty));
+					oSymbolTXT.TextField = ((txtExpression.Text.Length > 0) ? ("§(" + txtExpression.Text + ")") : ((iTextIndex >= 1) ? lstTextField.Items[iTextIndex].ToString() : string.Empty));
 					oSymbolTXT.TextFixed = ((oSymbolTXT.TextField == string.Empty) ? txtTextFixed.Text : string.Empty);
-					oSymbolTXT.HeightField = ((selectedIndex2 >= 1) ? lstHeightField.Items[selectedIndex2].ToString() : string.Empty);
+					oSymbolTXT.HeightField = ((iHeightIndex >= 1) ? lstHeightField.Items[iHeightIndex].ToString() : string.Empty);
 					// With the fixed entry selected, "-1" is saved as 10. With a field selected,
 					// double.MinValue is stored, which LoadSymbol reads as "no fixed height".
-					oSymbolTXT.HeightFixed = ((selectedIndex2 == 0) ? ClassHelper.ToDouble((txtHeightFixed.Text != "-1") ? txtHeightFixed.Text : "10") : double.MinValue);
-					oSymbolTXT.RotationField = ((selectedIndex3 >= 1) ? lstRotationField.Items[selectedIndex3].ToString() : string.Empty);
-					oSymbolTXT.RotationFixed = ((selectedIndex3 == 0) ? ClassHelper.ToDouble((txtRotationFixed.Text != "-1") ? txtRotationFixed.Text : "0") : double.MinValue);
-					oSymbolTXT.AlignmentField = ((selectedIndex4 >= 1) ? lstJustificField.Items[selectedIndex4].ToString() : string.Empty);
-					oSymbolTXT.Alignment = ((selectedIndex4 == 0) ? oJustificationUI.Alignment : oJustificationUI.Alignment);
+					oSymbolTXT.HeightFixed = ((iHeightIndex == 0) ? ClassHelper.ToDouble((txtHeightFixed.Text != "-1") ? txtHeightFixed.Text : "10") : double.MinValue);
+					oSymbolTXT.RotationField = ((iRotationIndex >= 1) ? lstRotationField.Items[iRotationIndex].ToString() : string.Empty);
+					oSymbolTXT.RotationFixed = ((iRotationIndex == 0) ? ClassHelper.ToDouble((txtRotationFixed.Text != "-1") ? txtRotationFixed.Text : "0") : double.MinValue);
+					oSymbolTXT.AlignmentField = ((iJustificIndex >= 1) ? lstJustificField.Items[iJustificIndex].ToString() : string.Empty);
+					oSymbolTXT.Alignment = ((iJustificIndex == 0) ? oJustificationUI.Alignment : oJustificationUI.Alignment);
 					oSymbolTXT.Offset = new tPoint3D(lblOffset.Text);
 					oSymbolTXT.RenderArrow = chkRenderArrow.Checked;
 				}
 				else if (oSymbol.Type == eSymbolTypes.ZprojectSymbol)
 				{
 					cMapSymbolZPR oSymbolZPR = (cMapSymbolZPR)oSymbol;
-					int selectedIndex5 = lstZprjField.SelectedIndex;
-					int selectedIndex6 = lstZoffField.SelectedIndex;
-					oSymbolZPR.ZprojectField = ((selectedIndex5 >= 1) ? lstZprjField.Items[selectedIndex5].ToString() : string.Empty);
+					int iZprjIndex = lstZprjField.SelectedIndex;
+					int iZoffIndex = lstZoffField.SelectedIndex;
+					oSymbolZPR.ZprojectField = ((iZprjIndex >= 1) ? lstZprjField.Items[iZprjIndex].ToString() : string.Empty);
 					// -1 marks "use the field", matching the -1 test in LoadSymbol.
-					oSymbolZPR.ZprojectFixed = ((selectedIndex5 == 0) ? ClassHelper.ToDouble(txtZprjFixed.Text) : (-1.0));
-					oSymbolZPR.ZoffsetsField = ((selectedIndex6 >= 1) ? lstZoffField.Items[selectedIndex6].ToString() : string.Empty);
-					oSymbolZPR.ZoffsetsFixed = ((selectedIndex6 == 0) ? ClassHelper.ToDouble(txtZoffFixed.Text) : (-1.0));
+					oSymbolZPR.ZprojectFixed = ((iZprjIndex == 0) ? ClassHelper.ToDouble(txtZprjFixed.Text) : (-1.0));
+					oSymbolZPR.ZoffsetsField = ((iZoffIndex >= 1) ? lstZoffField.Items[iZoffIndex].ToString() : string.Empty);
+					oSymbolZPR.ZoffsetsFixed = ((iZoffIndex == 0) ? ClassHelper.ToDouble(txtZoffFixed.Text) : (-1.0));
 					oSymbolZPR.Texturize = chkZprjTexturize.Checked;
 					oSymbolZPR.TextureDirectory = txtTexDirectory.Text;
 					oSymbolZPR.TextureField = lstTexFields.Text;
