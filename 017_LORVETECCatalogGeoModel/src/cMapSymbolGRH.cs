@@ -125,7 +125,7 @@ namespace LORVETEC.Catalog.GeoModel
             oXwriter.WriteAttributeString("GraphType", ((int)this.GraphType).ToString());
             oXwriter.WriteAttributeString("GraphSizeH", this.GraphSizeH.ToString());
             oXwriter.WriteAttributeString("GraphFixed", this.GraphFixed.ToString());
-            oXwriter.WriteAttributeString("GraphField", this.GraphField != (string)null ? this.GraphField : string.Empty);
+            oXwriter.WriteAttributeString("GraphField", this.GraphField != null ? this.GraphField : string.Empty);
             oXwriter.WriteAttributeString("ShowLabels", this.ShowLabels.ToString());
             oXwriter.WriteAttributeString("RenderShadow", this.RenderShadow.ToString());
             oXwriter.WriteAttributeString("RenderAs3D", this.RenderAs3D.ToString());
@@ -165,7 +165,7 @@ namespace LORVETEC.Catalog.GeoModel
                     cMapPOL.Serialize(oIterElem);
                     string sFld = oIterElem.GetAttribute("Field", string.Empty);
                     string sLab = oIterElem.GetAttribute("Label", string.Empty);
-                    cThSymbol oThsmb = new cThSymbol(cMapPOL, sFld, sLab != null && sLab.Length > 0 ? sLab : (string)null);
+                    cThSymbol oThsmb = new cThSymbol(cMapPOL, sFld, sLab != null && sLab.Length > 0 ? sLab : null);
                     oThsmb.BitmapName = oIterElem.GetAttribute("BitmapName", string.Empty);
                     oThsmb.MinOkRange = ClassHelper.ToDouble(oIterElem.GetAttribute("MinOkRange", string.Empty));
                     oThsmb.MaxOkRange = ClassHelper.ToDouble(oIterElem.GetAttribute("MaxOkRange", string.Empty));
@@ -208,7 +208,7 @@ namespace LORVETEC.Catalog.GeoModel
                         // fixed mode no enabled value was non-zero), so it is skipped and adds no
                         // labels.
                         if (dStatistics[iElement] != 0.0)
-                            this.RenderGraph(g, pElements[iElement], dStatistics[iElement], pInserts[iElement], this.ShowLabels ? oThLabeler : (_cThItemLabeler)null);
+                            this.RenderGraph(g, pElements[iElement], dStatistics[iElement], pInserts[iElement], this.ShowLabels ? oThLabeler : null);
                         ++iElement;
                     }
                     // Labels are gathered across all elements first and placed only here, so
@@ -583,16 +583,15 @@ namespace LORVETEC.Catalog.GeoModel
 
         private double I_PROP_VALUE(cElement oElement, int ixSymbol, bool bFixNoDataValue)
         {
-            double num = Convert.ToDouble(oElement.pProperties[this.ThSymbols[ixSymbol].ixField].Value);
-            // The literal matches CNS_NODATA_VALUE; when bFixNoDataValue is set, no-data values
-            // count as zero in sums and maximums.
-            if (num == 999999.0 && bFixNoDataValue) return 0.0;
-            return num;
+            double dValue = Convert.ToDouble(oElement.pProperties[this.ThSymbols[ixSymbol].ixField].Value);
+            // When bFixNoDataValue is set, no-data values count as zero in sums and maximums.
+            if (dValue == CNS_NODATA_VALUE && bFixNoDataValue) return 0.0;
+            return dValue;
         }
 
         private bool I_DATA_VALID(cElement oElement, int ixSymbol)
         {
-            return Convert.ToDouble(oElement.pProperties[this.ThSymbols[ixSymbol].ixField].Value) != 999999.0;
+            return Convert.ToDouble(oElement.pProperties[this.ThSymbols[ixSymbol].ixField].Value) != CNS_NODATA_VALUE;
         }
 
         private void InsertLabelT(cMapSymbolGRH._cThItemLabeler oThLabeler, double dLabelValue, float ins_x, float ins_y, float cen_x, float cen_y, eAlignmentTypes eJustification)
@@ -602,13 +601,13 @@ namespace LORVETEC.Catalog.GeoModel
             string sLabel;
             // The sentinel only reaches here through the percent-stack check; all other chart
             // types drop the label entirely.
-            if (dLabelValue == 999999.0 && this.GraphType == cMapSymbolGRH.eGraphTypes.PercentStacked)
+            if (dLabelValue == CNS_NODATA_VALUE && this.GraphType == cMapSymbolGRH.eGraphTypes.PercentStacked)
                 sLabel = "Sin datos";
-            else if (dLabelValue != 999999.0)
-                sLabel = this.GraphType != cMapSymbolGRH.eGraphTypes.Pie ? string.Format("{0:##0.00}", (object)dLabelValue) : string.Format("{0:##0.00}%", (object)dLabelValue);
+            else if (dLabelValue != CNS_NODATA_VALUE)
+                sLabel = this.GraphType != cMapSymbolGRH.eGraphTypes.Pie ? string.Format("{0:##0.00}", dLabelValue) : string.Format("{0:##0.00}%", dLabelValue);
             else
                 return;
-            oThLabeler.Add((object)new _cThItemLabel(sLabel, ins_x, ins_y, cen_x, cen_y, eJustification));
+            oThLabeler.Add(new _cThItemLabel(sLabel, ins_x, ins_y, cen_x, cen_y, eJustification));
         }
 
         private int ThItemCount(bool bOnlyValid)
@@ -632,7 +631,7 @@ namespace LORVETEC.Catalog.GeoModel
         private double[] CalculateStatistics(cElement[] pElements)
         {
             double[] dStatistics = null;
-            cElement oElement = (cElement)null;
+            cElement oElement = null;
             double dMaximum = 0.0;
             double dValue;
             bool bCalculated = false;
@@ -716,7 +715,7 @@ namespace LORVETEC.Catalog.GeoModel
                                 // The unboxing cast requires the size field's value to be boxed as
                                 // exactly a double; another numeric type throws
                                 // InvalidCastException.
-                                dStatistics[iElement] = Math.Abs((double)(object)oElement.pProperties[propertyIndex].Value);
+                                dStatistics[iElement] = Math.Abs((double)oElement.pProperties[propertyIndex].Value);
                                 if (dStatistics[iElement] > dMaximum) 
                                     dMaximum = dStatistics[iElement];
                                 ++iElement;
@@ -884,7 +883,7 @@ namespace LORVETEC.Catalog.GeoModel
                     return false;
                 if (this.MinOkRange != cThSymb.MinOkRange || this.MaxOkRange != cThSymb.MaxOkRange)
                     return false;
-                if (this.Symbol != null && cThSymb.Symbol != null && !this.Symbol.Equals((object)cThSymb.Symbol))
+                if (this.Symbol != null && cThSymb.Symbol != null && !this.Symbol.Equals(cThSymb.Symbol))
                     return false;
                 // Labels compare without case, and a null label on either side matches any label.
                 return this.m_sLabel == null || cThSymb.m_sLabel == null || string.Compare(this.m_sLabel, cThSymb.m_sLabel, true) == 0;
@@ -923,24 +922,24 @@ namespace LORVETEC.Catalog.GeoModel
             {
             }
 
-            public cThSymbols(cThSymbols oSymbols) : base((ICollection)oSymbols)
+            public cThSymbols(cThSymbols oSymbols) : base(oSymbols)
             {
             }
 
             public int Add(cMapSymbolPOL oSymbol, string sFieldName, string sLabel)
             {
-                return this.Add((object)new cThSymbol(oSymbol, sFieldName, sLabel));
+                return this.Add(new cThSymbol(oSymbol, sFieldName, sLabel));
             }
 
             public int Add(cMapSymbolPOL oSymbol, string sFieldName)
             {
-                return this.Add((object)new cThSymbol(oSymbol, sFieldName, (string)null));
+                return this.Add(new cThSymbol(oSymbol, sFieldName, null));
             }
 
             public cThSymbol this[int index]
             {
                 get => (cThSymbol)base[index];
-                set => base[index] = (object)value;
+                set => base[index] = value;
             }
 
             public override bool Equals(object Object)
@@ -954,7 +953,7 @@ namespace LORVETEC.Catalog.GeoModel
                 int count = this.Count;
                 while (index < count) 
                 {
-                    if (!this[index].Equals((object)cThsmbs[index]))
+                    if (!this[index].Equals(cThsmbs[index]))
                         return false;
                     ++index;
                 }
@@ -1128,7 +1127,7 @@ namespace LORVETEC.Catalog.GeoModel
                 int iLabels = this.Count;
                 if (iLabels <= 0)
                     return;
-                _cThItemLabel oLabel = (_cThItemLabel)null;
+                _cThItemLabel oLabel = null;
                 bool bMoved = false;
                 // A label still overlapping after 11 moves is marked invalid and hidden. Only
                 // labels earlier in the list are checked, so the first label never moves.
