@@ -457,7 +457,7 @@ namespace LORVETEC.Catalog.GeoSQL
                         // Values strictly between int limits become int, anything else stays long;
                         // for example 2147483647 itself stays a long because the upper bound is
                         // exclusive.
-                        oCurrConst = m_stack.pBuffSql[m_stack.iFreeSql] = (lConstValueTest > -2147483648) && (lConstValueTest < 2147483647) ? (object)Convert.ToInt32(lConstValueTest) : lConstValueTest;
+                        oCurrConst = m_stack.pBuffSql[m_stack.iFreeSql] = (lConstValueTest > int.MinValue) && (lConstValueTest < int.MaxValue) ? (object)Convert.ToInt32(lConstValueTest) : lConstValueTest;
                     }
                     m_stack.iFreeSql++;
                     return m_stack.Push(oCurrConst);
@@ -1600,9 +1600,9 @@ namespace LORVETEC.Catalog.GeoSQL
             //find into the function repository
             if (oParams is Array)
             {//leaved as is 
-                Array array = (Array)oParams;
-                oParams = pParams = new object[array.Length];
-                array.CopyTo(pParams, 0);
+                Array oArray = (Array)oParams;
+                oParams = pParams = new object[oArray.Length];
+                oArray.CopyTo(pParams, 0);
             }
             else if (!(oParams is object[]))
             {
@@ -2120,11 +2120,11 @@ namespace LORVETEC.Catalog.GeoSQL
             {
                 if (iFreeVal <= 0)
                     return null;
-                object obj = pBuffVal[--iFreeVal];
+                object oValue = pBuffVal[--iFreeVal];
                 // This clears the slot one above the value just popped, not the popped slot
                 // itself, so the popped value stays in the buffer until it is overwritten.
                 pBuffVal[iFreeVal + 1] = null;
-                return obj;
+                return oValue;
             }
             /// <summary>
             /// Gets or sets a value directly without any operations
@@ -2142,7 +2142,7 @@ namespace LORVETEC.Catalog.GeoSQL
                     // Setting null is ignored, and setting with an empty stack would index slot
                     // -1.
                     if (value != null)
-                        pBuffVal[iFreeVal - 1] = (object)value;
+                        pBuffVal[iFreeVal - 1] = value;
                 }
             }
         }
