@@ -65,7 +65,7 @@ namespace LORVETEC.Catalog.GeoModel
 						
 						// Hashtable.Add throws on a repeated ID, which ends this table's loop;
 						// rows added before it stay.
-						ThLabels.Add((object) cLabel.id,(object) cLabel);
+						ThLabels.Add(cLabel.id, cLabel);
 					}
 					
 					rs.Close();
@@ -108,7 +108,7 @@ namespace LORVETEC.Catalog.GeoModel
 							cDepth.DepthField = string.Empty;
 						}
 						
-						ThDepths.Add((object) cDepth.id,(object) cDepth);
+						ThDepths.Add(cDepth.id, cDepth);
 					}
 					rs.Close();
 					rs.Dispose();
