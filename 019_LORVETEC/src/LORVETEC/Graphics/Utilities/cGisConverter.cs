@@ -273,12 +273,12 @@ internal class cGisConverter
 							family = null;
 						}
 						if (nItem > 0 && nFinal > 20) {
-							if (nItem % (int)(nFinal / 20) == 0) {
+							if (nItem % (nFinal / 20) == 0) {
 								Console.Write(@".");
 								GC.Collect();	// Force release MicroStation-DLL resources
 								GC.WaitForPendingFinalizers();
 							}
-							else if (nItem % (int)(nFinal / 10) == 0) {
+							else if (nItem % (nFinal / 10) == 0) {
 								Console.Write(string.Format(@"{0}%", nCount)); nCount += 10;
 								GC.Collect();	// Force release MicroStation-DLL resources
 								GC.WaitForPendingFinalizers();
