@@ -315,8 +315,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             {
                 if(m_oQuadricGlobe == null)
                 {
-                    ArrayList list = m_oMainWND.Workspace.Objects.GetObjects(typeof(c3dQuadric), null, true);
-                    m_oQuadricGlobe = (list != null && list.Count > 0) ? (c3dQuadric)list[0] : null;
+                    ArrayList oQuadrics = m_oMainWND.Workspace.Objects.GetObjects(typeof(c3dQuadric), null, true);
+                    m_oQuadricGlobe = (oQuadrics != null && oQuadrics.Count > 0) ? (c3dQuadric)oQuadrics[0] : null;
                 }
 
                 return m_oQuadricGlobe;
@@ -450,7 +450,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 pen.Width = 2;
 
                 // Zone outlines are rendered after the globe, so they are drawn on top of it.
-                for(int i = 0, num = m_oZones.Count; i < num; i++)
+                for(int i = 0, iCount = m_oZones.Count; i < iCount; i++)
                     m_oMainWND.Workspace.Render(m_oZones[i].GetGeocentricZone(oGlobe), pen);
             }
 		}
@@ -595,9 +595,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             int iMin = (int)(dMin % 60);
             int iDeg = (int)(dMin / 60);
             // The minutes are divided by 100, so 38 becomes .38 and 5 becomes .05.
-            double value = (double)iDeg + ((double)iMin) / 100d;
-
-            return value; 
+            return (double)iDeg + ((double)iMin) / 100d;
         }
 
         private static string ToStringDMS(double angle, char pos, char neg)
@@ -606,8 +604,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             int iDeg = (int)degrees;
             int iMin = (int)Math.Round(100 * (degrees - iDeg));
 
-            string strCoord = string.Format("{0:00}º{1:00}'{2}", Math.Abs(iDeg), Math.Abs(iMin), (angle < 0) ? neg : pos);
-            return strCoord;
+            return string.Format("{0:00}º{1:00}'{2}", Math.Abs(iDeg), Math.Abs(iMin), (angle < 0) ? neg : pos);
         }
 
 		public override void WriteAttributeString(System.Xml.XmlTextWriter oXwriter)
