@@ -149,15 +149,13 @@ namespace LORVETEC.Catalog.GeoModel
 				{
 					try 
 					{
-						int iIntData = int.Parse((string)oObject);
-						return iIntData;
+						return int.Parse((string)oObject);
 					} 
 					catch 
 					{
 						try 
 						{
-							double dblData = double.Parse((string)oObject);
-							return dblData;
+							return double.Parse((string)oObject);
 						} 
 						catch {}
 					}
