@@ -786,7 +786,7 @@ namespace LORVETEC.Controls.MapEngine
 			if (m_oMapWnd==null) return;
 			// Identify and query tools need a feature file; any other object or null disables all
 			// of them.
-			bool	bEnable=(oCurrObject!=null && ClassHelper.IsDerivedOfType((object)oCurrObject,typeof(c3dFeatureFile)));
+			bool	bEnable=(oCurrObject!=null && ClassHelper.IsDerivedOfType(oCurrObject,typeof(c3dFeatureFile)));
 			
 			tbIdentifyByPoint.Enabled	=
 			tbIdentifyByCircle.Enabled	=

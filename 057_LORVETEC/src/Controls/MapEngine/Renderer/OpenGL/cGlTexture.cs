@@ -267,7 +267,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             if (Gx.glActiveTextureARB != null)
                 Gx.glMultiTexCoord2fARB(Gl.GL_TEXTURE0_ARB, (float)tx, (float)ty);
             else
-                Gl.glTexCoord2d((double)(float)tx, (double)(float)ty);
+                Gl.glTexCoord2d((float)tx, (float)ty);
 
             Gl.glVertex3d(x, y, z);
         }
@@ -277,7 +277,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             if (Gx.glActiveTextureARB != null)
                 Gx.glMultiTexCoord2fARB(Gl.GL_TEXTURE0_ARB, (float)tx, (float)ty);
             else
-                Gl.glTexCoord2d((double)(float)tx, (double)(float)ty);
+                Gl.glTexCoord2d((float)tx, (float)ty);
 
             Gl.glVertex3d(vertex.x, vertex.y, vertex.z);
         }
@@ -287,7 +287,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
             if (Gx.glActiveTextureARB != null)
                 Gx.glMultiTexCoord2fARB(Gl.GL_TEXTURE0_ARB, tex_vertex.x, tex_vertex.y);
             else
-                Gl.glTexCoord2d((double)tex_vertex.x, (double)tex_vertex.y);
+                Gl.glTexCoord2d(tex_vertex.x, tex_vertex.y);
 
             Gl.glVertex3d(vertex.x, vertex.y, vertex.z);
         }

@@ -87,7 +87,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                     // Index VBOs are built only for this vendor; on other hardware the indices are
                     // drawn from client memory in Render.
                     bool bCreateVtxIndexVBOs = IRenderer.HardwareVendor == eHardwareVendors.nVIDIA;
-                    int glMode = (int)Gl.STATIC_DRAW_ARB;
+                    int glMode = Gl.STATIC_DRAW_ARB;
 
                     // Slot 0 holds positions and slot 1 holds texture coordinates; slots 2 onward
                     // hold one index buffer per LOD level, in the same order as IdxBuffer.
@@ -180,19 +180,19 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                         // With a buffer bound, the null pointer acts as a byte offset of zero into
                         // that buffer.
                         Gx.glVertexPointerEXT_ptr(3,
-                            (int)Gl.FLOAT, 0, vtxCount, null);
+                            Gl.FLOAT, 0, vtxCount, null);
 
                         Gx.glBindBufferARB(Gl.ARRAY_BUFFER_ARB, m_pObjects_VBO[1]);
                         Gx.glTexCoordPointerEXT_ptr(2,
-                            (int)Gl.FLOAT, 0, vtxCount, null);
+                            Gl.FLOAT, 0, vtxCount, null);
                     }
                     else
                     {
                         Gx.glBindBufferARB(Gl.ARRAY_BUFFER_ARB, m_pObjects_VBO[0]);
-                        Gl.glVertexPointer(3, (int)Gl.FLOAT, 0, IntPtr.Zero);
+                        Gl.glVertexPointer(3, Gl.FLOAT, 0, IntPtr.Zero);
 
                         Gx.glBindBufferARB(Gl.ARRAY_BUFFER_ARB, m_pObjects_VBO[1]);
-                        Gl.glTexCoordPointer(2, (int)Gl.FLOAT, 0, IntPtr.Zero);
+                        Gl.glTexCoordPointer(2, Gl.FLOAT, 0, IntPtr.Zero);
                     }
 
                     if (bCreateVtxIndexVBOs)
@@ -205,14 +205,14 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                     if (Gx.m_bVertexArrayEXT)
                     {
                         Gx.glTexCoordPointerEXT(2,
-                            (int)Gl.FLOAT, 0, vtxCount, TexCoords);
+                            Gl.FLOAT, 0, vtxCount, TexCoords);
                         Gx.glVertexPointerEXT(3,
-                            (int)Gl.FLOAT, 0, vtxCount, VtxCoords);
+                            Gl.FLOAT, 0, vtxCount, VtxCoords);
                     }
                     else
                     {
-                        Gx.glTexCoordPointer(2, (int)Gl.FLOAT, 0, TexCoords);
-                        Gl.glVertexPointer(3, (int)Gl.FLOAT, 0, VtxCoords);
+                        Gx.glTexCoordPointer(2, Gl.FLOAT, 0, TexCoords);
+                        Gl.glVertexPointer(3, Gl.FLOAT, 0, VtxCoords);
                     }
                 }
 
@@ -239,7 +239,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                             ushort* pOffSet = null;
                             for (int j = 0; j < iNumCols - 1; j++)
                             {
-                                Gl.glDrawElements((int)Gl.TRIANGLE_STRIP, indCnt, (int)Gl.UNSIGNED_SHORT, (void*)pOffSet);
+                                Gl.glDrawElements(Gl.TRIANGLE_STRIP, indCnt, Gl.UNSIGNED_SHORT, (void*)pOffSet);
                                 pOffSet += indCnt;
                             }
                         }
@@ -248,7 +248,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                             int* pOffSet = null;
                             for (int j = 0; j < iNumCols - 1; j++)
                             {
-                                Gl.glDrawElements((int)Gl.TRIANGLE_STRIP, indCnt, (int)Gl.UNSIGNED_INT, (void*)pOffSet);
+                                Gl.glDrawElements(Gl.TRIANGLE_STRIP, indCnt, Gl.UNSIGNED_INT, (void*)pOffSet);
                                 pOffSet += indCnt;
                             }
                         }
@@ -263,7 +263,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                                 ushort* pOffSet = idx;
                                 for (int j = 0; j < iNumCols - 1; j++)
                                 {
-                                    Gl.glDrawElements((int)Gl.TRIANGLE_STRIP, indCnt, (int)Gl.UNSIGNED_SHORT, (void*)pOffSet);
+                                    Gl.glDrawElements(Gl.TRIANGLE_STRIP, indCnt, Gl.UNSIGNED_SHORT, (void*)pOffSet);
                                     pOffSet += indCnt;
                                 }
                             }
@@ -273,7 +273,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
                                 int* pOffSet = idx;
                                 for (int j = 0; j < iNumCols - 1; j++)
                                 {
-                                    Gl.glDrawElements((int)Gl.TRIANGLE_STRIP, indCnt, (int)Gl.UNSIGNED_INT, (void*)pOffSet);
+                                    Gl.glDrawElements(Gl.TRIANGLE_STRIP, indCnt, Gl.UNSIGNED_INT, (void*)pOffSet);
                                     pOffSet += indCnt;
                                 }
                             }
