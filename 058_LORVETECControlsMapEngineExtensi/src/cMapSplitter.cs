@@ -378,8 +378,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		private Hashtable GetCurrentSwipeState(c3dWorkspace oWorkspace,bool bMustBeConfig1)
 		{
 			TreeNode pSelNTree;
-			Hashtable hSwipeState=GetCurrentSwipeState(oWorkspace,bMustBeConfig1,out pSelNTree);
-			return hSwipeState;
+			return GetCurrentSwipeState(oWorkspace,bMustBeConfig1,out pSelNTree);
 		}
 		/// <summary>
 		/// A workspace gets its pair of configurations on first request, so every workspace starts

@@ -145,8 +145,7 @@ namespace LORVETEC.Controls.MapEngine
 			i++;
 			if (m_iDim != i || dim != i)
 			{
-				System.Exception oException = new System.Exception("HeightFile no potencia de 2");
-				throw oException;
+				throw new System.Exception("HeightFile no potencia de 2");
 			}
 
 			// initialize all the class values based on data read from file

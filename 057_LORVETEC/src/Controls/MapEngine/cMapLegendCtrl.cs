@@ -1637,8 +1637,7 @@ namespace LORVETEC.Controls.MapEngine
 		public System.Drawing.Image ToImage(cPrintDocument oDocument, ITemplateItem oTemplateItem, System.Drawing.Graphics g, int width, int height)
 		{
 			// Returns a blank bitmap of the requested size. The caller owns it.
-			System.Drawing.Bitmap bitmap = new Bitmap(width, height); 
-			return bitmap;
+			return new Bitmap(width, height);
 		}
 
 		public System.Drawing.Image ToImage(System.Drawing.Graphics g, int width, int height)
