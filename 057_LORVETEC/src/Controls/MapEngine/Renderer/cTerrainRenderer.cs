@@ -24,7 +24,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 
 			// Bytes in one column of floats, used as a byte offset and count by Buffer.BlockCopy;
 			// this assumes zCols equals zRows.
-			int				i0			= zCols * 4;
+			int				iColumnBytes			= zCols * 4;
 
 			// 16-bit indices are used only while every vertex index fits in a ushort; for example
 			// 257 x 257 gives 66049 points, which falls back to int indices.
@@ -37,8 +37,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 				// Levels of detail		
 				{
 					cVertexBuffer		ptrBuffer	= m_oCoreBuffer;
-					int					index1		= 0;
-					int					index2		= 0;
+					int					iNext		= 0;
+					int					iNextTex		= 0;
 
 					int[]				pIndexes	= bCanWorkIndexesAsSHORTs ? null : new int[nPrims];
 					UInt16[]			pIndexesS	= bCanWorkIndexesAsSHORTs ? new UInt16[nPrims]: null;
@@ -55,8 +55,8 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 						{
 							for (int j = 0; j < zRows; j++)
 							{
-								pIndexesS[index1++] = (ushort) (p2 + j);
-								pIndexesS[index1++] = (ushort) (p1 + j);
+								pIndexesS[iNext++] = (ushort) (p2 + j);
+								pIndexesS[iNext++] = (ushort) (p1 + j);
 							}
 						}
 						ptrBuffer.IdxBuffer.Add(pIndexesS);
@@ -69,15 +69,15 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 							// Podría haber problemas con esta asunción con implementaciones de IA3D
 							for (int j = 0; j < zRows; j++)
 							{
-								pIndexes[index1++] = p2 + j;
-								pIndexes[index1++] = p1 + j;
+								pIndexes[iNext++] = p2 + j;
+								pIndexes[iNext++] = p1 + j;
 							}
 						}
 						ptrBuffer.IdxBuffer.Add(pIndexes);
 					}
 
 					int zLOD1, zLOD2, zLOD3;
-					int id = 2;
+					int iStride = 2;
 
 					// Each coarser level keeps every other vertex: a 17-wide tile gives 9, then 5,
 					// then 3, and the loop stops before a level of 3 or fewer.
@@ -85,15 +85,15 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 					zLOD2 = 1 + ((zRows - 1) >> 1);
 					while (zLOD1 > 3 && zLOD2 > 3)
 					{
-						int		numP	= (zLOD1 - 1) * (zLOD2 * 2);
-						int[]	_pIndexes	= bCanWorkIndexesAsSHORTs ? null : new int[numP];
-						UInt16[]	_pIndexesS	= bCanWorkIndexesAsSHORTs ? new UInt16[numP]: null;
+						int		nLevelPrims	= (zLOD1 - 1) * (zLOD2 * 2);
+						int[]	_pIndexes	= bCanWorkIndexesAsSHORTs ? null : new int[nLevelPrims];
+						UInt16[]	_pIndexesS	= bCanWorkIndexesAsSHORTs ? new UInt16[nLevelPrims]: null;
 								
-						index1 = 0;
+						iNext = 0;
 						zLOD3 = zLOD2;
-						// id is the vertex stride of this level (2, 4, 8...), so iStep jumps id
-						// columns and j * id skips id rows.
-						int iStep = id * zRows;
+						// iStride is the vertex stride of this level (2, 4, 8...), so iStep jumps iStride
+						// columns and j * iStride skips iStride rows.
+						int iStep = iStride * zRows;
 						// The row count zLOD1 is used for both directions, which holds only for
 						// square tiles.
 						for (int i = 0, p1 = 0, p2 = iStep; i < (zLOD3 - 1); i++, p1 += iStep, p2 += iStep)
@@ -102,13 +102,13 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 							{
 								if (bCanWorkIndexesAsSHORTs)
 								{
-									_pIndexesS[index1++] = (ushort) (p2 + j * id);
-									_pIndexesS[index1++] = (ushort) (p1 + j * id);
+									_pIndexesS[iNext++] = (ushort) (p2 + j * iStride);
+									_pIndexesS[iNext++] = (ushort) (p1 + j * iStride);
 								}
 								else
 								{
-									_pIndexes[index1++] = p2 + j * id;
-									_pIndexes[index1++] = p1 + j * id;
+									_pIndexes[iNext++] = p2 + j * iStride;
+									_pIndexes[iNext++] = p1 + j * iStride;
 								}
 							}
 						}
@@ -122,7 +122,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 
 						zLOD1 = 1 + ((zLOD1 - 1) >> 1);
 						zLOD2 = 1 + ((zLOD2 - 1) >> 1);
-						id = id * 2;
+						iStride = iStride * 2;
 					};
 					
 					// Calcula Vertextex y CTs
@@ -131,7 +131,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 						float			fUnit1	= 1.0f / ((float) (zCols - 1));
 						float			fUnit2	= 1.0f / ((float) (zRows - 1));
 
-						index1 = index2 = 0;
+						iNext = iNextTex = 0;
 						int indexZ = 0;
 						for (int i = 0; i < zCols; i++)
 						{
@@ -140,13 +140,13 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 								// Vertices lie on an integer grid in tile units; the column stride
 								// in zCoords is zCols, so heights are read as if stored column by
 								// column.
-								ptrBuffer.VtxCoords[index1++]			= i;
-								ptrBuffer.VtxCoords[index1++]			= j;
-								ptrBuffer.VtxCoords[index1++]			= zCoords[indexZ + j];
+								ptrBuffer.VtxCoords[iNext++]			= i;
+								ptrBuffer.VtxCoords[iNext++]			= j;
+								ptrBuffer.VtxCoords[iNext++]			= zCoords[indexZ + j];
 
-								ptrBuffer.TexCoords[index2++]			= fUnit1 * i;
+								ptrBuffer.TexCoords[iNextTex++]			= fUnit1 * i;
 								// V is flipped so row 0 maps to the top of the texture.
-								ptrBuffer.TexCoords[index2++]			= fUnit2 * (rm1 - j);
+								ptrBuffer.TexCoords[iNextTex++]			= fUnit2 * (rm1 - j);
 							}
 							indexZ += zCols;
 						}
@@ -182,69 +182,69 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 						float fUnit1 = 1.0f / ((float) (zCols - 1));
 						float fUnit2 = 1.0f / ((float) (zRows - 1));
 
-					cVertexBuffer b3dFloat = m_pSkrtBuffer[0];
-					int index1, index3;
-					int index2 = 0; index1 = index2; index3 = index2;
+					cVertexBuffer oSkirtBuffer = m_pSkrtBuffer[0];
+					int iNext, iNextVtx;
+					int iNextTex = 0; iNext = iNextTex; iNextVtx = iNextTex;
 					for (int j = 0; j < zRows; j++)
 					{
-						b3dFloat.VtxCoords[index3++]		= 0;
-						b3dFloat.VtxCoords[index3++]		= j;
-						b3dFloat.VtxCoords[index3++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= j;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
 
-						b3dFloat.TexCoords[index2++]		= 0;
-						b3dFloat.TexCoords[index2++]		= fUnit2 * (rm1 - j);
+						oSkirtBuffer.TexCoords[iNextTex++]		= 0;
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit2 * (rm1 - j);
 					}
 
 					// Duplicates the first zCols vertices into the second half so the lower row
 					// shares X, Y and texture coordinates; only Z differs, set later through
 					// zvlCoords.
-					Buffer.BlockCopy(b3dFloat.VtxCoords, 0, b3dFloat.VtxCoords, 3 * i0, 3 * i0);
-					Buffer.BlockCopy(b3dFloat.TexCoords, 0, b3dFloat.TexCoords, 2 * i0, 2 * i0);
+					Buffer.BlockCopy(oSkirtBuffer.VtxCoords, 0, oSkirtBuffer.VtxCoords, 3 * iColumnBytes, 3 * iColumnBytes);
+					Buffer.BlockCopy(oSkirtBuffer.TexCoords, 0, oSkirtBuffer.TexCoords, 2 * iColumnBytes, 2 * iColumnBytes);
 						
-					b3dFloat = m_pSkrtBuffer[1];
-					index2 = 0; index1 = index2; index3 = index2;
+					oSkirtBuffer = m_pSkrtBuffer[1];
+					iNextTex = 0; iNext = iNextTex; iNextVtx = iNextTex;
 					for (int j = 0; j < zRows; j++)
 					{
-						b3dFloat.VtxCoords[index3++]		= zCols - 1;
-						b3dFloat.VtxCoords[index3++]		= j;
-						b3dFloat.VtxCoords[index3++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= zCols - 1;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= j;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
 
-						b3dFloat.TexCoords[index2++]		= fUnit1 * cm1;
-						b3dFloat.TexCoords[index2++]		= fUnit2 * (rm1 - j);
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit1 * cm1;
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit2 * (rm1 - j);
 					}
 
-					Buffer.BlockCopy(b3dFloat.VtxCoords, 0, b3dFloat.VtxCoords, 3 * i0, 3 * i0);
-					Buffer.BlockCopy(b3dFloat.TexCoords, 0, b3dFloat.TexCoords, 2 * i0, 2 * i0);
+					Buffer.BlockCopy(oSkirtBuffer.VtxCoords, 0, oSkirtBuffer.VtxCoords, 3 * iColumnBytes, 3 * iColumnBytes);
+					Buffer.BlockCopy(oSkirtBuffer.TexCoords, 0, oSkirtBuffer.TexCoords, 2 * iColumnBytes, 2 * iColumnBytes);
 
-					b3dFloat = m_pSkrtBuffer[2];
-					index2 = 0; index1 = index2; index3 = index2;
+					oSkirtBuffer = m_pSkrtBuffer[2];
+					iNextTex = 0; iNext = iNextTex; iNextVtx = iNextTex;
 					for (int i = 0; i < zCols ; i++)
 					{
-						b3dFloat.VtxCoords[index3++]		= i;
-						b3dFloat.VtxCoords[index3++]		= 0;
-						b3dFloat.VtxCoords[index3++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= i;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
 
-						b3dFloat.TexCoords[index2++]		= fUnit1 * i;
-						b3dFloat.TexCoords[index2++]		= fUnit2 * rm1;
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit1 * i;
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit2 * rm1;
 					}
 
-					Buffer.BlockCopy(b3dFloat.VtxCoords, 0, b3dFloat.VtxCoords, 3 * i0, 3 * i0);
-					Buffer.BlockCopy(b3dFloat.TexCoords, 0, b3dFloat.TexCoords, 2 * i0, 2 * i0);
+					Buffer.BlockCopy(oSkirtBuffer.VtxCoords, 0, oSkirtBuffer.VtxCoords, 3 * iColumnBytes, 3 * iColumnBytes);
+					Buffer.BlockCopy(oSkirtBuffer.TexCoords, 0, oSkirtBuffer.TexCoords, 2 * iColumnBytes, 2 * iColumnBytes);
 
-					b3dFloat = m_pSkrtBuffer[3];
-					index2 = 0; index1 = index2; index3 = index2;
+					oSkirtBuffer = m_pSkrtBuffer[3];
+					iNextTex = 0; iNext = iNextTex; iNextVtx = iNextTex;
 					for (int i = 0; i < zCols ; i++)
 					{
-						b3dFloat.VtxCoords[index3++]		= i;
-						b3dFloat.VtxCoords[index3++]		= zCols - 1;
-						b3dFloat.VtxCoords[index3++]		= 0;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= i;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= zCols - 1;
+						oSkirtBuffer.VtxCoords[iNextVtx++]		= 0;
 
-						b3dFloat.TexCoords[index2++]		= fUnit1 * i;
-						b3dFloat.TexCoords[index2++]		= 0;
+						oSkirtBuffer.TexCoords[iNextTex++]		= fUnit1 * i;
+						oSkirtBuffer.TexCoords[iNextTex++]		= 0;
 					}
 
-					Buffer.BlockCopy(b3dFloat.VtxCoords, 0, b3dFloat.VtxCoords, 3 * i0, 3 * i0);
-					Buffer.BlockCopy(b3dFloat.TexCoords, 0, b3dFloat.TexCoords, 2 * i0, 2 * i0);
+					Buffer.BlockCopy(oSkirtBuffer.VtxCoords, 0, oSkirtBuffer.VtxCoords, 3 * iColumnBytes, 3 * iColumnBytes);
+					Buffer.BlockCopy(oSkirtBuffer.TexCoords, 0, oSkirtBuffer.TexCoords, 2 * iColumnBytes, 2 * iColumnBytes);
 
 					// Levels of detail
 					m_pSkrtBuffer[0].IdxBuffer			= new ArrayList(0);
@@ -252,35 +252,35 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 						// Skirt indices zig-zag between the lowered row (j + zCols) and the edge
 						// row (j), one strip per skirt.
 						UInt16[] pIndexesS		= new UInt16[zCols_2];
-						index1 = 0;
+						iNext = 0;
 						for (int j = 0; j < zCols; j++)
 						{
-							pIndexesS[index1++]	= (ushort) (j + zCols);
-							pIndexesS[index1++]	= (ushort) j;
+							pIndexesS[iNext++]	= (ushort) (j + zCols);
+							pIndexesS[iNext++]	= (ushort) j;
 						}
 						m_pSkrtBuffer[0].IdxBuffer.Add(pIndexesS);
 					}
 
 					// Skirt levels follow the same halving as the core grid so a skirt matches the
 					// edge of the chosen level.
-					int numP, zLOD1 = 1 + ((zCols - 1) >> 1);
-					int id = 2;
+					int nLevelPrims, zLOD1 = 1 + ((zCols - 1) >> 1);
+					int iStride = 2;
 					while (zLOD1 > 3)
 					{
-						numP		= zLOD1 * 2;
-						UInt16[]	_pIndexesS	= new UInt16[numP];
+						nLevelPrims		= zLOD1 * 2;
+						UInt16[]	_pIndexesS	= new UInt16[nLevelPrims];
 						
-						index1 = 0;
+						iNext = 0;
 						for (int j = 0; j < zLOD1; j++)
 						{
-							_pIndexesS[index1++]	= (ushort) (j * id + zCols);
-							_pIndexesS[index1++]	= (ushort) (j * id);
+							_pIndexesS[iNext++]	= (ushort) (j * iStride + zCols);
+							_pIndexesS[iNext++]	= (ushort) (j * iStride);
 						}
 
 						m_pSkrtBuffer[0].IdxBuffer.Add(_pIndexesS);
 
 						zLOD1 = 1 + ((zLOD1 - 1) >> 1);
-						id = id * 2;
+						iStride = iStride * 2;
 					};
 
 					// All four skirts share one index list, since each has the same two-row
@@ -317,26 +317,26 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 				return true;
 
 			// La correción de la zona a lo largo de los bordes, siempre que el tamaño de los tiles sea el mismo...
-			int index = 0;
+			int iSkirt = 0;
 
 			zPoints = zCols * 2;
 			foreach (cVertexBuffer ptrBuffer in m_pSkrtBuffer)
 			{
 				int i, j;
-				switch (index++)
+				switch (iSkirt++)
 				{
 				case 0:
 					// Skirt 0 takes the first zCols heights into the upper row, then lowers a copy
 					// by the LOD error into the lower row.
-					Buffer.BlockCopy(zCoords, 0, ptrBuffer.zvlCoords, i0, i0);
+					Buffer.BlockCopy(zCoords, 0, ptrBuffer.zvlCoords, iColumnBytes, iColumnBytes);
 					for (i = 0, j = zCols; i < zCols; i++, j++)
 						ptrBuffer.zvlCoords[i] = ptrBuffer.zvlCoords[j] - fVertexLevelMaxErrorLOD;
 					break;
 
 				case 1:
-					// Skirt 1 takes the last column block, byte offset (zCols - 1) * i0, into the
+					// Skirt 1 takes the last column block, byte offset (zCols - 1) * iColumnBytes, into the
 					// first row.
-					Buffer.BlockCopy(zCoords, (zCols - 1) * i0, ptrBuffer.zvlCoords, 0, i0);
+					Buffer.BlockCopy(zCoords, (zCols - 1) * iColumnBytes, ptrBuffer.zvlCoords, 0, iColumnBytes);
 					for (i = zCols, j = 0; j < zCols; j++)
 						ptrBuffer.zvlCoords[i++] = ptrBuffer.zvlCoords[j] - fVertexLevelMaxErrorLOD;
 					break;
@@ -393,7 +393,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 					// Incorrect digital signature, out of memory
 					cExtent oExtent = new cExtent(oRasterTile.xLow, oRasterTile.yLow, oRasterTile.xHigh, oRasterTile.yHigh, oTile.zLow, oTile.zHigh);
 
-					ITexture oTexture2 = null;
+					ITexture oNewTexture = null;
 
 					iErr = 1;
 
@@ -413,15 +413,15 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 					oTerrain.NotifyLoadedTexture(oBitmap, oExtent);
 
 					// Crear Texture para la capa Target (Esto prepara una textura...)
-					oTexture2 = oRenderer.CreateTexture(oBitmap, oExtent, oTerrain.m_oTransparency);
+					oNewTexture = oRenderer.CreateTexture(oBitmap, oExtent, oTerrain.m_oTransparency);
 
 					iErr = 4;
 
 					if (oTerrain.m_oWorkspace != null)
-						oTerrain.MyApplyTransform(oTexture2.Extent);
+						oTerrain.MyApplyTransform(oNewTexture.Extent);
 
 					iErr = 5;
-					oTexture2.Wireframe		= oTerrain.m_bWireframe;
+					oNewTexture.Wireframe		= oTerrain.m_bWireframe;
 
 					iErr = 6;
 					// The encoded image is released only when not drawing to a bitmap context,
@@ -439,7 +439,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 					oBitmap = null;
 					iErr = 9;
 
-					oTexture		= oTexture2;
+					oTexture		= oNewTexture;
 					iErr = 10;
 				}
 				catch (System.Exception th)
