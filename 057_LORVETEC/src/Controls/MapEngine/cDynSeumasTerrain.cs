@@ -553,9 +553,9 @@ namespace LORVETEC.Controls.MapEngine
 		        SplitIfNeeded((num << 1) + 1, tri.RightChild, v1, va, mid, bEntirelyInFrustum, level+1);
 		    }
 		}
-		private float DistanceToTriangle(int num) // num is an index into the m_pHMap vertex array
+		private float DistanceToTriangle(int index) // index is an index into the m_pHMap vertex array
 		{
-			tPoint3D pXYZ = MAKE_XYZ(num);
+			tPoint3D pXYZ = MAKE_XYZ(index);
 
 			float x = (float) (m_oEyePos.x - pXYZ.x);
 			float y = (float) (m_oEyePos.y - pXYZ.y);
