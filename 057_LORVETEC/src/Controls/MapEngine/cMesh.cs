@@ -119,16 +119,16 @@ namespace LORVETEC.Controls.MapEngine
             // The step divides by numa - 1, so the last column lands on 2π and repeats the first.
             // This gives the texture seam its own u = 1 column. For resolution 8: numa = 16 and
             // the step is 2π/15.
-            blo_a = (float)(two_pi / (float)(numa - 1)); // dTheta
+            blo_a = two_pi / (float)(numa - 1); // dTheta
             // k runs from the top pole (0) to the bottom pole (π), or to the equator (π/2) for a
             // hemisphere. numb must be at least 2, or this divides by zero. For a full sphere at
             // resolution 8: numb = 8 and the step is π/7.
-            blo_b = (float)(ogee_min / (float)(numb - 1));
+            blo_b = ogee_min / (float)(numb - 1);
             output.NumPoints = numa * numb;
             output.pPoints = new tPoint3D[output.NumPoints];
             output.pTexVtx = new tPoint2F[output.NumPoints];
             // There is one part per longitude column. Points are stored column by column.
-            output.NumParts = (int)numa;
+            output.NumParts = numa;
             // Each entry is the exclusive end index of one column of numb points. With numb = 8
             // the entries are 8, 16, 24 and so on.
             output.pIxParts = new int[output.NumParts];	//point at the end of a particular line segment
@@ -145,7 +145,7 @@ namespace LORVETEC.Controls.MapEngine
                     output.pPoints[g].z = size_z * Math.Cos(ttb);
                     // u runs from 0 to exactly 1 across the columns, matching the duplicated seam
                     // column.
-                    output.pTexVtx[g].x = (float)((float)d / (float)(numa - 1));
+                    output.pTexVtx[g].x = (float)d / (float)(numa - 1);
                     // This reduces to k/(numb - 1): 0 at the top pole and 1 at the last row.
                     output.pTexVtx[g].y = 1F - (float)((float)(numb - k - 1) / (float)(numb - 1));
                     g++;
