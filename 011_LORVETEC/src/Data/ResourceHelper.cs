@@ -120,13 +120,13 @@ namespace LORVETEC.Data
                 // Every "<prefix>.Resources.Strings" table of this assembly is registered, in
                 // manifest order; Properties resources are skipped. For example,
                 // "A.B.Resources.Strings.resources" gives "A.B".
-                foreach (string str2 in assembly.GetManifestResourceNames())
+                foreach (string sResourceName in assembly.GetManifestResourceNames())
                 {
-                    if (str2.IndexOf(".Properties.Resources.") == -1)
+                    if (sResourceName.IndexOf(".Properties.Resources.") == -1)
                     {
-                        if ((index = str2.IndexOf(".Resources.Strings.resources")) != -1)
+                        if ((index = sResourceName.IndexOf(".Resources.Strings.resources")) != -1)
                         {
-                            InitResourceHelper(str2.Substring(0, index));
+                            InitResourceHelper(sResourceName.Substring(0, index));
                         }
                     }
                 }

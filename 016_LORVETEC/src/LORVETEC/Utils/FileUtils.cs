@@ -116,7 +116,7 @@ using System.Diagnostics;
         {
             // Only sums the recursive results, which start at zero, so the return value is always
             // 0 however many folders are deleted.
-            int n2 = 0;
+            int nCount = 0;
 
             // Obtiene los subdirectorios de este directorio
             // y se llama de forma recursiva a si mismo
@@ -127,7 +127,7 @@ using System.Diagnostics;
                 {
                     // Children are processed first so a folder whose only content was empty
                     // folders becomes empty and is deleted in the same pass.
-                    n2 = n2 + DeleteEmptyFolders(directory);
+                    nCount = nCount + DeleteEmptyFolders(directory);
 
                     // Comprobamos si el subdirectorio esta vacio
                     if ((Directory.GetFiles(directory).Length == 0) && (Directory.GetDirectories(directory).Length == 0))
@@ -138,7 +138,7 @@ using System.Diagnostics;
                 }
             }
 
-            return n2;
+            return nCount;
         }
 
         /// <summary>
