@@ -621,7 +621,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 cMapSymbolPNT tPoint = new cMapSymbolPNT();
                 // Colors are packed RGB integers. 0xFF is the low byte, 0xFFFF00 sets the upper
                 // two bytes, and 0x00FF00 sets the middle byte.
-                tPoint.Color = (int)0xFF;
+                tPoint.Color = 0xFF;
                 tPoint.SetEnabled(true);
                 tText.Color = 0xFFFF00;
                 tText.AlignmentField = "justification";
@@ -633,7 +633,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				tText.HeightFixed = -1;
 				tText.Width = 1;
 				tText.Style = 0;
-				tFill.Color = (int)0x00FF00;
+				tFill.Color = 0x00FF00;
 				tFill.ChildSymbols.Add(tPoint);
 				tFill.ChildSymbols.Add(tText);
 				// Each element gets its text property set before rendering, because the text

@@ -315,7 +315,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					return;
 				}
 				double adjustTarget = -1;
-				Form form = (Form)((Control)window).Parent;
+				Form form = (Form)window.Parent;
 				string adjustTargetString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca la superficie deseada:\n(Marcada: " + String.Format("{0,10:F2}", prevIntersection.GetArea()).Trim() + ",  Máxima: " + String.Format("{0,10:F2}", _workPrecinct.GetArea()).Trim() + "):", "Ajuste de superficie", "", false);
 				if (adjustTargetString == null || adjustTargetString == "")
 				{
@@ -389,7 +389,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				cCadsToolBar.CLineTool.InsertBreakingLine(window, gFile, floor, guideIntersectionElement, false, null);
 
-				((Control)window).Refresh();
+				window.Refresh();
 				ResetMode();
 			}
 
@@ -442,7 +442,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				int numDiv=0;
 				bool success = false;
 				double total = _workPrecinct.GetArea();
-				Form form = (Form)((Control)window).Parent;
+				Form form = (Form)window.Parent;
 				string numdivString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca el número de divisiones que desea:\n(Superficie del recinto: " + total.ToString().Trim() + ")", "Ajuste de superficie", "", false);
 				if (numdivString == null || numdivString.Trim() == "")
 				{
@@ -523,7 +523,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				foreach (cElement line in lineElements)
 					cCadsToolBar.CLineTool.InsertBreakingLine(window, gFile, floor, line, false, null);
 
-				((Control)window).Refresh();
+				window.Refresh();
 				ResetMode();
 			}
 
@@ -641,7 +641,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				// back to line picking.
 				if (cadFile == null || floor == null || mouseBtn == MouseButtons.Right)
 				{
-					((Control)window).Refresh();
+					window.Refresh();
 					ResetMode();
 				}
 				else
@@ -667,7 +667,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 							else if (selectedOp == "paralleldi" && _lineSelection != null)
 							{
 								_distance = 0;
-								Form form = (Form)((Control)window).Parent;
+								Form form = (Form)window.Parent;
 								string distString = LORVETEC.Forms.InputTextDlg.InputText(form, "Introduzca la distancia deseada:", "Paralela a distancia", "", false);
 								if (distString == null || distString.Trim() == "")
 								{
@@ -748,7 +748,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 				// Exactly one record is required. When several lines are at the point, the user is
 				// told and the tool stays at the picking step.
-				if (records.Length > 0 && ((IGisRecordset)records[0]).GetRecordCount() == 1)
+				if (records.Length > 0 && records[0].GetRecordCount() == 1)
 				{
 					if (records[0][0].Type == eGeometryTypes.Line)
 					{
@@ -771,7 +771,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						SetNextMode();
 					}
 				}
-				else if (records.Length > 0 && ((IGisRecordset)records[0]).GetRecordCount() > 1)
+				else if (records.Length > 0 && records[0].GetRecordCount() > 1)
 				{
 					MessageBox.Show("Más de una línea en ese punto.", "Operaciones con líneas", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -850,7 +850,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 						}
 					}
 
-					((Control)window).Refresh();
+					window.Refresh();
 				}
 			}
 

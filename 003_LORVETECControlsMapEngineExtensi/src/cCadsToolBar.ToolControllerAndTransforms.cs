@@ -79,7 +79,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                                 {
                                     if (window.EditorProvider != null)
                                     {
-                                        cElement newElement = textElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone) as cElement;
+                                        cElement newElement = textElement.Clone(eAssignDataModes.Clone, eAssignDataModes.Clone);
                                         newElement.SetProperty("text", txt);
 
                                         // Under the editor provider, the rename is recorded as a
@@ -382,7 +382,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 if (_tools.ContainsKey(toolName))
                 {
                     ToolCaller caller = new ToolCaller();
-                    caller.CalledTool = (ToolClass)_tools[toolName];
+                    caller.CalledTool = _tools[toolName];
                     // Every button gets its own user tool ID, even when two buttons share one
                     // ToolClass. This is how two buttons for the same tool with different options
                     // are told apart.
@@ -645,7 +645,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Se ha cargado un explorador
             private void MapWindow_OnLoadedRecordsetExplorer(cGisRecordsetCtrl oRecordsetCtrl)
             {
-                ((System.ComponentModel.Component)oRecordsetCtrl).Disposed += new EventHandler(RecordsetCtrl_Disposed);
+                oRecordsetCtrl.Disposed += new EventHandler(RecordsetCtrl_Disposed);
             }
 
             // Se ha destruido el explorador

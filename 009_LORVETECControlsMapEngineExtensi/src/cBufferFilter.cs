@@ -881,7 +881,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			oMapSymbolPNT.Color = oMapSymbolLNS.Color = oMapSymbolPOL.OutlineColor = 0xA500; // Orange...
 			oMapSymbolPOL.Color = 0xFF00; // Green...
 			oMapSymbolPNT.Width = 6;
-			oMapSymbolLNS.Width = (byte)(oMapSymbolPOL.Width = 2);
+			oMapSymbolLNS.Width = (oMapSymbolPOL.Width = 2);
 			// Digitized polygons are drawn as outlines only.
 			oMapSymbolPOL.Style = (byte)eSymbolPolygonStyles.NoneFill;
 			foreach(cElement oElement in oCfgBuffer.DigitateElements)

@@ -463,9 +463,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				{
 					if (i >= m_pColorTable.Length)
 						break;
-					int r = (int)buffer[i * 3    ];
-					int g = (int)buffer[i * 3 + 1];
-					int b = (int)buffer[i * 3 + 2];
+					int r = buffer[i * 3    ];
+					int g = buffer[i * 3 + 1];
+					int b = buffer[i * 3 + 2];
 					m_pColorTable[i] = System.ClassHelper.ToRGB(r, g, b);
 				}
 

@@ -428,13 +428,13 @@ namespace LORVETEC.Graphics.GeomEngine {
       /// </summary>
       /// <param name="value">Valor de angulo en radianes</param>
       /// <returns></returns>
-      public static double rad2deg (double value) { return value * ((double)180 / Math.PI); }
+      public static double rad2deg (double value) { return value * (180 / Math.PI); }
       /// <summary>
       /// Función observadora que devuelve en radianes el valor de un Angulo expresado en grados
       /// </summary>
       /// <param name="value">Valor de angulo en grados</param>
       /// <returns></returns>
-      public static double deg2rad (double value) { return value * ((double)Math.PI / 180); }
+      public static double deg2rad (double value) { return value * (Math.PI / 180); }
       /// <summary>
       /// Función observadora que convierte los valores de Latitud o Longitud de la reprentación decimal a forma sexagesimal
       /// </summary>

@@ -1128,7 +1128,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				}
 			}
 			// Never null; the array is empty when no window or workspace is attached.
-			return (object[])oSnappers.ToArray();
+			return oSnappers.ToArray();
 		}
 		/// <summary>
 		/// Creates the workspace table on first use, so callers always get a non-null table.
@@ -1305,7 +1305,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					case (int)Msgs.eWM.PAINT:
 						// lParam carries x in its low word and y in its high word: 0x00C80064
 						// gives x 100, y 200.
-						UpdateSnapRegion(Win32.LOWORD((int)lParam), Win32.HIWORD((int)lParam), false);
+						UpdateSnapRegion(Win32.LOWORD(lParam), Win32.HIWORD(lParam), false);
 						break;
 					case (int)Msgs.eWM.KEYDOWN:
 						// This is the same N shortcut as cMapWndCtrl_KeyDown, for keystrokes

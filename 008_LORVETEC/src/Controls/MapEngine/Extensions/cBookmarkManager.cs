@@ -607,7 +607,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Draws the name balloons in window coordinates after painting.
             if (m_chBookmarksVisible.Pushed)
             {
-                Image bookmarSetlImage = (Image)this.m_ilImageList.Images[1];
+                Image bookmarSetlImage = this.m_ilImageList.Images[1];
 
                 // The current set is non-null here, because this handler is registered only after
                 // AttachWindow assigns it and removed before DetachWindow clears it.

@@ -91,7 +91,7 @@ namespace System.Windows.Forms {
       // (-30, 25).
       p = new Point(rectClient.Right, this.Bounds.Bottom);
       p.X -= this.m_oDropDown.Width;
-      this.m_oDropDown.Show((Control)this.Owner, p);
+      this.m_oDropDown.Show(this.Owner, p);
     }
 
     #region Overridden Methods

@@ -518,7 +518,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
             get
             {
                 // Read from the plain label; all three caption controls receive the same colour.
-                return (Color)m_stLabel.ForeColor;
+                return m_stLabel.ForeColor;
             }
             set
             {

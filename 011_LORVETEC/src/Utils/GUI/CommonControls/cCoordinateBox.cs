@@ -387,15 +387,15 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.m_nDegrees.DecimalPlaces = 0;
                     if (this.Signed)
                     {
-                        this.m_nDegrees.Minimum = (decimal)-181;
+                        this.m_nDegrees.Minimum = -181;
                     }
                     else
                     {
                         // Unsigned degrees may step to -1 so the value can cross zero. SetSeconds
                         // then shows the magnitude and flips the hemisphere selector instead.
-                        this.m_nDegrees.Minimum = (decimal)-1;
+                        this.m_nDegrees.Minimum = -1;
                     }
-                    this.m_nDegrees.Maximum = (decimal)181;
+                    this.m_nDegrees.Maximum = 181;
 
                     this.m_stMinutes.Visible = true;
                     this.m_stMinutes.Dock = DockStyle.Left;
@@ -403,16 +403,16 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     // Minutes and seconds may step one past 0..59. The handler then converts to
                     // total seconds and back, which carries or borrows: 10° 60' 0" is 39600 s and
                     // shows as 11° 0' 0"; 10° -1' 0" is 35940 s and shows as 9° 59' 0".
-                    this.m_nMinutes.Minimum = (decimal)-1;
-                    this.m_nMinutes.Maximum = (decimal)60;
+                    this.m_nMinutes.Minimum = -1;
+                    this.m_nMinutes.Maximum = 60;
 
                     this.m_stSeconds.Visible = true;
                     // The last visible field docks Fill to take the remaining width. Earlier
                     // fields dock Left and the sign selector docks Right.
                     this.m_stSeconds.Dock = DockStyle.Fill;
                     this.m_nSeconds.DecimalPlaces = this.DecimalPlaces;
-                    this.m_nSeconds.Minimum = (decimal)-1;
-                    this.m_nSeconds.Maximum = (decimal)60;
+                    this.m_nSeconds.Minimum = -1;
+                    this.m_nSeconds.Maximum = 60;
 
                 }
                 else if (this.GeoMode == eGeoMode.DegreesMinutes)
@@ -422,19 +422,19 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.m_nDegrees.DecimalPlaces = 0;
                     if (this.Signed)
                     {
-                        this.m_nDegrees.Minimum = (decimal)-181;
+                        this.m_nDegrees.Minimum = -181;
                     }
                     else
                     {
-                        this.m_nDegrees.Minimum = (decimal)-1;
+                        this.m_nDegrees.Minimum = -1;
                     }
-                    this.m_nDegrees.Maximum = (decimal)181;
+                    this.m_nDegrees.Maximum = 181;
 
                     this.m_stMinutes.Visible = true;
                     this.m_stMinutes.Dock = DockStyle.Fill;
                     this.m_nMinutes.DecimalPlaces = this.DecimalPlaces;
-                    this.m_nMinutes.Minimum = (decimal)-1;
-                    this.m_nMinutes.Maximum = (decimal)60;
+                    this.m_nMinutes.Minimum = -1;
+                    this.m_nMinutes.Maximum = 60;
 
                     this.m_stSeconds.Visible = false;
 
@@ -446,13 +446,13 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.m_nDegrees.DecimalPlaces = this.DecimalPlaces;
                     if (this.Signed)
                     {
-                        this.m_nDegrees.Minimum = (decimal)-181;
+                        this.m_nDegrees.Minimum = -181;
                     }
                     else
                     {
-                        this.m_nDegrees.Minimum = (decimal)-1;
+                        this.m_nDegrees.Minimum = -1;
                     }
-                    this.m_nDegrees.Maximum = (decimal)181;
+                    this.m_nDegrees.Maximum = 181;
 
                     this.m_stMinutes.Visible = false;
                     this.m_stSeconds.Visible = false;
@@ -465,13 +465,13 @@ namespace LORVETEC.Utils.GUI.CommonControls
                     this.m_nSeconds.DecimalPlaces = this.DecimalPlaces;
                     if (this.Signed)
                     {
-                        this.m_nSeconds.Minimum = (decimal)(-181 * 3600);
+                        this.m_nSeconds.Minimum = -181 * 3600;
                     }
                     else
                     {
-                        this.m_nSeconds.Minimum = (decimal)-1;
+                        this.m_nSeconds.Minimum = -1;
                     }
-                    this.m_nSeconds.Maximum = (decimal)(181 * 3600);
+                    this.m_nSeconds.Maximum = 181 * 3600;
 
                     this.m_stDegrees.Visible = false;
                     this.m_stMinutes.Visible = false;

@@ -934,7 +934,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 // that is not read-only starts editing. If none is found, editing simply ends.
                 for (int i = oEditor.ListViewSubItemIndex + 1, count = this.Columns.Count; i <= count - 1; i++)
                 {
-                    ListViewItem.ListViewSubItem oSubItem = (ListViewItem.ListViewSubItem)this.Items[itemIndex].SubItems[i];
+                    ListViewItem.ListViewSubItem oSubItem = this.Items[itemIndex].SubItems[i];
                     if (oSubItem != null)
                     {
                         iItemEditor oNextEditor = oSubItem.Tag as iItemEditor;

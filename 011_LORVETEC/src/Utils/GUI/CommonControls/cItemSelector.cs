@@ -188,7 +188,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
             if (oParent != null)
             {
                 // Compares references, so only the real root counts here.
-                if (((object)oParent == (object)this.m_oRootNode)
+                if ((oParent == this.m_oRootNode)
                     && (string.IsNullOrEmpty(cat)))
                 {
                     oResult = this.m_oRootNode;

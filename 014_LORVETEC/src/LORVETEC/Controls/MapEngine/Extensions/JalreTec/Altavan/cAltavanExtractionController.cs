@@ -1386,7 +1386,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     if (oGisFile.Open(sPath + "\\" + sFileName, false, true))
                     {
 
-                        c3dWorkspace oWorkspace = new c3dWorkspace(sMunicipalityName + " (" + sParcelName + ") " + ResourceHelper.GetString("Sketch"), ((IMapApplication)Application).Aliases);
+                        c3dWorkspace oWorkspace = new c3dWorkspace(sMunicipalityName + " (" + sParcelName + ") " + ResourceHelper.GetString("Sketch"), Application.Aliases);
                         oWorkspace.SRS = OutputSRS;
                         c3dFeatureFile oObject = new c3dFeatureFile();
                         oObject.Open(oGisFile, oWorkspace, CroquisEditor.FloorController.SymbologyFile);
@@ -1550,7 +1550,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                             List<int> lineFeatures = new List<int>();
                             foreach (int feature in m_oExtractionInfo.OrderedOutputFeatures)
                             {
-                                cEcfConfiguration.cFeature oFeatureEntry = OutputCatalog.GetFeature((int)feature);
+                                cEcfConfiguration.cFeature oFeatureEntry = OutputCatalog.GetFeature(feature);
                                 // Only output features whose catalog entry is a line type take
                                 // part in duplicate removal; an id missing from the catalog gives
                                 // a null entry here.

@@ -84,7 +84,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             {
                 oFloorIntervalNavigator = oNoFloorsNavigator.SelectSingleNode("./Plantas/Intervalo");
                 if (oFloorIntervalNavigator != null)
-                    m_nFloorInterval = (int)(oFloorIntervalNavigator.ValueAsInt);
+                    m_nFloorInterval = oFloorIntervalNavigator.ValueAsInt;
             }
         }
 

@@ -153,7 +153,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                     // the key.
                     if (oTextEl.idFeature == pIfeatureC)
                     {
-                        if ((field = (cProperty)oTextEl.GetProperty("text")) != null)
+                        if ((field = oTextEl.GetProperty("text")) != null)
                         {
                             sCodSubArea = (string)field.Value;
                         }
