@@ -787,8 +787,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms.FieldComposer.CPFields
 
             public List<cFieldInfo> GetFields()
             {
-                List<cFieldInfo> oFields = new List<cFieldInfo>(m_mFields.Values);
-                return oFields;
+                return new List<cFieldInfo>(m_mFields.Values);
             }
         }
 

@@ -199,9 +199,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
                 else
                 {
                     double dSeconds = this.ToSeconds();
-                    double dDegrees = dSeconds / 3600.0;
 
-                    return dDegrees;
+                    return dSeconds / 3600.0;
                 }
 
                 return dValue;

@@ -91,8 +91,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
 				{
 					// Creates a new editor on every read. It is null when the created object is
 					// not a cConectionStringEditor.
-					cConectionStringEditor oEditor = SystemUtils.CreateInstance(m_oEditorType, new Object[1]{m_oTag}) as cConectionStringEditor;
-					return oEditor;
+					return SystemUtils.CreateInstance(m_oEditorType, new Object[1]{m_oTag}) as cConectionStringEditor;
 				}
 			}
 

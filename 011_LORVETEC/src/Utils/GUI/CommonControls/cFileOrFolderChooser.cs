@@ -325,9 +325,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 				if (m_bFileSet)
 				{
 					string val = m_edFileName.Text;
-					string[] fileNames = val.Split(';');
 
-					return fileNames;
+					return val.Split(';');
 				}
 				else
 					return null;

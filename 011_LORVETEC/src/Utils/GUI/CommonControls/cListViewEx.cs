@@ -450,9 +450,8 @@ namespace LORVETEC.Utils.GUI.CommonControls {
          List<string> sItems = new List<string>();
          foreach(ListViewItem item in this.Items)
             sItems.Add(item.Text.ToUpper());
-         string sRes = TextUtils.GetNextSequenceText(baseText, sItems);
 
-         return sRes;
+         return TextUtils.GetNextSequenceText(baseText, sItems);
       }
 
       /// <summary>

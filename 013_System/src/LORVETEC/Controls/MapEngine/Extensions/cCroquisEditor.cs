@@ -1436,8 +1436,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			public override cToolBase Clone()
 			{
-				cLineTool oRes = new cLineTool(this);
-				return oRes;
+				return new cLineTool(this);
 			}
 
 			public override bool ElementCreated(ref cElement oElement)

@@ -966,9 +966,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         {
             // Example: municipality 5 gives "D005LM.DGN", the limits drawing inside that
             // municipality's folder.
-            string result = "D" + idMun.ToString("000") + "LM.DGN";
-
-            return result;
+            return "D" + idMun.ToString("000") + "LM.DGN";
         }
 
         private void GetCadastryFileElements(string fileName, out cElements oElements, out cElements oParcels)
@@ -1332,9 +1330,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             {
                 int nMunId = GetParcelMunicipality(oParElement);
                 int nPolId = GetPolygonId(oParElement);
-                string sPath = GetParcelDataPath(nMunId, nPolId);
 
-                return sPath;
+                return GetParcelDataPath(nMunId, nPolId);
             }
             return null;
         }
@@ -1343,16 +1340,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
             int nMunId = GetMunicipalityId(oMunElement);
             int nPolId = GetPolygonId(oParElement);
 
-            string sPath = GetParcelDataPath(nMunId, nPolId);
 
-            return sPath;
+            return GetParcelDataPath(nMunId, nPolId);
         }
         private string GetParcelDataPath(int munId, int polId)
         {
             // Example: municipality 5, polygon 7 gives "<output>\D005\007"; the polygon is padded
             // to three digits here but to two in the file name.
-            string sPath = m_sOutputPath + "\\D" + munId.ToString("000") + "\\" + polId.ToString("000");
-            return sPath;
+            return m_sOutputPath + "\\D" + munId.ToString("000") + "\\" + polId.ToString("000");
         }
 
         // cargamos los datos i devolvemos false si no están
