@@ -39,9 +39,9 @@ namespace LORVETEC.Utils.GUI.Events
 			int nClicks = 1;
 			switch (m.Msg)
 			{
-				case 0x0201: eButton = MouseButtons.Left; break;
-				case 0x0202: eButton = MouseButtons.Left; nClicks = 0; break;
-				case 0x0203: eButton = MouseButtons.Left; nClicks = 2; break;
+				case LORVETEC.Graphics.Win32.Win32.WM_LBUTTONDOWN: eButton = MouseButtons.Left; break;
+				case LORVETEC.Graphics.Win32.Win32.WM_LBUTTONUP: eButton = MouseButtons.Left; nClicks = 0; break;
+				case LORVETEC.Graphics.Win32.Win32.WM_LBUTTONDBLCLK: eButton = MouseButtons.Left; nClicks = 2; break;
 				case 0x0204: eButton = MouseButtons.Right; break;
 				case 0x0205: eButton = MouseButtons.Right; nClicks = 0; break;
 				case 0x0206: eButton = MouseButtons.Right; nClicks = 2; break;

@@ -310,7 +310,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         {
             int nFeature = FloorController.GetGeneralFloorFeature(oElement.idFeature);
 
-            if (nFeature == 2506) // Centroide de planta
+            if (nFeature == (int)eStandardFeatures.FloorCentroid) // Centroide de planta
             {
                 GeomEngine.cElements oFloorCentroids =  FloorController.GetFloorElements(nFeature, oFloorInfo);
                 // A count of 1 means the element being deleted is the last floor centroid of that
@@ -327,7 +327,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         {
             int nFeature = FloorController.GetGeneralFloorFeature(oElement.idFeature);
 
-            if (nFeature == 2561) // Centroide de subárea
+            if (nFeature == (int)eStandardFeatures.SubareaCentroid) // Centroide de subárea
             {
                 cAlphanumericInfo.cSubarea oSubarea = GetSubarea(oElement);
                 if (oSubarea != null)
@@ -342,7 +342,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     }
                 }
             }
-            else if (nFeature == 2511) // Centroide de unidad urbana
+            else if (nFeature == (int)eStandardFeatures.UrbanUnitCentroid) // Centroide de unidad urbana
             {
                 cAlphanumericInfo.cUrbanUnit oUrbanUnit = GetUrbanUnit(oElement);
                 if (oUrbanUnit != null)
@@ -369,7 +369,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
             int nFeature = FloorController.GetGeneralFloorFeature(oElement.idFeature);
 
-            if (nFeature == 2561) // Centroide de subárea
+            if (nFeature == (int)eStandardFeatures.SubareaCentroid) // Centroide de subárea
             {
                 string strText = (string)oElement.GetProperty("text").Value;
                 // The text must be numeric because the added-element handler converts it with
@@ -382,7 +382,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                     return;
                 }
             }
-            else if (nFeature == 2511) // Centroide de unidad urbana
+            else if (nFeature == (int)eStandardFeatures.UrbanUnitCentroid) // Centroide de unidad urbana
             {
                 string strText = (string)oElement.GetProperty("text").Value;
                 if (!TextUtils.IsNumeric(strText))
@@ -408,7 +408,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
         {
             int nFeature = FloorController.GetGeneralFloorFeature(oElement.idFeature);
 
-            if (nFeature == 2561) // Centroide de subárea
+            if (nFeature == (int)eStandardFeatures.SubareaCentroid) // Centroide de subárea
             {
                 // The adding handler has already checked that the text is numeric, so this
                 // conversion relies on that check having run first.
@@ -416,7 +416,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
                 AddSubareaCentroid(nId);
             }
-            else if (nFeature == 2511) // Centroide de unidad urbana
+            else if (nFeature == (int)eStandardFeatures.UrbanUnitCentroid) // Centroide de unidad urbana
             {
                 int nId = Convert.ToInt32(oElement.GetProperty("text").Value);
 
@@ -504,7 +504,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
 
                 SetStatusText("Elemento Seleccionado. Planta : " + strFloorName + " Feature : " + nFeature);
 
-                if (nFeature == 2561) // Centroide de subárea
+                if (nFeature == (int)eStandardFeatures.SubareaCentroid) // Centroide de subárea
                 {
                     // GetCentroidId returns null for non-numeric text, and reading Value would
                     // then throw; the adding handler only lets numeric subarea texts into the
@@ -521,7 +521,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                         m_oPPContainer.Text = ResourceHelper.GetString("PropertiesOf") + " " + ResourceHelper.GetString("Subarea");
                     }
                 }
-                else if (nFeature == 2511) // Centroide de unidad urbana
+                else if (nFeature == (int)eStandardFeatures.UrbanUnitCentroid) // Centroide de unidad urbana
                 {
                     int? oId = GetCentroidId(oElement);
                     int nId = oId.GetValueOrDefault();
@@ -584,7 +584,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 }
 
                 // Centroides de subárea
-                GeomEngine.cElements oSubareas = FloorController.GetFeatureElements(2561);
+                GeomEngine.cElements oSubareas = FloorController.GetFeatureElements((int)eStandardFeatures.SubareaCentroid);
                 foreach (GeomEngine.cElement oSubarea in oSubareas)
                 {
                     int? oId = GetCentroidId(oSubarea);
@@ -597,7 +597,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 }
 
                 // Centroides de unidad urbana
-                GeomEngine.cElements oUrbanUnits = FloorController.GetFeatureElements(2511);
+                GeomEngine.cElements oUrbanUnits = FloorController.GetFeatureElements((int)eStandardFeatures.UrbanUnitCentroid);
                 foreach (GeomEngine.cElement oUrbanUnit in oUrbanUnits)
                 {
                     int? oId = GetCentroidId(oUrbanUnit);
@@ -658,7 +658,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 FloorController.RebuildFloorsLists();
 
                 // Centroides de subárea
-                GeomEngine.cElements oSubareas = FloorController.GetFeatureElements(2561);
+                GeomEngine.cElements oSubareas = FloorController.GetFeatureElements((int)eStandardFeatures.SubareaCentroid);
                 foreach (GeomEngine.cElement oSubarea in oSubareas)
                 {
                     int? oId = GetCentroidId(oSubarea);
@@ -689,7 +689,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 }
 
                 // Centroides de unidad urbana
-                GeomEngine.cElements oUrbanUnits = FloorController.GetFeatureElements(2511);
+                GeomEngine.cElements oUrbanUnits = FloorController.GetFeatureElements((int)eStandardFeatures.UrbanUnitCentroid);
                 foreach (GeomEngine.cElement oUrbanUnit in oUrbanUnits)
                 {
                     int? oId = GetCentroidId(oUrbanUnit);
@@ -864,7 +864,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                 {
                     oCurrentFloorInfo = FloorController.GetFloor(nFloor);
 
-                    aFloors = FloorController.GetFloorElements(2506, oCurrentFloorInfo);
+                    aFloors = FloorController.GetFloorElements((int)eStandardFeatures.FloorCentroid, oCurrentFloorInfo);
                     if (aFloors != null && aFloors.Count > 0)
                     {
                         // Only the first floor centroid of each floor carries the floor name as

@@ -1533,7 +1533,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan
                                                                         0, 1, 2);
 
                             oText.pProperties = oGisFile.Recordset.GetTableDef().ToProperties(oText.pProperties);
-                            GeomEngine.SetFeature(oText, 2506);
+                            GeomEngine.SetFeature(oText, (int)Utils.eStandardFeatures.FloorCentroid);
                             // Marking the text as transformed keeps later coordinate handling from
                             // converting it again, since it was placed in output coordinates
                             // already.

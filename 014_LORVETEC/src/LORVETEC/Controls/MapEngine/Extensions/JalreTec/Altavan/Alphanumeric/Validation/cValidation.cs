@@ -91,7 +91,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
     /// </summary>
     internal class cWorkPolygons
     {
-        int[] m_aIdcrsWorkPolygons = { 270, 272, 276 };
+        int[] m_aIdcrsWorkPolygons = { (int)Utils.eStandarIdcrs.SubareaNormal, (int)Utils.eStandarIdcrs.SubareaBajoRasante, (int)Utils.eStandarIdcrs.Stair };
         cValidation m_Validation;
         private cElements m_oElementsPolygon = new cElements();
         private cGisFile m_oMemFile;
@@ -453,7 +453,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                     // other IDCR is ignored here.
                     switch(oIdcrConfig.Idcr)
                     {
-                        case 242:
+                        case (int)Utils.eStandarIdcrs.UrbanUnit:
                             cGraphUrbanUnitGraph oGraphUrbanUnit = null;
                             if (!m_lElementsUrbanUnits.ContainsKey(iIdPolyWork))
                                 m_lElementsUrbanUnits.Add(iIdPolyWork, oGraphUrbanUnit = new cGraphUrbanUnitGraph(iIdPolyWork));
@@ -461,7 +461,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                                 oGraphUrbanUnit = m_lElementsUrbanUnits[iIdPolyWork];
                             oGraphUrbanUnit.GrahpInfoPolygonBase.Add(oIdGrahpInfoPolygonBase);
                             break;
-                        case 243:
+                        case (int)Utils.eStandarIdcrs.ElementDiscovered:
                             cGraphDiscoveredElement oGraphDiscoveredElement = null;
                             if (!m_lElementsDiscovered.ContainsKey(iIdPolyWork))
                                 m_lElementsDiscovered.Add(iIdPolyWork, oGraphDiscoveredElement = new cGraphDiscoveredElement(iIdPolyWork));
@@ -469,7 +469,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions.JalreTec.Altavan.Alphanumeric.V
                                 oGraphDiscoveredElement = m_lElementsDiscovered[iIdPolyWork];
                             oGraphDiscoveredElement.GrahpInfoPolygonBase.Add(oIdGrahpInfoPolygonBase);
                             break;
-                        case 244:
+                        case (int)Utils.eStandarIdcrs.CommonSpace:
                             cGraphCommonSpace oGraphCommonSpace = null;
                             if (!m_lElementsCommonSpace.ContainsKey(iIdPolyWork))
                                 m_lElementsCommonSpace.Add(iIdPolyWork, oGraphCommonSpace = new cGraphCommonSpace(iIdPolyWork));
