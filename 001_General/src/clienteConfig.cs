@@ -44,32 +44,32 @@ namespace General
 
 			XmlNode root = doc.DocumentElement;
 			
-			XmlNode foo = null;
+			XmlNode oNode = null;
             
 			// Every node is required; the first missing one aborts construction with a message
 			// naming it, so a partly read configuration is never returned.
-			XmlNode foo1 = root.SelectSingleNode("child::Remoting");
-			if(foo1 == null)
+			XmlNode oRemotingNode = root.SelectSingleNode("child::Remoting");
+			if(oRemotingNode == null)
 				throw new System.ApplicationException("No existe el nodo Remoting en el fichero de configuración.");
 
-			foo = foo1.SelectSingleNode("child::Host");
-			if(foo == null)
+			oNode = oRemotingNode.SelectSingleNode("child::Host");
+			if(oNode == null)
 				throw new System.ApplicationException("No existe el nodo Host en el fichero de configuración.");
 
-			mHost = foo.InnerText;
+			mHost = oNode.InnerText;
 
-			XmlNode foo2 = foo1.SelectSingleNode("child::Channel");
-			if(foo2 == null)
+			XmlNode oChannelNode = oRemotingNode.SelectSingleNode("child::Channel");
+			if(oChannelNode == null)
 				throw new System.ApplicationException("No existe el nodo Channel en el fichero de configuración.");
 
-			foo = foo2.SelectSingleNode("child::Tipo");
-			if(foo == null)
+			oNode = oChannelNode.SelectSingleNode("child::Tipo");
+			if(oNode == null)
 				throw new System.ApplicationException("No existe el nodo Tipo en el fichero de configuración.");
 
-			mChannelType = foo.InnerText;
+			mChannelType = oNode.InnerText;
 
-			foo = foo2.SelectSingleNode("child::Puerto");
-			if(foo == null)
+			oNode = oChannelNode.SelectSingleNode("child::Puerto");
+			if(oNode == null)
 				throw new System.ApplicationException("No existe el nodo Puerto en el fichero de configuración.");
 
 			try
@@ -77,7 +77,7 @@ namespace General
 				// Convert.ToInt32 rejects empty, non-numeric or out-of-range text; any such
 				// failure is rethrown as one ApplicationException. No port range check is made, so
 				// zero or negative values pass.
-				mChannelPort = System.Convert.ToInt32(foo.InnerText);
+				mChannelPort = System.Convert.ToInt32(oNode.InnerText);
 			}
 			catch (System.Exception e)
 			{
@@ -85,22 +85,22 @@ namespace General
 				throw new System.ApplicationException(mensaje, e);
 			}
 
-			foo = foo1.SelectSingleNode("child::URL");
-			if(foo == null)
+			oNode = oRemotingNode.SelectSingleNode("child::URL");
+			if(oNode == null)
 				throw new System.ApplicationException("No existe el nodo URL en el fichero de configuración.");
 
-			mURL = foo.InnerText;
+			mURL = oNode.InnerText;
 
-			XmlNode foo3 = root.SelectSingleNode("child::WebService");
-			if(foo3 == null)
+			XmlNode oWebServiceNode = root.SelectSingleNode("child::WebService");
+			if(oWebServiceNode == null)
 				throw new System.ApplicationException("No existe el nodo WebService en el fichero de configuración.");
 
 			// This URL is looked up under WebService, distinct from the Remoting URL read above.
-			foo = foo3.SelectSingleNode("child::URL");
-			if(foo == null)
+			oNode = oWebServiceNode.SelectSingleNode("child::URL");
+			if(oNode == null)
 				throw new System.ApplicationException("No existe el nodo URL (Web Service) en el fichero de configuración.");
 
-			mWebServiceURL = foo.InnerText;
+			mWebServiceURL = oNode.InnerText;
 
 			doc = null;
 		}

@@ -100,11 +100,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                     foreach (XmlNode xn2 in xn.ChildNodes) {
                         if (xn2.Name == "binout:label") {
                             XmlAttribute xa = xn2.Attributes["binout:cod"];
-                            XmlAttribute xa2 = xn2.Attributes["shpin:labelfield"];
-                            XmlAttribute xa3 = xn2.Attributes["binout:rotation"];
-                            XmlAttribute xa4 = xn2.Attributes["binout:rotationfield"];
-                            XmlAttribute xa5 = xn2.Attributes["binout:uselinerotation"];
-                            XmlAttribute xa6 = xn2.Attributes["binout:poslabel"];
+                            XmlAttribute xaLabelField = xn2.Attributes["shpin:labelfield"];
+                            XmlAttribute xaRotation = xn2.Attributes["binout:rotation"];
+                            XmlAttribute xaRotationField = xn2.Attributes["binout:rotationfield"];
+                            XmlAttribute xaUseLineRotation = xn2.Attributes["binout:uselinerotation"];
+                            XmlAttribute xaPosLabel = xn2.Attributes["binout:poslabel"];
                             // An output child without a numeric binout:cod is skipped without any
                             // warning.
                             if (xa != null && IsNumeric(xa.Value)) {
@@ -113,16 +113,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 output.OutCode = Convert.ToInt32(xa.Value);
                                 // A null LabelRotation means no fixed angle was configured; the
                                 // rotation field or line rotation may apply instead.
-                                if (xa3 != null && IsNumeric(xa3.Value)) {
-                                    output.LabelRotation = Convert.ToDouble(xa3.Value);
+                                if (xaRotation != null && IsNumeric(xaRotation.Value)) {
+                                    output.LabelRotation = Convert.ToDouble(xaRotation.Value);
                                 } else {
                                     output.LabelRotation = null;
                                 }
-                                output.LabelField = xa2 != null ? xa2.Value : "";
-                                output.LabelRotationField = xa4 != null ? xa4.Value : "";
-                                output.LabelUseLineRotation = xa5 != null && xa5.Value == "true";
+                                output.LabelField = xaLabelField != null ? xaLabelField.Value : "";
+                                output.LabelRotationField = xaRotationField != null ? xaRotationField.Value : "";
+                                output.LabelUseLineRotation = xaUseLineRotation != null && xaUseLineRotation.Value == "true";
                                 // When poslabel is missing the label position defaults to "first".
-                                output.LabelPosition = xa6 != null ? xa6.Value : "first";
+                                output.LabelPosition = xaPosLabel != null ? xaPosLabel.Value : "first";
                                 trans.OutElements.Add(output);
                             }
                         } else if (xn2.Name == "binout:polygon") {
@@ -139,9 +139,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 ElementTransform.TransformOutput output = new ElementTransform.TransformOutput();
                                 output.OutType = TransformOutType.Line;
                                 output.OutCode = Convert.ToInt32(xa.Value);
-                                XmlAttribute xa2 = xn2.Attributes["priority"];
-                                if (xa2 != null && IsNumeric(xa2.Value)) {
-                                    output.Priority = Convert.ToInt32(xa2.Value);
+                                XmlAttribute xaPriority = xn2.Attributes["priority"];
+                                if (xaPriority != null && IsNumeric(xaPriority.Value)) {
+                                    output.Priority = Convert.ToInt32(xaPriority.Value);
                                 }
                                 trans.OutElements.Add(output);
                             }

@@ -607,14 +607,14 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Draws the name balloons in window coordinates after painting.
             if (m_chBookmarksVisible.Pushed)
             {
-                Image bookmarSetlImage = this.m_ilImageList.Images[1];
+                Image oBookmarkImage = this.m_ilImageList.Images[1];
 
                 // The current set is non-null here, because this handler is registered only after
                 // AttachWindow assigns it and removed before DetachWindow clears it.
                 foreach (cBookmark oBookmark in m_oCurrentDocumentBookmarks.m_pBookmarks)
                 {
                     Point oPoint = m_oMapWND.ToWndPoint(oBookmark.m_oBookMarkPoint);
-                    GraphicsHelper.DrawBalloon(e.Graphics, oPoint, Brushes.LightBlue, oBookmark.m_name, Font, SystemBrushes.ControlText, bookmarSetlImage);
+                    GraphicsHelper.DrawBalloon(e.Graphics, oPoint, Brushes.LightBlue, oBookmark.m_name, Font, SystemBrushes.ControlText, oBookmarkImage);
                 }
             }
         }
