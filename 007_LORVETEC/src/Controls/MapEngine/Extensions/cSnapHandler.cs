@@ -340,8 +340,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 
 			if (BoldStyle)
 			{
-				Point[] pointArray2 = new Point[] { new Point(rectangle.Left - 2, rectangle.Bottom + 1), new Point(rectangle.Left - 2, rectangle.Top - 1), new Point(rectangle.Right - 1, rectangle.Top - 2), new Point(rectangle.Right - 1, rectangle.Bottom + 2) };
-				points = pointArray2;
+				points = new Point[] { new Point(rectangle.Left - 2, rectangle.Bottom + 1), new Point(rectangle.Left - 2, rectangle.Top - 1), new Point(rectangle.Right - 1, rectangle.Top - 2), new Point(rectangle.Right - 1, rectangle.Bottom + 2) };
 				ControlPaint.DrawReversibleLine(points[1], points[3], backColor);
 				ControlPaint.DrawReversibleLine(points[0], points[2], backColor);
 				for (i = 0; i < 4; i++)
@@ -359,8 +358,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			}
 			else
 			{
-				Point[] pointArray = new Point[] { new Point(rectangle.Left - 1, rectangle.Bottom + 1), new Point(rectangle.Left - 1, rectangle.Top - 1), new Point(rectangle.Right + 1, rectangle.Top - 2), new Point(rectangle.Right + 1, rectangle.Bottom + 2) };
-				points = pointArray;
+				points = new Point[] { new Point(rectangle.Left - 1, rectangle.Bottom + 1), new Point(rectangle.Left - 1, rectangle.Top - 1), new Point(rectangle.Right + 1, rectangle.Top - 2), new Point(rectangle.Right + 1, rectangle.Bottom + 2) };
 				ControlPaint.DrawReversibleLine(points[1], points[3], backColor);
 				ControlPaint.DrawReversibleLine(points[0], points[2], backColor);
 			}
