@@ -37,7 +37,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
 		private bool						m_bSorted;
 		private string						m_displayMember;
 		private Dictionary<Guid, cListItem>	m_mItems;
-        private EventHandler                ek;   // To see if there are any subscribers
+        private EventHandler                m_fnSelectionChanged;   // To see if there are any subscribers
 		
 		//--------------------------------------------------------
 
@@ -75,16 +75,16 @@ namespace LORVETEC.Utils.GUI.CommonControls
         public event EventHandler SelectionChanged
         {
             // Instance accessors marked Synchronized lock on the control itself, so concurrent
-            // subscribe and unsubscribe calls cannot lose a handler from ek.
+            // subscribe and unsubscribe calls cannot lose a handler from m_fnSelectionChanged.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                ek += value;
+                m_fnSelectionChanged += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                ek -= value;
+                m_fnSelectionChanged -= value;
             }
         }
 
@@ -248,7 +248,7 @@ namespace LORVETEC.Utils.GUI.CommonControls
 			// The default shows a public field named "Name" when present.
 			m_displayMember		= "Name";
 			m_bSorted			= false;
-            ek                  = null;
+            m_fnSelectionChanged                  = null;
 			
 			InitializeComponent();
 			// RefreshDialog reads controls and columns, so it must run after InitializeComponent.
@@ -511,8 +511,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 
             // Raised after RefreshDialog, so handlers see the buttons already updated. The sender
             // is this control, not the list view.
-            if (ek != null)						// If there are any subscribers
-                ek(this, e);					// Raise the event
+            if (m_fnSelectionChanged != null)						// If there are any subscribers
+                m_fnSelectionChanged(this, e);					// Raise the event
 		}
 
 		//--------------------------------------------------------
@@ -525,8 +525,8 @@ namespace LORVETEC.Utils.GUI.CommonControls
 			}			
 			RefreshDialog();
 
-            if (ek != null) // If there are any subscribers
-                ek(this, e);// Raise the event
+            if (m_fnSelectionChanged != null) // If there are any subscribers
+                m_fnSelectionChanged(this, e);// Raise the event
 		}
 
 		//--------------------------------------------------------
