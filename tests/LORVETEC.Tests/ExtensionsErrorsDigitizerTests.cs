@@ -13,10 +13,10 @@ using EM = Extensions::LORVETEC.Controls.MapEngine.Extensions;
 namespace LORVETEC.Tests
 {
     /// <summary>Map extensions, second group: 016 errors manager, 055 digitizer.</summary>
-    public class ExtensionsSecondGroupTests
+    public class ExtensionsErrorsDigitizerTests
     {
         static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-            new Uri(typeof(ExtensionsSecondGroupTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
+            new Uri(typeof(ExtensionsErrorsDigitizerTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
 
         [Fact]
         public void HostFindsAndCreatesExtensionsFromBinExtensions()

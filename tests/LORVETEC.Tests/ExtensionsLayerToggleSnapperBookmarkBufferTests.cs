@@ -14,10 +14,10 @@ using Xunit;
 namespace LORVETEC.Tests
 {
 	/// <summary>Map extensions 006-009, created as the Editor does: cMapExtensions over bin/Extensions.</summary>
-	public class ExtensionsGroup1Tests
+	public class ExtensionsLayerToggleSnapperBookmarkBufferTests
 	{
 		static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-			new Uri(typeof(ExtensionsGroup1Tests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
+			new Uri(typeof(ExtensionsLayerToggleSnapperBookmarkBufferTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
 
 		class TestApp : IMapApplication
 		{
@@ -71,7 +71,7 @@ namespace LORVETEC.Tests
 		[Fact]
 		public void LayerToggleMakesOneButtonPerNamedLayerFromItsConfigFile()
 		{
-			string sFile = Path.Combine(Path.GetTempPath(), "ExtensionsGroup1Layers.xml");
+			string sFile = Path.Combine(Path.GetTempPath(), "LayerToggleLayers.xml");
 			File.WriteAllText(sFile, "<Configuration><Layers>" +
 				"<Layer name='Agua' description='Hidrografía'><Feature val='5'/><FeatureRange min='100' max='199'/></Layer>" +
 				"<Separator/><Layer name='SinDescripcion'/><Layer name='Vías' description='Carreteras' bold='true'/></Layers></Configuration>");

@@ -10,7 +10,7 @@ using Xunit;
 namespace LORVETEC.Tests
 {
     /// <summary>GPC programs 041-049: each one's parameters as a workflow file keeps them, its pages, and the rules that run without a new element.</summary>
-    public class GpcPrograms3Tests
+    public class GpcProgramsNavLimitsToUserAttribsTests
     {
         /// <summary>The program's parameters written as the workflow writes a program node, read into a new program.</summary>
         readonly System.Collections.Generic.HashSet<string> titles = new System.Collections.Generic.HashSet<string>();

@@ -8,10 +8,10 @@ using Xunit;
 namespace LORVETEC.Tests
 {
     /// <summary>GPC programs 025-032, loaded as the Geoprocessor does: by DLL path from bin/GpcPrograms.</summary>
-    public class GpcProgramsTests
+    public class GpcProgramsCentroidsToFieldAdderTests
     {
         static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-            new Uri(typeof(GpcProgramsTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "GpcPrograms"));
+            new Uri(typeof(GpcProgramsCentroidsToFieldAdderTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "GpcPrograms"));
 
         /// <summary>First exported IGpcProgram of the DLL, built and initialised (cGpcProgram.CreateProgram).</summary>
         static IGpcProgram Load(string sDll)

@@ -11,10 +11,10 @@ using Xunit;
 namespace LORVETEC.Tests
 {
 	/// <summary>Map extensions 054, 058, 066, 067, loaded as the host does: by DLL path from bin/Extensions.</summary>
-	public class ExtensionsFirstGroupTests
+	public class ExtensionsImageSplitterSketchSoundTests
 	{
 		static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-			new Uri(typeof(ExtensionsFirstGroupTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
+			new Uri(typeof(ExtensionsImageSplitterSketchSoundTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
 
 		class TestApplication : IMapApplication
 		{

@@ -11,7 +11,7 @@ using Composer = GpcPrograms::LORVETEC.Graphics.GeomEngine.GpcPrograms.cGPCField
 namespace LORVETEC.Tests
 {
     /// <summary>GPC programs 033-040: parameters as the workflow file keeps them, and the rules they run on.</summary>
-    public class GpcPrograms2Tests
+    public class GpcProgramsFieldComposerToMultiPartTests
     {
         static IGpcProgram Program(Type t)
         {

@@ -14,10 +14,10 @@ using cTopologyExtension = Extensions::LORVETEC.Controls.MapEngine.Extensions.cT
 namespace LORVETEC.Tests
 {
     /// <summary>Map extensions 064 (route tracker) and 071 (topology), loaded as the host does from bin/Extensions.</summary>
-    public class ExtensionsGroup2Tests
+    public class ExtensionsRouteTrackerTopologyTests
     {
         static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(
-            new Uri(typeof(ExtensionsGroup2Tests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
+            new Uri(typeof(ExtensionsRouteTrackerTopologyTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Extensions"));
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         [Fact]
