@@ -107,9 +107,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
 				// needs at least one point.
 				oLNode = network.FindFinalPoint(oElement.Geometry.pPoints[oElement.Geometry.NumPoints - 1]);
 				//
-				fNode = (OnResetTransform != null) ? (tPoint3D) OnResetTransform((IGorgObject) oFNode.Position) : oFNode.Position;
+				fNode = (OnResetTransform != null) ? (tPoint3D) OnResetTransform(oFNode.Position) : oFNode.Position;
 				// When OnResetTransform is null, the stored positions are printed unchanged.
-				lNode = (OnResetTransform != null) ? (tPoint3D) OnResetTransform((IGorgObject) oLNode.Position) : oLNode.Position;
+				lNode = (OnResetTransform != null) ? (tPoint3D) OnResetTransform(oLNode.Position) : oLNode.Position;
 				//
 				Edges = (cNodeNetwork.cEdge[]) oElement.GetProperty("edges").Value;
 				//

@@ -319,7 +319,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				//zoom to selected image extent
 			else if (e.Button.Equals(tbZoomTo) && m_oImageFile != null && m_oImageFile.IsOpen() && m_oMapWND != null)
 			{
-				m_oMapWND.DoZoomToExtent((cExtent)m_oImageFile.GetExtent().Clone());
+				m_oMapWND.DoZoomToExtent(m_oImageFile.GetExtent().Clone());
 			}
 		}
 

@@ -470,7 +470,7 @@ namespace LORVETEC.Graphics.PrinterEngine
 		{
 			// The separator stays hidden unless at least one recent file is listed.
 			mnuSeparatorA0.Visible = false;
-			for(int i=0;i<(int)m_oLastFiles.Count;i++)
+			for(int i=0;i<m_oLastFiles.Count;i++)
 			{
 				MenuItem oMenuItem = null;
 				switch(i)

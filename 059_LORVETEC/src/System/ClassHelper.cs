@@ -590,11 +590,11 @@ namespace System
 		/// </summary>
 		public static System.Drawing.Color RgbToArgb (int rgb)
 		{
-			return System.Drawing.Color.FromArgb ((int) (byte) rgb, (int) (byte) (rgb >> 8), (int) (byte) (rgb >> 16));
+			return System.Drawing.Color.FromArgb ((byte) rgb, (byte) (rgb >> 8), (byte) (rgb >> 16));
 		}
 		public static System.Drawing.Color RgbToArgb (int rgb, int alpha)
 		{
-			return System.Drawing.Color.FromArgb ((int) (byte) alpha, (int) (byte) rgb, (int) (byte) (rgb >> 8), (int) (byte) (rgb >> 16));
+			return System.Drawing.Color.FromArgb ((byte) alpha, (byte) rgb, (byte) (rgb >> 8), (byte) (rgb >> 16));
 		}
 	}
 }

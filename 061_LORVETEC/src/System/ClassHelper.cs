@@ -979,7 +979,7 @@ namespace System
 		public static int ToInverseRGB(int rgb)
 		{
 			// Inverts each channel: 0x000000 becomes 0xFFFFFF.
-			return ToRGB((int)(255 - GetRValue(rgb)),(int)(255 - GetGValue(rgb)),(int)(255 - GetBValue(rgb)));
+			return ToRGB(255 - GetRValue(rgb),255 - GetGValue(rgb),255 - GetBValue(rgb));
 		}
 
 		/// <summary>
@@ -990,7 +990,7 @@ namespace System
 		{
 			int rgb = ToRGB(color);
 
-			return ToRGB((int)(255 - GetRValue(rgb)),(int)(255 - GetGValue(rgb)),(int)(255 - GetBValue(rgb)));
+			return ToRGB(255 - GetRValue(rgb),255 - GetGValue(rgb),255 - GetBValue(rgb));
 		}
 
 		public static byte GetRValue(int rgb)
@@ -1000,12 +1000,12 @@ namespace System
 
 		public static byte GetGValue(int rgb)
 		{
-			return ((byte)((int)(rgb) >> 8));
+			return ((byte)(rgb >> 8));
 		}
 
 		public static byte GetBValue(int rgb)
 		{
-			return ((byte)((int)(rgb) >> 16));
+			return ((byte)(rgb >> 16));
 		}
 
 		public static System.Drawing.Color RgbToArgb(int r, int g, int b)
@@ -1017,13 +1017,13 @@ namespace System
 		{
 			// Unpacks the low-byte-red layout into a Color; any high byte is ignored and the
 			// result is fully opaque.
-			return System.Drawing.Color.FromArgb((int)(byte)(rgb),(int)(byte)((int)(rgb) >> 8),(int)(byte)((int)(rgb) >> 16));
+			return System.Drawing.Color.FromArgb((byte)(rgb),(byte)(rgb >> 8),(byte)(rgb >> 16));
 		}
 
 		public static System.Drawing.Color RgbToArgb(int rgb, int alpha)
 		{
 			// Alpha is also truncated to one byte.
-			return System.Drawing.Color.FromArgb((int)(byte)(alpha),(int)(byte)(rgb),(int)(byte)((int)(rgb) >> 8),(int)(byte)((int)(rgb) >> 16));
+			return System.Drawing.Color.FromArgb((byte)(alpha),(byte)(rgb),(byte)(rgb >> 8),(byte)(rgb >> 16));
 		}
 
 		#endregion 

@@ -188,14 +188,14 @@ namespace LORVETEC.Graphics.GeomEngine {
       int i, iLen, index;
       if (bFillUnknownSRS) {
         // Code 0 stands for the unknown system and comes first.
-        oSystems.Add((object)0, (object)"????");
+        oSystems.Add(0, "????");
       }
-      iLen = (int)SystemConverter.PRJAvailableSystemCount();
+      iLen = SystemConverter.PRJAvailableSystemCount();
       for (i = 0; i < iLen; i++) {
         index = PRJAvailableSystemInfo(i, oDescription);
         // The native helper may give the same code twice; only the first description is kept.
         if (!oSystems.ContainsKey(index)) 
-          oSystems.Add((object)index, (object)oDescription.ToString());
+          oSystems.Add(index, oDescription.ToString());
       }
       return oSystems;
     }
@@ -206,7 +206,7 @@ namespace LORVETEC.Graphics.GeomEngine {
       StringBuilder oDescription = new StringBuilder(255);
       int i, iLen, eCode;
       if (bFillUnknownSRS) {
-        oSRSs.Add((object)"EPSG:00000 | ????");
+        oSRSs.Add("EPSG:00000 | ????");
       }
       iLen = SystemConverter.PRJAvailableSystemCount();
       for (i = 0; i < iLen; i++) {

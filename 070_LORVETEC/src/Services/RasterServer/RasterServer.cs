@@ -510,7 +510,7 @@ namespace LORVETEC.Services.RasterServer
             // side 4, scale 3, row 1, column 2: 16 + 4 + 0 + 1 = 21 entries, so the byte position
             // is 64 + 21 * 8 = 232.
             iOffset += iNumTilesLado * (fila - 1);
-            iOffset += (int)(columna - 1);
+            iOffset += columna - 1;
 
             // Tras los 64 bytes de cabecera, cada entrada del índice ocupa
             // dos enteros de 4 bytes: offset y tamaño del tile.

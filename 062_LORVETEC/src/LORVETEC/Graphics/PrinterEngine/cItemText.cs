@@ -95,7 +95,7 @@ namespace  LORVETEC.Graphics.PrinterEngine
       base.Copy(oItem);
       if (ClassHelper.IsDerivedOfType(oItem, typeof(cItemText)))
       {
-        cItemText oText = (cItemText) (object) oItem;
+        cItemText oText = (cItemText) oItem;
         this.SourceText = oText.SourceText;
         this.Color = oText.Color;
         // The font is cloned so the two items never share one Font object.

@@ -1283,8 +1283,8 @@ namespace LORVETEC.Graphics.PrinterEngine
 					// Integer division truncates toward zero, so for negative values the lower
 					// candidate lies above the value: -7 gives candidates -5 and 0, and the result
 					// is -5. A grid size of zero throws DivideByZeroException.
-					int iFirstCoord = (int) (value / m_iGridSize) * m_iGridSize;
-					int iLastCoord = (int) ((value + m_iGridSize) / m_iGridSize) * m_iGridSize;
+					int iFirstCoord = (value / m_iGridSize) * m_iGridSize;
+					int iLastCoord = ((value + m_iGridSize) / m_iGridSize) * m_iGridSize;
 					if (Math.Abs(iFirstCoord - value) < Math.Abs(iLastCoord - value))
 						return iFirstCoord;
 					else

@@ -342,7 +342,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 		public override bool HandleObject(object oRefObject)
 		{
 			// Matches by reference, not by equal contents.
-			return ((object)this.m_oRefObject == (object)oRefObject);
+			return ((object)this.m_oRefObject == oRefObject);
 		}
 
 		#endregion Public Overridden Methods

@@ -594,7 +594,7 @@ namespace LORVETEC.Graphics.Utilities
 				// example, "D:/d/Casas.shp" becomes "D:/d/Casas_out.shp". Every occurrence of the
 				// table name in the file name is replaced.
 				sSourceName			= Path.Combine(Path.GetDirectoryName(sSourceName), Path.GetFileName(sSourceName).Replace(sTableName, sTableName + "_out"));
-				GisFile.SaveAs(sSourceName, (Hashtable)null, false);
+				GisFile.SaveAs(sSourceName, null, false);
 				bResult				= true;
 			}
 			catch(Exception xe)

@@ -637,7 +637,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 IMemRecordset[] pResults = m_mapWND.SelectElements(featureFile, e.X, e.Y);
                 foreach (IMemRecordset pResult in pResults)
                 {
-                    if (pResult != null && ((IGisRecordset)pResult).GetRecordCount() > 0)
+                    if (pResult != null && pResult.GetRecordCount() > 0)
                     {
                         selectedElement = pResult.GetElement(0);
                         // "building" holds the sketch file name, which ShowCatLink parses into
@@ -1158,7 +1158,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     IMemRecordset pRecordset = new IMemRecordset(pElements, true, gisFile.Recordset.GetTableDef());
 
                     // One colour class per distinct util found among this feature's elements.
-                    ArrayList dict = ((IGisRecordset)pRecordset).GetDistinctFieldValues(pThematicSymbol.KeyField);
+                    ArrayList dict = pRecordset.GetDistinctFieldValues(pThematicSymbol.KeyField);
 
                     pThematicSymbol.ThSymbols = new cMapSymbolTHM.cThSymbols();
                     int rnd = (int)DateTime.Now.Ticks;

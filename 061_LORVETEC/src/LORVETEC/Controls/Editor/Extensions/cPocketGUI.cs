@@ -1526,8 +1526,8 @@ namespace LORVETEC.Controls.Editor.Extensions
                 oMainForm.SuspendLayout();
 
                 //Eliminar los elementos del interfaz
-                ((Control)oMainForm).Controls.Remove(this.tlbToolbarMini2);
-                ((Control)oMainForm).Controls.Remove(this.tlbToolbarMini1);
+                oMainForm.Controls.Remove(this.tlbToolbarMini2);
+                oMainForm.Controls.Remove(this.tlbToolbarMini1);
                 oMainForm.MainToolBar.Visible = true;
 
                 //Eliminar todos los elementos menú de la extensión

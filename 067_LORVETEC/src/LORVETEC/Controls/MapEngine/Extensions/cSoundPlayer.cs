@@ -447,7 +447,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 			// Whenever the size changes, or the window is shown or attached, a floating pane is
 			// moved to 2500,2500.
 			if (Pane != null && Pane.FloatWindow != null)
-				((Form) Pane.FloatWindow).Location = new Point(2500,2500);
+				Pane.FloatWindow.Location = new Point(2500,2500);
 
 			// OnShown and AttachWindow pass null to get only the repositioning, without raising
 			// the base size event.
