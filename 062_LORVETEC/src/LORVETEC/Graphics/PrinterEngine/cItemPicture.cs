@@ -166,10 +166,10 @@ namespace LORVETEC.Graphics.PrinterEngine
 			base.Copy(oItem);
 			if(ClassHelper.IsDerivedOfType(oItem, typeof(cItemPicture)))
 					{
-				cItemPicture n = (cItemPicture) oItem;
-				ImageFile = n.m_sImageFile;
-				Stretch = n.m_bStretch;
-				m_bEditable = n.m_bEditable;
+				cItemPicture oPicture = (cItemPicture) oItem;
+				ImageFile = oPicture.m_sImageFile;
+				Stretch = oPicture.m_bStretch;
+				m_bEditable = oPicture.m_bEditable;
 				
 			}
 		}

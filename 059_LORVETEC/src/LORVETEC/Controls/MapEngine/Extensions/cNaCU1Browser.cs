@@ -1158,11 +1158,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     IMemRecordset pRecordset = new IMemRecordset(pElements, true, gisFile.Recordset.GetTableDef());
 
                     // One colour class per distinct util found among this feature's elements.
-                    ArrayList dict = pRecordset.GetDistinctFieldValues(pThematicSymbol.KeyField);
+                    ArrayList lUtils = pRecordset.GetDistinctFieldValues(pThematicSymbol.KeyField);
 
                     pThematicSymbol.ThSymbols = new cMapSymbolTHM.cThSymbols();
-                    int rnd = (int)DateTime.Now.Ticks;
-                    foreach (object key in dict)
+                    foreach (object key in lUtils)
                     {
                         int util = Convert.ToInt32(key);
                         cMapSymbolPOL pPolSymbol = new cMapSymbolPOL();
