@@ -106,14 +106,14 @@ namespace LORVETEC.Utils
             StackFrame sf = new StackFrame (1);
             MethodBase mb = sf.GetMethod();
             // Thread id in hex, e.g. thread 26 prints "[0x001A]".
-            string txt2 = "[0x" + AppDomain.GetCurrentThreadId().ToString("X4")+"] ";
-            txt2 += mb.DeclaringType.Name + "::" + mb.Name;
-            txt2 += " -> " + txt;
-            Trace.WriteLine (txt2);
+            string lineToLog = "[0x" + AppDomain.GetCurrentThreadId().ToString("X4")+"] ";
+            lineToLog += mb.DeclaringType.Name + "::" + mb.Name;
+            lineToLog += " -> " + txt;
+            Trace.WriteLine (lineToLog);
             lock (m_oLogLock)
             {
                if (m_oLog != null)
-                  m_oLog.LogLine (txt2);
+                  m_oLog.LogLine (lineToLog);
             }
          }
       }
@@ -124,14 +124,14 @@ namespace LORVETEC.Utils
          {
             StackFrame sf = new StackFrame (nCallNesting);
             MethodBase mb = sf.GetMethod();
-            string txt2 = "[0x" + AppDomain.GetCurrentThreadId().ToString("X4")+"] ";
-            txt2 += mb.DeclaringType.Name + "::" + mb.Name;
-            txt2 += " -> " + txt;
-            Trace.WriteLine (txt2);
+            string lineToLog = "[0x" + AppDomain.GetCurrentThreadId().ToString("X4")+"] ";
+            lineToLog += mb.DeclaringType.Name + "::" + mb.Name;
+            lineToLog += " -> " + txt;
+            Trace.WriteLine (lineToLog);
             lock (m_oLogLock)
             {
                if (m_oLog != null)
-                  m_oLog.LogLine (txt2);
+                  m_oLog.LogLine (lineToLog);
             }
          }
       }
