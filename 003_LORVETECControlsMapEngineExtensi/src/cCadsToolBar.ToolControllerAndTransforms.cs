@@ -472,10 +472,10 @@ namespace LORVETEC.Controls.MapEngine.Extensions
             // Actualizar el estado de los botones segun lo seleccionado
             private void UpdateButtons()
             {
-                // Tools are enabled only when a floor is current and the active object is
-                // writable. ActiveObject is read without a null check, so this branch expects a
-                // map window with an active object whenever a floor is current.
-                if (_floorCtrl != null && _floorCtrl.CurrentFloor != null && !_mapWindow.ActiveObject.ReadOnly)
+                // Tools are enabled only when a floor is current, a map window is attached and
+                // the active object is writable. ActiveObject is read without a null check, so
+                // this branch expects an active object whenever a floor is current.
+                if (_floorCtrl != null && _floorCtrl.CurrentFloor != null && _mapWindow != null && !_mapWindow.ActiveObject.ReadOnly)
                 {
                     // Herramientas permitidas eliminando selección no permitida
                     if (_mapWindow.UserTool != GetSelectedToolCode()) _selectedCaller = null;

@@ -113,6 +113,26 @@ namespace LORVETEC.Tests
 			}
 		}
 
+		/// <summary>003: a floor picked from the floors menu while no map window is attached (one that was
+		/// detached leaves its floors marked as existing) becomes current and the tool buttons stay off.</summary>
+		[Fact]
+		public void CadsFloorPickedWithoutWindowDisablesTools()
+		{
+			using (Host oHost = new Host())
+			{
+				cMapExtensions oExtensions = new cMapExtensions(oHost, Dir);
+				IMapExtension oBar = Find(oExtensions, "cCadsToolBar");
+				BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+				MenuItem oItem = ((Menu)oBar.GetType().GetField("cmnSelFloor", f).GetValue(oBar)).MenuItems[2];
+				oItem.Tag.GetType().GetField("Existing").SetValue(oItem.Tag, true);
+				oItem.PerformClick();
+				object oFloors = oBar.GetType().GetField("_FloorCtrl", f).GetValue(oBar);
+				Assert.Same(oItem.Tag, oFloors.GetType().GetProperty("CurrentFloor").GetValue(oFloors, null));
+				Assert.False(((ToolBarButton)oBar.GetType().GetField("tbbUseN", f).GetValue(oBar)).Enabled);
+				oExtensions.Dispose();
+			}
+		}
+
 			/// <summary>014 use-text tool: each child of its node is an option; an option without an
 		/// abbreviation takes its key, and the status text shows the abbreviation only when they are on.</summary>
 		[Fact]
