@@ -687,7 +687,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         return Math.Atan(m);
                     }
                     else if (LabelRotationField != null && 
-                                elem.IndexOfProperty(LabelRotationField) >= 0 && IsNumeric(elem.GetProperty(LabelRotationField))
+                                elem.IndexOfProperty(LabelRotationField) >= 0 && IsNumeric(elem.GetProperty(LabelRotationField).Value)
                             ) return Convert.ToDouble(elem.GetProperty(LabelRotationField).Value);
                     else return 0;
                 } 
