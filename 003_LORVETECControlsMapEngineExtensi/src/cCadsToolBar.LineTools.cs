@@ -363,6 +363,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 					resizeMatrix.Transform(resizedGuide, guideCentroid);
 
 					cParts newIntersection = resizedGuide.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
+					if (newIntersection == null)
+						break;
 					double breakDifference = Math.Abs(adjustTarget - newIntersection.GetArea());
 					// A step is kept only if it gets closer to the target. Otherwise the last good
 					// guide is kept and the loop ends.
