@@ -385,6 +385,11 @@ namespace LORVETEC.Controls.MapEngine.Extensions
 				guidePoly.Type = eGeometryTypes.Line;
 
 				prevIntersection = guidePoly.MakeSpatialOperation(eSpatialOperationTypes.Intersection, _workPrecinct);
+				if (prevIntersection == null)
+				{
+					ResetMode();
+					return;
+				}
 				cElement guideIntersectionElement = gFile.MakeLine(prevIntersection.pPoints);
 				SetFeature(guideIntersectionElement, floor.FeatureBase+FeatureOffset);
 				guideIntersectionElement.State|= eGeometryStates.None;
