@@ -551,7 +551,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 lines = topo.getLinesNoDuplicates(lines, priorityFeatures);
                             }
                             //Juntar todos los elementos extraídos
-                            extracted = extracted.GetElements(eGeometryTypes.Point);
+                            foreach (cElement line in extracted.GetElements(eGeometryTypes.Line)) extracted.Remove(line);
                             extracted.AddRange(lines);
                             foreach (cElement extractedElem in extracted) {
                                 // Elements are marked as already stored before they are appended

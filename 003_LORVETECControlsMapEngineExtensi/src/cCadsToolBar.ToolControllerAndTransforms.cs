@@ -736,7 +736,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                             // Importante respetar el tipo de la geometría
                             // El procedimiento asume que el tipo es correcto
                             if ( (outElem.OutType == TransformOutType.Line && elem.Type == eGeometryTypes.Line) ||
-                                 (outElem.OutType == TransformOutType.Point && (elem.State & eGeometryStates.Text) != 0)
+                                 (outElem.OutType == TransformOutType.Point && (elem.State & eGeometryStates.Text) != 0) ||
+                                 (outElem.OutType == TransformOutType.Polygon && elem.Type == eGeometryTypes.Polygon)
                                )
                             {
                                 cElement line;
