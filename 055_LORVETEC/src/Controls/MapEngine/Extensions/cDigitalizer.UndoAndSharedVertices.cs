@@ -82,7 +82,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                         // Each error element gets the next colour of the ramp, wrapping to the
                         // first once every colour has been used.
                         oPntSymbol.Color =oLnsSymbol.Color=oPolSymbol.OutlineColor= pColors[nColorIndex++];
-                        m_oMapWND.Workspace.Render(oElement, oLnsSymbol);
+                        m_oMapWND.Workspace.Render(oElement, oElement.Type == eGeometryTypes.Point ? (cMapSymbol)oPntSymbol : oElement.Type == eGeometryTypes.Polygon ? (cMapSymbol)oPolSymbol : oLnsSymbol);
 
 
                         if (nColorIndex == nColorsCount) nColorIndex = 0; 
