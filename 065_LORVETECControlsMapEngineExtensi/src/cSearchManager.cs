@@ -523,6 +523,8 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                 // cLkItemMenu there.
                 cLkItemMenu oItemTool = (cLkItemMenu)m_oIdentifyTool;
                 IMemRecordset[] aResults = null;
+                // The shape is drawn once, for the first file, and serves every later file.
+                cElement oSelelem = null;
 
                 c3dFeatureFile[] aFeatureFile = GetFeatureFiles(m_oMapWND, oItemTool);
                 foreach (c3dFeatureFile oFeatureFile in aFeatureFile)
@@ -533,24 +535,23 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     if (aFeatureIDs.GetLength(0) <= 0) return;
 
                     bool bMouseSelection = false;
-                    cElement oSelelem = null;
                     // Only the first feature entry's selection type is used, for every file.
                     cLkItemMenu.eSelectionTypes eSelType = ((cLkLocFeatureInfo)oItemTool.FeatureInfo[0]).SelectionType;
                     if (eSelType == cLkItemMenu.eSelectionTypes.ByRectangle)
                     {
-                        oSelelem = m_oMapWND.DrawingEngine.TrackRectangle(true);//拖动鼠标框选要素
+                        oSelelem = oSelelem ?? m_oMapWND.DrawingEngine.TrackRectangle(true);//拖动鼠标框选要素
                     }
                     else if (eSelType == cLkItemMenu.eSelectionTypes.ByCircle)
                     {
-                        oSelelem = m_oMapWND.DrawingEngine.TrackCircle(true);
+                        oSelelem = oSelelem ?? m_oMapWND.DrawingEngine.TrackCircle(true);
                     }
                     else if (eSelType == cLkItemMenu.eSelectionTypes.ByLine)
                     {
-                        oSelelem = m_oMapWND.DrawingEngine.TrackLine(true);
+                        oSelelem = oSelelem ?? m_oMapWND.DrawingEngine.TrackLine(true);
                     }
                     else if (eSelType == cLkItemMenu.eSelectionTypes.ByPolygon)
                     {
-                        oSelelem = m_oMapWND.DrawingEngine.TrackPolygon(true);
+                        oSelelem = oSelelem ?? m_oMapWND.DrawingEngine.TrackPolygon(true);
                     }
                     else
                     {
@@ -566,19 +567,16 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     }
 
                     // Only the first result set's record count is checked; the first file with
-                    // hits is selected and the handler stops. A file with no hits shows the
-                    // warning, and the loop goes on to the next file.
+                    // hits is selected and the handler stops. A file with no hits goes on to the
+                    // next file, and the warning shows once no file has any.
                     if ((aResults != null) && (aResults.GetLength(0) > 0) && (aResults[0].GetRecordCount() > 0))
                     {
                         m_oMapWND.DoSelectElements(aResults);
                         return;
                     }
-                    else
-                    {
-                        m_oApplication.StatusMessagePanel.Text = ResourceHelper.GetString("ElementsNotFound");
-                        m_oApplication.FlashWarningMessagePanel(3);
-                    }
                 }
+                m_oApplication.StatusMessagePanel.Text = ResourceHelper.GetString("ElementsNotFound");
+                m_oApplication.FlashWarningMessagePanel(3);
             }
         }
         #endregion

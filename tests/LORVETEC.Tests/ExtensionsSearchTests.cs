@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using LORVETEC.Controls.Editor;
 using LORVETEC.Controls.MapEngine;
+using LORVETEC.Catalog.GeoModel;
 using Xunit;
 
 namespace LORVETEC.Tests
@@ -76,6 +77,62 @@ namespace LORVETEC.Tests
             IMapExtension oSearch = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cSearchManager"];
             Assert.NotNull(oSearch);
             Assert.Equal("Gestor de búsquedas", oSearch.GetExtensionName());
+        }
+
+        class CountingApplication : IMapApplication
+        {
+            public int Asked;
+            readonly StatusBarPanel m_oPanel = new StatusBarPanel();
+            public CountingApplication() { new StatusBar().Panels.Add(m_oPanel); }
+            public override StatusBarPanel StatusMessagePanel { get { Asked++; return m_oPanel; } }
+            public override StatusBarPanel StatusCrPointPanel { get { return m_oPanel; } }
+            public override StatusBarPanel StatusCrScalePanel { get { return m_oPanel; } }
+            public override ProgressBar ProgressPanel { get { return null; } }
+            public override c3dWorkspace[] Workspaces { get { return new c3dWorkspace[0]; } }
+            public override cMapAliases Aliases { get { return null; } }
+        }
+
+        /// <summary>A select tool over two feature files, neither with hits at the click: the
+        /// "not found" warning is shown once, not once per file.</summary>
+        [Fact]
+        public void SelectToolWarnsOnceWhenNoFileHasHits()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), "searchtools_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(sFile, "<searchtools><searchtool id=\"1\" type=\"selectmenu\" name=\"Seleccionar\" idobject=\"7\"/></searchtools>");
+            try
+            {
+                cMapExtensions oExtensions = new cMapExtensions(null, Dir);
+                IMapExtension oSearch = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cSearchManager"];
+                Type t = oSearch.GetType();
+                BindingFlags eFlags = BindingFlags.NonPublic | BindingFlags.Instance;
+                CountingApplication oApp = new CountingApplication();
+                t.GetField("m_oApplication", eFlags).SetValue(oSearch, oApp);
+                object oHandler = Activator.CreateInstance(t.GetField("m_oLkHandler", eFlags).FieldType, new object[] { sFile });
+                t.GetField("m_oIdentifyTool", eFlags).SetValue(oSearch, ((IList)Get(oHandler, "Items"))[0]);
+                using (Form oForm = new Form())
+                using (cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI"))
+                {
+                    oMapWnd.Workspace = new c3dWorkspace("Prueba", null);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        c3dFeatureFile oLayer = new c3dFeatureFile();
+                        oLayer.Dataset = "7";
+                        oMapWnd.Workspace.Objects.Add(oLayer);
+                    }
+                    oForm.Controls.Add(oMapWnd);
+                    oForm.Show();
+                    t.GetField("m_oMapWND", eFlags).SetValue(oSearch, oMapWnd);
+                    oMapWnd.UserTool = (eUserToolTypes)t.GetField("m_eToolID_MySelectELE", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    t.GetMethod("m_oMapWND_MouseDown", eFlags).Invoke(oSearch, new object[] { oMapWnd, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
+                }
+                // Once for the text and once for the flash.
+                Assert.Equal(2, oApp.Asked);
+                oExtensions.Dispose();
+            }
+            finally
+            {
+                File.Delete(sFile);
+            }
         }
 
         /// <summary>The Editor on its default world ticks one extension as Herramientas > Extensiones does and its own
