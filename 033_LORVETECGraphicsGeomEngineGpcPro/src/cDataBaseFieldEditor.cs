@@ -417,6 +417,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                      
                         m_baseEditor.CurrentObject = m_currentField;
                     }
+                    else
+                        m_baseEditor.CurrentObject = null;
 
                     m_bSettingObject = false;
                 }

@@ -95,6 +95,22 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void DataBaseFieldEditorSwitchedToAnUntypedFieldNoLongerEditsThePreviousOne()
+        {
+            var previous = new Composer.cDataBaseField("ALTURA", ePropertyTypes.Integer, 10, 0, "", "", "", "", "");
+            using (var editor = new cDataBaseFieldEditor())
+            {
+                editor.CurrentObject = previous;
+                // A new database field has no type until a column is chosen.
+                editor.CurrentObject = new Composer.cDataBaseField("NUEVO", ePropertyTypes.Unknown, 0, 0, "", "", "", "", "");
+                var baseEditor = (GpcPrograms::LORVETEC.Graphics.GeomEngine.GpcPrograms.Controls.GPCFieldComposer.cBaseFieldEditor)
+                    typeof(cDataBaseFieldEditor).GetField("m_baseEditor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                baseEditor.NameEditor.Text = "OTRO";
+            }
+            Assert.Equal("ALTURA", previous.Name);
+        }
+
+        [Fact]
         public void GeneralizerToleranceMergesTheVerticesItCovers()
         {
             var line = new tPoint3D[9];
