@@ -758,7 +758,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                     iType == 0x00000003 || // = INT - Integer-type data in the range from -2147483648 to 2147483647
                     iType == 0x00000011)   // = TINYINT - Integer-type data in the range from 0 to 255
                 {
-                    // SMALLINT, INT and TINYINT all become Short with a width of 32.
+                    // SMALLINT, INT and TINYINT all become Integer with a width of 32.
                     Type = ePropertyTypes.Integer;
                     Width = 0x00000020;
                 }
