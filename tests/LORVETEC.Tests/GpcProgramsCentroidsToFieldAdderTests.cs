@@ -110,6 +110,21 @@ namespace LORVETEC.Tests
             Assert.Equal(sXml, Write(q));
         }
 
+        [Theory]
+        [InlineData("TcGpcCentroidsGenerator")]
+        [InlineData("TcGpcEliminator")]
+        public void AFailedFileReachesTheCallerWithoutAProgressDialog(string sDll)
+        {
+            IGpcProgram p = Load(sDll);
+            if (sDll == "TcGpcEliminator")
+            {
+                p.GetParameter("SelectionCriteriaModule").Value = Call(p, "CreateNewCriteria", "Superficie");
+                p.GetParameter("EliminatorModules").Value = Modules(p, "IGPCEliminatorModule", Call(p, "CreateNewEliminator", "Superficie"));
+            }
+            // A result that holds no file fails on its first read.
+            Assert.ThrowsAny<NullReferenceException>(() => p.DoProcess(new[] { new cGpcResult(null, "", "", null) }, null, null));
+        }
+
         [Fact]
         public void BorderEliminatorJoinsACommonBorderThatWrapsPastTheRingStart()
         {

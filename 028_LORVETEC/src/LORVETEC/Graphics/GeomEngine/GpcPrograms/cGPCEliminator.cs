@@ -305,8 +305,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 				// rather than an eliminator.
 				pConcreteEliminators[n] = (cGPCEliminator.IGPCEliminator)pEliminators[n];
 			}
-			// Any failure inside the loop is only reported on the progress dialog; the results
-			// buffered so far are still dispatched.
+			// Any failure inside the loop is reported on the progress dialog and then passed on to
+			// the caller, so no results are dispatched.
 			try
 			{
 				int nRecordsetLoop = 0;
