@@ -350,38 +350,38 @@ namespace Bindings.Graphics.OpenGL
 		/// 100 shorts need size = 200. A size larger than the array lets the driver read past its
 		/// end.
 		/// </summary>
-		public delegate void glBufferDataARB01(int target, int size, short[] data, int usage);
-		public delegate void glBufferDataARB02(int target, int size, float[] data, int usage);
-		public delegate void glBufferDataARB03(int target, int size, int[] data, int usage);
-		public delegate void glBufferDataARB04(int target, int size, IntPtr data, int usage);
-		public delegate void glBufferDataARB05(int target, int size, byte[] data, int usage);
-		public delegate void glBufferDataARB06(int target, int size, double[] data, int usage);
+		public delegate void glBufferDataARB01(int target, IntPtr size, short[] data, int usage);
+		public delegate void glBufferDataARB02(int target, IntPtr size, float[] data, int usage);
+		public delegate void glBufferDataARB03(int target, IntPtr size, int[] data, int usage);
+		public delegate void glBufferDataARB04(int target, IntPtr size, IntPtr data, int usage);
+		public delegate void glBufferDataARB05(int target, IntPtr size, byte[] data, int usage);
+		public delegate void glBufferDataARB06(int target, IntPtr size, double[] data, int usage);
 		[CLSCompliant(false)]
-		public delegate void glBufferDataARB07(int target, int size, uint[] data, int usage);
+		public delegate void glBufferDataARB07(int target, IntPtr size, uint[] data, int usage);
 		[CLSCompliant(false)]
-		public delegate void glBufferDataARB08(int target, int size, sbyte[] data, int usage);
+		public delegate void glBufferDataARB08(int target, IntPtr size, sbyte[] data, int usage);
 		[CLSCompliant(false)]
-		public delegate void glBufferDataARB09(int target, int size, ushort[] data, int usage);
+		public delegate void glBufferDataARB09(int target, IntPtr size, ushort[] data, int usage);
 		[CLSCompliant(false)]
-		public unsafe delegate void glBufferDataARB10(int target, int size, void* data, int usage);
+		public unsafe delegate void glBufferDataARB10(int target, IntPtr size, void* data, int usage);
 		/// <summary>
 		/// offset and size are both in bytes. offset + size must not exceed the size the buffer was
 		/// created with, or the driver records GL_INVALID_VALUE and changes nothing.
 		/// </summary>
-		public delegate void glBufferSubDataARB01(int target, int offset, int size, short[] data);
-		public delegate void glBufferSubDataARB02(int target, int offset, int size, float[] data);
-		public delegate void glBufferSubDataARB03(int target, int offset, int size, int[] data);
-		public delegate void glBufferSubDataARB04(int target, int offset, int size, IntPtr data);
-		public delegate void glBufferSubDataARB05(int target, int offset, int size, byte[] data);
-		public delegate void glBufferSubDataARB06(int target, int offset, int size, double[] data);
+		public delegate void glBufferSubDataARB01(int target, IntPtr offset, IntPtr size, short[] data);
+		public delegate void glBufferSubDataARB02(int target, IntPtr offset, IntPtr size, float[] data);
+		public delegate void glBufferSubDataARB03(int target, IntPtr offset, IntPtr size, int[] data);
+		public delegate void glBufferSubDataARB04(int target, IntPtr offset, IntPtr size, IntPtr data);
+		public delegate void glBufferSubDataARB05(int target, IntPtr offset, IntPtr size, byte[] data);
+		public delegate void glBufferSubDataARB06(int target, IntPtr offset, IntPtr size, double[] data);
 		[CLSCompliant(false)]
-		public delegate void glBufferSubDataARB07(int target, int offset, int size, uint[] data);
+		public delegate void glBufferSubDataARB07(int target, IntPtr offset, IntPtr size, uint[] data);
 		[CLSCompliant(false)]
-		public delegate void glBufferSubDataARB08(int target, int offset, int size, sbyte[] data);
+		public delegate void glBufferSubDataARB08(int target, IntPtr offset, IntPtr size, sbyte[] data);
 		[CLSCompliant(false)]
-		public delegate void glBufferSubDataARB09(int target, int offset, int size, ushort[] data);
+		public delegate void glBufferSubDataARB09(int target, IntPtr offset, IntPtr size, ushort[] data);
 		[CLSCompliant(false)]
-		public unsafe delegate void glBufferSubDataARB10(int target, int offset, int size, void* data);
+		public unsafe delegate void glBufferSubDataARB10(int target, IntPtr offset, IntPtr size, void* data);
 
 		#endregion GL_ARB_vertex_buffer_object
 

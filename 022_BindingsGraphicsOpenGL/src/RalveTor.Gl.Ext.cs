@@ -458,7 +458,7 @@ namespace Bindings.Graphics.OpenGL
 		/// size counts bytes, so an int[] must hold at least size / 4 elements.
 		/// </summary>
 		public delegate void glGetBufferSubDataARB03(int target, IntPtr offset, IntPtr size, int[] data);
-		public delegate void glGetBufferSubDataARB04(int target, int offset, int size, IntPtr data);
+		public delegate void glGetBufferSubDataARB04(int target, IntPtr offset, IntPtr size, IntPtr data);
 		/// <summary>
 		/// With byte[] the array length equals the byte size directly.
 		/// </summary>

@@ -96,10 +96,10 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
                     Gx.glBindBufferARB(Gl.ARRAY_BUFFER_ARB, m_pObjects_VBO[0]);
                     // The size is in bytes: three floats of four bytes each per vertex.
-                    Gx.glBufferDataARB_float(Gl.ARRAY_BUFFER_ARB, vtxCount * 3 * 4, VtxCoords, glMode);
+                    Gx.glBufferDataARB_float(Gl.ARRAY_BUFFER_ARB, (IntPtr)(vtxCount * 3 * 4), VtxCoords, glMode);
 
                     Gx.glBindBufferARB(Gl.ARRAY_BUFFER_ARB, m_pObjects_VBO[1]);
-                    Gx.glBufferDataARB_float(Gl.ARRAY_BUFFER_ARB, vtxCount * 2 * 4, TexCoords, glMode);
+                    Gx.glBufferDataARB_float(Gl.ARRAY_BUFFER_ARB, (IntPtr)(vtxCount * 2 * 4), TexCoords, glMode);
 
                     if (bCreateVtxIndexVBOs)
                     {
@@ -111,7 +111,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
                                 Gx.glBindBufferARB(Gl.ELEMENT_ARRAY_BUFFER_ARB, m_pObjects_VBO[iLOD + 2]);
                                 Gx.glBufferDataARB_ushort(Gl.ELEMENT_ARRAY_BUFFER_ARB,
-                                    pIdx_buffer.Length * (sizeof(ushort) / sizeof(byte)), pIdx_buffer, glMode);
+                                    (IntPtr)(pIdx_buffer.Length * (sizeof(ushort) / sizeof(byte))), pIdx_buffer, glMode);
                             }
                         }
                         else
@@ -122,7 +122,7 @@ namespace LORVETEC.Controls.MapEngine.Renderer.OpenGL
 
                                 Gx.glBindBufferARB(Gl.ELEMENT_ARRAY_BUFFER_ARB, m_pObjects_VBO[iLOD + 2]);
                                 Gx.glBufferDataARB_int(Gl.ELEMENT_ARRAY_BUFFER_ARB,
-                                    pIdx_buffer.Length * (sizeof(int) / sizeof(byte)), pIdx_buffer, glMode);
+                                    (IntPtr)(pIdx_buffer.Length * (sizeof(int) / sizeof(byte))), pIdx_buffer, glMode);
                             }
                         }
                     }
