@@ -810,10 +810,10 @@ namespace LORVETEC.Graphics.GeomEngine
             if (tPoint3D.LengthSquared2D(pt1, tPoint3D.Empty) > tPoint3D.LengthSquared2D(pt2, tPoint3D.Empty))
             {
                 bSwap = true;
-                // Reverses the caller's array in place so the endpoint nearer the origin comes
-                // first, which makes the result independent of direction. The slice is left
-                // reversed after the call.
-                SwapPoints(pPoints, iStartIndex, iNumPoints);
+                // Reverses a copy of the caller's array so the endpoint nearer the origin comes
+                // first, which makes the result independent of direction. The caller's points
+                // are left as they were.
+                SwapPoints(pPoints = (tPoint3D[])pPoints.Clone(), iStartIndex, iNumPoints);
             }
 
             // An even count gets a midpoint inserted between the two centre points so there is a

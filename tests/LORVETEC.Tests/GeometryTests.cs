@@ -134,6 +134,18 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void GeneralizeLeavesTheSourcePointsAsTheyWere()
+        {
+            // The first point is farther from the origin than the last.
+            var line = new tPoint3D[9];
+            for (int i = 0; i < 9; i++) line[i] = new tPoint3D(8 - i, (i % 2) * 0.1);
+            var g = new cParts();
+            g.Add((tPoint3D[])line.Clone(), false);
+            g.Generalize(eGeneralizingModes.ChordTube, 100);
+            Assert.Equal(line, g.pPoints);
+        }
+
+        [Fact]
         public void UtmAndGeographicTransformBothWays()
         {
             // Madrid, Puerta del Sol, in ETRS89 UTM 30N (EPSG 25830) and geographic ETRS89 (4258).
