@@ -752,7 +752,7 @@ namespace LORVETEC.Graphics.GeomEngine
         }
 
         /// <summary>
-        /// Concatenates the geometries from iStartIndex onward into one cParts. Part start indexes
+        /// Concatenates the geometries from iStartIndex onward into one cParts. Part end indexes
         /// are shifted by the number of points already copied; for example, after an element of 5
         /// points, a following part index of 3 becomes 8.
         /// </summary>
