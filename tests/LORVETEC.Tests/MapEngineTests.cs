@@ -197,6 +197,30 @@ namespace LORVETEC.Tests
 			}
 		}
 
+		class cOrderVtxRenderer : IVertexRenderer
+		{
+			public string Sent = "";
+			public override void DefineTexFactorScales(bool bWireframe, float txFactor, int xTextureSize, float tyFactor, int yTextureSize) { }
+			public override void ResetTexFactorScales() { }
+			public override void Begin(ePrimitiveTypes ePrimitiveType, int iVtxCount, bool bTexCoordsAsNmrCoords) { }
+			public override void SendVertex(float x, float y, float z) { Sent += "v"; }
+			public override void SendTexPosition(float tx, float ty) { Sent += "t"; }
+			public override void SendNmrPosition(float nx, float ny, float nz) { Sent += "n"; }
+			protected override void End(ePrimitiveTypes ePrimitiveType) { }
+			public override object BeginCompile(ePrimitiveTypes ePrimitiveType) { return null; }
+			public override void EndCompile(ePrimitiveTypes ePrimitiveType, object oResource) { }
+			public override void RenderCompile(ePrimitiveTypes ePrimitiveType, object oResource) { }
+		}
+
+		[Fact]
+		public void NormalGoesBeforeItsVertex()
+		{
+			cOrderVtxRenderer oVtx = new cOrderVtxRenderer();
+			oVtx.SendNmrVertex(1.0, 2.0, 3.0, 0.0, 0.0, 1.0);
+			oVtx.SendNmrVertex(1f, 2f, 3f, 0f, 0f, 1f);
+			Assert.Equal("nvnv", oVtx.Sent);
+		}
+
 		[Fact]
 		public void FontMeasuresTextOfManyLines()
 		{

@@ -76,16 +76,16 @@ namespace LORVETEC.Controls.MapEngine.Renderer
 		// x, y, z, nx, ny, nz
 		public virtual void SendNmrVertex(double x, double y, double z, double nx, double ny, double nz)
 		{
-			// Here the normal is sent after the vertex, the reverse of the texture order in
-			// SendTexVertex.
-			SendVertex((float)x, (float)y, (float)z);
+			// As with the texture position in SendTexVertex, the normal goes before the vertex
+			// so it applies to that vertex.
 			SendNmrPosition((float)nx, (float)ny, (float)nz);
+			SendVertex((float)x, (float)y, (float)z);
 		}
 
 		public virtual void SendNmrVertex(float x, float y, float z, float nx, float ny, float nz)
 		{
-			SendVertex(x, y, z);
 			SendNmrPosition(nx, ny, nz);
+			SendVertex(x, y, z);
 		}
 
 		public void End()
