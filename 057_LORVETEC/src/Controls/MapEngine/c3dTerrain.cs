@@ -228,6 +228,7 @@ namespace LORVETEC.Controls.MapEngine
 			catch(Exception oErr)
 			{
 				_Exception ex = new _Exception(string.Empty, oErr);
+				ex.HResult = oErr.HResult;
 				// The message box is shown only once per object, because UnavaliableData is set
 				// afterwards. Any failure returns false.
 				if (ex.HResult==-2146233088 &&
