@@ -146,6 +146,17 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void FrustumCornersLieOnTheirBoundPlanes()
+        {
+            // A box, rows right..front: x <= 1, x >= -1, y >= -1, y <= 1, z <= 10, z >= 1.
+            var f = new cFrustum(new double[,] { { -1, 0, 0, 1 }, { 1, 0, 0, 1 }, { 0, 1, 0, 1 }, { 0, -1, 0, 1 }, { 0, 0, -1, 10 }, { 0, 0, 1, -1 } });
+            tPoint3D[] pts;
+            cPlane[] planes = f.GetBoundPlanes(out pts);
+            for (int i = 0; i < 6; i++)
+                Assert.Equal(planes[i].Distance, planes[i].Normal % pts[i], 6);
+        }
+
+        [Fact]
         public void UtmAndGeographicTransformBothWays()
         {
             // Madrid, Puerta del Sol, in ETRS89 UTM 30N (EPSG 25830) and geographic ETRS89 (4258).

@@ -240,13 +240,13 @@ internal class cFrustum : IGorgObject {
                 case _D_:
                     pPtPlanes[i] = m_oBdPoints[6];
                     break;
-                case _A_:
+                case LEFT:
                     pPtPlanes[i] = m_oBdPoints[6];
                     break;
-                case _B_:
+                case BOTTOM:
                     pPtPlanes[i] = m_oBdPoints[5];
                     break;
-                case _C_:
+                case RIGHT:
                     pPtPlanes[i] = m_oBdPoints[7];
                     break;
                 case FRONT:
