@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using System.Data;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace General
@@ -151,6 +152,7 @@ namespace General
 				File = new System.IO.FileStream(tempFile,FileMode.Open,FileAccess.Read,FileShare.None);
 			
 				BinaryFormatter br  = new BinaryFormatter();
+				br.Binder = new TablaPendientesBinder();
 				mDT = (DataTable)br.Deserialize(File);
 
 				mCustomColors = (int[])br.Deserialize(File);
@@ -376,6 +378,7 @@ namespace General
 			{				
 				FileStream File = new System.IO.FileStream(openFileDialog1.FileName,FileMode.Open,FileAccess.Read,FileShare.None);
 				BinaryFormatter br  = new BinaryFormatter();
+				br.Binder = new TablaPendientesBinder();
 				
 				DataTable loadedDT = (DataTable)br.Deserialize(File);
 				int[] loadedColors = (int[])br.Deserialize(File);
@@ -469,6 +472,21 @@ namespace General
 					toolTip1.Active = true;
 					mLastRow = hitTestInfo.Row;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Una tabla de pendientes solo guarda la DataTable (que añade su System.Version) y el
+		/// int[] de colores, que no pasa por el binder; cualquier otro tipo del fichero se rechaza
+		/// antes de crearlo.
+		/// </summary>
+		private class TablaPendientesBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				if (typeName == typeof(DataTable).FullName) return typeof(DataTable);
+				if (typeName == typeof(Version).FullName) return typeof(Version);
+				throw new SerializationException("Tipo no admitido en una tabla de pendientes: " + typeName);
 			}
 		}
 	}
