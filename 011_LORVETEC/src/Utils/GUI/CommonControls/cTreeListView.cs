@@ -365,11 +365,11 @@ namespace LORVETEC.Utils.GUI.CommonControls
 							}
 							else if (nprops.Value is int)
 							{
-								m_nValue.Value = Convert.ToDecimal(nprops.Value);
 								m_nValue.DecimalPlaces = 0;
 								// The full Int32 range lets the conversion back to int always fit.
 								m_nValue.Minimum = Convert.ToDecimal(Int32.MinValue);
 								m_nValue.Maximum = Convert.ToDecimal(Int32.MaxValue);
+								m_nValue.Value = Convert.ToDecimal(nprops.Value);
 
 								m_activeControl = m_nValue;
 							}
