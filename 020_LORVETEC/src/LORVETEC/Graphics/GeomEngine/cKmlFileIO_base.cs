@@ -656,10 +656,11 @@ namespace LORVETEC.Graphics.GeomEngine
 					{
 						var oPart = oElement.Geometry[pno];
 
-						// Clockwise parts start a new Polygon as outer boundary; counter-clockwise
-						// parts become holes of the most recent outer ring, which matches how
-						// ParsePolygon orients them on load.
-						if (oPart.IsCCW() == false)
+						// Clockwise parts, and the first part whatever its winding, start a new
+						// Polygon as outer boundary; later counter-clockwise parts become holes of
+						// the most recent outer ring, which matches how ParsePolygon orients them
+						// on load.
+						if (oPart.IsCCW() == false  ||  oPolyNode == null)
 						{
 							oPolyNode = AddNode(oParent, POLYGON_TAG_NAME);
 							oLinearNode = AddNode(oPolyNode, "outerBoundaryIs");
