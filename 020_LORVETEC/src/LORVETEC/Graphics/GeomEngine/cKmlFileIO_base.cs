@@ -1047,8 +1047,8 @@ namespace LORVETEC.Graphics.GeomEngine
 								case ePropertyTypes.Integer:	value = 0;		break;
 								case ePropertyTypes.Double:		value = (double)0;	break;
 								default:								value = String.Empty;	break;
-								// A missing boolean gets the integer 0, not false.
-								case ePropertyTypes.Boolean:		value = 0;		break;
+								// A missing boolean gets false, which is written back as "False".
+								case ePropertyTypes.Boolean:		value = false;	break;
 							}
 						}
 					}
