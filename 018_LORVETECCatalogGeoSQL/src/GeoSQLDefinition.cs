@@ -1142,7 +1142,7 @@ namespace LORVETEC.Catalog.GeoSQL
                 case "round":
                     if (iParmsCount == 2)
                     {
-                        rslt = Math.Round(Convert.ToDouble(pParams[0],m_oEngCultureInfo), Convert.ToInt32(Convert.ToDouble(pParams[0],m_oEngCultureInfo)));
+                        rslt = Math.Round(Convert.ToDouble(pParams[0],m_oEngCultureInfo), Convert.ToInt32(Convert.ToDouble(pParams[1],m_oEngCultureInfo)));
                         return true;
                     }
                     break;

@@ -79,6 +79,12 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void RoundTakesTheValueThenTheDigits()
+        {
+            Assert.Equal("3.14", GeoSQLHandler.ResolveExpression("round(3.14159, 2)")[0].ResolveSQL(null, null, null));
+        }
+
+        [Fact]
         public void SpatialPredicatesMeetTheLicenceCheckAndBadStatementsAreReported()
         {
             // A geometry literal builds an element, which the dongle check refuses.
