@@ -38,6 +38,7 @@ namespace LORVETEC.Catalog.GeoModel
 
 			cMapFeature oCurMapFeature = null;
 			cMapAliases oAliases = oCfgContext.Aliases;
+			bool bLoaded = true;
 
 			// Clears previous contents first, so a failed read leaves a partial collection rather
 			// than the old one.
@@ -258,14 +259,16 @@ namespace LORVETEC.Catalog.GeoModel
 																	 Convert.ToString(oAdoRst["RelFieldName"]));
 						}
 
-						// Add throws on a duplicate Id; the outer catch then ends loading
-						// silently, keeping only the rows read so far.
-						base.Add(oCurMapFeature.Id, oCurMapFeature);
+						// An object linked to several layers gives one row per layer; the first,
+						// with the highest GbZOrder, is kept.
+						if (!base.ContainsKey(oCurMapFeature.Id))
+							base.Add(oCurMapFeature.Id, oCurMapFeature);
 					}
 				}
 			}
 			catch (System.Exception)
 			{
+				bLoaded = false;
 			}
 			// The reader is closed before views load, because LoadViews reuses the same
 			// connection.
@@ -284,9 +287,9 @@ namespace LORVETEC.Catalog.GeoModel
 				}
 			}
 
-			// Returns true even when reading stopped on an exception; false only when the query
-			// could not be opened.
-			return true;
+			// Returns false when the query could not be opened or reading stopped on an
+			// exception; the features read before it are kept.
+			return bLoaded;
 		}
 
 

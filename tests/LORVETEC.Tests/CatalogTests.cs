@@ -155,23 +155,57 @@ namespace LORVETEC.Tests
             }
         }
 
+        static OdbcConnection OpenEmptyCatalogue()
+        {
+            var c = new OdbcConnection("DSN=lorvetec_test;");
+            c.Open();
+            string sSchema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MapConfiguration.sql"));
+            foreach (string sCreate in sSchema.Split(';'))
+            {
+                int i = sCreate.IndexOf("CREATE TABLE ");
+                if (i < 0) continue;
+                new OdbcCommand("DROP TABLE IF EXISTS " + sCreate.Substring(i + 13).Split(' ')[0], c).ExecuteNonQuery();
+                new OdbcCommand(sCreate.Substring(i), c).ExecuteNonQuery();
+            }
+            return c;
+        }
+
+        [Fact]
+        public void CatalogueKeepsLoadingPastAnObjectInTwoLayers()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), "lorvetec-cat3");
+            Directory.CreateDirectory(sDir);
+            File.WriteAllText(Path.Combine(sDir, "rios.shp"), "");
+            File.WriteAllText(Path.Combine(sDir, "lagos.shp"), "");
+            using (var c = OpenEmptyCatalogue())
+            {
+                Insert(c, "tblGralAlias", 1, "datos", sDir);
+                Insert(c, "tblLayers", 0, 0, 0, "", null, "Raíz", null, 0, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 2, 2, 0, "Hidrografia", null, "Hidrografía", "$DATOS$", 3, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblLayers", 3, 3, 0, "Cauces", null, "Cauces", "$DATOS$", 4, -1, -1, -1, -1, 0, 1);
+                Insert(c, "tblObjects", 10, "Rios", "Ríos", 1);
+                Insert(c, "tblObjects", 12, "Lagos", "Lagos", 1);
+                Insert(c, "tblLayersToObjects", 2, 10);
+                Insert(c, "tblLayersToObjects", 3, 10);
+                Insert(c, "tblLayersToObjects", 2, 12);
+                Insert(c, "tblFeatures", 100, 10, 1, "rios.shp", null, "Río", 12, 1, null, null, null, null);
+                Insert(c, "tblFeatures", 102, 12, 2, "lagos.shp", null, "Lago", 1, 1, null, null, null, null);
+            }
+            cMapConfiguration oCfg = new cMapConfiguration();
+            Assert.True(oCfg.LoadInfo("DSN=lorvetec_test;"));
+            // Rows come by GbZOrder: 100 through layer 3 (4012), 100 again through layer 2, then 102.
+            Assert.Equal(new[] { 100, 102 }, SortedKeys(oCfg.GetFeatures()));
+            Assert.Equal(4012, oCfg.GetFeatures()[100].ZOrder);
+        }
+
         [Fact]
         public void CatalogueLoadsFromTheDatabase()
         {
             string sDir = Path.Combine(Path.GetTempPath(), "lorvetec-cat2");
             Directory.CreateDirectory(sDir);
             File.WriteAllText(Path.Combine(sDir, "rios.shp"), "");
-            using (var c = new OdbcConnection("DSN=lorvetec_test;"))
+            using (var c = OpenEmptyCatalogue())
             {
-                c.Open();
-                string sSchema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MapConfiguration.sql"));
-                foreach (string sCreate in sSchema.Split(';'))
-                {
-                    int i = sCreate.IndexOf("CREATE TABLE ");
-                    if (i < 0) continue;
-                    new OdbcCommand("DROP TABLE IF EXISTS " + sCreate.Substring(i + 13).Split(' ')[0], c).ExecuteNonQuery();
-                    new OdbcCommand(sCreate.Substring(i), c).ExecuteNonQuery();
-                }
                 Insert(c, "tblGralAlias", 1, "datos", sDir);
                 Insert(c, "tblGralStyles", 1, 3);
                 Insert(c, "tblGralLabels", 5, "Nombres", "Arial", "NOMBRE", null, null, null);
