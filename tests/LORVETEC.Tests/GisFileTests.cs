@@ -155,6 +155,22 @@ namespace LORVETEC.Tests
             io.Close();
         }
 
+        [Fact]
+        public void KmlCoordinatesWithoutHeightKeepTheirPoints()
+        {
+            var parse = typeof(IGisRecordset).Assembly.GetType("LORVETEC.Graphics.GeomEngine.cKmlFileIO_base+XmlUtils")
+                .GetMethod("ParseCoordinates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Func<string, tPoint3D[]> read = text =>
+            {
+                var nav = new System.Xml.XPath.XPathDocument(new StringReader("<coordinates>" + text + "</coordinates>")).CreateNavigator();
+                nav.MoveToFirstChild();
+                return (tPoint3D[])parse.Invoke(null, new object[] { nav, new System.Xml.XmlNamespaceManager(nav.NameTable) });
+            };
+            // Three 2D points are six values, which also divides into two 3D points.
+            Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 6 }, read("\n  1,2 3,4\n  5,6 ").SelectMany(p => new[] { p.x, p.y }).ToArray());
+            Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 6 }, read("1,2,3 4,5,6").SelectMany(p => new[] { p.x, p.y, p.z }).ToArray());
+        }
+
         static void SameTree(cQuad a, cQuad b)
         {
             Assert.Equal(new[] { a.GetExtent().xLow, a.GetExtent().yLow, a.GetExtent().xHigh, a.GetExtent().yHigh },

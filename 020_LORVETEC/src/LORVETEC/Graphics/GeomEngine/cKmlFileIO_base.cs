@@ -930,7 +930,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				{
 					string[] sDelims = new string[] { ",", " ", "\t", "\r", "\n", Environment.NewLine };
 					// Commas and whitespace are both delimiters, so tuples are not kept apart; the
-					// point size is inferred from the total count alone.
+					// point size is inferred from the total count and the first tuple below.
 					string[] coordComponents = oRingNode.Value.Trim().Split(sDelims, StringSplitOptions.RemoveEmptyEntries);
 
 					// retire all empty cells
@@ -943,10 +943,10 @@ namespace LORVETEC.Graphics.GeomEngine
 						coordComponents = (string[])strs.ToArray(typeof(string));
 					}
 
-					// Counts divisible by 3 are read as x,y,z, for example 6 values give 2 points;
-					// a 2D list of 6 values, three points, is read as two 3D points instead. Odd
-					// counts that are not multiples of 3 return null.
-					if (coordComponents.Length%3 == 0)
+					// Counts divisible by 3 are read as x,y,z, for example 6 values give 2 points,
+					// unless the first tuple is a plain "x,y": a 2D list of 6 values is then read
+					// as three points. Odd counts that are not multiples of 3 return null.
+					if (coordComponents.Length%3 == 0  &&  oRingNode.Value.Trim().Split()[0].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length != 2)
 					{
 						int numPoints = coordComponents.Length/3;
 						pPoints = new tPoint3D[numPoints];
