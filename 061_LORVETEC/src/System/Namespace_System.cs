@@ -403,9 +403,15 @@ namespace System
 				}
 				oFstream.Close();
 			}
-			// Every decoded Targa is also written to this fixed path as a BMP. If that save fails,
-			// FromFile throws even though decoding worked.
-			if(return_value != null) return_value.Save(string.Format(@"\Usuarios\Texture_TGA.bmp"), System.Drawing.Imaging.ImageFormat.Bmp);
+			// Every decoded Targa is also written to this fixed path as a BMP. A failed save leaves
+			// the decoded picture to be returned.
+			try
+			{
+				if(return_value != null) return_value.Save(string.Format(@"\Usuarios\Texture_TGA.bmp"), System.Drawing.Imaging.ImageFormat.Bmp);
+			}
+			catch(Exception)
+			{
+			}
 			return return_value;
 		}
 		#region Miembros privados
