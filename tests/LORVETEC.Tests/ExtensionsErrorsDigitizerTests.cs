@@ -167,5 +167,25 @@ namespace LORVETEC.Tests
                 Assert.Null(oMapWnd.EditorProvider);
             }
         }
+
+        /// <summary>016 FileUtils: copying into a folder whose name holds a dot copies the files.</summary>
+        [Fact]
+        public void FileUtilsCopiesIntoAFolderWithADotInItsName()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sDir);
+            try
+            {
+                File.WriteAllText(Path.Combine(sDir, "a.txt"), "a");
+                MethodInfo oCopy = typeof(EM.cErrorsManager).Assembly.GetType("LORVETEC.Utils.FileUtils").GetMethod("CopyFiles", new[] { typeof(string), typeof(string) });
+                string sDest = Path.Combine(sDir, "v1.2");
+                Assert.True((bool)oCopy.Invoke(null, new object[] { Path.Combine(sDir, "*.txt"), sDest }));
+                Assert.Equal("a", File.ReadAllText(Path.Combine(sDest, "a.txt")));
+            }
+            finally
+            {
+                Directory.Delete(sDir, true);
+            }
+        }
     }
 }

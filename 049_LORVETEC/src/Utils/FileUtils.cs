@@ -44,10 +44,10 @@ namespace LORVETEC.Utils
 				sourceDir = Path.Combine(sourceDir, Path.GetDirectoryName(fileToCopy));
 			}
 
-			//if fileToCopy == directory
-			if (Path.HasExtension(destDirectory))
+			//if destDirectory == file
+			if (File.Exists(destDirectory))
 			{
-				return bAll;
+				return false;
 			}
 
 			//

@@ -51,11 +51,11 @@ using System.Diagnostics;
                 path = System.IO.Path.Combine(path, System.IO.Path.GetDirectoryName(fileToCopy));
             }
 
-            // A destination that looks like a file name, e.g. C:\out\a.txt, is not treated as a
-            // folder: nothing is copied and true is returned.
-            if (System.IO.Path.HasExtension(destDirectory))
+            // A destination that is an existing file, e.g. C:\out\a.txt, is not treated as a
+            // folder: nothing is copied and false is returned. A folder name may hold dots.
+            if (System.IO.File.Exists(destDirectory))
             {
-                return ok;
+                return false;
             }
 
             if (!Directory.Exists(destDirectory))

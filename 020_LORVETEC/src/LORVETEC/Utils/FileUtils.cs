@@ -24,10 +24,10 @@ namespace LORVETEC.Utils
 			else if(!string.IsNullOrEmpty(Path.GetDirectoryName(fileToCopy)))
 				soureDirectory = Path.Combine(soureDirectory, Path.GetDirectoryName(fileToCopy));
 
-			// A destination with an extension counts as a file name, so nothing is copied and true
-			// is returned.
-			if (Path.HasExtension(destDirectory))
-				return retVal;
+			// A destination that is an existing file is no folder, so nothing is copied and false
+			// is returned. A folder name may hold dots.
+			if (File.Exists(destDirectory))
+				return false;
 
 			if (!Directory.Exists(destDirectory))
 			{

@@ -40,11 +40,11 @@ namespace LORVETEC.Utils
                 theSourceDirectory = Path.Combine( theSourceDirectory, Path.GetDirectoryName( fileToCopy ) );
             }
 
-            // A destination that has an extension is taken to be a file name, not a folder, so
-            // nothing is copied and the result is still true.
-            if ( Path.HasExtension( destDirectory ) == true )
+            // A destination that is an existing file is not a folder, so nothing is copied and
+            // the result is false. A folder name may hold dots.
+            if ( File.Exists( destDirectory ) == true )
             {
-                return ( bResult );
+                return ( false );
             }
 
             if ( Directory.Exists( destDirectory ) == false )
