@@ -187,5 +187,24 @@ namespace LORVETEC.Tests
                 Directory.Delete(sDir, true);
             }
         }
+
+        /// <summary>016 FileUtils: DeleteEmptyFolders returns how many folders it deleted.</summary>
+        [Fact]
+        public void FileUtilsDeleteEmptyFoldersCountsThem()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(sDir, "a", "b"));
+            Directory.CreateDirectory(Path.Combine(sDir, "c"));
+            try
+            {
+                MethodInfo oDelete = typeof(EM.cErrorsManager).Assembly.GetType("LORVETEC.Utils.FileUtils").GetMethod("DeleteEmptyFolders");
+                Assert.Equal(3, (int)oDelete.Invoke(null, new object[] { sDir }));
+                Assert.Empty(Directory.GetDirectories(sDir));
+            }
+            finally
+            {
+                Directory.Delete(sDir, true);
+            }
+        }
     }
 }

@@ -121,10 +121,10 @@ namespace LORVETEC.Utils
 				if ((Directory.GetFiles(subdir).Length == 0) && (Directory.GetDirectories(subdir).Length == 0))
 				{
 					Directory.Delete(subdir);
+					nProcessed++;
 				}
 			}
 
-			// The count is never increased, so this always returns 0.
 			return nProcessed;
 		}
 

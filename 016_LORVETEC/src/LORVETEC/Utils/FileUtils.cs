@@ -114,8 +114,7 @@ using System.Diagnostics;
         /// <param name="path">directorio a explorar</param>
         public static int DeleteEmptyFolders(string path)
         {
-            // Only sums the recursive results, which start at zero, so the return value is always
-            // 0 however many folders are deleted.
+            // Counts every folder deleted, at any depth.
             int nCount = 0;
 
             // Obtiene los subdirectorios de este directorio
@@ -134,6 +133,7 @@ using System.Diagnostics;
                     {
                         // Si es asi, lo borramos
                         Directory.Delete(directory);
+                        nCount++;
                     }
                 }
             }
