@@ -330,8 +330,9 @@ namespace LORVETEC.Services.RasterServer
             {
                 if (!pUniverse.Expandable)      // devolvemos una imagen de una única capa
                 {
-                                        // Single-layer universes are requested by their SRS value
-                                        // through the overload taking uint sizes.
+                                        // Single-layer universes are requested by their SRS field, which
+                                        // holds their position in the server's list, through the
+                                        // overload taking uint sizes.
                                         return GetImage(pUniverse.SRS, xLow, yLow, xHigh, yHigh, Convert.ToUInt32(numPixelX), Convert.ToUInt32(numPixelY));
                 }
                 else
