@@ -114,7 +114,7 @@ namespace LORVETEC.Controls.MapEngine.Extensions {
                                 // A null LabelRotation means no fixed angle was configured; the
                                 // rotation field or line rotation may apply instead.
                                 if (xaRotation != null && IsNumeric(xaRotation.Value)) {
-                                    output.LabelRotation = Convert.ToDouble(xaRotation.Value);
+                                    output.LabelRotation = Convert.ToDouble(xaRotation.Value, System.Globalization.CultureInfo.InvariantCulture);
                                 } else {
                                     output.LabelRotation = null;
                                 }

@@ -113,6 +113,30 @@ namespace LORVETEC.Tests
 			}
 		}
 
+		/// <summary>003 extraction config: a label's fixed rotation written with a decimal point reads the same
+		/// under a culture whose decimal separator is a comma.</summary>
+		[Fact]
+		public void ExtractionConfigReadsLabelRotationWithADecimalPoint()
+		{
+			using (Host oHost = new Host())
+			{
+				cMapExtensions oExtensions = new cMapExtensions(oHost, Dir);
+				IMapExtension oBar = Find(oExtensions, "cCadsToolBar");
+				string sFile = Path.GetTempFileName();
+				File.WriteAllText(sFile, "<transform xmlns:binout=\"urn:binout\"><element description=\"Rótulo\" type=\"Point\">"
+					+ "<binout:label binout:cod=\"7\" binout:rotation=\"1.5\"/></element></transform>");
+				System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+				object oType;
+				try { oType = oBar.GetType().GetMethod("LoadTransformsConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oBar, new object[] { sFile }); }
+				finally { System.Threading.Thread.CurrentThread.CurrentCulture = oCulture; File.Delete(sFile); }
+				object oTransform = ((System.Collections.IList)oType.GetType().GetField("Transforms").GetValue(oType))[0];
+				object oOutput = ((System.Collections.IList)oTransform.GetType().GetField("OutElements").GetValue(oTransform))[0];
+				Assert.Equal(1.5, (double?)oOutput.GetType().GetField("LabelRotation").GetValue(oOutput));
+				oExtensions.Dispose();
+			}
+		}
+
 		/// <summary>003: a floor picked from the floors menu while no map window is attached (one that was
 		/// detached leaves its floors marked as existing) becomes current and the tool buttons stay off.</summary>
 		[Fact]
