@@ -418,9 +418,9 @@ namespace LORVETEC.Controls.MapEngine.Extensions
                     }
                 }
 
-                // Nothing matched, so the legend's selected file is used; the caller always gets
-                // one element here. An empty workspace returns an empty array earlier instead.
-                if (oResults.Count == 0)
+                // Nothing matched, so the legend's selected file is used; with no file selected
+                // the caller gets an empty array, as for an empty workspace.
+                if ((oResults.Count == 0) && (oMapWND.Legend.SelectedFeatureFile != null))
                     return new c3dFeatureFile[] { oMapWND.Legend.SelectedFeatureFile };
             }
 

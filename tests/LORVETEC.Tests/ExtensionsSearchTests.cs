@@ -135,6 +135,39 @@ namespace LORVETEC.Tests
             }
         }
 
+        /// <summary>A search tool whose target no feature file matches, with no layer selected in the
+        /// legend: the click finds no file to search and opens nothing.</summary>
+        [Fact]
+        public void SearchToolWithoutMatchOrSelectedLayerOpensNothing()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), "searchtools_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(sFile, "<searchtools><searchtool id=\"1\" type=\"itemmenu\" name=\"Buscar\" idobject=\"7\"/></searchtools>");
+            try
+            {
+                cMapExtensions oExtensions = new cMapExtensions(null, Dir);
+                IMapExtension oSearch = oExtensions["LORVETEC.Controls.MapEngine.Extensions.cSearchManager"];
+                Type t = oSearch.GetType();
+                BindingFlags eFlags = BindingFlags.NonPublic | BindingFlags.Instance;
+                object oHandler = Activator.CreateInstance(t.GetField("m_oLkHandler", eFlags).FieldType, new object[] { sFile });
+                using (cMapWndCtrl oMapWnd = new cMapWndCtrl("GDI"))
+                {
+                    oMapWnd.Legend = new cMapLegendCtrl();
+                    oMapWnd.Workspace = new c3dWorkspace("Prueba", null);
+                    c3dFeatureFile oLayer = new c3dFeatureFile();
+                    oLayer.Dataset = "8";
+                    oMapWnd.Workspace.Objects.Add(oLayer);
+                    t.GetField("m_oMapWND", eFlags).SetValue(oSearch, oMapWnd);
+                    t.GetMethod("m_oLkHandler_OnPerformClick", eFlags).Invoke(oSearch, new object[] { ((IList)Get(oHandler, "Items"))[0], new ToolStripButton(), EventArgs.Empty });
+                    Assert.Null(t.GetField("m_oSearchTool", eFlags).GetValue(oSearch));
+                }
+                oExtensions.Dispose();
+            }
+            finally
+            {
+                File.Delete(sFile);
+            }
+        }
+
         /// <summary>The Editor on its default world ticks one extension as Herramientas > Extensiones does and its own
         /// host (IApplication) attaches it; the document is brought back to the front, and its map window handed on.</summary>
         internal static void TickInEditor(string sType, Action<cMainForm, IMapExtension, cMapWndCtrl> oCheck)
