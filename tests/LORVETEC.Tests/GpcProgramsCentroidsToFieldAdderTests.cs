@@ -125,6 +125,20 @@ namespace LORVETEC.Tests
             Assert.ThrowsAny<NullReferenceException>(() => p.DoProcess(new[] { new cGpcResult(null, "", "", null) }, null, null));
         }
 
+        /// <summary>The eliminator guarding the contour passes a file with no parcels through, to an empty result.</summary>
+        [Fact]
+        public void EliminatorGuardingTheContourPassesAnEmptyFile()
+        {
+            IGpcProgram p = Load("TcGpcEliminator");
+            p.GetParameter("SelectionCriteriaModule").Value = Call(p, "CreateNewCriteria", "Superficie");
+            p.GetParameter("EliminatorModules").Value = Modules(p, "IGPCEliminatorModule", Call(p, "CreateNewEliminator", "Superficie"));
+            p.GetParameter("GuardContour").Value = true;
+            cFieldsDef oDef = new cFieldsDef();
+            oDef.Add(new cFieldDef("CODE", ePropertyTypes.Integer));
+            cGpcResult[] aResults = p.DoProcess(new[] { new cGpcResult(new cGisFile(new cElements(), false, oDef, false), "", "", null) }, null, null);
+            Assert.Equal(0, aResults[0].GisFile.FeatureCursor.NumElements);
+        }
+
         [Fact]
         public void BorderEliminatorJoinsACommonBorderThatWrapsPastTheRingStart()
         {

@@ -629,7 +629,7 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			LORVETEC.Graphics.GeomEngine.cElement oUnion = null;
 			LORVETEC.Graphics.GeomEngine.cElements pElements = new LORVETEC.Graphics.GeomEngine.cElements();
 			// The union starts from a copy of the first parcel and then joins all the copies; an
-			// empty file leaves oUnion null and throws at the union call.
+			// empty file has no contour.
 			for(int n = 0; n < oGisFile.FeatureCursor.NumElements; n++)
 			{
 				LORVETEC.Graphics.GeomEngine.cElement oCurrent =
@@ -640,6 +640,10 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					oUnion = new LORVETEC.Graphics.GeomEngine.cElement(oCurrent);
 				}
 				oGisFile.FeatureCursor.ReleaseElement(n);
+			}
+			if (oUnion == null)
+			{
+				return(mreturn);
 			}
 			oUnion.Geometry = oUnion.MakeSpatialOperation(
 				LORVETEC.Graphics.GeomEngine.eSpatialOperationTypes.Join,pElements);
