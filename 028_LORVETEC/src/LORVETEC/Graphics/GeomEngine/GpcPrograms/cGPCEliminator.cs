@@ -536,7 +536,14 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 					//Save the recipient without guard contour
 					foreach(LORVETEC.Graphics.GeomEngine.cElement oRecipient in mRecipientsMap.Values)
 					{
-						oOutputBuffer.Add(oRecipient);
+						if (bUsingErrorDb)
+						{
+							StoreElement(oRecipient,mErrorList,oNewTableDef,oOutputBuffer);
+						}
+						else
+						{
+							oOutputBuffer.Add(oRecipient);
+						}
 					}
 					//Save the errored elements in a new database
 					if (bWriteErrors && pSelfErroredElements.Count > 0)
