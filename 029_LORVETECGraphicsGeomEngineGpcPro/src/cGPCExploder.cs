@@ -688,9 +688,8 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
                 if(x.Equals(y))
                     return(i);
             }
-            // Any value not found in the distinct list ends here. The exception is caught in
-            // ExplodeByAttributes, which stops the remaining files but still dispatches the
-            // buffers filled so far.
+            // Any value not found in the distinct list ends here. ExplodeByAttributes shows the
+            // exception in the dialog and throws it again, so no buffers are dispatched.
             throw(new Exception(ResourceHelper.GetString("Application.InvalidPropertyValue") + " (" + field.Field + ")"));
         }
 
