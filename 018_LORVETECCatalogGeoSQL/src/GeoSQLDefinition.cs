@@ -176,6 +176,7 @@ namespace LORVETEC.Catalog.GeoSQL
                 case GEOSQLTokenTypes.FAST_NOT_B_LIKE_NOCASE_EXPRESSION:
                     bool bIsFirst = true;
                     bool bHasErased = true;
+                    int iExprStart = sBuffer.Length;
                     for (antlr.collections.AST leaf = oSqlNode.getFirstChild(); leaf != null; leaf = leaf.getNextSibling())
                     {
                         if (bHasErased)
@@ -233,9 +234,12 @@ namespace LORVETEC.Catalog.GeoSQL
                         }
                         bIsFirst = false;
                     }
-                    // When an identifier was dropped because it is not in the keep list, the whole
-                    // comparison is replaced by the always-true 1 = 1 so the surrounding AND/OR
-                    // stays valid.
+                    // When an identifier was dropped because it is not in the keep list, the text
+                    // already written for the comparison is removed and, unless only the kept
+                    // identifiers are wanted, replaced by the always-true 1 = 1 so the surrounding
+                    // AND/OR stays valid.
+                    if (!bHasErased)
+                        sBuffer.Length = iExprStart;
                     if ((!bHasErased) && (!bOnlyKeepIdentifiers))
                         sBuffer.Append("1 = 1"); //you know 1 = 1, this means exists, because the original was erased.
                     else

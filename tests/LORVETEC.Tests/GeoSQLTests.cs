@@ -85,6 +85,13 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void AComparisonWithADroppedIdentifierOnTheRightBecomesOneEqualsOne()
+        {
+            GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select * from t where 5 < pop and name = 'x'");
+            Assert.Equal(" (1 = 1) and (name = \"x\") ", h[0].AlphaWhere(false, new[] { "name" }));
+        }
+
+        [Fact]
         public void SpatialPredicatesMeetTheLicenceCheckAndBadStatementsAreReported()
         {
             // A geometry literal builds an element, which the dongle check refuses.
