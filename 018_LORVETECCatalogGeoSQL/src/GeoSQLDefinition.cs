@@ -1531,24 +1531,24 @@ namespace LORVETEC.Catalog.GeoSQL
 						    //check the value types
 						    object oValueType = ((Array)pParams[0]).GetValue(0);
 						    // The element type of a new list follows its first existing value; the
-						    // added entry is converted to that type.
+						    // existing values and the added entry are converted to that type.
 						    if ((oValueType is int)||(oValueType is long)||(oValueType is short))
 						    {
 							    arr.Add(Convert.ToInt32(oEntry,m_oEngCultureInfo));
 							    //done
-							    rslt = arr.ToArray(typeof(int));
+							    rslt = Array.ConvertAll(arr.ToArray(), o => Convert.ToInt32(o,m_oEngCultureInfo));
 						    }
 						    else if ((oValueType is Double)||(oValueType is float))
 						    {
 							    arr.Add(Convert.ToDouble(oEntry,m_oEngCultureInfo));
 							    //done
-							    rslt = arr.ToArray(typeof(Double));
+							    rslt = Array.ConvertAll(arr.ToArray(), o => Convert.ToDouble(o,m_oEngCultureInfo));
 						    }
 						    else
 						    {
 							    arr.Add(oEntry.ToString());
 							    //done
-							    rslt = arr.ToArray(typeof(string));
+							    rslt = Array.ConvertAll(arr.ToArray(), o => Convert.ToString(o,m_oEngCultureInfo));
 						    }
 					    }
 						return true;

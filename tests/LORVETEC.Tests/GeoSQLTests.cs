@@ -92,6 +92,15 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void AnItemIsAddedToAListOfLongsOrOfMixedNumbers()
+        {
+            // list() hands back its parameters, whose integers are longs.
+            System.Func<string, string> eval = e => GeoSQLHandler.ResolveExpression(e)[0].ResolveSQL(null, (n, p) => p, null);
+            Assert.Equal("3", eval("property_numvalues(property_additemvalue(list(1, 2), 3))"));
+            Assert.Equal("2", eval("property_itemvalue(property_additemvalue(list(1.5, 2), 3), 1)"));
+        }
+
+        [Fact]
         public void SpatialPredicatesMeetTheLicenceCheckAndBadStatementsAreReported()
         {
             // A geometry literal builds an element, which the dongle check refuses.
