@@ -171,6 +171,14 @@ namespace LORVETEC.Tests
             Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 6 }, read("1,2,3 4,5,6").SelectMany(p => new[] { p.x, p.y, p.z }).ToArray());
         }
 
+        [Fact]
+        public void KmlColorsAreEightHexDigits()
+        {
+            var hex = typeof(IGisRecordset).Assembly.GetType("System.ClassHelper").GetMethod("ToHexadecimalRGB");
+            // KML writes aabbggrr with two digits a channel.
+            Assert.Equal("FF0A0201", hex.Invoke(null, new object[] { System.Drawing.Color.FromArgb(255, 1, 2, 10) }));
+        }
+
         static void SameTree(cQuad a, cQuad b)
         {
             Assert.Equal(new[] { a.GetExtent().xLow, a.GetExtent().yLow, a.GetExtent().xHigh, a.GetExtent().yHigh },

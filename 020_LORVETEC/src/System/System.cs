@@ -1131,7 +1131,7 @@ namespace System
       byte b = color.B;
       byte a = color.A;
       // The order is alpha, blue, green, red, each in hex.
-      return string.Format("{0:X}{1:X}{2:X}{3:X}", a, b, g, r);
+      return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", a, b, g, r);
     }
 
     //取得红色分量
