@@ -407,9 +407,9 @@ namespace LORVETEC.Graphics.GeomEngine
                         {
                             qRoot.AppendElement(pElem.Extent, i, true);
 
-                            // The largest geometry is the one that beats the stored maximum in
-                            // points or in parts; both counts are then taken from it.
-                            if (pElem.Geometry.NumPoints > pMaxNumPoints || pElem.Geometry.NumParts > pMaxNumParts)
+                            // The largest geometry is the one with the most points; its part
+                            // count is taken with it.
+                            if (pElem.Geometry.NumPoints > pMaxNumPoints)
                             {
                                 pMaxNumPoints = pElem.Geometry.NumPoints;
                                 pMaxNumParts = pElem.Geometry.NumParts;
