@@ -935,9 +935,9 @@ namespace LORVETEC.Graphics.GeomEngine
                         #region Chord / Tube Generalize
 
                         // Keeps every steps-th point, with steps = 2*dTolerance/100; a tolerance
-                        // of 250 gives steps 5. A tolerance below 50 makes steps 0 and the
-                        // division throws.
-                        int steps = (int)(2.0 * dTolerance/100);
+                        // of 250 gives steps 5. A tolerance below 50 gives steps 1, keeping every
+                        // point.
+                        int steps = Math.Max(1, (int)(2.0 * dTolerance/100));
                         tPoint3D[] pPoints1 = new tPoint3D[1 + ((iNumPoints - 1) / steps)];
                         int i = 0, j = 0;
                         while (i < iNumPoints)

@@ -146,6 +146,13 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ChordGeneralizeBelowFiftyKeepsEveryPoint()
+        {
+            var line = new[] { new tPoint3D(0, 0), new tPoint3D(1, 1), new tPoint3D(2, 0), new tPoint3D(3, 1), new tPoint3D(4, 0) };
+            Assert.Equal(line, cPart.Generalize(eGeneralizingModes.Chord, 10, line, 0, 5));
+        }
+
+        [Fact]
         public void FrustumCornersLieOnTheirBoundPlanes()
         {
             // A box, rows right..front: x <= 1, x >= -1, y >= -1, y <= 1, z <= 10, z >= 1.
