@@ -498,9 +498,10 @@ namespace LORVETEC.Graphics.GeomEngine
 			else if(System.Math.Abs(System.Math.PI-ang)<=0.005)
 				return -1;
 			// This dot product uses unnormalised vectors, so the tolerance here depends on segment
-			// lengths.
+			// lengths. With the cross product also below it, a segment is (near) zero length;
+			// perpendicular segments go on to return 0.
 			double cosv1v3=v1.x*v3.x+v1.y*v3.y+v1.z*v3.z;
-			if(System.Math.Abs(cosv1v3)<tPoint3D.CNS_MIN_TOLERANCE)
+			if(System.Math.Abs(cosv1v3)<tPoint3D.CNS_MIN_TOLERANCE&&v1.CrossProduct(v3).Length()<tPoint3D.CNS_MIN_TOLERANCE)
 			{
 				double cosv2v3=v2.x*v3.x+v2.y*v3.y+v2.z*v3.z;
 				if(System.Math.Abs(cosv2v3)<tPoint3D.CNS_MIN_TOLERANCE)

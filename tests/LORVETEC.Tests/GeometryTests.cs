@@ -153,6 +153,13 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void PerpendicularSegmentsAreNotAligned()
+        {
+            Assert.Equal(0, cLine.Aligned(new tPoint3D(0, 0), new tPoint3D(1, 0), new tPoint3D(5, 5), new tPoint3D(5, 6)));
+            Assert.Equal(1, cLine.Aligned(new tPoint3D(0, 0), new tPoint3D(1, 0), new tPoint3D(5, 5), new tPoint3D(6, 5)));
+        }
+
+        [Fact]
         public void FrustumCornersLieOnTheirBoundPlanes()
         {
             // A box, rows right..front: x <= 1, x >= -1, y >= -1, y <= 1, z <= 10, z >= 1.
