@@ -311,13 +311,13 @@ namespace LORVETEC.Graphics.GeomEngine
             }
             else
             {
-                // With no shared endpoint, both arrays are kept whole. pts1 is reversed if its end
-                // is closer to the end of pts2 than to its start, which shortens the join gap.
+                // With no shared endpoint, both arrays are kept whole. pts2 is reversed if the end
+                // of pts1 is closer to its end than to its start, which shortens the join gap.
                 double dist1 = tPoint3D.Length(pts1[l1 - 1], pts2[0]);
                 double dist2 = tPoint3D.Length(pts1[l1 - 1], pts2[l2 - 1]);
 
                 if (dist2 < dist1)
-                    SwapPoints(pts1 = (tPoint3D[])pts1.Clone(), 0, l1);
+                    SwapPoints(pts2 = (tPoint3D[])pts2.Clone(), 0, l2);
 
                 oParts = new cParts();
                 oParts.Add(pts1, false);

@@ -160,6 +160,13 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ConcatWithoutSharedPointJoinsTheNearEnds()
+        {
+            tPoint3D[] pts = cPart.ConcatPoints(new[] { new tPoint3D(0, 0), new tPoint3D(1, 0) }, new[] { new tPoint3D(5, 0), new tPoint3D(2, 0) });
+            Assert.Equal(new[] { 0.0, 1, 2, 5 }, Array.ConvertAll(pts, p => p.x));
+        }
+
+        [Fact]
         public void FrustumCornersLieOnTheirBoundPlanes()
         {
             // A box, rows right..front: x <= 1, x >= -1, y >= -1, y <= 1, z <= 10, z >= 1.
