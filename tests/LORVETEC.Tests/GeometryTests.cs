@@ -167,6 +167,14 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void FrustumDoesNotContainASphereAcrossAPlane()
+        {
+            var f = new cFrustum(new double[,] { { -1, 0, 0, 1 }, { 1, 0, 0, 1 }, { 0, 1, 0, 1 }, { 0, -1, 0, 1 }, { 0, 0, -1, 10 }, { 0, 0, 1, -1 } });
+            Assert.True(f.Contains(0, 0, 5, 0.5));
+            Assert.False(f.Contains(0.9, 0, 5, 0.5));
+        }
+
+        [Fact]
         public void FrustumCornersLieOnTheirBoundPlanes()
         {
             // A box, rows right..front: x <= 1, x >= -1, y >= -1, y <= 1, z <= 10, z >= 1.

@@ -673,9 +673,13 @@ internal class cFrustum : IGorgObject {
         return true;
     }
 
+    /// <summary>
+    /// The sphere must lie strictly inside: its centre more than r inside every plane. This needs
+    /// normalized planes.
+    /// </summary>
     public bool Contains(double x, double y, double z, double r) {
         for (int i = 0; i < 6; i += 1) {
-            if ((mpc_fltPlanes[i, 0] * x + mpc_fltPlanes[i, 1] * y + mpc_fltPlanes[i, 2] * z + mpc_fltPlanes[i, 3]) <= -r)
+            if ((mpc_fltPlanes[i, 0] * x + mpc_fltPlanes[i, 1] * y + mpc_fltPlanes[i, 2] * z + mpc_fltPlanes[i, 3]) <= r)
                 return false;
         }
         return true;
