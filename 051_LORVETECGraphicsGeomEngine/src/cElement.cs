@@ -610,8 +610,9 @@ namespace LORVETEC.Graphics.GeomEngine
 		/// </summary>
 		public void ClearModified()
 		{
-			// Only the GL and Transformed flags are cleared. Added, Edited and Deleted stay set,
-			// so IsModified is not affected.
+			// Added, Edited and Deleted are cleared, so IsModified is false afterwards, together
+			// with the GL and Transformed flags.
+			State &= ~(eGeometryStates.Added | eGeometryStates.Edited | eGeometryStates.Deleted);
 			State &= ~eGeometryStates.FreeObjGL;
 			State &= ~eGeometryStates.OwnsObjGL;
 			State &= ~eGeometryStates.Transformed;
