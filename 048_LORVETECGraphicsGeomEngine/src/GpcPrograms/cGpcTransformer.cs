@@ -72,14 +72,16 @@ namespace LORVETEC.Graphics.GeomEngine.GpcPrograms
 			
 			//-- Translate extent
 			if (oElement.pExtent != null) {
-			    // An extent scaled by a negative factor keeps its Low/High names but has them
-			    // swapped in value.
+			    // A negative factor turns Low and High round, so they are swapped back.
 			    oElement.pExtent.xLow = xOffset + xScale * oElement.pExtent.xLow;
 		        oElement.pExtent.yLow = yOffset + yScale * oElement.pExtent.yLow;
                 oElement.pExtent.zLow = zOffset + zScale * oElement.pExtent.zLow;
                 oElement.pExtent.xHigh = xOffset + xScale * oElement.pExtent.xHigh;
                 oElement.pExtent.yHigh = yOffset + yScale * oElement.pExtent.yHigh;
                 oElement.pExtent.zHigh = zOffset + zScale * oElement.pExtent.zHigh;
+                if (xScale < 0) { double d = oElement.pExtent.xLow; oElement.pExtent.xLow = oElement.pExtent.xHigh; oElement.pExtent.xHigh = d; }
+                if (yScale < 0) { double d = oElement.pExtent.yLow; oElement.pExtent.yLow = oElement.pExtent.yHigh; oElement.pExtent.yHigh = d; }
+                if (zScale < 0) { double d = oElement.pExtent.zLow; oElement.pExtent.zLow = oElement.pExtent.zHigh; oElement.pExtent.zHigh = d; }
 			}
 
 			//-- Translate centroid
