@@ -934,17 +934,18 @@ namespace LORVETEC.Graphics.GeomEngine
                     {
                         #region Chord / Tube Generalize
 
-                        // Keeps every steps-th point, with steps = 2*dTolerance/100; a tolerance
-                        // of 250 gives steps 5. A tolerance below 50 gives steps 1, keeping every
-                        // point.
+                        // Keeps every steps-th point and the last one, with steps =
+                        // 2*dTolerance/100; a tolerance of 250 gives steps 5. A tolerance below 50
+                        // gives steps 1, keeping every point.
                         int steps = Math.Max(1, (int)(2.0 * dTolerance/100));
-                        tPoint3D[] pPoints1 = new tPoint3D[1 + ((iNumPoints - 1) / steps)];
+                        tPoint3D[] pPoints1 = new tPoint3D[1 + ((iNumPoints + steps - 2) / steps)];
                         int i = 0, j = 0;
-                        while (i < iNumPoints)
+                        while (i < iNumPoints - 1)
                         {
                             pPoints1[j++] = pPoints[iStartIndex + i];
                             i += steps;
                         }
+                        pPoints1[j] = pPoints[iStartIndex + iNumPoints - 1];
                         
                         pPoints = pPoints1;
 

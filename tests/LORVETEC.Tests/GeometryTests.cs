@@ -153,6 +153,16 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void ChordGeneralizeKeepsTheLastPoint()
+        {
+            var ring = new tPoint3D[7];
+            for (int i = 0; i < 6; i++) ring[i] = new tPoint3D(10 + Math.Cos(i), 10 + Math.Sin(i));
+            ring[6] = ring[0];
+            tPoint3D[] pts = cPart.Generalize(eGeneralizingModes.Chord, 250, ring, 0, 7);
+            Assert.Equal(new[] { ring[0], ring[5], ring[6] }, pts);
+        }
+
+        [Fact]
         public void PerpendicularSegmentsAreNotAligned()
         {
             Assert.Equal(0, cLine.Aligned(new tPoint3D(0, 0), new tPoint3D(1, 0), new tPoint3D(5, 5), new tPoint3D(5, 6)));
