@@ -73,6 +73,26 @@ namespace LORVETEC.Tests
             finally { file.Dispose(); }
         }
 
+        [Fact]
+        public void DbmsCreateReturnsFalseWhenTheLayerCannotBeRegistered()
+        {
+            using (var c = new OdbcConnection(Dsn))
+            {
+                c.Open();
+                Exec(c, "DROP TABLE IF EXISTS SDE_spatial_references");      // so registering fails
+            }
+            // The layer cache of the connection as an earlier open leaves it (this server cannot run
+            // the catalogue query that fills it), holding another layer.
+            string conn = Dsn + "Data Source=lorvetec;";
+            System.Collections.Hashtable layers = cDbmsFileIO.GetSdeLayers(conn);
+            layers.Add("rios", new cSdeLayer());
+            var defs = new cFieldsDef();
+            defs.Add(new cFieldDef("nombre", ePropertyTypes.String, 40));
+            var file = new cGisFile();
+            try { Assert.False(file.Create(conn + "DbmsFeature=calles;", new IMemRecordset(new cElements(), false, defs), null)); }
+            finally { file.Dispose(); layers.Clear(); }
+        }
+
         static object Scalar(OdbcConnection c, string sql)
         {
             using (var cmd = new OdbcCommand(sql, c)) return cmd.ExecuteScalar();

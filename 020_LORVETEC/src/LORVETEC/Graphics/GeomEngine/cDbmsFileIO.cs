@@ -107,8 +107,8 @@ namespace LORVETEC.Graphics.GeomEngine
 		}
 
 		/// <summary>
-		/// Registers the layer only when the cache has no entry for sFeature, then always opens the
-		/// source writable.
+		/// Registers the layer only when the cache has no entry for sFeature, then opens the source
+		/// writable. A failed registration returns false without opening.
 		/// </summary>
 		public override bool Create(string sSourceName, IGisRecordset oSeedRecordset, Hashtable oUserParameters)
 		{
@@ -126,10 +126,11 @@ namespace LORVETEC.Graphics.GeomEngine
 			if (GetSdeLayers(sConnection)[sFeature.ToLower()] == null)
 			{
 				IDbConnection oDbConnection = AdoHelper.OpenConnection(sConnection);
-				PrepareFeatureDef(oDbConnection, sSourceName, sFeature, oSeedRecordset);
+				bool bPrepared = PrepareFeatureDef(oDbConnection, sSourceName, sFeature, oSeedRecordset);
 				oDbConnection.Close();
 				oDbConnection.Dispose();
 				oDbConnection = null;
+				if (!bPrepared) return false;
 			}
 
 			return base.Open(sSourceName, false, oUserParameters);
