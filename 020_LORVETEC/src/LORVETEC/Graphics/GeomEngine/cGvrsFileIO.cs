@@ -414,7 +414,7 @@ namespace LORVETEC.Graphics.GeomEngine
 		private Versioning.cContainer SetCurrentFpos(int index)
 		{
 			Versioning.cContainer oContainer = m_mElmsIpos[index];
-			if (oContainer != null) { m_iRecordIndex = index; oContainer.OwnerFile.MoveTo(oContainer.index); return oContainer;}
+			if (oContainer != null && oContainer.ObjectID >= 0) { m_iRecordIndex = index; oContainer.OwnerFile.MoveTo(oContainer.index); return oContainer;}
 			return null;
 		}
 		#endregion
