@@ -290,6 +290,21 @@ namespace LORVETEC.Tests
             Assert.Null(oEcf.GetFeature("Río"));
         }
 
+        [Fact]
+        public void EcfHeaderUnderscoreFieldKeepsItsCodeColumn()
+        {
+            // Program code columns start at 15: P1 owns the first, the "_" field the second, P3 the third.
+            string[] p = EcfLine("Parcela", 11, "R", 7).Split(';');
+            p[15] = "3"; p[16] = "5"; p[17] = "7";
+            string sFile = Path.ChangeExtension(Path.GetTempFileName(), ".ecf");
+            File.WriteAllLines(sFile, new[] { "CABECERA;|P1*Programa uno;_RES;P3*Programa tres", string.Join(";", p) });
+            cEcfConfiguration oEcf = new cEcfConfiguration();
+            Assert.True(oEcf.Open(sFile));
+            Assert.Equal(new[] { 3, 7 }, new[] { (int)oEcf.GetProgramCode("P1", 11).Value, (int)oEcf.GetProgramCode("P3", 11).Value });
+            Assert.Null(oEcf.GetProgramCode("_RES", 11));
+            File.Delete(sFile);
+        }
+
         static int[] SortedIdcrs(cEcfConfiguration oEcf)
         {
             int[] p = oEcf.AvailableIDCRs();

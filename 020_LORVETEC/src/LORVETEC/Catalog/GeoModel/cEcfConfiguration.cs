@@ -1166,7 +1166,7 @@ namespace LORVETEC.Catalog.GeoModel
 
                         // Example header: "a;b;|P1*Prog one;P2*Prog two". The fields before '|'
                         // are skipped, and P1 and P2 become programs. A field that starts with '_'
-                        // occupies its slot but creates no program.
+                        // occupies its slot with a nameless placeholder but creates no program.
                         string[] pParts = sLine.Split(';');
 
                         bool bPrograms = false;
@@ -1189,6 +1189,9 @@ namespace LORVETEC.Catalog.GeoModel
                                     oList.Add(oProgram);
                                     this.m_oPrograms.Add(oProgram);
                                 }
+                                else
+                                    if (bPrograms == true)
+                                        oList.Add(new cProgram(string.Empty, string.Empty));
                             }
                         }
                     }
