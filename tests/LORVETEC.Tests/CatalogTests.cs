@@ -291,6 +291,20 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void EcfIdcrWithoutBorderFeatureListsNoBorderComposers()
+        {
+            cEcfConfiguration oEcf = new cEcfConfiguration();
+            Assert.True(oEcf.Open(0, new[] { EcfLine("Parcela", 11, "R", 7), EcfLine("Linde", 13, "B", 7), EcfLine("Vía Férrea", 20, "R", 8) }));
+            int r, c, b;
+            int[] pB, pC;
+            Assert.True(oEcf.GetFeatureByIDCR(7, out r, out c, out b, out pB, out pC));
+            Assert.Equal(new[] { 13 }, pB);
+            // Without a "B" feature no id is listed, so elements without a feature (-9999) match none.
+            Assert.True(oEcf.GetFeatureByIDCR(8, out r, out c, out b, out pB, out pC));
+            Assert.Empty(pB);
+        }
+
+        [Fact]
         public void EcfHeaderUnderscoreFieldKeepsItsCodeColumn()
         {
             // Program code columns start at 15: P1 owns the first, the "_" field the second, P3 the third.

@@ -489,9 +489,10 @@ namespace LORVETEC.Catalog.GeoModel
                     }
                 }
 
-                // With no "B" composers, the result falls back to the single "B" id, which may be
-                // -9999. The "C" composers fall back to an empty array.
-                pIdFeatureBComposers = (oResultsB.Count > 0) ? (int[])oResultsB.ToArray(typeof(int)) : new int[] { pIdFeatureB };
+                // With no "B" composers, the result falls back to the single "B" id, or to an
+                // empty array when there is no "B" feature (-9999). The "C" composers fall back to
+                // an empty array.
+                pIdFeatureBComposers = (oResultsB.Count > 0) ? (int[])oResultsB.ToArray(typeof(int)) : (pIdFeatureB != -9999) ? new int[] { pIdFeatureB } : new int[0];
                 pIdFeatureCComposers = (oResultsC.Count > 0) ? (int[])oResultsC.ToArray(typeof(int)) : new int[0];
                 return true;
             }
@@ -526,10 +527,10 @@ namespace LORVETEC.Catalog.GeoModel
 
                 foreach (cElement oElement in oElements)
                 {
-                    // If the IDCR has no "B" or no "C" feature, that id is -9999. Any element
-                    // whose feature id is also -9999 then matches.
-                    if (oElement.idFeature == pIdFeatureB ||
-                        oElement.idFeature == pIdFeatureC)
+                    // If the IDCR has no "B" or no "C" feature, that id is -9999 and matches no
+                    // element, so elements without a feature are not taken.
+                    if ((pIdFeatureB != -9999 && oElement.idFeature == pIdFeatureB) ||
+                        (pIdFeatureC != -9999 && oElement.idFeature == pIdFeatureC))
                     {
                         oResults.Add(oElement);
                     }
@@ -582,11 +583,11 @@ namespace LORVETEC.Catalog.GeoModel
                 // match over the attributes.
                 foreach (cElement oElement in oElements)
                 {
-                    if (oElement.idFeature == pIdFeatureB)
+                    if (pIdFeatureB != -9999 && oElement.idFeature == pIdFeatureB)
                     {
                         oLnsElements.Add(oElement);
                     }
-                    else if (oElement.idFeature == pIdFeatureC)
+                    else if (pIdFeatureC != -9999 && oElement.idFeature == pIdFeatureC)
                     {
                         oMainTxtElements.Add(oElement);
                     }
