@@ -3067,10 +3067,10 @@ namespace LORVETEC.Catalog.GeoModel
                 if ((oElement.State & eGeometryStates.ControlRepeated) != 0)
                     oErrorFigure.State |= eGeometryStates.ControlRepeated;
 
-                // A shape element is turned into a line on the element itself, not on the figure.
-                // In that branch, point figures are not expanded to squares.
-                if (oElement.Type == eGeometryTypes.Polygon)
-                    oElement.Type = eGeometryTypes.Line;
+                // A shape figure is turned into a line, so it is drawn as its outline. The user's
+                // element keeps its type.
+                if (oErrorFigure.Type == eGeometryTypes.Polygon)
+                    oErrorFigure.Type = eGeometryTypes.Line;
                 else
                     if (oErrorFigure.Type == eGeometryTypes.Point || oErrorFigure.Geometry.NumPoints == 1)
                     {
