@@ -4410,8 +4410,8 @@ namespace LORVETEC.Catalog.GeoModel
                                                 {
                                                     oFigureItem = oInputElement;
                                                     // The drawing carries no table data, so empty error
-                                                    // properties are assigned. The state read below is
-                                                    // therefore the table default, not the saved one.
+                                                    // properties are assigned. The state is read below
+                                                    // from the saved report item.
                                                     oFigureItem.pProperties = oErrorsTableDef.ToProperties();
 
                                                     oInputElements.RemoveAt(iElement);
@@ -4449,7 +4449,7 @@ namespace LORVETEC.Catalog.GeoModel
                                                 }
 
                                                 this.AppendError(oSourceFile, oLocElement, idFeature,
-                                                                (cErrorsHandler.eErrorStates)(ClassHelper.ToInt32(oFigureItem.GetProperty("state").Value)),
+                                                                (cErrorsHandler.eErrorStates)(ClassHelper.ToInt32(oXmlErrorItems.Current.GetAttribute("State", string.Empty))),
                                                                  tmpLocation,
                                                                  oErrorElement, sMessage, null);
 
