@@ -108,8 +108,8 @@ namespace LORVETEC.Graphics.GeomEngine
                                 // The exact feature match is tested first, so an element whose
                                 // feature is both the target and a listed parent goes only to the
                                 // input group. One element can still land in different groups for
-                                // different configured codes.
-                                if (oElement.idFeature == idFeature)
+                                // different configured codes. With no "C" feature (-9999) no element is input.
+                                if (idFeature != -9999 && oElement.idFeature == idFeature)
                                 {
                                     oInput.Add(oElement);
                                 }
