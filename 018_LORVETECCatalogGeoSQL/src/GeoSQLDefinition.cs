@@ -1685,11 +1685,11 @@ namespace LORVETEC.Catalog.GeoSQL
 						default:
 							return false;
 					}
-					//the operand type for double promotion and integer
+					//the operand type for double promotion and integer (truncated toward zero, as integer division)
 					if((OpType1 == typeof(float)) || (OpType1 == typeof(double))  ||  (OpType2 == typeof(float)) || (OpType2 == typeof(double)))
 						m_stack.Push(dResult);
 					else
-						m_stack.Push(Convert.ToInt64(dResult));
+						m_stack.Push(Convert.ToInt64(Math.Truncate(dResult)));
 				}
 				else 
 					m_stack.Push(Convert.ToString(oOperand1,m_oEngCultureInfo) + Convert.ToString(oOperand2,m_oEngCultureInfo));

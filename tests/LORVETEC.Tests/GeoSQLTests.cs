@@ -85,6 +85,17 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void IntegerDivisionAndPowerTruncateTowardZero()
+        {
+            System.Func<string, string> eval = e => GeoSQLHandler.ResolveExpression(e)[0].ResolveSQL(null, null, null);
+            Assert.Equal("3", eval("7 / 2"));
+            Assert.Equal("-3", eval("(0 - 7) / 2"));
+            Assert.Equal("1", eval("7 % 3"));
+            Assert.Equal("0", eval("2 ^ (0 - 1)"));
+            Assert.Equal("3.5", eval("7.0 / 2"));
+        }
+
+        [Fact]
         public void AComparisonWithADroppedIdentifierOnTheRightBecomesOneEqualsOne()
         {
             GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select * from t where 5 < pop and name = 'x'");
