@@ -1820,9 +1820,8 @@ namespace LORVETEC.Catalog.GeoSQL
 				string sOperand1 = oOperand2.ToString();
 				string sOperand2 = oOperand1.ToString();
 				// The LIKE pattern becomes an anchored regex: * and % match any run, ? one
-				// character, dots are escaped. Other regex characters in the pattern are left
-				// active.
-				sOperand2 = sOperand2.Replace("\\","[\\\\]").Replace(".","\\.").Replace("*",".*").Replace("%",".*").Replace("?",".");
+				// character; every other character, the backslash too, matches itself.
+				sOperand2 = Regex.Escape(sOperand2).Replace("\\*",".*").Replace("%",".*").Replace("\\?",".");
 				sOperand2 = "^" + sOperand2 + "$";
 				//match
                 return System.Text.RegularExpressions.Regex.Match(sOperand1, sOperand2, (m_bIgnoreCase) ? System.Text.RegularExpressions.RegexOptions.IgnoreCase : System.Text.RegularExpressions.RegexOptions.None).Success;

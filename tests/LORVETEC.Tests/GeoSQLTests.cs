@@ -96,6 +96,16 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void LikeReadsRegexCharactersLiterally()
+        {
+            System.Func<string, bool> eval = w => GeoSQLHandler.ResolveSQLWhere(w)[0].EvalSQL(null, null);
+            Assert.True(eval("'a(b)+c' like 'a(b)+c'"));
+            Assert.True(eval("'[x] 1' like '[x]%'"));
+            Assert.True(eval("'C:\\d.txt' like 'c:\\*.t?t'"));
+            Assert.False(eval("'ab' like 'a.'"));
+        }
+
+        [Fact]
         public void AComparisonWithADroppedIdentifierOnTheRightBecomesOneEqualsOne()
         {
             GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select * from t where 5 < pop and name = 'x'");
