@@ -73,9 +73,10 @@ namespace LORVETEC.Catalog.GeoSQL
                 sWhere = ParseASTWhere(Where,pKeepIdentifiers,oIdentToFdNames);
             if (bNormalizedForADO)
             {
-                // ADO normalization swaps double quotes for single quotes and brackets for
-                // parentheses; this is plain character replacement and also touches those
-                // characters inside literals.
+                // ADO normalization doubles the apostrophes of literals, then swaps double quotes
+                // for single quotes and brackets for parentheses; this is plain character
+                // replacement and also touches those characters inside literals.
+                sWhere = sWhere.Replace("'", "''");
                 sWhere = sWhere.Replace('"', '\'');
                 sWhere = sWhere.Replace('[', '(');
                 sWhere = sWhere.Replace(']', ')');

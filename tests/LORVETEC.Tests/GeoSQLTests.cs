@@ -106,6 +106,13 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void AdoWhereDoublesTheApostropheOfALiteral()
+        {
+            GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select * from t where name = 'O''Neil' and k = \"[a]\"");
+            Assert.Equal(" (name = 'O''Neil') and (k = '(a)') ", h[0].AlphaWhere(true));
+        }
+
+        [Fact]
         public void AComparisonWithADroppedIdentifierOnTheRightBecomesOneEqualsOne()
         {
             GeoSQLHandler h = GeoSQLHandler.ResolveSQLDef("select * from t where 5 < pop and name = 'x'");
