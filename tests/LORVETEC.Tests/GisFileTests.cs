@@ -179,6 +179,21 @@ namespace LORVETEC.Tests
             Assert.Equal("FF0A0201", hex.Invoke(null, new object[] { System.Drawing.Color.FromArgb(255, 1, 2, 10) }));
         }
 
+        [Fact]
+        public void KmlSchemaIsReadWhateverTheRootAttributes()
+        {
+            const string body = "<Document><Schema><name>TcGISElement</name><SimpleField><name>height</name><type>double</type></SimpleField></Schema></Document></kml>";
+            foreach (string root in new[] { "<kml xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns=\"http://www.opengis.net/kml/2.2\">", "<kml>" })
+            {
+                string kml = Path.Combine(dir, "s.kml");
+                File.WriteAllText(kml, root + body);
+                IGisRecordset io = IGisRecordset.RcstOfSource(kml);
+                Assert.True(io.Open(kml, true, null));
+                Assert.Equal(ePropertyTypes.Double, io.GetTableDef()["height"].Type);
+                io.Close();
+            }
+        }
+
         static void SameTree(cQuad a, cQuad b)
         {
             Assert.Equal(new[] { a.GetExtent().xLow, a.GetExtent().yLow, a.GetExtent().xHigh, a.GetExtent().yHigh },

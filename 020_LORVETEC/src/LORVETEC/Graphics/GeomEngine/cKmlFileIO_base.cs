@@ -190,10 +190,9 @@ namespace LORVETEC.Graphics.GeomEngine
 			m_oExtent.Dummy3D();
 
 			XmlNamespaceManager oNamespaceMgr = new XmlNamespaceManager(oKmlDocument.NameTable);
-			// The namespace is taken from the first attribute of the root element, so a root whose
-			// first attribute is not the default xmlns leaves every "kml:" query below matching
-			// nothing.
-			oNamespaceMgr.AddNamespace("kml", oKmlDocument.DocumentElement.Attributes[0].Value);
+			// The "kml" prefix is bound to the root element's own namespace, whatever attributes
+			// the root carries, so a root with no namespace matches elements with none.
+			oNamespaceMgr.AddNamespace("kml", oKmlDocument.DocumentElement.NamespaceURI);
 
 			XPathNavigator oNavigator = oKmlDocument.CreateNavigator();
 
