@@ -194,6 +194,27 @@ namespace LORVETEC.Tests
             }
         }
 
+        [Fact]
+        public void AcwWithTooFewValuesLeavesTheHeightFileClosed()
+        {
+            string acw = Path.Combine(dir, "h.acw");
+            File.WriteAllText(acw, "10\n0\n0\n0\n100\n200\n");
+            File.WriteAllText(Path.ChangeExtension(acw, ".txt"), "2 x 2\n");
+            File.WriteAllText(Path.ChangeExtension(acw, ".asc"), "1 2 3\n");
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate { foreach (Form f in Application.OpenForms) { f.Close(); break; } };
+            timer.Start();
+            var hgt = new cHeightFile();
+            try { Assert.False(hgt.Open(acw)); }                // the count error is shown
+            finally { timer.Stop(); }
+            Assert.False(hgt.IsOpen());
+            Assert.Equal(0, hgt.zRows);
+            Assert.Null(hgt.zCoords);
+            File.WriteAllText(Path.ChangeExtension(acw, ".asc"), "1 2\n3 4\n");
+            Assert.True(hgt.Open(acw));
+            Assert.Equal(new float[] { 3, 1, 4, 2 }, hgt.zCoords);
+        }
+
         static void SameTree(cQuad a, cQuad b)
         {
             Assert.Equal(new[] { a.GetExtent().xLow, a.GetExtent().yLow, a.GetExtent().xHigh, a.GetExtent().yHigh },

@@ -589,6 +589,8 @@ namespace LORVETEC.Graphics.GeomEngine
 			catch(System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, Path.GetFileNameWithoutExtension(sSourceName), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				// The dimensions and the partly filled grid are dropped, so the file stays closed.
+				Close();
 			}
 
 			if (oReader != null)
