@@ -195,6 +195,33 @@ namespace LORVETEC.Tests
         }
 
         [Fact]
+        public void FiccOpenFailsOnAMalformedRecordOfAnyOfItsFiles()
+        {
+            string a = Path.Combine(dir, "f.a");
+            string[] kinds = { ".p", ".x", ".t", ".s", ".a" };
+            Action<string> write = bad => { foreach (string ext in kinds) File.WriteAllText(Path.ChangeExtension(a, ext),
+                char.ToUpper(ext[1]) + "R".PadRight(79) + "\r\n" + (ext == bad ? "*abcdefghijklmnop 0123456789 0123456789\r\n" : "")); };
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate { foreach (Form f in Application.OpenForms) { f.Close(); break; } };
+            timer.Start();
+            try
+            {
+                write(null);
+                IGisRecordset io = IGisRecordset.RcstOfSource(a);
+                Assert.True(io.Open(a, true, null));
+                io.Close();
+                foreach (string bad in kinds)
+                {
+                    write(bad);
+                    io = IGisRecordset.RcstOfSource(a);
+                    Assert.False(io.Open(a, false, null), bad);    // the open fails, as for a bad header
+                    Assert.False(io.IsOpen(), bad);
+                }
+            }
+            finally { timer.Stop(); }
+        }
+
+        [Fact]
         public void AcwWithTooFewValuesLeavesTheHeightFileClosed()
         {
             string acw = Path.Combine(dir, "h.acw");

@@ -964,6 +964,11 @@ namespace LORVETEC.Graphics.GeomEngine
 			private int m_higherSequence;
 
 			/// <summary>
+			/// Set by ParseEntity when a record cannot be read, so Open fails.
+			/// </summary>
+			internal bool m_bParseFailed;
+
+			/// <summary>
 			/// This flags enables the sequence management in the following methods:
 			/// - Save(),
 			/// - ParseEntity() and
@@ -1127,6 +1132,7 @@ namespace LORVETEC.Graphics.GeomEngine
 					m_header = "";
 					m_bUrban = false;
 					m_higherSequence = 0;
+					m_bParseFailed = false;
 
 					opened = false;
 					StreamReaderEx reader = new StreamReaderEx( fileName );
@@ -1137,8 +1143,7 @@ namespace LORVETEC.Graphics.GeomEngine
 						m_mEntities = new Hashtable( 51 );
 						IEntity entity = null;
 						// Parsing stops at the first null entity. The null can come from end of
-						// file, a blank field or a caught exception, so any records after a bad
-						// record are dropped.
+						// file, a blank field or a caught exception; the last fails the open below.
 						while( ( entity = ParseEntity( reader ) ) != null )
 						{
 							// A duplicate id in the file makes Hashtable.Add throw, and the
@@ -1151,6 +1156,7 @@ namespace LORVETEC.Graphics.GeomEngine
 									m_higherSequence = sequence;
 							}
 						}
+						opened = ! m_bParseFailed;
 					}
 
 					reader.Close();
@@ -1528,6 +1534,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				catch( Exception ex )
 				{
 					MessageBox.Show( ex.Message );
+					oPoint.m_piManager.m_bParseFailed = true;
 					// Only the local variable is cleared here. The result is still null because
 					// pointEntity was never set before the exception.
 					oPoint = null;
@@ -2052,6 +2059,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				catch( Exception ex )
 				{
 					MessageBox.Show( ex.Message );
+					piManager.m_bParseFailed = true;
 					lineEntity = null;
 				}
 
@@ -2492,6 +2500,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				catch( Exception ex )
 				{
 					MessageBox.Show( ex.Message );
+					piManager.m_bParseFailed = true;
 					surface = null;
 				}
 
@@ -2713,6 +2722,7 @@ namespace LORVETEC.Graphics.GeomEngine
 				catch( Exception ex )
 				{
 					MessageBox.Show( ex.Message );
+					piManager.m_bParseFailed = true;
 					attribute = null;
 				}
 
